@@ -1,0 +1,19 @@
+namespace BarcodeOCR.Contracts.Models
+{
+    public static class Renaming
+    {
+        public enum ErrorReason
+        {
+            /// <summary>
+            /// None is the default value, so an unset ErrorReason reads as None.
+            /// </summary>
+            None,
+            NoBarcode,
+            Duplicate,
+            NameError,
+            InvalidFile,
+            CorruptedFile,
+            Unknown
+        }
+    }
+}

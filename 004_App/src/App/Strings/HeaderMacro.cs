@@ -1,0 +1,14 @@
+using Vintasoft.Barcode.BarcodeInfo;
+
+namespace App.Strings
+{
+	/// <summary>
+	/// Macro character kept only as a distinct type; its constructor is private.
+	/// </summary>
+	internal class HeaderMacro : MacroCharacter
+	{
+		private HeaderMacro()
+		{
+		}
+	}
+}

@@ -1,0 +1,293 @@
+namespace Vintasoft.Imaging.Ocr
+{
+    /// <summary>
+    /// Defines available OCR languages.
+    /// </summary>
+    public enum OcrLanguage
+    {
+        /// <summary>
+        /// Undefined OCR language.
+        /// </summary>
+        None,
+        
+        /// <summary>
+        /// Arabic.
+        /// </summary>
+        Arabic,
+
+        /// <summary>
+        /// Bulgarian.
+        /// </summary>
+        Bulgarian,
+
+        /// <summary>
+        /// Catalan.
+        /// </summary>
+        Catalan,
+
+        /// <summary>
+        /// Czech.
+        /// </summary>
+        Czech,
+
+        /// <summary>
+        /// Cherokee.
+        /// </summary>
+        Cherokee,
+
+        /// <summary>
+        /// Chinese Simplified.
+        /// </summary>
+        ChineseSimplified,
+
+        /// <summary>
+        /// Chinese Traditional.
+        /// </summary>
+        ChineseTraditional,
+
+        /// <summary>
+        /// Danish.
+        /// </summary>
+        Danish,
+
+        /// <summary>
+        /// Dutch.
+        /// </summary>
+        Dutch,
+
+        /// <summary>
+        /// English (United States).
+        /// </summary>
+        English,
+
+        /// <summary>
+        /// Finnish.
+        /// </summary>
+        Finnish,
+
+        /// <summary>
+        /// French (France).
+        /// </summary>
+        French,
+
+        /// <summary>
+        /// German (Germany).
+        /// </summary>
+        German,
+
+        /// <summary>
+        /// Greek.
+        /// </summary>
+        Greek,
+
+        /// <summary>
+        /// Hebrew.
+        /// </summary>
+        Hebrew,
+
+        /// <summary>
+        /// Hindi.
+        /// </summary>
+        Hindi,
+
+        /// <summary>
+        /// Hungarian.
+        /// </summary>
+        Hungarian,
+
+        /// <summary>
+        /// Indonesian.
+        /// </summary>
+        Indonesian,
+
+        /// <summary>
+        /// Italian.
+        /// </summary>
+        Italian,
+
+        /// <summary>
+        /// Japanese.
+        /// </summary>
+        Japanese,
+
+        /// <summary>
+        /// Korean.
+        /// </summary>
+        Korean,
+
+        /// <summary>
+        /// Latvian.
+        /// </summary>
+        Latvian,
+
+        /// <summary>
+        /// Lithuanian.
+        /// </summary>
+        Lithuanian,
+
+        /// <summary>
+        /// Norwegian.
+        /// </summary>
+        Norwegian,
+
+        /// <summary>
+        /// Polish.
+        /// </summary>
+        Polish,
+
+        /// <summary>
+        /// Portuguese.
+        /// </summary>
+        Portuguese,
+
+        /// <summary>
+        /// Romanian.
+        /// </summary>
+        Romanian,
+
+        /// <summary>
+        /// Russian.
+        /// </summary>
+        Russian,
+
+        /// <summary>
+        /// Serbian.
+        /// </summary>
+        Serbian,
+
+        /// <summary>
+        /// Slovakian.
+        /// </summary>
+        Slovakian,
+
+        /// <summary>
+        /// Slovenian.
+        /// </summary>
+        Slovenian,
+
+        /// <summary>
+        /// Spanish.
+        /// </summary>
+        Spanish,
+
+        /// <summary>
+        /// Swedish.
+        /// </summary>
+        Swedish,
+
+        /// <summary>
+        /// Tagalog.
+        /// </summary>
+        Tagalog,
+
+        /// <summary>
+        /// Thai.
+        /// </summary>
+        Thai,
+
+        /// <summary>
+        /// Turkish.
+        /// </summary>
+        Turkish,
+
+        /// <summary>
+        /// Ukrainian.
+        /// </summary>
+        Ukrainian,
+
+        /// <summary>
+        /// Vietnamese.
+        /// </summary>
+        Vietnamese,
+
+        /// <summary>
+        /// Afrikaans.
+        /// </summary>
+        Afrikaans,
+
+        /// <summary>
+        /// Azerbaijani.
+        /// </summary>
+        Azerbaijani,
+
+        /// <summary>
+        /// Belarusian.
+        /// </summary>
+        Belarusian,
+
+        /// <summary>
+        /// Bengali.
+        /// </summary>
+        Bengali,
+
+        /// <summary>
+        /// Estonian.
+        /// </summary>
+        Estonian,
+
+        /// <summary>
+        /// Basque.
+        /// </summary>
+        Basque,
+
+        /// <summary>
+        /// Frankish.
+        /// </summary>
+        Frankish,
+
+        /// <summary>
+        /// Galician.
+        /// </summary>
+        Galician,
+
+        /// <summary>
+        /// Croatian.
+        /// </summary>
+        Croatian,
+
+        /// <summary>
+        /// Icelandic
+        /// </summary>
+        Icelandic,
+
+        /// <summary>
+        /// Malayalam.
+        /// </summary>
+        Malayalam,
+
+        /// <summary>
+        /// Macedonian.
+        /// </summary>
+        Macedonian,
+
+        /// <summary>
+        /// Maltese.
+        /// </summary>
+        Maltese,
+
+        /// <summary>
+        /// Malay.
+        /// </summary>
+        Malay,
+
+        /// <summary>
+        /// Albanian.
+        /// </summary>
+        Albanian,
+
+        /// <summary>
+        /// Swahili.
+        /// </summary>
+        Swahili,
+
+        /// <summary>
+        /// Tamil.
+        /// </summary>
+        Tamil,
+
+        /// <summary>
+        /// Telugu.
+        /// </summary>
+        Telugu,
+    }
+}

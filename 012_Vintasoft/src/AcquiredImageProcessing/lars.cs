@@ -1,0 +1,968 @@
+namespace AcquiredImageProcessing {
+    using System;
+    using Vintasoft.Twain;
+    using Vintasoft.Twain.ImageProcessing;
+
+    internal class RgbBorderCheck : BorderColorDetector {
+        internal RgbBorderCheck() {
+        }
+
+        internal override bool RequiresSecondPass() {
+            return false;
+        }
+
+        /// <summary>
+        /// Each mask byte is a palette index, and the palette in pix holds 4 bytes per entry with
+        /// red, green and blue first. The top and bottom rows are sampled, then the left and right
+        /// columns. The first false from AddSampleColor ends the scan with false.
+        /// </summary>
+        internal override bool ScanLines(ImageInfo image, byte[] pix, byte[] mask, int cropMargin) {
+            int offset1 = cropMargin;
+            // The same column in the last row. Both offsets then step one byte per pixel.
+            int offset2 = stride * (height - 1) + offset1;
+            for (int i = cropMargin; i < width - cropMargin * 2; i++) {
+                int num4 = mask[offset1];
+                int num5 = num4 * 4;
+                if (!AddSampleColor(pix[num5], pix[num5 + 1], pix[num5 + 2], num4))
+                    return false;
+
+                num4 = mask[offset2];
+                num5 = num4 * 4;
+                if (!AddSampleColor(pix[num5], pix[num5 + 1], pix[num5 + 2], num4))
+                    return false;
+
+                offset1++;
+                offset2++;
+            }
+            offset1 = cropMargin;
+            // The right column is counted back by twice the margin, not once, so both column
+            // offsets stay inside the first row.
+            offset2 = width - 1 - cropMargin * 2;
+            for (int i = cropMargin; i < height - cropMargin * 2; i++) {
+                int num4 = mask[offset1];
+                int num5 = num4 << 2;
+                if (!AddSampleColor(pix[num5], pix[num5 + 1], pix[num5 + 2], num4))
+                    return false;
+
+                num4 = mask[offset2];
+                num5 = num4 * 4;
+                if (!AddSampleColor(pix[num5], pix[num5 + 1], pix[num5 + 2], num4))
+                    return false;
+
+                offset1 += stride;
+                offset2 += stride;
+            }
+            return true;
+        }
+    }
+
+    internal class WordBorderCheck : BorderColorDetector {
+        internal override int GetDefaultColor() {
+            return 31;
+        }
+
+        internal WordBorderCheck() {
+        }
+
+        /// <summary>
+        /// Samples are 16-bit little-endian values read from mask at bytesPerPixel bytes per pixel.
+        /// For bytes 0x34, 0x12 the value is 0x1234.
+        /// </summary>
+        internal override bool ScanLines(ImageInfo image, byte[] pix, byte[] mask, int cropMargin) {
+            int offset1 = cropMargin * bytesPerPixel;
+            int offset2 = stride * (height - 1) + offset1;
+            for (int i = cropMargin; i < width - cropMargin * 2; i++) {
+                if (!AddSampleGray(mask[offset1] + (mask[offset1 + 1] << 8)))
+                    return false;
+
+                if (!AddSampleGray(mask[offset2] + (mask[offset2 + 1] << 8)))
+                    return false;
+
+                offset1 += bytesPerPixel;
+                offset2 += bytesPerPixel;
+            }
+            offset1 = cropMargin * bytesPerPixel;
+            offset2 = (width - 1 - cropMargin * 2) * bytesPerPixel;
+            for (int i = cropMargin; i < height - cropMargin * 2; i++) {
+                if (!AddSampleGray(mask[offset1] + (mask[offset1 + 1] << 8)))
+                    return false;
+
+                if (!AddSampleGray(mask[offset2] + (mask[offset2 + 1] << 8)))
+                    return false;
+
+                offset1 += stride;
+                offset2 += stride;
+            }
+            return true;
+        }
+    }
+
+    internal class RandomDitherSource : BorderColorDetector {
+        internal RandomDitherSource() {
+            // The default colour packs three quantized 255 components at bits 16, 8 and 0.
+            defaultColor = ColorHelper.QuantizeComponent((byte)255) << 16 | ColorHelper.QuantizeComponent((byte)255) << 8 | ColorHelper.QuantizeComponent((byte)255);
+        }
+    }
+
+    internal class DefaultBorderCheck : BorderColorDetector {
+        internal DefaultBorderCheck() {
+        }
+    }
+
+    internal class BorderInkDetector {
+        private BorderInkDetector() {
+        }
+
+        /// <summary>
+        /// This counts set bits around the 1-bit image border. If at least 10 percent are set,
+        /// threshold becomes ulong.MaxValue; otherwise it becomes ulong.MinValue. foregroundColor
+        /// follows from that result and from whether palette entry 0 is 0 or 255.
+        /// </summary>
+        internal static void DetectBorderInk(ImageInfo image, byte[] palette, byte[] pix, out ulong threshold, out byte foregroundColor) {
+            threshold = ulong.MinValue;
+            foregroundColor = 1;
+            int width = image.Width;
+            int height = image.Height;
+            bool[] numArray = BitReader.GetRowBits(pix, image.GetStride(), 0);
+            bool[] flagArray2 = BitReader.GetRowBits(pix, image.GetStride(), height - 1);
+            int num3 = 0;
+            for (int i = 0; i < width; i++) {
+                if (numArray[i])
+                    num3++;
+                if (flagArray2[i])
+                    num3++;
+            }
+            bool[] flagArray3 = BitReader.GetColumnBits(image, pix, 0);
+            bool[] flagArray4 = BitReader.GetColumnBits(image, pix, width - 1);
+            // The columns skip the first and last rows, so each corner pixel is counted once, by
+            // the row pass.
+            for (int j = 1; j < height - 1; j++) {
+                if (flagArray3[j])
+                    num3++;
+                if (flagArray4[j])
+                    num3++;
+            }
+            // Number of border pixels. For 100 by 50 that is 200 + 96 = 296, so 30 set pixels pass
+            // the 10 percent test.
+            int num5 = (width * 2) + ((height - 2) * 2);
+            // With palette[0] at 255 a set bit means black, so the count is inverted to count the
+            // other value.
+            if (palette[0] == 255)
+                num3 = num5 - num3;
+
+            if (num5 * 0.1 <= ((float)num3)) {
+                threshold = ulong.MaxValue;
+                if (palette[0] == 0) {
+                    foregroundColor = 1;
+                } else {
+                    foregroundColor = 0;
+                }
+            } else {
+                threshold = ulong.MinValue;
+                if (palette[0] == 0) {
+                    foregroundColor = 0;
+                } else {
+                    foregroundColor = 1;
+                }
+            }
+        }
+    }
+
+    internal class PendingStep : AcquiredImageProcessorBase {
+        private int foregroundPixelsCountMinimal;
+        private int foregroundPixelsAreaWidth;
+        private ulong threshold;
+        private byte foregroundColor;
+
+        internal PendingStep(int foregroundPixelsCountMinimal, int foregroundPixelsAreaWidth, ulong threshold, byte foregroundColor) {
+            this.foregroundPixelsCountMinimal = foregroundPixelsCountMinimal;
+            this.foregroundPixelsAreaWidth = foregroundPixelsAreaWidth;
+            this.threshold = threshold;
+            this.foregroundColor = foregroundColor;
+        }
+    }
+
+    internal class BitDepthProcessor : AcquiredImageProcessorBase {
+        private AcquiredImageProcessingAction action;
+        private int srcX;
+        private int srcY;
+        private int width;
+        private int height;
+        private byte[] dstBuffer;
+        private int dstLineSize;
+        private int dstBitsCount;
+        private int dstX;
+        private int dstY;
+        private ProgressCallback progressCallback;
+
+        internal BitDepthProcessor(AcquiredImageProcessingAction action, int srcX, int srcY, int width, int height, byte[] dstBuffer, int dstLineSize, int dstBitsCount, int dstX, int dstY, ProgressCallback progressEvent) {
+            this.action = action;
+            this.srcX = srcX;
+            this.srcY = srcY;
+            this.width = width;
+            this.height = height;
+            this.dstBuffer = dstBuffer;
+            this.dstLineSize = dstLineSize;
+            this.dstBitsCount = dstBitsCount;
+            this.dstX = dstX;
+            this.dstY = dstY;
+            this.progressCallback = progressEvent;
+        }
+
+        internal override AcquiredImageProcessingAction GetAction() {
+            return this.action;
+        }
+
+        /// <summary>
+        /// Pixels are read from dst, not src, at the image's bit depth. Depths other than 1, 4, 8,
+        /// 16, 24, 32 and 48 return false and copy nothing.
+        /// </summary>
+        internal override bool Process(ImageInfo image, byte[] src, ref byte[] dst) {
+            switch (image.BitCount) {
+                case 1: {
+                        return this.Copy1Bit(image, dst, this.srcX, this.srcY, this.width, this.height, this.dstBuffer, this.dstX, this.dstY);
+                    }
+                case 4: {
+                        return this.Copy4Bit(image, dst, this.srcX, this.srcY, this.width, this.height, this.dstBuffer, this.dstX, this.dstY);
+                    }
+                case 8: {
+                        return this.Copy8Bit(image, dst, this.srcX, this.srcY, this.width, this.height, this.dstBuffer, this.dstX, this.dstY);
+                    }
+                case 0x10:
+                case 0x18:
+                case 0x20:
+                case 0x30: {
+                        return this.CopyMultiByte(image, dst, this.srcX, this.srcY, this.width, this.height, this.dstBuffer, this.dstX, this.dstY);
+                    }
+            }
+            return false;
+        }
+
+        private bool Copy1Bit(ImageInfo image, byte[] source, int srcX, int srcY, int width, int height, byte[] dstBuffer, int dstX, int dstY) {
+            int num4 = image.GetStride();
+            byte[] buffer = new byte[num4];
+            int num5 = AcquiredImageProcessorBase.GetStride(this.dstLineSize, 1);
+            // Progress rises by 100 / height per row. For height = 50 that is 2 percent per row.
+            // With height 0 no row runs, so the infinite step is never added.
+            float num6 = 100f / ((float)height);
+            float percentProgress = 0f;
+            int sourceIndex = num4 * srcY;
+            int destinationIndex = (num5 * dstY) + (dstX >> 3);
+            // Free bits in the first, partly filled destination byte. This becomes 0 when dstX is
+            // byte aligned, so the head step is skipped.
+            int dstBitsCount = 8 - (dstX % 8);
+            if (dstBitsCount == 8) {
+                dstBitsCount = 0;
+            }
+            // Head, middle and tail split of each row. For example, dstX = 3 and width = 20 give 5
+            // head bits, (20 - 5) >> 3 = 1 whole byte and 20 - 5 - 8 = 7 tail bits.
+            int num12 = (width - dstBitsCount) >> 3;
+            int num13 = (width - dstBitsCount) - (num12 * 8);
+
+            // The top (8 - dstBitsCount) bits are set, which covers the destination pixels before
+            // dstX. For dstBitsCount = 5 this is 0xE0, so the AND below keeps those leading
+            // pixels.
+            byte firstByteMask = 0;
+            for (int j = 0; j < (8 - dstBitsCount); j++) {
+                firstByteMask = (byte)(firstByteMask >> 1);
+                firstByteMask = (byte)(firstByteMask | 0x80);
+            }
+
+            // The top num13 bits are set, which selects the tail pixels taken from the source. For
+            // num13 = 7 this is 0xFE.
+            byte num16 = 0;
+            for (int k = 0; k < num13; k++) {
+                num16 = (byte)(num16 >> 1);
+                num16 = (byte)(num16 | 0x80);
+            }
+            // The low (8 - num13) bits are set, which keeps the destination pixels after the
+            // copied tail. For num13 = 7 this is 0x01.
+            byte num17 = 0;
+            for (int m = 0; m < (8 - num13); m++) {
+                num17 = (byte)(num17 << 1);
+                num17 = (byte)(num17 | 1);
+            }
+            // Each source row is copied into a scratch buffer of one stride, so the reader never
+            // reads past that row.
+            for (int i = 0; i < height; i++) {
+                Array.Copy(source, sourceIndex, buffer, 0, num4);
+                BitReader reader = new BitReader(buffer, num4);
+                int num8 = srcX;
+                // The reader is advanced to srcX in steps of at most 31 bits.
+                while (num8 > 0x1f) {
+                    reader.Skip(0x1f);
+                    num8 -= 0x1f;
+                }
+                if (num8 > 0) {
+                    reader.Skip(num8);
+                }
+                int index = destinationIndex;
+                uint bits;
+                if (dstBitsCount != 0) {
+                    bits = reader.PeekBits();
+                    byte num10 = (byte)((bits >> 0x18) & 0xff);
+                    // A zero destination byte takes the source bits by OR. A non-zero byte is
+                    // ANDed instead, so a copied pixel stays set only where both source and
+                    // destination bits are 1. The masked bits outside the copied range are kept as
+                    // they were.
+                    if (dstBuffer[destinationIndex] == 0) {
+                        num10 = (byte)(num10 >> (8 - dstBitsCount));
+                        dstBuffer[destinationIndex] = (byte)(dstBuffer[destinationIndex] | num10);
+                    } else {
+                        num10 = (byte)(num10 >> (8 - dstBitsCount));
+                        num10 = (byte)(num10 | firstByteMask);
+                        dstBuffer[destinationIndex] = (byte)(dstBuffer[destinationIndex] & num10);
+                    }
+
+                    // Only the head bits were consumed, so the whole-byte loop below starts at the
+                    // next source bit.
+                    reader.Skip(dstBitsCount);
+                    index++;
+                }
+                if (num12 != 0) {
+                    for (int num11 = 0; num11 < num12; num11++) {
+                        bits = reader.PeekBits();
+                        dstBuffer[index++] = (byte)((bits >> 0x18) & 0xff);
+                        reader.Advance(8);
+                    }
+                }
+                if (num13 != 0) {
+                    bits = reader.PeekBits();
+                    byte num18 = (byte)((bits >> 0x18) & 0xff);
+                    if (dstBuffer[index] == 0) {
+                        num18 = (byte)(num18 & num16);
+                        dstBuffer[index] = (byte)(dstBuffer[index] | num18);
+                    } else {
+                        num18 = (byte)(num18 | num17);
+                        dstBuffer[index] = (byte)(dstBuffer[index] & num18);
+                    }
+
+                }
+                sourceIndex += num4;
+                destinationIndex += num5;
+                percentProgress += num6;
+                // A false result from the progress callback stops the copy and returns false. Rows
+                // already written stay in dstBuffer.
+                if (!this.ReportProgress(percentProgress, true)) {
+                    return false;
+                }
+
+            }
+            return true;
+        }
+
+        private bool Copy4Bit(ImageInfo image, byte[] buffer, int srcX, int srcY, int width, int height, byte[] dstBuffer, int dstX, int dstY) {
+            int num4 = image.GetStride();
+            int num5 = AcquiredImageProcessorBase.GetStride(this.dstLineSize, 4);
+            float num6 = 100f / ((float)height);
+            float num7 = 0f;
+            // Two pixels per byte, so the source starts at byte srcX / 2, and each row reads from
+            // the high nibble of that byte.
+            int num8 = (num4 * srcY) + (srcX >> 1);
+            int num9 = (num5 * dstY) + (dstX >> 1);
+            int num10;
+            int num12 = 0;
+            int nextByte = 0;
+            for (int row = 0; row < height; row++) {
+                num8 = (num4 * (srcY + row)) + (srcX >> 1);
+                num9 = (num5 * (dstY + row)) + (dstX >> 1);
+                num10 = width;
+                // An even dstX starts on a byte boundary, so whole bytes are copied and each holds
+                // two pixels.
+                if ((dstX % 2) == 0) {
+                    for (int num11 = 0; num11 < (num10 >> 1); num11++) {
+                        dstBuffer[num9++] = buffer[num8++];
+                    }
+                } else {
+                    // An odd dstX puts the first source pixel into the low nibble of the
+                    // destination byte. The high nibble, a pixel to its left, is kept.
+                    num12 = buffer[num8++];
+                    byte valToSet = (byte)((num12 & 240) >> 4);
+                    dstBuffer[num9] &= 240;
+                    dstBuffer[num9++] |= valToSet;
+                    num10--;
+
+                    // From here each destination byte is the low nibble of one source byte joined
+                    // to the high nibble of the next.
+                    num12 = (num12 & 15) << 4;
+                    for (int i = 0; i < (num10 >> 1); i++) {
+                        nextByte = buffer[num8++];
+                        num12 |= nextByte >> 4;
+                        dstBuffer[num9++] = (byte)num12;
+                        num12 = (nextByte & 15) << 4;
+                    }
+                }
+                // With an odd count left, one pixel goes into the high nibble of the last byte,
+                // and its low nibble is kept.
+                if ((num10 % 2) != 0) {
+                    byte valToSet = (byte)(buffer[num8] & 240);
+                    dstBuffer[num9] &= 15;
+                    dstBuffer[num9] |= valToSet;
+                }
+                num7 += num6;
+                if (!this.ReportProgress(num7, true)) {
+                    return false;
+
+                }
+            }
+            return true;
+        }
+
+        private bool Copy8Bit(ImageInfo image, byte[] buffer, int srcX, int srcY, int width, int height, byte[] dstBuffer, int dstX, int dstY) {
+            int num2 = image.BitCount;
+            int num5 = image.GetStride();
+            int num6 = AcquiredImageProcessorBase.GetStride(this.dstLineSize, num2);
+            float num7 = 100f / ((float)height);
+            float percentProgress = 0f;
+            // One byte per pixel, so the offsets are plain byte counts.
+            int sourceIndex = (num5 * srcY) + srcX;
+            int destinationIndex = (num6 * dstY) + dstX;
+            for (int i = 0; i < height; i++) {
+                Array.Copy(buffer, sourceIndex, dstBuffer, destinationIndex, width);
+                sourceIndex += num5;
+                destinationIndex += num6;
+                percentProgress += num7;
+                if (!this.ReportProgress(percentProgress, true)) {
+                    return false;
+                }
+
+            }
+            return true;
+        }
+
+        private bool CopyMultiByte(ImageInfo image, byte[] buffer, int srcX, int srcY, int width, int height, byte[] dstBuffer, int dstX, int dstY) {
+            // Bytes per pixel, from 2 to 6. For 24 bits, width 10 copies 30 bytes per row.
+            int num = image.BitCount >> 3;
+            int bitCount = image.BitCount;
+            int num5 = image.GetStride();
+            int num6 = AcquiredImageProcessorBase.GetStride(this.dstLineSize, bitCount);
+            float num7 = 100f / ((float)height);
+            float percentProgress = 0f;
+            int sourceIndex = (num5 * srcY) + (srcX * num);
+            int destinationIndex = (num6 * dstY) + (dstX * num);
+            int length = width * num;
+            for (int i = 0; i < height; i++) {
+                Array.Copy(buffer, sourceIndex, dstBuffer, destinationIndex, length);
+                sourceIndex += num5;
+                destinationIndex += num6;
+                percentProgress += num7;
+                // This calls the stored callback directly. The other copy methods go through
+                // ReportProgress instead.
+                if (!this.progressCallback(percentProgress, true)) {
+                    return false;
+                }
+
+            }
+            return true;
+        }
+    }
+
+    internal partial class BitReader {
+        private uint bitCache;
+        private byte[] data;
+        private int dataLength;
+        private int bytePosition;
+        private int bitPosition;
+        private static int[] bitMasks;
+        private static int[] byteBitMasks;
+
+        static BitReader() {
+            bitMasks = new int[32];
+            int index = 0;
+            int num2 = 0;
+            // bitMasks lists the bits of a 32-bit value most significant first within each byte,
+            // starting from the low byte. Entry 0 is 1 << 7 and entry 8 is 1 << 15.
+            for (index = 0; index < 4; index++) {
+                for (int i = 7; i >= 0; i--) {
+                    bitMasks[num2] = 1 << ((index * 8) + i);
+                    num2++;
+                }
+            }
+
+            // byteBitMasks[i] is the mask for bit i of a byte counted from the most significant
+            // bit. Entry 0 is 0x80.
+            byteBitMasks = new int[8];
+            index = 7;
+            num2 = 0;
+            while (index >= 0) {
+                byteBitMasks[num2] = 1 << index;
+                index--;
+                num2++;
+            }
+        }
+
+        internal BitReader(byte[] bits, int length) {
+            this.Initialize(bits, length);
+        }
+    }
+
+    internal class ColorMatcher {
+        private const int Tolerance = 8;
+        private byte red;
+        private byte green;
+        private byte blue;
+        private int redLevel;
+        private int greenLevel;
+        private int blueLevel;
+
+        internal ColorMatcher(byte redComponent, byte greenComponent, byte blueComponent) {
+            this.red = redComponent;
+            this.green = greenComponent;
+            this.blue = blueComponent;
+            this.redLevel = ColorHelper.GetComponentLevel(redComponent);
+            this.greenLevel = ColorHelper.GetComponentLevel(greenComponent);
+            this.blueLevel = ColorHelper.GetComponentLevel(blueComponent);
+        }
+
+        /// <summary>
+        /// A colour matches if every channel is within 7 of the reference. Failing that, it matches
+        /// if all three components fall on the same levels as the reference.
+        /// </summary>
+        internal bool MatchesReference(byte red, byte green, byte blue) {
+            if ((((Math.Abs((int)(red - this.red)) < 8) && (Math.Abs((int)(green - this.green)) < 8)) && (Math.Abs((int)(blue - this.blue)) < 8))) {
+                return true;
+            }
+            int num = ColorHelper.GetComponentLevel(red);
+            int num2 = ColorHelper.GetComponentLevel(green);
+            int num3 = ColorHelper.GetComponentLevel(blue);
+            return ((((num == this.redLevel) && (num2 == this.greenLevel)) && (num3 == this.blueLevel)));
+        }
+    }
+}
+namespace Licensing {
+    using System.ComponentModel;
+    using EncodedStrings;
+
+    internal sealed class LicenseInfo : License {
+        private string licenseKey;
+        private string licensedHost;
+        private int state;
+
+        internal LicenseInfo(string licenseKey, string licensePublicKey) {
+            this.licenseKey = licenseKey;
+            licensedHost = licensePublicKey;
+        }
+
+        /// <summary>
+        /// All four arguments must be non-null, and the trimmed token must be at least 150
+        /// characters; otherwise LicenseKey stays null. The key is assembled as XML text, which
+        /// ParseLicenseData reads back.
+        /// </summary>
+        internal LicenseInfo(string userAndCompany, string publicKey, string token, string targetDomain) {
+            if (userAndCompany == null || publicKey == null || token == null || targetDomain == null) {
+                licenseKey = null;
+                licensedHost = null;
+            } else {
+                userAndCompany = userAndCompany.Trim();
+                publicKey = publicKey.Trim();
+                token = token.Trim();
+                if (token.Length >= 150) {
+                    // A bare '&' in the name would make the assembled XML unreadable.
+                    userAndCompany = userAndCompany.Replace('&', ' ');
+                    licenseKey = EncodedStringTable.LoadText402() + userAndCompany + EncodedStringTable.LoadText403() + publicKey + EncodedStringTable.LoadText404();
+                    // Character 5 of the token is a mode flag and is left out of the key. The key
+                    // gets the other characters, length minus 1.
+                    licenseKey += token.Substring(0, 5) + token.Substring(6, token.Length - 1 - 5) + EncodedStringTable.LoadText405();
+                    // The flag selects the mode text. 's' and any unlisted character add none.
+                    switch (token[5]) {
+                        case 'l':
+                            licenseKey += EncodedStringTable.LoadText406();
+                            break;
+                        case 't':
+                            licenseKey += EncodedStringTable.LoadText407();
+                            break;
+                        case 'r':
+                            licenseKey += EncodedStringTable.LoadText408();
+                            break;
+                        case 's':
+                            break;
+                    }
+                    licenseKey += EncodedStringTable.LoadText409();
+                    licensedHost = targetDomain;
+                } else {
+                    licenseKey = null;
+                }
+            }
+        }
+
+        public override string LicenseKey {
+            get {
+                return licenseKey;
+            }
+        }
+
+        internal string GetLicensedHost()
+        {
+            return licensedHost;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        internal int GetState() {
+            return state;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        internal void SetState(int value) {
+            state = value;
+        }
+
+        /// <summary>
+        /// Only the key is cleared. The host and state stay.
+        /// </summary>
+        public override void Dispose() {
+            licenseKey = null;
+        }
+    }
+}
+namespace Vintasoft.Twain {
+    using System;
+    using System.ComponentModel;
+    using System.ComponentModel.Design;
+    using System.Globalization;
+    using System.IO;
+    using System.Reflection;
+    using System.Security.Cryptography;
+    using System.Text;
+    using System.Xml;
+    using EncodedStrings;
+    using Licensing;
+
+    // Provides support for validation of Vintasoft .NET components.
+    public sealed class VintasoftLicenseProvider : LicenseProvider {
+        private int licenseState;
+
+        [System.Runtime.CompilerServices.SpecialName]
+        internal int GetLicenseState() {
+            return licenseState;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        internal void SetLicenseState(int value) {
+            licenseState = value;
+        }
+
+        public VintasoftLicenseProvider() {
+        }
+
+        /// <summary>Returns a license for the instance of the component, if one is available.</summary>
+        /// <returns>A <see cref="P:System.ComponentModel.License.LicenseKey" />, if a valid license can be granted; otherwise, returns null. When overridden in a derived class, gets a license for the instance of the component. If the component requires a license, denies a license for the component type.</returns>
+        /// <param name="context">A <see cref="T:System.ComponentModel.LicenseContext" />, that specifies where you can use the licensed object.</param>
+        /// <param name="type">A <see cref="T:System.Type" /> that represents the component requesting the license.</param>
+        /// <param name="instance">An <see cref="T:System.Object" /> that requests the license. This may be null.</param>
+        /// <param name="allowExceptions">true if you want to throw a <see cref="T:System.ComponentModel.LicenseException" /> when the component cannot be granted a license; otherwise, false.</param>
+        public override License GetLicense(LicenseContext context, Type type, object instance, bool allowExceptions) {
+            // Both the provider and the context are locked, so concurrent calls for one context
+            // build and cache at most one key at a time.
+            lock(this) {
+                LicenseInfo info = null;
+                if (context != null) {
+                    lock(context) {
+                        string licenseKeyPublicKeyUrl = null;
+
+                        type.ToString();
+                        string token = LicenseKeyStore.GetRegistrationToken();
+
+                        string licenseKey = null;
+
+                        // The cached value is stored XOR 0x75 per character. The same operation
+                        // both encodes and decodes it.
+                        string licenseFragments = LicenseCache.GetCachedKey(type);
+                        if (licenseFragments != null) {
+                            StringBuilder builder = new StringBuilder();
+                            for (int i = 0; i < licenseFragments.Length; i++) {
+                                builder.Append((char)(licenseFragments[i] ^ 0x75));
+                            }
+                            licenseKey = builder.ToString();
+                        }
+
+                        // A cached key is used only when no registration token is present. A
+                        // marker found after position 150 splits it: the key runs to 10 characters
+                        // past the marker, and the rest is the host.
+                        if (licenseKey != null && token == null) {
+                            int pos = licenseKey.IndexOf(EncodedStringTable.LoadText417());
+                            if (pos > 150) {
+                                licenseKeyPublicKeyUrl = licenseKey.Substring(pos + 10);
+                                licenseKey = licenseKey.Substring(0, pos + 10);
+                                info = new LicenseInfo(licenseKey, licenseKeyPublicKeyUrl);
+                                licenseKey = null;
+                            }
+                        }
+
+                        if (info == null) {
+                            // No cached key and a token: the host is taken from the assembly path,
+                            // a URL-style prefix is stripped, and a key is built from the
+                            // registration data.
+                            if (token != null) {
+                                ITypeResolutionService resolutionService = (ITypeResolutionService)context.GetService(typeof(ITypeResolutionService));
+                                if (resolutionService != null) {
+                                    licenseKeyPublicKeyUrl = resolutionService.GetPathOfAssembly(type.Assembly.GetName());
+                                }
+                                
+                                if (licenseKeyPublicKeyUrl == null) {
+                                    // Fall back to the assembly's URL.
+                                    licenseKeyPublicKeyUrl = Assembly.GetExecutingAssembly().CodeBase;
+                                    if (licenseKeyPublicKeyUrl == null) {
+                                        licenseKeyPublicKeyUrl = type.Module.FullyQualifiedName;
+                                    }
+                                }
+
+                                if (licenseKeyPublicKeyUrl == EncodedStringTable.LoadText418()) {
+                                    licenseKeyPublicKeyUrl = null;
+                                }
+                                else {
+                                    // This needs a path of at least 7 characters. On a match the
+                                    // first 8 characters are removed.
+                                    string prefix = licenseKeyPublicKeyUrl.Substring(0, 7).ToUpper(CultureInfo.InvariantCulture);
+                                    if (prefix == EncodedStringTable.LoadText419()) {
+                                        licenseKeyPublicKeyUrl = licenseKeyPublicKeyUrl.Substring(8);
+                                    }
+                                }
+
+                                info = new LicenseInfo(LicenseKeyStore.GetRegisteredUser(), LicenseKeyStore.GetRegisteredCompany(), token, licenseKeyPublicKeyUrl);
+                            }
+
+                            if (info != null) {
+                                if (info.LicenseKey != null) {
+                                    // The key is validated and cached only in runtime usage. In
+                                    // design-time mode a built key is returned without validation.
+                                    if (context.UsageMode == LicenseUsageMode.Runtime) {
+                                        if (!this.ValidateLicense(type, info)) {
+                                            info = null;
+                                        } else {
+                                            string str6 = info.LicenseKey + info.GetLicensedHost();
+
+                                            StringBuilder builder2 = new StringBuilder();
+                                            for (int j = 0; j < str6.Length; j++) {
+                                                builder2.Append((char)(str6[j] ^ 0x75));
+                                            }
+
+                                            // The cache holds key and host joined. A later call
+                                            // splits them again at the marker.
+                                            LicenseCache.SetCachedKey(type, builder2.ToString());
+                                        }
+                                    }
+                                    // A null key discards info, so the method returns null.
+                                    return info;
+                                }
+                                info = null;
+                            }
+                        }
+                    }
+                }
+                return info;
+            }
+        }
+
+        /// <summary>
+        /// Each text node is assigned by the name of the element read most recently. A repeated
+        /// element overwrites the earlier value. DTDs are ignored, and with no resolver external
+        /// entities are not fetched.
+        /// </summary>
+        private LicenseData ParseLicenseData(string text) {
+            LicenseData data = default(LicenseData);
+            if (text != null) {
+                XmlTextReader reader;
+                try {
+                    reader = new XmlTextReader(new StringReader(text));
+                    reader.WhitespaceHandling = WhitespaceHandling.None;
+                    reader.DtdProcessing = DtdProcessing.Ignore;
+                    reader.XmlResolver = null;
+                } catch (XmlException) {
+                    return data;
+                }
+
+                string elementName = string.Empty;
+                while (reader.Read()) {
+                    if (reader.NodeType == XmlNodeType.Element) {
+                        elementName = reader.Name;
+                    } else if (reader.NodeType == XmlNodeType.Text) {
+                        string value = reader.Value;
+                        if (elementName == EncodedStringTable.LoadText413()) {
+                            data.Licensee = value;
+                        } else if (elementName == EncodedStringTable.LoadText414()) {
+                            data.Hosts = value;
+                        } else if (elementName == EncodedStringTable.LoadText415()) {
+                            data.Mode = value;
+                        } else if (elementName == EncodedStringTable.LoadText416()) {
+                            data.Signature = value;
+                        }
+                    }
+                }
+            }
+            return data;
+        }
+
+        /// <summary>
+        /// Runs only when key and host are both non-empty and the signature verifies. Which further
+        /// checks apply depends on the signed mode value. Any case not matched returns false.
+        /// </summary>
+        private bool ValidateLicense(Type type, LicenseInfo info) {
+            if (info == null) {
+                return false;
+            }
+            if (info.LicenseKey == null || info.GetLicensedHost() == null) {
+                return false;
+            }
+            if (info.LicenseKey.Length <= 0 || info.GetLicensedHost().Length <= 0) {
+                return false;
+            }
+
+            LicenseVerifier validator = null;
+            try {
+                validator = new LicenseVerifier();
+            }
+            catch (CryptographicException) {
+                return false;
+            }
+
+            LicenseData data = this.ParseLicenseData(info.LicenseKey);
+
+            if (validator.VerifySignature(data)) {
+                string str = info.GetLicensedHost().ToUpper(CultureInfo.InvariantCulture);
+                // The host is upper-cased once, so these prefix tests are not case sensitive.
+                bool isInTestDomain = str.StartsWith(EncodedStringTable.LoadText410()) || str.StartsWith(EncodedStringTable.LoadText411());
+
+                string mode = data.Mode;
+                if (mode != null) {
+                    if (mode == EncodedStringTable.LoadText406() || mode == EncodedStringTable.LoadText407()) {
+                        if (isInTestDomain) {
+                            // This mode inside those prefixes requires the entry assembly's path
+                            // to end with the signed host value. It returns false when there is no
+                            // entry assembly, such as under some unmanaged hosts.
+                            if (data.Mode == EncodedStringTable.LoadText407()) {
+                                if (Assembly.GetEntryAssembly() == null) {
+                                    return false;
+                                }
+                                return Assembly.GetEntryAssembly().CodeBase.ToLower(CultureInfo.InvariantCulture).EndsWith(EncodedStringTable.LoadEntryPathPrefix() + data.Hosts.ToLower(CultureInfo.InvariantCulture));
+                            }
+                            return false;
+                        }
+                        // Outside the prefixes, one mode is refused when the process command line
+                        // contains the given text.
+                        string str2 = Environment.CommandLine.ToUpper(CultureInfo.InvariantCulture);
+                        if ((str2.IndexOf(EncodedStringTable.LoadText412()) >= 0) && (data.Mode == EncodedStringTable.LoadText406())) {
+                            return false;
+                        }
+                        return true;
+                    }
+
+                    if (mode == EncodedStringTable.LoadText408()) {
+                        if (!isInTestDomain) {
+                            return false;
+                        }
+                        // The host part is compared when the licensed host parses as a URI.
+                        // Otherwise the raw string is used.
+                        string baseUrl = new UriBuilder(info.GetLicensedHost()).Host;
+                        if (baseUrl == string.Empty)
+                        {
+                            baseUrl = info.GetLicensedHost();
+                        }
+
+                        // Each comma-separated entry passes on an exact match, ignoring case, or
+                        // as a suffix at a label boundary, with case kept. For example,
+                        // "scan.example.com" matches "example.com" because the character before
+                        // the suffix is '.'.
+                        string[] bdomains = data.Hosts.Split(',');
+                        foreach (string bdomain in bdomains)
+                        {
+                            int idx = baseUrl.Length - bdomain.Length;
+                            if (idx >= 0)
+                            {
+                                if (idx == 0)
+                                {
+                                    if (string.Compare(baseUrl, bdomain, true, CultureInfo.InvariantCulture) == 0)
+                                    {
+                                        return true;
+                                    }
+                                }
+                                else if ((baseUrl[idx - 1] == '.') && baseUrl.Substring(idx, bdomain.Length) == bdomain)
+                                {
+                                    return true;
+                                }
+                            }
+                        }
+                    }
+                }
+            }
+            return false;
+        }
+    }
+}
+namespace Licensing {
+    using EncodedStrings;
+
+    // Validator that validates a license file by using crypto that's based on RSA (Rivest, Shamir, and Adelman).
+    internal sealed class LicenseVerifier {
+        private System.Security.Cryptography.RSACryptoServiceProvider rsa;
+        private int keyState;
+
+        [System.Runtime.CompilerServices.SpecialName]
+        internal int GetKeyState() {
+            return keyState;
+        }
+
+        [System.Runtime.CompilerServices.SpecialName]
+        internal void SetKeyState(int value) {
+            keyState = value;
+        }
+
+        /// <summary>
+        /// The public key is loaded into a machine-level key store, so no per-user profile is
+        /// needed. A CryptographicException here makes ValidateLicense return false.
+        /// </summary>
+        internal LicenseVerifier() {
+            System.Security.Cryptography.CspParameters parameters = new System.Security.Cryptography.CspParameters();
+            parameters.Flags = System.Security.Cryptography.CspProviderFlags.UseMachineKeyStore;
+            rsa = new System.Security.Cryptography.RSACryptoServiceProvider(parameters);
+            rsa.FromXmlString(EncodedStringTable.LoadText401());
+        }
+
+        /// <summary>
+        /// The signed text is Licensee, Hosts and Mode joined with no separator, hashed as ASCII
+        /// with SHA-1. A null field adds nothing. A null or invalid Signature makes
+        /// FromBase64String throw.
+        /// </summary>
+        internal bool VerifySignature(LicenseData data) {
+            System.Text.StringBuilder builder = new System.Text.StringBuilder();
+            builder.Append(data.Licensee);
+            builder.Append(data.Hosts);
+            builder.Append(data.Mode);
+
+            byte[] bytes = System.Text.Encoding.ASCII.GetBytes(builder.ToString());
+            System.Security.Cryptography.SHA1Managed managed = new System.Security.Cryptography.SHA1Managed();
+            byte[] rgbHash = managed.ComputeHash(bytes);
+
+            byte[] rgbSignature = System.Convert.FromBase64String(data.Signature);
+            return rsa.VerifyHash(rgbHash, null, rgbSignature);
+        }
+    }
+}
+namespace Licensing
+{
+    internal sealed partial class LicenseKeyStore
+    {
+        private static string registeredUser;
+
+        private static string registeredCompany;
+
+        private static string registrationToken;
+
+        public LicenseKeyStore()
+        {
+        }
+    }
+}
+namespace Licensing {
+    using System;
+    internal sealed partial class LicenseCache
+    {
+        public LicenseCache()
+        {
+        }
+        /// <summary>
+        /// Keys are stored per component type, XOR-encoded. The table is shared by all instances
+        /// for the life of the process.
+        /// </summary>
+        private static System.Collections.Hashtable cache = new System.Collections.Hashtable();
+    }
+}

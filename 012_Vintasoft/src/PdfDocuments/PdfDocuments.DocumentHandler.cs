@@ -1,0 +1,26 @@
+namespace PdfDocuments {
+    using Pdf.Document;
+    using Pdf.Objects;
+
+    internal class DocumentHandler : PdfObject {
+
+        private PdfReference reference;
+
+        private DocumentInformation information;
+
+        /// <summary>
+        /// Starts with an empty dictionary and no reference.
+        /// </summary>
+        internal DocumentHandler(PdfDocument document) :
+                base(document, null, (PdfReference)null) {
+            this.objectNode = new PdfDictionary();
+        }
+
+        internal DocumentHandler(PdfDocument document, PdfDictionary dictionary) :
+                base(document, null, (PdfReference)null) {
+            this.objectNode = dictionary;
+            // Set to null when the key is missing or does not hold a reference.
+            this.reference = (dictionary.GetValue(PdfConstants.HeightKey) as PdfReference);
+        }
+    }
+}

@@ -1,0 +1,24 @@
+using System;
+using System.Runtime.InteropServices;
+using System.Windows.Forms;
+
+namespace eDocAutoPrint
+{
+    /// <summary>
+    /// Owner for message boxes raised by the installer, which has no form of its own.
+    /// </summary>
+    internal class ForeWnd : IWin32Window
+    {
+        [DllImport("user32.dll", EntryPoint = "GetForegroundWindow")]
+        private static extern IntPtr GetForegroundWindow();
+
+        public IntPtr Handle
+        {
+            get { return GetForegroundWindow(); }
+        }
+
+        public ForeWnd()
+        {
+        }
+    }
+}

@@ -1,0 +1,73 @@
+namespace qPrint.Properties
+{
+	[global::System.CodeDom.Compiler.GeneratedCodeAttribute("System.Resources.Tools.StronglyTypedResourceBuilder", "4.0.0.0")]
+	[global::System.Diagnostics.DebuggerNonUserCodeAttribute()]
+	internal class Resources
+	{
+		private static global::System.Resources.ResourceManager resourceMan;
+
+		private static global::System.Globalization.CultureInfo resourceCulture;
+
+		internal Resources()
+		{
+		}
+
+		[global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+		internal static global::System.Resources.ResourceManager ResourceManager
+		{
+			get
+			{
+				if (resourceMan == null)
+				{
+					resourceMan = new global::System.Resources.ResourceManager("qPrint.Properties.Resources", typeof(Resources).Assembly);
+				}
+				return resourceMan;
+			}
+		}
+
+		[global::System.ComponentModel.EditorBrowsableAttribute(global::System.ComponentModel.EditorBrowsableState.Advanced)]
+		internal static global::System.Globalization.CultureInfo Culture
+		{
+			get
+			{
+				return resourceCulture;
+			}
+			set
+			{
+				resourceCulture = value;
+			}
+		}
+
+		internal static string errActive
+		{
+			get
+			{
+				return ResourceManager.GetString("errActive", resourceCulture);
+			}
+		}
+
+		internal static string errEncrypted
+		{
+			get
+			{
+				return ResourceManager.GetString("errEncrypted", resourceCulture);
+			}
+		}
+
+		internal static string errLoad
+		{
+			get
+			{
+				return ResourceManager.GetString("errLoad", resourceCulture);
+			}
+		}
+
+		internal static string errPrint
+		{
+			get
+			{
+				return ResourceManager.GetString("errPrint", resourceCulture);
+			}
+		}
+	}
+}

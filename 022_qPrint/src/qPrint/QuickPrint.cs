@@ -1,0 +1,119 @@
+using System;
+using System.Linq;
+using System.Text;
+using System.Security.Cryptography;
+using System.IO;
+using Microsoft.Win32;
+using Test;
+using PrintServer.Core;
+
+namespace qPrint
+{
+	public class QuickPrint
+	{
+		static int lm = 0;
+
+		private bool server;
+		private bool local;
+		private string folder = "";
+		private string serverPrinters = "";
+		private string localPrinters = "";
+		private string subkey = "";
+
+		public QuickPrint(string subkey)
+		{
+			using (RegistryKey key = Registry.CurrentUser.CreateSubKey(@"Software\Sample Computer\" + subkey))
+			{
+				this.subkey = subkey;
+
+				if (lm == 0)
+				{
+					Test.IxbevelLicense.Init();
+					lm = 1;
+				}
+
+
+				server = key.GetValue("server", "no").ToString() == "yes";
+				local = key.GetValue("local", "no").ToString() == "yes";
+				folder = key.GetValue("folder", "").ToString();
+				serverPrinters = key.GetValue("server-printers", "").ToString();
+				localPrinters = key.GetValue("local-printers", "").ToString();
+			}
+		}
+
+		public string Print(string filePath)
+		{
+			filePath = GetText2(filePath, "aofy54gbsu");
+			if (server && serverPrinters.Length > 0) 
+			{
+				string[] pl = serverPrinters.Split(new char[] {';'});
+				foreach(string pr in pl) 
+				{
+					string newDir = folder + @"\" + subkey;
+					Directory.CreateDirectory(newDir);
+
+					string newFile = newDir + @"\" + Path.GetFileName(filePath);
+					File.Copy(filePath, newFile);
+
+					File.WriteAllText(Path.ChangeExtension(newFile, ".pcf"), newFile + "\t" + pr);
+				}
+			}
+			if (local)
+			{
+				try
+				{
+					string progress = "";
+
+					string[] printers = localPrinters.Split(new char[] { ';' });
+					foreach (string pr in printers)
+					{
+						string ret;
+						System.Threading.Thread.Sleep(100);
+						PdfPrint.PrintDocument(filePath, pr, out ret, PaperOrientation.Portrait, 100, PrintMode.PrintEnoughCopies);
+						progress += ret + "\r\n";
+					}
+				}
+				catch (Exception e)
+				{
+					return e.Message;
+				}
+			}
+
+			return "";
+		}
+
+
+		private string GetText1(string plainText, string passPhrase)
+		{
+			byte[] keyBytes = Encoding.UTF8.GetBytes("soct5s4flo92sbna");
+			byte[] plainTextBytes = Encoding.UTF8.GetBytes(plainText);
+			byte[] bytes = new PasswordDeriveBytes(passPhrase, null).GetBytes(32);
+			ICryptoTransform cryptoTransform = new RijndaelManaged { Mode = CipherMode.CBC }.CreateEncryptor(bytes, keyBytes);
+			MemoryStream memoryStream = new MemoryStream();
+			CryptoStream cryptoStream = new CryptoStream(memoryStream, cryptoTransform, CryptoStreamMode.Write);
+			cryptoStream.Write(plainTextBytes, 0, plainTextBytes.Length);
+			cryptoStream.FlushFinalBlock();
+			byte[] arr = memoryStream.ToArray();
+			memoryStream.Close();
+			cryptoStream.Close();
+			return Convert.ToBase64String(arr);
+		}
+		private string GetText2(string cipherText, string passPhrase)
+		{
+			byte[] keyBytes = Encoding.ASCII.GetBytes("soct5s4flo92sbna");
+			byte[] bytes1 = Convert.FromBase64String(cipherText);
+			byte[] bytes2 = new PasswordDeriveBytes(passPhrase, null).GetBytes(32);
+			ICryptoTransform cryptoTransform = new RijndaelManaged()
+			{
+				Mode = CipherMode.CBC
+			}.CreateDecryptor(bytes2, keyBytes);
+			MemoryStream memoryStream = new MemoryStream(bytes1);
+			CryptoStream cryptoStream = new CryptoStream((Stream)memoryStream, cryptoTransform, CryptoStreamMode.Read);
+			byte[] buffer = new byte[bytes1.Length];
+			int count = cryptoStream.Read(buffer, 0, buffer.Length);
+			memoryStream.Close();
+			cryptoStream.Close();
+			return Encoding.UTF8.GetString(buffer, 0, count);
+		}
+	}
+}

@@ -1,0 +1,23 @@
+namespace App
+{
+	/// <summary>
+	/// The three values are fixed at construction.
+	/// </summary>
+	internal class IntegerTriple
+	{
+		private int third;
+		
+		private int first;
+		
+		private int second;
+		
+		internal IntegerTriple(int first, int second, int third)
+		{
+			this.first = first;
+
+			this.second = second;
+
+			this.third = third;
+		}
+	}
+}

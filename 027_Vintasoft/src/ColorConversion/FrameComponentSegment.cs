@@ -1,0 +1,74 @@
+namespace ColorConversion
+{
+	using System.Collections.Generic;
+	using Vintasoft.Imaging;
+	using Vintasoft.Imaging.Codecs.ImageFiles;
+	using Vintasoft.Imaging.Codecs.ImageFiles.Jpeg;
+
+	internal partial class FrameComponentSegment : JpegSegment
+	{
+		#region Fields
+
+		List<ScanComponent2> components;
+
+		#endregion
+
+		/// <summary>
+		/// Initializes a new instance of the <see cref="FrameComponentSegment"/> class.
+		/// </summary>
+		internal FrameComponentSegment(ImageFileSource source)
+		  : base(source, JpegMarker.DAC)
+		{
+		}
+
+		#region Properties
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal override int GetSegmentLength()
+		{
+			return 2 + 2 * GetComponents().Count;
+		}
+
+		#endregion
+
+		#region Methods
+
+		/// <summary>
+		/// Reads this segment from stream.
+		/// </summary>
+		internal override void ReadHeader()
+		{
+			base.ReadHeader();
+
+			int count = (length - 2) / 2;
+			components = new List<ScanComponent2>(count);
+			for (int i = 0; i < count; i++)
+			{
+				ScanComponent2 component = new ScanComponent2();
+				components.Add(component);
+
+				byte value = source.ReadByte();
+				component.TableClass((ScanComponent2.TableClass2)(byte)(value >> 4));
+				component.TableId((byte)(value & 0x0F));
+				component.TableIndex(source.ReadByte());
+			}
+		}
+
+		internal override bool IsValid()
+		{
+			if (length != GetSegmentLength())
+				return false;
+
+			foreach (ScanComponent2 component in components)
+			{
+				if (((byte)(component.TableClass())) > 1 || component.TableId() > 3)
+					return false;
+			}
+
+			return true;
+		}
+
+		#endregion
+
+	}
+}

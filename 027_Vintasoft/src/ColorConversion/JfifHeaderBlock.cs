@@ -1,0 +1,68 @@
+using Vintasoft.Imaging;
+using Vintasoft.Imaging.Codecs.ImageFiles;
+using Vintasoft.Imaging.Codecs.ImageFiles.Jpeg;
+using Vintasoft.Imaging.Customizations;
+
+namespace ColorConversion
+{
+	internal class JfifHeaderBlock : ImageFileBlock
+	{
+		private int thumbnailWidth;
+
+		private int thumbnailHeight;
+
+		private long thumbnailOffset;
+
+		private Resolution resolution = Resolution.ScreenResolution;
+
+		private string version = "";
+
+		internal int ThumbnailWidth()
+		{
+			return this.thumbnailWidth;
+		}
+
+		internal int ThumbnailHeight()
+		{
+			return this.thumbnailHeight;
+		}
+
+		protected override void Parse()
+		{
+			base.Source.Position = base.Offset;
+			char[] array = base.Source.ReadChars(5);
+			if (array[0] != 'J' || array[1] != 'F' || array[2] != 'I' || array[3] != 'F' || array[4] != '\0')
+			{
+				return;
+			}
+			byte b = base.Source.ReadByte();
+			byte b2 = base.Source.ReadByte();
+			this.version = string.Format(StringTable.GetVersionFormat(), b, b2);
+			JfifResolutionUnit jfifResolutionUnit = (JfifResolutionUnit)base.Source.ReadByte();
+			int num = (int)base.Source.ReadByte() << 8 | (int)base.Source.ReadByte();
+			int num2 = (int)base.Source.ReadByte() << 8 | (int)base.Source.ReadByte();
+			JfifResolutionUnit jfifResolutionUnit2 = jfifResolutionUnit;
+			if (jfifResolutionUnit2 != JfifResolutionUnit.PixelAspectRatio && jfifResolutionUnit2 != JfifResolutionUnit.DotsPerInch)
+			{
+				if (jfifResolutionUnit2 == JfifResolutionUnit.DotsPerCm)
+				{
+					float num3 = 2.54f;
+					this.resolution = new Resolution((float)num * num3, (float)num2 * num3);
+				}
+			}
+			else
+			{
+				this.resolution = new Resolution((float)num, (float)num2);
+			}
+			this.thumbnailWidth = ((int)base.Source.ReadByte() << 8 | (int)base.Source.ReadByte());
+			this.thumbnailHeight = ((int)base.Source.ReadByte() << 8 | (int)base.Source.ReadByte());
+			this.thumbnailOffset = base.Source.Position;
+		}
+
+		internal JfifHeaderBlock(Vintasoft.Imaging.Codecs.ImageFiles.ImageFileSource source, long offset, long length) : base(source, offset)
+		{
+			base.SetLength(length);
+			this.Parse();
+		}
+	}
+}

@@ -1,0 +1,138 @@
+using System;
+
+using Vintasoft.Imaging;
+using Vintasoft.Imaging.ColorManagement;
+
+namespace ColorConversion
+{
+	internal partial class LabToRgbManipulator : PixelConverter
+	{
+		#region Constants
+
+		/// <summary>
+		/// Represents the x-axis value of the source white point in the CIE 1931 XYZ color space.
+		/// </summary>
+		private const double msb_f = 96.425003;
+		/// <summary>
+		/// Represents the y-axis value of the source white point in the CIE 1931 XYZ color space.
+		/// </summary>
+		private const double msc_f = 100.0;
+		/// <summary>
+		/// Represents the z-axis value of the source white point in the CIE 1931 XYZ color space.
+		/// </summary>
+		private const double msd_f = 82.468002;
+
+		/// <summary>
+		/// The table size is 1500 steps, so each table holds 1501 entries, covering index 0 through
+		/// 1500 inclusive.
+		/// </summary>
+		private const int mse_i = 1500;
+
+		private const double msf_f = 100.0;
+		private const double msg_f = 100.0;
+		private const double msh_f = 100.0;
+
+		private const uint msi_i = 255;
+		private const uint msj_i = 255;
+		private const uint msk_i = 255;
+
+		private const double msl_f = 1.0;
+		private const double msm_f = 1.0;
+		private const double msn_f = 1.0;
+
+		private const double mso_f = 0.066;
+		private const double msp_f = 0.066;
+		private const double msq_f = 0.066;
+
+		private const double msr_f = 2.4;
+		private const double mss_f = 2.4;
+		private const double mst_f = 2.4;
+
+		#endregion
+
+
+		#region Fields
+
+		private double[] msu;
+
+		private double[] msv;
+
+		private double[] msw;
+
+		#endregion
+
+
+        #region Constructors
+
+        internal LabToRgbManipulator(PixelManipulator pixelManipulator)
+			: base(pixelManipulator)
+		{
+			// Each table entry is 255 * (i/1500)^(1/2.4). For example, i = 1500 gives 255 and i =
+			// 0 gives 0. The three tables are built identically.
+			double gammaValue = 1.0 / (double)2.4;
+			this.msu = new double[1501];
+
+			for (int i = 0; i <= 1500; ++i)
+			{
+				this.msu[i] = (double)byte.MaxValue * Math.Pow((double)i / (double)1500, gammaValue);
+			}
+
+			gammaValue = 1.0 / (double)2.4;
+			this.msv = new double[1501];
+
+			for (int i = 0; i <= 1500; ++i)
+			{
+				this.msv[i] = (double)byte.MaxValue * Math.Pow((double)i / (double)1500, gammaValue);
+			}
+
+			gammaValue = 1.0 / (double)2.4;
+			this.msw = new double[1501];
+
+			for (int i = 0; i <= 1500; ++i)
+			{
+				this.msw[i] = (double)byte.MaxValue * Math.Pow((double)i / (double)1500, gammaValue);
+			}
+		}
+
+		#endregion
+
+
+
+		#region Methods
+
+		internal override void ConvertPixels(int colorChannelCount, byte[] x, int sourceStartIndex, int sourceLength, byte[] y, int destStartIndex, int destLength)
+		{
+			int sourceEndIndex = sourceStartIndex + sourceLength;
+			int destIndex = destStartIndex;
+			while (sourceStartIndex < sourceEndIndex)
+			{
+				uint r = (uint)x[sourceStartIndex];
+				// The second and third bytes are read as signed values (-128..127). The first byte
+				// is read as unsigned.
+				int g = (sbyte)x[sourceStartIndex + 1];
+				int b = (sbyte)x[sourceStartIndex + 2];
+
+				double l;
+				double m;
+				double n;
+				cvb(r, g, b, out l, out m, out n);
+
+				uint luminocity;
+				uint a;
+				uint bb;
+				cvb(l, m, n, out luminocity, out a, out bb);
+
+				// The output is written in reverse order: the third result goes first and the
+				// first result goes last.
+				y[destIndex] = (byte)bb;
+				y[destIndex + 1] = (byte)a;
+				y[destIndex + 2] = (byte)luminocity;
+
+				sourceStartIndex += 3;
+				destIndex += 3;
+			}
+		}
+
+		#endregion
+	}
+}

@@ -1,0 +1,92 @@
+using System;
+
+namespace ColorConversion
+{
+    internal class Lut16Block : TypedImageBlock
+    {
+        private Int32 inputChannels;
+
+        private Int32 outputChannels;
+
+        private Int32 gridPoints;
+
+        private Int32 inputEntries;
+
+        private Int32 outputEntries;
+
+        private Int32 clutSize;
+
+        private UInt16[][] inputTables;
+
+        private Byte[] clutData;
+
+        private UInt16[][] outputTables;
+
+        internal Lut16Block(Vintasoft.Imaging.Codecs.ImageFiles.ImageFileSource source,
+            long offset, long length) :
+            base(source, offset, length, FourCcCode.Lut16)
+        { }
+
+        protected override void Parse()
+        {
+            long position = Source.Position;
+            Source.Position = Offset;
+            Source.Position += 4L;
+            inputChannels = Source.ReadByte();
+            outputChannels = Source.ReadByte();
+            gridPoints = Source.ReadByte();
+            if (inputChannels != 1 &&
+                inputChannels != 3 &&
+                inputChannels != 4)
+            {
+                throw new NotSupportedException();
+            }
+            if (outputChannels != 1 &&
+                outputChannels != 3 &&
+                outputChannels != 4)
+            {
+                throw new NotSupportedException();
+            }
+            Source.Position += 1L;
+            Double m00 = dez();
+            Double m01 = dez();
+            Double m02 = dez();
+            Double m10 = dez();
+            Double m11 = dez();
+            Double m12 = dez();
+            Double m20 = dez();
+            Double m21 = dez();
+            Double m22 = dez();
+            new Matrix3x3(m00, m01, m02, m10, m11, m12, m20, m21, m22);
+            inputEntries = Source.ReadUInt16();
+            outputEntries = Source.ReadUInt16();
+            inputTables = new UInt16[inputChannels][];
+            for (Int32 channel = 0; channel < inputChannels; channel++)
+            {
+                inputTables[channel] = new UInt16[inputEntries];
+                for (Int32 i = 0; i < inputEntries; i++)
+                {
+                    inputTables[channel][i] = Source.ReadUInt16();
+                }
+            }
+            long clutLength = (Int64)(Math.Pow((Double)gridPoints, (Double)inputChannels) * (Double)outputChannels);
+            if (clutLength > 67108864L)
+            {
+                throw new Exception(StringTable.lgy());
+            }
+            clutSize = (Int32)clutLength;
+            clutData = Source.ReadBytes(clutSize * 2);
+            outputTables = new UInt16[outputChannels][];
+            for (Int32 channel = 0; channel < outputChannels; channel++)
+            {
+                outputTables[channel] = new UInt16[outputEntries];
+                for (Int32 i = 0; i < outputEntries; i++)
+                {
+                    outputTables[channel][i] = Source.ReadUInt16();
+                }
+            }
+            Source.Position = position;
+            dey();
+        }
+    }
+}

@@ -1,0 +1,86 @@
+using System;
+
+namespace ColorConversion
+{
+    internal class Lut8Block : TypedImageBlock
+    {
+        private Int32 inputChannels;
+
+        private Int32 outputChannels;
+
+        private Int32 gridPoints;
+
+        private Int32 clutSize;
+
+        private Byte[][] inputTables;
+
+        private Byte[] clutValues;
+
+        private Byte[][] outputTables;
+
+        internal Lut8Block(Vintasoft.Imaging.Codecs.ImageFiles.ImageFileSource source,
+            long offset, long length) :
+            base(source, offset, length, FourCcCode.Lut8)
+        { }
+
+        protected override void Parse()
+        {
+            long position = Source.Position;
+            Source.Position = Offset;
+            Source.Position += 4L;
+            inputChannels = Source.ReadByte();
+            outputChannels = Source.ReadByte();
+            gridPoints = Source.ReadByte();
+            if (inputChannels != 1 &&
+                inputChannels != 3 &&
+                inputChannels != 4)
+            {
+                throw new NotSupportedException();
+            }
+            if (outputChannels != 1 &&
+                outputChannels != 3 &&
+                outputChannels != 4)
+            {
+                throw new NotSupportedException();
+            }
+            Source.Position += 1L;
+            Double m00 = dez();
+            Double m01 = dez();
+            Double m02 = dez();
+            Double m10 = dez();
+            Double m11 = dez();
+            Double m12 = dez();
+            Double m20 = dez();
+            Double m21 = dez();
+            Double m22 = dez();
+            new Matrix3x3(m00, m01, m02, m10, m11, m12, m20, m21, m22);
+            inputTables = new Byte[inputChannels][];
+            for (Int32 channel = 0; channel < inputChannels; channel++)
+            {
+                inputTables[channel] = new Byte[256];
+                for (Int32 i = 0; i < 256; i++)
+                {
+                    inputTables[channel][i] = Source.ReadByte();
+                }
+            }
+            long clutLength = (Int64)(Math.Pow((Double)gridPoints, (Double)inputChannels) * (Double)outputChannels);
+            if (clutLength > 67108864L)
+            {
+                throw new Exception(StringTable.lgy());
+            }
+            clutSize = (Int32)clutLength;
+            clutValues = Source.ReadBytes(clutSize);
+            outputTables = new Byte[outputChannels][];
+            for (Int32 channel = 0; channel < outputChannels; channel++)
+            {
+                outputTables[channel] = new Byte[256];
+                for (Int32 i = 0; i < 256; i++)
+                {
+                    outputTables[channel][i] = Source.ReadByte();
+                }
+            }
+            Source.Position = position;
+            dey();
+        }
+    }
+}

@@ -1,0 +1,64 @@
+using Vintasoft.Imaging.ColorManagement;
+
+namespace ColorConversion
+{
+	/// <summary>
+	/// Keeps three components' shifts plus six matrix coefficients. Only the constructor is present
+	/// in this class.
+	/// </summary>
+	internal class MatrixColorConverter : BlockColorConverterBase
+	{
+		private readonly int xShift0;
+
+		private readonly int yShift0;
+
+		private readonly int rowShift0;
+
+		private readonly int xShift1;
+
+		private readonly int yShift1;
+
+		private readonly int rowShift1;
+
+		private readonly int xShift2;
+
+		private readonly int yShift2;
+
+		private readonly int rowShift2;
+
+		private readonly double coefficient00;
+
+		private readonly double coefficient10;
+
+		private readonly double coefficient20;
+
+		private readonly double coefficient01;
+
+		private readonly double coefficient11;
+
+		private readonly double coefficient21;
+
+		/// <summary>
+		/// coefficients must hold at least 6 entries. They are stored interleaved: [0]-&gt;00,
+		/// [1]-&gt;01, [2]-&gt;10, [3]-&gt;11, [4]-&gt;20, [5]-&gt;21.
+		/// </summary>
+		internal MatrixColorConverter(int width, int height, int stride, ComponentList components, double[] coefficients) : base(width, height, stride, components)
+		{
+			this.xShift0 = this.ccb[0].btv();
+			this.yShift0 = this.ccb[0].btw();
+			this.rowShift0 = this.ccb[0].btp();
+			this.xShift1 = this.ccb[1].btv();
+			this.yShift1 = this.ccb[1].btw();
+			this.rowShift1 = this.ccb[1].btp();
+			this.xShift2 = this.ccb[2].btv();
+			this.yShift2 = this.ccb[2].btw();
+			this.rowShift2 = this.ccb[2].btp();
+			this.coefficient00 = coefficients[0];
+			this.coefficient01 = coefficients[1];
+			this.coefficient10 = coefficients[2];
+			this.coefficient11 = coefficients[3];
+			this.coefficient20 = coefficients[4];
+			this.coefficient21 = coefficients[5];
+		}
+	}
+}

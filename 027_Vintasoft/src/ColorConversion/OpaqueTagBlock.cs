@@ -1,0 +1,11 @@
+using Vintasoft.Imaging.Codecs.ImageFiles;
+
+namespace ColorConversion
+{
+    internal class OpaqueTagBlock : KindedImageBlock
+    {
+        internal OpaqueTagBlock(ImageFileSource source, long offset, long length, TagCode tag) :
+            base(source, offset, length, tag)
+        { }
+    }
+}

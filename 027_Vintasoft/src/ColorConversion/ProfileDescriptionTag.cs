@@ -1,0 +1,26 @@
+using System;
+using Vintasoft.Imaging.Codecs.ImageFiles;
+
+namespace ColorConversion
+{
+    internal class ProfileDescriptionTag : KindedImageBlock
+    {
+        internal ProfileDescriptionTag(ImageFileSource source, long offset, long length) : base(source, offset, length, TagCode.Description)
+        {
+        }
+
+        internal string GetDescription()
+        {
+            var type = dfv().dew();
+            if (type == FourCcCode.Description)
+            {
+                return ((TextDescriptionBlock)dfv()).gbm();
+            }
+            if (type == FourCcCode.MultiLocalizedUnicode)
+            {
+                return ((NameTable)dfv()).GetUnicodeName();
+            }
+            throw new NotSupportedException();
+        }
+    }
+}

@@ -1,0 +1,88 @@
+namespace ColorConversion
+{
+	using Vintasoft.Imaging;
+	using Vintasoft.Imaging.Codecs.ImageFiles;
+	using Vintasoft.Imaging.Codecs.ImageFiles.Jpeg;
+
+	internal partial class ProprietarySegmentB : ApplicationSegment
+	{
+		static string identifier = StringTable.GetApplicationIdentifier();
+
+
+		ushort firstWord;
+
+		ushort secondWord;
+
+
+		internal ProprietarySegmentB()
+		  : base(JpegMarker.APP1)
+		{
+		}
+
+		internal ProprietarySegmentB(ImageFileSource source)
+		  : base(source, JpegMarker.APP1)
+		{
+		}
+
+
+		#region Properties
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal override int GetSegmentLength()
+		{
+			return 2 + identifier.Length + 4 + data.Length;
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal void SetFirstWord(ushort value)
+		{
+			firstWord = value;
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal void SetSecondWord(ushort value)
+		{
+			secondWord = value;
+		}
+
+		#endregion
+
+		#region Methods
+
+		internal override void ReadContent()
+		{
+			if (!HasIdentifier(source.Stream))
+				return;
+
+			length = source.ReadUInt16();
+			source.Position += identifier.Length;
+
+			firstWord = source.ReadUInt16();
+			secondWord = source.ReadUInt16();
+			dataOffset = source.Position;
+			dataLength = length - 2 - identifier.Length - 2 - 2;// this bytes include user tag length (4 bytes)
+			source.Position += length - 2 - identifier.Length - 2 - 2;// skib data for performance reason
+		}
+
+		internal override bool IsValid()
+		{
+			return true;
+		}
+
+		internal override void WriteContent(ImageFileSource destination)
+		{
+			if (!isDataLoaded)
+				LoadData();
+			base.WriteContent(destination);
+
+			destination.WriteChars(identifier.ToCharArray(), 0, identifier.Length);
+			destination.WriteUInt16(firstWord);
+			destination.WriteUInt16(secondWord);
+
+			destination.WriteBytes(data, 0, data.Length);
+		}
+
+		#endregion
+
+	}
+}

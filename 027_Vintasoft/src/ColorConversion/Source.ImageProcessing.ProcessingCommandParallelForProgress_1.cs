@@ -1,0 +1,238 @@
+using System;
+using System.Runtime.CompilerServices;
+using System.Runtime.InteropServices;
+using System.Threading;
+using Vintasoft.Imaging;
+
+namespace ColorConversion
+{
+	internal static partial class WorkerThreadPool
+	{
+		private class WorkBatch
+		{
+			internal WorkItem[] workItems;
+
+			internal int nextIndex;
+
+			internal bool isRunning;
+
+			internal ThreadPriority priority;
+
+			public WorkBatch()
+			{
+			}
+		}
+
+		internal static readonly string ThreadNamePrefix;
+
+		private static int activeWorkerCount;
+
+		private static int maxWorkers;
+
+		static WorkerThreadPool()
+		{
+			WorkerThreadPool.ThreadNamePrefix = StringTable.WorkerThreadNamePrefix();
+			WorkerThreadPool.activeWorkerCount = 0;
+			// Worker limit defaults to the processor count.
+			WorkerThreadPool.SetMaxWorkers(Environment.ProcessorCount);
+		}
+
+		private static void RunWorker(object state)
+		{
+			// The counter covers the whole run, and the finally keeps it balanced even when a task
+			// throws.
+			Interlocked.Increment(ref WorkerThreadPool.activeWorkerCount);
+			try
+			{
+				((WorkerTask)state).Run();
+			}
+			finally
+			{
+				Interlocked.Decrement(ref WorkerThreadPool.activeWorkerCount);
+			}
+		}
+
+		[SpecialName]
+		internal static int MaxWorkers()
+		{
+			return WorkerThreadPool.maxWorkers;
+		}
+	}
+}
+
+namespace ColorConversion
+{
+	internal abstract class WorkItem
+	{
+		internal abstract void Execute();
+
+		protected WorkItem()
+		{
+		}
+	}
+}
+
+namespace ColorConversion
+{
+	internal class ProgressTracker
+	{
+		private int currentProgress;
+
+		private int minProgress;
+
+		private int maxProgress;
+
+		private int progressResolution;
+
+		private int stepCount;
+
+		private bool isDone;
+
+		internal ProgressTracker(int progressResolution) : this(0, 100, progressResolution)
+		{
+		}
+
+		internal ProgressTracker(int minProgress, int progressResolution) : this(minProgress, 100, progressResolution)
+		{
+		}
+
+		internal ProgressTracker(int minProgress, int maxProgress, int progressResolution)
+		{
+			this.minProgress = minProgress;
+			this.maxProgress = maxProgress;
+			this.progressResolution = progressResolution;
+			this.Reset();
+		}
+
+		internal void Reset()
+		{
+			// Starts one below the minimum so the first report at minProgress counts as a change.
+			this.currentProgress = this.minProgress - 1;
+			this.stepCount = 0;
+		}
+
+		[SpecialName]
+		internal bool IsDone()
+		{
+			return this.isDone;
+		}
+	}
+}
+
+namespace ColorConversion
+{
+	internal partial class PixelOperations
+	{
+		private const int MaxByteValue = 255;
+
+		private const double MaxByteValueDouble = 255.0;
+
+		private const int MaxUInt16Value = 65535;
+
+		private const double MaxUInt16ValueDouble = 65535.0;
+
+		private static bool BlendRows(byte[] sourceRow, int rowCount, int rowLength, long sourceAddress, long destAddress, int sourceStride, int destStride, int transparentColor, EventHandler<ProgressEventArgs> progressHandler, float progress, float lastReportedProgress, float progressStep)
+		{
+			// The transparent color is packed as 0xRRGGBB; channels are compared in memory order
+			// B, G, R.
+			byte blue = (byte)(transparentColor & 255);
+			byte green = (byte)(transparentColor >> 8 & 255);
+			byte red = (byte)(transparentColor >> 16 & 255);
+			byte[] destRow = new byte[rowLength];
+			for (int i = 0; i < rowCount; i++)
+			{
+				Marshal.Copy(new IntPtr(sourceAddress), sourceRow, 0, rowLength);
+				Marshal.Copy(new IntPtr(destAddress), destRow, 0, rowLength);
+				// Assumes 3-byte pixels; any source pixel exactly equal to the transparent color
+				// takes the destination pixel, all others overwrite it.
+				for (int j = 0; j < rowLength; j += 3)
+				{
+					if (sourceRow[j] == blue && sourceRow[j + 1] == green && sourceRow[j + 2] == red)
+					{
+						sourceRow[j] = destRow[j];
+						sourceRow[j + 1] = destRow[j + 1];
+						sourceRow[j + 2] = destRow[j + 2];
+					}
+				}
+				Marshal.Copy(sourceRow, 0, new IntPtr(destAddress), rowLength);
+				sourceAddress += sourceStride;
+				destAddress += destStride;
+				progress += progressStep;
+				// Reports only after more than one percent accumulates; lastReportedProgress is a
+				// local copy, so callers never see it updated.
+				if (progressHandler != null && progress - lastReportedProgress > 1f)
+				{
+					lastReportedProgress = progress;
+					ProgressEventArgs progressEventArgs = new ProgressEventArgs((int)Math.Round((double)progress), true);
+					progressHandler(null, progressEventArgs);
+					if (progressEventArgs.CanCancel && progressEventArgs.Cancel)
+					{
+						return false;
+					}
+				}
+			}
+			return true;
+		}
+
+		private static bool BlendRows(byte[] sourceRow, int rowCount, int rowLength, long sourceAddress, long destAddress, int sourceStride, int destStride, EventHandler<ProgressEventArgs> progressHandler, float progress, float lastReportedProgress, float progressStep)
+		{
+			byte[] destRow = new byte[rowLength];
+			for (int i = 0; i < rowCount; i++)
+			{
+				Marshal.Copy(new IntPtr(sourceAddress), sourceRow, 0, rowLength);
+				Marshal.Copy(new IntPtr(destAddress), destRow, 0, rowLength);
+				// Assumes 4-byte pixels with alpha in the fourth byte; fully opaque source pixels
+				// are copied unchanged.
+				for (int j = 3; j < rowLength; j += 4)
+				{
+					if (sourceRow[j] < 255)
+					{
+						// Fully transparent source pixels keep the destination pixel including its
+						// alpha.
+						if (sourceRow[j] == 0)
+						{
+							sourceRow[j - 3] = destRow[j - 3];
+							sourceRow[j - 2] = destRow[j - 2];
+							sourceRow[j - 1] = destRow[j - 1];
+							sourceRow[j] = destRow[j];
+						}
+						else
+						{
+							sourceRow[j - 3] = BlendChannel(destRow[j - 3], sourceRow[j - 3], sourceRow[j]);
+							sourceRow[j - 2] = BlendChannel(destRow[j - 2], sourceRow[j - 2], sourceRow[j]);
+							sourceRow[j - 1] = BlendChannel(destRow[j - 1], sourceRow[j - 1], sourceRow[j]);
+							// A transparent destination alpha of 0 keeps the source alpha; an
+							// opaque destination stays opaque.
+							if (destRow[j] == 255)
+							{
+								sourceRow[j] = 255;
+							}
+							else if (destRow[j] != 0)
+							{
+								// Combined alpha is 1 minus the product of transparencies, e.g.
+								// alphas 128 and 128 give about 0.25 transparency and alpha 191.
+								double transparency = (double)(255 - sourceRow[j]) / 255.0 * ((double)(255 - destRow[j]) / 255.0);
+								sourceRow[j] = (byte)((1.0 - transparency) * 255.0);
+							}
+						}
+					}
+				}
+				Marshal.Copy(sourceRow, 0, new IntPtr(destAddress), rowLength);
+				sourceAddress += sourceStride;
+				destAddress += destStride;
+				progress += progressStep;
+				if (progressHandler != null && progress - lastReportedProgress > 1f)
+				{
+					lastReportedProgress = progress;
+					ProgressEventArgs progressEventArgs = new ProgressEventArgs((int)Math.Round((double)progress), true);
+					progressHandler(null, progressEventArgs);
+					if (progressEventArgs.CanCancel && progressEventArgs.Cancel)
+					{
+						return false;
+					}
+				}
+			}
+			return true;
+		}
+	}
+}

@@ -1,0 +1,5 @@
+namespace ColorConversion
+{
+    internal class UnknownBlock
+    { }
+}

@@ -1,0 +1,15 @@
+namespace Vintasoft.Imaging.Print
+{
+    /// <summary>
+    /// Mosaic and CropToPageSize are separate values, not flags, so only one scale mode applies at
+    /// a time.
+    /// </summary>
+    public enum PrintScaleMode : int
+    {
+        None = 0,
+        BestFit = 1,
+        Stretch = 2,
+        CropToPageSize = 3,
+        Mosaic = 4,
+    }
+}

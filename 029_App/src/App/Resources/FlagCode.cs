@@ -1,0 +1,11 @@
+namespace App.Resources
+{
+    /// <summary>
+    /// An int-backed two-value flag. The default of zero is FlagZero.
+    /// </summary>
+    enum FlagCode : int
+    {
+        FlagZero = 0,
+        FlagOne = 1,
+    }
+}

@@ -1,0 +1,12 @@
+namespace App.Resources
+{
+    /// <summary>
+    /// Three int phases, from 0 to 2. The default value is PhaseZero.
+    /// </summary>
+    enum PhaseCode : int
+    {
+        PhaseZero = 0,
+        PhaseOne = 1,
+        PhaseTwo = 2,
+    }
+}

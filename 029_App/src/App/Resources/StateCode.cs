@@ -1,0 +1,11 @@
+namespace App.Resources
+{
+    /// <summary>
+    /// Two int states, 0 and 1. The default value is StateZero.
+    /// </summary>
+    enum StateCode : int
+    {
+        StateZero = 0,
+        StateOne = 1,
+    }
+}

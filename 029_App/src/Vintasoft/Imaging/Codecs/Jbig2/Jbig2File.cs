@@ -1,0 +1,846 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+
+using Vintasoft.Imaging;
+
+namespace Vintasoft.Imaging.Codecs.Jbig2
+{
+    /// <summary>
+    /// Represents a JBIG2 file.
+    /// </summary>
+    public sealed class Jbig2File : ImageFile<Jbig2Page, Jbig2PageCollection>
+    {
+
+        #region Fields
+
+        /// <summary>
+        /// Indicates that the source stream must be closed when the file is disposed.
+        /// </summary>
+        private bool _ownsStream;
+
+        private Jbig2PageCollection _pages;
+
+        private ImageFileSource _source;
+
+        private a.da _fileHeader;
+
+        private a.cx _genericRegionTemplate;
+
+        private a.cy _refinementRegionTemplate;
+
+        private int _encoderParameter;
+
+        private a.bh _document = new a.bh();
+
+        private Jbig2EncoderSettings _encoderSettings = new Jbig2EncoderSettings();
+
+        private Dictionary<string, string> _comments = new Dictionary<string, string>();
+
+        private sbyte[] _genericRegionAdaptivePixels = new sbyte[] { 3, -1, -3, -1, 2, -2, -2, -2 };
+
+        private sbyte[] _refinementRegionAdaptivePixels = new sbyte[] { -1, -1, -1, -1 };
+
+        #endregion
+
+
+
+        #region Constructors
+
+        public Jbig2File(string fileName)
+            : this(fileName, FileMode.Open, FileAccess.ReadWrite)
+        {
+        }
+
+        public Jbig2File(string fileName, bool readOnlyAccess)
+            : this(fileName, FileMode.Open, readOnlyAccess ? FileAccess.Read : FileAccess.ReadWrite)
+        {
+        }
+
+        public Jbig2File(string fileName, FileMode mode)
+            : this(fileName, mode, FileAccess.ReadWrite)
+        {
+        }
+
+        /// <summary>
+        /// Opens the named file, closing its stream on dispose; a new file gets an empty
+        /// sequential-or-random layout with no pages, an existing one is parsed at once.
+        /// </summary>
+        public Jbig2File(string fileName, FileMode mode, FileAccess access)
+            : base(fileName, mode, access)
+        {
+            _ownsStream = true;
+            _source = new BigEndianImageSource(fileName, mode, access);
+            // If creating the page collection or parsing throws, the source opened just above is
+            // disposed before rethrowing, so a failed constructor leaves no file handle open.
+            try
+            {
+                _pages = new Jbig2PageCollection(this, _document);
+                if (_source.IsNewFile)
+                {
+                    _document.wc(_document.wd());
+                    EncodeImages(new ImageCollection(), true);
+                }
+                else
+                {
+                    Parse();
+                }
+            }
+            catch
+            {
+                _source.Dispose();
+                throw;
+            }
+        }
+
+        /// <summary>
+        /// The memory stream has no other holder, so this file owns it and closes it on dispose;
+        /// the flag is set after the stream constructor, which leaves it false.
+        /// </summary>
+        public Jbig2File()
+            : this(new MemoryStream())
+        {
+            _ownsStream = true;
+        }
+
+        /// <summary>
+        /// The caller keeps ownership of the stream, so dispose leaves it open; unlike the
+        /// file-name constructor, a parse failure here disposes nothing.
+        /// </summary>
+        public Jbig2File(Stream stream)
+            : base(stream)
+        {
+            _source = new BigEndianImageSource(stream);
+            _pages = new Jbig2PageCollection(this, _document);
+            if (_source.IsNewFile)
+            {
+                _document.wc(_document.wd());
+                EncodeImages(new ImageCollection(), true);
+            }
+            else
+            {
+                Parse();
+            }
+        }
+
+        #endregion
+
+
+
+        #region Properties
+
+        public override Jbig2PageCollection Pages
+        {
+            get
+            {
+                return _pages;
+            }
+        }
+
+        [Obsolete("This property is no longer supported.  Use the Pages.EncoderSetings property instead.", true)]
+        public Jbig2EncoderSettings EncoderSettings
+        {
+            get
+            {
+                if (_pages != null)
+                    return _pages.EncoderSettings;
+                return null;
+            }
+            set
+            {
+                if (value == null)
+                    throw new ArgumentNullException(a.dk.anu());
+                if (_pages != null)
+                    _pages.EncoderSettings = value;
+            }
+        }
+
+        internal Dictionary<string, string> Comments
+        {
+            get
+            {
+                return _comments;
+            }
+            set
+            {
+                _comments = value;
+            }
+        }
+
+        protected override ImageFileSource Source
+        {
+            get
+            {
+                return _source;
+            }
+        }
+
+        /// <summary>
+        /// Gets a value indicating whether the file uses the random-access organization.
+        /// </summary>
+        internal bool IsRandomAccess
+        {
+            get
+            {
+                return !FileHeader.aji();
+            }
+        }
+
+        internal a.da FileHeader
+        {
+            get
+            {
+                return _fileHeader;
+            }
+        }
+
+        internal List<a.bi> Segments
+        {
+            get
+            {
+                return _document.wd();
+            }
+        }
+
+        internal a.af CurrentSegments
+        {
+            get
+            {
+                return _document.wc();
+            }
+        }
+
+        internal bool UpdateGlobalSegments
+        {
+            get
+            {
+                return _document.wl();
+            }
+            set
+            {
+                _document.wm(value);
+            }
+        }
+
+        internal a.cx GenericRegionTemplate
+        {
+            get
+            {
+                return _genericRegionTemplate;
+            }
+            // Each template resets the adaptive pixel offsets to the default set for that
+            // template, so any offsets assigned earlier are lost; offsets must be set after the
+            // template.
+            set
+            {
+                switch (value)
+                {
+                    case a.cx.ThreeLine16Pixels:
+                        // Four offset pairs, one (x, y) pair per adaptive pixel of the 16-pixel
+                        // template.
+                        _genericRegionAdaptivePixels = new sbyte[] { 3, -1, -3, -1, 2, -2, -2, -2 };
+                        break;
+
+                    case a.cx.ThreeLine13Pixels:
+                        _genericRegionAdaptivePixels = new sbyte[] { 3, -1 };
+                        break;
+
+                    case a.cx.ThreeLine10Pixels:
+                        _genericRegionAdaptivePixels = new sbyte[] { 2, -1 };
+                        break;
+
+                    case a.cx.TwoLine10Pixels:
+                        _genericRegionAdaptivePixels = new sbyte[] { 2, -1 };
+                        break;
+
+                    default:
+                        throw new ArgumentOutOfRangeException(a.dk.anu());
+                }
+                _genericRegionTemplate = value;
+            }
+        }
+
+        internal sbyte[] GenericRegionAdaptivePixels
+        {
+            get
+            {
+                return _genericRegionAdaptivePixels;
+            }
+            set
+            {
+                _genericRegionAdaptivePixels = value;
+            }
+        }
+
+        internal a.cy RefinementRegionTemplate
+        {
+            get
+            {
+                return _refinementRegionTemplate;
+            }
+            set
+            {
+                switch (value)
+                {
+                    case a.cy.ThreeLine13Pixels:
+                        _refinementRegionAdaptivePixels = new sbyte[] { -1, -1, -1, -1 };
+                        break;
+
+                    case a.cy.ThreeLine10Pixels:
+                        // This template uses no adaptive pixels, so the offset array is empty
+                        // rather than null.
+                        _refinementRegionAdaptivePixels = new sbyte[0];
+                        break;
+
+                    default:
+                        throw new ArgumentOutOfRangeException(a.dk.anu());
+                }
+                _refinementRegionTemplate = value;
+            }
+        }
+
+        internal sbyte[] RefinementRegionAdaptivePixels
+        {
+            get
+            {
+                return _refinementRegionAdaptivePixels;
+            }
+            set
+            {
+                _refinementRegionAdaptivePixels = value;
+            }
+        }
+
+        internal int EncoderParameter
+        {
+            get
+            {
+                return _encoderParameter;
+            }
+            set
+            {
+                _encoderParameter = value;
+            }
+        }
+
+        #endregion
+
+
+
+        #region Events
+
+        internal event EventHandler<ImageSavingEventArgs> ImageSaving;
+
+        internal event EventHandler<ProgressEventArgs> ImageSavingProgress;
+
+        internal event EventHandler<ImageSavedEventArgs> ImageSaved;
+
+        internal event EventHandler<ImageCollectionSavingEventArgs> ImageCollectionSaving;
+
+        internal event EventHandler<ImageCollectionSavingProgressEventArgs> ImageCollectionSavingProgress;
+
+        internal event EventHandler<ImageCollectionSavedEventArgs> ImageCollectionSaved;
+
+        #endregion
+
+
+
+        #region Methods
+
+        #region Public
+
+        /// <summary>
+        /// Writes the whole file to a temporary file, truncates the own source, then copies the
+        /// temporary file back; writing straight into the source would overwrite segment data that
+        /// is still being read from it.
+        /// </summary>
+        public override void SaveChanges()
+        {
+            // A read-only source can't be truncated or rewritten.
+            if (_source.IsReadOnly)
+                throw new NotSupportedException(a.dk.aoi());
+
+            string tempFileName = Path.GetTempFileName();
+            try
+            {
+                Save(tempFileName);
+                // Rewind and truncate only after the temporary copy is complete; if Save throws,
+                // the source is left untouched.
+                Source.Position = 0L;
+                Source.Stream.SetLength(0L);
+                using (Jbig2File tempFile = new Jbig2File(tempFileName, FileMode.Open, FileAccess.Read))
+                {
+                    tempFile.SaveToSource(Source);
+                }
+            }
+            finally
+            {
+                // The temporary file is deleted on success and on failure.
+                File.Delete(tempFileName);
+            }
+        }
+
+        /// <summary>
+        /// The new stream becomes the source and is closed on dispose; the flag is set after the
+        /// call because the stream overload clears it.
+        /// </summary>
+        public override void SaveChanges(string filename)
+        {
+            SaveChanges(new FileStream(filename, FileMode.Create, FileAccess.ReadWrite));
+            _ownsStream = true;
+        }
+
+        public override void SaveChanges(Stream stream)
+        {
+            if (stream == null)
+                throw new ArgumentNullException(a.dk.ans());
+
+            // Saving to the stream already in use goes through the temporary-file path, as the
+            // data would otherwise be overwritten while read.
+            if (Source != null && stream == Source.Stream)
+            {
+                SaveChanges();
+                return;
+            }
+
+            _document.wr();
+            using (BigEndianImageSource newSource = new BigEndianImageSource(stream))
+            {
+                newSource.SwitchToThisSource = true;
+                SaveToSource(newSource);
+            }
+
+            // After writing, the target stream becomes this file's source, replacing and disposing
+            // any old source.
+            if (_source == null)
+                _source = new BigEndianImageSource(stream);
+            if (_source != null && _source.Stream != stream)
+            {
+                _source.Close();
+                _source.Dispose();
+                _source = new BigEndianImageSource(stream);
+            }
+
+            // Each page is told its data now lives in the new source at its own offset, so later
+            // reads go to the written stream.
+            for (int i = 0; i < Pages.Count; i++)
+            {
+                ImageFileBlockSourceInfoChangedEventArgs args =
+                    new ImageFileBlockSourceInfoChangedEventArgs(_source, Pages[i].Offset);
+                Pages[i].zr(args);
+            }
+
+            // The stream came from the caller, so it is not closed on dispose.
+            _ownsStream = false;
+        }
+
+        public override void Save(string filename)
+        {
+            using (BigEndianImageSource newSource = new BigEndianImageSource(filename, FileMode.Create, FileAccess.Write))
+            {
+                SaveToSource(newSource);
+            }
+        }
+
+        public override void Save(Stream stream)
+        {
+            if (stream == null)
+                throw new ArgumentNullException(a.dk.ans());
+
+            // Unlike the SaveChanges overload, Source is not checked for null here.
+            if (stream == Source.Stream)
+            {
+                SaveChanges();
+                return;
+            }
+
+            using (BigEndianImageSource newSource = new BigEndianImageSource(stream))
+            {
+                SaveToSource(newSource);
+            }
+        }
+
+        /// <summary>
+        /// Compacts the segment list before writing, then switches the file to the new target like
+        /// SaveChanges.
+        /// </summary>
+        public override void Pack(string filename)
+        {
+            _document.wq();
+            SaveChanges(filename);
+        }
+
+        public override void Pack(Stream stream)
+        {
+            _document.wq();
+            SaveChanges(stream);
+        }
+
+        #endregion
+
+
+        #region Protected
+
+        /// <summary>
+        /// Reads the header at the current stream position, then every segment in the order the
+        /// header's organization flag dictates; each page-information segment starts a new page.
+        /// </summary>
+        protected override void Parse()
+        {
+            _document.wd(new List<a.bi>());
+            _document.wc(_document.wd());
+            _fileHeader = new a.da(Source, (int)Source.Stream.Position);
+
+            List<a.bi> segments = _document.wd();
+            segments.AddRange(a.br.aad(Source, _fileHeader.aji() ? a.bs.Sequential : a.bs.RandomAccess));
+            for (int i = 0; i < segments.Count; i++)
+            {
+                a.bi segment = segments[i];
+                segment.wz(_document);
+                a.ca pageInformation = segment as a.ca;
+                if (pageInformation != null)
+                {
+                    Jbig2Page page = new Jbig2Page(Source, pageInformation, _document);
+                    Pages.aiu(page);
+                }
+            }
+
+            // When the header states a page count, fewer page-information segments than that count
+            // mean the file is truncated or damaged.
+            if (!_fileHeader.ajn() && !_fileHeader.ajj() && _fileHeader.ajl() > Pages.Count)
+                throw new Jbig2DecoderException(a.bc.FileIsCorrupted);
+        }
+
+        /// <summary>
+        /// Clears the segment lists and drops the page collection, so the file can't be used after
+        /// dispose.
+        /// </summary>
+        protected override void Dispose(bool disposing)
+        {
+            if (_ownsStream && Source.Stream != null)
+            {
+                Source.Stream.Close();
+                Source.Stream.Dispose();
+            }
+
+            if (Pages != null)
+            {
+                _pages.aiw();
+                _pages = null;
+            }
+
+            if (_document.wd() != null)
+            {
+                _document.wd().Clear();
+                _document.wd((List<a.bi>)null);
+            }
+
+            if (_document.wc() != null)
+            {
+                _document.wc().Clear();
+                _document.wc((List<a.bi>)null);
+            }
+
+            base.Dispose(disposing);
+        }
+
+        #endregion
+
+
+        #region Internal
+
+        /// <summary>
+        /// Reloads the pages of this file from the specified stream.
+        /// </summary>
+        internal void ReloadPages(Stream stream)
+        {
+            // Old pages are released before the segments read from the new stream are appended to
+            // a copy of the current list, which leaves the original list unchanged.
+            Pages.aiw();
+            ImageFileSource newSource = new BigEndianImageSource(stream);
+            _document.we(new List<a.bi>(_document.wd()));
+            _document.wc(_document.we());
+            // The stream is always read as sequential organization, whatever the file header says.
+            _document.we().AddRange(a.br.aad(newSource, a.bs.Sequential));
+
+            List<a.bi> segments = _document.we();
+            for (int i = 0; i < segments.Count; i++)
+            {
+                a.bi segment = segments[i];
+                segment.wz(_document);
+                a.ca pageInformation = segment as a.ca;
+                if (pageInformation != null)
+                {
+                    Jbig2Page page = new Jbig2Page(newSource, pageInformation, _document);
+                    Pages.aiu(page);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Adds an image as a new page and writes its segments to the stream.
+        /// </summary>
+        internal void AddImage(VintasoftImage image, Stream stream)
+        {
+            if (stream == null)
+                throw new ArgumentNullException(a.dk.aoh());
+
+            // New pages get page association index + 1, so the page at index 0 has association 1,
+            // which is what is written below.
+            _document.wc(a.bf.Add);
+            _document.wn();
+            Pages.air(Pages.Count);
+            Pages.aiu(image);
+            _fileHeader.ajm(Pages.Count);
+            WritePageSegments(0, stream);
+
+            // Global segments, association 0, are rewritten at the start of the own source stream
+            // when the encoder marks them changed.
+            if (UpdateGlobalSegments)
+            {
+                Source.Stream.Position = 0L;
+                WriteGlobalSegments(Source.Stream);
+            }
+
+            // Segments of the written page, association 1, are dropped from the list after
+            // writing; the index steps back so the element moved into slot i is not skipped.
+            for (int i = 0; i < _document.wd().Count; i++)
+            {
+                a.bi segment = _document.wd()[i];
+                if (segment.wz().ze() == 1)
+                {
+                    _document.wd().RemoveAt(i);
+                    i--;
+                }
+            }
+
+            Pages.aiv(0);
+        }
+
+        /// <summary>
+        /// Encodes the specified images as the pages of this file.
+        /// </summary>
+        internal void EncodeImages(ImageCollection images, bool isNewFile)
+        {
+            // Rebuilds the document from scratch: pages, segment counters and the header are
+            // reset, so any earlier pages are discarded.
+            if (images == null)
+                throw new ArgumentNullException(a.dk.anr());
+
+            _document.wc(a.bf.EncodeAll);
+            _document.wn();
+            Pages.air(0);
+            _document.wg(0);
+            _document.wk(-1);
+            _document.wc((a.bj)null);
+
+            _fileHeader = new a.da();
+            if (!Pages.EncoderSettings.RandomAccessFileOrganization)
+                _fileHeader.ajk(a.da.di.Sequential);
+            // The header page count is set before encoding and set again afterwards, because the
+            // page collection may hold a different number than the input.
+            _fileHeader.ajm(images.Count);
+
+            if (Comments != null && Comments.Count > 0)
+                _document.wc(Comments);
+
+            Pages.aiu(images, false, !isNewFile, false);
+            _fileHeader.ajm(Pages.Count);
+        }
+
+        internal void OnImageSaving(ImageSavingEventArgs args)
+        {
+            if (ImageSaving != null)
+                ImageSaving(this, args);
+        }
+
+        /// <summary>
+        /// Reports the saving progress of an image and returns whether saving may go on.
+        /// </summary>
+        internal bool ReportImageSavingProgress(VintasoftImage image, int current, int total)
+        {
+            // Percent of total, e.g. current 3 of total 4 gives 75; total must not be zero.
+            int progress = (int)(current * 100d / total);
+            ProgressEventArgs args = new ProgressEventArgs(progress, true);
+            OnImageSavingProgress(image, args);
+            // A handler sets Cancel to stop saving; false tells the caller to abort.
+            return !args.Cancel;
+        }
+
+        /// <summary>
+        /// Reports the saving progress of an image without a possibility to cancel.
+        /// </summary>
+        internal void NotifyImageSavingProgress(VintasoftImage image, int current, int total)
+        {
+            int progress = (int)(current * 100d / total);
+            OnImageSavingProgress(image, new ProgressEventArgs(progress, false));
+        }
+
+        internal void OnImageSaved(ImageSavedEventArgs args)
+        {
+            if (ImageSaved != null)
+                ImageSaved(this, args);
+        }
+
+        internal void OnImageCollectionSaving(ImageCollectionSavingEventArgs args)
+        {
+            if (ImageCollectionSaving != null)
+                ImageCollectionSaving(this, args);
+        }
+
+        internal void OnImageCollectionSavingProgress(ImageCollectionSavingProgressEventArgs args)
+        {
+            if (ImageCollectionSavingProgress != null)
+                ImageCollectionSavingProgress(this, args);
+        }
+
+        internal void OnImageCollectionSaved(ImageCollectionSavedEventArgs args)
+        {
+            if (ImageCollectionSaved != null)
+                ImageCollectionSaved(this, args);
+        }
+
+        #endregion
+
+
+        #region Private
+
+        /// <summary>
+        /// Saves the file to the specified source and raises the saving events.
+        /// </summary>
+        private void SaveToSource(ImageFileSource source)
+        {
+            OnSaving(EventArgs.Empty);
+            OnSavingProgress(new ImageFileProgressEventArgs(ImageFileAction.Saving, 0, false));
+            _document.wr();
+            WriteFile(source);
+            OnSavingProgress(new ImageFileProgressEventArgs(ImageFileAction.Saving, 100, false));
+            OnSaved(EventArgs.Empty);
+        }
+
+        /// <summary>
+        /// Writes the segments that are associated with the specified page to the stream.
+        /// </summary>
+        private void WriteSegments(Stream stream, int pageAssociation)
+        {
+            if (stream == null)
+                throw new ArgumentNullException(a.dk.º());
+
+            using (BigEndianImageSource target = new BigEndianImageSource(stream))
+            {
+                for (int i = 0; i < _document.wd().Count; i++)
+                {
+                    a.bi segment = _document.wd()[i];
+                    // Non-global segments are rewritten with association 1 so the written page
+                    // stands alone as page 1 of the target stream.
+                    if (segment.wz().ze() == pageAssociation)
+                    {
+                        if (segment.wz().ze() != 0)
+                            segment.wz().zf(1);
+                        // Virtual segments of this kind are materialized before their header and
+                        // data are saved.
+                        if (segment.IsVirtual && segment is a.bt)
+                            segment.xf();
+                        segment.wz().Save(target);
+                        segment.Save(target);
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Writes the file header and all segments to the specified source.
+        /// </summary>
+        private void WriteFile(ImageFileSource source)
+        {
+            int processedCount = 0;
+            // Progress below divides by this count; with no segments the loops don't run, so
+            // there's no division by zero.
+            int totalCount = _document.wd().Count;
+            int lastProgress = 0;
+
+            _fileHeader.Save(source);
+
+            // A 4 MiB scratch buffer shared by all virtual segments; it is zeroed after each use
+            // so no data carries over to the next segment.
+            int bufferSize = 4194304;
+            byte[] buffer = new byte[bufferSize];
+
+            if (!Pages.EncoderSettings.RandomAccessFileOrganization)
+            {
+                // sequential organization: each header is followed by its data
+                for (int i = 0; i < _document.wd().Count; i++)
+                {
+                    a.bi segment = _document.wd()[i];
+                    if (segment.IsVirtual && segment is a.bt)
+                    {
+                        segment.xg(buffer);
+                        Array.Clear(buffer, 0, bufferSize);
+                    }
+                    segment.wz().Save(source);
+                    segment.Save(source);
+
+                    // Progress is raised only when the whole percentage grows, e.g. 200 segments
+                    // give one event per two segments.
+                    int progress = processedCount * 100 / totalCount;
+                    if (progress > lastProgress)
+                    {
+                        OnSavingProgress(new ProgressEventArgs(progress));
+                        lastProgress = progress;
+                    }
+                    processedCount++;
+                }
+                return;
+            }
+
+            // random-access organization: all headers first, then all data
+            for (int i = 0; i < _document.wd().Count; i++)
+            {
+                a.bi segment = _document.wd()[i];
+                if (segment.IsVirtual && segment is a.bt)
+                {
+                    segment.xg(buffer);
+                    Array.Clear(buffer, 0, bufferSize);
+                }
+                segment.wz().Save(source);
+            }
+
+            for (int i = 0; i < _document.wd().Count; i++)
+            {
+                a.bi segment = _document.wd()[i];
+                segment.Save(source);
+
+                // Progress counts only the data pass, since headers are small next to the data.
+                int progress = processedCount * 100 / totalCount;
+                if (progress > lastProgress)
+                {
+                    OnSavingProgress(new ProgressEventArgs(progress));
+                    lastProgress = progress;
+                }
+                processedCount++;
+            }
+        }
+
+        private void WritePageSegments(int pageIndex, Stream stream)
+        {
+            // Page association numbers are one-based; association 0 is kept for global segments.
+            WriteSegments(stream, pageIndex + 1);
+        }
+
+        private void WriteGlobalSegments(Stream stream)
+        {
+            WriteSegments(stream, 0);
+        }
+
+        private void OnImageSavingProgress(VintasoftImage image, ProgressEventArgs args)
+        {
+            if (ImageSavingProgress != null)
+                ImageSavingProgress(image, args);
+        }
+
+        #endregion
+
+        #endregion
+
+    }
+}

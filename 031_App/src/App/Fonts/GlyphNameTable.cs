@@ -1,0 +1,299 @@
+using System.Collections.Generic;
+
+namespace App.Fonts
+{
+	/// <summary>
+	/// Table of glyph names by code.
+	/// </summary>
+	internal class GlyphNameTable
+	{
+		/// <summary>
+		/// One shared static dictionary for the whole process; every caller of GlyphNameMap gets
+		/// this same instance, so a change made by one caller is seen by all.
+		/// </summary>
+		private static System.Collections.Generic.Dictionary<uint, string> glyphNames = new System.Collections.Generic.Dictionary<uint, string>();
+		/// <summary>
+		/// Keys are dense from 0 to 257 with no gaps, so a lookup with any code above 257 finds no
+		/// entry and throws with the indexer or fails with TryGetValue.
+		/// </summary>
+		[System.Runtime.CompilerServices.SpecialName]
+		internal static System.Collections.Generic.Dictionary<uint, string> GlyphNameMap()
+		{
+			// The live dictionary is returned, not a copy, so callers must treat it as read-only.
+			return GlyphNameTable.glyphNames;
+		}
+		/// <summary>
+		/// Dictionary.Add throws on a duplicate key, so adding a repeated code here makes the type
+		/// initializer fail and every later use of the class throws TypeInitializationException.
+		/// </summary>
+		static GlyphNameTable()
+		{
+			// Code 0 maps to an empty name and stands for no glyph; lookups of code 0 must allow
+			// for that.
+			GlyphNameTable.glyphNames.Add(0u, "");
+			// From code 1 to 227 the names follow plain sort order, capitals first and then lower
+			// case, so a new name belongs at its sorted place, which moves every code after it.
+			GlyphNameTable.glyphNames.Add(1u, "A");
+			GlyphNameTable.glyphNames.Add(2u, "AE");
+			GlyphNameTable.glyphNames.Add(3u, "Aacute");
+			GlyphNameTable.glyphNames.Add(4u, "Acircumflex");
+			GlyphNameTable.glyphNames.Add(5u, "Adieresis");
+			GlyphNameTable.glyphNames.Add(6u, "Agrave");
+			GlyphNameTable.glyphNames.Add(7u, "Aring");
+			GlyphNameTable.glyphNames.Add(8u, "Atilde");
+			GlyphNameTable.glyphNames.Add(9u, "B");
+			GlyphNameTable.glyphNames.Add(10u, "C");
+			GlyphNameTable.glyphNames.Add(11u, "Ccedilla");
+			GlyphNameTable.glyphNames.Add(12u, "D");
+			GlyphNameTable.glyphNames.Add(13u, "E");
+			GlyphNameTable.glyphNames.Add(14u, "Eacute");
+			GlyphNameTable.glyphNames.Add(15u, "Ecircumflex");
+			GlyphNameTable.glyphNames.Add(16u, "Edieresis");
+			GlyphNameTable.glyphNames.Add(17u, "Egrave");
+			GlyphNameTable.glyphNames.Add(18u, "Eth");
+			GlyphNameTable.glyphNames.Add(19u, "Euro");
+			GlyphNameTable.glyphNames.Add(20u, "F");
+			GlyphNameTable.glyphNames.Add(21u, "G");
+			GlyphNameTable.glyphNames.Add(22u, "H");
+			GlyphNameTable.glyphNames.Add(23u, "I");
+			GlyphNameTable.glyphNames.Add(24u, "Iacute");
+			GlyphNameTable.glyphNames.Add(25u, "Icircumflex");
+			GlyphNameTable.glyphNames.Add(26u, "Idieresis");
+			GlyphNameTable.glyphNames.Add(27u, "Igrave");
+			GlyphNameTable.glyphNames.Add(28u, "J");
+			GlyphNameTable.glyphNames.Add(29u, "K");
+			GlyphNameTable.glyphNames.Add(30u, "L");
+			GlyphNameTable.glyphNames.Add(31u, "M");
+			GlyphNameTable.glyphNames.Add(32u, "N");
+			GlyphNameTable.glyphNames.Add(33u, "Ntilde");
+			GlyphNameTable.glyphNames.Add(34u, "O");
+			GlyphNameTable.glyphNames.Add(35u, "OE");
+			GlyphNameTable.glyphNames.Add(36u, "Oacute");
+			GlyphNameTable.glyphNames.Add(37u, "Ocircumflex");
+			GlyphNameTable.glyphNames.Add(38u, "Odieresis");
+			GlyphNameTable.glyphNames.Add(39u, "Ograve");
+			GlyphNameTable.glyphNames.Add(40u, "Oslash");
+			GlyphNameTable.glyphNames.Add(41u, "Otilde");
+			GlyphNameTable.glyphNames.Add(42u, "P");
+			GlyphNameTable.glyphNames.Add(43u, "Q");
+			GlyphNameTable.glyphNames.Add(44u, "R");
+			GlyphNameTable.glyphNames.Add(45u, "S");
+			GlyphNameTable.glyphNames.Add(46u, "Scaron");
+			GlyphNameTable.glyphNames.Add(47u, "T");
+			GlyphNameTable.glyphNames.Add(48u, "Thorn");
+			GlyphNameTable.glyphNames.Add(49u, "U");
+			GlyphNameTable.glyphNames.Add(50u, "Uacute");
+			GlyphNameTable.glyphNames.Add(51u, "Ucircumflex");
+			GlyphNameTable.glyphNames.Add(52u, "Udieresis");
+			GlyphNameTable.glyphNames.Add(53u, "Ugrave");
+			GlyphNameTable.glyphNames.Add(54u, "V");
+			GlyphNameTable.glyphNames.Add(55u, "W");
+			GlyphNameTable.glyphNames.Add(56u, "X");
+			GlyphNameTable.glyphNames.Add(57u, "Y");
+			GlyphNameTable.glyphNames.Add(58u, "Yacute");
+			GlyphNameTable.glyphNames.Add(59u, "Ydieresis");
+			GlyphNameTable.glyphNames.Add(60u, "Z");
+			GlyphNameTable.glyphNames.Add(61u, "Zcaron");
+			GlyphNameTable.glyphNames.Add(62u, "a");
+			GlyphNameTable.glyphNames.Add(63u, "aacute");
+			GlyphNameTable.glyphNames.Add(64u, "acircumflex");
+			GlyphNameTable.glyphNames.Add(65u, "acute");
+			GlyphNameTable.glyphNames.Add(66u, "adieresis");
+			GlyphNameTable.glyphNames.Add(67u, "ae");
+			GlyphNameTable.glyphNames.Add(68u, "agrave");
+			GlyphNameTable.glyphNames.Add(69u, "ampersand");
+			GlyphNameTable.glyphNames.Add(70u, "aring");
+			GlyphNameTable.glyphNames.Add(71u, "asciicircum");
+			GlyphNameTable.glyphNames.Add(72u, "asciitilde");
+			GlyphNameTable.glyphNames.Add(73u, "asterisk");
+			GlyphNameTable.glyphNames.Add(74u, "at");
+			GlyphNameTable.glyphNames.Add(75u, "atilde");
+			GlyphNameTable.glyphNames.Add(76u, "b");
+			GlyphNameTable.glyphNames.Add(77u, "backslash");
+			GlyphNameTable.glyphNames.Add(78u, "bar");
+			GlyphNameTable.glyphNames.Add(79u, "braceleft");
+			GlyphNameTable.glyphNames.Add(80u, "braceright");
+			GlyphNameTable.glyphNames.Add(81u, "bracketleft");
+			GlyphNameTable.glyphNames.Add(82u, "bracketright");
+			GlyphNameTable.glyphNames.Add(83u, "breve");
+			GlyphNameTable.glyphNames.Add(84u, "brokenbar");
+			GlyphNameTable.glyphNames.Add(85u, "bullet");
+			GlyphNameTable.glyphNames.Add(86u, "c");
+			GlyphNameTable.glyphNames.Add(87u, "caron");
+			GlyphNameTable.glyphNames.Add(88u, "ccedilla");
+			GlyphNameTable.glyphNames.Add(89u, "cedilla");
+			GlyphNameTable.glyphNames.Add(90u, "cent");
+			GlyphNameTable.glyphNames.Add(91u, "circumflex");
+			GlyphNameTable.glyphNames.Add(92u, "colon");
+			GlyphNameTable.glyphNames.Add(93u, "comma");
+			GlyphNameTable.glyphNames.Add(94u, "copyright");
+			GlyphNameTable.glyphNames.Add(95u, "currency");
+			GlyphNameTable.glyphNames.Add(96u, "d");
+			GlyphNameTable.glyphNames.Add(97u, "dagger");
+			GlyphNameTable.glyphNames.Add(98u, "daggerdbl");
+			GlyphNameTable.glyphNames.Add(99u, "degree");
+			GlyphNameTable.glyphNames.Add(100u, "dieresis");
+			GlyphNameTable.glyphNames.Add(101u, "divide");
+			GlyphNameTable.glyphNames.Add(102u, "dollar");
+			GlyphNameTable.glyphNames.Add(103u, "dotaccent");
+			GlyphNameTable.glyphNames.Add(104u, "dotlessi");
+			GlyphNameTable.glyphNames.Add(105u, "e");
+			GlyphNameTable.glyphNames.Add(106u, "eacute");
+			GlyphNameTable.glyphNames.Add(107u, "ecircumflex");
+			GlyphNameTable.glyphNames.Add(108u, "edieresis");
+			GlyphNameTable.glyphNames.Add(109u, "egrave");
+			GlyphNameTable.glyphNames.Add(110u, "eight");
+			GlyphNameTable.glyphNames.Add(111u, "ellipsis");
+			GlyphNameTable.glyphNames.Add(112u, "emdash");
+			GlyphNameTable.glyphNames.Add(113u, "endash");
+			GlyphNameTable.glyphNames.Add(114u, "equal");
+			GlyphNameTable.glyphNames.Add(115u, "eth");
+			GlyphNameTable.glyphNames.Add(116u, "exclam");
+			GlyphNameTable.glyphNames.Add(117u, "exclamdown");
+			GlyphNameTable.glyphNames.Add(118u, "f");
+			GlyphNameTable.glyphNames.Add(119u, "fi");
+			GlyphNameTable.glyphNames.Add(120u, "five");
+			GlyphNameTable.glyphNames.Add(121u, "fl");
+			GlyphNameTable.glyphNames.Add(122u, "florin");
+			GlyphNameTable.glyphNames.Add(123u, "four");
+			GlyphNameTable.glyphNames.Add(124u, "fraction");
+			GlyphNameTable.glyphNames.Add(125u, "g");
+			GlyphNameTable.glyphNames.Add(126u, "germandbls");
+			GlyphNameTable.glyphNames.Add(127u, "grave");
+			GlyphNameTable.glyphNames.Add(128u, "greater");
+			GlyphNameTable.glyphNames.Add(129u, "guillemotleft");
+			GlyphNameTable.glyphNames.Add(130u, "guillemotright");
+			GlyphNameTable.glyphNames.Add(131u, "guilsinglleft");
+			GlyphNameTable.glyphNames.Add(132u, "guilsinglright");
+			GlyphNameTable.glyphNames.Add(133u, "h");
+			GlyphNameTable.glyphNames.Add(134u, "hungarumlaut");
+			GlyphNameTable.glyphNames.Add(135u, "hyphen");
+			GlyphNameTable.glyphNames.Add(136u, "i");
+			GlyphNameTable.glyphNames.Add(137u, "iacute");
+			GlyphNameTable.glyphNames.Add(138u, "icircumflex");
+			GlyphNameTable.glyphNames.Add(139u, "idieresis");
+			GlyphNameTable.glyphNames.Add(140u, "igrave");
+			GlyphNameTable.glyphNames.Add(141u, "j");
+			GlyphNameTable.glyphNames.Add(142u, "k");
+			GlyphNameTable.glyphNames.Add(143u, "l");
+			GlyphNameTable.glyphNames.Add(144u, "less");
+			GlyphNameTable.glyphNames.Add(145u, "logicalnot");
+			GlyphNameTable.glyphNames.Add(146u, "m");
+			GlyphNameTable.glyphNames.Add(147u, "macron");
+			GlyphNameTable.glyphNames.Add(148u, "minus");
+			GlyphNameTable.glyphNames.Add(149u, "mu");
+			GlyphNameTable.glyphNames.Add(150u, "multiply");
+			GlyphNameTable.glyphNames.Add(151u, "n");
+			GlyphNameTable.glyphNames.Add(152u, "nine");
+			GlyphNameTable.glyphNames.Add(153u, "ntilde");
+			GlyphNameTable.glyphNames.Add(154u, "numbersign");
+			GlyphNameTable.glyphNames.Add(155u, "o");
+			GlyphNameTable.glyphNames.Add(156u, "oacute");
+			GlyphNameTable.glyphNames.Add(157u, "ocircumflex");
+			GlyphNameTable.glyphNames.Add(158u, "odieresis");
+			GlyphNameTable.glyphNames.Add(159u, "oe");
+			GlyphNameTable.glyphNames.Add(160u, "ogonek");
+			GlyphNameTable.glyphNames.Add(161u, "ograve");
+			GlyphNameTable.glyphNames.Add(162u, "one");
+			GlyphNameTable.glyphNames.Add(163u, "onehalf");
+			GlyphNameTable.glyphNames.Add(164u, "onequarter");
+			GlyphNameTable.glyphNames.Add(165u, "onesuperior");
+			GlyphNameTable.glyphNames.Add(166u, "ordfeminine");
+			GlyphNameTable.glyphNames.Add(167u, "ordmasculine");
+			GlyphNameTable.glyphNames.Add(168u, "oslash");
+			GlyphNameTable.glyphNames.Add(169u, "otilde");
+			GlyphNameTable.glyphNames.Add(170u, "p");
+			GlyphNameTable.glyphNames.Add(171u, "paragraph");
+			GlyphNameTable.glyphNames.Add(172u, "parenleft");
+			GlyphNameTable.glyphNames.Add(173u, "parenright");
+			GlyphNameTable.glyphNames.Add(174u, "percent");
+			GlyphNameTable.glyphNames.Add(175u, "period");
+			GlyphNameTable.glyphNames.Add(176u, "periodcentered");
+			GlyphNameTable.glyphNames.Add(177u, "perthousand");
+			GlyphNameTable.glyphNames.Add(178u, "plus");
+			GlyphNameTable.glyphNames.Add(179u, "plusminus");
+			// Codes 228 to 257 hold the afii names in numeric order after the sorted Latin block;
+			// their codes depend only on their place in this tail.
+			GlyphNameTable.glyphNames.Add(180u, "q");
+			GlyphNameTable.glyphNames.Add(181u, "question");
+			GlyphNameTable.glyphNames.Add(182u, "questiondown");
+			GlyphNameTable.glyphNames.Add(183u, "quotedbl");
+			GlyphNameTable.glyphNames.Add(184u, "quotedblbase");
+			GlyphNameTable.glyphNames.Add(185u, "quotedblleft");
+			GlyphNameTable.glyphNames.Add(186u, "quotedblright");
+			GlyphNameTable.glyphNames.Add(187u, "quoteleft");
+			GlyphNameTable.glyphNames.Add(188u, "quoteright");
+			GlyphNameTable.glyphNames.Add(189u, "quotesinglbase");
+			GlyphNameTable.glyphNames.Add(190u, "quotesingle");
+			GlyphNameTable.glyphNames.Add(191u, "r");
+			GlyphNameTable.glyphNames.Add(192u, "registered");
+			GlyphNameTable.glyphNames.Add(193u, "ring");
+			GlyphNameTable.glyphNames.Add(194u, "s");
+			GlyphNameTable.glyphNames.Add(195u, "scaron");
+			GlyphNameTable.glyphNames.Add(196u, "section");
+			GlyphNameTable.glyphNames.Add(197u, "semicolon");
+			GlyphNameTable.glyphNames.Add(198u, "seven");
+			GlyphNameTable.glyphNames.Add(199u, "six");
+			GlyphNameTable.glyphNames.Add(200u, "slash");
+			GlyphNameTable.glyphNames.Add(201u, "space");
+			GlyphNameTable.glyphNames.Add(202u, "sterling");
+			GlyphNameTable.glyphNames.Add(203u, "t");
+			GlyphNameTable.glyphNames.Add(204u, "thorn");
+			GlyphNameTable.glyphNames.Add(205u, "three");
+			GlyphNameTable.glyphNames.Add(206u, "threequarters");
+			GlyphNameTable.glyphNames.Add(207u, "threesuperior");
+			GlyphNameTable.glyphNames.Add(208u, "tilde");
+			GlyphNameTable.glyphNames.Add(209u, "trademark");
+			GlyphNameTable.glyphNames.Add(210u, "two");
+			GlyphNameTable.glyphNames.Add(211u, "twosuperior");
+			GlyphNameTable.glyphNames.Add(212u, "u");
+			GlyphNameTable.glyphNames.Add(213u, "uacute");
+			GlyphNameTable.glyphNames.Add(214u, "ucircumflex");
+			GlyphNameTable.glyphNames.Add(215u, "udieresis");
+			GlyphNameTable.glyphNames.Add(216u, "ugrave");
+			GlyphNameTable.glyphNames.Add(217u, "underscore");
+			GlyphNameTable.glyphNames.Add(218u, "v");
+			GlyphNameTable.glyphNames.Add(219u, "w");
+			GlyphNameTable.glyphNames.Add(220u, "x");
+			GlyphNameTable.glyphNames.Add(221u, "y");
+			GlyphNameTable.glyphNames.Add(222u, "yacute");
+			GlyphNameTable.glyphNames.Add(223u, "ydieresis");
+			GlyphNameTable.glyphNames.Add(224u, "yen");
+			GlyphNameTable.glyphNames.Add(225u, "z");
+			GlyphNameTable.glyphNames.Add(226u, "zcaron");
+			GlyphNameTable.glyphNames.Add(227u, "zero");
+			GlyphNameTable.glyphNames.Add(228u, "afii10017");
+			GlyphNameTable.glyphNames.Add(229u, "afii10018");
+			GlyphNameTable.glyphNames.Add(230u, "afii10019");
+			GlyphNameTable.glyphNames.Add(231u, "afii10020");
+			GlyphNameTable.glyphNames.Add(232u, "afii10021");
+			GlyphNameTable.glyphNames.Add(233u, "afii10022");
+			GlyphNameTable.glyphNames.Add(234u, "afii10024");
+			GlyphNameTable.glyphNames.Add(235u, "afii10025");
+			GlyphNameTable.glyphNames.Add(236u, "afii10026");
+			GlyphNameTable.glyphNames.Add(237u, "afii10027");
+			GlyphNameTable.glyphNames.Add(238u, "afii10028");
+			GlyphNameTable.glyphNames.Add(239u, "afii10029");
+			GlyphNameTable.glyphNames.Add(240u, "afii10030");
+			GlyphNameTable.glyphNames.Add(241u, "afii10031");
+			GlyphNameTable.glyphNames.Add(242u, "afii10032");
+			GlyphNameTable.glyphNames.Add(243u, "afii10033");
+			GlyphNameTable.glyphNames.Add(244u, "afii10034");
+			GlyphNameTable.glyphNames.Add(245u, "afii10035");
+			GlyphNameTable.glyphNames.Add(246u, "afii10036");
+			GlyphNameTable.glyphNames.Add(247u, "afii10037");
+			GlyphNameTable.glyphNames.Add(248u, "afii10038");
+			GlyphNameTable.glyphNames.Add(249u, "afii10039");
+			GlyphNameTable.glyphNames.Add(250u, "afii10040");
+			GlyphNameTable.glyphNames.Add(251u, "afii10041");
+			GlyphNameTable.glyphNames.Add(252u, "afii10042");
+			GlyphNameTable.glyphNames.Add(253u, "afii10043");
+			GlyphNameTable.glyphNames.Add(254u, "afii10044");
+			GlyphNameTable.glyphNames.Add(255u, "afii10045");
+			GlyphNameTable.glyphNames.Add(256u, "afii10046");
+			// The last code is 257, which does not fit in a byte, so these codes cannot be stored
+			// in single bytes.
+			GlyphNameTable.glyphNames.Add(257u, "afii10047");
+		}
+	}
+}

@@ -1,0 +1,29 @@
+namespace App.Text
+{
+    /// <summary>
+    /// The "logical OR" operator.
+    /// </summary>
+    internal class BitwiseOr : OperationBase
+    {
+        internal BitwiseOr()
+            : base(OpCode.BitwiseOr)
+        {
+        }
+
+        internal override void Execute(OperandStack<float> stack)
+        {
+            float right = stack.doh();
+            float left = stack.doh();
+            // When obu holds for the pair, the operands are combined as booleans; otherwise both
+            // are truncated to int and OR-ed bit by bit.
+            if (obu(left, right))
+            {
+                stack.dog((obv(left) || obv(right)) ? 1f : 0f);
+            }
+            else
+            {
+                stack.dog((float)((int)left | (int)right));
+            }
+        }
+    }
+}

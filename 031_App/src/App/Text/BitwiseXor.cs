@@ -1,0 +1,30 @@
+namespace App.Text
+{
+    /// <summary>
+    /// The "logical XOR" operator.
+    /// </summary>
+    internal class BitwiseXor : OperationBase
+    {
+        internal BitwiseXor()
+            : base(OpCode.BitwiseXor)
+        {
+        }
+
+        internal override void Execute(OperandStack<float> stack)
+        {
+            float right = stack.doh();
+            float left = stack.doh();
+            if (obu(left, right))
+            {
+                // Negating both sides leaves XOR unchanged, so this is true exactly when obv
+                // differs between the operands.
+                stack.dog((!obv(left)) ^ !obv(right) ? 1f : 0f);
+            }
+            else
+            {
+                // Casting to int truncates toward zero, so 2.7 XOR 1 gives 2 XOR 1 = 3.
+                stack.dog((float)((int)left ^ (int)right));
+            }
+        }
+    }
+}

@@ -1,0 +1,98 @@
+using System;
+
+namespace App.Text
+{
+    internal class CompositeFont : Vintasoft.Imaging.Pdf.Tree.Fonts.PdfFont
+    {
+
+		#region Fields
+		
+		private FontObject fontObject;
+		
+		private FontEncoding fontEncoding;
+		
+		private ToUnicodeCMap toUnicodeCMap;
+        #endregion
+
+        #region Constructors
+
+        internal CompositeFont(Vintasoft.Imaging.Pdf.PdfDocument targetDocument, Vintasoft.Imaging.Pdf.BasicTypes.PdfBasicObject basicObject):base(targetDocument, basicObject)
+		{
+		}
+
+        internal CompositeFont(Vintasoft.Imaging.Pdf.PdfDocument targetDocument,Vintasoft.Imaging.Pdf.Tree.Fonts.PdfFontType fontType)
+            : base(targetDocument,fontType)
+        {
+        }
+        #endregion
+
+        #region Properties
+
+        #region PdfFont class
+
+        public override bool IsFullyDefined
+        {
+            get
+            {
+                // Always false while cbrt_ is null.
+                return this.cbrt_ != null && this.cbrt_.ipk();
+            }
+        }
+        
+        public override string FontName
+        {
+            get
+            {
+                // A set cbrt_ takes precedence; the dictionary name is read only when cbrt_ is
+                // null.
+                if (this.cbrt_ != null)
+                    return this.cbrt_.__n084fed08b978af4d7d196a74();
+                return this.ReadBaseFontName();
+            }
+        }
+
+		#endregion
+
+        internal string ReadBaseFontName()
+        {
+            return this.iqd().jqg(PdfNameConstants.CachedPdfString192);
+        }
+
+
+        internal virtual void SetFirstChar(int value)
+        {
+            this.iqd().jqf(PdfNameConstants.CachedPdfString141, value);
+        }
+
+
+        internal virtual void SetLastChar(int value)
+        {
+            this.iqd().jqf(PdfNameConstants.CachedPdfString142, value);
+        }
+
+        internal virtual float[] GetWidths()
+        {
+            try
+            {
+                // Returns null both when the key is absent and when reading the array fails; the
+                // failure is logged with the font type and not rethrown, so callers must handle
+                // null.
+                if (this.iqd().ContainsKey(PdfNameConstants.CachedPdfString143))
+					return ((Vintasoft.Imaging.Pdf.BasicTypes.PdfArray)this.iqd().zkd(PdfNameConstants.CachedPdfString143)).kvu();
+            }
+            catch (System.Exception intex)
+            {
+                Document.cfy(System.String.Format(StringTable.GetEncodedText117(), this.FontType), intex);
+            }
+            return null;
+        }
+
+        //widths array access
+        internal virtual void SetWidths(float[] value)
+        {
+            // A null value stores null under the widths key rather than an empty array.
+            this.iqd()[PdfNameConstants.CachedPdfString143] = value != null ? Vintasoft.Imaging.Pdf.BasicTypes.PdfArray.kvo(value) : null;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,6 @@
+namespace App.Text
+{
+	internal partial class DefaultTreeNodeFactory : TreeNodeFactory
+	{
+	}
+}

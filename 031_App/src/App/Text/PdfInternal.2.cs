@@ -1,0 +1,849 @@
+namespace App.Text
+{
+    using System;
+    using System.Collections.Generic;
+    using System.Drawing;
+    using System.Drawing.Drawing2D;
+
+
+
+    internal class GlyphOffsetTable : FontEntryBase
+    {
+
+        private uint[] writtenOffsets;
+
+
+        private uint[] offsets;
+
+        private bool isLongFormat;
+
+        internal static readonly string TableTag = StringTable.DecodeText333();
+
+        internal GlyphOffsetTable(FontStream a, GlyphSource b)
+            : base(a, TableTag, b)
+        {
+        }
+
+        internal uint[] Offsets()
+        {
+            return offsets;
+        }
+
+        internal bool IsLongFormat()
+        {
+            return isLongFormat;
+        }
+
+        internal void SetLongFormat(bool a)
+        {
+            if (a != isLongFormat)
+            {
+                isLongFormat = a;
+                izc();
+            }
+        }
+
+        internal void ReadOffsets(int a, short b)
+        {
+            int c = (int)izd();
+            offsets = new uint[a + 1];
+            bool d = b == 0;
+            bool e = b == 1;
+            if (!d && !e)
+            {
+                if (c == (a + 1) * 2)
+                {
+                    d = true;
+                }
+                else
+                {
+                    if (c != (a + 1) * 4)
+                    {
+                        throw new Exception(StringTable.DecodeText334());
+                    }
+                    e = true;
+                }
+            }
+            isLongFormat = e;
+            if (!isLongFormat)
+            {
+                for (int f = 0; f < a + 1; f++)
+                {
+                    Offsets()[f] = (uint)this.iys().izr() << 1;
+                }
+            }
+            else
+            {
+                for (int g = 0; g < a + 1; g++)
+                {
+                    Offsets()[g] = this.iys().zix();
+                }
+            }
+            iza();
+        }
+
+        internal void BuildOffsets(List<ushort> a, out short b)
+        {
+            writtenOffsets = new uint[Offsets().Length];
+            uint num = 0u;
+            bool flag = false;
+            for (int i = 0; i < Offsets().Length - 1; i++)
+            {
+                uint num2 = Offsets()[i];
+                writtenOffsets[i] = num;
+                if (a.Contains((ushort)i))
+                {
+                    num += Offsets()[i + 1] - num2;
+                    if (num % 2u == 1u)
+                    {
+                        flag = true;
+                    }
+                }
+            }
+            writtenOffsets[Offsets().Length - 1] = num;
+            if (num >= 131070u || flag)
+            {
+                isLongFormat = true;
+                b = 1;
+            }
+            else
+            {
+                isLongFormat = false;
+                b = 0;
+            }
+            izc();
+        }
+
+        internal void BuildOffsets(List<int> a, out short b)
+        {
+            writtenOffsets = new uint[a.Count + 1];
+            uint num = 0u;
+            bool flag = false;
+            for (int i = 0; i < a.Count; i++)
+            {
+                writtenOffsets[i] = num;
+                int num2 = a[i];
+                if (num2 >= 0)
+                {
+                    uint num3 = Offsets()[num2 + 1] - Offsets()[num2];
+                    num += num3;
+                    if (num % 2u == 1u)
+                    {
+                        flag = true;
+                    }
+                }
+            }
+            writtenOffsets[a.Count] = num;
+            if (num >= 131070u || flag)
+            {
+                isLongFormat = true;
+                b = 1;
+            }
+            else
+            {
+                isLongFormat = false;
+                b = 0;
+            }
+            izc();
+        }
+
+        internal override uint GetDataSize()
+        {
+            if (isLongFormat)
+            {
+                return (uint)(writtenOffsets.Length * 4);
+            }
+            return (uint)(writtenOffsets.Length * 2);
+        }
+
+        internal override void WriteOffsets(FontStreamWriter a)
+        {
+            if (isLongFormat)
+            {
+                for (int i = 0; i < writtenOffsets.Length; i++)
+                {
+                    a.jai(writtenOffsets[i]);
+                }
+                return;
+            }
+            for (int j = 0; j < writtenOffsets.Length; j++)
+            {
+                a.jai((ushort)(writtenOffsets[j] / 2u));
+            }
+        }
+    }
+
+
+    internal class GlyphInfo
+    {
+        // Fields
+        private bool hasData;
+        private ushort glyphCount;
+        private ushort charstringType;
+        private RenderSettings settings;
+        private ushort charsetOffset;
+        private double scale;
+        private SubsetInfo firstSubset;
+        private SubsetInfo secondSubset;
+        private MetricsArray metrics;
+
+        // Methods
+        internal GlyphInfo(ushort nglyphs, ushort charstringType, ushort charsetOffset)
+        {
+            this.glyphCount = nglyphs;
+            this.charstringType = charstringType;
+            this.charsetOffset = charsetOffset;
+            this.scale = 0.0;
+        }
+    }
+
+
+    internal class RenderSettings
+    {
+        // Fields
+        private uint marginLeft;
+        private uint marginRight;
+        private uint marginTop;
+        private TransformKind transformKind = TransformKind.Scale;
+        private double scaleX = 1.0;
+        private double scaleY;
+        private double spacing = 1.0;
+        private double tolerance;
+        private uint rows = 1;
+        private uint columns = 1;
+        private uint rowStep = 1;
+        private uint columnStep = 1;
+        private GlyphHinter hinter;
+        private bool enabled = true;
+        private double gamma = 1.0625;
+        private uint smoothingLevel = 9;
+        private uint sharpness = 3;
+
+        // Methods
+        public RenderSettings()
+        {
+        }
+
+        internal bool IsEnabled()
+        {
+            return enabled;
+        }
+
+        internal double Gamma()
+        {
+            return gamma;
+        }
+
+        internal void SetGamma(double a)
+        {
+            gamma = a;
+        }
+
+        internal uint SmoothingLevel()
+        {
+            return smoothingLevel;
+        }
+
+        internal void SetSharpness(uint a)
+        {
+            sharpness = a;
+        }
+
+        internal void SetMarginLeft(uint a)
+        {
+            marginLeft = a;
+        }
+
+        internal uint MarginTop()
+        {
+            return marginTop;
+        }
+
+        internal void SetMarginTop(uint a)
+        {
+            marginTop = a;
+        }
+
+        internal void SetScaleX(double a)
+        {
+            scaleX = a;
+        }
+
+        internal double Spacing()
+        {
+            return spacing;
+        }
+
+        internal double Tolerance()
+        {
+            return tolerance;
+        }
+
+        internal void SetTolerance(double a)
+        {
+            tolerance = a;
+        }
+
+        internal uint Rows()
+        {
+            return rows;
+        }
+
+        internal uint Columns()
+        {
+            return columns;
+        }
+    }
+
+
+    internal class GlyphLayout
+    {
+        // Fields
+        private GlyphPathBase[] glyphPaths;
+        private RenderSettings settings;
+        private bool[] touchedX;
+        private bool[] touchedY;
+        private bool[] roundedX;
+        private bool[] roundedY;
+        private float[] shiftX;
+        private float[] shiftY;
+
+        // Methods
+        private PointF GetOrigin()
+        {
+            return new PointF((float)this.settings.Spacing(), (float)this.settings.Tolerance());
+        }
+
+        internal GlyphLayout(GlyphPathBase[] charstringShapes, RenderSettings hints)
+        {
+            this.glyphPaths = charstringShapes;
+            this.settings = hints;
+            if (this.glyphPaths[1] != null)
+            {
+                int num = this.glyphPaths[1].GetPointCount();
+                this.touchedX = new bool[num];
+                this.touchedY = new bool[num];
+                this.roundedX = new bool[num];
+                this.roundedY = new bool[num];
+                this.shiftX = new float[num];
+                this.shiftY = new float[num];
+            }
+        }
+    }
+
+
+    internal class GlyphSet
+    {
+        // Fields
+        private GlyphFilter[] filters;
+
+        // Methods
+        internal GlyphSet(GlyphFilter[] fdArray)
+        {
+            this.filters = fdArray;
+        }
+    }
+
+
+    internal class FontObjectGlyph : PathItem
+    {
+        // Fields
+        private Glyph glyph;
+
+        // Methods
+        internal FontObjectGlyph(uint globalSubrsZoneBase, Glyph localSubrsZone)
+            : base(globalSubrsZoneBase)
+        {
+            this.glyph = localSubrsZone;
+            this.IsVisible = !localSubrsZone.HasContours();
+        }
+    }
+
+
+    internal class Glyph
+    {
+        // Fields
+        private uint tableOffset;
+        private uint[] glyphOffsets;
+        private ushort maxDepth;
+        private GraphicsPath path;
+        private GlyphInfo info;
+        private FontBlock xMin;
+        private FontBlock yMin;
+        private FontBlock xMax;
+        private FontBlock yMax;
+        private Glyph[] glyphs;
+        private ushort glyphIndex;
+        private FontStream stream;
+        private HintProgram hints;
+        private short contourCount;
+
+        // Methods
+        internal Glyph(FontStream stream, Glyph[] glyphs, ushort glyphIndex, uint tableOffset, uint[] glyphOffsets, ushort maxDepth, GlyphInfo info)
+        {
+            this.stream = stream;
+            this.glyphIndex = glyphIndex;
+            this.tableOffset = tableOffset;
+            this.glyphOffsets = glyphOffsets;
+            this.maxDepth = maxDepth;
+            this.glyphs = glyphs;
+            this.info = info;
+        }
+
+        internal FontStream Stream()
+        {
+            return stream;
+        }
+
+        internal HintProgram Hints()
+        {
+            return hints;
+        }
+
+        internal void SetHints(HintProgram value)
+        {
+            hints = value;
+        }
+
+        internal short ContourCount()
+        {
+            return contourCount;
+        }
+
+        internal bool HasOutline()
+        {
+            return this.ReadHeader(this.Stream(), (uint)this.glyphIndex);
+        }
+
+        internal void BuildPath()
+        {
+            GlyphPathBase shape = this.ReadShape(this.Stream(), null, 0, this);
+            this.path = new GraphicsPath();
+            if (shape != null)
+            {
+                shape.AddToPath(this.path);
+            }
+        }
+
+        internal GlyphPathBase LoadShape()
+        {
+            return this.ReadShape(this.Stream(), null, 0, this);
+        }
+
+        private bool ReadHeader(FontStream buffer, uint index)
+        {
+            if (index + 1 >= this.glyphOffsets.Length)
+            {
+                return false;
+            }
+            int num = (int)(this.glyphOffsets[index + 1] - this.glyphOffsets[index]);
+            if (num <= 0)
+            {
+                return false;
+            }
+            buffer.izr(this.tableOffset + this.glyphOffsets[index]);
+            if (buffer.izp() < buffer.izq() + 10)
+            {
+                return false;
+            }
+            this.contourCount = buffer.izt();
+            this.xMin = buffer.ziz();
+            this.yMin = buffer.ziz();
+            this.xMax = buffer.ziz();
+            this.yMax = buffer.ziz();
+            return true;
+        }
+
+        private float FromF2Dot14(ushort value)
+        {
+            ushort num = (ushort)(value >> 14);
+            float num2 = (float)((num & 1) + (value & 16383) / 16384.0);
+            if ((num & 2) != 0)
+            {
+                return -num2;
+            }
+            return num2;
+        }
+
+        internal void CollectComponentIds(List<ushort> componentIds)
+        {
+            this.Stream().izr(this.tableOffset + this.glyphOffsets[(int)this.glyphIndex] + 10u);
+            GlyphFlag flags;
+            do
+            {
+                flags = (GlyphFlag)this.Stream().izr();
+                ushort item = this.Stream().izr();
+                componentIds.Add(item);
+                if ((flags & GlyphFlag.ArgsAreWords) != 0)
+                {
+                    this.Stream().izt();
+                    this.Stream().izt();
+                }
+                else
+                {
+                    this.Stream().izs();
+                    this.Stream().izs();
+                }
+                if ((flags & GlyphFlag.HasScale) != 0)
+                {
+                    this.Stream().izr();
+                    continue;
+                }
+                if ((flags & GlyphFlag.HasXYScale) != 0)
+                {
+                    this.Stream().izr();
+                    this.Stream().izr();
+                    continue;
+                }
+                if ((flags & GlyphFlag.HasTwoByTwo) != 0)
+                {
+                    this.Stream().izr();
+                    this.Stream().izr();
+                    this.Stream().izr();
+                    this.Stream().izr();
+                    continue;
+                }
+            }
+            while ((flags & GlyphFlag.MoreComponents) != 0);
+        }
+
+        internal GraphicsPath GetPath()
+        {
+            if (this.path == null)
+            {
+                lock (this.Stream())
+                {
+                    if (this.path == null)
+                    {
+                        this.BuildPath();
+                    }
+                }
+            }
+            return this.path;
+        }
+
+        internal bool HasContours()
+        {
+            return this.glyphOffsets[(int)(this.glyphIndex + 1)] > this.glyphOffsets[(int)this.glyphIndex];
+        }
+
+        internal void WriteComponents(FontStreamWriter writer, Dictionary<ushort, ushort> glyphMap)
+        {
+            ushort num = this.glyphIndex;
+            int num2 = (int)(this.tableOffset + this.glyphOffsets[(int)num]);
+            int num3 = (int)(this.glyphOffsets[(int)(num + 1)] - this.glyphOffsets[(int)num]);
+            if (!this.HasOutline() || this.contourCount >= 0)
+            {
+                if (num < this.glyphOffsets.Length && num3 > 0)
+                {
+                    writer.jae(this.Stream().izo(), num2, num3);
+                }
+                return;
+            }
+            writer.jae(this.Stream().izo(), num2, 10);
+            GlyphFlag flags;
+            do
+            {
+                ushort item = this.Stream().izr();
+                writer.jai(item);
+                ushort oldId = this.Stream().izr();
+                writer.jai(glyphMap[oldId]);
+                flags = (GlyphFlag)item;
+                if ((flags & GlyphFlag.ArgsAreWords) != 0)
+                {
+                    this.CopyBytes(this.Stream(), writer, 4);
+                }
+                else
+                {
+                    this.CopyBytes(this.Stream(), writer, 2);
+                }
+                if ((flags & GlyphFlag.HasScale) != 0)
+                {
+                    this.CopyBytes(this.Stream(), writer, 2);
+                    continue;
+                }
+                if ((flags & GlyphFlag.HasXYScale) != 0)
+                {
+                    this.CopyBytes(this.Stream(), writer, 4);
+                    continue;
+                }
+                if ((flags & GlyphFlag.HasTwoByTwo) != 0)
+                {
+                    this.CopyBytes(this.Stream(), writer, 8);
+                    continue;
+                }
+            }
+            while ((flags & GlyphFlag.MoreComponents) != 0);
+            if ((int)this.Stream().izq() < num2 + num3)
+            {
+                this.CopyBytes(this.Stream(), writer, num2 + num3 - (int)this.Stream().izq());
+            }
+        }
+
+        private GlyphPathBase ReadShape(FontStream buffer, float[] matrix, int depth, Glyph metricsTarget)
+        {
+            if (!this.ReadHeader(buffer, (uint)this.glyphIndex))
+            {
+                return null;
+            }
+            if (this.contourCount >= 0)
+            {
+                GlyphPathBase shape = this.ReadSimpleGlyph(buffer, matrix);
+                if (metricsTarget != null && shape != null)
+                {
+                    metricsTarget.ApplyHinting(shape);
+                }
+                return shape;
+            }
+            return this.ReadCompositeGlyph(buffer, matrix, depth, metricsTarget);
+        }
+
+        private void ApplyHinting(GlyphPathBase glyphGraphicsPath)
+        {
+            if (this.hints != null)
+            {
+                int num = this.hints.pdy((int)this.glyphIndex, this.xMin.oxs);
+                if (num != 0)
+                {
+                    Vintasoft.Imaging.Utils.AffineMatrix matrix = new Vintasoft.Imaging.Utils.AffineMatrix();
+                    matrix.Translate((double)num, 0.0);
+                    glyphGraphicsPath.TransformPoints(matrix);
+                }
+            }
+        }
+
+        private void CopyBytes(FontStream source, FontStreamWriter writer, int count)
+        {
+            writer.jae(source.izo(), (int)source.izq(), count);
+            source.izr(source.izq() + (uint)count);
+        }
+
+        private void WriteHeader(FontStreamWriter writer)
+        {
+            writer.jai(this.contourCount);
+            writer.jai(this.xMin);
+            writer.jai(this.yMin);
+            writer.jai(this.xMax);
+            writer.jai(this.yMax);
+        }
+
+        private GlyphOutline ReadSimpleGlyph(FontStream buffer, float[] matrix)
+        {
+            if (this.contourCount == 0)
+            {
+                return null;
+            }
+            ushort[] numArray = new ushort[this.contourCount];
+            for (int i = 0; i < this.contourCount; i++)
+            {
+                numArray[i] = buffer.izr();
+            }
+            int num2 = 0;
+            if (this.contourCount > 0)
+            {
+                num2 = numArray[this.contourCount - 1] + 1;
+            }
+            ushort num3 = buffer.izr();
+            buffer.izq();
+            buffer.izr(buffer.izq() + num3);
+            GlyphPointFlag[] pointControlFlags = new GlyphPointFlag[num2];
+            int at = 0;
+            while (at < num2)
+            {
+                GlyphPointFlag num6 = (GlyphPointFlag)buffer.izs();
+                pointControlFlags[at++] = num6;
+                if ((num6 & GlyphPointFlag.Repeat) != 0)
+                {
+                    byte num7 = buffer.izs();
+                    for (int i = 0; i < num7 && at < num2; i++)
+                    {
+                        pointControlFlags[at++] = num6;
+                    }
+                }
+            }
+            int[] pointsX = new int[num2];
+            for (int j = 0; j < num2; j++)
+            {
+                int num15;
+                GlyphPointFlag flag = pointControlFlags[j];
+                if ((flag & GlyphPointFlag.XShortVector) != 0)
+                {
+                    num15 = buffer.izs();
+                    if ((flag & GlyphPointFlag.XIsSameOrPositive) == 0)
+                    {
+                        num15 = -num15;
+                    }
+                }
+                else
+                {
+                    num15 = 0;
+                    if ((flag & GlyphPointFlag.XIsSameOrPositive) == 0)
+                    {
+                        num15 = buffer.izt();
+                    }
+                }
+                if (j == 0)
+                {
+                    pointsX[j] = num15;
+                }
+                else
+                {
+                    pointsX[j] = pointsX[j - 1] + num15;
+                }
+            }
+            int[] pointsY = new int[num2];
+            for (int k = 0; k < num2; k++)
+            {
+                int num15;
+                GlyphPointFlag flag2 = pointControlFlags[k];
+                if ((flag2 & GlyphPointFlag.YShortVector) != 0)
+                {
+                    num15 = buffer.izs();
+                    if ((flag2 & GlyphPointFlag.YIsSameOrPositive) == 0)
+                    {
+                        num15 = -num15;
+                    }
+                }
+                else
+                {
+                    num15 = 0;
+                    if ((flag2 & GlyphPointFlag.YIsSameOrPositive) == 0)
+                    {
+                        num15 = buffer.izt();
+                    }
+                }
+                if (k == 0)
+                {
+                    pointsY[k] = num15;
+                }
+                else
+                {
+                    pointsY[k] = pointsY[k - 1] + num15;
+                }
+            }
+            GlyphOutline outline = new GlyphOutline(pointsX, pointsY, pointControlFlags, numArray);
+            outline.SetFlags(this.glyphIndex);
+            if (matrix != null)
+            {
+                outline.Transform(matrix);
+            }
+            return outline;
+        }
+
+        private GlyphPathBase ReadCompositeGlyph(FontStream buffer, float[] matrix, int depth, Glyph metricsTarget)
+        {
+            uint index = this.glyphIndex;
+            GlyphGroup group = new GlyphGroup();
+            group.SetFlags(index);
+            GlyphFlag flags;
+            do
+            {
+                if (depth > this.maxDepth)
+                {
+                    throw new ApplicationException(StringTable.DecodeText330());
+                }
+                flags = (GlyphFlag)buffer.izr();
+                index = buffer.izr();
+                int num;
+                int num2;
+                if ((flags & GlyphFlag.ArgsAreWords) != 0)
+                {
+                    num = buffer.izt();
+                    num2 = buffer.izt();
+                }
+                else
+                {
+                    num = (sbyte)buffer.izs();
+                    num2 = (sbyte)buffer.izs();
+                }
+                float[] numArray = new float[6];
+                if ((flags & GlyphFlag.HasScale) != 0)
+                {
+                    numArray[0] = this.FromF2Dot14(buffer.izr());
+                    numArray[3] = numArray[0];
+                }
+                else if ((flags & GlyphFlag.HasXYScale) != 0)
+                {
+                    numArray[0] = this.FromF2Dot14(buffer.izr());
+                    numArray[3] = this.FromF2Dot14(buffer.izr());
+                }
+                else if ((flags & GlyphFlag.HasTwoByTwo) != 0)
+                {
+                    numArray[0] = this.FromF2Dot14(buffer.izr());
+                    numArray[2] = this.FromF2Dot14(buffer.izr());
+                    numArray[1] = this.FromF2Dot14(buffer.izr());
+                    numArray[3] = this.FromF2Dot14(buffer.izr());
+                }
+                else
+                {
+                    numArray[0] = 1f;
+                    numArray[3] = 1f;
+                }
+                if (Math.Abs(numArray[0]) > Math.Abs(numArray[1]))
+                {
+                    numArray[4] = Math.Abs(numArray[0]);
+                }
+                else
+                {
+                    numArray[4] = Math.Abs(numArray[1]);
+                }
+                if (Math.Abs(Math.Abs(numArray[0]) - Math.Abs(numArray[2])) <= 0.0005035400390625f)
+                {
+                    numArray[4] *= 2f;
+                }
+                if (Math.Abs(numArray[2]) > Math.Abs(numArray[3]))
+                {
+                    numArray[5] = Math.Abs(numArray[2]);
+                }
+                else
+                {
+                    numArray[5] = Math.Abs(numArray[3]);
+                }
+                if (Math.Abs(Math.Abs(numArray[2]) - Math.Abs(numArray[3])) <= 0.0005035400390625f)
+                {
+                    numArray[5] *= 2f;
+                }
+                if ((flags & GlyphFlag.ArgsAreXYValues) != 0)
+                {
+                    numArray[4] *= (float)num;
+                    numArray[5] *= (float)num2;
+                }
+                float[] combined = numArray;
+                if (matrix != null)
+                {
+                    combined = new float[6]
+                    {
+                        matrix[0] * numArray[0] + matrix[2] * numArray[1],
+                        matrix[0] * numArray[2] + matrix[2] * numArray[3],
+                        matrix[1] * numArray[0] + matrix[3] * numArray[1],
+                        matrix[1] * numArray[2] + matrix[3] * numArray[3],
+                        matrix[0] * numArray[4] + matrix[2] * numArray[5] + matrix[4],
+                        matrix[1] * numArray[4] + matrix[3] * numArray[5] + matrix[5]
+                    };
+                }
+                uint num3 = buffer.izq();
+                Glyph component = index < this.glyphs.Length ? this.glyphs[(int)index] : null;
+                if (component != null)
+                {
+                    if ((flags & GlyphFlag.UseMyMetrics) != 0)
+                    {
+                        metricsTarget = component;
+                    }
+                    group.pax(component.ReadShape(buffer, combined, depth + 1, null));
+                }
+                buffer.izr(num3);
+            }
+            while ((flags & GlyphFlag.MoreComponents) != 0);
+            if ((flags & GlyphFlag.HasInstructions) != 0)
+            {
+                int count = buffer.izr();
+                this.info.pfp(group, buffer, count);
+            }
+            if (metricsTarget != null)
+            {
+                metricsTarget.ApplyHinting(group);
+            }
+            return group;
+        }
+    }
+}

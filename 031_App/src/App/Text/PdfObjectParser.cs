@@ -1,0 +1,96 @@
+using System.IO;
+
+using Vintasoft.Imaging.Pdf.BasicTypes;
+
+namespace App.Text
+{
+	internal class PdfObjectParser : ObjectReaderBase
+	{
+		private PdfString fallbackString = new PdfString();
+
+		internal PdfObjectParser(Stream stream)
+			: base(stream)
+		{
+		}
+
+		/// <summary>
+		/// Picks the object type from the first character only; unknown keywords under 'f', 't' or
+		/// 'n' give null.
+		/// </summary>
+		private PdfBasicObject CreateObjectForToken(string token)
+		{
+			// An empty token would throw here.
+			switch (token[0])
+			{
+				case '<':
+					return new PdfDictionary();
+				case '[':
+					return new PdfArray();
+				case '(':
+					return new PdfString();
+				case 'f':
+					if (token == PdfNameConstants.CachedPdfString009)
+						return new PdfBoolean();
+					return null;
+				case 't':
+					if (token == PdfNameConstants.CachedPdfString008)
+						return new PdfBoolean();
+					return null;
+				case '/':
+					return new PdfName();
+				case 'n':
+					if (token == PdfNameConstants.CachedPdfString007)
+						return PdfNull.Null;
+					return null;
+				case '+':
+				case '-':
+				case '0':
+				case '1':
+				case '2':
+				case '3':
+				case '4':
+				case '5':
+				case '6':
+				case '7':
+				case '8':
+				case '9':
+					// A number with a decimal point becomes real, otherwise integer, so "3." is
+					// real and "3" is integer.
+					if (token.IndexOf('.') >= 0)
+						return new PdfRealNumber();
+					return new PdfIntegerNumber();
+				case '.':
+					return new PdfRealNumber();
+				default:
+					return null;
+			}
+		}
+
+		internal override PdfBasicObject ReadBasicObject()
+		{
+			string token = __n3d73c0c831c942c1996ca667();
+			if (token == null)
+				return null;
+			// The position is saved so a failed read can rewind and retry the same bytes as a
+			// string.
+			int position = __n53b181dd3a9626422d9f3e29();
+			PdfBasicObject result = CreateObjectForToken(token);
+			if (result == null)
+				return null;
+			if (result.__na28899c249b095401b5e3345(this))
+				return result;
+			// Rewinds before the string retry, otherwise the retry would start after the failed
+			// bytes.
+			__n86e3ab3f13112044c9290547(position);
+			if (fallbackString.__na28899c249b095401b5e3345(this))
+			{
+				PdfString parsedString = fallbackString;
+				// The parsed string is handed out and replaced, so a later fallback never
+				// overwrites an object already returned.
+				fallbackString = new PdfString();
+				return parsedString;
+			}
+			return null;
+		}
+	}
+}

@@ -1,0 +1,75 @@
+using Vintasoft.Imaging.Pdf;
+using Vintasoft.Imaging.Pdf.BasicTypes;
+using Vintasoft.Imaging.Pdf.Tree;
+
+namespace App.Text
+{
+    /// <summary>
+    /// Wraps a page's dictionary, with lazily created child dictionary nodes.
+    /// </summary>
+    sealed class PdfPageDictionaryNode : PdfTreeNodeBase
+    {
+        #region Fields
+        
+        PdfDictionaryNode firstChildNode;
+        
+        PdfDictionaryNode secondChildNode;
+        
+        PdfDictionaryNode thirdChildNode;
+        
+        PdfDictionaryNode fourthChildNode;
+        #endregion
+        
+        #region Constructors
+        
+        internal PdfPageDictionaryNode(PdfDocument document, PdfDictionary dictionary, PdfPage page)
+            : base(document, page, (PdfIndirectReference)null)
+        {
+            // A null dictionary is swapped for an empty one, so the child getters always have a
+            // dictionary to read.
+            if (dictionary == null)
+                dictionary = new PdfDictionary(document);
+            this.ipx = dictionary;
+        }
+        #endregion
+        
+        #region Properties
+        
+        [System.Runtime.CompilerServices.SpecialName]
+        internal PdfDictionaryNode GetFirstChildNode()
+        {
+            // Created on first call and cached; later changes to the entry are not seen.
+            if (firstChildNode == null)
+                firstChildNode = new PdfDictionaryNode(Document, (PdfDictionary)iqd().zkd(PdfNameConstants.CachedPdfString274), this);
+            return firstChildNode;
+        }
+        
+        [System.Runtime.CompilerServices.SpecialName]
+        internal PdfDictionaryNode GetSecondChildNode()
+        {
+            // Reads the same key as GetThirdChildNode, yet each keeps its own cached wrapper.
+            if (secondChildNode == null)
+                secondChildNode = new PdfDictionaryNode(Document, (PdfDictionary)iqd().zkd(PdfNameConstants.CachedPdfString275), this);
+            return secondChildNode;
+        }
+        
+        [System.Runtime.CompilerServices.SpecialName]
+        internal PdfDictionaryNode GetThirdChildNode()
+        {
+            if (thirdChildNode == null)
+                thirdChildNode = new PdfDictionaryNode(Document, (PdfDictionary)iqd().zkd(PdfNameConstants.CachedPdfString275), this);
+            return thirdChildNode;
+        }
+        
+        [System.Runtime.CompilerServices.SpecialName]
+        internal PdfDictionaryNode GetFourthChildNode()
+        {
+            // A value that is not a dictionary fails the cast; one that is missing goes to the
+            // constructor as null.
+            if (fourthChildNode == null)
+                fourthChildNode = new PdfDictionaryNode(Document, (PdfDictionary)iqd().zkd(PdfNameConstants.CachedPdfString277), this);
+            return fourthChildNode;
+        }
+        #endregion
+    }
+}

@@ -1,0 +1,44 @@
+using Vintasoft.Imaging.Pdf;
+using Vintasoft.Imaging.Pdf.BasicTypes;
+
+namespace App.Text
+{
+    class PdfRangeNode : PdfValueNode
+    {
+        #region Fields
+        
+        float[] startValues;
+        
+        float[] endValues;
+        
+        float exponent;
+        
+        #endregion
+        
+        #region Constructors
+        
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PdfRangeNode" /> class.
+        /// </summary>
+        /// <param name="document">PDF document.</param>
+        /// <param name="value">Basic PDF object.</param>
+        internal PdfRangeNode(PdfDocument document, PdfBasicObject value)
+            : base(document, value)
+        {
+            // When the key is missing, startValues defaults to a single 0.
+            if (iqd().ContainsKey(PdfNameConstants.CachedPdfString025))
+                this.startValues = iqd().zkc(PdfNameConstants.CachedPdfString025).kvu();
+            else
+                this.startValues = new float[] { 0 };
+            // When the key is missing, endValues defaults to a single 1.
+            if (iqd().ContainsKey(PdfNameConstants.CachedPdfString026))
+                this.endValues = iqd().zkc(PdfNameConstants.CachedPdfString026).kvu();
+            else
+                this.endValues = new float[] { 1 };
+            // The exponent key is read without a presence check, unlike the two arrays above.
+            this.exponent = iqd().zjz(PdfNameConstants.CachedPdfString027);
+        }
+        
+        #endregion
+    }
+}

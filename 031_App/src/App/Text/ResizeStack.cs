@@ -1,0 +1,16 @@
+namespace App.Text
+{
+    internal class ResizeStack : OperationBase
+    {
+        internal ResizeStack()
+            : base(OpCode.ResizeStack)
+        {
+        }
+
+        internal override void Execute(OperandStack<float> stack)
+        {
+            // The popped value is truncated toward zero before being passed to doj.
+            stack.doj((int)stack.doh());
+        }
+    }
+}

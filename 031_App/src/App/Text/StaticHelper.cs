@@ -1,0 +1,9 @@
+namespace App.Text
+{
+	/// <summary>
+	/// Has no members.
+	/// </summary>
+	internal class StaticHelper
+	{
+	}
+}

@@ -1,0 +1,26 @@
+using System.Drawing.Drawing2D;
+
+namespace App.Text
+{
+	internal class SubsetTable : FontEntryBase
+	{
+		private SubsetInfo subsetInfo;
+
+		internal SubsetTable(FontStream source, GlyphSource glyphSource)
+			: base(source, StringTable.DecodeText344(), glyphSource)
+		{
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
+		internal SubsetInfo GetSubsetInfo()
+		{
+			return subsetInfo;
+		}
+
+		internal override void LoadSubset(uint count)
+		{
+			subsetInfo = new SubsetInfo(this.iys(), this.iys().izq(), (int)count);
+			iza();
+		}
+	}
+}

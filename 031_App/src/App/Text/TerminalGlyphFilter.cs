@@ -1,0 +1,9 @@
+namespace App.Text
+{
+	internal class TerminalGlyphFilter : GlyphFilter
+	{
+		internal TerminalGlyphFilter()
+		{
+		}
+	}
+}

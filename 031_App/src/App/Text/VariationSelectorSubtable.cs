@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+
+namespace App.Text
+{
+	internal class VariationSelectorSubtable : CMapSubtable
+	{
+		internal VariationSelectorSubtable(FontStream source, uint offset)
+			: base(source, offset, 14)
+		{
+		}
+
+		internal VariationSelectorSubtable(uint language, Dictionary<uint, uint> codes)
+			: base((ushort)14, language, codes)
+		{
+		}
+
+		internal override void ReadData()
+		{
+			SetLength(oyb().zix());
+			oyc(oyb().zix());
+		}
+
+		internal override bool GetGlyphIndex(out uint glyphIndex)
+		{
+			glyphIndex = oyd();
+			return true;
+		}
+	}
+}

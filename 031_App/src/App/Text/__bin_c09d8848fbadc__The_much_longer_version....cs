@@ -1,0 +1,18 @@
+namespace App.Text
+{
+    internal class CopyRange : OperationBase
+    {
+        internal CopyRange()
+            : base(OpCode.CopyRange)
+        {
+        }
+
+        internal override void Execute(OperandStack<float> stack)
+        {
+            // The operand on top is taken as the index and the one beneath it as the count.
+            int index = (int)stack.doh();
+            int count = (int)stack.doh();
+            stack.don(index, count);
+        }
+    }
+}

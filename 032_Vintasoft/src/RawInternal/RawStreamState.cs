@@ -1,0 +1,15 @@
+namespace RawInternal
+{
+    /// <summary>
+    /// States run 0 to 5 in order, and Idle is the default value.
+    /// </summary>
+    internal enum RawStreamState : int
+    {
+        Idle = 0,
+        Opening = 1,
+        Reading = 2,
+        Seeking = 3,
+        Flushing = 4,
+        Closed = 5
+    }
+}
