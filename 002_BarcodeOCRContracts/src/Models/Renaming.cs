@@ -1,6 +1,6 @@
 namespace BarcodeOCR.Contracts.Models
 {
-    public static class Renaming
+    namespace Renaming
     {
         public enum ErrorReason
         {
@@ -13,7 +13,13 @@ namespace BarcodeOCR.Contracts.Models
             NameError,
             InvalidFile,
             CorruptedFile,
-            Unknown
+            Unknown,
+            NoTextFoundOnPage,
+            BarcodeOcrFileMissing,
+            BarcodeOcrDuplicateTarget,
+            BarcodeOcrFileLocked,
+            BarcodeOcrInvalidFileType,
+            BarcodeOcrTextContainsInvalidFileNameChars
         }
     }
 }
