@@ -56,7 +56,7 @@ namespace DocuWareConnectorSvc.SVC
             {
                 stb.IncludeExceptionDetailInFaults = true;
             }
-            smd.MetadataExporter.PolicyVersion = PolicyVersion.Policy15;
+            typeof(MetadataExporter).GetProperty("PolicyVersion")?.SetValue(smd.MetadataExporter, PolicyVersion.Policy15); // Mono's MetadataExporter has no PolicyVersion
             VALBERABaseService.Description.Behaviors.Add(smd);
 
             VALBERABaseService.AddServiceEndpoint("IMetadataExchange", MetadataExchangeBindings.CreateMexHttpBinding(), "mex");
