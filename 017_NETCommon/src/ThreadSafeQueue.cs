@@ -16,6 +16,14 @@ namespace NETCommon
 
         public ThreadSafeQueue() { }
 
+        /// <summary>
+        /// Number of items waiting in the queue.
+        /// </summary>
+        public int Count
+        {
+            get { lock (queue) return queue.Count; }
+        }
+
         private void EnqueueFunction(T t)
         {
             if (AcquireLock())
