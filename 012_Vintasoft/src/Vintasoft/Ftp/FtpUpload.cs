@@ -830,7 +830,7 @@ namespace Vintasoft.Ftp
 
             // For every proxy type the TCP connection goes to the proxy, and its port replaces
             // _fPort. The real server is then named in the log-on commands through _fHost.
-            if (_fLogOnType == LogOnType.Direct)
+            if (_fLogOnType == LogOnType.NoFirewall)
                 _fHostName = String.Copy(_fHost);
             else
             {

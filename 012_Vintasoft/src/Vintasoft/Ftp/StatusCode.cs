@@ -68,6 +68,11 @@ namespace Vintasoft.Ftp
         /// <summary>
         /// All operations are successfully completed.
         /// </summary>
-        TransferCompleted
+        TransferCompleted,
+
+        /// <summary>
+        /// Opening the data channel.
+        /// </summary>
+        OpeningDataChannel
     }
 }

@@ -82,6 +82,21 @@ namespace Vintasoft.Twain
             LicenseKeyStore.bjj(user, email, regCode);
         }
 
+        static readonly object syncRoot = new object();
+
+        /// <summary>
+        /// Takes the lock that the uploaders hold around their licence check.
+        /// </summary>
+        internal static void Lock()
+        {
+            System.Threading.Monitor.Enter(syncRoot);
+        }
+
+        internal static void Unlock()
+        {
+            System.Threading.Monitor.Exit(syncRoot);
+        }
+
         #endregion
     }
 }

@@ -1360,7 +1360,7 @@ namespace Models
     /// <summary>
     /// Represents variables for storing status of post operations.
     /// </summary>
-    internal class ContentInfo
+    internal partial class ContentInfo
     {
         private PartKind kind = PartKind.Unknown;
 

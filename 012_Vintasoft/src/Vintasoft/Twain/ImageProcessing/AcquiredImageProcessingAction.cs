@@ -1,0 +1,16 @@
+namespace Vintasoft.Twain.ImageProcessing
+{
+    /// <summary>
+    /// Processing action applied to an acquired image.
+    /// </summary>
+    public enum AcquiredImageProcessingAction
+    {
+        BorderDetection,
+        ChangeBrightness,
+        ChangeContrast,
+        Crop,
+        Despeckle,
+        ResizeCanvas,
+        Rotation
+    }
+}

@@ -1,0 +1,10 @@
+namespace Vintasoft.Twain
+{
+    /// <summary>
+    /// Unit of measure (TWAIN unit values).
+    /// </summary>
+    public enum UnitOfMeasure
+    {
+        Inches = 0
+    }
+}

@@ -1,0 +1,138 @@
+using System;
+using System.IO;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Threading;
+using Xunit;
+
+namespace Tests
+{
+    // 012_Vintasoft (Vintasoft.Twain): uploads to loopback servers that the tests start.
+    public class VintasoftTwainTests
+    {
+        public VintasoftTwainTests()
+        {
+            TestLicence.Use();
+        }
+
+        // A small FTP server on the loopback address: answers the log-on, directory, type and
+        // passive-mode commands and keeps what STOR receives.
+        sealed class LoopbackFtpServer : IDisposable
+        {
+            readonly TcpListener control = new TcpListener(IPAddress.Loopback, 0);
+            readonly Thread thread;
+            public readonly MemoryStream Received = new MemoryStream();
+            public string StoredName;
+            public int Port { get { return ((IPEndPoint)control.LocalEndpoint).Port; } }
+
+            readonly bool rejectPassword;
+
+            public LoopbackFtpServer(bool rejectPassword = false)
+            {
+                this.rejectPassword = rejectPassword;
+                control.Start();
+                thread = new Thread(Serve) { IsBackground = true };
+                thread.Start();
+            }
+
+            void Serve()
+            {
+                using (TcpClient client = control.AcceptTcpClient())
+                using (NetworkStream stream = client.GetStream())
+                {
+                    StreamReader reader = new StreamReader(stream, Encoding.ASCII);
+                    StreamWriter writer = new StreamWriter(stream, Encoding.ASCII) { AutoFlush = true, NewLine = "\r\n" };
+                    TcpListener data = null;
+                    writer.WriteLine("220 ready");
+                    string line;
+                    while ((line = reader.ReadLine()) != null)
+                    {
+                        string command = line.Split(' ')[0].ToUpperInvariant();
+                        switch (command)
+                        {
+                            case "USER": writer.WriteLine("331 password"); break;
+                            case "PASS": writer.WriteLine(rejectPassword ? "530 login incorrect" : "230 logged on"); break;
+                            case "CWD": writer.WriteLine("250 ok"); break;
+                            case "MKD": case "XMKD": writer.WriteLine("257 created"); break;
+                            case "TYPE": writer.WriteLine("200 binary"); break;
+                            case "PASV":
+                                data = new TcpListener(IPAddress.Loopback, 0);
+                                data.Start();
+                                int port = ((IPEndPoint)data.LocalEndpoint).Port;
+                                writer.WriteLine("227 Entering Passive Mode (" + string.Join(",", Array.ConvertAll(IPAddress.Loopback.GetAddressBytes(), b => b.ToString())) + "," + (port >> 8) + "," + (port & 255) + ")");
+                                break;
+                            case "STOR":
+                                StoredName = line.Substring(5);
+                                writer.WriteLine("150 send");
+                                using (TcpClient dataClient = data.AcceptTcpClient())
+                                    dataClient.GetStream().CopyTo(Received);
+                                data.Stop();
+                                writer.WriteLine("226 stored");
+                                break;
+                            case "QUIT": writer.WriteLine("221 bye"); return;
+                            default: writer.WriteLine("502 not implemented"); break;
+                        }
+                    }
+                }
+            }
+
+            public void Dispose()
+            {
+                control.Stop();
+            }
+        }
+
+        static void WaitFor(Func<bool> done)
+        {
+            DateTime end = DateTime.Now.AddSeconds(20);
+            while (!done() && DateTime.Now < end)
+                Thread.Sleep(50);
+        }
+
+        [Fact]
+        public void FtpUpload_StoresFileOnLoopbackServer()
+        {
+            using (LoopbackFtpServer server = new LoopbackFtpServer())
+            {
+                byte[] content = Encoding.ASCII.GetBytes("page bytes");
+                Vintasoft.Ftp.FtpUpload upload = new Vintasoft.Ftp.FtpUpload();
+                upload.Host = IPAddress.Loopback.ToString();
+                upload.Port = server.Port;
+                upload.User = "user";
+                upload.Password = "secret";
+                upload.Path = "scans";
+                upload.PassiveMode = true;
+                upload.AddFile("page1.bin", new MemoryStream(content));
+                upload.PostData();
+                WaitFor(() => upload.StatusCode == Vintasoft.Ftp.StatusCode.TransferCompleted || upload.ErrorCode != Vintasoft.Ftp.ErrorCode.None);
+
+                Assert.Equal(Vintasoft.Ftp.ErrorCode.None, upload.ErrorCode);
+                Assert.Equal(Vintasoft.Ftp.StatusCode.TransferCompleted, upload.StatusCode);
+                Assert.Equal("page1.bin", server.StoredName);
+                Assert.Equal(content, server.Received.ToArray());
+            }
+        }
+    
+        [Fact]
+        public void FtpUpload_RefusedLogOn_EndsWithLogOnError()
+        {
+            using (LoopbackFtpServer server = new LoopbackFtpServer(true))
+            {
+                Vintasoft.Ftp.FtpUpload upload = new Vintasoft.Ftp.FtpUpload();
+                upload.Host = IPAddress.Loopback.ToString();
+                upload.Port = server.Port;
+                upload.User = "user";
+                upload.Password = "wrong";
+                upload.PassiveMode = true;
+                upload.AddFile("page1.bin", new MemoryStream(new byte[] { 1, 2, 3 }));
+                upload.PostData();
+                WaitFor(() => upload.StatusCode == Vintasoft.Ftp.StatusCode.TransferCompleted || upload.ErrorCode != Vintasoft.Ftp.ErrorCode.None);
+
+                Assert.Equal(Vintasoft.Ftp.ErrorCode.ErrorToLoggingOnServer, upload.ErrorCode);
+                Assert.Null(server.StoredName);
+            }
+        }
+
+    }
+}
