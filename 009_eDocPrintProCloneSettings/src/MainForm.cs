@@ -38,7 +38,7 @@ namespace eDocPrintProCloneSettings
 				radioButtonDisableUI.Enabled = false;
 			}
 			// The port is a COM object created from its class id.
-			Port port = (Port)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("34023581-E0C5-4605-B27E-7DDD5602342B")));
+			Port port = new Port();
 			int count = port.GetPrintersCount();
 			// The port numbers printers from 1. Because the designer entry sits at index 0, combo
 			// index i holds printer i.

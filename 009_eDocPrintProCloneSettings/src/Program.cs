@@ -91,7 +91,7 @@ namespace eDocPrintProCloneSettings
 				}
 				else
 				{
-					EDocPort.Port port = (EDocPort.Port)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("34023581-E0C5-4605-B27E-7DDD5602342B")));
+					EDocPort.Port port = new EDocPort.Port();
 					int pcount = port.GetPrintersCount();
 					// Printer indices run from 1 through the count.
 					for (short i = 1; i <= pcount; i++)

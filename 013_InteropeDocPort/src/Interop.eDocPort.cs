@@ -220,11 +220,11 @@ namespace Interop.eDocPort {
         }
 
         /// <summary>
-        /// Calls Finalize directly and then suppresses the GC finalizer so that cleanup does not
+        /// Runs the finalizer's cleanup directly and then suppresses the GC finalizer so that cleanup does not
         /// run a second time.
         /// </summary>
         public void Dispose() {
-            this.Finalize();
+            this.Cleanup();
             System.GC.SuppressFinalize(this);
         }
     }
