@@ -1,4 +1,5 @@
 using BceLib;
+using b64 = BceLib.Base64Text;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -69,7 +70,7 @@ namespace BCE
             } catch (Exception e) { Console.WriteLine(e); }
             LOG.Log("found: " + bcs.Count + " BCs");
             string res = JsonConvert.SerializeObject(bcs,Newtonsoft.Json.Formatting.Indented);
-            WebOperationContext.Current.OutgoingResponse.ContentType = "application/json; charset=UTF-8";
+            WebOperationContext.Current?.OutgoingResponse.ContentType = "application/json; charset=UTF-8";
             return new MemoryStream(Encoding.UTF8.GetBytes(res));
         }
 

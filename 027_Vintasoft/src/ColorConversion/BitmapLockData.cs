@@ -81,6 +81,31 @@ namespace ColorConversion
             get { return _bitmapPixelDataPointer; }
         }
 
+        internal System.IntPtr GetScan0()
+        {
+            return _bitmapPixelDataPointer;
+        }
+
+        internal int GetHeight()
+        {
+            return _height;
+        }
+
+        internal int GetRowWidthInBytes()
+        {
+            return _rowWidthInBytes;
+        }
+
+        internal Vintasoft.Imaging.BitmapLockMode GetLockMode()
+        {
+            return _lockMode;
+        }
+
+        internal Vintasoft.Imaging.PixelFormat GetPixelFormat()
+        {
+            return _image.PixelFormat;
+        }
+
         #endregion
 
     }

@@ -320,7 +320,7 @@ namespace ColorConversion
                                 // Samples are little-endian 16-bit values; bytes 0x34,0x12 give
                                 // 0x1234.
                                 __b = __ra[__i] | __ra[__i + 1] << 8;
-                                __b = Vintasoft.Imaging.ImageColors.ColorBase.cbe(__b);
+                                __b = Vintasoft.Imaging.ImageColors.ColorBase.ConvertGdiPlusSampleTo16Bit(__b);
                                 __ra[__i] = (byte)__b;
                                 __ra[__i + 1] = (byte)(__b >> 8);
                             }
@@ -350,9 +350,9 @@ namespace ColorConversion
                                 __g = __ra[x + 4] | __ra[x + 5] << 8;
                                 // The first sample is blue in memory (see CopyToBitmap); the names
                                 // here do not follow channel order.
-                                __p = ColorScaling.anc(__p);
-                                __r = ColorScaling.anc(__r);
-                                __g = ColorScaling.anc(__g);
+                                __p = ColorScaling.FromGdiPlusSample(__p);
+                                __r = ColorScaling.FromGdiPlusSample(__r);
+                                __g = ColorScaling.FromGdiPlusSample(__g);
                                 __ra[x + 0] = (byte)__p;
                                 __ra[x + 1] = (byte)(__p >> 8);
                                 __ra[x + 2] = (byte)__r;
@@ -385,10 +385,10 @@ namespace ColorConversion
                                 __r = __ra[x + 2] | __ra[x + 3] << 8;
                                 __g = __ra[x + 4] | __ra[x + 5] << 8;
                                 __a = __ra[x + 6] | __ra[x + 7] << 8;
-                                __p = ColorScaling.anc(__p);
-                                __r = ColorScaling.anc(__r);
-                                __g = ColorScaling.anc(__g);
-                                __a = Vintasoft.Imaging.ImageColors.ColorBase.cbe(__a);
+                                __p = ColorScaling.FromGdiPlusSample(__p);
+                                __r = ColorScaling.FromGdiPlusSample(__r);
+                                __g = ColorScaling.FromGdiPlusSample(__g);
+                                __a = Vintasoft.Imaging.ImageColors.ColorBase.ConvertGdiPlusSampleTo16Bit(__a);
                                 __ra[x + 0] = (byte)__p;
                                 __ra[x + 1] = (byte)(__p >> 8);
                                 __ra[x + 2] = (byte)__r;
@@ -437,7 +437,7 @@ namespace ColorConversion
                             for (__i = 0; __i < __wi; __i += 2)
                             {
                                 __b = __ra[__i] | __ra[__i + 1] << 8;
-                                __b = Vintasoft.Imaging.ImageColors.ColorBase.cbf(__b);
+                                __b = Vintasoft.Imaging.ImageColors.ColorBase.Convert16BitToGdiPlusSample(__b);
                                 __ra[__i] = (byte)__b;
                                 __ra[__i + 1] = (byte)(__b >> 8);
                             }
@@ -463,9 +463,9 @@ namespace ColorConversion
                                 __p = __ra[x] | __ra[x + 1] << 8;
                                 __r = __ra[x + 2] | __ra[x + 3] << 8;
                                 __g = __ra[x + 4] | __ra[x + 5] << 8;
-                                __p = ColorScaling.anb(__p);
-                                __r = ColorScaling.anb(__r);
-                                __g = ColorScaling.anb(__g);
+                                __p = ColorScaling.ToGdiPlusSample(__p);
+                                __r = ColorScaling.ToGdiPlusSample(__r);
+                                __g = ColorScaling.ToGdiPlusSample(__g);
                                 __ra[x + 0] = (byte)__p;
                                 __ra[x + 1] = (byte)(__p >> 8);
                                 __ra[x + 2] = (byte)__r;
@@ -496,10 +496,10 @@ namespace ColorConversion
                                 __r = __ra[x + 2] | __ra[x + 3] << 8;
                                 __g = __ra[x + 4] | __ra[x + 5] << 8;
                                 __a = __ra[x + 6] | __ra[x + 7] << 8;
-                                __p = ColorScaling.anb(__p);
-                                __r = ColorScaling.anb(__r);
-                                __g = ColorScaling.anb(__g);
-                                __a = Vintasoft.Imaging.ImageColors.ColorBase.cbf(__a);
+                                __p = ColorScaling.ToGdiPlusSample(__p);
+                                __r = ColorScaling.ToGdiPlusSample(__r);
+                                __g = ColorScaling.ToGdiPlusSample(__g);
+                                __a = Vintasoft.Imaging.ImageColors.ColorBase.Convert16BitToGdiPlusSample(__a);
                                 __ra[x + 0] = (byte)__p;
                                 __ra[x + 1] = (byte)(__p >> 8);
                                 __ra[x + 2] = (byte)__r;
@@ -621,7 +621,7 @@ namespace ColorConversion
 
             using (Vintasoft.Imaging.VintasoftImage image = new Vintasoft.Imaging.VintasoftImage(imageBitmap, false))
             {
-                Vintasoft.Imaging.PixelManipulator pixelManipulator = image.mgx();
+                Vintasoft.Imaging.PixelManipulator pixelManipulator = image.OpenPixelManipulator();
                 pixelManipulator.LockPixels(new System.Drawing.Rectangle(0, 0, imageBitmap.Width, imageBitmap.Height), Vintasoft.Imaging.BitmapLockMode.Read);
 
                 switch (imageBitmap.PixelFormat)
@@ -642,7 +642,7 @@ namespace ColorConversion
                                     int val = array[x] | array[x + 1] << 8;
                                     // Library samples are converted to GDI+ values with the same
                                     // mappings used by CalcPixelsForWriting.
-                                    val = Vintasoft.Imaging.ImageColors.ColorBase.cbf(val);
+                                    val = Vintasoft.Imaging.ImageColors.ColorBase.Convert16BitToGdiPlusSample(val);
                                     array[x] = (byte)val;
                                     array[x + 1] = (byte)(val >> 8);
                                 }
@@ -666,9 +666,9 @@ namespace ColorConversion
                                     int red = array[x + 2] | array[x + 3] << 8;
                                     int green = array[x + 4] | array[x + 5] << 8;
 
-                                    blue = ColorScaling.anb(blue);
-                                    red = ColorScaling.anb(red);
-                                    green = ColorScaling.anb(green);
+                                    blue = ColorScaling.ToGdiPlusSample(blue);
+                                    red = ColorScaling.ToGdiPlusSample(red);
+                                    green = ColorScaling.ToGdiPlusSample(green);
                                     array[x + 0] = (byte)blue;
                                     array[x + 1] = (byte)(blue >> 8);
                                     array[x + 2] = (byte)red;
@@ -696,10 +696,10 @@ namespace ColorConversion
                                     int green = array[x + 4] | array[x + 5] << 8;
                                     int alpha = array[x + 6] | array[x + 7] << 8;
 
-                                    blue = ColorScaling.anb(blue);
-                                    red = ColorScaling.anb(red);
-                                    green = ColorScaling.anb(green);
-                                    alpha = Vintasoft.Imaging.ImageColors.ColorBase.cbf(alpha);
+                                    blue = ColorScaling.ToGdiPlusSample(blue);
+                                    red = ColorScaling.ToGdiPlusSample(red);
+                                    green = ColorScaling.ToGdiPlusSample(green);
+                                    alpha = Vintasoft.Imaging.ImageColors.ColorBase.Convert16BitToGdiPlusSample(alpha);
                                     array[x + 0] = (byte)blue;
                                     array[x + 1] = (byte)(blue >> 8);
                                     array[x + 2] = (byte)red;

@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using App.Strings;
+using Vintasoft.Twain;
 
 namespace Vintasoft.Barcode
 {

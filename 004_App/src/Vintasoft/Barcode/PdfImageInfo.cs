@@ -95,7 +95,7 @@ namespace Vintasoft.Barcode
         public Image GetImage()
         {
             // Each call converts the image again and returns a new Image.
-            return _xObject.ToBitmap().ToImage();
+            return _xObject.ToBitmap();
         }
 
         #endregion

@@ -6,6 +6,7 @@ using System.Linq;
 using System.Drawing;
 
 using App.Strings;
+using Vintasoft.Twain;
 
 namespace Vintasoft.Barcode
 {
@@ -144,7 +145,7 @@ namespace Vintasoft.Barcode
             // depends on this call running before it. A name that is not on the page throws
             // KeyNotFoundException from the dictionary.
             if (GetImageNames(pageIndex).Length > 0)
-                return _imageResources[pageIndex][imageResourceName].ToBitmap().GetBitmap();
+                return _imageResources[pageIndex][imageResourceName].ToBitmap();
 
             // Null is returned both for a page with no images and, via the check above, never for
             // a valid page that has images.

@@ -50,6 +50,7 @@ namespace Vintasoft.Barcode
         private int _scanInterval = 5;
         private Rectangle _scanRectangle = new Rectangle(0, 0, 0, 0);
         private int _expectedBarcodes = 1;
+        private int _recognitionTimeout;
         private int _minConfidence = 95;
         private ThresholdMode _thresholdMode;
         private int _threshold = 500;
@@ -88,7 +89,7 @@ namespace Vintasoft.Barcode
 		{
             // The field default is 1 but a new instance starts with one thread per processor; the
             // property setter's 1..64 clamp is bypassed here, so the count is used as returned.
-            _maximalThreadsCount = SystemHelper.ProcessorCount();
+            _maximalThreadsCount = SystemHelper.ProcessorCount;
 		}
 
         #region Copy constructor
@@ -110,6 +111,7 @@ namespace Vintasoft.Barcode
             _enableTelepenNumericMode = settings._enableTelepenNumericMode;
             _erode = settings._erode;
             _expectedBarcodes = settings._expectedBarcodes;
+            _recognitionTimeout = settings._recognitionTimeout;
             _invertImageColors = settings._invertImageColors;
             _maximalThreadsCount = settings._maximalThreadsCount;
             _minConfidence = settings._minConfidence;
@@ -232,6 +234,23 @@ namespace Vintasoft.Barcode
             }
         }
 		
+        /// <summary>
+        /// Time limit of one recognition, in milliseconds; 0 means no limit.
+        /// </summary>
+        [DefaultValue(0)]
+        [Description("Time limit of one recognition, in milliseconds.")]
+        public int RecognitionTimeout
+        {
+            get
+            {
+                return _recognitionTimeout;
+            }
+            set
+            {
+                _recognitionTimeout = value;
+            }
+        }
+
 		/// <summary>
         /// Minimal value of confidence, in percents.
         /// </summary>

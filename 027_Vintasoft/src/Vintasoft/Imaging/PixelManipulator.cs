@@ -1,3 +1,4 @@
+using Vintasoft.Twain;
 namespace Vintasoft.Imaging
 {
     [System.ComponentModel.LicenseProviderAttribute(typeof(VintasoftLicenseProvider))]

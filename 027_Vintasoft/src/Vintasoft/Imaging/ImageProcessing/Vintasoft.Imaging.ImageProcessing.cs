@@ -88,6 +88,7 @@ namespace Vintasoft.Imaging.ImageProcessing
     {
         Standard = 0,
         Sum = 1,
+        Ntsc1953 = 2,
     }
     
     public enum NoiseType : int

@@ -1,5 +1,7 @@
 using System;
 
+using ColorConversion;
+
 namespace Vintasoft.Imaging.Metadata
 {
     /// <summary>

@@ -1,3 +1,4 @@
+using Vintasoft.Twain;
 using System;
 using System.ComponentModel;
 using System.Drawing;

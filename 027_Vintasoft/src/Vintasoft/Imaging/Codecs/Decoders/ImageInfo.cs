@@ -1,6 +1,5 @@
 using System;
 using ColorConversion;
-using Vintasoft.Shared;
 
 namespace Vintasoft.Imaging.Codecs.Decoders
 {

@@ -1,3 +1,4 @@
+using Vintasoft.Twain;
 namespace Vintasoft.Imaging.Codecs.Decoders
 {
     #region Using directives
@@ -270,7 +271,7 @@ namespace Vintasoft.Imaging.Codecs.Decoders
                 if (image == null)
                     return null;
 
-                VintasoftBitmap imageBitmap = image.mgz();
+                VintasoftBitmap imageBitmap = image.GetVintasoftBitmap();
 
                 // if the page image is 16-bit grayscale
                 if (imageBitmap.PixelFormat == PixelFormat.Gray16)
@@ -285,13 +286,13 @@ namespace Vintasoft.Imaging.Codecs.Decoders
 
                         // Take the converted bitmap before imageCopy is disposed at the end of its
                         // using block.
-                        imageBitmap = imageCopy.mgz();
-                        imageCopy.adt().avl();
+                        imageBitmap = imageCopy.GetVintasoftBitmap();
+                        imageCopy.DetachVintasoftBitmap();
                     }
                 }
 
                 // create thumbnail
-                thumbnail = DecoderFactory.avh(imageBitmap, size);
+                thumbnail = DecoderFactory.CreateThumbnail(imageBitmap, size);
             }
 
             // create and return VintasoftImage

@@ -2,7 +2,6 @@ using System;
 
 using Vintasoft.Imaging.Codecs.Decoders;
 using Vintasoft.Imaging.Codecs.Encoders;
-using Vintasoft.Imaging.Codecs.KnownCodecs;
 using Vintasoft.Imaging.Utils;
 
 namespace Vintasoft.Imaging.Codecs.Encoders

@@ -12,7 +12,7 @@ namespace Vintasoft.Imaging
 	/// to <see cref="System.String"/> and back.
 	/// </summary>
 	/// <typeparam name="T">The type of current object.</typeparam>
-	internal class SimpleTypeConverter<T> : TypeConverter
+	public class SimpleTypeConverter<T> : TypeConverter
 	{
 		#region Methods
 

@@ -6,7 +6,7 @@ using System.Globalization;
 using Vintasoft.Imaging.Annotation.TypeConverters;
 
 
-namespace Vintasoft.Imaging.Annotation
+namespace Vintasoft.Imaging
 {
 	/// <summary>
 	/// Represents padding or space between different parts of UI element.

@@ -1,9 +1,13 @@
 using System;
 using System.IO;
 
-using Vintasoft.Imaging.Resources;
+using ColorConversion;
 
-namespace Vintasoft.Imaging.Encoders
+using Vintasoft.Imaging.Codecs.Decoders;
+using Vintasoft.Imaging.Metadata;
+using Vintasoft.Imaging.Utils;
+
+namespace Vintasoft.Imaging.Codecs.Encoders
 {
     /// <summary>
     /// Represents a base class for image encoders.
@@ -210,11 +214,163 @@ namespace Vintasoft.Imaging.Encoders
 
 
 
-        #region Abstract methods
+        #region Encoding
 
-        internal abstract bool Encode(System.Drawing.Image image);
+        /// <summary>
+        /// Gets the name of the encoder.
+        /// </summary>
+        public abstract string Name
+        {
+            get;
+        }
 
-        internal abstract bool Encode(VintasoftImage image);
+        /// <summary>
+        /// Gets the annotations format that the encoder can save.
+        /// </summary>
+        public virtual AnnotationsFormat SupportedAnnotationsFormat
+        {
+            get
+            {
+                return AnnotationsFormat.None;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the annotations format that the encoder saves.
+        /// </summary>
+        public virtual AnnotationsFormat AnnotationsFormat
+        {
+            get
+            {
+                return AnnotationsFormat.None;
+            }
+            set
+            {
+                throw new NotSupportedException();
+            }
+        }
+
+        bool saveAndSwitchSource;
+
+        /// <summary>
+        /// Gets or sets a value indicating whether the saved file becomes the source of the saved images.
+        /// </summary>
+        public bool SaveAndSwitchSource
+        {
+            get
+            {
+                return saveAndSwitchSource;
+            }
+            set
+            {
+                saveAndSwitchSource = value;
+            }
+        }
+
+        /// <summary>
+        /// Returns the information about the image that the encoder writes for specified image.
+        /// </summary>
+        public virtual ImageInfo GetEncodedImageInfo(VintasoftImage image)
+        {
+            return new ImageInfo(image.Width, image.Height, image.PixelFormat, image.Palette, image.Resolution);
+        }
+
+        /// <summary>
+        /// Saves the image to the stream.
+        /// </summary>
+        public bool SaveImage(VintasoftImage image, Stream stream)
+        {
+            return SaveImage(image, stream, (IProgressController)null);
+        }
+
+        /// <summary>
+        /// Saves the image to the stream.
+        /// </summary>
+        public virtual bool SaveImage(VintasoftImage image, Stream stream, EventHandler<ProgressEventArgs> imageSavingProgress)
+        {
+            IProgressController progressController = null;
+            if (imageSavingProgress != null)
+                progressController = new SimpleProgressController(imageSavingProgress);
+            return SaveImage(image, stream, progressController);
+        }
+
+        /// <summary>
+        /// Saves the image to the stream: raises the saving events, builds the metadata of the
+        /// page and writes the image with it.
+        /// </summary>
+        public virtual bool SaveImage(VintasoftImage image, Stream stream, IProgressController progressController)
+        {
+            CheckImage(image);
+            if (stream == null)
+                throw new ArgumentNullException();
+
+            ImageSavingEventArgs savingArgs = new ImageSavingEventArgs(image);
+            OnImageSaving(savingArgs);
+            if (savingArgs.Cancel)
+                return false;
+            try
+            {
+                PageMetadata metadataTree = GetPageMetadata(stream, image);
+                SaveImageWithMetadataToStream(image, metadataTree, stream, progressController);
+                OnImageSaved(new ImageEventArgs(image));
+            }
+            finally
+            {
+                OnImageSavingFinished(new ImageEventArgs(image));
+            }
+            return true;
+        }
+
+        /// <summary>
+        /// Creates the metadata of a page that the encoder writes.
+        /// </summary>
+        protected virtual PageMetadata CreatePageVirtualMetadata()
+        {
+            return null;
+        }
+
+        /// <summary>
+        /// Returns the metadata that is saved with the image.
+        /// </summary>
+        protected virtual PageMetadata GetPageMetadata(Stream encodeStream, VintasoftImage image)
+        {
+            return CreatePageVirtualMetadata();
+        }
+
+        /// <summary>
+        /// Saves the image with its metadata to the stream.
+        /// </summary>
+        protected abstract void SaveImageWithMetadataToStream(VintasoftImage image, MetadataNode metadataTree,
+            Stream stream, IProgressController progressController);
+
+        /// <summary>
+        /// Saves changed metadata of the image to its source.
+        /// </summary>
+        protected abstract void SaveMetadataChanges(VintasoftImage image, MetadataNode metadataTree, IProgressController progressController);
+
+        /// <summary>
+        /// Raises the image saving event of the image.
+        /// </summary>
+        protected virtual void OnImageSaving(ImageSavingEventArgs e)
+        {
+            e.Image.RaiseSaving(e);
+        }
+
+        /// <summary>
+        /// Raises the image saved event of the image.
+        /// </summary>
+        protected virtual void OnImageSaved(ImageEventArgs e)
+        {
+            e.Image.RaiseSaved(e);
+        }
+
+        /// <summary>
+        /// Raises the image saving finished event of the image.
+        /// </summary>
+        protected virtual void OnImageSavingFinished(ImageEventArgs e)
+        {
+            e.Image.RaiseSavingFinished(e);
+        }
 
         #endregion
 

@@ -1,0 +1,9 @@
+namespace App.Strings
+{
+    /// <summary>
+    /// Base of the barcode decoders.
+    /// </summary>
+    internal abstract class BarcodeDecoder
+    {
+    }
+}

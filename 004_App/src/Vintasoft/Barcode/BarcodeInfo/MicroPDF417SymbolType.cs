@@ -1,0 +1,11 @@
+using System;
+
+namespace Vintasoft.Barcode.BarcodeInfo
+{
+    /// <summary>
+    /// Size of a MicroPDF417 symbol.
+    /// </summary>
+    public enum MicroPDF417SymbolType
+    {
+    }
+}
