@@ -3,6 +3,8 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using Vintasoft.Imaging;
+using Vintasoft.Imaging.ColorManagement;
+using Vintasoft.Imaging.ColorManagement.Icc;
 using Xunit;
 
 namespace Tests
@@ -123,6 +125,63 @@ namespace Tests
                 pm.UnlockPixels();
                 image.ClosePixelManipulator(false);
             }
+        }
+        /// <summary>
+        /// A grayscale display profile: header, a gray tone curve (gamma 2.2) and the media white point.
+        /// </summary>
+        static byte[] MakeGrayProfile()
+        {
+            using (MemoryStream stream = new MemoryStream())
+            using (BinaryWriter writer = new BinaryWriter(stream))
+            {
+                Action<uint> u32 = v => { writer.Write((byte)(v >> 24)); writer.Write((byte)(v >> 16)); writer.Write((byte)(v >> 8)); writer.Write((byte)v); };
+                u32(0); u32(0); u32(0x02100000); u32(0x6D6E7472); u32(0x47524159); u32(0x58595A20);
+                writer.Write(new byte[12]);
+                u32(0x61637370);
+                writer.Write(new byte[24]);
+                u32(0);
+                u32(63190); u32(65536); u32(54061);
+                writer.Write(new byte[48]);
+                u32(2);
+                u32(0x6B545243); u32(128 + 4 + 24); u32(14);
+                u32(0x77747074); u32(128 + 4 + 24 + 16); u32(20);
+                u32(0x63757276); u32(0); u32(1); writer.Write((byte)2); writer.Write((byte)51); writer.Write(new byte[2]);
+                u32(0x58595A20); u32(0); u32(63190); u32(65536); u32(54061);
+                byte[] data = stream.ToArray();
+                data[0] = (byte)(data.Length >> 24); data[1] = (byte)(data.Length >> 16); data[2] = (byte)(data.Length >> 8); data[3] = (byte)data.Length;
+                return data;
+            }
+        }
+
+        [Fact]
+        public void GrayProfileGivesItsToneCurveToThePcs()
+        {
+            IccProfile profile = new IccProfile(MakeGrayProfile());
+            Assert.Equal(ColorSpaceType.Gray, profile.DeviceColorSpace);
+            ColorTransform transform = profile.GetDeviceToPcsTransform();
+            double[] xyz = new double[3];
+            transform.Transform(new double[] { 0.5 }, xyz);
+            Assert.Equal(Math.Pow(0.5, 2.2), xyz[1], 2);
+        }
+
+        [Fact]
+        public void TruncatedProfileIsRefused()
+        {
+            byte[] data = MakeGrayProfile();
+            Array.Resize(ref data, 100);
+            Assert.ThrowsAny<Exception>(() => new IccProfile(data));
+        }
+
+        [Fact]
+        public void CmykIsConvertedToBgrByTheDefaultTransforms()
+        {
+            ColorManagementDecodeSettings settings = new ColorManagementDecodeSettings();
+            settings.AllowSimpleColorTransforms = true;
+            ColorTransform transform = settings.GetColorTransform(ColorSpaceFormats.Cmyk, ColorSpaceFormats.Bgr);
+            byte[] bgr = new byte[6];
+            transform.Transform8bitVector(new byte[] { 0, 0, 0, 0, 0, 255, 255, 0 }, 0, 2, bgr, 0);
+            Assert.True(bgr[0] > 245 && bgr[1] > 245 && bgr[2] > 245);
+            Assert.True(bgr[3] < 10 && bgr[4] < 10 && bgr[5] > 200);
         }
     }
 }

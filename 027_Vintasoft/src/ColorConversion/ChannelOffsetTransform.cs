@@ -6,6 +6,14 @@ namespace ColorConversion
 {
     internal partial class ChannelOffsetTransform : ColorTransform
     {
+        internal ChannelOffsetTransform(ColorSpaceType sourceColorSpace, ColorSpaceType destColorSpace, XyzVector offset)
+            : base(string.Empty, new ColorSpaceFormat(sourceColorSpace, new ColorChannelsOrder(3)), new ColorSpaceFormat(destColorSpace, new ColorChannelsOrder(3)))
+        {
+            _xOffset = offset.GetX();
+            _yOffset = offset.GetY();
+            _zOffset = offset.GetZ();
+        }
+
         /// <summary>
         /// Adds a fixed offset to each of three channels and clamps the result.
         /// </summary>

@@ -9,6 +9,36 @@ namespace ColorConversion
     /// </summary>
     internal partial class CmykToRgbTransform : ColorTransform
     {
+        /// <summary>
+        /// Converts a CMYK color (0..1) to RGB (0..1): each channel is (1 - ink) * (1 - black).
+        /// </summary>
+        static void Cmyk2RgbDoNotUse(double c, double m, double y, double k, out double r, out double g, out double b)
+        {
+            double white = 1.0 - ColorConstants.Clamp(k);
+            r = (1.0 - ColorConstants.Clamp(c)) * white;
+            g = (1.0 - ColorConstants.Clamp(m)) * white;
+            b = (1.0 - ColorConstants.Clamp(y)) * white;
+        }
+
+        static void Cmyk2RgbDoNotUse(byte c, byte m, byte y, byte k, out double r, out double g, out double b)
+        {
+            Cmyk2RgbDoNotUse(c / 255.0, m / 255.0, y / 255.0, k / 255.0, out r, out g, out b);
+        }
+
+        static void Cmyk2RgbDoNotUse(byte c, byte m, byte y, byte k, out byte r, out byte g, out byte b)
+        {
+            Blend_Cmyk2(c / 255.0, m / 255.0, y / 255.0, k / 255.0, out r, out g, out b);
+        }
+
+        static void Blend_Cmyk2(double c, double m, double y, double k, out byte r, out byte g, out byte b)
+        {
+            double red, green, blue;
+            Cmyk2RgbDoNotUse(c, m, y, k, out red, out green, out blue);
+            r = ColorConstants.RoundToByte(red * 255.0);
+            g = ColorConstants.RoundToByte(green * 255.0);
+            b = ColorConstants.RoundToByte(blue * 255.0);
+        }
+
         internal CmykToRgbTransform()
             : base(ColorManagementResources.CmykToRgbColorTransformDescription,
         ColorSpaceFormats.Cmyk, ColorSpaceFormats.Rgb)

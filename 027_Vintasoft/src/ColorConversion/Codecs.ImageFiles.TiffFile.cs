@@ -345,6 +345,28 @@ namespace ColorConversion
     static class FixedPointConverter
     {
         /// <summary>
+        /// Three big-endian s15Fixed16 numbers (an XYZ number).
+        /// </summary>
+        internal static ColorTriple dfo(byte[] data)
+        {
+            return new ColorTriple(ReadS15Fixed16(data, 0), ReadS15Fixed16(data, 4), ReadS15Fixed16(data, 8));
+        }
+
+        static double ReadS15Fixed16(byte[] data, int index)
+        {
+            int value = (data[index] << 24) | (data[index + 1] << 16) | (data[index + 2] << 8) | data[index + 3];
+            return value / 65536.0;
+        }
+
+        /// <summary>
+        /// A big-endian 16-bit number.
+        /// </summary>
+        internal static int dfo(byte high, byte low)
+        {
+            return (high << 8) | low;
+        }
+
+        /// <summary>
         /// 8.8 fixed point: b is the integer part and f is in 1/256ths; for example, b = 2 and f =
         /// 128 gives 2.5.
         /// </summary>
@@ -446,7 +468,7 @@ namespace ColorConversion
         }
     }
 
-    class EmptyBlock
+    partial class EmptyBlock
     {
         public EmptyBlock()
         {

@@ -1,3 +1,5 @@
+using System;
+
 namespace ColorConversion
 {
 	internal static class ColorConstants
@@ -56,6 +58,145 @@ namespace ColorConversion
 			// This is the inverse of EncodeLabChannel, so decoding an encoded value returns the
 			// original.
 			return a * 255.99609375 - 128.0;
+		}
+
+		internal static Vintasoft.Imaging.ImageColors.XyzColor D50WhitePoint
+		{
+			get { return CreateD50WhitePoint(); }
+		}
+
+		internal static Vintasoft.Imaging.ImageColors.XyzColor CreateD50WhitePoint()
+		{
+			return new Vintasoft.Imaging.ImageColors.XyzColor(
+				D50WhiteX,
+				D50WhiteY,
+				D50WhiteZ);
+		}
+
+		/// <summary>
+		/// Clamps a channel value to 0..1.
+		/// </summary>
+		internal static double Clamp(double a)
+		{
+			return a < 0.0 ? 0.0 : (a > 1.0 ? 1.0 : a);
+		}
+
+		internal static double ctz(double a)
+		{
+			return Clamp(a);
+		}
+
+		/// <summary>
+		/// Rounds a 0..255 value to a byte, clamping it to the byte range.
+		/// </summary>
+		internal static byte RoundToByte(double a)
+		{
+			if (a <= 0.0)
+				return 0;
+			if (a >= 255.0)
+				return 255;
+			return (byte)(a + 0.5);
+		}
+
+		internal static byte ClampToByte(double a)
+		{
+			return RoundToByte(a);
+		}
+
+		internal static byte ToByte(double a)
+		{
+			return RoundToByte(a);
+		}
+
+		internal static byte mio(double a)
+		{
+			return RoundToByte(a);
+		}
+
+		/// <summary>
+		/// Reads a 16-bit channel (low byte first) as a 0..1 value.
+		/// </summary>
+		internal static double ReadUInt16(byte low, byte high)
+		{
+			return (low | (high << 8)) / 65535.0;
+		}
+
+		internal static double ctw(byte low, byte high)
+		{
+			return ReadUInt16(low, high);
+		}
+
+		/// <summary>
+		/// Writes a 0..1 value as a 16-bit channel (low byte first).
+		/// </summary>
+		internal static void ValueToUInt16Bytes(double a, out byte low, out byte high)
+		{
+			int value = (int)(Clamp(a) * 65535.0 + 0.5);
+			low = (byte)value;
+			high = (byte)(value >> 8);
+		}
+
+		internal static void ctw(double a, out byte low, out byte high)
+		{
+			ValueToUInt16Bytes(a, out low, out high);
+		}
+
+		/// <summary>
+		/// Evaluates a tone curve (equally spaced samples over 0..1) at a 0..1 value.
+		/// </summary>
+		internal static double EvaluateCurve(double a, double[] curve)
+		{
+			if (curve.Length == 1)
+				return curve[0];
+			double x = Clamp(a) * (curve.Length - 1);
+			int index = (int)x;
+			if (index >= curve.Length - 1)
+				return curve[curve.Length - 1];
+			double fraction = x - index;
+			return curve[index] + (curve[index + 1] - curve[index]) * fraction;
+		}
+
+		internal static byte EvaluateCurveTo8Bit(double a, double[] curve)
+		{
+			return RoundToByte(EvaluateCurve(a, curve) * 255.0);
+		}
+
+		/// <summary>
+		/// Determines whether the curve maps every sample to itself.
+		/// </summary>
+		internal static bool IsIdentityCurve(double[] curve)
+		{
+			if (curve.Length < 2)
+				return false;
+			for (int i = 0; i < curve.Length; i++)
+				if (Math.Abs(curve[i] - (double)i / (curve.Length - 1)) > 1e-4)
+					return false;
+			return true;
+		}
+
+		/// <summary>
+		/// Determines whether applying the first curve and then the second gives back the input.
+		/// </summary>
+		internal static bool AreInverseCurves(double[] first, double[] second)
+		{
+			for (int i = 0; i <= 32; i++)
+			{
+				double a = i / 32.0;
+				if (Math.Abs(EvaluateCurve(EvaluateCurve(a, first), second) - a) > 1e-3)
+					return false;
+			}
+			return true;
+		}
+
+		/// <summary>
+		/// Stretches the domain of a curve by the factor, in place: the new curve at x is the
+		/// old curve at x / factor.
+		/// </summary>
+		internal static void ctw(double[] curve, double factor)
+		{
+			double[] source = (double[])curve.Clone();
+			for (int i = 0; i < curve.Length; i++)
+				curve[i] = EvaluateCurve(i / (double)(curve.Length - 1) / factor, source);
 		}
 
 		#endregion

@@ -10,6 +10,16 @@ namespace ColorConversion
     partial class GammaDecodeTransform : ColorTransform
     {
         /// <summary>
+        /// sRGB decoding: from the gamma-encoded value to the linear value.
+        /// </summary>
+        internal static double des(double value)
+        {
+            if (value <= 0.04045)
+                return value / 12.92;
+            return System.Math.Pow((value + 0.055) / 1.055, 2.4);
+        }
+
+        /// <summary>
         /// Holds des applied to every 8-bit channel value, indexed by the byte itself, so 8-bit
         /// input needs no per-pixel call to des.
         /// </summary>
@@ -105,6 +115,16 @@ namespace ColorConversion
 
     partial class RgbToBgrTransform : ColorTransform
     {
+        /// <summary>
+        /// sRGB encoding: from the linear value to the gamma-encoded value.
+        /// </summary>
+        internal static double det(double value)
+        {
+            if (value <= 0.0031308)
+                return value * 12.92;
+            return 1.055 * System.Math.Pow(value, 1.0 / 2.4) - 0.055;
+        }
+
         internal RgbToBgrTransform()
             : base(StringTable.lvh(), ColorSpaceFormats.Rgb, ColorSpaceFormats.Bgr)
         {

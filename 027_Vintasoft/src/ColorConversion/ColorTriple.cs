@@ -5,6 +5,41 @@ namespace ColorConversion
 {
     internal partial class ColorTriple
     {
+        internal double gbh()
+        {
+            return first;
+        }
+
+        internal double gbi()
+        {
+            return second;
+        }
+
+        internal double gbj()
+        {
+            return third;
+        }
+
+        internal double X
+        {
+            get { return first; }
+        }
+
+        internal double Y
+        {
+            get { return second; }
+        }
+
+        internal double Z
+        {
+            get { return third; }
+        }
+
+        internal XyzVector ToVector()
+        {
+            return new XyzVector(first, second, third);
+        }
+
         private double first;
 
         private double second;

@@ -2,7 +2,7 @@ using System;
 
 namespace ColorConversion
 {
-    internal class ColorantTableBlock : TypedImageBlock
+    internal partial class ColorantTableBlock : TypedImageBlock
     {
         private ColorTriple[] colors;
 

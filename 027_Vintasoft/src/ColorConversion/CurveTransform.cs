@@ -8,6 +8,12 @@ namespace ColorConversion
     /// </summary>
     internal class CurveTransform : ColorTransform
     {
+        internal CurveTransform(ColorSpaceType colorSpace, double[] curve)
+            : base(string.Empty, new ColorSpaceFormat(colorSpace, new ColorChannelsOrder(1)), new ColorSpaceFormat(colorSpace, new ColorChannelsOrder(1)))
+        {
+            _curve = curve;
+        }
+
         double[] _curve;
 
         public override bool IsThreadSafe { get { return true; } }

@@ -8,6 +8,14 @@ namespace ColorConversion
     /// </summary>
     internal class CurveTripleInverseTransform : ColorTransform
     {
+        internal CurveTripleInverseTransform(ColorSpaceType colorSpace, double[] redCurve, double[] greenCurve, double[] blueCurve)
+            : base(string.Empty, new ColorSpaceFormat(colorSpace, 0, 1, 2), new ColorSpaceFormat(colorSpace, 0, 1, 2))
+        {
+            _redCurve = redCurve;
+            _greenCurve = greenCurve;
+            _blueCurve = blueCurve;
+        }
+
         double[] _redCurve;
         double[] _greenCurve;
         double[] _blueCurve;

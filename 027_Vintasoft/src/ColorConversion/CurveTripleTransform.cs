@@ -4,6 +4,24 @@ namespace ColorConversion
 {
     internal class CurveTripleTransform : ColorTransform
     {
+        internal CurveTripleTransform(ColorSpaceType colorSpace, double[] redCurve, double[] greenCurve, double[] blueCurve)
+            : base(string.Empty, new ColorSpaceFormat(colorSpace, 0, 1, 2), new ColorSpaceFormat(colorSpace, 2, 1, 0))
+        {
+            _redCurve = redCurve;
+            _greenCurve = greenCurve;
+            _blueCurve = blueCurve;
+        }
+
+        internal double[] GetRedCurve()
+        {
+            return _redCurve;
+        }
+
+        internal double[] GetBlueCurve()
+        {
+            return _blueCurve;
+        }
+
         double[] _redCurve;
         double[] _greenCurve;
         double[] _blueCurve;

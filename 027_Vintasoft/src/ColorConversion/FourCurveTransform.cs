@@ -7,6 +7,15 @@ namespace ColorConversion
     /// </summary>
     internal class FourCurveTransform : ColorTransform
     {
+        internal FourCurveTransform(ColorSpaceType colorSpace, double[] firstCurve, double[] secondCurve, double[] thirdCurve, double[] fourthCurve)
+            : base(string.Empty, new ColorSpaceFormat(colorSpace, new ColorChannelsOrder(4)), new ColorSpaceFormat(colorSpace, new ColorChannelsOrder(4)))
+        {
+            _firstCurve = firstCurve;
+            _secondCurve = secondCurve;
+            _thirdCurve = thirdCurve;
+            _fourthCurve = fourthCurve;
+        }
+
         double[] _firstCurve;
         double[] _secondCurve;
         double[] _thirdCurve;

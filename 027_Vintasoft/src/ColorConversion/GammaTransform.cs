@@ -5,6 +5,14 @@ namespace ColorConversion
     internal partial class GammaTransform : ColorTransform
     {
         /// <summary>
+        /// Gamma encoding with the gamma 2.2.
+        /// </summary>
+        static double ApplyGamma(double value)
+        {
+            return value <= 0.0 ? 0.0 : System.Math.Pow(value, 1.0 / 2.2);
+        }
+
+        /// <summary>
         /// Applies the same gamma function to all three RGB channels; output order matches input
         /// order.
         /// </summary>

@@ -8,6 +8,11 @@ namespace ColorConversion
     /// </summary>
     internal class GrayToXyzTransform : ColorTransform
     {
+        internal GrayToXyzTransform(ColorSpaceType sourceColorSpace)
+            : base(string.Empty, new ColorSpaceFormat(sourceColorSpace, 0), ColorSpaceFormats.PcsXyz)
+        {
+        }
+
         public override bool IsThreadSafe { get { return true; } }
 
         public override bool IsInverseTransform(ColorTransform transform)

@@ -7,6 +7,13 @@ namespace ColorConversion
     /// </summary>
     internal class InterpolatedClutTransform : ColorTransform
     {
+        internal InterpolatedClutTransform(ColorSpaceType sourceColorSpace, ColorSpaceType destColorSpace, double[][] cube, int cubeDimension)
+            : base(string.Empty, new ColorSpaceFormat(sourceColorSpace, new ColorChannelsOrder(4)), new ColorSpaceFormat(destColorSpace, new ColorChannelsOrder(3)))
+        {
+            _cube = cube;
+            _cubeDimension = cubeDimension;
+        }
+
         double[][] _cube;
         int _cubeDimension;
 

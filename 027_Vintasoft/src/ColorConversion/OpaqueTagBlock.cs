@@ -2,7 +2,7 @@ using Vintasoft.Imaging.Codecs.ImageFiles;
 
 namespace ColorConversion
 {
-    internal class OpaqueTagBlock : KindedImageBlock
+    internal partial class OpaqueTagBlock : KindedImageBlock
     {
         internal OpaqueTagBlock(ImageFileSource source, long offset, long length, TagCode tag) :
             base(source, offset, length, tag)

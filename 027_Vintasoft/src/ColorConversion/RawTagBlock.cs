@@ -2,7 +2,7 @@ using Vintasoft.Imaging.Codecs.ImageFiles;
 
 namespace ColorConversion
 {
-    internal class RawTagBlock : KindedImageBlock
+    internal partial class RawTagBlock : KindedImageBlock
     {
         internal RawTagBlock(ImageFileSource source, long offset, long length, TagCode tag) :
             base(source, offset, length, tag)

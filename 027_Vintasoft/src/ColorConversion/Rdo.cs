@@ -253,6 +253,11 @@ namespace ColorConversion
 			this.matrix = matrix;
 		}
 
+		internal MatrixColorTransform(Matrix3x3 matrix, ColorSpaceType sourceColorSpace, ColorSpaceType destColorSpace)
+			: this(string.Empty, matrix, new ColorSpaceFormat(sourceColorSpace, new ColorChannelsOrder(3)), new ColorSpaceFormat(destColorSpace, new ColorChannelsOrder(3)))
+		{
+		}
+
 		public override bool IsThreadSafe
 		{
 			get

@@ -2,7 +2,7 @@ using Vintasoft.Imaging.Codecs.ImageFiles;
 
 namespace ColorConversion
 {
-    internal class ReservedTagBlock : KindedImageBlock
+    internal partial class ReservedTagBlock : KindedImageBlock
     {
         internal ReservedTagBlock(ImageFileSource source, long offset, long length, TagCode tag) :
             base(source, offset, length, tag)

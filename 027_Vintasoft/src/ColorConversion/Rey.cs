@@ -7,6 +7,13 @@ namespace ColorConversion
 	/// </summary>
 	internal class SingleInputLutTransform : ColorTransform
 	{
+		internal SingleInputLutTransform(ColorSpaceType sourceColorSpace, ColorSpaceType destColorSpace, double[][] lut, int gridPointCount)
+		    : base(string.Empty, new ColorSpaceFormat(sourceColorSpace, new ColorChannelsOrder(1)), new ColorSpaceFormat(destColorSpace, new ColorChannelsOrder(3)))
+		{
+		    this.lut = lut;
+		    this.gridPointCount = gridPointCount;
+		}
+
 		private double[][] lut;
 
 		private int gridPointCount;
@@ -160,6 +167,14 @@ namespace ColorConversion
 	/// </summary>
 	internal class InverseGammaTransform : GammaDecodeTransform
 	{
+		/// <summary>
+		/// Gamma decoding with the gamma 2.2.
+		/// </summary>
+		static double dcg(double value)
+		{
+		    return value <= 0.0 ? 0.0 : System.Math.Pow(value, 2.2);
+		}
+
 		internal InverseGammaTransform()
 		{
 		}
@@ -184,6 +199,13 @@ namespace ColorConversion
 	/// </summary>
 	internal class ThreeToOneLutTransform : ColorTransform
 	{
+		internal ThreeToOneLutTransform(ColorSpaceType sourceColorSpace, ColorSpaceType destColorSpace, double[] lut, int gridPointCount)
+		    : base(string.Empty, new ColorSpaceFormat(sourceColorSpace, new ColorChannelsOrder(3)), new ColorSpaceFormat(destColorSpace, new ColorChannelsOrder(1)))
+		{
+		    this.lut = lut;
+		    this.gridPointCount = gridPointCount;
+		}
+
 		private double[] lut;
 
 		private int gridPointCount;
@@ -231,6 +253,13 @@ namespace ColorConversion
 	/// </summary>
 	internal class RgbLutTransform : ColorTransform
 	{
+		internal RgbLutTransform(ColorSpaceType sourceColorSpace, ColorSpaceType destColorSpace, double[][] lut, int gridPointCount)
+		    : base(string.Empty, new ColorSpaceFormat(sourceColorSpace, new ColorChannelsOrder(3)), new ColorSpaceFormat(destColorSpace, new ColorChannelsOrder(3)))
+		{
+		    this.lut = lut;
+		    this.gridPointCount = gridPointCount;
+		}
+
 		private double[][] lut;
 
 		private int gridPointCount;
@@ -291,6 +320,16 @@ namespace ColorConversion
 	/// </summary>
 	internal class ScaledRgbLutTransform : ColorTransform
 	{
+		internal ScaledRgbLutTransform(ColorSpaceType sourceColorSpace, ColorSpaceType destColorSpace, double[][] lut, int[] gridSizes)
+		    : base(string.Empty, new ColorSpaceFormat(sourceColorSpace, new ColorChannelsOrder(3)), new ColorSpaceFormat(destColorSpace, new ColorChannelsOrder(3)))
+		{
+		    this.lut = lut;
+		    this.gridSizes = gridSizes;
+		    this.scale0 = gridSizes[0] - 1;
+		    this.scale1 = gridSizes[1] - 1;
+		    this.scale2 = gridSizes[2] - 1;
+		}
+
 		private double[][] lut;
 
 		private int[] gridSizes;
@@ -357,6 +396,13 @@ namespace ColorConversion
 	/// </summary>
 	internal class CmykLutTransform : ColorTransform
 	{
+		internal CmykLutTransform(ColorSpaceType sourceColorSpace, ColorSpaceType destColorSpace, double[][] lut, int gridPointCount)
+		    : base(string.Empty, new ColorSpaceFormat(sourceColorSpace, new ColorChannelsOrder(3)), new ColorSpaceFormat(destColorSpace, new ColorChannelsOrder(4)))
+		{
+		    this.lut = lut;
+		    this.gridPointCount = gridPointCount;
+		}
+
 		private double[][] lut;
 
 		private int gridPointCount;
@@ -407,6 +453,16 @@ namespace ColorConversion
 	/// </summary>
 	internal class ScaledCmykLutTransform : ColorTransform
 	{
+		internal ScaledCmykLutTransform(ColorSpaceType sourceColorSpace, ColorSpaceType destColorSpace, double[][] lut, int[] gridSizes)
+		    : base(string.Empty, new ColorSpaceFormat(sourceColorSpace, new ColorChannelsOrder(3)), new ColorSpaceFormat(destColorSpace, new ColorChannelsOrder(4)))
+		{
+		    this.lut = lut;
+		    this.gridSizes = gridSizes;
+		    this.scale0 = gridSizes[0] - 1;
+		    this.scale1 = gridSizes[1] - 1;
+		    this.scale2 = gridSizes[2] - 1;
+		}
+
 		private double[][] lut;
 
 		private int[] gridSizes;

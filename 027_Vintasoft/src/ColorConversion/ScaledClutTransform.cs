@@ -8,6 +8,17 @@ namespace ColorConversion
     /// </summary>
     internal class ScaledClutTransform : ColorTransform
     {
+        internal ScaledClutTransform(ColorSpaceType sourceColorSpace, ColorSpaceType destColorSpace, double[][] cube, int[] cubeDimensions)
+            : base(string.Empty, new ColorSpaceFormat(sourceColorSpace, new ColorChannelsOrder(4)), new ColorSpaceFormat(destColorSpace, new ColorChannelsOrder(3)))
+        {
+            _cube = cube;
+            _cubeDimensions = cubeDimensions;
+            _cyanFactor = cubeDimensions[0] - 1;
+            _magentaFactor = cubeDimensions[1] - 1;
+            _yellowFactor = cubeDimensions[2] - 1;
+            _blackFactor = cubeDimensions[3] - 1;
+        }
+
         double[][] _cube;
         int[] _cubeDimensions;
         int _cyanFactor;

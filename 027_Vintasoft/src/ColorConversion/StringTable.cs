@@ -157,5 +157,205 @@ namespace ColorConversion
             return string.Empty;
         }
 
+        internal static string ArgumentException_IccProfileClassIsNotSupported
+        {
+            get { return string.Empty; }
+        }
+
+        internal static string ArgumentException_IccProfileDeviceColorSpaceNotMatch
+        {
+            get { return string.Empty; }
+        }
+
+        internal static string ArgumentOutOfRangeException_RenderingIntengValue
+        {
+            get { return string.Empty; }
+        }
+
+        internal static string ColorTransforms_ChannelMapping00Less10()
+        {
+            return string.Empty;
+        }
+
+        internal static string ColorTransforms_ChannelMappingForImageShouldHaveCorrespondingColorChannelPair()
+        {
+            return string.Empty;
+        }
+
+        internal static string ColorTransforms_ChannelMappingMustBeIn01()
+        {
+            return string.Empty;
+        }
+
+        internal static string ColorTransforms_CommonTransformDescription()
+        {
+            return string.Empty;
+        }
+
+        internal static string ColorTransforms_GammaTransformDescription()
+        {
+            return string.Empty;
+        }
+
+        internal static string Common_WrongChannelArray()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetArgProfileIsNull()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetBitmapDecoderName()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetBitmapMetadataName()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetBlackPointCompensationName()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetColorTransformDescriptionTemplate()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetDisposedObjectName()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetInvalidProfileStructure()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetProfileProcessingException()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetTransformUnknownTagType()
+        {
+            return string.Empty;
+        }
+
+        internal static string lgx()
+        {
+            return string.Empty;
+        }
+
+        internal static string lgz()
+        {
+            return string.Empty;
+        }
+
+        internal static string lha()
+        {
+            return string.Empty;
+        }
+
+        internal static string lhg()
+        {
+            return string.Empty;
+        }
+
+        internal static string lhh()
+        {
+            return string.Empty;
+        }
+
+        internal static string lnm()
+        {
+            return string.Empty;
+        }
+
+        internal static string lpb()
+        {
+            return string.Empty;
+        }
+
+        internal static string lvc()
+        {
+            return string.Empty;
+        }
+
+        internal static string lvd()
+        {
+            return string.Empty;
+        }
+
+        internal static string lve()
+        {
+            return string.Empty;
+        }
+
+        internal static string lvf()
+        {
+            return string.Empty;
+        }
+
+        internal static string lvg()
+        {
+            return string.Empty;
+        }
+
+        internal static string lvh()
+        {
+            return string.Empty;
+        }
+
+        internal static string lvi()
+        {
+            return string.Empty;
+        }
+
+        internal static string lwd()
+        {
+            return string.Empty;
+        }
+
+        internal static string lwi()
+        {
+            return string.Empty;
+        }
+
+        internal static string lwu()
+        {
+            return string.Empty;
+        }
+
+        internal static string lwv()
+        {
+            return string.Empty;
+        }
+
+        internal static string lxa()
+        {
+            return string.Empty;
+        }
+
+        internal static string mdy()
+        {
+            return string.Empty;
+        }
+
+        internal static string ή()
+        {
+            return string.Empty;
+        }
+
+        internal static string lgy()
+        {
+            return string.Empty;
+        }
+
     }
 }

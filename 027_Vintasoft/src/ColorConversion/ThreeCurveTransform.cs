@@ -4,6 +4,38 @@ namespace ColorConversion
 {
     internal partial class ThreeCurveTransform : ColorTransform
     {
+        /// <summary>
+        /// A reversal of the channel order followed by these curves.
+        /// </summary>
+        internal CurveTripleTransform dee()
+        {
+            return new CurveTripleTransform(SourceColorFormat.ColorSpace, _thirdCurve, _secondCurve, _firstCurve);
+        }
+
+        internal ThreeCurveTransform(ColorSpaceType sourceColorSpace, ColorSpaceType destColorSpace, double[] firstCurve, double[] secondCurve, double[] thirdCurve)
+            : base(string.Empty, new ColorSpaceFormat(sourceColorSpace, new ColorChannelsOrder(3)), new ColorSpaceFormat(destColorSpace, new ColorChannelsOrder(3)))
+        {
+            _firstCurve = firstCurve;
+            _secondCurve = secondCurve;
+            _thirdCurve = thirdCurve;
+        }
+
+        /// <summary>
+        /// The same curves followed by a reversal of the channel order.
+        /// </summary>
+        CurveTripleTransform CreateReversedTransform()
+        {
+            return new CurveTripleTransform(SourceColorFormat.ColorSpace, _firstCurve, _secondCurve, _thirdCurve);
+        }
+
+        /// <summary>
+        /// The transform that undoes these curves.
+        /// </summary>
+        CurveTripleInverseTransform CreateInverseTransform()
+        {
+            return new CurveTripleInverseTransform(SourceColorFormat.ColorSpace, _firstCurve, _secondCurve, _thirdCurve);
+        }
+
         #region Fields
 
         /// <summary>

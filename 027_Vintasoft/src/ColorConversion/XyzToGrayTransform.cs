@@ -7,6 +7,11 @@ namespace ColorConversion
     /// </summary>
     internal class XyzToGrayTransform : ColorTransform
     {
+        internal XyzToGrayTransform(ColorSpaceType destColorSpace)
+            : base(string.Empty, ColorSpaceFormats.PcsXyz, new ColorSpaceFormat(destColorSpace, 0))
+        {
+        }
+
         public override bool IsThreadSafe { get { return true; } }
 
         public override void Transform(double[] sourceColorChannels, double[] destColorChannels)

@@ -18,6 +18,28 @@ namespace ColorConversion
     /// </remarks>
     internal partial class BlackPointScaleTransform : ColorTransform
     {
+        /// <summary>
+        /// Converts a lightness (0..100) to the relative luminance Y (0..1).
+        /// </summary>
+        static double GetXIcc(double lightness)
+        {
+            double f = (lightness + 16.0) / 116.0;
+            if (f > LAB_DELTA)
+                return f * f * f;
+            return (f - 16.0 / 116.0) * 3.0 * LAB_DELTA * LAB_DELTA;
+        }
+
+        /// <summary>
+        /// Scales an XYZ color by the black point scale and adds the offset.
+        /// </summary>
+        static void BlackPointCompensation(double x, double y, double z, double scale, double offset,
+            out double destX, out double destY, out double destZ)
+        {
+            destX = x * scale + offset;
+            destY = y * scale + offset;
+            destZ = z * scale + offset;
+        }
+
         #region Private fields
 
         /// <summary>
@@ -117,6 +139,37 @@ namespace ColorConversion
     /// </summary>
     internal class IccColorTransform : CompositeColorTransform, IColorTransformWithWhitePoint
     {
+        /// <summary>
+        /// Creates the black point compensation between the device to PCS transform and the PCS to
+        /// device transform, or null when the black points are the same. The source black point is
+        /// the PCS value of the darkest device color; the destination black point is the PCS black.
+        /// </summary>
+        internal static ColorTransform CreateBlackPointCompensation(ColorTransform inputTransform, ColorTransform outputTransform, RenderingIntent intent)
+        {
+            int channelCount = inputTransform.SourceColorFormat.ColorChannelCount;
+            double[] black = new double[channelCount];
+            bool inks = inputTransform.SourceColorFormat.ColorSpace == ColorSpaceType.CMYK ||
+                inputTransform.SourceColorFormat.ColorSpace == ColorSpaceType.CMY;
+            for (int i = 0; i < channelCount; i++)
+                black[i] = inks ? 1.0 : 0.0;
+            double[] pcs = new double[inputTransform.DestColorFormat.ColorChannelCount];
+            inputTransform.Transform(black, pcs);
+            double sourceBlack = ColorConstants.Clamp(pcs.Length > 1 ? pcs[1] : pcs[0]);
+            double destBlack = 0.0;
+            if (Math.Abs(sourceBlack - destBlack) < 1e-6)
+                return null;
+            // BlackPointScaleTransform takes lightness fractions
+            return new BlackPointScaleTransform(YToLightness(sourceBlack) / 100.0, YToLightness(destBlack) / 100.0);
+        }
+
+        static double YToLightness(double y)
+        {
+            const double epsilon = 0.008856451679035631;
+            if (y > epsilon)
+                return 116.0 * Math.Pow(y, 1.0 / 3.0) - 16.0;
+            return y * 903.2962962962963;
+        }
+
         #region Private fields
 
         readonly bool _preserveBlackAndWhitePoints;

@@ -542,7 +542,7 @@ namespace Vintasoft.Imaging.ColorManagement
 
             // Simple transforms are checked both before and after optimization, since optimization
             // can bring one in or take it out. Either hit yields null when they are disallowed.
-            if (!allowSimpleColorTransforms && ColorTransformsOptimizer.FindTransformOfType(colorTransform))
+            if (!allowSimpleColorTransforms && ColorTransformsOptimizer.FindTransformOfType<CmykToRgbTransform>(colorTransform) != null)
                 return null;
 
             // optimize transform
@@ -551,7 +551,7 @@ namespace Vintasoft.Imaging.ColorManagement
             if (colorTransform == null)
                 return null;
 
-            if (!allowSimpleColorTransforms && ColorTransformsOptimizer.FindTransformOfType(colorTransform))
+            if (!allowSimpleColorTransforms && ColorTransformsOptimizer.FindTransformOfType<CmykToRgbTransform>(colorTransform) != null)
                 return null;
 
             return colorTransform;

@@ -1,5 +1,4 @@
 using System;
-using Vintasoft.Imaging.ColorManagement.IccProfileFormat;
 
 namespace Vintasoft.Imaging.ColorManagement
 {

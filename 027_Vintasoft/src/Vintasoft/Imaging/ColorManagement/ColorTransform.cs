@@ -1,6 +1,5 @@
 using System;
 using ColorConversion;
-using Vintasoft.Imaging.ColorManagement.IccProfileFormat;
 
 namespace Vintasoft.Imaging.ColorManagement
 {

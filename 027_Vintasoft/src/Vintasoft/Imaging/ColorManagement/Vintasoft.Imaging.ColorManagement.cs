@@ -20,6 +20,16 @@ namespace Vintasoft.Imaging.ColorManagement
         YCbCr = 12,
         HSV = 13,
         HLS = 14,
+        /// <summary>Other name of <see cref="sRGB"/>.</summary>
+        RGB = sRGB,
+        /// <summary>Other name of <see cref="sRGB"/>.</summary>
+        Rgb = sRGB,
+        /// <summary>Other name of <see cref="PCSXYZ"/>.</summary>
+        PcsXYZ = PCSXYZ,
+        /// <summary>Other name of <see cref="Unsupported"/>.</summary>
+        Unknown = Unsupported,
+        /// <summary>Other name of <see cref="Unsupported"/>.</summary>
+        Undefined = Unsupported,
     }
 
     /// <summary>

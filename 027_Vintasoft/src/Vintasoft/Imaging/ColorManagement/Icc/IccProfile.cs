@@ -147,7 +147,7 @@ namespace Vintasoft.Imaging.ColorManagement.Icc
             {
                 // The profile class is passed along because Lab and XYZ device spaces of an
                 // abstract profile map to PCS spaces.
-                return GetColorSpaceType(_header.ColorSpace, _header.ProfileClass);
+                return GetColorSpaceType(_header.ColorSpace(), _header.ProfileClass());
             }
         }
 
@@ -160,7 +160,7 @@ namespace Vintasoft.Imaging.ColorManagement.Icc
             {
                 // The profile class is passed along because a device link's connection space is a
                 // device space, not a PCS.
-                return GetPcsColorSpaceType(_header.ConnectionSpace, _header.ProfileClass);
+                return GetPcsColorSpaceType(_header.ConnectionSpace(), _header.ProfileClass());
             }
         }
 
@@ -171,7 +171,7 @@ namespace Vintasoft.Imaging.ColorManagement.Icc
         {
             get
             {
-                return _header.ProfileClass;
+                return _header.ProfileClass();
             }
         }
 
@@ -213,7 +213,7 @@ namespace Vintasoft.Imaging.ColorManagement.Icc
             {
                 // The major version is in the top byte of the version field; a field of 0x02100000
                 // gives 2.
-                return _header.Version >> 24;
+                return _header.Version() >> 24;
             }
         }
         /// <summary>
@@ -226,7 +226,7 @@ namespace Vintasoft.Imaging.ColorManagement.Icc
             {
                 // The minor version is the high nibble of the second byte; a field of 0x02100000
                 // gives 1.
-                return (_header.Version >> 20) & 0xF;
+                return (_header.Version() >> 20) & 0xF;
             }
         }
 
@@ -242,9 +242,9 @@ namespace Vintasoft.Imaging.ColorManagement.Icc
         internal bool HasLut8Tags()
         {
             // if is not a CMYK, gray or RGB profile
-            if (_header.ColorSpace != MagicNumber.CMYK &&
-                _header.ColorSpace != MagicNumber.Gray &&
-                _header.ColorSpace != MagicNumber.RGB)
+            if (_header.ColorSpace() != MagicNumber.CMYK &&
+                _header.ColorSpace() != MagicNumber.Gray &&
+                _header.ColorSpace() != MagicNumber.RGB)
                 return false;
 
             // for all tags
@@ -312,7 +312,7 @@ namespace Vintasoft.Imaging.ColorManagement.Icc
             lock (this)
             {
                 // if the profile class type is is not supported
-                switch (this._header.ProfileClass)
+                switch (this._header.ProfileClass())
                 {
                     // Abstract, device link and named colour profiles do not map between a device
                     // space and the PCS, so no transform is built for them.
@@ -411,7 +411,7 @@ namespace Vintasoft.Imaging.ColorManagement.Icc
                 try
                 {
                     // for each device color space
-                    switch (_header.ColorSpace)
+                    switch (_header.ColorSpace())
                     {
                         case MagicNumber.Gray:
                             if (deviceToPcsTag != null)
@@ -627,7 +627,7 @@ namespace Vintasoft.Imaging.ColorManagement.Icc
             lock (this)
             {
                 // if the profile class type is is not supported
-                switch (this._header.ProfileClass)
+                switch (this._header.ProfileClass())
                 {
                     case IccProfileClass.Abstract:
                     case IccProfileClass.DeviceLink:
@@ -719,7 +719,7 @@ namespace Vintasoft.Imaging.ColorManagement.Icc
                 try
                 {
                     // for each device color space
-                    switch (_header.ColorSpace)
+                    switch (_header.ColorSpace())
                     {
                         case MagicNumber.Gray:
                             if (pcsToDeviceTag != null)
