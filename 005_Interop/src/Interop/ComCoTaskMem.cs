@@ -26,7 +26,7 @@ namespace Interop
         [PreserveSig]
         int Next(
             [In] int cPins,
-            [Out, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0)] c[] ppPins,
+            [Out, MarshalAs(UnmanagedType.LPArray, SizeParamIndex = 0)] IPin[] ppPins,
             [In] IntPtr pcFetched);
     }
 
@@ -45,7 +45,7 @@ namespace Interop
         /// <returns>HRESULT value.</returns>
         [PreserveSig]
         int SetFormat(
-            [In, MarshalAs(UnmanagedType.LPStruct)] m pmt);
+            [In, MarshalAs(UnmanagedType.LPStruct)] AMMediaType pmt);
 
         /// <summary>
         /// Retrieves the current format.
@@ -54,7 +54,7 @@ namespace Interop
         /// <returns>HRESULT value.</returns>
         [PreserveSig]
         int GetFormat(
-            out m pmt);
+            out AMMediaType pmt);
 
         /// <summary>
         /// Retrieves the number of format capabilities.
@@ -77,7 +77,7 @@ namespace Interop
         [PreserveSig]
         int GetStreamCaps(
             [In] int iIndex,
-            out m ppmt,
+            out AMMediaType ppmt,
             [In] IntPtr pSCC);
     }
 
@@ -104,7 +104,7 @@ namespace Interop
         /// <returns>HRESULT value.</returns>
         [PreserveSig]
         int SetMediaType(
-            [In, MarshalAs(UnmanagedType.LPStruct)] m pmt);
+            [In, MarshalAs(UnmanagedType.LPStruct)] AMMediaType pmt);
 
         /// <summary>
         /// Retrieves media type.
@@ -113,7 +113,7 @@ namespace Interop
         /// <returns>HRESULT value.</returns>
         [PreserveSig]
         int GetConnectedMediaType(
-            [Out, MarshalAs(UnmanagedType.LPStruct)] m pmt);
+            [Out, MarshalAs(UnmanagedType.LPStruct)] AMMediaType pmt);
 
         /// <summary>
         /// Sets the buffer samples flag.
@@ -147,7 +147,7 @@ namespace Interop
         /// </remarks>
         [PreserveSig]
         int GetCurrentSample(
-            out ar ppSample);
+            out IMediaSample ppSample);
 
         /// <summary>
         /// Specifies which callback method the filter calls.

@@ -61,7 +61,7 @@ namespace Interop
         /// <returns>HRESULT value.</returns>
         [PreserveSig]
         int AddFilter(
-            [In] d pFilter, 
+            [In] IBaseFilter pFilter, 
             [In, MarshalAs(UnmanagedType.LPWStr)] string pName);
 
         /// <summary>
@@ -71,7 +71,7 @@ namespace Interop
         /// <returns>HRESULT value.</returns>
         [PreserveSig]
         int RemoveFilter(
-            [In] d pFilter);
+            [In] IBaseFilter pFilter);
     }
     
     /// <summary>
@@ -91,7 +91,7 @@ namespace Interop
         [PreserveSig]
         int SampleCB(
             double SampleTime, 
-            ar pSample);
+            IMediaSample pSample);
 
         /// <summary>
         /// Provides a sample.

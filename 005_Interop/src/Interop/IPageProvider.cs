@@ -28,6 +28,6 @@ namespace Interop
         /// </remarks>
         /// <returns>This method can return standard COM return values.</returns>
         [PreserveSig]
-        int GetPages(out an pPages);
+        int GetPages(out CAUUID pPages);
     }
 }

@@ -33,7 +33,7 @@ namespace Interop
         int Read(
             [In, MarshalAs(UnmanagedType.LPWStr)] string pszPropName, 
             [Out, MarshalAs(UnmanagedType.Struct)]out object pVar,
-            [In]aj pErrorLog);
+            [In]IErrorLog pErrorLog);
 
         /// <summary>
         /// Writes the specified property to the property bag. Specific property bags

@@ -50,14 +50,14 @@ namespace Interop
     internal struct FilterInfo
     {
         [MarshalAs(UnmanagedType.Interface)]
-        d filter;
+        IBaseFilter filter;
 
         FilterState state;
         /// <summary>
         /// This is an inline buffer of 128 UTF-16 characters, and longer names are cut to fit.
         /// </summary>
         [MarshalAs(UnmanagedType.ByValTStr, SizeConst = 128)]
-        string name;
+        internal string achName;
     }
  
     internal enum FilterState

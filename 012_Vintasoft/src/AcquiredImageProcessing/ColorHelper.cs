@@ -1,5 +1,5 @@
 namespace AcquiredImageProcessing {
-	internal class ColorHelper {
+	internal partial class ColorHelper {
 		internal static int QuantizeComponent(int value) {
 			// Maps 0..255 to 7..0, giving 8 levels, with bright values getting low numbers.
 			return 7 - value / 32;

@@ -97,14 +97,14 @@ namespace AcquiredImageProcessing {
         }
     }
 
-    internal class RandomDitherSource : BorderColorDetector {
+    internal partial class RandomDitherSource : BorderColorDetector {
         internal RandomDitherSource() {
             // The default colour packs three quantized 255 components at bits 16, 8 and 0.
             defaultColor = ColorHelper.QuantizeComponent((byte)255) << 16 | ColorHelper.QuantizeComponent((byte)255) << 8 | ColorHelper.QuantizeComponent((byte)255);
         }
     }
 
-    internal class DefaultBorderCheck : BorderColorDetector {
+    internal partial class DefaultBorderCheck : BorderColorDetector {
         internal DefaultBorderCheck() {
         }
     }
@@ -168,7 +168,7 @@ namespace AcquiredImageProcessing {
         }
     }
 
-    internal class PendingStep : AcquiredImageProcessorBase {
+    internal partial class PendingStep : AcquiredImageProcessorBase {
         private int foregroundPixelsCountMinimal;
         private int foregroundPixelsAreaWidth;
         private ulong threshold;

@@ -2483,7 +2483,7 @@ namespace Vintasoft.Twain
 				TwainImageCompression compression = (useCompression) ?
 					(TwainImageCompression)rawImageInfo.Compression : TwainImageCompression.None;
 
-				ImageInfo info = new ImageInfo(width, height, (PixelType)pixelType, samplesPerPixel, bitsPerPixel, resolution, compression, this.bitDepth);
+				ImageInfo info = new ImageInfo(width, height, (PixelType)pixelType, bitsPerPixel, samplesPerPixel, resolution, compression, this.bitDepth);
 
 				TwainEnvironment.AddMessage(String.Format(EncodedStringTable.LoadText321(), info));
 

@@ -12,6 +12,15 @@ namespace Vintasoft.Imaging.Media
     using System.Xml;
 
     using Imaging;
+    using Interop;
+    using Video;
+
+    // the DirectShow interfaces that the Interop namespace holds under other names
+    using IAMStreamConfig = Interop.IStreamConfig;
+    using ICreateDevEnum = Interop.ICategoryEnumerator;
+    using IPropertyBag = Interop.IPropertyAccessor;
+    using ISampleGrabber = Interop.ISampleBufferControl;
+    using ISpecifyPropertyPages = Interop.IPageProvider;
 
     #endregion
 
@@ -458,7 +467,7 @@ namespace Vintasoft.Imaging.Media
             // the next property access rebinds it.
             if (_propertyPages != null)
             {
-                Marshal.ReleaseComObject(_propertyPages);
+                ComServer.Release(_propertyPages);
                 _propertyPages = null;
             }
 
@@ -504,7 +513,7 @@ namespace Vintasoft.Imaging.Media
                 IEnumMoniker classEnumerator;
                 // A new system device enumerator is created on each first acquisition, so a camera
                 // plugged in later can still be found.
-                ICreateDevEnum enumerator = (ICreateDevEnum)new CreateDevEnum();
+                ICreateDevEnum enumerator = (ICreateDevEnum)ComServer.Create(typeof(CreateDevEnum));
 
                 // A non-zero result also covers S_FALSE, returned when the category has no
                 // devices; it does not throw, so the enumerator is used as returned.
@@ -534,14 +543,14 @@ namespace Vintasoft.Imaging.Media
                         {
                             // Every non-matching moniker is released at once so no device handle
                             // is held without need.
-                            Marshal.ReleaseComObject(moniker);
+                            ComServer.Release(moniker);
                         }
                     }
                 }
                 finally
                 {
                     // Runs even if a moniker read throws, so the enumerator is not leaked.
-                    Marshal.ReleaseComObject(classEnumerator);
+                    ComServer.Release(classEnumerator);
                 }
 
                 // Thrown when the device was unplugged or its path changed; the count stays zero,
@@ -569,7 +578,7 @@ namespace Vintasoft.Imaging.Media
                 if (_cameraRefCount == 1)
                 {
                     _cameraRefCount = 0;
-                    Marshal.ReleaseComObject(_camera);
+                    ComServer.Release(_camera);
                     _camera = null;
                 }
                 else
@@ -753,14 +762,14 @@ namespace Vintasoft.Imaging.Media
             Marshal.AddRef(Marshal.GetIUnknownForObject(camera));
 
             // create the capture graph manager
-            _graphBuilder = (IGraphBuilder)new FilterGraph();
+            _graphBuilder = (IGraphBuilder)ComServer.Create(typeof(FilterGraph));
 
             // get interface, which controls data flow through the filter graph 
             _mediaControl = (IMediaControl)_graphBuilder;
 
             // The capture graph builder finds the capture pin and inserts any intermediate filters
             // between the camera and the sample grabber.
-            _captureGraphBuilder = (ICaptureGraphBuilder2)new CaptureGraphBuilder2();
+            _captureGraphBuilder = (ICaptureGraphBuilder2)ComServer.Create(typeof(CaptureGraphBuilder2));
 
             // specifies a graph for capturing data, the capture graph will use
             int result = _captureGraphBuilder.SetFiltergraph(_graphBuilder);
@@ -781,7 +790,7 @@ namespace Vintasoft.Imaging.Media
             Marshal.ThrowExceptionForHR(result);
 
             // create the sample grabber
-            _sampleGrabber = new SampleGrabber() as ISampleGrabber;
+            _sampleGrabber = ComServer.Create(typeof(SampleGrabber)) as ISampleGrabber;
 
             // add the sample grabber to the filter graph
             result = _graphBuilder.AddFilter((IBaseFilter)_sampleGrabber, ImagingMediaStrings.GrabberFilterName());
@@ -802,7 +811,7 @@ namespace Vintasoft.Imaging.Media
             {
                 // Releases until the runtime count reaches zero, so the COM object is freed no
                 // matter how many times it was wrapped or cast.
-                while (Marshal.ReleaseComObject(_mediaControl) > 0) { }
+                while (ComServer.Release(_mediaControl) > 0) { }
                 _mediaControl = null;
             }
 
@@ -810,7 +819,7 @@ namespace Vintasoft.Imaging.Media
             {
                 // Same full release for the grabber, so the callback is no longer reachable
                 // through it.
-                while (Marshal.ReleaseComObject(_sampleGrabber) > 0) { }
+                while (ComServer.Release(_sampleGrabber) > 0) { }
                 _sampleGrabber = null;
             }
 
@@ -818,20 +827,20 @@ namespace Vintasoft.Imaging.Media
             {
                 // The capture filter is fully released here, freeing the device for other
                 // applications.
-                while (Marshal.ReleaseComObject(_captureFilter) > 0) { }
+                while (ComServer.Release(_captureFilter) > 0) { }
                 _captureFilter = null;
             }
 
             if (_captureGraphBuilder != null)
             {
-                while (Marshal.ReleaseComObject(_captureGraphBuilder) > 0) { }
+                while (ComServer.Release(_captureGraphBuilder) > 0) { }
                 _captureGraphBuilder = null;
             }
 
             if (_graphBuilder != null)
             {
                 // The graph is released last, after the filters it held.
-                while (Marshal.ReleaseComObject(_graphBuilder) > 0) { }
+                while (ComServer.Release(_graphBuilder) > 0) { }
                 _graphBuilder = null;
             }
         }
@@ -1041,7 +1050,7 @@ namespace Vintasoft.Imaging.Media
                     Marshal.FreeCoTaskMem(pCaps);
 
                 if (config != null)
-                    Marshal.ReleaseComObject(config);
+                    ComServer.Release(config);
             }
 
             return formats;
@@ -1159,7 +1168,7 @@ namespace Vintasoft.Imaging.Media
 
                 // The configuration interface is released on every path, including failures.
                 if (config != null)
-                    Marshal.ReleaseComObject(config);
+                    ComServer.Release(config);
             }
         }
 
@@ -1213,7 +1222,7 @@ namespace Vintasoft.Imaging.Media
                 {
                     // The property bag holds a reference to the device entry; it is released even
                     // if reading failed.
-                    Marshal.ReleaseComObject(bagObj);
+                    ComServer.Release(bagObj);
                     bagObj = null;
                 }
             }
@@ -1255,14 +1264,14 @@ namespace Vintasoft.Imaging.Media
                         // Blocks until the user closes the dialog; a failing HRESULT is thrown as
                         // an exception because the import uses PreserveSig false.
                         OleCreatePropertyFrame(IntPtr.Zero, 0, 0, filterInfo.achName, pageObjects.Length, pageObjects, cauuid.cElems, subCaGuid, 0, 0, 0);
-                        Marshal.ReleaseComObject(compressDialogs);
+                        ComServer.Release(compressDialogs);
                     }
 
-                    Marshal.ReleaseComObject(propertyPages);
+                    ComServer.Release(propertyPages);
                 }
                 // Releases the filter bound for the dialog; if anything above throws, this release
                 // is skipped.
-                Marshal.ReleaseComObject(filter);
+                ComServer.Release(filter);
             }
             catch
             {

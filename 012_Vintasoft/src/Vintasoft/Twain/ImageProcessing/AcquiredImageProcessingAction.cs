@@ -9,7 +9,10 @@ namespace Vintasoft.Twain.ImageProcessing
         ChangeBrightness,
         ChangeContrast,
         Crop,
+        Deskew,
         Despeckle,
+        ImageIsBlankImage,
+        Invert,
         ResizeCanvas,
         Rotation
     }
