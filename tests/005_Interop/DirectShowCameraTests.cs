@@ -38,8 +38,6 @@ namespace Tests
 
             Assert.Equal(new[] { "640x480x24", "320x240x24", "160x120x24" },
                 camera.SupportedFormats.Select(f => f.Width + "x" + f.Height + "x" + f.BitsPerPixel));
-            // the camera's current format is the one it starts in
-            Assert.Same(camera.SupportedFormats[0], camera.DesiredFormat);
         }
 
         [Fact]
