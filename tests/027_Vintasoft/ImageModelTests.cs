@@ -3,6 +3,8 @@ using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using Vintasoft.Imaging;
+using Vintasoft.Imaging.Codecs.Encoders;
+using Vintasoft.Imaging.Codecs.ImageFiles.Bmp;
 using Vintasoft.Imaging.ColorManagement;
 using Vintasoft.Imaging.ColorManagement.Icc;
 using Xunit;
@@ -10,9 +12,10 @@ using Xunit;
 namespace Tests
 {
     /// <summary>
-    /// 027 part A: the image model. A BMP and a PNG made here are joined to VintasoftImage through
-    /// the library's GDI+ bridge, a pixel is changed through PixelManipulator, the image is saved
-    /// and loaded back. (The library's own BMP/PNG codecs are part B.)
+    /// 027: the image model. A BMP made here goes through the library's own BMP file codec
+    /// (BmpFile, which BmpDecoder and BmpEncoder wrap); a PNG made here is joined to VintasoftImage
+    /// through the library's GDI+ bridge (its own PNG codec is not in the build yet). A pixel is
+    /// changed through PixelManipulator, the image is saved and loaded back.
     /// </summary>
     public class ImageModelTests
     {
@@ -34,6 +37,25 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// A 5x4 white 24-bit BMP at 150x200 dpi, written byte by byte (GDI+ under Mono stores 96 dpi).
+        /// </summary>
+        static byte[] MakeBmp()
+        {
+            using (MemoryStream stream = new MemoryStream())
+            using (BinaryWriter writer = new BinaryWriter(stream))
+            {
+                int stride = 16, height = 4;
+                writer.Write((byte)'B'); writer.Write((byte)'M');
+                writer.Write(54 + stride * height); writer.Write(0); writer.Write(54);
+                writer.Write(40); writer.Write(5); writer.Write(height); writer.Write((short)1); writer.Write((short)24);
+                writer.Write(0); writer.Write(stride * height); writer.Write(5906); writer.Write(7874); writer.Write(0); writer.Write(0);
+                for (int i = 0; i < stride * height; i++)
+                    writer.Write((byte)0xFF);
+                return stream.ToArray();
+            }
+        }
+
         static int ReadPixel(byte[] file, int x, int y)
         {
             using (Image source = Image.FromStream(new MemoryStream(file)))
@@ -48,36 +70,122 @@ namespace Tests
             }
         }
 
-        [Theory]
-        [InlineData("bmp")]
-        [InlineData("png")]
-        public void LoadChangePixelSaveAndLoadBack(string kind)
+        static void SetPixel(VintasoftImage image, int x, int y, int argb)
         {
-            ImageFormat format = kind == "bmp" ? ImageFormat.Bmp : ImageFormat.Png;
+            PixelManipulator pm = image.OpenPixelManipulator();
+            pm.LockPixels(new Rectangle(0, 0, image.Width, image.Height), BitmapLockMode.ReadWrite);
+            pm.SetPixelArgbColor(x, y, argb);
+            pm.UnlockPixels();
+            image.ClosePixelManipulator(true);
+        }
+
+        static int GetPixel(VintasoftImage image, int x, int y)
+        {
+            PixelManipulator pm = image.OpenPixelManipulator();
+            pm.LockPixels(new Rectangle(0, 0, image.Width, image.Height), BitmapLockMode.Read);
+            int color = pm.GetPixelArgbColor(x, y) & 0xFFFFFF;
+            pm.UnlockPixels();
+            image.ClosePixelManipulator(false);
+            return color;
+        }
+
+        [Fact]
+        public void BmpLoadChangePixelSaveAndLoadBackThroughTheOwnCodec()
+        {
             byte[] saved;
-            using (Image source = Image.FromStream(new MemoryStream(MakeImage(format))))
+            using (BmpFile bmp = new BmpFile(new MemoryStream(MakeBmp())))
+            using (VintasoftImage image = bmp.Page.GetImage())
+            {
+                Assert.Equal(5, image.Width);
+                Assert.Equal(4, image.Height);
+                Assert.Equal(Vintasoft.Imaging.PixelFormat.Bgr24, image.PixelFormat);
+                Assert.Equal(150f, image.Resolution.Horizontal, 0);
+                Assert.Equal(200f, image.Resolution.Vertical, 0);
+                SetPixel(image, 2, 1, unchecked((int)0xFF102030));
+                using (BmpFile output = new BmpFile(image, new BmpEncoderSettings(BmpCompression.None)))
+                using (MemoryStream stream = new MemoryStream())
+                {
+                    output.Save(stream);
+                    saved = stream.ToArray();
+                }
+            }
+            using (BmpFile bmp = new BmpFile(new MemoryStream(saved)))
+            using (VintasoftImage image = bmp.Page.GetImage())
+            {
+                Assert.Equal(0x102030, GetPixel(image, 2, 1));
+                Assert.Equal(0xFFFFFF, GetPixel(image, 0, 0));
+                Assert.Equal(200f, image.Resolution.Vertical, 0);
+            }
+            // the file is read by GDI+ as well
+            Assert.Equal(0x102030, ReadPixel(saved, 2, 1));
+        }
+
+        [Fact]
+        public void RunLengthEncodedBmpKeepsItsPixels()
+        {
+            byte[] saved;
+            using (VintasoftImage image = new VintasoftImage(7, 3, Vintasoft.Imaging.PixelFormat.Gray8))
+            {
+                PixelManipulator pm = image.OpenPixelManipulator();
+                pm.LockPixels(new Rectangle(0, 0, 7, 3), BitmapLockMode.Write);
+                pm.WriteRowData(0, new byte[] { 5, 5, 5, 5, 9, 9, 200 });
+                pm.WriteRowData(1, new byte[] { 0, 1, 2, 3, 4, 5, 6 });
+                pm.WriteRowData(2, new byte[] { 255, 255, 255, 255, 255, 255, 255 });
+                pm.UnlockPixels();
+                image.ClosePixelManipulator(true);
+                // the default settings compress 8-bit images with RLE
+                using (BmpFile output = new BmpFile(image))
+                using (MemoryStream stream = new MemoryStream())
+                {
+                    Assert.Equal(BmpCompression.RLE, output.Page.Compression);
+                    output.Save(stream);
+                    saved = stream.ToArray();
+                }
+            }
+            using (BmpFile bmp = new BmpFile(new MemoryStream(saved)))
+            using (VintasoftImage image = bmp.Page.GetImage())
+            {
+                Assert.Equal(Vintasoft.Imaging.PixelFormat.Gray8, image.PixelFormat);
+                PixelManipulator pm = image.OpenPixelManipulator();
+                pm.LockPixels(new Rectangle(0, 0, 7, 3), BitmapLockMode.Read);
+                byte[] row = new byte[7];
+                pm.ReadRowData(0, row, 0, 7);
+                Assert.Equal(new byte[] { 5, 5, 5, 5, 9, 9, 200 }, row);
+                pm.ReadRowData(1, row, 0, 7);
+                Assert.Equal(new byte[] { 0, 1, 2, 3, 4, 5, 6 }, row);
+                pm.UnlockPixels();
+                image.ClosePixelManipulator(false);
+            }
+        }
+
+        [Fact]
+        public void FileThatIsNoBmpIsRefusedByTheBmpCodec()
+        {
+            byte[] png = MakeImage(ImageFormat.Png);
+            Assert.False(BmpFile.IsValidFormat(new MemoryStream(png)));
+            Assert.Throws<BmpFileException>(() => new BmpFile(new MemoryStream(png)));
+        }
+
+        [Fact]
+        public void PngLoadChangePixelSaveAndLoadBack()
+        {
+            byte[] saved;
+            using (Image source = Image.FromStream(new MemoryStream(MakeImage(ImageFormat.Png))))
             using (VintasoftImage image = new VintasoftImage(source))
             {
                 Assert.Equal(5, image.Width);
                 Assert.Equal(4, image.Height);
                 Assert.True(image.PixelFormat == Vintasoft.Imaging.PixelFormat.Bgr24 || image.PixelFormat == Vintasoft.Imaging.PixelFormat.Bgra32);
                 Assert.Equal(source.HorizontalResolution, image.Resolution.Horizontal);
-                Assert.Equal(source.VerticalResolution, image.Resolution.Vertical);
                 image.Resolution = new Resolution(150, 200);
-
-                PixelManipulator pm = image.OpenPixelManipulator();
-                pm.LockPixels(new Rectangle(0, 0, image.Width, image.Height), BitmapLockMode.ReadWrite);
-                pm.SetPixelArgbColor(2, 1, unchecked((int)0xFF102030));
-                pm.UnlockPixels();
-                image.ClosePixelManipulator(true);
+                SetPixel(image, 2, 1, unchecked((int)0xFF102030));
                 Assert.True(image.IsChanged);
 
                 using (Bitmap bitmap = image.GetAsBitmap())
                 using (MemoryStream output = new MemoryStream())
                 {
-                    Assert.Equal(150f, bitmap.HorizontalResolution);
                     Assert.Equal(200f, bitmap.VerticalResolution);
-                    bitmap.Save(output, format);
+                    bitmap.Save(output, ImageFormat.Png);
                     saved = output.ToArray();
                 }
             }

@@ -104,7 +104,7 @@ namespace ColorConversion
 			// Run-length encoding is applied only to 8-bit images; other depths ignore useRle.
 			if ((useRle && this.bitCount == BlockSize.Bpp8))
 			{
-				this.compression = ElementType.RLE8; 
+				this.compression = ElementType.Rle8; 
 			}
 			// Length is the header plus any masks or palette, which the following switch adds.
 			base.SetLength(this.headerSize);

@@ -62,5 +62,23 @@ namespace ColorConversion
         {
             this.pixelDataOffset = offset;
         }
+
+        internal uint GetFileSize()
+        {
+            return this.fileSize;
+        }
+
+        internal void SetFileSize(uint size)
+        {
+            this.fileSize = size;
+        }
+
+        /// <summary>
+        /// Determines whether the stream starts with the signature of a BMP file; moves the stream.
+        /// </summary>
+        internal static bool IsValidFormat(System.IO.Stream stream)
+        {
+            return stream.ReadByte() == Signature[0] && stream.ReadByte() == Signature[1];
+        }
     }
 }

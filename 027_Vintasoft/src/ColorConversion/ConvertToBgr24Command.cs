@@ -697,7 +697,7 @@ namespace ColorConversion
 
 				// Both branches do the same copy. Keeping the no-progress loop separate avoids a
 				// per-row progress call.
-				if (UseProgress())
+				if (IsProgressChangedHandled())
 				{
 					// Returning from inside the using block still disposes the converter, which
 					// releases both images.
@@ -823,7 +823,7 @@ namespace ColorConversion
 				byte[] outputRow = psrc.GetOutputRow();
 				int w = width * 3;
 
-				if (UseProgress())
+				if (IsProgressChangedHandled())
 				{
 					if (!RaiseProgress(10, true))
 					{

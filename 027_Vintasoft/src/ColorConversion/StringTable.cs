@@ -357,5 +357,129 @@ namespace ColorConversion
             return string.Empty;
         }
 
+        internal static string ChangePixelFormatCommand_Name()
+        {
+            return string.Empty;
+        }
+
+        internal static string ExceptionMessage_InvalidPixelFormat()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetChangePixelFormatToBgrCommandName()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetChangePixelFormatToGrayscaleCommandName()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetCommandBadImageResolution()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetCommandNotSupportPixelFormat()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetDestinationPixelFormatIsUndefined()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetImageIsAlreadyProcessing()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetImageIsDisposed()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetPixelFormatIsUnsupported()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetPixelFormatListItemPrefix()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetPixelFormatListItemSuffix()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetConvertCommandName()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetConvertToBgr24CommandName()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetUnsupportedPixelFormatMessage()
+        {
+            return string.Empty;
+        }
+
+        internal static string kzs()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetImageSourceUndefined()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetBmpCompressionIsUnsupported()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetString(object arg0)
+        {
+            return string.Empty;
+        }
+
+        internal static string mfx()
+        {
+            return string.Empty;
+        }
+
+        internal static string mfy()
+        {
+            return string.Empty;
+        }
+
+        internal static string mfz()
+        {
+            return string.Empty;
+        }
+
+        internal static string mga()
+        {
+            return string.Empty;
+        }
+
+        internal static string mgb()
+        {
+            return string.Empty;
+        }
+
+        internal static string BmpNodeName()
+        {
+            return string.Empty;
+        }
     }
 }

@@ -33,7 +33,7 @@ namespace ColorConversion
         {
             get
             {
-                return ProcessingCommandBase.afd();
+                return ProcessingCommandBase.GetAllFormats();
             }
         }
 
@@ -79,7 +79,7 @@ namespace ColorConversion
             {
                 case PixelFormat.Indexed1:
                 case PixelFormat.BlackWhite:
-                    success = !hvg(image, grayImage);
+                    success = !ConvertBlackWhiteImage(image, grayImage);
                     break;
                 case PixelFormat.Indexed4:
                 case PixelFormat.Indexed8:
@@ -87,7 +87,7 @@ namespace ColorConversion
                     success = !ConvertIndexedImage(image, grayImage);
                     break;
                 default:
-                    success = !hvi(image, grayImage);
+                    success = !ConvertColorImage(image, grayImage);
                     break;
             }
 
@@ -120,11 +120,11 @@ namespace ColorConversion
             bool is4bit = pixelFormat == PixelFormat.Indexed4;
 
             // get the palette
-            int[] palette = image.Palette.aif();
+            int[] palette = image.Palette.GetLuminanceValues();
 
             // lock image
             Rectangle wholeRect = new Rectangle(0, 0, width, height);
-            PixelManipulator manipulator = image.mgx();
+            PixelManipulator manipulator = image.GetPixelManipulator();
             manipulator.LockBitmapPixels(wholeRect, BitmapLockMode.Read, pixelFormat);
 
             // A 4-bit row is read with one byte per pixel, which needs twice the stride.
@@ -132,7 +132,7 @@ namespace ColorConversion
             byte[] row = new byte[manipulatorRowSize];
 
 
-            PixelManipulator destManipulator = grayImage.mgx();
+            PixelManipulator destManipulator = grayImage.GetPixelManipulator();
             // lock destination image
             destManipulator.LockBitmapPixels(wholeRect, BitmapLockMode.Write, PixelFormat.Gray16);
             byte[] dest = new byte[Math.Abs(destManipulator.Stride)];

@@ -6,6 +6,7 @@ namespace ColorConversion
     using System.Drawing;
     using Vintasoft.Imaging;
     using Vintasoft.Imaging.ImageProcessing;
+    using ImageColors = Vintasoft.Imaging.ImageColors;
 
     /// <summary>
     /// Converter, which converts image to 8-bit grayscale.
@@ -34,7 +35,7 @@ namespace ColorConversion
         {
             get
             {
-                return ProcessingCommandBase.afd();
+                return ProcessingCommandBase.GetAllFormats();
             }
         }
 
@@ -79,7 +80,7 @@ namespace ColorConversion
             // The output keeps the source resolution, so its physical size stays the same.
             grayImage.Resolution = image.Resolution;
             // create grayscale palette
-            grayImage.Palette.aic(256);
+            grayImage.Palette.SetGrayscale(256);
             bool success = true;
 
             // A pixel format not listed here leaves success true, so an unconverted grayscale
@@ -140,15 +141,15 @@ namespace ColorConversion
             int[] palette = image.Palette.GetAsArray();
 
             // get black and white color values
-            byte black = (byte)ImageColors.ColorBase.cbg(palette[0]);
+            byte black = (byte)ImageColors.ColorBase.GetBrightness(palette[0]);
             // Palette entry 0 gives the gray level for bit 0, and entry 1 gives it for bit 1.
-            byte white = (byte)ImageColors.ColorBase.cbg(palette[1]);
+            byte white = (byte)ImageColors.ColorBase.GetBrightness(palette[1]);
 
             // get all image rectangle (for locking)
             Rectangle rect = new Rectangle(0, 0, width, height);
 
             // lock image
-            PixelManipulator sourceManipulator = image.mgx();
+            PixelManipulator sourceManipulator = image.GetPixelManipulator();
             sourceManipulator.LockBitmapPixels(rect,
                 BitmapLockMode.Read, pixelFormat);
 
@@ -157,7 +158,7 @@ namespace ColorConversion
             byte[] sourceRow = new byte[Math.Abs(sourceManipulator.Stride) * 8];
 
             // lock image
-            PixelManipulator destManipulator = grayImage.mgx();
+            PixelManipulator destManipulator = grayImage.GetPixelManipulator();
             destManipulator.LockBitmapPixels(rect,
                 BitmapLockMode.Write, PixelFormat.Gray8);
 
@@ -214,11 +215,11 @@ namespace ColorConversion
             bool is4bit = pixelFormat == PixelFormat.Indexed4;
 
             // get the grayscale palette
-            byte[] grayPalette = image.Palette.mhk();
+            byte[] grayPalette = image.Palette.GetLuminanceBytes();
 
             // lock image
             Rectangle wholeRect = new Rectangle(0, 0, width, height);
-            PixelManipulator manipulator = image.mgx();
+            PixelManipulator manipulator = image.GetPixelManipulator();
             manipulator.LockBitmapPixels(wholeRect, BitmapLockMode.Read, pixelFormat);
 
             // A 4-bit row is read with one byte per pixel, so the buffer needs twice the stride: a
@@ -228,7 +229,7 @@ namespace ColorConversion
 
 
             // lock image
-            PixelManipulator destManipulator = grayImage.mgx();
+            PixelManipulator destManipulator = grayImage.GetPixelManipulator();
             destManipulator.LockBitmapPixels(wholeRect, BitmapLockMode.Write, PixelFormat.Gray8);
 
             // The destination row is reused for every row and has one byte per pixel.
@@ -286,11 +287,11 @@ namespace ColorConversion
             Rectangle wholeRect = new Rectangle(0, 0, width, height);
 
             // lock image
-            PixelManipulator sourceManipulator = image.mgx();
+            PixelManipulator sourceManipulator = image.GetPixelManipulator();
             sourceManipulator.LockPixels(wholeRect, BitmapLockMode.Read);
 
             // lock image
-            PixelManipulator destManipulator = grayImage.mgx();
+            PixelManipulator destManipulator = grayImage.GetPixelManipulator();
             destManipulator.LockBitmapPixels(wholeRect, BitmapLockMode.Write, PixelFormat.Gray8);
 
             // One source row holds two bytes per gray pixel, so the destination row needs half as
@@ -379,13 +380,13 @@ namespace ColorConversion
             Rectangle wholeRect = new Rectangle(0, 0, width, height);
 
             // lock image
-            PixelManipulator sourceManipulator = image.mgx();
+            PixelManipulator sourceManipulator = image.GetPixelManipulator();
             sourceManipulator.LockBitmapPixels(wholeRect,
                 BitmapLockMode.Read, pixelFormat);
             byte[] sourceRow = new byte[Math.Abs(sourceManipulator.Stride)];
 
             // lock image
-            PixelManipulator destManipulator = grayImage.mgx();
+            PixelManipulator destManipulator = grayImage.GetPixelManipulator();
             destManipulator.LockBitmapPixels(wholeRect,
                 BitmapLockMode.Write, PixelFormat.Gray8);
             byte[] destRow = new byte[Math.Abs(destManipulator.Stride)];

@@ -318,7 +318,8 @@ namespace Vintasoft.Imaging
         {
             if (x < 0 || y < 0 || width <= 0 || height <= 0 || x + width > _width || y + height > _height)
                 throw new ArgumentOutOfRangeException();
-            if (pixelFormat != _pixelFormat)
+            // a lock in another format with the same pixel size (Bgr32 as Bgra32, Gray8 as Indexed8) reads the same bytes
+            if (pixelFormat != _pixelFormat && GetBitsPerPixel(pixelFormat) != BitsPerPixel)
                 throw new NotSupportedException(pixelFormat.ToString());
             IntPtr scan0 = LockPixels();
             int bitsPerPixel = BitsPerPixel;

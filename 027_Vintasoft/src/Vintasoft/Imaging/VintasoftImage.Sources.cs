@@ -35,33 +35,6 @@ namespace Vintasoft.Imaging
 
         /// <summary>
         /// Initializes a new instance of the <see cref="VintasoftImage"/> class
-        /// from the first image of a stream.
-        /// </summary>
-        public VintasoftImage(Stream stream)
-            : this(stream, false)
-        {
-        }
-
-        /// <summary>
-        /// Initializes a new instance of the <see cref="VintasoftImage"/> class
-        /// from the first image of a stream.
-        /// </summary>
-        public VintasoftImage(Stream stream, bool closeStreamAfterUse)
-            : this(new DecoderFactory(stream, closeStreamAfterUse), 0, RenderingSettings.Empty)
-        {
-        }
-
-        /// <summary>
-        /// Initializes a new instance of the <see cref="VintasoftImage"/> class
-        /// from the first image of a file.
-        /// </summary>
-        public VintasoftImage(string filename)
-            : this(new DecoderFactory(filename, true), 0, RenderingSettings.Empty)
-        {
-        }
-
-        /// <summary>
-        /// Initializes a new instance of the <see cref="VintasoftImage"/> class
         /// from an image of an image source.
         /// </summary>
         internal VintasoftImage(DecoderFactory sourceHandle, int pageIndex, RenderingSettings renderingSettings)
@@ -97,6 +70,24 @@ namespace Vintasoft.Imaging
         /// <summary>
         /// Gets or sets the decoding settings of the image.
         /// </summary>
+        /// <summary>
+        /// Gets the color space format of the pixels of the image.
+        /// </summary>
+        public Vintasoft.Imaging.ColorManagement.ColorSpaceFormat ColorSpaceFormat
+        {
+            get
+            {
+                switch (PixelFormat)
+                {
+                    case PixelFormat.Gray8:
+                    case PixelFormat.Gray16:
+                        return Vintasoft.Imaging.ColorManagement.ColorSpaceFormats.Gray;
+                    default:
+                        return Vintasoft.Imaging.ColorManagement.ColorSpaceFormats.Bgr;
+                }
+            }
+        }
+
         public DecodingSettings DecodingSettings
         {
             get { return _decodingSettings; }

@@ -40,6 +40,8 @@ namespace Vintasoft.Imaging
 
         bool _isDisposed;
 
+        bool _isProcessing;
+
         #endregion
 
 
@@ -195,6 +197,14 @@ namespace Vintasoft.Imaging
         }
 
         /// <summary>
+        /// Opens the pixel manipulator of the image (the name the processing commands use).
+        /// </summary>
+        public PixelManipulator GetPixelManipulator()
+        {
+            return OpenPixelManipulator();
+        }
+
+        /// <summary>
         /// Closes the pixel manipulator of the image.
         /// </summary>
         /// <param name="imageChanged"><b>True</b> if the pixels were changed.</param>
@@ -220,6 +230,17 @@ namespace Vintasoft.Imaging
             _bitmap = bitmap;
             _ownsBitmap = true;
             SetChanged();
+        }
+
+        /// <summary>
+        /// Replaces the pixels of the image with the pixels of specified image, which gives them up.
+        /// </summary>
+        public void SetImage(VintasoftImage image)
+        {
+            if (image == null)
+                throw new ArgumentNullException();
+            SetImage(image.DetachVintasoftBitmap());
+            image.Dispose();
         }
 
         /// <summary>
@@ -392,6 +413,33 @@ namespace Vintasoft.Imaging
         /// </summary>
         internal void ReleaseBitmap(RenderingSettings renderingSettings)
         {
+        }
+
+        /// <summary>
+        /// Gets a value indicating whether a processing command works on the image.
+        /// </summary>
+        internal bool IsProcessing
+        {
+            get { return _isProcessing; }
+        }
+
+        /// <summary>
+        /// Marks the image as being processed.
+        /// </summary>
+        internal void BeginProcessing()
+        {
+            _isProcessing = true;
+        }
+
+        /// <summary>
+        /// Marks the end of the processing of the image.
+        /// </summary>
+        /// <param name="isChanged"><b>True</b> if the processing changed the image.</param>
+        internal void EndProcessing(bool isChanged)
+        {
+            _isProcessing = false;
+            if (isChanged)
+                SetChanged();
         }
 
         /// <summary>

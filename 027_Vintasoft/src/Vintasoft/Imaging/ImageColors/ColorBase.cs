@@ -69,9 +69,9 @@ namespace Vintasoft.Imaging.ImageColors
         /// <summary>
         /// Returns the luminance (0..255) of an RGB color.
         /// </summary>
-        public static int GetLuminance(int red, int green, int blue)
+        public static byte GetLuminance(int red, int green, int blue)
         {
-            return (19595 * red + 38470 * green + 7471 * blue) >> 16;
+            return (byte)((19595 * red + 38470 * green + 7471 * blue) >> 16);
         }
 
         /// <summary>

@@ -135,7 +135,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                 if (value.Length == 0)
                 {
                     // With no commands, every pixel format is reported as supported.
-                    _supportedPixelFormats = ProcessingCommandBase.GetAllPixelFormats();
+                    _supportedPixelFormats = ProcessingCommandBase.GetAllFormats();
                 }
                 else
                 {

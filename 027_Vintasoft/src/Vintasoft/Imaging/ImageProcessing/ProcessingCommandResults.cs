@@ -94,7 +94,7 @@ namespace Vintasoft.Imaging.ImageProcessing
         /// Gets the background color, which is recognized by this class.
         /// </summary>
         [System.ComponentModel.Browsable(false)]
-        public Color BackgroundColor
+        public System.Drawing.Color BackgroundColor
         {
             get
             {
@@ -103,7 +103,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                     return r.BackgroundColor;
                 // With no result, black is returned, the same as a result that found nothing might
                 // report; check IsBackgroundColorFound to tell them apart.
-                return Color.Black;
+                return System.Drawing.Color.Black;
             }
         }
 
@@ -156,7 +156,7 @@ namespace Vintasoft.Imaging.ImageProcessing
         /// Gets the border color of the image.
         /// </summary>
         [System.ComponentModel.Browsable(false)]
-        public Color BorderColor
+        public System.Drawing.Color BorderColor
         {
             get
             {
@@ -165,7 +165,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                     return r.BorderColor;
                 // Black stands for "no result"; use IsBorderColorSearched and IsBorderColorFound
                 // to tell this apart from a real black border.
-                return Color.Black;
+                return System.Drawing.Color.Black;
             }
         }
 

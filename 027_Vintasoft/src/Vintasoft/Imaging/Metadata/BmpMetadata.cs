@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 
 using Vintasoft.Imaging.Codecs.ImageFiles.Bmp;
+using ColorConversion;
 
 namespace Vintasoft.Imaging.Metadata
 {

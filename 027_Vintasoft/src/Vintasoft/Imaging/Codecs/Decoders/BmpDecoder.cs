@@ -5,7 +5,6 @@ using System.IO;
 using Vintasoft.Imaging;
 using Vintasoft.Imaging.Codecs.Encoders;
 using Vintasoft.Imaging.Codecs.ImageFiles.Bmp;
-using Vintasoft.Imaging.ImageColorCorrection;
 using Vintasoft.Imaging.ImageRendering;
 using Vintasoft.Imaging.Metadata;
 using Vintasoft.Imaging.Utils;

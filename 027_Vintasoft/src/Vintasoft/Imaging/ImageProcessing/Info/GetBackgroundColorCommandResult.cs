@@ -7,7 +7,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
     /// The result of "<see cref="Vintasoft.Imaging.ImageProcessing.Info.GetBackgroundColorCommand"/>" image processing command.
     /// </summary>
     [Serializable]
-    [System.ComponentModel.TypeConverter(typeof(Vintasoft.Imaging.TypeConverters.SimpleTypeConverter<GetBackgroundColorCommandResult>))]
+    [System.ComponentModel.TypeConverter(typeof(Vintasoft.Imaging.SimpleTypeConverter<GetBackgroundColorCommandResult>))]
     public class GetBackgroundColorCommandResult : Vintasoft.Imaging.ImageProcessing.ProcessingCommandResult
     {
 
@@ -17,7 +17,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
         /// Fields are set only by the internal constructor; the public one leaves them at default
         /// values, with not-found, an empty colour and index 0.
         /// </summary>
-        Color backgroundColor;
+        System.Drawing.Color backgroundColor;
         byte backgroundColorIndex;
         bool isBackgroundColorFound;
 
@@ -40,7 +40,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
         /// <param name="isBackgroundColorFound">Indicates whether the background color is found.</param>
         /// <param name="backgroundColor">Background color of the image.</param>
         /// <param name="backgroundColorIndex">Index of the background color if the image is a palette image.</param>
-        internal GetBackgroundColorCommandResult(bool isBackgroundColorFound, Color backgroundColor, byte backgroundColorIndex)
+        internal GetBackgroundColorCommandResult(bool isBackgroundColorFound, System.Drawing.Color backgroundColor, byte backgroundColorIndex)
         {
             // The flag is stored apart from the colour, so callers should check
             // IsBackgroundColorFound before using the colour or index.
@@ -75,7 +75,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
         /// </summary>
         [System.ComponentModel.ReadOnly(true)]
         [System.ComponentModel.Description("Background color of the image.")]
-        public Color BackgroundColor
+        public System.Drawing.Color BackgroundColor
         {
             get
             {

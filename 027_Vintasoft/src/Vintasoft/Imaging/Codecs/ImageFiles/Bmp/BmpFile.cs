@@ -3,7 +3,6 @@ using System.IO;
 using System.Text;
 
 using Vintasoft.Imaging.Codecs.ImageFiles.Tiff;
-using Vintasoft.Imaging.Codecs.ImageFiles.Tiff.TiffTags;
 using Vintasoft.Imaging.Utils;
 using Vintasoft.Imaging.Codecs.Encoders;
 using Vintasoft.Imaging.Codecs.ImageFiles.Dib;
