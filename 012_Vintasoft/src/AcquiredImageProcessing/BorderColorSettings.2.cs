@@ -53,7 +53,8 @@ namespace AcquiredImageProcessing {
 
 		/// <summary>
 		/// Samples the dark pixels every horizontalMargin columns of every verticalMargin rows and
-		/// projects them on the rows of each angle from StartAngle to -StartAngle (0.5 degree steps).
+		/// projects them on the rows of each angle from StartAngle to -StartAngle (0.5 degree steps),
+		/// in bins as high as the row interval.
 		/// The angle whose projection is the most concentrated wins when it beats the unrotated
 		/// projection by Threshold; the image is then rotated back by that angle.
 		/// </summary>
@@ -91,7 +92,7 @@ namespace AcquiredImageProcessing {
 				double cos = Math.Cos(radians);
 				int[] bins = new int[binCount * 2];
 				for (int i = 0; i < valueCount; i++) {
-					int bin = (int)Math.Round(ys[i] * cos - xs[i] * sin) + binCount;
+					int bin = (int)Math.Round((ys[i] * cos - xs[i] * sin) / verticalMargin) + binCount;
 					if (bin >= 0 && bin < bins.Length)
 						bins[bin]++;
 				}
@@ -112,7 +113,8 @@ namespace AcquiredImageProcessing {
 			if (bestAngle == 0 || bestScore < zeroScore * (1 + Threshold))
 				return true;
 
-			ImageRotationAction rotation = new ImageRotationAction((float)bestAngle, borderColor, performClear, borderFound, borderPattern, borderValue);
+			// Content that slopes down by the angle is turned back by rotating the other way.
+			ImageRotationAction rotation = new ImageRotationAction((float)-bestAngle, borderColor, performClear, borderFound, borderPattern, borderValue);
 			bool result = rotation.Process(imageInfo, currData, ref newData);
 			if (!borderFound && rotation.GetBorderFound()) {
 				borderFound = true;

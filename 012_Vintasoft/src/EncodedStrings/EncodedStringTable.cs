@@ -419,5 +419,13 @@ namespace EncodedStrings
         internal static string UnknownStatusText() { return string.Empty; }
         internal static string UrlEncodedContentType() { return string.Empty; }
         internal static string UserCommandText() { return string.Empty; }
+        internal static string Δ() { return string.Empty; }
+        internal static string ά() { return string.Empty; }
+        internal static string Ћ() { return string.Empty; }
+        internal static string Џ() { return string.Empty; }
+        internal static string В() { return string.Empty; }
+        internal static string Р() { return string.Empty; }
+        internal static string ш() { return string.Empty; }
+        internal static string ї() { return string.Empty; }
     }
 }

@@ -65,7 +65,7 @@ namespace PdfDocuments
             SetResources(ResourceDictionary.CreateFor(document, this));
             // With default conformance, LZW is replaced by Zip; the image stream repeats this
             // check for filters it picks itself.
-            if (GetDocument().GetConformance() == PdfConformanceSettings.Default && filter == ImageFilter2.LZW)
+            if (GetDocument().GetConformance() == PdfConformanceSettings.Default() && filter == ImageFilter2.LZW)
                 filter = ImageFilter2.ZIP;
 
             PdfImageStream imageStream = new PdfImageStream(
@@ -196,9 +196,9 @@ namespace PdfDocuments
             {
                 // Each assignment creates a new Zip compressed stream and replaces the reference;
                 // earlier content streams are not reused.
-                ImageStreamBase contentStream = new ImageStreamBase(GetDocument(), PdfConstants.ContentKey);
+                ImageStreamBase contentStream = new ImageStreamBase(GetDocument(), PdfConstants.ContentsKey);
                 contentStream.WriteEncoded(value, ImageFilter2.ZIP);
-                GetObjectDictionary().SetItem(PdfConstants.ContentKey, contentStream.GetReference());
+                GetObjectDictionary().SetItem(PdfConstants.ContentsKey, contentStream.GetReference());
             }
         }
 

@@ -2,7 +2,7 @@ namespace PdfDocuments {
     using Pdf.Document;
     using Pdf.Objects;
 
-    internal class DocumentHandler : PdfObject {
+    internal partial class DocumentHandler : PdfObject {
 
         private PdfReference reference;
 

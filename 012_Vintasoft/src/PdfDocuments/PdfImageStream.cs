@@ -185,7 +185,7 @@ namespace PdfDocuments
         {
             set
             {
-                GetStreamObject().GetEncoding().SetDecodeParameters(value);
+                GetStreamObject().GetEncoding().SetDecodeParams(value);
             }
         }
 
@@ -284,7 +284,7 @@ namespace PdfDocuments
 
             // This runs after the CCITT fallback so that an LZW chosen there is also switched to
             // Zip.
-            if (GetDocument().GetConformance() == PdfConformanceSettings.Default && filter == ImageFilter2.LZW)
+            if (GetDocument().GetConformance() == PdfConformanceSettings.Default() && filter == ImageFilter2.LZW)
                 filter = ImageFilter2.ZIP;
 
             byte[] data = null;
@@ -316,7 +316,7 @@ namespace PdfDocuments
                 // A K of -1 selects pure two dimensional Group 4 coding, which matches the encoder
                 // output.
                 ccittParameters.kFactor = -1;
-                GetStreamObject().GetEncoding().SetDecodeParameters(ccittParameters);
+                GetStreamObject().GetEncoding().SetDecodeParams(ccittParameters);
             }
 
             if ((filter & ImageFilter2.JPEG) != 0)
@@ -430,7 +430,7 @@ namespace PdfDocuments
             {
                 PdfFilterParameters predictor = PdfFilterParameters.CreatePredictor(width, bitsPerPixel);
                 if (predictor != null)
-                    GetStreamObject().GetEncoding().SetDecodeParameters(predictor);
+                    GetStreamObject().GetEncoding().SetDecodeParams(predictor);
             }
 
             WriteData(data, filter, jpegOptions);

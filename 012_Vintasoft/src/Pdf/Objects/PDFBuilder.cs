@@ -274,7 +274,7 @@ namespace Pdf.Objects
 
 namespace PdfParsing
 {
-    class PdfNumberParser
+    partial class PdfNumberParser
     {
         private PdfNumberParser() { }
     }
@@ -282,7 +282,7 @@ namespace PdfParsing
 
 namespace Pdf.Objects
 {
-    class PdfKeyword : PdfNode
+    partial class PdfKeyword : PdfNode
     {
         private string m_content;
 
