@@ -5,6 +5,8 @@ using System.IO;
 using Vintasoft.Imaging;
 using Vintasoft.Imaging.Codecs.Encoders;
 using Vintasoft.Imaging.Codecs.ImageFiles.Bmp;
+using Vintasoft.Imaging.Codecs.ImageFiles.Pcx;
+using Vintasoft.Imaging.Codecs.ImageFiles.Png;
 using Vintasoft.Imaging.ColorManagement;
 using Vintasoft.Imaging.ColorManagement.Icc;
 using Xunit;
@@ -14,8 +16,8 @@ namespace Tests
     /// <summary>
     /// 027: the image model. A BMP made here goes through the library's own BMP file codec
     /// (BmpFile, which BmpDecoder and BmpEncoder wrap); a PNG made here is joined to VintasoftImage
-    /// through the library's GDI+ bridge (its own PNG codec is not in the build yet). A pixel is
-    /// changed through PixelManipulator, the image is saved and loaded back.
+    /// through the library's GDI+ bridge and encoded by the own PNG codec. A pixel is changed
+    /// through PixelManipulator, the image is saved and loaded back.
     /// </summary>
     public class ImageModelTests
     {
@@ -166,10 +168,14 @@ namespace Tests
             Assert.Throws<BmpFileException>(() => new BmpFile(new MemoryStream(png)));
         }
 
+        /// <summary>
+        /// The PNG made here is read through the GDI+ bridge: PngFile(stream) stops in ChunkReader, whose
+        /// chunk type names come from the hidden text table. The changed image is encoded by the own PNG
+        /// codec (PngFile/PngPage: filters, deflate through SharpZipLib) and its page decoded back.
+        /// </summary>
         [Fact]
-        public void PngLoadChangePixelSaveAndLoadBack()
+        public void PngLoadChangePixelEncodeAndDecodeBack()
         {
-            byte[] saved;
             using (Image source = Image.FromStream(new MemoryStream(MakeImage(ImageFormat.Png))))
             using (VintasoftImage image = new VintasoftImage(source))
             {
@@ -181,16 +187,47 @@ namespace Tests
                 SetPixel(image, 2, 1, unchecked((int)0xFF102030));
                 Assert.True(image.IsChanged);
 
-                using (Bitmap bitmap = image.GetAsBitmap())
-                using (MemoryStream output = new MemoryStream())
+                using (PngFile png = new PngFile(image))
+                using (VintasoftImage decoded = png.Page.GetImage())
                 {
-                    Assert.Equal(200f, bitmap.VerticalResolution);
-                    bitmap.Save(output, ImageFormat.Png);
-                    saved = output.ToArray();
+                    Assert.Equal(image.PixelFormat, decoded.PixelFormat);
+                    Assert.Equal(200f, decoded.Resolution.Vertical, 0);
+                    Assert.Equal(0x102030, GetPixel(decoded, 2, 1));
+                    Assert.Equal(0xFFFFFF, GetPixel(decoded, 0, 0));
                 }
             }
-            Assert.Equal(0x102030, ReadPixel(saved, 2, 1));
-            Assert.Equal(0xFFFFFF, ReadPixel(saved, 0, 0));
+        }
+
+        [Fact]
+        public void PcxRoundTripKeepsPixelsAndResolution()
+        {
+            byte[] saved;
+            using (VintasoftImage image = new VintasoftImage(5, 3, Vintasoft.Imaging.PixelFormat.Bgr24))
+            {
+                image.Resolution = new Resolution(150, 200);
+                SetPixel(image, 0, 0, unchecked((int)0xFFFFFFFF));
+                SetPixel(image, 4, 2, unchecked((int)0xFF102030));
+                using (PcxFile output = new PcxFile(image))
+                using (MemoryStream stream = new MemoryStream())
+                {
+                    output.Save(stream);
+                    saved = stream.ToArray();
+                }
+            }
+            using (PcxFile pcx = new PcxFile(new MemoryStream(saved)))
+            using (VintasoftImage image = pcx.Page.GetImage())
+            {
+                Assert.Equal(5, image.Width);
+                Assert.Equal(3, image.Height);
+                Assert.Equal(Vintasoft.Imaging.PixelFormat.Bgr24, image.PixelFormat);
+                Assert.Equal(200f, image.Resolution.Vertical, 0);
+                Assert.Equal(0xFFFFFF, GetPixel(image, 0, 0));
+                Assert.Equal(0x102030, GetPixel(image, 4, 2));
+                Assert.Equal(0, GetPixel(image, 1, 1));
+            }
+            // a file cut inside its header is refused
+            Array.Resize(ref saved, 2);
+            Assert.Throws<PcxFileException>(() => new PcxFile(new MemoryStream(saved)));
         }
 
         [Fact]

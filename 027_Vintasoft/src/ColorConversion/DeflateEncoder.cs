@@ -1,5 +1,8 @@
 using System;
 
+using vk = ICSharpCode.SharpZipLib.Zip.Compression.DeflaterPending;
+using vl = ICSharpCode.SharpZipLib.Zip.Compression.DeflaterEngine;
+
 namespace ColorConversion
 {
     /// <summary>
@@ -103,7 +106,7 @@ namespace ColorConversion
         {
             get
             {
-                return state == FinishedState && pending.jnw();
+                return state == FinishedState && pending.IsFlushed;
             }
         }
 
@@ -111,7 +114,7 @@ namespace ColorConversion
         {
             get
             {
-                return engine.joy();
+                return engine.NeedsInput();
             }
         }
 
@@ -126,8 +129,8 @@ namespace ColorConversion
             // Without a header the encoder starts in the busy state and skips the init state.
             state = noHeader ? BusyState : InitState;
             totalIn = 0L;
-            pending.jnn();
-            engine.jpa();
+            pending.Reset();
+            engine.Reset();
         }
 
         internal void SetInput(byte[] input)
@@ -140,7 +143,7 @@ namespace ColorConversion
             // Input is refused once the finishing bit is set.
             if ((state & IsFinishing) != 0)
                 throw new InvalidOperationException(StringTable.luu());
-            engine.jox(input, offset, count);
+            engine.SetInput(input, offset, count);
         }
 
         internal void SetLevel(int level)
@@ -153,7 +156,7 @@ namespace ColorConversion
             if (this.level != level)
             {
                 this.level = level;
-                engine.jpe(level);
+                engine.SetLevel(level);
             }
         }
 

@@ -6,6 +6,16 @@ namespace ColorConversion
 		{
 		}
 
+		internal override void ConsumeBits(int count)
+		{
+			this.ShiftBits(count);
+		}
+
+		internal override void AlignToByte()
+		{
+			this.AlignBits();
+		}
+
 		internal override void ShiftBits(int count)
 		{
 			// bitCount is the number of bits still unread in data[bytePos]; when the shift uses

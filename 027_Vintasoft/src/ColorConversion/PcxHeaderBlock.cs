@@ -7,7 +7,7 @@ using Vintasoft.Imaging.Codecs.ImageFiles.Pcx;
 
 namespace ColorConversion
 {
-	internal class PcxHeaderBlock : ImageFileBlock
+	internal partial class PcxHeaderBlock : ImageFileBlock
 	{
 		internal PcxHeaderBlock(ImageFileSource source, long offset) : base(source, offset)
 		{

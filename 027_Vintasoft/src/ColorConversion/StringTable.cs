@@ -481,5 +481,130 @@ namespace ColorConversion
         {
             return string.Empty;
         }
+
+        internal static string lxk()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetPcxMetadataName()
+        {
+            return string.Empty;
+        }
+
+        internal static string luu()
+        {
+            return string.Empty;
+        }
+
+        internal static string kua()
+        {
+            return string.Empty;
+        }
+
+        internal static string lur()
+        {
+            return string.Empty;
+        }
+
+        internal static string lus()
+        {
+            return string.Empty;
+        }
+
+        internal static string SignatureErrorMessage()
+        {
+            return string.Empty;
+        }
+
+        internal static string HeaderErrorMessage()
+        {
+            return string.Empty;
+        }
+
+        internal static string CompressionErrorMessage()
+        {
+            return string.Empty;
+        }
+
+        internal static string PaletteErrorMessage()
+        {
+            return string.Empty;
+        }
+
+        internal static string ImageDataErrorMessage()
+        {
+            return string.Empty;
+        }
+
+        internal static string UnsupportedFeatureMessage()
+        {
+            return string.Empty;
+        }
+
+        internal static string UnknownErrorMessage()
+        {
+            return string.Empty;
+        }
+
+        internal static string HeaderChunkType()
+        {
+            return string.Empty;
+        }
+
+        internal static string PaletteChunkType()
+        {
+            return string.Empty;
+        }
+
+        internal static string DataChunkType()
+        {
+            return string.Empty;
+        }
+
+        internal static string GenericChunkType()
+        {
+            return string.Empty;
+        }
+
+        internal static string PhysicalDimensionsChunkType()
+        {
+            return string.Empty;
+        }
+
+        internal static string TextChunkType()
+        {
+            return string.Empty;
+        }
+
+        internal static string AnnotationsChunkType()
+        {
+            return string.Empty;
+        }
+
+        internal static string EndChunkType()
+        {
+            return string.Empty;
+        }
+
+        internal static string UnsupportedPixelFormatMessage()
+        {
+            return string.Empty;
+        }
+
+        internal static string VintasoftXmpAnnotationsAreNotSupportedByFormat()
+        {
+            return string.Empty;
+        }
+
+        internal static string WangAnnotationsAreNotSupportedByFormat()
+        {
+            return string.Empty;
+        }
+
+        internal static string UnsupportedAnnotationsAreNotSupportedByFormat()
+        {
+            return string.Empty;
+        }
     }
 }

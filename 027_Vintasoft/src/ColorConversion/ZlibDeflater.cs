@@ -1,5 +1,11 @@
 using System;
 
+using vg = ICSharpCode.SharpZipLib.Checksum.Adler32;
+using vh = ICSharpCode.SharpZipLib.Zip.Compression.Streams.OutputWindow;
+using vi = ICSharpCode.SharpZipLib.Zip.Compression.Streams.StreamManipulator;
+using vs = ColorConversion.InflaterDynamicHeader;
+using vt = ICSharpCode.SharpZipLib.Zip.Compression.InflaterHuffmanTree;
+
 namespace ColorConversion
 {
     /// <summary>
@@ -126,7 +132,7 @@ namespace ColorConversion
         {
             get
             {
-                return input.jnf();
+                return input.IsNeedingInput;
             }
         }
 
@@ -142,7 +148,7 @@ namespace ColorConversion
         {
             get
             {
-                return mode == FinishedState && outputWindow.jmt() == 0;
+                return mode == FinishedState && outputWindow.GetAvailable() == 0;
             }
         }
 
@@ -162,7 +168,7 @@ namespace ColorConversion
 
         internal void SetInput(byte[] buffer, int offset, int count)
         {
-            input.jnh(buffer, offset, count);
+            input.SetInput(buffer, offset, count);
             totalIn += count;
         }
 
@@ -183,11 +189,11 @@ namespace ColorConversion
                 // copied while the trailer is being read.
                 if (mode != DecodeChecksumState)
                 {
-                    int more = outputWindow.jmu(buffer, offset, count);
+                    int more = outputWindow.CopyOutput(buffer, offset, count);
                     if (more > 0)
                     {
                         // The running checksum covers exactly the bytes returned to the caller.
-                        checksum.jmj(buffer, offset, more);
+                        checksum.Update(new ArraySegment<byte>(buffer, offset, more));
                         offset += more;
                         bytesCopied += more;
                         totalOut += more;
@@ -196,7 +202,7 @@ namespace ColorConversion
                             return bytesCopied;
                     }
                 }
-            } while (Decode() || (outputWindow.jmt() > 0 && mode != DecodeChecksumState));
+            } while (Decode() || (outputWindow.GetAvailable() > 0 && mode != DecodeChecksumState));
             // Fewer bytes than requested means decoding can make no progress and the window is
             // empty, so more input is needed or the stream has ended.
             return bytesCopied;
@@ -204,12 +210,12 @@ namespace ColorConversion
 
         private bool DecodeHeader()
         {
-            int header = input.jna(16);
+            int header = input.PeekBits(16);
             // A negative value means too few bits are buffered. Returning false leaves the mode
             // unchanged, so the next call retries.
             if (header < 0)
                 return false;
-            input.jnb(16);
+            input.DropBits(16);
             // The swap puts the first header byte in the high half, the form zlib checks. Bytes
             // 0x78 0x9C give 0x789C = 30876 = 31 * 996.
             header = (header << 8 | header >> 8) & 0xffff;
@@ -235,10 +241,10 @@ namespace ColorConversion
         {
             while (neededBits > 0)
             {
-                int value = input.jna(8);
+                int value = input.PeekBits(8);
                 if (value < 0)
                     return false;
-                input.jnb(8);
+                input.DropBits(8);
                 readChecksum = readChecksum << 8 | value;
                 neededBits -= 8;
             }
@@ -249,7 +255,7 @@ namespace ColorConversion
 
         private bool DecodeHuffman()
         {
-            int free = outputWindow.jms();
+            int free = outputWindow.GetFreeSpace();
             // 258 is the longest deflate match, so with this much free space a literal or a full
             // copy always fits.
             while (free >= 258)
@@ -261,9 +267,9 @@ namespace ColorConversion
                 {
                     int symbol;
                     // Symbols 0..255 are literals and go straight to the window.
-                    while (((symbol = literalLengthTree.jtx(input)) & ~0xff) == 0)
+                    while (((symbol = literalLengthTree.GetSymbol(input)) & ~0xff) == 0)
                     {
-                        outputWindow.jmp(symbol);
+                        outputWindow.Write(symbol);
                         if (--free < 258)
                             return true;
                     }
@@ -289,10 +295,10 @@ namespace ColorConversion
                 {
                     if (neededBits > 0)
                     {
-                        int extra = input.jna(neededBits);
+                        int extra = input.PeekBits(neededBits);
                         if (extra < 0)
                             return false;
-                        input.jnb(neededBits);
+                        input.DropBits(neededBits);
                         repeatLength += extra;
                     }
                     mode = DecodeHuffmanDistanceState;
@@ -300,7 +306,7 @@ namespace ColorConversion
 
                 if (mode == DecodeHuffmanDistanceState)
                 {
-                    int symbol = distanceTree.jtx(input);
+                    int symbol = distanceTree.GetSymbol(input);
                     if (symbol < 0)
                         return false;
                     repeatDistance = CopyDistances[symbol];
@@ -310,14 +316,14 @@ namespace ColorConversion
 
                 if (neededBits > 0)
                 {
-                    int extra = input.jna(neededBits);
+                    int extra = input.PeekBits(neededBits);
                     if (extra < 0)
                         return false;
-                    input.jnb(neededBits);
+                    input.DropBits(neededBits);
                     repeatDistance += extra;
                 }
                 // Copies repeatLength bytes (3..258) starting repeatDistance bytes back.
-                outputWindow.jmq(repeatLength, repeatDistance);
+                outputWindow.Repeat(repeatLength, repeatDistance);
                 free -= repeatLength;
                 mode = DecodeHuffmanState;
             }
@@ -328,16 +334,16 @@ namespace ColorConversion
         {
             while (neededBits > 0)
             {
-                int value = input.jna(8);
+                int value = input.PeekBits(8);
                 if (value < 0)
                     return false;
-                input.jnb(8);
+                input.DropBits(8);
                 // The four trailer bytes form a big-endian value.
                 readChecksum = readChecksum << 8 | value;
                 neededBits -= 8;
             }
             // A mismatch only sets HasChecksumError; decoding still finishes.
-            if ((int)checksum.jmh() != readChecksum)
+            if ((int)checksum.Value != readChecksum)
                 checksumError = true;
             mode = FinishedState;
             return false;
@@ -367,7 +373,7 @@ namespace ColorConversion
                                 mode = FinishedState;
                                 return false;
                             }
-                            input.jne();
+                            input.SkipToByteBoundary();
                             neededBits = 32;
                             mode = DecodeChecksumState;
                             return true;
@@ -375,21 +381,21 @@ namespace ColorConversion
                         // In the three-bit block header, bit 0 marks the last block and bits 1-2
                         // give the type: 0 stored, 1 fixed codes, 2 dynamic codes. Type 3 is
                         // reserved and rejected.
-                        int blockType = input.jna(3);
+                        int blockType = input.PeekBits(3);
                         if (blockType < 0)
                             return false;
-                        input.jnb(3);
+                        input.DropBits(3);
                         if ((blockType & 1) != 0)
                             isLastBlock = true;
                         switch (blockType >> 1)
                         {
                             case 0:
-                                input.jne();
+                                input.SkipToByteBoundary();
                                 mode = DecodeStoredLength1State;
                                 break;
                             case 1:
-                                literalLengthTree = vt.jtu;
-                                distanceTree = vt.jtv;
+                                literalLengthTree = vt.defLitLenTree;
+                                distanceTree = vt.defDistTree;
                                 mode = DecodeHuffmanState;
                                 break;
                             case 2:
@@ -408,17 +414,17 @@ namespace ColorConversion
                     {
                         if (mode == DecodeStoredLength1State)
                         {
-                            if ((storedLength = input.jna(16)) < 0)
+                            if ((storedLength = input.PeekBits(16)) < 0)
                                 return false;
-                            input.jnb(16);
+                            input.DropBits(16);
                             mode = DecodeStoredLength2State;
                         }
                         if (mode == DecodeStoredLength2State)
                         {
-                            int complement = input.jna(16);
+                            int complement = input.PeekBits(16);
                             if (complement < 0)
                                 return false;
-                            input.jnb(16);
+                            input.DropBits(16);
                             // The second length field must be the one's complement of the first; a
                             // length of 5 requires 0xFFFA.
                             if (complement != (storedLength ^ 0xffff))
@@ -427,7 +433,7 @@ namespace ColorConversion
                         }
                         // The copy may be partial. The remaining length is kept so the next call
                         // continues the same block.
-                        int copied = outputWindow.jmr(input, storedLength);
+                        int copied = outputWindow.CopyStored(input, storedLength);
                         storedLength -= copied;
                         if (storedLength == 0)
                         {
@@ -435,7 +441,7 @@ namespace ColorConversion
                             return true;
                         }
                         // Decoding continues only while input remains.
-                        return !input.jnf();
+                        return !input.IsNeedingInput;
                     }
 
                 case DecodeDynamicHeaderState:
@@ -447,10 +453,10 @@ namespace ColorConversion
                     {
                         // False keeps the mode, so the next call continues reading the dynamic
                         // header.
-                        if (!dynamicHeader.jtq(input))
+                        if (!dynamicHeader.AttemptRead(input))
                             return false;
-                        literalLengthTree = dynamicHeader.jtq();
-                        distanceTree = dynamicHeader.jtr();
+                        literalLengthTree = dynamicHeader.LiteralLengthTree();
+                        distanceTree = dynamicHeader.DistanceTree();
                         mode = DecodeHuffmanState;
                     }
                     return DecodeHuffman();

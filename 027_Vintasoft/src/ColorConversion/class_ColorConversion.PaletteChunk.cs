@@ -2,7 +2,7 @@ using Vintasoft.Imaging.Codecs.ImageFiles;
 
 namespace ColorConversion
 {
-	internal class PaletteChunk : PngChunk
+	internal partial class PaletteChunk : PngChunk
 	{
 		private int[] palette;
 

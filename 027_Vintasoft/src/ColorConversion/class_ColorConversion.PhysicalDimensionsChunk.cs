@@ -4,7 +4,7 @@ using Vintasoft.Imaging.Codecs.ImageFiles;
 
 namespace ColorConversion
 {
-	internal class PhysicalDimensionsChunk : PngChunk
+	internal partial class PhysicalDimensionsChunk : PngChunk
 	{
 		private const float MetersPerInch = 0.0254f;
 

@@ -2,7 +2,7 @@ using System;
 
 namespace ColorConversion
 {
-	internal class ScanlineFilters
+	internal partial class ScanlineFilters
 	{
 		/// <summary>
 		/// Reverses the Paeth filter in place. The stride is increased by 1 for the filter byte,

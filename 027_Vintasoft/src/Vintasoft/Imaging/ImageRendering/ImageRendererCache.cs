@@ -113,6 +113,24 @@ namespace Vintasoft.Imaging.ImageRendering
 		}
 
 		/// <summary>
+		/// Puts the specified entry into the cache.
+		/// </summary>
+		/// <param name="entry">Cache entry.</param>
+		/// <returns><b>true</b> if the entry is stored; <b>false</b> if it does not fit.</returns>
+		internal bool SetCachedImage(CachedImageEntry entry)
+		{
+			if (_sizeLimit > 0 && entry.GetDataSize() > _sizeLimit)
+				return false;
+			lock (_cache)
+			{
+				if (!_cache.Add(entry))
+					return false;
+				entry.SetSavedToCache();
+			}
+			return true;
+		}
+
+		/// <summary>
 		/// Determines whether the cache contains the specified entry.
 		/// </summary>
 		/// <param name="entry">Cache entry.</param>

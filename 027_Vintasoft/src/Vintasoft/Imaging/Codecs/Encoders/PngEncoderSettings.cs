@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
+using ColorConversion;
 
 namespace Vintasoft.Imaging.Codecs.Encoders
 {
