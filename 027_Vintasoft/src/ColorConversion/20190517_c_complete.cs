@@ -375,7 +375,7 @@ namespace ColorConversion
         }    
     }
 
-    internal sealed class CcittEncoderDefaults
+    internal sealed partial class CcittEncoderDefaults
     {
         
         public CcittEncoderDefaults()

@@ -7,6 +7,8 @@ namespace ColorConversion
     {
         bool _hasTransform;
 
+        internal bool HasTransform() => _hasTransform;
+
         internal AdobeApp14Block(ImageFileSource source)
             : base(source, JpegMarker.App14)
         { }
@@ -34,35 +36,35 @@ namespace ColorConversion
                     break;
             }
             data[11] = transform;
-            SetDataCopy(data);
+            SetData(data);
 
             _hasTransform = transform != 0;
         }
 
-        internal override int _GetSegmentLength()
+        internal override int GetLength()
         {
-            return _segmentLength;
+            return length;
         }
-        internal override void ReadParameters()
+        internal override void ReadContent()
         {
-            _ParseSegmentBase();
+            ReadLength();
 
-            _dataPosition = _source.Position;
+            dataOffset = source.Position;
             // The two bytes of the length field itself are not part of the data.
-            _dataLength = _segmentLength - 2;
+            dataLength = length - 2;
 
             // Only the transform byte is used; the identifier and the three 16-bit fields before
             // it are read just to move past them.
-            _source.ReadBytes(5);
-            _source.ReadUInt16();
-            _source.ReadUInt16();
-            _source.ReadUInt16();
-            byte transform = _source.ReadByte();
+            source.ReadBytes(5);
+            source.ReadUInt16();
+            source.ReadUInt16();
+            source.ReadUInt16();
+            byte transform = source.ReadByte();
             _hasTransform = transform != 0;
 
             // Seeking to the computed end skips any extra bytes, so the next segment is read from
             // the right place.
-            _source.Position = _dataPosition + _dataLength;
+            source.Position = dataOffset + dataLength;
         }
 
         internal override bool IsWritable()
@@ -70,15 +72,15 @@ namespace ColorConversion
             return true;
         }
 
-        internal override void WriteData(ImageFileSource source)
+        internal override void Write(ImageFileSource source)
         {
             // Parsing first ensures the data copy exists before it is written.
-            if (!_isParsed)
-                Parse();
+            if (!isDataLoaded)
+                LoadData();
 
-            base.WriteData(source);
+            base.Write(source);
             // write segment data
-            source.WriteBytes(_dataCopy, 0, _dataCopy.Length);
+            source.WriteBytes(data, 0, data.Length);
         }
     }
 }

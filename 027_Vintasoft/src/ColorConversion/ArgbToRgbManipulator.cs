@@ -18,7 +18,7 @@ namespace ColorConversion
 
 		#region Methods
 
-		internal override void ConvertPixels(int colorChannelCount, byte[] x, int sourceStartIndex, int sourceLength, byte[] y, int destStartIndex, int destLength)
+		internal override void ConvertRow(int colorChannelCount, byte[] x, int sourceStartIndex, int sourceLength, byte[] y, int destStartIndex, int destLength)
 		{
 			int sourceEndIndex = sourceStartIndex + sourceLength;
 			int destIndex = destStartIndex;

@@ -38,7 +38,7 @@ namespace ColorConversion
 		#region Properties
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal override int GetSegmentLength()
+		internal override int GetLength()
 		{
 			return 2 + GetPayload().Length;
 		}
@@ -73,13 +73,13 @@ namespace ColorConversion
 
 		internal override bool IsValid()
 		{
-			if (length != GetSegmentLength())
+			if (length != GetLength())
 				return false;
 
 			return true;
 		}
 
-		internal override void WriteContent(ImageFileSource destination)
+		internal override void Write(ImageFileSource destination)
 		{
 			base.Write(destination);
 

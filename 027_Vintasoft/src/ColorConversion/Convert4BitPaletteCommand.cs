@@ -3,7 +3,6 @@ using System.Drawing;
 using System.Globalization;
 using Vintasoft.Imaging;
 using Vintasoft.Imaging.ImageProcessing;
-using Vintasoft.Imaging.ImageProcessing.Information;
 
 namespace ColorConversion
 {
@@ -254,13 +253,13 @@ namespace ColorConversion
 
 
             Rectangle bounds = new Rectangle(0, 0, width, height);
-            PixelManipulator pixels = source.LockPixels();
+            PixelManipulator pixels = source.GetPixelManipulator();
             pixels.LockPixels(bounds, BitmapLockMode.Read);
             // Sized at 8 bytes per packed source byte, since WriteBlackWhiteRow expands each bit
             // into a whole byte.
             Byte[] row = new byte[Math.Abs(pixels.Stride * 8)];
 
-            PixelManipulator tPixels = target.LockPixels();
+            PixelManipulator tPixels = target.GetPixelManipulator();
             tPixels.LockPixels(bounds, BitmapLockMode.Write);
             Byte[] tRow = new byte[Math.Abs(tPixels.Stride)];
             

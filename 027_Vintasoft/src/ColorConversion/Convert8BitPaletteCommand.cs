@@ -4,7 +4,6 @@ using System.Drawing;
 using System.Globalization;
 using Vintasoft.Imaging;
 using Vintasoft.Imaging.ImageProcessing;
-using Vintasoft.Imaging.ImageProcessing.Information;
 
 namespace ColorConversion
 {
@@ -287,12 +286,12 @@ namespace ColorConversion
             Rectangle bounds = new Rectangle(0, 0, width, height);
 
             // lock bytes of source
-            PixelManipulator pixels = source.LockPixels();
+            PixelManipulator pixels = source.GetPixelManipulator();
             pixels.LockBitmapPixels(bounds, BitmapLockMode.Read, sourcePixelFormat);
             Byte[] row = new byte[Math.Abs(pixels.Stride)];
 
             // lock bytes of target
-            PixelManipulator oldPixels = oldImage.LockPixels();
+            PixelManipulator oldPixels = oldImage.GetPixelManipulator();
             oldPixels.LockPixels(bounds, BitmapLockMode.Write);
             Byte[] oldRow = new byte[Math.Abs(oldPixels.Stride)];
 
@@ -419,12 +418,12 @@ namespace ColorConversion
                 return false;
 
             Rectangle bounds = new Rectangle(0, 0, width, height);
-            PixelManipulator pixels = source.LockPixels();
+            PixelManipulator pixels = source.GetPixelManipulator();
             pixels.LockPixels(bounds, BitmapLockMode.Read);
             // One byte per source pixel after expansion, so 8 bytes for each packed byte.
             Byte[] row = new byte[Math.Abs(pixels.Stride * 8)];
 
-            PixelManipulator tPixels = target.LockPixels();
+            PixelManipulator tPixels = target.GetPixelManipulator();
             tPixels.LockPixels(bounds, BitmapLockMode.Write);
             Byte[] tRow = new byte[Math.Abs(tPixels.Stride)];
             

@@ -13,10 +13,10 @@ namespace ColorConversion
             : base(source, JpegMarker.App1)
         {
         }
-        internal override int _GetSegmentLength()
+        internal override int GetLength()
         {
             // Length is 2 bytes of the length field, 6 bytes of header and then the payload.
-            return 2 + exifCode.Length + _dataCopy.Length;
+            return 2 + exifCode.Length + data.Length;
         }
         internal override string GetIdentifier()
         {
@@ -31,21 +31,21 @@ namespace ColorConversion
         /// <summary>
         /// Checks if exif data located in buffer. Also defines exif segment length and exif data length in buffer.
         /// </summary>
-        internal override void ReadParameters()
+        internal override void ReadContent()
         {
             // if exif code not exist
-            if (!IsExifHeader(_source.Stream))
+            if (!IsExifHeader(source.Stream))
                 return;
 
             // The segment is only read when the header check passes; otherwise every field keeps
             // its earlier value.
-            _segmentLength = _source.ReadUInt16();
-            _source.Position += exifCode.Length;
-            _dataPosition = _source.Position;
+            length = source.ReadUInt16();
+            source.Position += exifCode.Length;
+            dataOffset = source.Position;
             // The data length leaves out the length field and the 6-byte header; a declared length
             // of 100 gives 92 data bytes.
-            _dataLength = _segmentLength - 2 - exifCode.Length;
-            _source.Position += _segmentLength - 2 - exifCode.Length;
+            dataLength = length - 2 - exifCode.Length;
+            source.Position += length - 2 - exifCode.Length;
         }
 
         internal override bool IsWritable()
@@ -73,18 +73,18 @@ namespace ColorConversion
             return tempExifCode[0] == 0x45 && tempExifCode[1] == 0x78 && tempExifCode[2] == 0x69 && tempExifCode[3] == 0x66 && tempExifCode[4] == 0x00 && tempExifCode[5] == 0x00;
         }
 
-        internal override void WriteData(ImageFileSource source)
+        internal override void Write(ImageFileSource source)
         {
-            if (!_isParsed)
-                Parse();
+            if (!isDataLoaded)
+                LoadData();
 
-            base.WriteData(source);
+            base.Write(source);
             // write exif identifier followed by two zero bytes
             source.WriteChars(StringTable.GetExifIdentifier().ToCharArray(), 0, 4);
             source.WriteByte(0);
             source.WriteByte(0);
             // write Exif data
-            source.WriteBytes(_dataCopy, 0, _dataCopy.Length);
+            source.WriteBytes(data, 0, data.Length);
         }
     }
 }

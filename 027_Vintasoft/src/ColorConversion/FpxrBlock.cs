@@ -12,11 +12,11 @@ namespace ColorConversion
             : base(source, JpegMarker.App2)
         { }
 
-        internal override int _GetSegmentLength()
+        internal override int GetLength()
         {
             // Length is 2 bytes of the length field, 1 version byte, 5 code bytes and then the
             // payload.
-            return 3 + fpxrCode.Length + _dataCopy.Length;
+            return 3 + fpxrCode.Length + data.Length;
         }
         internal override string GetIdentifier()
         {
@@ -64,21 +64,21 @@ namespace ColorConversion
                 && tempFpxrCode[4] == fpxrCode[4]; 
         }
 
-        internal override void ReadParameters()
+        internal override void ReadContent()
         {
             // if FPXR code not exist
-            if (!IsFpxrHeader(_source.Stream))
+            if (!IsFpxrHeader(source.Stream))
                 return;
 
             // A version byte comes right after the length field, before the identifier, so the
-            // read order matches what WriteData writes.
-            _segmentLength = _source.ReadUInt16();
-            version = _source.ReadByte();
-            _source.Position += fpxrCode.Length; // skip identifier code
-            _dataPosition = _source.Position;
+            // read order matches what Write writes.
+            length = source.ReadUInt16();
+            version = source.ReadByte();
+            source.Position += fpxrCode.Length; // skip identifier code
+            dataOffset = source.Position;
             // A declared length of 50 gives 50 - 2 - 5 - 1 = 42 data bytes.
-            _dataLength = _segmentLength - 2 - fpxrCode.Length - 1;
-            _source.Position += _dataLength;
+            dataLength = length - 2 - fpxrCode.Length - 1;
+            source.Position += dataLength;
         }
 
         internal override bool IsWritable()
@@ -86,18 +86,18 @@ namespace ColorConversion
             return true;
         }
 
-        internal override void WriteData(ImageFileSource source)
+        internal override void Write(ImageFileSource source)
         {
-            if (!_isParsed)
-                Parse();
+            if (!isDataLoaded)
+                LoadData();
 
-            base.WriteData(source);
+            base.Write(source);
             // write version
             source.WriteByte(version);
             // write "FPXR" data
             source.WriteBytes(fpxrCode, 0, fpxrCode.Length);
             // write data
-            source.WriteBytes(_dataCopy, 0, _dataCopy.Length);
+            source.WriteBytes(data, 0, data.Length);
         }
     }
 }

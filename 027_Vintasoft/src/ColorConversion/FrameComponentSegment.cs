@@ -24,7 +24,7 @@ namespace ColorConversion
 		#region Properties
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal override int GetSegmentLength()
+		internal override int GetLength()
 		{
 			return 2 + 2 * GetComponents().Count;
 		}
@@ -56,7 +56,7 @@ namespace ColorConversion
 
 		internal override bool IsValid()
 		{
-			if (length != GetSegmentLength())
+			if (length != GetLength())
 				return false;
 
 			foreach (ScanComponent2 component in components)

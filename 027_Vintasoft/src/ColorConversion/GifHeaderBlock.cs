@@ -7,7 +7,6 @@ using Vintasoft.Imaging.Codecs.Decoders;
 using Vintasoft.Imaging.Codecs.ImageFiles.Dib;
 using Vintasoft.Imaging.Codecs;
 using Vintasoft.Imaging.Codecs.ImageFiles.Tiff;
-using Vintasoft.Imaging.Codecs.ImageFiles.Tiff.Tags;
 using Vintasoft.Imaging.Codecs.ImageFiles.Gif;
 namespace ColorConversion
 {

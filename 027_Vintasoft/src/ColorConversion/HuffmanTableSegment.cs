@@ -41,7 +41,7 @@ namespace ColorConversion
 		#region Properties
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal override int GetSegmentLength()
+		internal override int GetLength()
 		{
 			int segmentLength = 2;
 
@@ -96,7 +96,7 @@ namespace ColorConversion
 
 		internal override bool IsValid()
 		{
-			if (length != GetSegmentLength())
+			if (length != GetLength())
 				return false;
 
 			foreach (SegmentReader table in tables)
@@ -108,7 +108,7 @@ namespace ColorConversion
 			return true;
 		}
 
-		internal override void WriteContent(ImageFileSource destination)
+		internal override void Write(ImageFileSource destination)
 		{
 			base.Write(destination);
 

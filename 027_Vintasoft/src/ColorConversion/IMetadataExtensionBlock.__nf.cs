@@ -124,11 +124,11 @@ namespace ColorConversion
 		}
 		
 		
-		internal override void __nab897fbdedfa502b2d839b6a(Vintasoft.Imaging.Codecs.ImageFiles.ImageFileSource source)
+		internal new void SetSource(Vintasoft.Imaging.Codecs.ImageFiles.ImageFileSource source)
 		{
-			base.__nab897fbdedfa502b2d839b6a(source);
+			base.SetSource(source);
 			
-			_subBlocks.__nab897fbdedfa502b2d839b6a(source);
+			_subBlocks.SetSource(source);
 		}
 		
 		

@@ -50,6 +50,11 @@ namespace ColorConversion
 			}
 		}
 
+		internal override Vintasoft.Imaging.Codecs.ImageFiles.Tiff.TiffTagDataType GetDataType()
+		{
+			return Vintasoft.Imaging.Codecs.ImageFiles.Tiff.TiffTagDataType.SLong;
+		}
+
 		[System.Runtime.CompilerServices.SpecialName]
 		internal override object GetValue()
 		{
@@ -63,7 +68,7 @@ namespace ColorConversion
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal override int GetDataSize()
+		internal override int GetByteSize()
 		{
 			if (this.values == null)
 			{
@@ -131,7 +136,7 @@ namespace ColorConversion
 				source.WriteInt32(array[i]);
 			}
 			this.dataOffset = num;
-			base.SetLength((long)this.GetDataSize());
+			base.SetLength((long)this.GetByteSize());
 			base.OnSaved(new Vintasoft.Imaging.Codecs.ImageFiles.ImageFileBlockSourceInfoChangedEventArgs(source, num));
 		}
 

@@ -50,7 +50,7 @@ namespace ColorConversion
 		#region Properties and methods
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal override int GetSegmentLength()
+		internal override int GetLength()
 		{
 			return 2 + identifier.Length + 1 + dataLength;
 		}
@@ -117,9 +117,9 @@ namespace ColorConversion
 			return true;
 		}
 
-		internal override void WriteContent(ImageFileSource destination)
+		internal override void Write(ImageFileSource destination)
 		{
-			base.WriteContent(destination);
+			base.Write(destination);
 
 			destination.WriteBytes(identifier, 0, identifier.Length);
 			destination.WriteByte(thumbnailFormat);

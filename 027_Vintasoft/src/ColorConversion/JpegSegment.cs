@@ -63,6 +63,9 @@ namespace ColorConversion
         internal virtual bool IsValid() =>
             true;
 
+        internal virtual int ExpectedLength =>
+            this.length;
+
         internal virtual void Write(ImageFileSource target)
         {
             // The length field is 16 bits wide, so a larger payload cannot be written in one

@@ -44,6 +44,11 @@ namespace ColorConversion
 			}
 		}
 
+		internal override Vintasoft.Imaging.Codecs.ImageFiles.Tiff.TiffTagDataType GetDataType()
+		{
+			return Vintasoft.Imaging.Codecs.ImageFiles.Tiff.TiffTagDataType.SLong8;
+		}
+
 		[System.Runtime.CompilerServices.SpecialName]
 		internal override object GetValue()
 		{
@@ -56,7 +61,7 @@ namespace ColorConversion
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal override int GetDataSize()
+		internal override int GetByteSize()
 		{
 			if (this.values == null)
 			{
@@ -107,7 +112,7 @@ namespace ColorConversion
 				source.WriteInt64(array[i]);
 			}
 			this.dataOffset = num;
-			base.SetLength((long)this.GetDataSize());
+			base.SetLength((long)this.GetByteSize());
 			base.OnSaved(new Vintasoft.Imaging.Codecs.ImageFiles.ImageFileBlockSourceInfoChangedEventArgs(source, num));
 		}
 

@@ -112,7 +112,7 @@ namespace ColorConversion
             int scanIndex = 0;
             bool isByteTarget = newPixelFormat == Vintasoft.Imaging.PixelFormat.Indexed8 || newPixelFormat == Vintasoft.Imaging.PixelFormat.Gray8;
             System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, imgWidth, imgHeight);
-            Vintasoft.Imaging.PixelManipulator manipulator = image.CreatePixelManipulator();
+            Vintasoft.Imaging.PixelManipulator manipulator = image.GetPixelManipulator();
             manipulator.LockBitmapPixels(rect, Vintasoft.Imaging.BitmapLockMode.Read, pixelFormat);
             // One row buffer is reused for every row; its length comes from the absolute stride
             // because the stride can be negative for bottom-up bitmaps.
@@ -596,7 +596,7 @@ namespace ColorConversion
             int height = image.Height;
             bool isIndexed4 = image.PixelFormat == Vintasoft.Imaging.PixelFormat.Indexed4;
             System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, width, height);
-            Vintasoft.Imaging.PixelManipulator manipulator = image.CreatePixelManipulator();
+            Vintasoft.Imaging.PixelManipulator manipulator = image.GetPixelManipulator();
             manipulator.LockPixels(rect, Vintasoft.Imaging.BitmapLockMode.Read);
             // Indexed4 rows are unpacked to one byte per pixel, so the buffer needs two bytes per
             // stored byte.

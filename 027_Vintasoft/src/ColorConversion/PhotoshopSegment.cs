@@ -44,12 +44,12 @@ namespace ColorConversion
         {
             // The payload is built before writing if it is not ready yet, so bkq holds what the
             // base length describes.
-            if (!this.bkp)
+            if (!this.isDataLoaded)
             {
-                this.bkt();
+                this.LoadData();
             }
             base.Write(target);
-            target.WriteBytes(this.bkq, 0, this.bkq.Length);
+            target.WriteBytes(this.data, 0, this.data.Length);
         }
     }
 }

@@ -17,27 +17,27 @@ namespace ColorConversion
         int _bpsStreamType;
         int _bpsStreamNumber;
 
-        internal override void ReadParameters()
+        internal override void ReadContent()
         {
-            _ParseSegmentBase();
+            ReadLength();
 
-            _dataPosition = _source.Position;
+            dataOffset = source.Position;
             // The two bytes of the length field are not part of the data.
-            _dataLength = _segmentLength - 2;
+            dataLength = length - 2;
 
             // The 12-byte header is skipped to reach the two stream identifier bytes.
-            _source.Position += photoshopSegmentHeaderSize;
+            source.Position += photoshopSegmentHeaderSize;
 
-            _bpsStreamType = _source.ReadByte();
-            _bpsStreamNumber = _source.ReadByte();
+            _bpsStreamType = source.ReadByte();
+            _bpsStreamNumber = source.ReadByte();
             // Content starts 14 bytes into the data: the 12-byte header plus the two stream bytes.
             int bpsHeaderSize = 14;
 
-            _photoshopContentPosition = _dataPosition + bpsHeaderSize;
-            _photoshopContentTotalLength = _dataLength - bpsHeaderSize;
+            _photoshopContentPosition = dataOffset + bpsHeaderSize;
+            _photoshopContentTotalLength = dataLength - bpsHeaderSize;
 
             // The position ends after the segment however much of it was read.
-            _source.Position = _dataPosition + _dataLength;
+            source.Position = dataOffset + dataLength;
 
         }
 
@@ -49,37 +49,37 @@ namespace ColorConversion
             {
                 // From an in-memory copy only the 12-byte header is removed, so the result starts
                 // 2 bytes earlier than content read from the source.
-                contentLength = _dataCopy.Length - photoshopSegmentHeaderSize;
+                contentLength = data.Length - photoshopSegmentHeaderSize;
                 // A copy of 12 bytes or fewer leaves no content and throws.
                 if (contentLength <= 0)
                     throw new Exception(StringTable.GetIncorrectDataMessage());
 
                 metadata = new byte[contentLength];
-                Array.Copy(_dataCopy, photoshopSegmentHeaderSize, metadata, 0, contentLength);
+                Array.Copy(data, photoshopSegmentHeaderSize, metadata, 0, contentLength);
             }
             else
             {
-                long oldPosition = _source.Position;
+                long oldPosition = source.Position;
                 // Locking the shared stream keeps the seek and the read together when other
                 // readers use the same stream; the old position is restored afterwards.
-                lock (_source.Stream)
+                lock (source.Stream)
                 {
-                    _source.Position = _photoshopContentPosition;
-                    metadata = _source.ReadBytes(_photoshopContentTotalLength);
-                    _source.Position = oldPosition;
+                    source.Position = _photoshopContentPosition;
+                    metadata = source.ReadBytes(_photoshopContentTotalLength);
+                    source.Position = oldPosition;
                 }
             }
             return metadata;
         }
 
-        internal override void WriteData(ImageFileSource source)
+        internal override void Write(ImageFileSource source)
         {
-            if (!_isParsed)
-                Parse();
+            if (!isDataLoaded)
+                LoadData();
 
-            base.WriteData(source);
+            base.Write(source);
             // write segment data
-            source.WriteBytes(_dataCopy, 0, _dataCopy.Length);
+            source.WriteBytes(data, 0, data.Length);
         }
     }
 }

@@ -31,7 +31,7 @@ namespace ColorConversion
 		#region Properties and methods
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal override int GetSegmentLength()
+		internal override int GetLength()
 		{
 			return 2 + identifier.Length + 4 + data.Length;
 		}
@@ -73,11 +73,11 @@ namespace ColorConversion
 			return true;
 		}
 
-		internal override void WriteContent(ImageFileSource destination)
+		internal override void Write(ImageFileSource destination)
 		{
 			if (!isDataLoaded)
 				LoadData();
-			base.WriteContent(destination);
+			base.Write(destination);
 
 			destination.WriteBytes(identifier, 0, identifier.Length);
 			destination.WriteUInt16(firstWord);

@@ -28,7 +28,7 @@ namespace ColorConversion
 		#region Properties
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal override int GetSegmentLength()
+		internal override int GetLength()
 		{
 			return 2 + identifier.Length + 4 + data.Length;
 		}
@@ -69,11 +69,11 @@ namespace ColorConversion
 			return true;
 		}
 
-		internal override void WriteContent(ImageFileSource destination)
+		internal override void Write(ImageFileSource destination)
 		{
 			if (!isDataLoaded)
 				LoadData();
-			base.WriteContent(destination);
+			base.Write(destination);
 
 			destination.WriteChars(identifier.ToCharArray(), 0, identifier.Length);
 			destination.WriteUInt16(firstWord);

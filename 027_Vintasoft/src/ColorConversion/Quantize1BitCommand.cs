@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Drawing;
 using Vintasoft.Imaging;
 using Vintasoft.Imaging.ImageProcessing;
-using Vintasoft.Imaging.ImageProcessing.Information;
 
 namespace ColorConversion
 {
@@ -228,11 +227,11 @@ namespace ColorConversion
             if (!RaiseProgress(progressOffset == 0 ? 10 : progressOffset + 5, true))
                 return false;
 
-            PixelManipulator pixels = source.LockPixels();
+            PixelManipulator pixels = source.GetPixelManipulator();
             pixels.LockBitmapPixels(bounds, BitmapLockMode.Read, format);
             Byte[] row = new byte[Math.Abs(pixels.Stride)];
 
-            PixelManipulator tPixels = target.LockPixels();
+            PixelManipulator tPixels = target.GetPixelManipulator();
             tPixels.LockBitmapPixels(bounds, BitmapLockMode.Write, PixelFormat.Indexed1);
             Byte[] tRow = new byte[Math.Abs(tPixels.Stride)];
 

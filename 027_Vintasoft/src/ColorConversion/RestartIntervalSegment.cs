@@ -13,6 +13,8 @@ namespace ColorConversion
 
 		ushort restartInterval;
 
+		internal ushort GetRestartInterval() => restartInterval;
+
 		#endregion
 
 		#region Constructors
@@ -39,7 +41,7 @@ namespace ColorConversion
 		#region Properties
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal override int GetSegmentLength()
+		internal override int GetLength()
 		{
 			return 2 + 2;
 		}
@@ -60,7 +62,7 @@ namespace ColorConversion
 
 		internal override bool IsValid()
 		{
-			if (length != GetSegmentLength())
+			if (length != GetLength())
 				return false;
 
 			return true;

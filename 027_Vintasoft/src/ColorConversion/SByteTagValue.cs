@@ -50,6 +50,11 @@ namespace ColorConversion
 			}
 		}
 
+		internal override Vintasoft.Imaging.Codecs.ImageFiles.Tiff.TiffTagDataType GetDataType()
+		{
+			return Vintasoft.Imaging.Codecs.ImageFiles.Tiff.TiffTagDataType.SByte;
+		}
+
 		[System.Runtime.CompilerServices.SpecialName]
 		internal override object GetValue()
 		{
@@ -64,7 +69,7 @@ namespace ColorConversion
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal override int GetDataSize()
+		internal override int GetByteSize()
 		{
 			if (this.values == null)
 			{
@@ -127,7 +132,7 @@ namespace ColorConversion
 			// The new offset and length must be recorded before OnSaved so listeners see the
 			// block's final position.
 			this.dataOffset = num;
-			base.SetLength((long)this.GetDataSize());
+			base.SetLength((long)this.GetByteSize());
 			base.OnSaved(new Vintasoft.Imaging.Codecs.ImageFiles.ImageFileBlockSourceInfoChangedEventArgs(source, num));
 		}
 

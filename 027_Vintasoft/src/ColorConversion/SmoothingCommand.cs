@@ -227,7 +227,7 @@ namespace ColorConversion
                         regionOfInterest.Width = image.Width - regionOfInterest.X;
                 }
             }
-            PixelManipulator pixelManipulator = image.CreatePixelManipulator();
+            PixelManipulator pixelManipulator = image.GetPixelManipulator();
             pixelManipulator.LockPixels(regionOfInterest, BitmapLockMode.ReadWrite);
             // Formats other than these three fall through unchanged but still return true.
             switch (image.PixelFormat)
@@ -350,7 +350,7 @@ namespace ColorConversion
 
                     switch (selector)
                     {
-                        case TableSelector.MidPoint:
+                        case TableSelector.Midpoint:
                             maxRed = 0;
                             maxGreen = 0;
                             maxBlue = 0;
@@ -390,7 +390,7 @@ namespace ColorConversion
                             alpha = (byte)((minAlpha + maxAlpha) / 2);
                             break;
 
-                        case TableSelector.Average:
+                        case TableSelector.Mean:
                             sumRed = 0;
                             sumGreen = 0;
                             sumBlue = 0;

@@ -116,6 +116,30 @@ namespace ColorConversion
 		{
 			return this.isDone;
 		}
+
+		/// <summary>
+		/// Counts one step of progressResolution and reports the progress (minProgress..maxProgress)
+		/// when it changes; a cancel from the handler marks the tracker done. Returns false when done.
+		/// </summary>
+		internal bool ReportStep(object sender, EventHandler<ProgressEventArgs> progressHandler, bool canCancel)
+		{
+			lock (this)
+			{
+				if (this.isDone)
+					return false;
+				this.stepCount++;
+				int progress = this.minProgress + (int)((long)(this.maxProgress - this.minProgress) * Math.Min(this.stepCount, this.progressResolution) / Math.Max(1, this.progressResolution));
+				if (progress != this.currentProgress && progressHandler != null)
+				{
+					this.currentProgress = progress;
+					ProgressEventArgs e = new ProgressEventArgs(progress, canCancel);
+					progressHandler(sender, e);
+					if (canCancel && e.Cancel)
+						this.isDone = true;
+				}
+				return !this.isDone;
+			}
+		}
 	}
 }
 
@@ -233,6 +257,147 @@ namespace ColorConversion
 				}
 			}
 			return true;
+		}
+	}
+}
+
+namespace ColorConversion
+{
+	/// <summary>
+	/// Runs work items on worker threads: a batch of items shared by up to the given number of
+	/// threads, or one method on a background thread.
+	/// </summary>
+	internal static partial class WorkerThreadPool
+	{
+		internal static void SetMaxWorkers(int maxWorkers)
+		{
+			WorkerThreadPool.maxWorkers = Math.Max(1, maxWorkers);
+		}
+
+		internal static void Initialize(int maxWorkers)
+		{
+			WorkerThreadPool.SetMaxWorkers(maxWorkers);
+		}
+
+		internal static void Execute(WorkItem[] workItems)
+		{
+			WorkerThreadPool.Run(workItems, WorkerThreadPool.maxWorkers, Thread.CurrentThread.Priority);
+		}
+
+		/// <summary>
+		/// Runs the method on a new background thread and returns at once.
+		/// </summary>
+		internal static void Run(ParameterizedThreadStart start, object state, ThreadPriority priority)
+		{
+			Thread thread = new Thread(start);
+			thread.Name = WorkerThreadPool.ThreadNamePrefix;
+			thread.IsBackground = true;
+			thread.Priority = priority;
+			thread.Start(state);
+		}
+
+		/// <summary>
+		/// Runs every work item on up to maxThreads threads (the calling thread is one of them) and
+		/// returns when all items are done. The first exception of an item is thrown again here.
+		/// </summary>
+		internal static void Run(WorkItem[] workItems, int maxThreads, ThreadPriority priority)
+		{
+			if (workItems == null || workItems.Length == 0)
+				return;
+			WorkBatch batch = new WorkBatch();
+			batch.workItems = workItems;
+			batch.nextIndex = -1;
+			batch.isRunning = true;
+			batch.priority = priority;
+			int threadCount = Math.Min(workItems.Length, Math.Max(1, Math.Min(maxThreads, WorkerThreadPool.maxWorkers)));
+			WorkerTask[] tasks = new WorkerTask[threadCount];
+			Thread[] threads = new Thread[threadCount - 1];
+			for (int i = 0; i < threadCount; i++)
+				tasks[i] = new WorkerTask(batch);
+			for (int i = 0; i < threads.Length; i++)
+			{
+				threads[i] = new Thread(new ParameterizedThreadStart(WorkerThreadPool.RunWorker));
+				threads[i].Name = WorkerThreadPool.ThreadNamePrefix;
+				threads[i].IsBackground = true;
+				threads[i].Priority = priority;
+				threads[i].Start(tasks[i + 1]);
+			}
+			WorkerThreadPool.RunWorker(tasks[0]);
+			for (int i = 0; i < threads.Length; i++)
+				threads[i].Join();
+			batch.isRunning = false;
+			for (int i = 0; i < tasks.Length; i++)
+			{
+				if (tasks[i].Error != null)
+					throw tasks[i].Error;
+			}
+		}
+
+		/// <summary>
+		/// One worker of a batch: takes the next item of the batch until none is left.
+		/// </summary>
+		private class WorkerTask
+		{
+			private WorkBatch batch;
+
+			internal Exception Error;
+
+			internal WorkerTask(WorkBatch batch)
+			{
+				this.batch = batch;
+			}
+
+			internal void Run()
+			{
+				while (true)
+				{
+					int index = Interlocked.Increment(ref this.batch.nextIndex);
+					if (index >= this.batch.workItems.Length)
+						return;
+					try
+					{
+						this.batch.workItems[index].Execute();
+					}
+					catch (Exception ex)
+					{
+						if (this.Error == null)
+							this.Error = ex;
+					}
+				}
+			}
+		}
+	}
+}
+
+namespace ColorConversion
+{
+	/// <summary>
+	/// A work item that reports its progress in steps through a progress tracker shared by all
+	/// items of one operation.
+	/// </summary>
+	internal abstract class ProgressiveTask : WorkItem
+	{
+		private object state;
+
+		private EventHandler<ProgressEventArgs> progressHandler;
+
+		private ProgressTracker progressTracker;
+
+		protected ProgressiveTask(object state, EventHandler<ProgressEventArgs> progressHandler, ProgressTracker progressTracker)
+		{
+			this.state = state;
+			this.progressHandler = progressHandler;
+			this.progressTracker = progressTracker;
+		}
+
+		/// <summary>
+		/// Reports one step; returns false when the operation is canceled.
+		/// </summary>
+		internal bool CallReportProgress(bool canCancel)
+		{
+			if (this.progressTracker == null)
+				return true;
+			return this.progressTracker.ReportStep(this.state, this.progressHandler, canCancel);
 		}
 	}
 }

@@ -86,36 +86,27 @@ namespace ColorConversion
 		/// <summary>
 		/// Gets the data type of the value.
 		/// </summary>
-		internal override TiffTagDataType DataType
+		internal override TiffTagDataType GetDataType()
 		{
-			get
-			{
 				return TiffTagDataType.Byte;
-			}
 		}
 
 		/// <summary>
 		/// Gets the size of one element in bytes.
 		/// </summary>
-		internal override int ElementSize
+		internal override int GetValueSize()
 		{
-			get
-			{
 				return 1;
-			}
 		}
 
 		/// <summary>
 		/// Gets the number of values.
 		/// </summary>
-		internal override int ValueCount
+		internal override int GetByteSize()
 		{
-			get
-			{
 				if (_values != null)
 					return _values.Length;
 				return 0;
-			}
 		}
 
 		#endregion
@@ -130,7 +121,7 @@ namespace ColorConversion
 		/// <returns>A byte if the value contains one byte, otherwise an array of bytes.</returns>
 		internal override object GetValue()
 		{
-			byte[] values = GetData<byte[]>(ref _values, true);
+			byte[] values = LoadValue<byte[]>(ref _values, true);
 			// A single byte is returned as a byte, not as a one-element array.
 			if (values != null && values.Length == 1)
 				return values[0];
@@ -228,7 +219,7 @@ namespace ColorConversion
 			TiffFileVersion fileVersion = ((TiffFileSource)source).GetFileVersion();
 			// Values that fit inline (4 bytes in basic TIFF, 8 bytes otherwise) are written in the
 			// entry and not saved here.
-			if (fileVersion == TiffFileVersion.BasicTiff)
+			if (fileVersion == TiffFileVersion.StandardTIFF)
 			{
 				if (dataCount <= 4)
 					return;
@@ -242,14 +233,14 @@ namespace ColorConversion
 
 			byte[] values = _values;
 			if (values == null)
-				values = GetData<byte[]>(ref _values, false);
+				values = LoadValue<byte[]>(ref _values, false);
 
-			long position = GetDataPosition(source);
+			long position = AllocateDataOffset(source);
 			source.Position = position;
 			source.WriteBytes(values, 0, values.Length);
 			// The offset is recorded only after the write, so GetOffset reports the new position.
 			dataOffset = position;
-			SetLength(ValueCount);
+			SetLength(GetByteSize());
 
 			OnSaved(new ImageFileBlockSourceInfoChangedEventArgs(source, position));
 		}

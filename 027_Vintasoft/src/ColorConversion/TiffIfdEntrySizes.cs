@@ -20,19 +20,18 @@ namespace ColorConversion
                 // A non-null source that is not a TiffFileSource makes this cast throw
                 // InvalidCastException.
                 Vintasoft.Imaging.Codecs.ImageFiles.Tiff.TiffFileVersion
-                    fileVersion = ((TiffFileSource)fileSource).cxy();
+                    fileVersion = ((TiffFileSource)fileSource).GetFileVersion();
                 if (fileVersion ==
                     Vintasoft.Imaging.Codecs.ImageFiles.Tiff.TiffFileVersion.BigTIFF)
                 {
                     // A BigTIFF directory uses an 8-byte entry count and 20-byte entries; 10
-                    // entries take 8 + 200 = 208 bytes. The trailing next-directory offset is not
-                    // counted.
-                    return 8 + ifdEntriesCount * 20;
+                    // entries take 8 + 200 + 8 = 216 bytes with the trailing next-directory offset.
+                    return 8 + ifdEntriesCount * 20 + 8;
                 }
             }
             // A classic TIFF directory uses a 2-byte entry count and 12-byte entries; 10 entries
-            // take 122 bytes. A null source is treated as classic TIFF.
-            return 2 + ifdEntriesCount * 12;
+            // take 126 bytes with the next-directory offset. A null source is treated as classic TIFF.
+            return 2 + ifdEntriesCount * 12 + 4;
         }
 
         /// <summary>
@@ -45,7 +44,7 @@ namespace ColorConversion
             if (fileSource != null)
             {
                 Vintasoft.Imaging.Codecs.ImageFiles.Tiff.TiffFileVersion
-                    fileVersion = ((TiffFileSource)fileSource).cxy();
+                    fileVersion = ((TiffFileSource)fileSource).GetFileVersion();
                 if (fileVersion ==
                     Vintasoft.Imaging.Codecs.ImageFiles.Tiff.TiffFileVersion.BigTIFF)
                 {

@@ -109,7 +109,7 @@ namespace ColorConversion
 		{
 			TiffTagValue tagData;
 
-			switch (originalTagData.DataType)
+			switch (originalTagData.GetDataType())
 			{
 				case TiffTagDataType.Ascii:
 					tagData = new AsciiTagValue((AsciiTagValue)originalTagData);

@@ -48,7 +48,10 @@ namespace ColorConversion
         /// Gets the length of a single value.
         /// </summary>
         /// <returns>The length of a single value.</returns>
-        internal abstract int GetValueSize();
+        internal virtual int GetValueSize()
+        {
+            return TiffTag.GetDataTypeSize(GetDataType());
+        }
 
         /// <summary>
         /// Returns the tag's real data.
@@ -64,9 +67,207 @@ namespace ColorConversion
 
         internal abstract object GetStoredValue();
 
-        internal abstract uint GetOffset32(bool isLittleEndian);
+        /// <summary>
+        /// Returns the 4-byte value field of the entry: the values themselves when they fit in it,
+        /// otherwise the offset of the data.
+        /// </summary>
+        internal virtual uint GetOffset32(bool isBigEndian)
+        {
+            return (uint)GetValueField(4, isBigEndian);
+        }
 
-        internal abstract long GetOffset64(bool isLittleEndian);
+        /// <summary>
+        /// Returns the 8-byte value field of the entry (BigTIFF).
+        /// </summary>
+        internal virtual long GetOffset64(bool isBigEndian)
+        {
+            return GetValueField(8, isBigEndian);
+        }
+
+        /// <summary>
+        /// Returns the values, loading them from the source when they are not in memory yet.
+        /// </summary>
+        /// <param name="values">The field that holds the values.</param>
+        /// <param name="keep">Whether the loaded values are kept in the field.</param>
+        internal T LoadValue<T>(ref T values, bool keep) where T : class
+        {
+            if (values != null || Source == null)
+                return values;
+            T loaded = (T)GetStoredValue();
+            if (keep)
+                values = loaded;
+            return loaded;
+        }
+
+        /// <summary>
+        /// Returns the position at the end of the source, where the data of this value is written
+        /// (TIFF data starts on a word boundary).
+        /// </summary>
+        internal long AllocateDataOffset(ImageFileSource source)
+        {
+            long position = source.Length;
+            if ((position & 1) != 0)
+            {
+                source.Position = position;
+                source.WriteByte(0);
+                position++;
+            }
+            return position;
+        }
+
+        /// <summary>
+        /// Returns the sum of the values.
+        /// </summary>
+        internal virtual int GetSum()
+        {
+            int sum = 0;
+            foreach (double value in GetNumbers())
+                sum += (int)value;
+            return sum;
+        }
+
+        /// <summary>
+        /// Returns the value when the tag holds exactly one value, otherwise 0.
+        /// </summary>
+        internal virtual int GetFirstValue()
+        {
+            if (dataCount != 1)
+                return 0;
+            return ToInt32();
+        }
+
+        /// <summary>
+        /// Returns the palette that the values describe (only 16-bit colour maps do).
+        /// </summary>
+        internal virtual Vintasoft.Imaging.Palette ToPalette()
+        {
+            return new Vintasoft.Imaging.Palette();
+        }
+
+        /// <summary>
+        /// Returns the first value as a 64-bit integer.
+        /// </summary>
+        internal long GetLongValue()
+        {
+            double[] numbers = GetNumbers();
+            return numbers.Length > 0 ? (long)numbers[0] : 0;
+        }
+
+        /// <summary>
+        /// Returns the first value as a floating point number (a rational gives its quotient).
+        /// </summary>
+        internal float GetSingleValue()
+        {
+            double[] numbers = GetNumbers();
+            return numbers.Length > 0 ? (float)numbers[0] : 0;
+        }
+
+        /// <summary>
+        /// Returns the first value as a 32-bit integer.
+        /// </summary>
+        internal int ToInt32()
+        {
+            return (int)GetLongValue();
+        }
+
+        /// <summary>
+        /// Returns the values as numbers.
+        /// </summary>
+        internal double[] GetNumbers()
+        {
+            object value = GetValue();
+            Array array = value as Array;
+            if (array == null)
+                array = value == null ? new object[0] : new object[] { value };
+            double[] numbers = new double[array.Length];
+            for (int i = 0; i < array.Length; i++)
+            {
+                object item = array.GetValue(i);
+                if (item is TiffRational)
+                    numbers[i] = ((TiffRational)item).Denominator == 0 ? 0 : (double)((TiffRational)item).Numerator / ((TiffRational)item).Denominator;
+                else if (item is TiffSRational)
+                    numbers[i] = ((TiffSRational)item).Denominator == 0 ? 0 : (double)((TiffSRational)item).Numerator / ((TiffSRational)item).Denominator;
+                else if (item is IConvertible)
+                    numbers[i] = Convert.ToDouble(item);
+            }
+            return numbers;
+        }
+
+        /// <summary>
+        /// Builds the value field of the entry: the value bytes in the file's byte order when
+        /// they fit in a field of <paramref name="fieldSize"/> bytes, otherwise the data offset.
+        /// </summary>
+        long GetValueField(int fieldSize, bool isBigEndian)
+        {
+            if (dataCount == 0)
+                return 0;
+            if (dataCount * GetValueSize() > fieldSize)
+                return dataOffset;
+
+            object value;
+            if (Source != null)
+            {
+                // loading moves the shared stream, which the caller may be writing
+                long position = Source.Position;
+                value = GetValue();
+                Source.Position = position;
+            }
+            else
+            {
+                value = GetValue();
+            }
+            if (value is string)
+                value = System.Text.Encoding.ASCII.GetBytes((string)value + "\0");
+            Array array = value as Array;
+            if (array == null)
+                array = new object[] { value };
+
+            byte[] field = new byte[fieldSize];
+            int pos = 0;
+            for (int i = 0; i < array.Length; i++)
+            {
+                object item = array.GetValue(i);
+                if (item is TiffRational)
+                {
+                    PutBytes(field, ref pos, ((TiffRational)item).Numerator, 4, isBigEndian);
+                    PutBytes(field, ref pos, ((TiffRational)item).Denominator, 4, isBigEndian);
+                }
+                else if (item is TiffSRational)
+                {
+                    PutBytes(field, ref pos, (uint)((TiffSRational)item).Numerator, 4, isBigEndian);
+                    PutBytes(field, ref pos, ((TiffSRational)item).Denominator, 4, isBigEndian);
+                }
+                else if (item is float)
+                    PutBytes(field, ref pos, (uint)BitConverter.ToInt32(BitConverter.GetBytes((float)item), 0), 4, isBigEndian);
+                else if (item is double)
+                    PutBytes(field, ref pos, (ulong)BitConverter.DoubleToInt64Bits((double)item), 8, isBigEndian);
+                else if (item is char)
+                    PutBytes(field, ref pos, (byte)(char)item, 1, isBigEndian);
+                else if (item is ulong)
+                    PutBytes(field, ref pos, (ulong)item, 8, isBigEndian);
+                else
+                    PutBytes(field, ref pos, unchecked((ulong)Convert.ToInt64(item)), GetValueSize(), isBigEndian);
+            }
+
+            // the field is written as one number in the file's byte order
+            long result = 0;
+            for (int i = 0; i < fieldSize; i++)
+            {
+                int shift = isBigEndian ? (fieldSize - 1 - i) * 8 : i * 8;
+                result |= (long)field[i] << shift;
+            }
+            return result;
+        }
+
+        static void PutBytes(byte[] field, ref int pos, ulong value, int size, bool isBigEndian)
+        {
+            for (int i = 0; i < size && pos + i < field.Length; i++)
+            {
+                int shift = isBigEndian ? (size - 1 - i) * 8 : i * 8;
+                field[pos + i] = (byte)(value >> shift);
+            }
+            pos += size;
+        }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="TiffTagValue"/> class.
@@ -87,7 +288,7 @@ namespace ColorConversion
             // The source is cast to TiffFileSource without a null check, so a null source throws
             // here.
             TiffFileVersion fileVersion = ((TiffFileSource)source).GetFileVersion();
-            if (fileVersion == TiffFileVersion.Tiff)
+            if (fileVersion == TiffFileVersion.StandardTIFF)
                 offsetSize = 4;
             else // if (fileVersion == TiffFileVersion.BigTiff)
                 offsetSize = 8;

@@ -52,6 +52,11 @@ namespace ColorConversion
 			}
 		}
 
+		internal override Vintasoft.Imaging.Codecs.ImageFiles.Tiff.TiffTagDataType GetDataType()
+		{
+			return Vintasoft.Imaging.Codecs.ImageFiles.Tiff.TiffTagDataType.Long;
+		}
+
 		[System.Runtime.CompilerServices.SpecialName]
 		internal override object GetValue()
 		{
@@ -64,7 +69,7 @@ namespace ColorConversion
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal override int GetDataSize()
+		internal override int GetByteSize()
 		{
 			if (this.values == null)
 			{
@@ -129,7 +134,7 @@ namespace ColorConversion
 				source.WriteUInt32(array[i]);
 			}
 			this.dataOffset = num;
-			base.SetLength((long)this.GetDataSize());
+			base.SetLength((long)this.GetByteSize());
 			base.OnSaved(new Vintasoft.Imaging.Codecs.ImageFiles.ImageFileBlockSourceInfoChangedEventArgs(source, num));
 		}
 

@@ -75,7 +75,7 @@ namespace ColorConversion
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal override int GetElementSize()
+		internal override int GetValueSize()
 		{
 			return 2;
 		}
@@ -93,7 +93,7 @@ namespace ColorConversion
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal override int GetDataSize()
+		internal override int GetByteSize()
 		{
 			if (this.values == null)
 			{
@@ -320,7 +320,7 @@ namespace ColorConversion
 				source.WriteUInt16(array[i]);
 			}
 			this.dataOffset = num;
-			base.SetLength((long)this.GetDataSize());
+			base.SetLength((long)this.GetByteSize());
 			base.OnSaved(new Vintasoft.Imaging.Codecs.ImageFiles.ImageFileBlockSourceInfoChangedEventArgs(source, num));
 		}
 

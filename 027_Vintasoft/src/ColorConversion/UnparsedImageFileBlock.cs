@@ -26,5 +26,12 @@ namespace ColorConversion
 
         #endregion
 
+        /// <summary>
+        /// The block's contents are not interpreted.
+        /// </summary>
+        protected override void Parse()
+        {
+        }
+
     }
 }

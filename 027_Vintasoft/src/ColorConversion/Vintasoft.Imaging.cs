@@ -35,7 +35,7 @@ namespace ColorConversion
                 }));
         }
 
-        internal override void __nc91c9af533c41c47368adac4(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
+        internal override void ConvertRow(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
         {
             // Four source bytes make one pixel, and a partial tail rounds up. For example, 10
             // bytes give (10+3)/4 = 3 pixels.
@@ -67,7 +67,7 @@ namespace ColorConversion
         {
         }
 
-        internal override void __nc91c9af533c41c47368adac4(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
+        internal override void ConvertRow(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
         {
             double c, m, y, k, red, green, blue;
             int sourceIndex = sourceOffset;
@@ -124,7 +124,7 @@ namespace ColorConversion
             _sampleFormat = sampleFormat;
         }
 
-        internal override void __nc91c9af533c41c47368adac4(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
+        internal override void ConvertRow(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
         {
             int sampleCount, sourceIndex, destIndex;
             if (_bitsPerSample == 32)
@@ -235,7 +235,7 @@ namespace ColorConversion
             _scaleToByte = scaleToByte;
         }
 
-        internal override void __nc91c9af533c41c47368adac4(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
+        internal override void ConvertRow(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
         {
             byte[] buffer = new byte[sourceLength];
             System.Array.Copy(source, sourceOffset, buffer, 0, buffer.Length);
@@ -267,7 +267,7 @@ namespace ColorConversion
             _bitsPerSample = bitsPerSample;
         }
 
-        internal override void __nc91c9af533c41c47368adac4(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
+        internal override void ConvertRow(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
         {
             byte[] buffer = new byte[sourceLength];
             System.Array.Copy(source, sourceOffset, buffer, 0, buffer.Length);
@@ -296,7 +296,7 @@ namespace ColorConversion
         {
         }
 
-        internal override void __nc91c9af533c41c47368adac4(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
+        internal override void ConvertRow(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
         {
             // The count is limited by both buffers: 4 source bytes and 2 destination bytes per
             // sample.
@@ -345,7 +345,7 @@ namespace ColorConversion
             _palette = palette;
         }
 
-        internal override void __nc91c9af533c41c47368adac4(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
+        internal override void ConvertRow(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
         {
             int index, color;
             // 16-bit indices are byte aligned, so they are read directly as little-endian ushorts,
@@ -407,7 +407,7 @@ namespace ColorConversion
             _bitsPerChannel = bitsPerPixel / 3;
         }
 
-        internal override void __nc91c9af533c41c47368adac4(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
+        internal override void ConvertRow(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
         {
             // The 24, 32 and 64-bit channel widths are byte aligned and read directly. Other
             // widths go through the bit reader below.
@@ -510,7 +510,7 @@ namespace ColorConversion
         {
         }
 
-        internal override void __nc91c9af533c41c47368adac4(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
+        internal override void ConvertRow(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
         {
             int red, green, blue;
             int sourceIndex = sourceOffset;
@@ -551,7 +551,7 @@ namespace ColorConversion
         {
         }
 
-        internal override void __nc91c9af533c41c47368adac4(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
+        internal override void ConvertRow(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
         {
             double red, green, blue;
             int sourceIndex = sourceOffset;
@@ -597,7 +597,7 @@ namespace ColorConversion
             _bitsPerChannel = bitsPerPixel / 3;
         }
 
-        internal override void __nc91c9af533c41c47368adac4(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
+        internal override void ConvertRow(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
         {
             byte[] buffer = new byte[sourceLength];
             System.Array.Copy(source, sourceOffset, buffer, 0, buffer.Length);
@@ -631,7 +631,7 @@ namespace ColorConversion
             _bitsPerChannel = bitsPerPixel / 3;
         }
 
-        internal override void __nc91c9af533c41c47368adac4(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
+        internal override void ConvertRow(int count, byte[] source, int sourceOffset, int sourceLength, byte[] dest, int destOffset, int destLength)
         {
             byte[] buffer = new byte[sourceLength];
             System.Array.Copy(source, sourceOffset, buffer, 0, buffer.Length);

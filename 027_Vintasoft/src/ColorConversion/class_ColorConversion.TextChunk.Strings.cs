@@ -3,6 +3,16 @@ namespace ColorConversion
     internal partial class TextChunk
     {
         /// <summary>
+        /// Returns the text of the chunk.
+        /// </summary>
+        internal string Text()
+        {
+            if (this.keyword == null)
+                this.DecodeData();
+            return this.text;
+        }
+
+        /// <summary>
         /// Writes the characters of the string as Latin-1 bytes.
         /// </summary>
         private static void EncodeString(string value, byte[] data, int offset)

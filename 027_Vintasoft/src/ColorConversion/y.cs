@@ -94,6 +94,11 @@ namespace ColorConversion
 
         #region Properties
 
+        internal override TiffTagDataType GetDataType()
+        {
+            return TiffTagDataType.Rational;
+        }
+
         /// <summary>
         /// Returns the TIFF property value.
         /// </summary>
@@ -101,13 +106,13 @@ namespace ColorConversion
         {
             // A one-element value is returned as a single rational rather than an array, so
             // callers must handle both shapes.
-            var value = this.EnsureValuePresent<TiffRational[]>(ref _data, true);
+            var value = this.LoadValue<TiffRational[]>(ref _data, true);
             if ((value != null) && (value.Length == 1))
                 return value[0];
 
             return value;
         }
-        internal override int GetValueLength()
+        internal override int GetByteSize()
         {
             // This is the size of the values in memory, eight bytes each; it is zero when nothing
             // has been loaded or assigned yet.
@@ -156,7 +161,7 @@ namespace ColorConversion
         /// </summary>
         public override void Save(ImageFileSource source, Vintasoft.Imaging.Utils.IProgressController progressController)
         {
-            TiffFileVersion version = ((TiffFileSource)source).Version;
+            TiffFileVersion version = ((TiffFileSource)source).GetFileVersion();
             // In BigTIFF a single rational fits inline in the entry, so there is no separate block
             // to write.
             if (version == TiffFileVersion.BigTIFF && dataCount <= 1)
@@ -168,9 +173,9 @@ namespace ColorConversion
             // rewritten at a new position.
             TiffRational[] data = _data;
             if (data == null)
-                data = this.EnsureValuePresent<TiffRational[]>(ref _data, false);
+                data = this.LoadValue<TiffRational[]>(ref _data, false);
 
-            long filePosition = this.GetFileOffset(source);
+            long filePosition = this.AllocateDataOffset(source);
             source.Position = filePosition;
 
             for (int i = 0; i < data.Length; i++)
@@ -182,7 +187,7 @@ namespace ColorConversion
             // After writing, the entry points at the new position and the length matches the data
             // that was written.
             dataOffset = filePosition;
-            SetLength(GetValueLength());
+            SetLength(GetByteSize());
 
             OnSaved(new ImageFileBlockSourceInfoChangedEventArgs(source, filePosition));
         }
@@ -266,19 +271,24 @@ namespace ColorConversion
 
 
         #region Properties
+        internal override TiffTagDataType GetDataType()
+        {
+            return TiffTagDataType.SRational;
+        }
+
         /// <summary>
         /// Returns the TIFF property value.
         /// </summary>
         internal override object GetValue()
         {
             // A one-element value is returned as a single signed rational, not as an array.
-            var value = this.EnsureValuePresent<TiffSRational[]>(ref _data, true);
+            var value = this.LoadValue<TiffSRational[]>(ref _data, true);
             if ((value != null) && (value.Length == 1))
                 return value[0];
 
             return value;
         }
-        internal override int GetValueLength()
+        internal override int GetByteSize()
         {
             if (_data != null)
                 return _data.Length << 3;
@@ -323,7 +333,7 @@ namespace ColorConversion
         /// </summary>
         public override void Save(ImageFileSource source, Vintasoft.Imaging.Utils.IProgressController progressController)
         {
-            TiffFileVersion version = ((TiffFileSource)source).Version;
+            TiffFileVersion version = ((TiffFileSource)source).GetFileVersion();
             // A single value in BigTIFF lives inline in the entry, so nothing is written out of
             // line.
             if (version == TiffFileVersion.BigTIFF && dataCount <= 1)
@@ -333,9 +343,9 @@ namespace ColorConversion
 
             TiffSRational[] data = _data;
             if (data == null)
-                data = this.EnsureValuePresent<TiffSRational[]>(ref _data, false);
+                data = this.LoadValue<TiffSRational[]>(ref _data, false);
 
-            long filePosition = this.GetFileOffset(source);
+            long filePosition = this.AllocateDataOffset(source);
             source.Position = filePosition;
 
             for (int i = 0; i < data.Length; i++)
@@ -349,7 +359,7 @@ namespace ColorConversion
             // The entry is moved to the freshly written block and the length is reset to its real
             // size.
             dataOffset = filePosition;
-            SetLength(GetValueLength());
+            SetLength(GetByteSize());
 
             OnSaved(new ImageFileBlockSourceInfoChangedEventArgs(source, filePosition));
         }
@@ -451,13 +461,13 @@ namespace ColorConversion
         internal override object GetValue()
         {
             // A one-element value is returned as a single float, not as an array.
-            var value = this.EnsureValuePresent<float[]>(ref _data, true);
+            var value = this.LoadValue<float[]>(ref _data, true);
             if ((value != null) && (value.Length == 1))
                 return value[0];
 
             return value;
         }
-        internal override int GetValueLength()
+        internal override int GetByteSize()
         {
             if (_data != null)
                 return _data.Length << 2;
@@ -508,7 +518,7 @@ namespace ColorConversion
         /// </summary>
         public override void Save(ImageFileSource source, Vintasoft.Imaging.Utils.IProgressController progressController)
         {
-            TiffFileVersion version = ((TiffFileSource)source).Version;
+            TiffFileVersion version = ((TiffFileSource)source).GetFileVersion();
             // These limits match the constructor: one float fits inline in standard TIFF and two
             // in BigTIFF, so those counts need no separate block.
             if (version == TiffFileVersion.StandardTIFF)
@@ -528,9 +538,9 @@ namespace ColorConversion
             // is written.
             float[] data = _data;
             if (data == null)
-                data = this.EnsureValuePresent<float[]>(ref _data, false);
+                data = this.LoadValue<float[]>(ref _data, false);
 
-            long filePosition = this.GetFileOffset(source);
+            long filePosition = this.AllocateDataOffset(source);
             source.Position = filePosition;
 
             for (int i = 0; i < data.Length; i++)
@@ -541,7 +551,7 @@ namespace ColorConversion
             // The entry is pointed at the new block, and the length is set from the values that
             // were written.
             dataOffset = filePosition;
-            SetLength(GetValueLength());
+            SetLength(GetByteSize());
 
             OnSaved(new ImageFileBlockSourceInfoChangedEventArgs(source, filePosition));
         }
@@ -622,19 +632,24 @@ namespace ColorConversion
 
 
         #region Properties
+        internal override TiffTagDataType GetDataType()
+        {
+            return TiffTagDataType.Double;
+        }
+
         /// <summary>
         /// Returns the TIFF property value.
         /// </summary>
         internal override object GetValue()
         {
             // A one-element value is returned as a single double, not as an array.
-            var value = this.EnsureValuePresent<double[]>(ref _data, true);
+            var value = this.LoadValue<double[]>(ref _data, true);
             if ((value != null) && (value.Length == 1))
                 return value[0];
 
             return value;
         }
-        internal override int GetValueLength()
+        internal override int GetByteSize()
         {
             if (_data != null)
                 return _data.Length << 3;
@@ -683,7 +698,7 @@ namespace ColorConversion
         /// </summary>
         public override void Save(ImageFileSource source, Vintasoft.Imaging.Utils.IProgressController progressController)
         {
-            TiffFileVersion version = ((TiffFileSource)source).Version;
+            TiffFileVersion version = ((TiffFileSource)source).GetFileVersion();
             // A single double in BigTIFF is treated as inline, so no separate block is written.
             if (version == TiffFileVersion.BigTIFF && dataCount <= 1)
                 return;
@@ -692,9 +707,9 @@ namespace ColorConversion
 
             double[] data = _data;
             if (data == null)
-                data = this.EnsureValuePresent<double[]>(ref _data, false);
+                data = this.LoadValue<double[]>(ref _data, false);
 
-            long filePosition = this.GetFileOffset(source);
+            long filePosition = this.AllocateDataOffset(source);
             source.Position = filePosition;
 
             for (int i = 0; i < data.Length; i++)
@@ -704,7 +719,7 @@ namespace ColorConversion
 
             // The entry is moved to the new block, and the length is reset to the real data size.
             dataOffset = filePosition;
-            SetLength(GetValueLength());
+            SetLength(GetByteSize());
 
             OnSaved(new ImageFileBlockSourceInfoChangedEventArgs(source, filePosition));
         }
@@ -746,7 +761,7 @@ namespace ColorConversion
             _ifdType = ifdType;
             // The length comes from the directory's entry count and the entry sizes for this
             // source, not from the byte count of the values.
-            SetLength(TiffIfdEntrySizes.GetIfdSize(source, (int)dataCount));
+            SetLength(TiffIfdEntrySizes.GetIfdByteLength(source, (int)dataCount));
         }
 
         /// <summary>
@@ -812,7 +827,7 @@ namespace ColorConversion
 
             return _ifd;
         }
-        internal override int GetValueLength()
+        internal override int GetByteSize()
         {
             if (_ifd != null)
                 return (int)_ifd.Length;
@@ -873,13 +888,13 @@ namespace ColorConversion
         {
             OnSaving(EventArgs.Empty);
 
-            long filePosition = this.GetFileOffset(source);
+            long filePosition = this.AllocateDataOffset(source);
             source.Position = filePosition;
             // The directory decides where it is actually written, so the entry takes its offset
             // from the directory afterwards rather than from filePosition.
             _ifd.Save(source);
             dataOffset = _ifd.Offset;
-            SetLength(GetValueLength());
+            SetLength(GetByteSize());
 
             OnSaved(new ImageFileBlockSourceInfoChangedEventArgs(source, filePosition));
         }

@@ -151,6 +151,46 @@ namespace Vintasoft.Imaging.ImageColors
         }
 
         /// <summary>
+        /// Converts this color to <see cref="System.Drawing.Color"/>: CIE Lab (D50 white, as the ICC
+        /// connection space) to XYZ, then through the D50-adapted sRGB matrix and the sRGB curve.
+        /// </summary>
+        public override System.Drawing.Color ToColor()
+        {
+            double fy = (l + 16.0) / 116.0;
+            double fx = fy + a / 500.0;
+            double fz = fy - b / 200.0;
+            double x = 0.96425 * LabInverse(fx);
+            double y = LabInverse(fy);
+            double z = 0.82468 * LabInverse(fz);
+            return System.Drawing.Color.FromArgb(
+                ToSrgbByte(3.1338561 * x - 1.6168667 * y - 0.4906146 * z),
+                ToSrgbByte(-0.9787684 * x + 1.9161415 * y + 0.0334540 * z),
+                ToSrgbByte(0.0719453 * x - 0.2289914 * y + 1.4052427 * z));
+        }
+
+        /// <summary>
+        /// Converts this color to color of type <see cref="Argb32Color"/>.
+        /// </summary>
+        public override Argb32Color ToArgb32Color()
+        {
+            return new Argb32Color(ToColor());
+        }
+
+        static double LabInverse(double t)
+        {
+            if (t > 6.0 / 29.0)
+                return t * t * t;
+            return 3.0 * (6.0 / 29.0) * (6.0 / 29.0) * (t - 4.0 / 29.0);
+        }
+
+        static int ToSrgbByte(double linear)
+        {
+            linear = Math.Max(0, Math.Min(1, linear));
+            double v = linear <= 0.0031308 ? 12.92 * linear : 1.055 * Math.Pow(linear, 1 / 2.4) - 0.055;
+            return (int)Math.Round(v * 255);
+        }
+
+        /// <summary>
         /// Determines whether the specified object is equal to the current LAB color.
         /// </summary>
         /// <param name="obj">The object to compare with the current LAB color.</param>

@@ -372,3 +372,152 @@ namespace Vintasoft.Imaging.ImageProcessing
 
     }
 }
+
+namespace Vintasoft.Imaging.ImageProcessing
+{
+    /// <summary>
+    /// Converts an image to black-white (1-bit) image by the chosen binarization mode.
+    /// </summary>
+    public class ChangePixelFormatToBlackWhiteCommand : ProcessingCommandBase
+    {
+
+        BinarizationMode _binarizationMode = BinarizationMode.Global;
+
+        LuminanceComputationMode _luminanceComputationMode = LuminanceComputationMode.Sum;
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ChangePixelFormatToBlackWhiteCommand"/> class.
+        /// </summary>
+        public ChangePixelFormatToBlackWhiteCommand()
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="ChangePixelFormatToBlackWhiteCommand"/> class.
+        /// </summary>
+        /// <param name="binarizationMode">Binarization mode.</param>
+        public ChangePixelFormatToBlackWhiteCommand(BinarizationMode binarizationMode)
+        {
+            BinarizationMode = binarizationMode;
+        }
+
+        /// <summary>
+        /// Gets the name of the processing command.
+        /// </summary>
+        public override string Name
+        {
+            get
+            {
+                return Resources.GetString("ChangePixelFormatToBlackWhiteCommandName");
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the binarization mode.
+        /// </summary>
+        [DefaultValue(BinarizationMode.Global)]
+        [Description("Binarization mode.")]
+        public BinarizationMode BinarizationMode
+        {
+            get
+            {
+                return _binarizationMode;
+            }
+            set
+            {
+                _binarizationMode = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the luminance computation mode.
+        /// </summary>
+        [DefaultValue(LuminanceComputationMode.Sum)]
+        [Description("Luminance computation mode.")]
+        public LuminanceComputationMode LuminanceComputationMode
+        {
+            get
+            {
+                return _luminanceComputationMode;
+            }
+            set
+            {
+                _luminanceComputationMode = value;
+            }
+        }
+
+        /// <summary>
+        /// Gets the pixel format of image at processing.
+        /// </summary>
+        public override PixelFormat GetOutputPixelFormat(PixelFormat inputPixelFormat)
+        {
+            if (IsPixelFormatSupported(inputPixelFormat))
+                return PixelFormat.BlackWhite;
+            return PixelFormat.Undefined;
+        }
+
+        /// <summary>
+        /// Creates a new object that is a copy of the current instance.
+        /// </summary>
+        public override object Clone()
+        {
+            ChangePixelFormatToBlackWhiteCommand copy = new ChangePixelFormatToBlackWhiteCommand();
+            CopyTo(copy);
+            return copy;
+        }
+
+        /// <summary>
+        /// Copies settings of this command to the specified command of the same type.
+        /// </summary>
+        public override void CopyTo(ProcessingCommandBase command)
+        {
+            base.CopyTo(command);
+            ChangePixelFormatToBlackWhiteCommand blackWhiteCommand = (ChangePixelFormatToBlackWhiteCommand)command;
+            blackWhiteCommand.BinarizationMode = BinarizationMode;
+            blackWhiteCommand.LuminanceComputationMode = LuminanceComputationMode;
+        }
+
+        /// <summary>
+        /// Binarizes the image into a black-white image in the same object.
+        /// </summary>
+        protected override bool ProcessImageInPlace(VintasoftImage image)
+        {
+            if (image.PixelFormat == PixelFormat.BlackWhite)
+                return false;
+            ProcessingCommandBase binarizeCommand;
+            switch (_binarizationMode)
+            {
+                case BinarizationMode.Threshold:
+                    ThresholdCommand thresholdCommand = new ThresholdCommand(true);
+                    thresholdCommand.LuminanceMode = _luminanceComputationMode;
+                    binarizeCommand = thresholdCommand;
+                    break;
+
+                case BinarizationMode.Global:
+                    Info.GetThresholdCommand getThresholdCommand = new Info.GetThresholdCommand();
+                    getThresholdCommand.IsNested = true;
+                    getThresholdCommand.Execute(image);
+                    ThresholdCommand globalCommand = new ThresholdCommand(getThresholdCommand.Threshold, true);
+                    globalCommand.LuminanceMode = _luminanceComputationMode;
+                    binarizeCommand = globalCommand;
+                    break;
+
+                case BinarizationMode.Adaptive:
+                    AdaptiveThresholdCommand adaptiveCommand = new AdaptiveThresholdCommand(true);
+                    adaptiveCommand.LuminanceMode = _luminanceComputationMode;
+                    binarizeCommand = adaptiveCommand;
+                    break;
+
+                case BinarizationMode.Halftone:
+                    binarizeCommand = new HalftoneBinarizer(true);
+                    break;
+
+                default:
+                    throw new ArgumentOutOfRangeException("BinarizationMode");
+            }
+            binarizeCommand.IsNested = true;
+            return binarizeCommand.ExecuteInPlace(image);
+        }
+
+    }
+}

@@ -51,7 +51,7 @@ namespace Vintasoft.Imaging.ImageProcessing
         /// Initializes a new instance of the <see cref="ClearImageCommand"/> class.
         /// </summary>
         public ClearImageCommand()
-            : this(new Argb32Color(Color.Black))
+            : this(new Argb32Color(System.Drawing.Color.Black))
         {
         }
 
@@ -59,7 +59,7 @@ namespace Vintasoft.Imaging.ImageProcessing
         /// Initializes a new instance of the <see cref="ClearImageCommand"/> class.
         /// </summary>
         /// <param name="fillColor">The fill color.</param>
-        public ClearImageCommand(Color fillColor)
+        public ClearImageCommand(System.Drawing.Color fillColor)
             : this(new Argb32Color(fillColor))
         {
         }
@@ -99,16 +99,16 @@ namespace Vintasoft.Imaging.ImageProcessing
         /// <summary>
         /// Gets or sets a fill color.
         /// </summary>
-        [DefaultValue(typeof(Color), "0, 0, 0")]
+        [DefaultValue(typeof(System.Drawing.Color), "0, 0, 0")]
         [Description("Fill color.")]
-        public Color FillColor
+        public System.Drawing.Color FillColor
         {
             get
             {
                 if (_fillColor != null)
                     return _fillColor.ToColor();
 
-                return Color.Black;
+                return System.Drawing.Color.Black;
             }
             set
             {
@@ -418,7 +418,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                         if (Results != null)
                         {
                             Results.Clear();
-                            Color fillColor_ = _fillColor.ToColor();
+                            System.Drawing.Color fillColor_ = _fillColor.ToColor();
                             // Formats with more than 8 bits per pixel have no palette color, so 0
                             // is reported as the palette index.
                             byte paleteIndex = paletteColor == null ? (byte)0 : paletteColor.Index;

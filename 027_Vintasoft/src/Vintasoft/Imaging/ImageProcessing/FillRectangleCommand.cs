@@ -338,7 +338,7 @@ namespace Vintasoft.Imaging.ImageProcessing
             int imageHeight = image.Height;
             int imageWidth = image.Width;
 
-            PixelManipulator pm = image.GetPixelManipulatorForStoredFrame();
+            PixelManipulator pm = image.GetPixelManipulator();
             Rectangle rect = new Rectangle(0, 0, imageWidth, imageHeight);
             // The whole image is locked for reading and writing, even though only rows inside the
             // bounding box are accessed.
@@ -488,7 +488,7 @@ namespace Vintasoft.Imaging.ImageProcessing
             int imageHeight = image.Height;
             int imageWidth = image.Width;
 
-            PixelManipulator pm = image.GetPixelManipulatorForStoredFrame();
+            PixelManipulator pm = image.GetPixelManipulator();
             Rectangle rect = new Rectangle(0, 0, imageWidth, imageHeight);
             pm.LockPixels(rect, BitmapLockMode.ReadWrite);
             try
@@ -577,7 +577,7 @@ namespace Vintasoft.Imaging.ImageProcessing
             int imageHeight = image.Height;
             int imageWidth = image.Width;
 
-            PixelManipulator pm = image.GetPixelManipulatorForStoredFrame();
+            PixelManipulator pm = image.GetPixelManipulator();
             Rectangle rect = new Rectangle(0, 0, imageWidth, imageHeight);
             pm.LockPixels(rect, BitmapLockMode.ReadWrite);
             try
@@ -672,7 +672,7 @@ namespace Vintasoft.Imaging.ImageProcessing
             int imageHeight = image.Height;
             int imageWidth = image.Width;
 
-            PixelManipulator pm = image.GetPixelManipulatorForStoredFrame();
+            PixelManipulator pm = image.GetPixelManipulator();
             Rectangle rect = new Rectangle(0, 0, imageWidth, imageHeight);
             pm.LockPixels(rect, BitmapLockMode.ReadWrite);
             try

@@ -54,7 +54,7 @@ namespace Vintasoft.Imaging.ImageProcessing
 		/// <param name="height">Height of the resized image.</param>
 		/// <param name="imagePosition">The position of the original image on resized image.</param>
 		/// <param name="canvasColor">The canvas fill color.</param>
-		public ResizeCanvasCommand(int width, int height, Point imagePosition, Color canvasColor)
+		public ResizeCanvasCommand(int width, int height, Point imagePosition, System.Drawing.Color canvasColor)
 			: this(width, height, imagePosition, new Argb32Color(canvasColor))
 		{
 		}
@@ -144,8 +144,8 @@ namespace Vintasoft.Imaging.ImageProcessing
 		/// Gets or sets the color of a canvas.
 		/// </summary>
 		[Description("Canvas color.")]
-		[DefaultValue(typeof(Color), "255, 0, 0, 0")]
-		public Color CanvasColor
+		[DefaultValue(typeof(System.Drawing.Color), "255, 0, 0, 0")]
+		public System.Drawing.Color CanvasColor
 		{
 			get
 			{
@@ -153,7 +153,7 @@ namespace Vintasoft.Imaging.ImageProcessing
 					return _canvasColor.ToColor();
 				// Without a set colour the canvas reports black, and ProcessNewImage then skips
 				// filling the new image.
-				return Color.Black;
+				return System.Drawing.Color.Black;
 			}
 			set
 			{

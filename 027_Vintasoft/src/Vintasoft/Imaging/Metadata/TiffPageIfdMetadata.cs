@@ -160,7 +160,7 @@ namespace Vintasoft.Imaging.Metadata
             // An empty directory is added under the Exif IFD tag only when none exists, so an
             // existing Exif IFD and its tags are kept.
             if (ExifIFD == null)
-                SetTiffTagMetadata((ushort)TiffTagId.ExifIFD, new TiffImageFileDirectory(new TiffTagCollection()));
+                SetTiffTagMetadata((ushort)TiffTagId.ExifIfd, new TiffImageFileDirectory(new TiffTagCollection()));
         }
 
         /// <summary>
@@ -170,7 +170,7 @@ namespace Vintasoft.Imaging.Metadata
         {
             // Same rule as for the Exif IFD: an existing GPS IFD is never replaced.
             if (GpsIFD == null)
-                SetTiffTagMetadata((ushort)TiffTagId.GPSIFD, new TiffImageFileDirectory(new TiffTagCollection()));
+                SetTiffTagMetadata((ushort)TiffTagId.GpsIfd, new TiffImageFileDirectory(new TiffTagCollection()));
         }
 
         /// <summary>
@@ -232,7 +232,7 @@ namespace Vintasoft.Imaging.Metadata
                 // if the Exif metadata should be copied
                 if (encoder.Settings.CopyExifMetadata)
                 {
-                    TiffIfdMetadata sourceExifIFD = pageIFD.FindChildNode<TiffIfdMetadata>((TiffTagId.ExifIFD));
+                    TiffIfdMetadata sourceExifIFD = pageIFD.FindChildNode<TiffIfdMetadata>((TiffTagId.ExifIfd));
                     // The source Exif IFD is attached only when this page has none. An existing
                     // Exif IFD is never merged with the source one.
                     if (ExifIFD == null && sourceExifIFD != null)
@@ -242,7 +242,7 @@ namespace Vintasoft.Imaging.Metadata
                 // if the Gps metadata should be copied
                 if (encoder.Settings.CopyGpsMetadata)
                 {
-                    TiffIfdMetadata sourceGpsIFD = pageIFD.FindChildNode<TiffIfdMetadata>((TiffTagId.GPSIFD));
+                    TiffIfdMetadata sourceGpsIFD = pageIFD.FindChildNode<TiffIfdMetadata>((TiffTagId.GpsIfd));
                     // Same rule for GPS: an existing GPS IFD stays untouched.
                     if (GpsIFD == null && sourceGpsIFD != null)
                         Children.Add(sourceGpsIFD);

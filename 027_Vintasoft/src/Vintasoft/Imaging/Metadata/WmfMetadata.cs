@@ -3,7 +3,6 @@ using System.ComponentModel;
 using System.Drawing.Imaging;
 
 using Vintasoft.Imaging.Codecs.Decoders;
-using Vintasoft.Imaging.Codecs.ImageFiles.Wmf;
 
 namespace Vintasoft.Imaging.Metadata
 {

@@ -1,6 +1,6 @@
 using System;
 
-namespace Vintasoft.Imaging.Tiff
+namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
 {
     /// <summary>
     /// An exception that reports the errors related to the TIFF file.

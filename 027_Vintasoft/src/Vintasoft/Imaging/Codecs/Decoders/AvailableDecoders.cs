@@ -17,7 +17,7 @@ namespace Vintasoft.Imaging.Codecs.Decoders
         {
             get
             {
-                return AvailableCodecs.DecoderNames();
+                return AvailableCodecs.DecoderNames;
             }
         }
 

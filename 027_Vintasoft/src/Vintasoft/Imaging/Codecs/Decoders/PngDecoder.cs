@@ -5,8 +5,6 @@ using System.IO;
 using Vintasoft.Imaging;
 using Vintasoft.Imaging.Codecs.Encoders;
 using Vintasoft.Imaging.Codecs.ImageFiles.Png;
-using Vintasoft.Imaging.Codecs.ImageFiles.Png.PngStreams;
-using Vintasoft.Imaging.ImageColorCorrection;
 using Vintasoft.Imaging.ImageRendering;
 using Vintasoft.Imaging.Metadata;
 using Vintasoft.Imaging.Utils;
@@ -138,7 +136,7 @@ namespace Vintasoft.Imaging.Codecs.Decoders
             Resolution resolution = this.png.Page.Resolution;
             // An empty resolution is replaced by screen resolution so that callers never receive a
             // zero DPI.
-            if (resolution.IsEmpty())
+            if (resolution.IsEmpty)
                 resolution = Resolution.ScreenResolution;
             PixelFormat pixelFormat = this.png.Page.PixelFormat;
             // Indexed palettes that are pure black/white or gray are reported as the matching

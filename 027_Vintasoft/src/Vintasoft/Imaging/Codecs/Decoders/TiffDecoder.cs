@@ -499,7 +499,7 @@ namespace Vintasoft.Imaging.Codecs.Decoders
                     // Other compressions qualify when uncompressed or when samples are interleaved
                     // (chunky). Compressed planar data cannot be cut into rows per region.
                     return page.Compression == TiffCompression.None ||
-                        page.IFD.FileOffsets.PlanarConfiguration != PlanarConfiguration.Planar;
+                        page.IFD.ImageFormat.PlanarConfiguration != PlanarConfiguration.Planar;
                 }
             }
             catch

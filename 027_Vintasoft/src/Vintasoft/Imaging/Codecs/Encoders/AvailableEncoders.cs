@@ -16,7 +16,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
         {
             get
             {
-                return AvailableCodecs.GetEncoderNames();
+                return AvailableCodecs.EncoderNames;
             }
         }
 

@@ -334,16 +334,16 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                 bool[] replacedPages = new bool[file.Pages.Count];
                 foreach (ColorConversion.PageOperation operation in operationInfo)
                 {
-                    if (operation.GetOperationType() == ColorConversion.Endianness.Remove)
+                    if (operation.GetActionType() == ColorConversion.Endianness.RemovePage)
                     {
-                        foreach (int pageIndex in operation.GetPageIndices())
+                        foreach (int pageIndex in operation.GetPageIndexes())
                         {
                             replacedPages[pageIndex] = true;
                         }
                     }
-                    else if (operation.GetOperationType() == ColorConversion.Endianness.Update)
+                    else if (operation.GetActionType() == ColorConversion.Endianness.ChangePageIndex)
                     {
-                        foreach (int imageIndex in operation.GetPageIndices())
+                        foreach (int imageIndex in operation.GetPageIndexes())
                         {
                             VintasoftImage image = images[imageIndex];
                             replacedPages[image.SourceInfo.PageIndex] = true;
@@ -386,12 +386,12 @@ namespace Vintasoft.Imaging.Codecs.Encoders
             int stageCount = 0;
             foreach (ColorConversion.PageOperation operation in operationInfo)
             {
-                ColorConversion.Endianness operationType = operation.GetOperationType();
-                if ((operationType == ColorConversion.Endianness.Add) || (operationType == ColorConversion.Endianness.Update))
+                ColorConversion.Endianness operationType = operation.GetActionType();
+                if ((operationType == ColorConversion.Endianness.InsertPage) || (operationType == ColorConversion.Endianness.ChangePageIndex))
                 {
                     // Only added and updated pages count as progress stages; removals and
                     // reordering are not reported.
-                    stageCount += operation.GetPageIndices().Length;
+                    stageCount += operation.GetPageIndexes().Length;
                 }
             }
 
@@ -404,10 +404,10 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                 }
                 foreach (ColorConversion.PageOperation operation in operationInfo)
                 {
-                    int[] indices = operation.GetPageIndices();
-                    switch (operation.GetOperationType())
+                    int[] indices = operation.GetPageIndexes();
+                    switch (operation.GetActionType())
                     {
-                        case ColorConversion.Endianness.Remove:
+                        case ColorConversion.Endianness.RemovePage:
                         {
                             // Removing from the highest index down keeps the lower indices valid
                             // after each removal.
@@ -430,7 +430,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                             }
                             break;
                         }
-                        case ColorConversion.Endianness.Add:
+                        case ColorConversion.Endianness.InsertPage:
                         {
                             for (int i = 0; i < indices.Length; i++)
                             {
@@ -447,7 +447,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                             }
                             break;
                         }
-                        case ColorConversion.Endianness.Reorder:
+                        case ColorConversion.Endianness.ChangePageSequence:
                         {
                             bool lockTaken = false;
                             try
@@ -472,7 +472,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                             }
                             break;
                         }
-                        case ColorConversion.Endianness.Update:
+                        case ColorConversion.Endianness.ChangePageIndex:
                         {
                             for (int i = 0; i < indices.Length; i++)
                             {
@@ -502,7 +502,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                             break;
                         }
                         default:
-                            throw new GifEncoderException(ColorConversion.StringTable.GetUnknownOperationMessage() + operation.GetOperationType());
+                            throw new GifEncoderException(ColorConversion.StringTable.GetUnknownOperationMessage() + operation.GetActionType());
                     }
                     if (isCanceled)
                     {

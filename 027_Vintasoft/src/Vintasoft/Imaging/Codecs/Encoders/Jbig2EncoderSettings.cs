@@ -7,7 +7,6 @@ using ColorConversion;
 
 #region For IxbevelSoft Help
 
-using Vintasoft.Imaging.Codecs.ImageFiles.Jbig2;
 
 #endregion
 

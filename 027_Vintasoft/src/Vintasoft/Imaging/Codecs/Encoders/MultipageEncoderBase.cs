@@ -2,6 +2,7 @@ using System;
 using System.IO;
 
 using Vintasoft.Imaging.Utils;
+using Vintasoft.Imaging.Metadata;
 
 namespace Vintasoft.Imaging.Codecs.Encoders
 {
@@ -157,6 +158,27 @@ namespace Vintasoft.Imaging.Codecs.Encoders
         /// <exception cref="ArgumentNullException"><paramref name="images" /> is <b>null</b>-reference.-or-
         /// <paramref name="stream" /> is <b>null</b>-reference.</exception>
         public abstract bool SaveImages(ImageCollection images, Stream stream, IProgressController progressController);
+
+        /// <summary>
+        /// Saves the image with its metadata to the stream, through <see cref="SaveImages(ImageCollection, Stream, IProgressController)"/>.
+        /// </summary>
+        protected override void SaveImageWithMetadataToStream(VintasoftImage image, MetadataNode metadataTree,
+            Stream stream, IProgressController progressController)
+        {
+            using (ImageCollection imageInCollectionList = new ImageCollection())
+            {
+                imageInCollectionList.Add(image);
+                SaveImages(imageInCollectionList, stream, progressController);
+            }
+        }
+
+        /// <summary>
+        /// Saves changed metadata of the image to its source: the pages are written again to the source stream.
+        /// </summary>
+        protected override void SaveMetadataChanges(VintasoftImage image, MetadataNode metadataTree, IProgressController progressController)
+        {
+            SaveImageWithMetadataToStream(image, metadataTree, image.SourceInfo.Stream, progressController);
+        }
 
     #endregion
 

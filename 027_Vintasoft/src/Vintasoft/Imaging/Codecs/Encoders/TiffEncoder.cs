@@ -838,16 +838,16 @@ namespace Vintasoft.Imaging.Codecs.Encoders
             if (rowsPerStripTag != null)
             {
                 isStrip = true;
-                if (rowsPerStripTag.GetTagValue() != null)
-                    rowsPerSript = rowsPerStripTag.GetTagValue().ToInt32();
+                if (rowsPerStripTag.GetBlockValue() != null)
+                    rowsPerSript = rowsPerStripTag.GetBlockValue().ToInt32();
             }
 
             TiffTag tileWidthTag = tiffPage.IFD.Tags.Find(TiffTagId.TileWidth);
             if (tileWidthTag != null)
             {
                 isTile = true;
-                if (tileWidthTag.GetTagValue() != null)
-                    tileWidth = tileWidthTag.GetTagValue().ToInt32();
+                if (tileWidthTag.GetBlockValue() != null)
+                    tileWidth = tileWidthTag.GetBlockValue().ToInt32();
             }
         }
 

@@ -3,7 +3,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Color
     /// <summary>
     /// Channel remap settings.
     /// </summary>
-	[System.ComponentModel.TypeConverter(typeof(Vintasoft.Imaging.TypeConverters.SimpleTypeConverter<ChannelRemapSettings>))]
+	[System.ComponentModel.TypeConverter(typeof(Vintasoft.Imaging.SimpleTypeConverter<ChannelRemapSettings>))]
     public class ChannelRemapSettings : System.ICloneable
     {
         /// <summary>

@@ -537,7 +537,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
             Rectangle roi = GetSafeRegionOfInterest(image);
 
             // create the pixel manipulator
-            PixelManipulator pManipulator = image.CreatePixelManipulator();
+            PixelManipulator pManipulator = image.GetPixelManipulator();
             pManipulator.LockPixels(roi, BitmapLockMode.ReadWrite);
 
             // Indexed8 and Gray8 share one path. For Indexed8 the noise value is written as a

@@ -314,7 +314,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
             }
             // The lock must stay open for the whole filter call and is released only after the
             // format branch returns, including after a cancelled progress report.
-            PixelManipulator pixelManipulator = image.CreatePixelManipulator();
+            PixelManipulator pixelManipulator = image.GetPixelManipulator();
             pixelManipulator.LockPixels(regionOfInterest, BitmapLockMode.ReadWrite);
             // Formats outside the supported list fall through without changes but still return
             // true.

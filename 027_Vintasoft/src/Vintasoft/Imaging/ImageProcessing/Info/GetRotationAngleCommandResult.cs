@@ -6,7 +6,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
     /// The result of "<see cref="Vintasoft.Imaging.ImageProcessing.Info.GetRotationAngleCommand"/>" image processing command.
     /// </summary>
     [Serializable]
-    [System.ComponentModel.TypeConverter(typeof(Vintasoft.Imaging.TypeConverters.SimpleTypeConverter<GetRotationAngleCommandResult>))]
+    [System.ComponentModel.TypeConverter(typeof(Vintasoft.Imaging.SimpleTypeConverter<GetRotationAngleCommandResult>))]
     public class GetRotationAngleCommandResult : Vintasoft.Imaging.ImageProcessing.ProcessingCommandResult
     {
 

@@ -1,7 +1,6 @@
 using System;
 using System.ComponentModel;
 
-using Vintasoft.Imaging.Properties;
 using Vintasoft.Imaging.TypeConverters;
 
 namespace Vintasoft.Imaging.ImageProcessing.Info

@@ -38,7 +38,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Transforms
         /// <summary>
         /// A color that defines the background color of the image.
         /// </summary>
-        Color backgroundColor = Color.FromArgb(0, 0, 0, 0);
+        System.Drawing.Color backgroundColor = System.Drawing.Color.FromArgb(0, 0, 0, 0);
 
         /// <summary>
         /// A coordinates of points for warp.
@@ -86,7 +86,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Transforms
         /// Initializes a new instance of the <see cref="QuadrilateralWarpCommand"/> class.
         /// </summary>
         public QuadrilateralWarpCommand(PointF[] destinationPoints)
-            : this(destinationPoints, Color.FromArgb(0, 0, 0, 0))
+            : this(destinationPoints, System.Drawing.Color.FromArgb(0, 0, 0, 0))
         {
 
         }
@@ -94,7 +94,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Transforms
         /// <summary>
         /// Initializes a new instance of the <see cref="QuadrilateralWarpCommand"/> class.
         /// </summary>
-        public QuadrilateralWarpCommand(PointF[] destinationPoints, Color backgroundColor)
+        public QuadrilateralWarpCommand(PointF[] destinationPoints, System.Drawing.Color backgroundColor)
         {
             // Assigning through the property means constructor arguments get the same
             // three-or-four point check and completion as later assignments.
@@ -187,7 +187,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Transforms
         /// </summary>
         [Description("Background color of the image.")]
         [DefaultValue(typeof(System.Drawing.Color), "0, 0, 0, 0")]
-        public Color BackgroundColor
+        public System.Drawing.Color BackgroundColor
         {
             get
             {

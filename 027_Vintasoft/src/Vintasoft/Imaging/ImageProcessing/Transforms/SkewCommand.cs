@@ -47,7 +47,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Transforms
         /// <summary>
         /// Gets or sets the color of background.
         /// </summary>
-        Color backColor = Color.FromArgb(0, 0, 0, 0);
+        System.Drawing.Color backColor = System.Drawing.Color.FromArgb(0, 0, 0, 0);
 
         /// <summary>
         /// Represents supported pixel-formats.
@@ -98,7 +98,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Transforms
         /// <param name="offset">Number of pixels to skew in horizontal or vertical direction.</param>
         /// <param name="direction">Direction to skew.</param>
         public SkewCommand(int offset, ImageProcessingDirection direction)
-            : this(offset, direction, Color.FromArgb(0,0,0,0)) { }
+            : this(offset, direction, System.Drawing.Color.FromArgb(0,0,0,0)) { }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="SkewCommand"/> class.
@@ -106,7 +106,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Transforms
         /// <param name="offset">Number of pixels to skew in horizontal or vertical direction.</param>
         /// <param name="direction">Direction to skew.</param>
         /// <param name="backgroundColor">Color for newly exposed regions of image.</param>
-        public SkewCommand(int offset, ImageProcessingDirection direction, Color backgroundColor)
+        public SkewCommand(int offset, ImageProcessingDirection direction, System.Drawing.Color backgroundColor)
         {
             // Assigning through the properties applies the direction check to constructor
             // arguments.
@@ -188,7 +188,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Transforms
         /// </summary>
         [Description("Color for newly exposed regions of image.")]
         [DefaultValue(typeof(System.Drawing.Color), "0, 0, 0, 0")]
-        public Color BackColor
+        public System.Drawing.Color BackColor
         {
             get
             {

@@ -7,7 +7,6 @@ using Vintasoft.Imaging.Metadata;
 using Vintasoft.Imaging.Utils;
 using Vintasoft.Imaging.Codecs.Decoders;
 using Vintasoft.Imaging.Codecs.Encoders;
-using Vintasoft.Shared;
 using Vintasoft.Imaging.ImageProcessing;
 
 using ColorConversion;
@@ -1008,6 +1007,17 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Gif
 
 
         #region Methods
+
+        #region PROTECTED
+
+        /// <summary>
+        /// The page is built from blocks that the file has parsed already.
+        /// </summary>
+        protected override void Parse()
+        {
+        }
+
+        #endregion
 
         #region PUBLIC
 

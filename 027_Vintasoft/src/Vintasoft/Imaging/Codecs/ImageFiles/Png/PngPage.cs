@@ -256,6 +256,32 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Png
         /// Returns a value indicating whether the changes of the page can be written over the
         /// chunks of the file; this is so only when there are none.
         /// </summary>
+        /// <summary>
+        /// Returns the keywords and texts of the text chunks of the page.
+        /// </summary>
+        internal Dictionary<string, string> GetTextualInformation()
+        {
+            Dictionary<string, string> items = new Dictionary<string, string>();
+            foreach (PngChunk chunk in _chunks)
+                if (chunk is TextChunk)
+                    items[((TextChunk)chunk).Keyword()] = ((TextChunk)chunk).Text();
+            return items;
+        }
+
+        /// <summary>
+        /// Replaces the text chunks of the page; they are written before the image data.
+        /// </summary>
+        internal void SetTextualInformation(Dictionary<string, string> items)
+        {
+            _chunks.RemoveAll(chunk => chunk is TextChunk);
+            int index = _chunks.FindIndex(chunk => chunk is DataChunk);
+            if (index < 0)
+                index = _chunks.Count;
+            foreach (KeyValuePair<string, string> item in items)
+                _chunks.Insert(index++, new TextChunk(item.Key, item.Value));
+            OnChanged(new ImageFileBlockSourceInfoChangedEventArgs());
+        }
+
         internal bool CanSaveChangesInPlace()
         {
             return !IsChanged;

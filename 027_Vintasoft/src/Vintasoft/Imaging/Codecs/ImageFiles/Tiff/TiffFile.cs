@@ -553,7 +553,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
 				throw new ArgumentOutOfRangeException("pageIndex");
 
 			TiffPage page = this.Pages[pageIndex];
-			return page.IFD.GetMetadata().GetRasterGrid();
+			return new Vintasoft.Imaging.Metadata.TiffPageMetadata(page).GetPageGrid();
 		}
 
 		void IRasterGridEditor.SetImageRect(int pageIndex, int rectIndex, VintasoftImage rectImage, EventHandler<ProgressEventArgs> progressDelegate)
@@ -567,7 +567,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
             TiffPage page = this.Pages[pageIndex];
 			// A TileWidth value marks a tiled page, so rectIndex is a tile index. Otherwise the
 			// page is stored in strips and rectIndex is a strip index.
-			if (page.IFD.GetMetadata().TileWidth != null)
+			if (page.GetTileGrid() != null)
                 this.Pages[pageIndex].SetTileImage(rectIndex, rectImage, progressDelegate);
 			else
                 this.Pages[pageIndex].SetStripImage(rectIndex, rectImage, progressDelegate);

@@ -91,7 +91,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
 
             _tags = new TiffTagCollection();
             _tags.Changed += new EventHandler(Tags_Changed);
-            _tags.Add(new TiffTag(TiffTagId.NewSubfileType, 0u));
+            _tags.Add(new TiffTag(TiffTagId.NewSubFileType, 0u));
             // Width and height are stored in the smallest integer type that fits, for example 1200
             // becomes a ushort and 70000 becomes a uint.
             _tags.Add(new TiffTag(TiffTagId.ImageWidth, GetMeaningfulValue(_imageFormat.ImageWidth)));
@@ -364,10 +364,10 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                 {
                     // X resolution tag exists
                     if (xResTag != null)
-                        resX = xResTag.GetTagValue().GetSingleValue();
+                        resX = xResTag.GetBlockValue().GetSingleValue();
                     // Y resolution tag exists
                     if (yResTag != null)
-                        resY = yResTag.GetTagValue().GetSingleValue();
+                        resY = yResTag.GetBlockValue().GetSingleValue();
                     // A resolution of zero on one axis is filled from the other axis. For example,
                     // X=300 and Y=0 gives 300 by 300.
                     if (resX > 0 || resY > 0)
@@ -386,7 +386,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                         if (unitsTag != null)
                         {
                             // resolution units
-                            ushort unitCode = (ushort)unitsTag.GetTagValue().GetValue();
+                            ushort unitCode = (ushort)unitsTag.GetBlockValue().GetValue();
                             switch (unitCode)
                             {
                                 case 2: // inch units
@@ -512,8 +512,8 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
 
             // save changed tags
             for (int i = 0; i < Tags.Count; i++)
-            if (Tags[i].GetTagValue().IsChanged)
-                Tags[i].GetTagValue().Save(source);
+            if (Tags[i].GetBlockValue().IsChanged)
+                Tags[i].GetBlockValue().Save(source);
 
             // The size is computed after the tag values are saved, using the final tag count.
             int length = TiffIfdEntrySizes.GetIfdByteLength(source, Tags.Count);
@@ -543,7 +543,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                     source.Position = offset;
 
                     TiffFileVersion version = ((TiffFileSource)source).GetFileVersion();
-                    if (version == TiffFileVersion.Tiff)
+                    if (version == TiffFileVersion.StandardTIFF)
                     {
                         source.WriteUInt16((ushort)Tags.Count);
                     }
@@ -560,7 +560,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                         Tags[i].Save(source);
                     }
 
-                    if (version == TiffFileVersion.Tiff)
+                    if (version == TiffFileVersion.StandardTIFF)
                     {
                         // The next-IFD offset is written as zero here.
                         source.WriteUInt32(0);
@@ -572,7 +572,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
 
                     // When the file gets too close to the format's size limit, the file is
                     // truncated back to its length before this save and an error is thrown.
-                    if (version == TiffFileVersion.Tiff &&
+                    if (version == TiffFileVersion.StandardTIFF &&
                         source.Length >= uint.MaxValue - 0x400) // 4GB - 1KB
                     {
                         source.Stream.SetLength(sourceLength);
@@ -642,7 +642,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                 // block header
                 long length = Offset;
                 // if classic TIFF file
-                if (version == TiffFileVersion.Tiff)
+                if (version == TiffFileVersion.StandardTIFF)
                 {
                     // The header check covers the entry count plus the next-IFD offset: 2+4 bytes
                     // in classic TIFF and 8+8 in BigTIFF.
@@ -660,7 +660,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                 // read IFD length (count tags)
                 long dirEntryCount;
                 // if classic TIFF file
-                if (version == TiffFileVersion.Tiff)
+                if (version == TiffFileVersion.StandardTIFF)
                 {
                     dirEntryCount = Source.ReadUInt16();
                 }
@@ -779,7 +779,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                         {
                             // Only the first byte count is returned, via GetLongValue, and not the
                             // sum over all strips.
-                            return byteCountTag.GetTagValue().GetLongValue();
+                            return byteCountTag.GetBlockValue().GetLongValue();
                         }
                         else
                         {
@@ -791,7 +791,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                         TiffTag byteCountTag = Tags.Find(TiffTagId.JPEGInterchangeFormatLength); // JPEGInterchangeFormatLength
                         if (byteCountTag != null)
                         {
-                            return byteCountTag.GetTagValue().GetLongValue();
+                            return byteCountTag.GetBlockValue().GetLongValue();
                         }
                         else
                         {
@@ -800,7 +800,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                             TiffTag tileOffsetsTag = Tags.Find(TiffTagId.StripOffsets); // strip offsets
                             if (tileOffsetsTag != null && tileOffsetsTag.Count == 1)
                             {
-                                return tileOffsetsTag.GetTagValue().GetLongValue();
+                                return tileOffsetsTag.GetBlockValue().GetLongValue();
                             }
                             else
                             {
@@ -812,7 +812,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                 default:
                     break;
             }
-            return tag.GetTagValue().Length;
+            return tag.GetBlockValue().Length;
         }
 
 
@@ -907,7 +907,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                         long offset = offsetGrid.Offset;
                         long length = offsetGrid.Length;
 
-                        if (jpegOffsetTag.GetTagValue() is UIntTagValue)
+                        if (jpegOffsetTag.GetBlockValue() is UIntTagValue)
                         {
                             jpegOffsetTag.Data = (uint)offset;
                         }
@@ -915,7 +915,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                         {
                             throw new NotSupportedException();
                         }
-                        if (jpegLengthTag.GetTagValue() is UIntTagValue)
+                        if (jpegLengthTag.GetBlockValue() is UIntTagValue)
                         {
                             jpegLengthTag.Data = (uint)length;
                         }

@@ -470,17 +470,17 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
             TiffFileVersion fileVersion = ((TiffFileSource)source).GetFileVersion();
             bool isLittleEndian = ((TiffFileSource)source).IsLittleEndian();
             // A classic entry is 2+2+4+4 = 12 bytes; the large-format entry is 2+2+8+8 = 20 bytes.
-            if (fileVersion == TiffFileVersion.Tiff)
+            if (fileVersion == TiffFileVersion.StandardTIFF)
             {
                 source.WriteUInt32((uint)Count);
                 // The value writes its own offset field: the inline data bytes when it fits, or
                 // the data offset, in the file's byte order.
-                source.WriteUInt32(GetBlockValue().GetOffset32(isLittleEndian));
+                source.WriteUInt32(GetBlockValue().GetOffset32(!isLittleEndian));
             }
             else // if (fileVersion == TiffFileVersion.BigTiff)
             {
                 source.WriteUInt64((ulong)Count);
-                source.WriteUInt64((ulong)GetBlockValue().GetOffset64(isLittleEndian));
+                source.WriteUInt64((ulong)GetBlockValue().GetOffset64(!isLittleEndian));
             }
 
             OnSaved(new ImageFileBlockSourceInfoChangedEventArgs(source, oldOffset));
@@ -529,7 +529,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                 TiffFileVersion fileVersion = ((TiffFileSource)Source).GetFileVersion();
 
                 //Read value count
-                if (fileVersion == TiffFileVersion.Tiff)
+                if (fileVersion == TiffFileVersion.StandardTIFF)
                     valueCount = Source.ReadUInt32();
                 else // if (fileVersion == TiffFileVersion.BigTiff)
                     valueCount = (uint)Source.ReadUInt64();
@@ -541,7 +541,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                 if (valueSize > 0 && valueCount * valueSize > Source.Length)
                     throw new TiffFileException(StringTable.TagValueCountTooLarge());
 
-                if (fileVersion == TiffFileVersion.Tiff)
+                if (fileVersion == TiffFileVersion.StandardTIFF)
                     dataOffset = (uint)Source.ReadInt32();
                 else //if (fileVersion == TiffFileVersion.BigTiff)
                     dataOffset = Source.ReadInt64();
@@ -652,7 +652,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
         /// </summary>
         /// <param name="type">The data type.</param>
         /// <returns>The size of a single value, or 0 if the data type is not known.</returns>
-        static int GetDataTypeSize(TiffTagDataType type)
+        internal static int GetDataTypeSize(TiffTagDataType type)
         {
             // Sizes are bytes per single item for each TIFF data type; 0 means unknown and turns
             // off the count check in Parse.
@@ -700,7 +700,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
             if (Source != null)
             {
                 fileVersion = ((TiffFileSource)Source).GetFileVersion();
-                if (fileVersion == TiffFileVersion.Tiff)
+                if (fileVersion == TiffFileVersion.StandardTIFF)
                     dataPos += 4; // ValueCount
                 else // if (fileVersion == TiffFileVersion.BigTiff)
                     dataPos += 8; // ValueCount
@@ -768,7 +768,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                                     // having no next directory.
                                     if (offsetToNextDir <= Source.Length)
                                     {
-                                        if (fileVersion == TiffFileVersion.Tiff)
+                                        if (fileVersion == TiffFileVersion.StandardTIFF)
                                         {
                                             Source.Position = offsetToNextDir - 4;
                                             value = Source.ReadUInt32();
@@ -874,7 +874,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                     exifSources[this.Source] = new List<TiffImageFileDirectory>();
                     // The source's entry is dropped when the source is disposed, so the static
                     // registry does not keep disposed sources alive.
-                    Source.Disposed += new EventHandler(Source_Disposed);
+                    Source.AddClosedHandler(new EventHandler(Source_Disposed));
                 }
                 else
                 {
@@ -903,7 +903,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
             ImageFileSource source = (ImageFileSource)sender;
             // The handler unsubscribes itself before removing the entry so a disposed source holds
             // no reference to this handler.
-            source.Disposed -= new EventHandler(Source_Disposed);
+            source.RemoveClosedHandler(new EventHandler(Source_Disposed));
             lock (exifSources)
             {
                 if (exifSources.ContainsKey(source))

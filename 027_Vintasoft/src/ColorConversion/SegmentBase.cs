@@ -1,0 +1,51 @@
+namespace ColorConversion
+{
+    using Vintasoft.Imaging.Codecs.ImageFiles;
+
+    /// <summary>
+    /// Frame header segment (SOFn, and DHP which has the same layout): sample precision, image size
+    /// and, for each component, its id, sampling factors and quantization table.
+    /// </summary>
+    internal class SegmentBase : JpegSegment
+    {
+        internal byte precision;
+        internal int height;
+        internal int width;
+        internal byte[] componentIds;
+        internal byte[] horizontalFactors;
+        internal byte[] verticalFactors;
+        internal byte[] quantizationTableIds;
+
+        internal SegmentBase(ImageFileSource source, JpegMarker marker)
+            : base(source, marker)
+        {
+        }
+
+        internal override int ExpectedLength =>
+            8 + 3 * this.componentIds.Length;
+
+        internal override void ReadHeader()
+        {
+            base.ReadHeader();
+            this.precision = this.source.ReadByte();
+            this.height = this.source.ReadUInt16();
+            this.width = this.source.ReadUInt16();
+            int count = this.source.ReadByte();
+            this.componentIds = new byte[count];
+            this.horizontalFactors = new byte[count];
+            this.verticalFactors = new byte[count];
+            this.quantizationTableIds = new byte[count];
+            for (int i = 0; i < count; i++)
+            {
+                this.componentIds[i] = this.source.ReadByte();
+                byte factors = this.source.ReadByte();
+                this.horizontalFactors[i] = (byte)(factors >> 4);
+                this.verticalFactors[i] = (byte)(factors & 0xF);
+                this.quantizationTableIds[i] = this.source.ReadByte();
+            }
+        }
+
+        internal override bool IsValid() =>
+            (this.length == this.ExpectedLength) && (this.componentIds.Length > 0);
+    }
+}

@@ -1,0 +1,93 @@
+using System;
+using System.Drawing;
+using System.Drawing.Drawing2D;
+
+using ColorConversion;
+
+namespace Vintasoft.Imaging
+{
+    public partial class VintasoftImage
+    {
+
+        /// <summary>
+        /// The GDI+ copy of the image that the open graphics draws on.
+        /// </summary>
+        Bitmap _graphicsBitmap;
+
+        /// <summary>
+        /// The graphics opened by <see cref="OpenGraphics(bool)"/>.
+        /// </summary>
+        Graphics _graphics;
+
+        /// <summary>
+        /// Opens a <see cref="Graphics"/> that draws on the image, with high quality settings.
+        /// </summary>
+        public Graphics OpenGraphics()
+        {
+            return OpenGraphics(true);
+        }
+
+        /// <summary>
+        /// Opens a <see cref="Graphics"/> that draws on the image; the drawing reaches the image
+        /// when <see cref="CloseGraphics(bool)"/> is called.
+        /// </summary>
+        /// <param name="highQuality"><b>True</b> - the graphics starts with high quality smoothing and interpolation.</param>
+        public Graphics OpenGraphics(bool highQuality)
+        {
+            if (_graphics != null)
+                throw new InvalidOperationException();
+            _graphicsBitmap = GdiBitmapAdapter.CopyToBitmap(GetVintasoftBitmap(), false);
+            _graphics = Graphics.FromImage(_graphicsBitmap);
+            if (highQuality)
+            {
+                _graphics.SmoothingMode = SmoothingMode.HighQuality;
+                _graphics.InterpolationMode = InterpolationMode.HighQualityBicubic;
+            }
+            return _graphics;
+        }
+
+        /// <summary>
+        /// Closes the graphics of the image and stores the drawing in the image.
+        /// </summary>
+        public void CloseGraphics()
+        {
+            CloseGraphics(true);
+        }
+
+        /// <summary>
+        /// Closes the graphics of the image.
+        /// </summary>
+        /// <param name="imageChanged"><b>True</b> - the drawing is stored in the image; <b>false</b> - it is dropped.</param>
+        public void CloseGraphics(bool imageChanged)
+        {
+            if (_graphics == null)
+                return;
+            _graphics.Dispose();
+            _graphics = null;
+            Bitmap bitmap = _graphicsBitmap;
+            _graphicsBitmap = null;
+            if (imageChanged)
+                SetImage(new GdiBitmapAdapter(bitmap, true));
+            else
+                bitmap.Dispose();
+        }
+
+        /// <summary>
+        /// Draws the whole image into the destination rectangle.
+        /// </summary>
+        public void Draw(Graphics graphics, Rectangle destRect)
+        {
+            Draw(graphics, destRect, new Rectangle(0, 0, Width, Height));
+        }
+
+        /// <summary>
+        /// Draws the source rectangle of the image into the destination rectangle.
+        /// </summary>
+        public void Draw(Graphics graphics, Rectangle destRect, Rectangle srcRect)
+        {
+            using (Bitmap bitmap = GetAsBitmap())
+                graphics.DrawImage(bitmap, destRect, srcRect, GraphicsUnit.Pixel);
+        }
+
+    }
+}
