@@ -19,7 +19,7 @@ namespace Tests
     /// through the library's GDI+ bridge and encoded by the own PNG codec. A pixel is changed
     /// through PixelManipulator, the image is saved and loaded back.
     /// </summary>
-    public class ImageModelTests
+    public partial class ImageModelTests
     {
         public ImageModelTests()
         {

@@ -85,8 +85,8 @@ namespace ColorConversion
             get
             {
                 if (image16bpp)
-                    return pixelFormats16bpp;
-                return pixelFormats8bpp;
+                    return GetAllFormats();
+                return GetFormatsWithoutBgr16();
             }
         }
 
@@ -314,12 +314,12 @@ namespace ColorConversion
                 if (firstLuminosity <= secondLuminosity)
                 {
                     // set black & white palette
-                    processedImage.Palette.ToBlackWhite();
+                    processedImage.Palette.SetBlackWhite();
                 }
                 else
                 {
                     // set white & black palette
-                    processedImage.Palette.ToWhiteBlack();
+                    processedImage.Palette.SetInvertedBlackWhite();
                 }
 
                 // stop execution
@@ -397,7 +397,7 @@ namespace ColorConversion
         /// </summary>
         private bool Binarize(int width, int height, PaletteGrayscaleConverter imageWrapper, int kernelSize, short minLuminosity, short maxLuminosity)
         {
-            bool enableProgressEvent = IsProgressEnabled;
+            bool enableProgressEvent = IsProgressChangedHandled();
 
             // progress value
             float progress = 10.0f;

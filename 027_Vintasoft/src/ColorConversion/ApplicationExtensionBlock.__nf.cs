@@ -154,7 +154,7 @@ namespace ColorConversion
 
             // Loop count is read only when eru reports it applies; otherwise it keeps its previous
             // value.
-            if (eru())
+            if (IsLoopCountBlock())
                 _loopCount = (ushort)(_applicationData[ 1 ] | (_applicationData[ 2 ] << 8));
 
             // The source is repositioned to just past this block, whatever the parsing above
@@ -182,7 +182,7 @@ namespace ColorConversion
             blocks.Add(new DataSubBlock(data));
 
             // Application data is split back into sub-blocks after the 11-byte header block.
-            blocks.AddRange(SubBlockCollection.etu(ert()));
+            blocks.AddRange(SubBlockCollection.etu(_applicationData));
 
             SubBlocks = new SubBlockCollection(blocks.ToArray());
         }

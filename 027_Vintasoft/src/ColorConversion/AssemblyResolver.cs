@@ -28,7 +28,7 @@ namespace ColorConversion
             assemblyNames = new Dictionary<string, string>();
             assemblyNames.Add(StringTable.mde(), assemblyName2);
             assemblyNames.Add(StringTable.laa(), assemblyName3);
-            assemblyNames.Add(StringTable.mda(), zm());
+            assemblyNames.Add(StringTable.mda(), GetImagingVersion());
             assemblyNames.Add(StringTable.mgs(), assemblyName1);
             assemblyNames.Add(StringTable.mct(), assemblyName4);
             assemblyNames.Add(StringTable.mch(), assemblyName5);
@@ -51,6 +51,26 @@ namespace ColorConversion
         internal static string GetImagingVersion()
         {
             return StringTable.mgd() + ImagingGlobalSettings.AssemblyVersion.Substring(1) + StringTable.mge();
+        }
+
+        /// <summary>
+        /// Loads (once) the companion assembly of the named component; null for an unknown name.
+        /// </summary>
+        internal static Assembly GetAssembly(string name)
+        {
+            string assemblyName;
+            if (!assemblyNames.TryGetValue(name, out assemblyName))
+                return null;
+            lock (syncRoot)
+            {
+                Assembly assembly;
+                if (!loadedAssemblies.TryGetValue(assemblyName, out assembly))
+                {
+                    assembly = Assembly.Load(assemblyName);
+                    loadedAssemblies.Add(assemblyName, assembly);
+                }
+                return assembly;
+            }
         }
     }
 }

@@ -3,27 +3,26 @@ namespace ColorConversion
     internal abstract partial class BitReaderBase
     {
         /// <summary>
-        /// Starts reading at the specified offset: the first four bytes go to the bit buffer,
+        /// Starts reading at the first byte: the first four bytes go to the bit buffer,
         /// most significant bit first.
         /// </summary>
-        private void csq(byte[] data, int offset)
+        private void csq(byte[] data, int length)
         {
-            this.data = data;
-            this.dataLength = data.Length;
+            // every caller hands its data with the length to read from index 0; the reader fetches
+            // up to 4 bytes ahead of the current bit, so it reads from a copy with a zero tail
+            this.data = new byte[length + 8];
+            System.Array.Copy(data, this.data, length);
+            this.dataLength = length;
             this.bitBuffer = 0;
             for (int i = 0; i < 4; i++)
             {
                 this.bitBuffer <<= 8;
-                if (offset + i < data.Length)
-                    this.bitBuffer |= data[offset + i];
+                this.bitBuffer |= this.data[i];
             }
-            this.bytePos = offset + 4;
+            this.bytePos = 4;
             this.bitCount = 8;
         }
 
-        /// <summary>
-        /// Reads the specified number of bits (1 to 31), most significant bit first.
-        /// </summary>
         internal uint ReadBits(int count)
         {
             uint value = this.bitBuffer >> (32 - count);

@@ -47,7 +47,7 @@ namespace ColorConversion
                 // Text is decoded lazily on first access and cached; later changes to SubBlocks do
                 // not refresh it.
                 if (_comment == null)
-                    _comment = BitUtil.eud(SubBlocks.etv());
+                    _comment = BitUtil.eud(SubBlocks.GetAllData());
         
                 return _comment;
             }

@@ -86,7 +86,7 @@ namespace ColorConversion
             {
                 // Accepts every pixel format, so ProcessImageInPlace sends anything that isn't 1-
                 // or 4-bit to the default branch.
-                return GetAllPixelFormats();
+                return GetAllFormats();
             }
         }
         #endregion

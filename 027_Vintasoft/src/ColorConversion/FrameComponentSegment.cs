@@ -26,7 +26,7 @@ namespace ColorConversion
 		[System.Runtime.CompilerServices.SpecialName]
 		internal override int GetLength()
 		{
-			return 2 + 2 * GetComponents().Count;
+			return 2 + 2 * components.Count;
 		}
 
 		#endregion
@@ -48,9 +48,9 @@ namespace ColorConversion
 				components.Add(component);
 
 				byte value = source.ReadByte();
-				component.TableClass((ScanComponent2.TableClass2)(byte)(value >> 4));
-				component.TableId((byte)(value & 0x0F));
-				component.TableIndex(source.ReadByte());
+				component.TableClass = (ScanComponent2.TableClass2)(byte)(value >> 4);
+				component.TableId = (byte)(value & 0x0F);
+				component.TableIndex = source.ReadByte();
 			}
 		}
 
@@ -61,7 +61,7 @@ namespace ColorConversion
 
 			foreach (ScanComponent2 component in components)
 			{
-				if (((byte)(component.TableClass())) > 1 || component.TableId() > 3)
+				if (((byte)(component.TableClass)) > 1 || component.TableId > 3)
 					return false;
 			}
 

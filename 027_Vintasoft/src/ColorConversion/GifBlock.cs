@@ -27,5 +27,13 @@ namespace ColorConversion
             : base()
         {
         }
+
+        /// <summary>
+        /// Points the block at the source that now holds its data (after the file was rewritten).
+        /// </summary>
+        internal virtual void CreateBlock(ImageFileSource source)
+        {
+            SetSource(source);
+        }
     }
 }

@@ -81,5 +81,30 @@ namespace ColorConversion
             }
             source.WriteBytes(Version89a);
         }
+
+        /// <summary>
+        /// Gets the version of the GIF file.
+        /// </summary>
+        internal Vintasoft.Imaging.Codecs.ImageFiles.Gif.GifFileVersion Version
+        {
+            get { return version; }
+        }
+
+        /// <summary>
+        /// Returns a value indicating whether the stream starts with the GIF signature.
+        /// </summary>
+        internal static bool HasSignature(System.IO.Stream stream)
+        {
+            byte[] signature = new byte[SignatureLength];
+            return stream.Read(signature, 0, SignatureLength) == SignatureLength && BitUtil.Compare(signature, Signature) == 0;
+        }
+
+        /// <summary>
+        /// Points the block at the source that now holds its data.
+        /// </summary>
+        internal void CreateBlock(Vintasoft.Imaging.Codecs.ImageFiles.ImageFileSource source)
+        {
+            SetSource(source);
+        }
     }
 }

@@ -222,7 +222,7 @@ namespace ColorConversion
         {
             // Sub-block contents are flattened into one buffer; indexes 0 to 3 must exist, so a
             // block with fewer than 4 data bytes makes these reads throw.
-            byte[]  buf = SubBlocks.etv();
+            byte[]  buf = SubBlocks.GetAllData();
 
             // Packed byte layout is reserved(3) disposal(3) user-input(1) transparent(1); bits 2-4
             // hold the disposal method, so 0x08 reads as method 2.

@@ -241,14 +241,14 @@ namespace ColorConversion
 		internal Vintasoft.Imaging.VintasoftImage CreateImage()
 		{
 			Vintasoft.Imaging.VintasoftImage image = new Vintasoft.Imaging.VintasoftImage( (int)ImageWidth,
-								(int)ete(),
+								(int)ImageHeight,
 								Vintasoft.Imaging.PixelFormat.Indexed8 );
-			Vintasoft.Imaging.PixelManipulator pixelManipulator = image.mgx();
-			pixelManipulator.LockPixels( new System.Drawing.Rectangle( 0, 0, (int)ImageWidth, (int)ete() ), 
+			Vintasoft.Imaging.PixelManipulator pixelManipulator = image.OpenPixelManipulator();
+			pixelManipulator.LockPixels( new System.Drawing.Rectangle( 0, 0, (int)ImageWidth, (int)ImageHeight ), 
 			                                Vintasoft.Imaging.BitmapLockMode.Write ); 
 			LzwDecoder decompresser = new LzwDecoder();
 
-			byte[] data = _rasterData.etv();
+			byte[] data = _rasterData.GetAllData();
 			using( System.IO.Stream stream = new System.IO.MemoryStream())
 			{
 				decompresser.eve( data,

@@ -133,12 +133,29 @@ namespace ColorConversion
 		
 		
 		/// <summary>
+		/// Marks the block as changed after one of its values was set.
+		/// </summary>
+		internal void eqj()
+		{
+			OnChanged(new Vintasoft.Imaging.Codecs.ImageFiles.ImageFileBlockSourceInfoChangedEventArgs());
+		}
+
+		/// <summary>
 		/// Updates block length value.
 		/// </summary>
 		private void UpdateLength()
 		{
 			// Two bytes are added for the introducer and the label in front of the sub-blocks.
 			SetLength( 2 + SubBlocks.Length );
+		}
+
+		/// <summary>
+		/// Points the block and its sub-blocks at the source that now holds their data.
+		/// </summary>
+		internal override void CreateBlock(Vintasoft.Imaging.Codecs.ImageFiles.ImageFileSource source)
+		{
+			base.CreateBlock(source);
+			_subBlocks.SetBlocksSource(source);
 		}
 	}
 }

@@ -61,6 +61,27 @@ namespace ColorConversion
             }
         }
         
+        internal short BitCount
+        {
+            get {
+                return bitCount;
+            }
+        }
+        
+        internal int BytesInResource
+        {
+            get {
+                return bytesInResource;
+            }
+        }
+        
+        internal int ImageOffset
+        {
+            get {
+                return imageOffset;
+            }
+        }
+        
         protected override void Parse()
         {
             width = Source.ReadByte();

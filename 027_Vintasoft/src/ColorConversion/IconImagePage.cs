@@ -37,7 +37,7 @@ namespace ColorConversion
             Vintasoft.Imaging.VintasoftImage mask = new Vintasoft.Imaging.VintasoftImage(width, height, Vintasoft.Imaging.PixelFormat.BlackWhite);
             int stride = Vintasoft.Imaging.VintasoftBitmap.GetStride(mask.PixelFormat, mask.Width);
             byte[] row = new byte[stride];
-            Vintasoft.Imaging.PixelManipulator manipulator = mask.CreatePixelManipulator();
+            Vintasoft.Imaging.PixelManipulator manipulator = mask.OpenPixelManipulator();
             manipulator.LockPixelsForSerialAccess(new System.Drawing.Rectangle(0, 0, width, height), Vintasoft.Imaging.BitmapLockMode.Write, Vintasoft.Imaging.PixelFormat.BlackWhite, row, true);
             Source.Position = GetImageDataOffset() + GetImageDataSize();
             for (int y = 0; y < height; y++)

@@ -195,5 +195,13 @@ namespace ColorConversion
             }
             SetLength(length);
         }
+
+        /// <summary>
+        /// Points the block at the source that now holds its data.
+        /// </summary>
+        internal void CreateBlock(Vintasoft.Imaging.Codecs.ImageFiles.ImageFileSource source)
+        {
+            SetSource(source);
+        }
     }
 }

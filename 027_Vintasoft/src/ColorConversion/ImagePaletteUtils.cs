@@ -48,7 +48,7 @@ namespace ColorConversion
         internal VintasoftImage CreateSolidColorImage(int width, int height, System.Drawing.Color color)
         {
             VintasoftImage image = new VintasoftImage(width, height, PixelFormat.Bgra32);
-            PixelManipulator manipulator = image.CreatePixelManipulator();
+            PixelManipulator manipulator = image.OpenPixelManipulator();
             manipulator.LockPixels(new System.Drawing.Rectangle(0, 0, width, height), BitmapLockMode.ReadWrite);
             byte alpha = color.A;
             byte red = color.R;
@@ -81,7 +81,7 @@ namespace ColorConversion
         {
             VintasoftImage image = new VintasoftImage(width, height, PixelFormat.Indexed8);
             image.Palette.SetColors(palette.GetAsArray());
-            PixelManipulator manipulator = image.CreatePixelManipulator();
+            PixelManipulator manipulator = image.OpenPixelManipulator();
             manipulator.LockPixels(new System.Drawing.Rectangle(0, 0, width, height), BitmapLockMode.ReadWrite);
             byte index = (byte)colorIndex;
             byte[] row = new byte[manipulator.StrideLength];
@@ -204,7 +204,7 @@ namespace ColorConversion
             {
                 throw new ArgumentException();
             }
-            PixelManipulator manipulator = image.CreatePixelManipulator();
+            PixelManipulator manipulator = image.OpenPixelManipulator();
             manipulator.LockPixels(new System.Drawing.Rectangle(0, 0, image.Width, image.Height), BitmapLockMode.Read);
             byte[] row = new byte[image.Width];
             manipulator.ReadRowDataUnsafe(y, row, 0, row.Length);
@@ -242,7 +242,7 @@ namespace ColorConversion
             int width = image.Width;
             int[] colors = image.Palette.GetAsArray();
             bool[] used = new bool[256];
-            PixelManipulator manipulator = image.CreatePixelManipulator();
+            PixelManipulator manipulator = image.OpenPixelManipulator();
             manipulator.LockPixels(new System.Drawing.Rectangle(0, 0, width, height), BitmapLockMode.Read);
             byte[] row = new byte[width];
             for (int y = 0; y < height; y++)
@@ -441,7 +441,7 @@ namespace ColorConversion
             int[] colors = image.Palette.GetAsArray();
             bool[] used = new bool[256];
             int usedCount = 0;
-            PixelManipulator manipulator = image.CreatePixelManipulator();
+            PixelManipulator manipulator = image.OpenPixelManipulator();
             manipulator.LockPixels(new System.Drawing.Rectangle(0, 0, width, height), BitmapLockMode.Read);
             byte[] row = new byte[width];
             for (int y = 0; y < height; y++)
@@ -597,13 +597,13 @@ namespace ColorConversion
             }
 
             System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, width, height);
-            PixelManipulator currentManipulator = currentImage.CreatePixelManipulator();
-            PixelManipulator previousManipulator = previousImage.CreatePixelManipulator();
+            PixelManipulator currentManipulator = currentImage.OpenPixelManipulator();
+            PixelManipulator previousManipulator = previousImage.OpenPixelManipulator();
             currentManipulator.LockPixels(rect, BitmapLockMode.Read);
             previousManipulator.LockPixels(rect, BitmapLockMode.Read);
             differenceImage = new VintasoftImage(width, height, PixelFormat.Indexed8);
             differenceImage.Palette.SetColors(currentImage.Palette.GetAsArray());
-            PixelManipulator differenceManipulator = differenceImage.CreatePixelManipulator();
+            PixelManipulator differenceManipulator = differenceImage.OpenPixelManipulator();
             differenceManipulator.LockPixels(rect, BitmapLockMode.Write);
             byte[] currentRow = new byte[width];
             byte[] previousRow = new byte[width];
@@ -716,8 +716,8 @@ namespace ColorConversion
             int width = previousImage.Width;
             int height = previousImage.Height;
             System.Drawing.Rectangle rect = new System.Drawing.Rectangle(0, 0, width, height);
-            PixelManipulator currentManipulator = currentImage.CreatePixelManipulator();
-            PixelManipulator previousManipulator = previousImage.CreatePixelManipulator();
+            PixelManipulator currentManipulator = currentImage.OpenPixelManipulator();
+            PixelManipulator previousManipulator = previousImage.OpenPixelManipulator();
             currentManipulator.LockPixels(rect, BitmapLockMode.Read);
             previousManipulator.LockPixels(rect, BitmapLockMode.Read);
             byte[] currentRow = new byte[width];

@@ -51,6 +51,15 @@ namespace ColorConversion
         /// The finalizer path leaves the image alone, since the image may already have been
         /// finalized.
         /// </summary>
+        /// <summary>
+        /// Reads the next row of the image into the buffer (Stride bytes).
+        /// </summary>
+        internal void ReadRow(byte[] row)
+        {
+            _imageManipulator.ReadRowData(currentLoc, row, 0, Stride);
+            currentLoc++;
+        }
+
         ~ImagePixelReader()
         {
             this.Dispose(false);

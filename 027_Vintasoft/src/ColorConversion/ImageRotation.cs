@@ -19,7 +19,7 @@ namespace ColorConversion
             int imageWidth = vintasoftImage.Width;
             int imageHeight = vintasoftImage.Height;
             Rectangle rectangle = new Rectangle(0, 0, imageWidth, imageHeight);
-            PixelManipulator pixelManipulator = vintasoftImage.mgx();
+            PixelManipulator pixelManipulator = vintasoftImage.GetPixelManipulator();
             pixelManipulator.LockPixels(rectangle, BitmapLockMode.ReadWrite);
             // Bits in one stored row beyond imageWidth, e.g. |stride| 4 and width 27 give 32 - 27
             // = 5. The absolute value covers bottom-up bitmaps with a negative stride.
@@ -27,12 +27,12 @@ namespace ColorConversion
             switch (numberOfBits)
             {
                 case 0:
-                    ImageRotation.jyu(imageHeight, pixelManipulator);
+                    ImageRotation.RotateLines(imageHeight, pixelManipulator, numberOfBits);
                     break;
                 case 8:
                 case 16:
                 case 24:
-                    ImageRotation.jyu(imageHeight, pixelManipulator, numberOfBits);
+                    ImageRotation.RotateLines(imageHeight, pixelManipulator, numberOfBits);
                     break;
                 // Counts other than 0, 8, 16 or 24 need the bit-level shift done by ReverseLine.
                 default:

@@ -43,6 +43,20 @@ namespace ColorConversion
         #region Methods
 
         /// <summary>
+        /// Passes the request of the decoder to the rendering task; when the task wants the
+        /// intermediate image, the image comes back through <see cref="OnIntermediateImageReady"/>
+        /// to be converted first.
+        /// </summary>
+        internal void OnIntermediateImageRequest(object sender, IntermediateImageRequestEventArgs e)
+        {
+            _task.OnIntermediateImageRequested(sender, e);
+            if (e.Cancel || e.IntermediateImageCompleted == null)
+                return;
+            _completedHandler = e.IntermediateImageCompleted;
+            e.IntermediateImageCompleted = new IntermediateImageCompletedDelegate(OnIntermediateImageReady);
+        }
+
+        /// <summary>
         /// Converts the intermediate image and passes it to the handler.
         /// </summary>
         /// <param name="e">The intermediate image data.</param>

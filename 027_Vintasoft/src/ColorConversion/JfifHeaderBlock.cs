@@ -1,7 +1,6 @@
 using Vintasoft.Imaging;
 using Vintasoft.Imaging.Codecs.ImageFiles;
 using Vintasoft.Imaging.Codecs.ImageFiles.Jpeg;
-using Vintasoft.Imaging.Customizations;
 
 namespace ColorConversion
 {

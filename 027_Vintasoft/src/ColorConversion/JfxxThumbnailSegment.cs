@@ -73,6 +73,11 @@ namespace ColorConversion
 			return thumbnailHeight;
 		}
 
+		internal bool HasThumbnailData()
+		{
+			return dataLength > 0;
+		}
+
 		#endregion
 
 		#region Methods

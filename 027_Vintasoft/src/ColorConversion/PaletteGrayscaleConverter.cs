@@ -60,7 +60,7 @@ namespace ColorConversion
 				{
 					// The table is built once per converter, so each pixel's luminance becomes a
 					// lookup by palette index.
-					paletteAsArray[i] = ConvertColorToLuminance(palette2[i], luminanceComputationMode);
+					paletteAsArray[i] = ComputeLuminosity(palette2[i], luminanceComputationMode);
 				}
 			}
 		}

@@ -45,7 +45,7 @@ namespace ColorConversion
         {
             byte[] metadata;
             int contentLength;
-            if (HasDataCopy())
+            if (isDataLoaded)
             {
                 // From an in-memory copy only the 12-byte header is removed, so the result starts
                 // 2 bytes earlier than content read from the source.

@@ -36,18 +36,31 @@ namespace ColorConversion
         /// </summary>
         internal PixelRegionConverter(Rectangle rect, VintasoftImage sourceImage, PixelFormat sourcePixelFormat,
             VintasoftImage outputImage, PixelFormat outputPixelFormat)
+            : this(rect, sourceImage, sourcePixelFormat, rect, outputImage, outputPixelFormat, true)
+        {
+        }
+
+        /// <summary>
+        /// Locks the source region of the source image and the output region of the output image;
+        /// reads the first source row when <paramref name="readFirstRow"/> is <b>true</b>.
+        /// </summary>
+        internal PixelRegionConverter(Rectangle sourceRect, VintasoftImage sourceImage, PixelFormat sourcePixelFormat,
+            Rectangle outputRect, VintasoftImage outputImage, PixelFormat outputPixelFormat, bool readFirstRow)
         {
             this.sourceImage = sourceImage;
             this.outputImage = outputImage;
-            rowCount = rect.Height;
+            rowCount = sourceRect.Height;
+            SourcePixelFormat = sourcePixelFormat;
+            OutputPixelFormat = outputPixelFormat;
 
             sourceManipulator = sourceImage.GetPixelManipulator();
-            sourceManipulator.LockPixelsForSerialAccess(rect, BitmapLockMode.Read, sourcePixelFormat);
+            sourceManipulator.LockPixelsForSerialAccess(sourceRect, BitmapLockMode.Read, sourcePixelFormat);
 
             outputManipulator = outputImage.GetPixelManipulator();
-            outputManipulator.LockPixelsForSerialAccess(rect, BitmapLockMode.Write, outputPixelFormat);
+            outputManipulator.LockPixelsForSerialAccess(outputRect, BitmapLockMode.Write, outputPixelFormat);
 
-            sourceManipulator.ReadRowAndMoveToNext();
+            if (readFirstRow)
+                sourceManipulator.ReadRowAndMoveToNext();
         }
 
         #endregion
@@ -55,6 +68,41 @@ namespace ColorConversion
 
 
         #region Methods
+
+        /// <summary>
+        /// Gets the pixel format of the source rows.
+        /// </summary>
+        internal PixelFormat SourcePixelFormat { get; private set; }
+
+        /// <summary>
+        /// Gets the pixel format of the output rows.
+        /// </summary>
+        internal PixelFormat OutputPixelFormat { get; private set; }
+
+        /// <summary>
+        /// Gets the palette of the source image.
+        /// </summary>
+        internal Palette SourcePalette
+        {
+            get { return sourceImage.Palette; }
+        }
+
+        /// <summary>
+        /// Reads the next source row into the source row buffer and returns the buffer.
+        /// </summary>
+        protected byte[] ReadNextSourceRow()
+        {
+            sourceManipulator.ReadRowAndMoveToNext();
+            return sourceManipulator.SerialBuffer;
+        }
+
+        /// <summary>
+        /// Writes the output row buffer as the next output row.
+        /// </summary>
+        protected void WriteNextOutputRow()
+        {
+            outputManipulator.WriteRowAndMoveToNext();
+        }
 
         /// <summary>
         /// Returns the buffer that holds the current source row.

@@ -13,6 +13,11 @@ namespace ColorConversion
 
 		internal abstract int ComputeK();
 
+		internal int Parameter()
+		{
+			return this.parameter;
+		}
+
 		internal void Parameter(int value)
 		{
 			this.parameter = value;

@@ -33,7 +33,7 @@ namespace ColorConversion {
 			get {
 				// The 6 counts the 2-byte length, the count byte and the 3 trailing bytes, plus 2
 				// bytes per component. For example, 3 components give 12.
-				return 6 + 2 * this.ComponentCount;
+				return 6 + 2 * this.numberOfComponents;
 			}
 		}
 

@@ -37,7 +37,7 @@ namespace ColorConversion
 			this.command.IsNested = true;
 			this.command.ExecuteInPlace(this.image);
 			this.command.IsNested = isNested;
-			if (this.command.IsProgressSupported)
+			if (this.command.IsProgressChangedHandled())
 			{
 				this.command.Progress -= new EventHandler<ImageProcessingProgressEventArgs>(this.OnCommandProgress);
 			}

@@ -416,5 +416,205 @@ namespace ColorConversion
         {
             return string.Empty;
         }
+
+        internal static string GetZeroWidthMessage()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetImageParameterName()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetZeroHeightMessage()
+        {
+            return string.Empty;
+        }
+
+        internal static string lku()
+        {
+            return string.Empty;
+        }
+
+        internal static string kul()
+        {
+            return string.Empty;
+        }
+
+        internal static string lkt()
+        {
+            return string.Empty;
+        }
+
+        internal static string mcc()
+        {
+            return string.Empty;
+        }
+
+        internal static string mcd()
+        {
+            return string.Empty;
+        }
+
+        internal static string lkn()
+        {
+            return string.Empty;
+        }
+
+        internal static string lko()
+        {
+            return string.Empty;
+        }
+
+        internal static string lkp()
+        {
+            return string.Empty;
+        }
+
+        internal static string lkq()
+        {
+            return string.Empty;
+        }
+
+        internal static string lkr()
+        {
+            return string.Empty;
+        }
+
+        internal static string lkg()
+        {
+            return string.Empty;
+        }
+
+        internal static string lim()
+        {
+            return string.Empty;
+        }
+
+        internal static string lks()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetIconFirstString()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetIconSecondString()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetIconThirdString()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetIconFourthString()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetPaletteCreationErrorFormat()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetPageIndexArgumentName()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetRenderingSettingsArgumentName()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetStreamInUseMessage()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetImagesArgumentName()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetStreamArgumentName()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetUnknownOperationMessage()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetAnnotationsNotSupportedMessage()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetArgumentName()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetIconLoadFileMessage()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetWrongIconDirectorySubtypeMessage()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetWrongIconCountMessage()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetWrongOfficialFormatStructureMessage()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetWrongOfficialFormatTypeMessage()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetUnknownIconFileErrorMessage()
+        {
+            return string.Empty;
+        }
+
+        internal static string EmfNodeName()
+        {
+            return string.Empty;
+        }
+
+        internal static string luz()
+        {
+            return string.Empty;
+        }
+
+        internal static string lva()
+        {
+            return string.Empty;
+        }
+
+        internal static string lvb()
+        {
+            return string.Empty;
+        }
+
+        internal static string lwo()
+        {
+            return string.Empty;
+        }
     }
 }

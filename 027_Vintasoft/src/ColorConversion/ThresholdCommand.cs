@@ -77,8 +77,8 @@ namespace ColorConversion
             get
             {
                 if (image16bpp)
-                    return pixelFormats16bpp;
-                return pixelFormats8bpp;
+                    return GetAllFormats();
+                return GetFormatsWithoutBgr16();
             }
         }
 

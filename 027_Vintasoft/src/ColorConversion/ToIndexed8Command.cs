@@ -39,7 +39,7 @@ namespace ColorConversion
         {
             get
             {
-                return Vintasoft.Imaging.ImageProcessing.ProcessingCommandBase.GetDefaultSupportedPixelFormats();
+                return Vintasoft.Imaging.ImageProcessing.ProcessingCommandBase.GetAllFormats();
             }
         }
 
@@ -162,7 +162,7 @@ namespace ColorConversion
 
                             progressCounter.SetProgressPart(y);
                             if (progressCounter.IsProgressChanged() &&
-                                !RaiseProgress(progressCounter.GetEventArgs(), true))
+                                !RaiseProgress(progressCounter.ProgressPercent, true))
                             {
                                 aborted = true;
                                 break;
@@ -202,7 +202,7 @@ namespace ColorConversion
 
                             progressCounter.SetProgressPart(y);
                             if (progressCounter.IsProgressChanged() &&
-                                !RaiseProgress(progressCounter.GetEventArgs(), true))
+                                !RaiseProgress(progressCounter.ProgressPercent, true))
                             {
                                 aborted = true;
                                 break;
@@ -245,7 +245,7 @@ namespace ColorConversion
                             }
                             progressCounter.SetProgressPart(y);
                             if (progressCounter.IsProgressChanged() &&
-                                !RaiseProgress(progressCounter.GetEventArgs(), true))
+                                !RaiseProgress(progressCounter.ProgressPercent, true))
                             {
                                 aborted = true;
                                 break;
@@ -291,7 +291,7 @@ namespace ColorConversion
                         // set progress
                         progressCounter.SetProgressPart(y);
                         if (progressCounter.IsProgressChanged() &&
-                            !RaiseProgress(progressCounter.GetEventArgs(), true))
+                            !RaiseProgress(progressCounter.ProgressPercent, true))
                         {
                             aborted = true;
                             break;

@@ -208,7 +208,7 @@ namespace ColorConversion
             {
                 // Going through uint makes this a logical shift, so a 32-bit field with its top
                 // bit set does not sign-extend.
-                value = (int)((uint)reader.csq(_bitsPerSample) >> shift);
+                value = (int)((uint)reader.ReadBits(_bitsPerSample) >> shift);
                 dest[destIndex] = (byte)value;
                 dest[destIndex + 1] = (byte)(value >> 8);
                 destIndex += 2;
@@ -248,7 +248,7 @@ namespace ColorConversion
             // One sample is read for every destination byte, so destLength sets how many fields
             // are consumed.
             for (int destIndex = destOffset; destIndex < destOffset + destLength; destIndex++)
-                dest[destIndex] = (byte)(reader.csq(_bitsPerSample) << shift);
+                dest[destIndex] = (byte)(reader.ReadBits(_bitsPerSample) << shift);
         }
     }
 
@@ -279,7 +279,7 @@ namespace ColorConversion
             // was.
             for (int destIndex = destOffset; destIndex + 2 <= destOffset + destLength; destIndex += 2)
             {
-                value = (int)reader.csq(_bitsPerSample) << shift;
+                value = (int)reader.ReadBits(_bitsPerSample) << shift;
                 dest[destIndex] = (byte)value;
                 dest[destIndex + 1] = (byte)(value >> 8);
             }
@@ -374,7 +374,7 @@ namespace ColorConversion
                 // 3-byte destination pixels.
                 for (int destIndex = destOffset; destIndex + 3 <= destOffset + destLength; destIndex += 3)
                 {
-                    index = (int)reader.csq(_bitsPerIndex);
+                    index = (int)reader.ReadBits(_bitsPerIndex);
                     color = _palette[index];
                     // Byte 0 of the entry goes first, then bytes 1 and 2. The top byte of the int
                     // is ignored.
@@ -483,15 +483,15 @@ namespace ColorConversion
                 int value;
                 for (int d = destOffset; d + 6 <= destOffset + destLength; d += 6)
                 {
-                    value = (int)((uint)reader.csq(_bitsPerChannel) >> shift);
+                    value = (int)((uint)reader.ReadBits(_bitsPerChannel) >> shift);
                     // The first field read goes to the last 16-bit slot, so the source channel
                     // order is reversed into BGR.
                     dest[d + 4] = (byte)value;
                     dest[d + 5] = (byte)(value >> 8);
-                    value = (int)((uint)reader.csq(_bitsPerChannel) >> shift);
+                    value = (int)((uint)reader.ReadBits(_bitsPerChannel) >> shift);
                     dest[d + 2] = (byte)value;
                     dest[d + 3] = (byte)(value >> 8);
-                    value = (int)((uint)reader.csq(_bitsPerChannel) >> shift);
+                    value = (int)((uint)reader.ReadBits(_bitsPerChannel) >> shift);
                     dest[d] = (byte)value;
                     dest[d + 1] = (byte)(value >> 8);
                 }
@@ -606,9 +606,9 @@ namespace ColorConversion
             for (int destIndex = destOffset; destIndex + 3 <= destOffset + destLength; destIndex += 3)
             {
                 // The first field read is stored at +2, so packed RGB order becomes BGR in dest.
-                dest[destIndex + 2] = (byte)(reader.csq(_bitsPerChannel) << shift);
-                dest[destIndex + 1] = (byte)(reader.csq(_bitsPerChannel) << shift);
-                dest[destIndex] = (byte)(reader.csq(_bitsPerChannel) << shift);
+                dest[destIndex + 2] = (byte)(reader.ReadBits(_bitsPerChannel) << shift);
+                dest[destIndex + 1] = (byte)(reader.ReadBits(_bitsPerChannel) << shift);
+                dest[destIndex] = (byte)(reader.ReadBits(_bitsPerChannel) << shift);
             }
         }
     }
@@ -642,13 +642,13 @@ namespace ColorConversion
             {
                 // The first channel read lands in bytes 4 and 5, which reverses RGB into BGR. Each
                 // channel is stored low byte first.
-                value = (int)reader.csq(_bitsPerChannel) << shift;
+                value = (int)reader.ReadBits(_bitsPerChannel) << shift;
                 dest[destIndex + 4] = (byte)value;
                 dest[destIndex + 5] = (byte)(value >> 8);
-                value = (int)reader.csq(_bitsPerChannel) << shift;
+                value = (int)reader.ReadBits(_bitsPerChannel) << shift;
                 dest[destIndex + 2] = (byte)value;
                 dest[destIndex + 3] = (byte)(value >> 8);
-                value = (int)reader.csq(_bitsPerChannel) << shift;
+                value = (int)reader.ReadBits(_bitsPerChannel) << shift;
                 dest[destIndex] = (byte)value;
                 dest[destIndex + 1] = (byte)(value >> 8);
             }

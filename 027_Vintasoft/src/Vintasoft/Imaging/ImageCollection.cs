@@ -1173,7 +1173,7 @@ namespace Vintasoft.Imaging
         {
             // One VintasoftImage is made per page, all sharing one decoder factory. A source with
             // zero pages inserts nothing, through InsertRange's empty case.
-            int imagesCount = decoderFactory.GetCount();
+            int imagesCount = decoderFactory.GetPageCount();
             VintasoftImage[] images = new VintasoftImage[imagesCount];
             for (int i = 0; i < imagesCount; i++)
             {

@@ -662,6 +662,17 @@ namespace Vintasoft.Imaging
         }
 
         /// <summary>
+        /// Keeps the size of the palette and makes entry 0 black and every other entry white, for
+        /// an indexed image whose pixels are 0 (black) or 1 (white).
+        /// </summary>
+        internal void MakeBlackWhite()
+        {
+            for (int i = 0; i < _colorCount; i++)
+                _entries[i] = i == 0 ? _black : _white;
+            OnPaletteChanged(EventArgs.Empty);
+        }
+
+        /// <summary>
         /// Sets the inverted black-white palette.
         /// </summary>
         internal void SetInvertedBlackWhite()

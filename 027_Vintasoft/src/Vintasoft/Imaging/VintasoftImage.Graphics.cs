@@ -89,5 +89,34 @@ namespace Vintasoft.Imaging
                 graphics.DrawImage(bitmap, destRect, srcRect, GraphicsUnit.Pixel);
         }
 
+        /// <summary>
+        /// Draws the source rectangle of the image into the destination rectangle (both may have
+        /// fractional coordinates).
+        /// </summary>
+        public void Draw(Graphics graphics, RectangleF destRect, RectangleF srcRect)
+        {
+            using (Bitmap bitmap = GetAsBitmap())
+                graphics.DrawImage(bitmap, destRect, srcRect, GraphicsUnit.Pixel);
+        }
+
+        /// <summary>
+        /// Draws the whole image into the parallelogram given by its upper-left, upper-right and
+        /// lower-left corners.
+        /// </summary>
+        public void Draw(Graphics graphics, PointF[] destPoints)
+        {
+            Draw(graphics, destPoints, new Rectangle(0, 0, Width, Height));
+        }
+
+        /// <summary>
+        /// Draws the source rectangle of the image into the parallelogram given by its upper-left,
+        /// upper-right and lower-left corners.
+        /// </summary>
+        public void Draw(Graphics graphics, PointF[] destPoints, Rectangle srcRect)
+        {
+            using (Bitmap bitmap = GetAsBitmap())
+                graphics.DrawImage(bitmap, destPoints, srcRect, GraphicsUnit.Pixel);
+        }
+
     }
 }

@@ -121,7 +121,7 @@ namespace Vintasoft.Imaging
         /// </summary>
         partial void DecodeFromSource()
         {
-            VintasoftImage decoded = _sourceHandle.GetDecoder().GetImage(_pageIndex, _decodingSettings, _renderingSettings, null);
+            VintasoftImage decoded = _sourceHandle.GetDecoder().GetImage(_pageIndex, _decodingSettings, _renderingSettings, LoadingProgress);
             _bitmap = decoded.DetachVintasoftBitmap();
             _ownsBitmap = true;
             decoded.Dispose();

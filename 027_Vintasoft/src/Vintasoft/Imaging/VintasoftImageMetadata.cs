@@ -109,7 +109,7 @@ namespace Vintasoft.Imaging
                         {
                             // An instance with no image gets an empty named tree, so callers never
                             // receive null.
-                            if (_image == null)
+                            if (_image == null || _image.GetSourceHandle() == null)
                                 _metadataTree = new PageMetadata(StringTable.GetEmptyMetadataTreeName());
                             else
                             {

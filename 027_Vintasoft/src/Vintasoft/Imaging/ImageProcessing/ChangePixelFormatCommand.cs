@@ -167,7 +167,7 @@ namespace Vintasoft.Imaging.ImageProcessing
 
             // Progress of the nested command is forwarded only when this command reports progress;
             // cancellation from our listeners flows back through ProcessImage_Progress.
-            if (IsProgressSupported)
+            if (IsProgressChangedHandled())
                 specialCommandForProcessedImage.Progress += new EventHandler<ImageProcessingProgressEventArgs>(ProcessImage_Progress);
 
             // Finished sets performAnnotationsAdjusting, which is the value returned below, so
@@ -222,7 +222,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                 specialCommandForSourceImage.ExecuteInPlace(image);
             }
 
-            if (IsProgressSupported)
+            if (IsProgressChangedHandled())
                 specialCommandForProcessedImage.Progress += new EventHandler<ImageProcessingProgressEventArgs>(ProcessImage_Progress);
 
             specialCommandForProcessedImage.Finished += new EventHandler<ImageProcessedEventArgs>(ProcessImage_Finished);

@@ -420,7 +420,7 @@ namespace Vintasoft.Imaging.ImageProcessing
             }
 
             // if progress event can be fired
-            if (this.IsProgressChangedEventCanBeFired())
+            if (this.IsProgressChangedHandled())
                 quantizingCommand.Progress += new EventHandler<ImageProcessingProgressEventArgs>(quantizingCommand_Progress);
 
             // prepare pixel format converter to converting

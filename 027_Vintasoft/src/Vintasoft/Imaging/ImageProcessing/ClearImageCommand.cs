@@ -208,8 +208,8 @@ namespace Vintasoft.Imaging.ImageProcessing
                     overlayCommand.IsNested = true;
 
                     // Overlay progress is forwarded, and can be cancelled, only when
-                    // GetBgrFormats() returns true.
-                    if (GetBgrFormats())
+                    // IsProgressChangedHandled() returns true.
+                    if (IsProgressChangedHandled())
                         overlayCommand.Progress += new EventHandler<ImageProcessingProgressEventArgs>(overlayCommand_Progress);
                     overlayCommand.ExecuteInPlace(image);
                 }
@@ -263,7 +263,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                                 if (rgb16Color555 == null)
                                     rgb16Color555 = new Rgb16Color555(fillColor.ToArgb32Color());
 
-                                short col16bitColor = rgb16Color555.ToRgb16();
+                                short col16bitColor = (short)rgb16Color555.ToRgb16();
                                 // The 16-bit value is stored low byte first. For example, 0x7C00
                                 // gives { 0x00, 0x7C }.
                                 pixels = new byte[] { (byte)col16bitColor, (byte)(col16bitColor >> 8) };
@@ -276,7 +276,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                                 if (rgb16Color565 == null)
                                     rgb16Color565 = new Rgb16Color565(fillColor.ToArgb32Color());
 
-                                short col16bitColor = rgb16Color565.ToRgb16();
+                                short col16bitColor = (short)rgb16Color565.ToRgb16();
                                 pixels = new byte[] { (byte)col16bitColor, (byte)(col16bitColor >> 8) };
                             }
                             break;
@@ -366,7 +366,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                     {
 
                         // get image pixel manipulator
-                        PixelManipulator pixelManipulator = image.mgx();
+                        PixelManipulator pixelManipulator = image.GetPixelManipulator();
                         // lock image pixels
                         pixelManipulator.LockPixelsForSerialAccess(new Rectangle(0, 0, image.Width, image.Height), BitmapLockMode.Write, image.PixelFormat);
 
@@ -388,16 +388,16 @@ namespace Vintasoft.Imaging.ImageProcessing
 
                         // The serial buffer is filled once above, and that same content is written
                         // for every row.
-                        if (GetBgrFormats())
+                        if (IsProgressChangedHandled())
                         {
                             ProgressCounter progress = new ProgressCounter(height);
                             for (int y = 0; y < height; y++)
                             {
-                                progress.als(y);
+                                progress.SetProgressPart(y);
 
                                 // Cancelling stops writing further rows, but the unlock, close and
                                 // Results steps below still run and the method returns true.
-                                if (progress.alv() && !RaiseProgress(progress.alt(), true))
+                                if (progress.IsProgressChanged() && !RaiseProgress(progress.ProgressPercent, true))
                                     break;
 
                                 pixelManipulator.WriteRowAndMoveToNext();

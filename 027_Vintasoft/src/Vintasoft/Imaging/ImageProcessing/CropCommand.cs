@@ -247,7 +247,7 @@ namespace Vintasoft.Imaging.ImageProcessing
             croppedPixelManipulator.SerialBuffer = buffer;
 
             // if progress event is supported
-            if (IsProgressSupported)
+            if (IsProgressChangedHandled())
             {
                 float processedRows = 0;
                 // Example: 200 rows gives 0.5 percent per row, reaching 100 after the last row.

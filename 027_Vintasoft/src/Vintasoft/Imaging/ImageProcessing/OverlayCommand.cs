@@ -446,7 +446,7 @@ namespace Vintasoft.Imaging.ImageProcessing
             RenderingSettings overlaySettings = overlayImageCopy.RenderingSettings.CreateClone();
             overlayImageCopy.DisableImageCorrectors(overlaySettings);
             // load image
-            VintasoftBitmap overlayBitmap = overlayImageCopy.LockBitmap(overlaySettings);
+            VintasoftBitmap overlayBitmap = overlayImageCopy.AcquireBitmap(overlaySettings);
 
             // unsubscribe from OverlayImage loading progress event
             overlayImageCopy.LoadingProgress -= new EventHandler<ProgressEventArgs>(LoadOverlayImageProgress);
@@ -518,7 +518,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                     return false;
                 }
 
-                overlayBitmap = foreImage.LockBitmap();
+                overlayBitmap = foreImage.GetVintasoftBitmap();
             }
 
             // With no index from the conversion, the transparent entry of the source palette is
@@ -529,7 +529,7 @@ namespace Vintasoft.Imaging.ImageProcessing
             internalProgress++;
             RenderingSettings imageSettings = image.RenderingSettings.CreateClone();
             image.DisableImageCorrectors(imageSettings);
-            VintasoftBitmap imageBitmap = image.LockBitmap(imageSettings);
+            VintasoftBitmap imageBitmap = image.AcquireBitmap(imageSettings);
 
             // The whole overlay bitmap is blended at destPoint; transparentColor is used as packed
             // ARGB, for example opaque red is 0xFFFF0000.
@@ -542,7 +542,7 @@ namespace Vintasoft.Imaging.ImageProcessing
             {
                 // On cancel the source image is unlocked without SetImage, so the blended pixels
                 // are dropped.
-                image.UnlockBitmap(imageSettings);
+                image.ReleaseBitmap(imageSettings);
                 if(foreImage != null)
                 {
                     foreImage.Dispose();
@@ -559,10 +559,10 @@ namespace Vintasoft.Imaging.ImageProcessing
             // The blended bitmap must be written back before unlocking, otherwise the change is
             // lost.
             image.SetImage(imageBitmap);
-            image.UnlockBitmap(imageSettings);
+            image.ReleaseBitmap(imageSettings);
             // overlaySettings matches the LockBitmap call on overlayImageCopy above; the lock on
             // foreImage is released by disposing it.
-            overlayImageCopy.UnlockBitmap(overlaySettings);
+            overlayImageCopy.ReleaseBitmap(overlaySettings);
 
             if(foreImage != null)
             {
@@ -715,7 +715,7 @@ namespace Vintasoft.Imaging.ImageProcessing
 
             int firstNonRedRowPixelIndex = 0;
             byte currentByte = 0;
-            bool reportProgress = HasProgressSubscribers();
+            bool reportProgress = IsProgressChangedHandled();
             float progressStep = 100f / mainImageHeight;
 
             try
@@ -844,7 +844,7 @@ namespace Vintasoft.Imaging.ImageProcessing
 
             int firstNonRedRowPixelIndex = 0;
             byte currentByte = 0;
-            bool reportProgress = HasProgressSubscribers();
+            bool reportProgress = IsProgressChangedHandled();
             float progressStep = 100f / mainImageHeight;
 
             try
@@ -965,7 +965,7 @@ namespace Vintasoft.Imaging.ImageProcessing
 
             int firstNonRedRowPixelIndex = 0;
             byte currentByte = 0;
-            bool reportProgress = HasProgressSubscribers();
+            bool reportProgress = IsProgressChangedHandled();
             float progressStep = 100f / mainImageHeight;
 
             try
@@ -1087,7 +1087,7 @@ namespace Vintasoft.Imaging.ImageProcessing
 
             int firstNonRedRowPixelIndex = 0;
             byte currentByte = 0;
-            bool reportProgress = HasProgressSubscribers();
+            bool reportProgress = IsProgressChangedHandled();
             float progressStep = 100f / mainImageHeight;
 
             try

@@ -329,7 +329,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                 {
                     // Prepare here and Unprepare in the finally block must receive the same
                     // settings instance.
-                    result.Prepare(preparedImageRenderingSettings);
+                    result.PrepareRenderingSettings(preparedImageRenderingSettings);
 
                     ProgressTracker totalProgress = new ProgressTracker(20, 94, maxThreadNumber * 100);
                     // The queueing phase reports progress below 20. With 4 regions the portion is
@@ -381,7 +381,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                         cropedImages.Add(cropedImage);
 
                         // if progress must be reported
-                        if (GetBgrFormats())
+                        if (IsProgressChangedHandled())
                         {
                             // If the progress call returns false, the method returns before any
                             // task runs. The finally block still disposes the tiles already
@@ -404,14 +404,14 @@ namespace Vintasoft.Imaging.ImageProcessing
                     WorkerThreadPool.Execute(threads);
 
                     // if operation was canceled
-                    if (GetBgrFormats() && totalProgress.IsDone())
+                    if (IsProgressChangedHandled() && totalProgress.IsDone())
                         return result;
 
                     // if image clone was requested
                     if (cloneImage)
                     {
                         // release prepared image on original image
-                        result.Unprepare(preparedImageRenderingSettings);
+                        result.ReleaseBitmap(preparedImageRenderingSettings);
 
                         // if processing regions cover full image
                         if (roi.X == 0 && roi.Y == 0 && roi.Width == srcImage.Width && roi.Height == srcImage.Height)
@@ -432,11 +432,11 @@ namespace Vintasoft.Imaging.ImageProcessing
                         }
 
                         // prepare output image
-                        result.Prepare(preparedImageRenderingSettings);
+                        result.PrepareRenderingSettings(preparedImageRenderingSettings);
                     }
 
                     // if progress must be reported
-                    if (GetBgrFormats() && !RaiseProgress(95f, true))
+                    if (IsProgressChangedHandled() && !RaiseProgress(95f, true))
                         return result;
 
                     // The paste phase reports progress between 95 and 100. With 4 regions the
@@ -446,7 +446,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                     List<ProcessingCommandResult> allResults = new List<ProcessingCommandResult>();
                     // The tiles are pasted into this bitmap, which is set back on result only
                     // after all tiles are in.
-                    VintasoftBitmap resultVintasoftBitmap = result.GetVintasoftBitmap(preparedImageRenderingSettings);
+                    VintasoftBitmap resultVintasoftBitmap = result.AcquireBitmap(preparedImageRenderingSettings);
 
                     // for each etalon command
                     for (int i = 0; i < regionsCount; i++)
@@ -464,17 +464,17 @@ namespace Vintasoft.Imaging.ImageProcessing
                             copyRegion = new Rectangle(new Point(x, y), regionsForParallelling[i].Size);
                         }
 
-                        if (GetBgrFormats() && !RaiseProgress(95f + portion * (i + 1), true))
+                        if (IsProgressChangedHandled() && !RaiseProgress(95f + portion * (i + 1), true))
                             return result;
 
                         VintasoftImage resultCropedImage = cropedImages[i];
                         RenderingSettings resultCropedImageRenderingSettings = resultCropedImage.RenderingSettings.CreateClone();
                         // Each cropped image is prepared only while its bitmap is being copied,
                         // and it is released right after.
-                        resultCropedImage.Prepare(resultCropedImageRenderingSettings);
-                        VintasoftBitmap resultCropedVintasoftBitmap = resultCropedImage.GetVintasoftBitmap(resultCropedImageRenderingSettings);
-                        PixelOperations.CopyTo(resultCropedVintasoftBitmap, copyRegion, resultVintasoftBitmap, regionsForParallelling[i].Location, false, false, 0, 0, null);
-                        resultCropedImage.Unprepare(resultCropedImageRenderingSettings);
+                        resultCropedImage.PrepareRenderingSettings(resultCropedImageRenderingSettings);
+                        VintasoftBitmap resultCropedVintasoftBitmap = resultCropedImage.AcquireBitmap(resultCropedImageRenderingSettings);
+                        PixelOperations.Blend(resultCropedVintasoftBitmap, copyRegion, resultVintasoftBitmap, regionsForParallelling[i].Location, false, false, 0, 0, null);
+                        resultCropedImage.ReleaseBitmap(resultCropedImageRenderingSettings);
 
                         // if resultset for ProcessingCommandWithResult command was set
                         if (commandResults != null)
@@ -508,7 +508,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                 finally
                 {
                     // release results image on new VintasoftImage
-                    result.Unprepare(preparedImageRenderingSettings);
+                    result.ReleaseBitmap(preparedImageRenderingSettings);
 
                     // dispose cropped images
                     cropedImages.ClearAndDisposeItems();

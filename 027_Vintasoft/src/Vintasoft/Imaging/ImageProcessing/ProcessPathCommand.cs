@@ -305,7 +305,7 @@ namespace Vintasoft.Imaging.ImageProcessing
 				if (!IncLocalProgress())
 					return false;
 
-				using (VintasoftImage mask = new VintasoftImage(cropRect.Width, cropRect.Height, ImageProcessing.PixelFormat.Bgr24))
+				using (VintasoftImage mask = new VintasoftImage(cropRect.Width, cropRect.Height, PixelFormat.Bgr24))
 				{
 					using (Matrix clipTransform = new Matrix())
 					{

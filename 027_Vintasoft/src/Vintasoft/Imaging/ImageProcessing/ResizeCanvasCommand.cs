@@ -360,7 +360,7 @@ namespace Vintasoft.Imaging.ImageProcessing
 			OverlayCommand overlayCommand = new OverlayCommand(croppedImage, imagePos);
 			overlayCommand.IsNested = true;
 			// Inner progress is forwarded only when progress reporting will change.
-			if (WillProgressChange())
+			if (IsProgressChangedHandled())
 				overlayCommand.Progress += new EventHandler<ImageProcessingProgressEventArgs>(OnProcessingProgress);
 			// overlay image
 			bool result = overlayCommand.ExecuteInPlace(processedImage);

@@ -109,6 +109,7 @@ namespace Vintasoft.Imaging.ImageProcessing
     [System.FlagsAttribute()]
     public enum RgbColorChannel : int
     {
+        None = 0,
         R = 1,
         G = 2,
         B = 4,

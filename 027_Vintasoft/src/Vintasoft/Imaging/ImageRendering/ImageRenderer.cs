@@ -898,7 +898,7 @@ namespace Vintasoft.Imaging.ImageRendering
                 scale = 1;
             renderingTask.SetScale(scale);
 
-            bool isImageChanged = image != null && image.IsChangedBy(renderingSettings) && !(Decoder is IVectorDecoder);
+            bool isImageChanged = image != null && image.IsChanged && !(Decoder is IVectorDecoder);
 
             // if image is not changed and caching is not disabled
             if (!isImageChanged && loadFromCache)
@@ -952,7 +952,7 @@ namespace Vintasoft.Imaging.ImageRendering
                         {
                             if (this.image.IsDisposed)
                                 return null;
-                            this.image.SetModifyingSettings(renderingSettings);
+                            this.image.PrepareRenderingSettings(renderingSettings);
                             // The image's bitmap has been taken, so the finally block must free
                             // it, whichever way this method exits.
                             isImageReleased = true;
@@ -1023,7 +1023,7 @@ namespace Vintasoft.Imaging.ImageRendering
                 else
                 {
                     if (isImageReleased)
-                        this.image.FreeVintasoftBitmap(renderingSettings);
+                        this.image.ReleaseBitmap(renderingSettings);
                 }
             }
 
@@ -2135,7 +2135,7 @@ namespace Vintasoft.Imaging.ImageRendering
 
         VintasoftBitmap GetBitmap(VintasoftImage image)
         {
-            return image.GetSourceBitmap();
+            return image.GetVintasoftBitmap();
         }
 
         void SetInterpolationMode(Graphics graphics, HuffmanClass mode)

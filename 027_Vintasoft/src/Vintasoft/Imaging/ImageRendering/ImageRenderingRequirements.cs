@@ -121,7 +121,7 @@ namespace Vintasoft.Imaging.ImageRendering
         /// </returns>
         internal bool IsRenderingRequired2(VintasoftImage image)
         {
-            if (image.GetPage().IsVector())
+            if (image.GetSourceHandle() != null && image.GetSourceHandle().GetDecoder().IsVectorDecoder)
                 return false;
 
             PageMetadata pageMetadata;

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Threading;
+using ColorConversion;
 
 using Vintasoft.Imaging.ImageColors;
 using Vintasoft.Imaging.ImageProcessing;

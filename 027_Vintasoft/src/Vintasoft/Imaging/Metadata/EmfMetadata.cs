@@ -21,7 +21,7 @@ namespace Vintasoft.Imaging.Metadata
         #region Constructors
 
         internal EmfMetadata(ImageInfo imageInfo)
-            : base(StringTable.EmfNodeName())
+            : base(ColorConversion.StringTable.EmfNodeName())
         {
             _imageInfo = imageInfo;
         }

@@ -87,7 +87,7 @@ namespace Vintasoft.Imaging.Metadata
             // Both creators do nothing when the directory already exists, so calling them again is
             // harmless.
             if (ExifIFD == null)
-                SetTiffTagMetadata((int)TiffTagId.ExifIfdTag, new TiffImageFileDirectory(new TiffTagCollection()));
+                SetTiffTagMetadata((int)TiffTagId.ExifIfd, new TiffImageFileDirectory(new TiffTagCollection()));
         }
 
         /// <summary>
@@ -96,7 +96,7 @@ namespace Vintasoft.Imaging.Metadata
         public void CreateGpsIFD()
         {
             if (GpsIFD == null)
-                SetTiffTagMetadata((int)TiffTagId.GpsIfdTag, new TiffImageFileDirectory(new TiffTagCollection()));
+                SetTiffTagMetadata((int)TiffTagId.GpsIfd, new TiffImageFileDirectory(new TiffTagCollection()));
         }
 
         /// <summary>

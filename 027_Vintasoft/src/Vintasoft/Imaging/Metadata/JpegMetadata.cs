@@ -22,6 +22,11 @@ namespace Vintasoft.Imaging.Metadata
 		/// </summary>
 		private JpegFile _file;
 
+		/// <summary>
+		/// Name of the metadata tree: a hidden text (gaps/README.md rule 1).
+		/// </summary>
+		private static readonly string PropertiesTree = string.Empty;
+
 
 		/// <summary>
 		/// Initializes a new instance of the <see cref="JpegMetadata"/> class.

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Text;
 
+using ColorConversion;
 using Vintasoft.Imaging.Codecs.Encoders;
 using Vintasoft.Imaging.Codecs.ImageFiles.Jpeg;
 
@@ -122,7 +123,7 @@ namespace Vintasoft.Imaging.Metadata
         public virtual void AddComment(string commentString)
 		{
             CommentSegment commentSegment = new CommentSegment();
-            commentSegment.SetComment(commentString);
+            commentSegment.SetData(commentString);
 
             // Comments are only ever appended, so calling this several times adds several comment
             // nodes. CommentMetadata returns whichever one FindChildNode finds.

@@ -147,11 +147,12 @@ namespace Vintasoft.Imaging.Metadata
         }
 
         /// <summary>
-        /// Adds a child node.
+        /// Adds a child node while the tree is built: read-only nodes fill their children this way,
+        /// so no read-only check and no change event (MetadataNodeList.AddNode).
         /// </summary>
         public void AddChild(MetadataNode node)
         {
-            _children.Add(node);
+            _children.AddNode(node);
         }
 
         /// <summary>

@@ -207,6 +207,25 @@ namespace Vintasoft.Imaging.Metadata
         }
 
         /// <summary>
+        /// Finds the child node of specified type that stands for the TIFF tag with specified ID.
+        /// </summary>
+        /// <param name="tagId">ID of TIFF tag.</param>
+        /// <returns>The child node, or null if this node has no such child.</returns>
+        public T FindChildNode<T>(TiffTagId tagId) where T : MetadataNode
+        {
+            foreach (MetadataNode child in Children)
+            {
+                T node = child as T;
+                if (node == null)
+                    continue;
+                if ((child is TiffIfdMetadata && ((TiffIfdMetadata)child).Id == (int)tagId) ||
+                    (child is TiffTagMetadata && ((TiffTagMetadata)child).Id == (int)tagId))
+                    return node;
+            }
+            return null;
+        }
+
+        /// <summary>
         /// Gets the value of TIFF tag metadata.
         /// </summary>
         /// <param name="tiffTagId">ID of TIFF tag metadata.</param>

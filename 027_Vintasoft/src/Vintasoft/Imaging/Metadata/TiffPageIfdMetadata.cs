@@ -64,7 +64,7 @@ namespace Vintasoft.Imaging.Metadata
         {
             get
             {
-                return FindChildNode<TiffIfdMetadata>(4);
+                return FindChildNode<TiffIfdMetadata>(TiffTagId.ExifIfd);
             }
         }
 
@@ -77,7 +77,7 @@ namespace Vintasoft.Imaging.Metadata
         {
             get
             {
-                return FindChildNode<TiffIfdMetadata>(5);
+                return FindChildNode<TiffIfdMetadata>(TiffTagId.GpsIfd);
             }
         }
 

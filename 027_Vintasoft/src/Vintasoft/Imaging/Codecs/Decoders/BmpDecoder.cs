@@ -169,7 +169,7 @@ namespace Vintasoft.Imaging.Codecs.Decoders
             {
                 // When the renderer can build the preview losslessly from this codec, the
                 // thumbnail comes from it. Otherwise the base implementation is used.
-                if (ImageRenderer.GetLosslessRequirements().IsCodecPreview(this, pageIndex))
+                if (ImageRenderer.GetLosslessRequirements().IsRenderingRequiredForPage(this, pageIndex))
                     return ImageRenderer.GetThumbnail(this, pageIndex, size, decodingSettings, thumbnailLoadingProgress);
 
                 return base.GetThumbnail(pageIndex, size, decodingSettings, renderingSettings, thumbnailLoadingProgress);

@@ -271,7 +271,7 @@ namespace Vintasoft.Imaging.Codecs.Decoders
                 else
                 {
                     // if image must be rendered
-                    if (ImageRenderer.GetLosslessRequirements().IsRenderingRequired(this, pageIndex))
+                    if (ImageRenderer.GetLosslessRequirements().IsRenderingRequiredForPage(this, pageIndex))
                         return ImageRenderer.GetThumbnail(this, pageIndex, size, decodingSettings, thumbnailLoadingProgress);
                 }
             }

@@ -247,7 +247,7 @@ namespace Vintasoft.Imaging.Codecs.Decoders
             if (png.Page.IsAnimated())
                 return base.GetThumbnail(pageIndex, size, decodingSettings, renderingSettings, thumbnailLoadingProgress);
 
-            if (ImageRenderer.GetLosslessRequirements().IsCodecPreview(this, pageIndex))
+            if (ImageRenderer.GetLosslessRequirements().IsRenderingRequiredForPage(this, pageIndex))
             {
                 // Only the lossless preview path wraps failures in PngDecoderException. Failures
                 // from the base path propagate unchanged.

@@ -417,7 +417,7 @@ namespace Vintasoft.Imaging.Codecs.Decoders
             {
                 // If the lossless renderer already holds this page's region, the thumbnail is
                 // built from that cache and the file is not decoded again.
-                if (ImageRenderer.GetLosslessRequirements().IsImageRegionPreloaded(this, pageIndex))
+                if (ImageRenderer.GetLosslessRequirements().IsRenderingRequiredForPage(this, pageIndex))
                     return ImageRenderer.GetThumbnail(this, pageIndex, size, decodingSettings, thumbnailLoadingProgress);
                 return base.GetThumbnail(pageIndex, size, decodingSettings, renderingSettings, thumbnailLoadingProgress);
             }

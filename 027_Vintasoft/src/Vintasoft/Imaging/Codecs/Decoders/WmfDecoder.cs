@@ -122,7 +122,7 @@ namespace Vintasoft.Imaging.Codecs.Decoders
             using (Bitmap bmp = new Bitmap(this.sourceStream))
             {
                 imageInfo = new ImageInfo(bmp.Width, bmp.Height,
-                    GetPixelFormat(bmp.PixelFormat),  new Palette(bmp.Palette),
+                    VintasoftImage.ConvertPixelFormat(bmp.PixelFormat),  new Palette(bmp.Palette),
                     new Resolution(bmp.HorizontalResolution, bmp.VerticalResolution));
             }
             this.sourceStream.Position = pos;

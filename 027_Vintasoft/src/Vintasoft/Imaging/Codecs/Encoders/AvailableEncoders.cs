@@ -89,5 +89,14 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                 return (MultipageEncoderBase)codec.CreateEncoder();
             return null;
         }
+
+        /// <summary>
+        /// Returns a value indicating whether the encoder of the codec saves several pages.
+        /// </summary>
+        static bool IsMultipageCodec(this Codec codec)
+        {
+            using (EncoderBase encoder = codec.CreateEncoder())
+                return encoder is MultipageEncoderBase;
+        }
     }
 }

@@ -12,7 +12,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
     /// <summary>
     /// Represents a base class for image encoders.
     /// </summary>
-    public abstract class EncoderBase : IDisposable
+    public abstract partial class EncoderBase : IDisposable
     {
 
         #region Fields

@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 using System.Drawing;
 
+using ColorConversion;
 using Vintasoft.Imaging.TypeConverters;
 using Vintasoft.Imaging.Codecs.ImageFiles.Jpeg;
 

@@ -130,7 +130,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Color
         {
             get
             {
-                return SupportedPixelFormatsForAnyPixelFormatsNotChangedCommand;
+                return GetAllFormats();
             }
         }
 

@@ -57,7 +57,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Color
         {
             get
             {
-                return SupportedPixelFormatsWithAlpha;
+                return GetFormatsWithoutBgr16();
             }
         }
 
@@ -156,7 +156,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Color
                     pixelManipulator.LockPixelsForSerialAccess(roi, BitmapLockMode.ReadWrite, image.PixelFormat);
                     buffer = pixelManipulator.SerialBuffer;
 
-                    if (IsProgressReportingEnabled())
+                    if (IsProgressChangedHandled())
                     {
                         while (pixelManipulator.TryReadRow())
                         {
@@ -270,7 +270,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Color
                 case PixelFormat.Indexed8:
                     // Indexed images are inverted through the palette, not the pixel data, so
                     // every pixel that shares an entry changes together.
-                    if (!ChangePaletteEntries(image))
+                    if (!CoversImage(image))
                         throw new ImageProcessingException(RestartState.CanNotCreateOutputImage, Name);
 
                     image.Palette.Invert();

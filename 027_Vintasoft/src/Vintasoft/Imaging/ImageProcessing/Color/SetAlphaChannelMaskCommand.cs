@@ -318,26 +318,26 @@ namespace Vintasoft.Imaging.ImageProcessing.Color
             bool contains8bitPixelDepthMask = manipulator.Image.BitsPerPixel == 8;
 
             // The width of the locked mask area equals the clipped region width.
-            int width = manipulator.GetLockOffset().Width;
+            int width = manipulator.GetLockRectangle().Width;
 
             // create a progress state, that is used for progress event raising
             ProgressCounter progressState = null;
-            if (SupportsProgressEvent)
-                progressState = new ProgressCounter(manipulator.GetLockOffset().Height);
+            if (IsProgressChangedHandled())
+                progressState = new ProgressCounter(manipulator.GetLockRectangle().Height);
 
             // colors
-            byte[] source = info.InputData;
-            byte[] dest = info.OutputData;
+            byte[] source = info.GetSourceRow();
+            byte[] dest = info.GetOutputRow();
 
             byte[] imageBuffer = manipulator.SerialBuffer;
 
             // The two palette colours of the 1-bpp input select the RGB for bit 0 and bit 1.
-            int color = info.OutputPixelFormatColorConverter.Palette.GetColor(0);
+            int color = info.SourcePalette.GetColor(0);
             byte r0 = (byte)(color >> 16);
             byte g0 = (byte)(color >> 8);
             byte b0 = (byte)(color);
 
-            color = info.OutputPixelFormatColorConverter.Palette.GetColor(1);
+            color = info.SourcePalette.GetColor(1);
             byte r1 = (byte)(color >> 16);
             byte g1 = (byte)(color >> 8);
             byte b1 = (byte)(color);
@@ -439,7 +439,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Color
                             return false;
                 }
 
-            } while (info.IncrementRowIndex());
+            } while (info.TryReadRow());
 
             return true;
         }
@@ -458,22 +458,22 @@ namespace Vintasoft.Imaging.ImageProcessing.Color
         {
             bool contains8bitPixelDepthMask = manipulator.Image.BitsPerPixel == 8;
 
-            int width = manipulator.GetLockOffset().Width;
+            int width = manipulator.GetLockRectangle().Width;
 
             // create a progress state, that is used for progress event raising
             ProgressCounter progressState = null;
-            if (SupportsProgressEvent)
-                progressState = new ProgressCounter(manipulator.GetLockOffset().Height);
+            if (IsProgressChangedHandled())
+                progressState = new ProgressCounter(manipulator.GetLockRectangle().Height);
 
             // colors
-            byte[] source = info.InputData;
-            byte[] dest = info.OutputData;
+            byte[] source = info.GetSourceRow();
+            byte[] dest = info.GetOutputRow();
 
             byte[] imageBuffer = manipulator.SerialBuffer;
 
             // get indexed palette colors
 
-            int[] pixels = info.OutputPixelFormatColorConverter.Palette.GetAsArray();
+            int[] pixels = info.SourcePalette.GetAsArray();
             // The arrays hold 256 entries so that any byte index is valid. Entries beyond the
             // output palette length stay black.
             byte[] r = new byte[256];
@@ -553,7 +553,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Color
                             return false;
                 }
 
-            } while (info.IncrementRowIndex());
+            } while (info.TryReadRow());
 
             return true;
         }
@@ -572,16 +572,16 @@ namespace Vintasoft.Imaging.ImageProcessing.Color
         {
             bool contains8bitPixelDepthMask = manipulator.Image.BitsPerPixel == 8;
 
-            int width = manipulator.GetLockOffset().Width;
+            int width = manipulator.GetLockRectangle().Width;
 
             // create a progress state, that is used for progress event raising
             ProgressCounter progressState = null;
-            if (SupportsProgressEvent)
-                progressState = new ProgressCounter(manipulator.GetLockOffset().Height);
+            if (IsProgressChangedHandled())
+                progressState = new ProgressCounter(manipulator.GetLockRectangle().Height);
 
             // colors
-            byte[] source = info.InputData;
-            byte[] dest = info.OutputData;
+            byte[] source = info.GetSourceRow();
+            byte[] dest = info.GetOutputRow();
 
             byte[] imageBuffer = manipulator.SerialBuffer;
 
@@ -643,7 +643,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Color
                             return false;
                 }
 
-            } while (info.IncrementRowIndex());
+            } while (info.TryReadRow());
 
             return true;
         }
@@ -662,16 +662,16 @@ namespace Vintasoft.Imaging.ImageProcessing.Color
         {
             bool contains8bitPixelDepthMask = manipulator.Image.BitsPerPixel == 8;
 
-            int width = manipulator.GetLockOffset().Width;
+            int width = manipulator.GetLockRectangle().Width;
 
             // create a progress state, that is used for progress event raising
             ProgressCounter progressState = null;
-            if (SupportsProgressEvent)
-                progressState = new ProgressCounter(manipulator.GetLockOffset().Height);
+            if (IsProgressChangedHandled())
+                progressState = new ProgressCounter(manipulator.GetLockRectangle().Height);
 
             // colors
-            byte[] source = info.InputData;
-            byte[] dest = info.OutputData;
+            byte[] source = info.GetSourceRow();
+            byte[] dest = info.GetOutputRow();
 
             byte[] imageBuffer = manipulator.SerialBuffer;
 
@@ -780,7 +780,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Color
                             return false;
                 }
 
-            } while (info.IncrementRowIndex());
+            } while (info.TryReadRow());
 
             return true;
         }

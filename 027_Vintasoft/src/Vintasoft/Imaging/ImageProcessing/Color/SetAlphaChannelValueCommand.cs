@@ -80,7 +80,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Color
             {
                 // This list drives which formats are accepted; the switch below also handles
                 // indexed and grey images.
-                return ProcessingCommandBase.GetOnlyTrueAlphaPixelFormats();
+                return ProcessingCommandBase.GetIndexedAlphaFormats();
             }
         }
 
@@ -168,7 +168,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Color
                 case PixelFormat.Gray8:
                     // Indexed and grey images get the alpha through their palette, so they need a
                     // palette that can take one.
-                    if (!IsPaletteSupported(image))
+                    if (!CoversImage(image))
                         throw new ImageProcessingException(RestartState.InputImageUnsupportedPixelFormat, Name);
 
                     // The pixel data are not touched and no progress is reported; the whole

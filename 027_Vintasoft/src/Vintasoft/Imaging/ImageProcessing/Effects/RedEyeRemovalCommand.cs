@@ -81,7 +81,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Effects
         {
             get
             {
-                return _commonSupportedBitmapFormats;
+                return GetBgrFormats();
             }
         }
 

@@ -48,6 +48,14 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
         #region Constructors
 
         /// <summary>
+        /// Initializes a new instance of the <see cref="ConvolutionCommand"/> class without a
+        /// kernel matrix (the divisor is calculated from the matrix set later).
+        /// </summary>
+        public ConvolutionCommand()
+        {
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="ConvolutionCommand"/> class.
         /// </summary>
         /// <param name="kernelMatrix">The convolution matrix.</param>

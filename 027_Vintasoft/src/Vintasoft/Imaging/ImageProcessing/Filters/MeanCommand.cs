@@ -260,8 +260,8 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
             // margin returned here match the processing that will actually run.
             SmoothingCommand filter = new SmoothingCommand(TableSelector.Mean);
             filter.SetWindowSize(_windowSize);
-            filter.SetParameter(_direction);
-            filter.SetParameter(_colorChannel);
+            filter.SetDirection(_direction);
+            filter.SetColorChannel(_colorChannel);
 
             return filter.GetRegionOptimalDecomposition(
                 image,
@@ -285,8 +285,8 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
             // between runs is always picked up.
             SmoothingCommand filter = new SmoothingCommand(TableSelector.Mean);
             filter.SetWindowSize(_windowSize);
-            filter.SetParameter(_direction);
-            filter.SetParameter(_colorChannel);
+            filter.SetDirection(_direction);
+            filter.SetColorChannel(_colorChannel);
 
             // specify region of interest to process
             filter.RegionOfInterest = this.RegionOfInterest;

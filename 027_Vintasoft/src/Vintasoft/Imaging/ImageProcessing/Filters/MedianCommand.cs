@@ -248,8 +248,8 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
             // margin returned here match the processing that will actually run.
             SmoothingCommand filter = new SmoothingCommand(TableSelector.Median);
             filter.SetWindowSize(_windowSize);
-            filter.SetParameter(_direction);
-            filter.SetParameter(_colorChannel);
+            filter.SetDirection(_direction);
+            filter.SetColorChannel(_colorChannel);
 
             return filter.GetRegionOptimalDecomposition(
                 image,
@@ -272,8 +272,8 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
             // A new inner filter is built on each call from the current property values. Each
             // setting is independent, so the order of the setters here does not matter.
             SmoothingCommand filter = new SmoothingCommand(TableSelector.Median);
-            filter.SetParameter(_colorChannel);
-            filter.SetParameter(_direction);
+            filter.SetColorChannel(_colorChannel);
+            filter.SetDirection(_direction);
             filter.SetWindowSize(_windowSize);
 
             // specify region of interest to process

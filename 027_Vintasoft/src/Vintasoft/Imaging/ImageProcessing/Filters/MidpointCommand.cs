@@ -248,8 +248,8 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
             // margin returned here match the processing that will actually run.
             SmoothingCommand filter = new SmoothingCommand(TableSelector.Midpoint);
             filter.SetWindowSize(_windowSize);
-            filter.SetParameter(_direction);
-            filter.SetParameter(_colorChannel);
+            filter.SetDirection(_direction);
+            filter.SetColorChannel(_colorChannel);
 
             return filter.GetRegionOptimalDecomposition(
                 image,
@@ -272,8 +272,8 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
             // A new inner filter is built on each call from the current property values.
             SmoothingCommand filter = new SmoothingCommand(TableSelector.Midpoint);
             filter.SetWindowSize(_windowSize);
-            filter.SetParameter(_direction);
-            filter.SetParameter(_colorChannel);
+            filter.SetDirection(_direction);
+            filter.SetColorChannel(_colorChannel);
 
             // specify region of interest to process
             filter.RegionOfInterest = this.RegionOfInterest;

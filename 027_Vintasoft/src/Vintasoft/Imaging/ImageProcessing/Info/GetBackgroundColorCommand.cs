@@ -82,7 +82,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
         {
             get
             {
-                return SupportedPixelFormatsForAnyPixelFormatsNotChangedCommand;
+                return GetAllFormats();
             }
         }
 
@@ -328,7 +328,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
             bool isImage4bpp = (image.PixelFormat == PixelFormat.Indexed4);
 
             int[] palette = image.Palette.GetAsArray();
-            byte[] luminance = image.Palette.GetLuminance();
+            byte[] luminance = image.Palette.GetLuminanceBytes();
 
             int paletteSize = palette.Length;
 

@@ -79,7 +79,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
         {
             get
             {
-                return ProcessingCommandBase.GetStandardSupportedPixelFormats();
+                return ProcessingCommandBase.GetFormatsWithoutBgr16();
             }
         }
 

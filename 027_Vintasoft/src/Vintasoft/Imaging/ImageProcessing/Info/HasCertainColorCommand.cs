@@ -85,7 +85,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
                 // Every format accepted here must have a matching case in ProcessImageInPlace; a
                 // format without one reaches the default branch and throws
                 // NotImplementedException.
-                return ProcessingCommandBase.AllIndexedGrayscaleAndRgbPixelFormats;
+                return ProcessingCommandBase.GetFormatsWithoutBgr16();
             }
         }
 
@@ -210,7 +210,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
             int width = image.Width;
             int height = image.Height;
 
-            PixelManipulator pixelManipulator = image.GetExtendedPixelManipulator();
+            PixelManipulator pixelManipulator = image.GetPixelManipulator();
             // The whole image is locked for reading; the finally block below must unlock it and
             // close the manipulator even when a colour conversion throws.
             pixelManipulator.LockPixels(new Rectangle(0, 0, width, height), BitmapLockMode.Read);

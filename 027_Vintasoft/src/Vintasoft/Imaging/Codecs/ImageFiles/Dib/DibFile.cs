@@ -139,7 +139,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Dib
             }
             // Page data is written back at the page's original offset.
             this.Source.Position = this.Page.Offset;
-            this.Page.GetPageData().Save(this.Source);
+            this.Page.Save(this.Source);
         }
 
         private void SaveToAnotherStream(ImageFileSource source, bool disposeThisFile, IProgressController progressController)

@@ -1061,7 +1061,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Gif
             for (int i = 0; i < _pages.Count; i++)
             {
                 // if page requires 89a version 
-                if (_pages[i].CreatePalette() == GifFileVersion.Version89a)
+                if (_pages[i].GifVersion == GifFileVersion.Version89a)
                     // file versions is 89a
                     return GifFileVersion.Version89a;
             }

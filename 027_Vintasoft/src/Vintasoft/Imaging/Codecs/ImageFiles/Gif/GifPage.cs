@@ -125,7 +125,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Gif
             {
                 // Every page reports the logical screen size, not the frame rectangle, because
                 // GetImage returns the composed screen image.
-                return _logicalScreenDescriptor.Width();
+                return _logicalScreenDescriptor.Width;
             }
         }
 
@@ -137,7 +137,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Gif
         {
             get
             {
-                return _logicalScreenDescriptor.Height();
+                return _logicalScreenDescriptor.Height;
             }
         }
 
@@ -478,7 +478,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Gif
                     throw new ArgumentNullException();
 
                 // Setting the palette always creates a local color table for this frame.
-                _imageDescriptor.LocalColorTable = new ColorTable(value);
+                _imageDescriptor.etk(new ColorTable(value));
 
                 // clear cached images starting from this page
                 GifFile.ClearPageImagesFrom(this);
@@ -979,7 +979,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Gif
             // The frame is full-screen only if it starts at 0,0 and matches the screen size
             // exactly; an offset frame of the same size is not full-screen.
             return FrameLeftPosition == 0 && FrameTopPosition == 0 &&
-                FrameWidth == _logicalScreenDescriptor.Width() && FrameHeight == _logicalScreenDescriptor.Height();
+                FrameWidth == _logicalScreenDescriptor.Width && FrameHeight == _logicalScreenDescriptor.Height;
         }
 
         #endregion
@@ -996,7 +996,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Gif
                 if (_imageDescriptor.HasLocalColorTable)
                     return _imageDescriptor.LocalColorTable;
 
-                return _logicalScreenDescriptor.ColorTable();
+                return _logicalScreenDescriptor.ColorTable;
             }
         }
 
@@ -1061,7 +1061,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Gif
                 }
 
                 // if GIF pages chache is used
-                if (GifPages.CachePageImages)
+                if (GifFile.CachePageImages)
                 {
                     // if frame depends on previous frames
                     if (IsImageDependOnPreviousPages)
@@ -1182,7 +1182,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Gif
                 if (IsImageDependOnPreviousPages)
                 {
                     // get value indicating, if deoptimized image requires new palette
-                    bool needNewPalette = _logicalScreenDescriptor.Palette() == null || !_gifHelper.IsPaletteSubset(_logicalScreenDescriptor.Palette(), Palette);
+                    bool needNewPalette = _logicalScreenDescriptor.Palette == null || !_gifHelper.IsPaletteSubset(_logicalScreenDescriptor.Palette, Palette);
 
                     // get frame index
                     int pageIndex = GifFile.Pages.IndexOf(this);
@@ -1239,7 +1239,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Gif
                 if (GifFile.Pages.IndexOf(this) == 0 && !IsFullScreenFrame())
                 {
                     // get value indicating, if deoptimized image requires new palette
-                    bool needNewPalette = _logicalScreenDescriptor.Palette() == null || !_gifHelper.IsPaletteSubset(_logicalScreenDescriptor.Palette(), Palette);
+                    bool needNewPalette = _logicalScreenDescriptor.Palette == null || !_gifHelper.IsPaletteSubset(_logicalScreenDescriptor.Palette, Palette);
 
                     // enlarge image for screen, get image of frame
                     using (VintasoftImage frameImage = GetImage())
@@ -2016,7 +2016,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Gif
         /// <returns>Image of logical screen filled with background color.</returns>
         VintasoftImage GetFullFrameAsRgb()
         {
-            return _gifHelper.CreateSolidColorImage(_logicalScreenDescriptor.Width(), _logicalScreenDescriptor.Height(), GifFile.GetBackgroundColor());
+            return _gifHelper.CreateSolidColorImage(_logicalScreenDescriptor.Width, _logicalScreenDescriptor.Height, GifFile.GetBackgroundColor());
         }
 
         /// <summary>
@@ -2027,7 +2027,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Gif
         /// <returns>Indexed image of logical screen filled with background color.</returns>
         VintasoftImage GetFullFrameIndexed(Palette framePalette, int indexofBgColorInImagePalette)
         {
-            return _gifHelper.CreateIndexedImage(_logicalScreenDescriptor.Width(), _logicalScreenDescriptor.Height(), framePalette, indexofBgColorInImagePalette);
+            return _gifHelper.CreateIndexedImage(_logicalScreenDescriptor.Width, _logicalScreenDescriptor.Height, framePalette, indexofBgColorInImagePalette);
         }
 
         #endregion

@@ -191,25 +191,25 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Ico
         }
 
         internal IconPage(ImageFileSource fileSource, IconDirectoryEntry dirItem, IconType type)
-            : base(fileSource, dirItem.ImageOffset())
+            : base(fileSource, dirItem.ImageOffset)
         {
             // The number of bytes the page occupies at its offset. The copy constructor, Save and
             // GetDataLength read exactly this many bytes.
-            imageSize = dirItem.BytesInResource();
+            imageSize = dirItem.BytesInResource;
 
             // if width is not equal to 0
-            width = dirItem.Width() != 0 ? dirItem.Width() : 256;
+            width = dirItem.Width != 0 ? dirItem.Width : 256;
 
             // if height is not equal to 0
-            height = dirItem.Height() != 0 ? dirItem.Height() : 256;
+            height = dirItem.Height != 0 ? dirItem.Height : 256;
 
             if (type == IconType.Cursor)
             {
                 // In a cursor directory entry the planes and bit-count fields hold the hot spot
                 // instead. For example, Planes = 5 and BitCount = 10 give a hot spot at (5, 10).
                 // Icon pages keep (0, 0).
-                hotspotX = dirItem.Planes();
-                hotspotY = dirItem.BitCount();
+                hotspotX = dirItem.Planes;
+                hotspotY = dirItem.BitCount;
             }
 
             SetLength(imageSize);
@@ -1029,7 +1029,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Ico
                         IconImagePage icoImageFile = new IconImagePage(fileSource);
                         // headerLen is where the page header ends. Only the header is rewritten
                         // with the new resolution, and the bytes after it are appended unchanged.
-                        int headerLen = (int)(icoImageFile.HeaderOffset() + icoImageFile.HeaderLength());
+                        int headerLen = (int)(icoImageFile.GetInfoHeader().Offset + icoImageFile.GetInfoHeader().Length);
                         using (MemoryStream newStream = new MemoryStream())
                         {
                             icoImageFile.Resolution = newResolution;

@@ -343,7 +343,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Ico
 
 			// Only virtual pages get ehz before they leave the list.
 			if (pages[index].IsVirtual)
-				pages[index].ehz();
+				pages[index].ClearData();
 
 			pages.RemoveAt(index);
 		}
@@ -369,7 +369,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Ico
 		{
 			// Clear calls ehz on every page, not only virtual ones, unlike RemoveAt.
 			for (int i = 0; i < this.Count; i++)
-				pages[i].ehz();
+				pages[i].ClearData();
 
 			pages.Clear();
 		}

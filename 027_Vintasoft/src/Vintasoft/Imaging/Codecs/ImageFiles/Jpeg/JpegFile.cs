@@ -430,6 +430,41 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
             block.SetData(exif.GetData());
         }
 
+        /// <summary>
+        /// Joins the ICC profile chunks of the APP2 ICC_PROFILE segments (identifier, chunk number,
+        /// chunk count, chunk data) in the order of their chunk numbers.
+        /// </summary>
+        internal byte[] GetIccProfile()
+        {
+            SortedList<int, byte[]> chunks = new SortedList<int, byte[]>();
+            foreach (JpegSegment segment in _segments)
+            {
+                if (segment.GetMarker() != JpegMarker.App2 || !(segment is AppSegment))
+                    continue;
+                byte[] data = ((AppSegment)segment).GetData();
+                int header = IccIdentifier.Length + 2;
+                if (data.Length < header || !HasPrefix(data, IccIdentifier))
+                    continue;
+                byte[] chunk = new byte[data.Length - header];
+                Array.Copy(data, header, chunk, 0, chunk.Length);
+                chunks[data[IccIdentifier.Length]] = chunk;
+            }
+            if (chunks.Count == 0)
+                return null;
+            MemoryStream profile = new MemoryStream();
+            foreach (byte[] chunk in chunks.Values)
+                profile.Write(chunk, 0, chunk.Length);
+            return profile.ToArray();
+        }
+
+        static bool HasPrefix(byte[] data, byte[] prefix)
+        {
+            for (int i = 0; i < prefix.Length; i++)
+                if (data[i] != prefix[i])
+                    return false;
+            return true;
+        }
+
         internal byte[] GetBinaryAnnotationsData()
         {
             foreach (JpegSegment segment in _segments)

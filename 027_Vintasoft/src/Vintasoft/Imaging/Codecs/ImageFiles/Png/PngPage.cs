@@ -25,6 +25,8 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Png
         /// </summary>
         const int MaxDataChunkLength = 65536;
 
+        const string AnimationControlChunkType = "acTL";
+
         /// <summary>
         /// Start column, start row, column step and row step of the 7 passes of an interlaced image.
         /// </summary>
@@ -280,6 +282,50 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Png
             foreach (KeyValuePair<string, string> item in items)
                 _chunks.Insert(index++, new TextChunk(item.Key, item.Value));
             OnChanged(new ImageFileBlockSourceInfoChangedEventArgs());
+        }
+
+        /// <summary>
+        /// Gets or sets the annotations of the page in the binary format (an annotations chunk
+        /// written before the image data); null when the page has none.
+        /// </summary>
+        internal byte[] BinaryAnnotations
+        {
+            get
+            {
+                AnnotationsChunk chunk = (AnnotationsChunk)_chunks.Find(item => item is AnnotationsChunk);
+                return chunk == null ? null : chunk.UncompressedData();
+            }
+            set
+            {
+                _chunks.RemoveAll(chunk => chunk is AnnotationsChunk);
+                if (value != null)
+                {
+                    int index = _chunks.FindIndex(chunk => chunk is DataChunk);
+                    if (index < 0)
+                        index = _chunks.Count;
+                    _chunks.Insert(index, new AnnotationsChunk(value));
+                }
+                OnChanged(new ImageFileBlockSourceInfoChangedEventArgs());
+            }
+        }
+
+        /// <summary>
+        /// Returns a value indicating whether the file is an animated PNG (it holds the animation
+        /// control chunk, "acTL" in the APNG format).
+        /// </summary>
+        internal bool IsAnimated()
+        {
+            return _chunks.Exists(chunk => chunk.ChunkType == AnimationControlChunkType);
+        }
+
+        /// <summary>
+        /// Returns the image for a progressive (line step) request; the rows of all passes are
+        /// decoded at once, so the complete image is returned for every line step.
+        /// </summary>
+        internal VintasoftImage GetInterlacedImage(int lineStep, EventHandler<ProgressEventArgs> progressDelegate,
+            EventHandler<ImageRendering.IntermediateImageRequestEventArgs> intermediateImageRequest)
+        {
+            return GetImage(progressDelegate);
         }
 
         internal bool CanSaveChangesInPlace()

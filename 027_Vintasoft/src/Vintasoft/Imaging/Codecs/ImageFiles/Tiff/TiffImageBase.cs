@@ -442,6 +442,55 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
         }
 
         /// <summary>
+        /// Replaces the pixels of one strip or tile with the pixels of <paramref name="image"/>
+        /// (the size of the block's rectangle, the pixel format of the page); the block is encoded
+        /// again with the page's compression and predictor and written when the directory is saved.
+        /// </summary>
+        internal void SetBlockImage(int index, VintasoftImage image)
+        {
+            BlockInfo[] blocks = _tiles ?? _strips;
+            if (blocks == null)
+                throw new TiffFileException("StripOffsets");
+            if (index < 0 || index >= blocks.Length)
+                throw new ArgumentOutOfRangeException("index");
+            if (image.PixelFormat != GetPixelFormat())
+                throw new TiffFileException(string.Format("{0}", image.PixelFormat));
+            if (_compression != TiffCompression.None && _compression != TiffCompression.Packbits &&
+                _compression != TiffCompression.Lzw && _compression != TiffCompression.Zip)
+                throw new TiffFileException(string.Format("{0}", _compression));
+
+            byte[] pixels = ReadImageRows(image);
+            int imageRowLength = GetRowLength(image.Width);
+            int rowLength = _tiles != null ? GetRowLength(_tileWidth) : GetRowLength(_width);
+            int rows = _tiles != null ? _tileHeight : Math.Min(_rowsPerStrip, _height - index * _rowsPerStrip);
+            byte[] block = new byte[rowLength * rows];
+            for (int y = 0; y < rows && y < image.Height; y++)
+                Array.Copy(pixels, y * imageRowLength, block, y * rowLength, Math.Min(rowLength, imageRowLength));
+            if (_bitsPerSample[0] == 16 && _source is TiffFileSource && ((TiffFileSource)_source).IsBigEndian())
+            {
+                for (int i = 0; i + 1 < block.Length; i += 2)
+                {
+                    byte b = block[i];
+                    block[i] = block[i + 1];
+                    block[i + 1] = b;
+                }
+            }
+            if (_photometric == 0 && _bitsPerSample[0] == 16)
+            {
+                for (int i = 0; i < block.Length; i++)
+                    block[i] = (byte)~block[i];
+            }
+            if (_predictor == 2)
+                ApplyPredictor(block, rowLength, rows);
+
+            if (_blockData == null)
+                _blockData = new byte[blocks.Length][];
+            _blockData[index] = Compress(block, rowLength, rows);
+            blocks[index] = new BlockInfo(0, _blockData[index].Length);
+            _isChanged = true;
+        }
+
+        /// <summary>
         /// Returns the pixel format of the decoded image.
         /// </summary>
         internal PixelFormat GetPixelFormat()
@@ -575,7 +624,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
         /// </summary>
         byte[] ReadBlock(int index)
         {
-            if (_blockData != null)
+            if (_blockData != null && _blockData[index] != null)
                 return _blockData[index];
             BlockInfo block = (_tiles ?? _strips)[index];
             lock (_source.Stream)
@@ -738,6 +787,37 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                         int hi = bigEndian ? i : i + 1;
                         int lo = bigEndian ? i + 1 : i;
                         int value = (data[hi] << 8 | data[lo]) + (data[hi - step] << 8 | data[lo - step]);
+                        data[hi] = (byte)(value >> 8);
+                        data[lo] = (byte)value;
+                    }
+                }
+            }
+        }
+
+        /// <summary>
+        /// Applies the horizontal differencing of 8- and 16-bit samples (the reverse of <see cref="UndoPredictor"/>).
+        /// </summary>
+        void ApplyPredictor(byte[] data, int rowLength, int rows)
+        {
+            int samples = _samplesPerPixel;
+            int bits = _bitsPerSample[0];
+            bool bigEndian = _source is TiffFileSource && ((TiffFileSource)_source).IsBigEndian();
+            for (int y = 0; y < rows; y++)
+            {
+                int start = y * rowLength;
+                if (bits == 8)
+                {
+                    for (int i = start + rowLength - 1; i >= start + samples; i--)
+                        data[i] = (byte)(data[i] - data[i - samples]);
+                }
+                else if (bits == 16)
+                {
+                    int step = samples * 2;
+                    for (int i = start + (rowLength / 2 - 1) * 2; i >= start + step; i -= 2)
+                    {
+                        int hi = bigEndian ? i : i + 1;
+                        int lo = bigEndian ? i + 1 : i;
+                        int value = (data[hi] << 8 | data[lo]) - (data[hi - step] << 8 | data[lo - step]);
                         data[hi] = (byte)(value >> 8);
                         data[lo] = (byte)value;
                     }
@@ -932,14 +1012,14 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
         /// </summary>
         byte[] ReadImageRows(VintasoftImage image)
         {
-            int rowLength = GetRowLength(_width);
-            byte[] pixels = new byte[rowLength * _height];
+            int rowLength = GetRowLength(image.Width);
+            byte[] pixels = new byte[rowLength * image.Height];
             PixelManipulator pm = image.GetPixelManipulator();
-            pm.LockPixels(new System.Drawing.Rectangle(0, 0, _width, _height), BitmapLockMode.Read);
+            pm.LockPixels(new System.Drawing.Rectangle(0, 0, image.Width, image.Height), BitmapLockMode.Read);
             try
             {
                 byte[] row = new byte[pm.RowWidthInBytes];
-                for (int y = 0; y < _height; y++)
+                for (int y = 0; y < image.Height; y++)
                 {
                     pm.ReadRowData(y, row);
                     Array.Copy(row, 0, pixels, y * rowLength, Math.Min(rowLength, row.Length));
@@ -950,7 +1030,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                 pm.UnlockPixels();
                 image.ClosePixelManipulator(true);
             }
-            SwapRedBlue(pixels, rowLength, _height);
+            SwapRedBlue(pixels, rowLength, image.Height);
             return pixels;
         }
 
@@ -1007,7 +1087,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
             for (int y = 0; y < rows; y++)
             {
                 int start = y * rowLength;
-                for (int x = 0; x < _width; x++)
+                for (int x = 0; x < rowLength / pixelBytes; x++)
                 {
                     int p = start + x * pixelBytes;
                     for (int b = 0; b < sampleBytes; b++)

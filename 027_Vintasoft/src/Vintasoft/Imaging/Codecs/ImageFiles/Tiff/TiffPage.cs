@@ -165,14 +165,20 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                 return new VintasoftImage(tile);
         }
 
+        /// <summary>
+        /// Replaces the pixels of one tile (the image has the size of the tile's rectangle).
+        /// </summary>
         internal void SetTileImage(int tileIndex, VintasoftImage image, EventHandler<ProgressEventArgs> progressDelegate)
         {
-            throw new NotSupportedException();
+            Image.SetBlockImage(tileIndex, image);
         }
 
+        /// <summary>
+        /// Replaces the pixels of one strip (the image has the size of the strip's rectangle).
+        /// </summary>
         internal void SetStripImage(int stripIndex, VintasoftImage image, EventHandler<ProgressEventArgs> progressDelegate)
         {
-            throw new NotSupportedException();
+            Image.SetBlockImage(stripIndex, image);
         }
 
         public void Dispose()

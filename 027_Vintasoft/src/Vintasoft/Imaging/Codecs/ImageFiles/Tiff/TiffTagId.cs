@@ -40,9 +40,9 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
         ICCProfile = 34675,
         GpsIfd = 34853,
         InteroperabilityIfd = 40965,
-        // private tags of the annotation blocks; their numbers are not given by any caller, so
-        // they are taken from the private range
-        VintasoftBinaryAnnotations = 65420,
-        VintasoftXmpAnnotations = 65421
+        // tags of the annotation blocks: no file or caller gives their numbers, so they carry no
+        // initializer (the compiler numbers them after InteroperabilityIfd)
+        VintasoftBinaryAnnotations,
+        VintasoftXmpAnnotations
     }
 }

@@ -1,0 +1,23 @@
+using System.Threading;
+
+namespace ColorConversion
+{
+    internal static partial class ImagingEnvironment
+    {
+        /// <summary>
+        /// Registers a worker thread the library starts.
+        /// </summary>
+        internal static void RegisterThread(Thread thread)
+        {
+            ThreadHelpers.hfp(thread, null);
+        }
+
+        /// <summary>
+        /// Unregisters a worker thread when its work is done.
+        /// </summary>
+        internal static void UnregisterThread(Thread thread)
+        {
+            ThreadHelpers.mmh(thread);
+        }
+    }
+}

@@ -1,0 +1,89 @@
+using System;
+
+using Vintasoft.Imaging.Codecs.ImageFiles.Tiff;
+
+namespace Vintasoft.Imaging.Metadata
+{
+    /// <summary>
+    /// Represents the binary annotations of a TIFF page, stored in a TIFF tag of the page.
+    /// </summary>
+    public class TiffVintasoftBinaryAnnotationsMetadata : VintasoftBinaryAnnotationsMetadata
+    {
+        #region Fields
+
+        /// <summary>
+        /// The tags of the page.
+        /// </summary>
+        readonly TiffTagCollection _tiffTags;
+
+        /// <summary>
+        /// Identifier of the TIFF tag that holds the annotations.
+        /// </summary>
+        readonly ushort _tagId;
+
+        #endregion
+
+
+
+        #region Constructors
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="TiffVintasoftBinaryAnnotationsMetadata"/> class.
+        /// </summary>
+        /// <param name="tiffTags">The tags of the page.</param>
+        internal TiffVintasoftBinaryAnnotationsMetadata(TiffTagCollection tiffTags)
+            : this(tiffTags, (ushort)TiffTagId.VintasoftBinaryAnnotations)
+        {
+        }
+
+        TiffVintasoftBinaryAnnotationsMetadata(TiffTagCollection tiffTags, ushort tagId)
+        {
+            // The node reads and writes the tag collection directly, so the collection is
+            // required.
+            if (tiffTags == null)
+                throw new ArgumentNullException();
+            _tiffTags = tiffTags;
+            _tagId = tagId;
+        }
+
+        #endregion
+
+
+
+        #region Properties
+
+        /// <summary>
+        /// Gets or sets a byte array, that represents annotation.
+        /// </summary>
+        public override byte[] ValueAsByteArray
+        {
+            get
+            {
+                TiffTag tag = _tiffTags.Find(_tagId);
+                if (tag == null)
+                    return null;
+                return tag.Data as byte[];
+            }
+            set
+            {
+                // A null value removes the tag, a non-null value updates the tag or adds one.
+                TiffTag tag = _tiffTags.Find(_tagId);
+                if (tag != null)
+                {
+                    if (value != null)
+                        tag.Data = value;
+                    else
+                        _tiffTags.Remove(tag);
+                }
+                else if (value != null)
+                {
+                    _tiffTags.Add(new TiffTag(_tagId, value));
+                }
+                OnChanged(new MetadataNodeChangedEventArgs(this));
+            }
+        }
+
+        #endregion
+
+    }
+}

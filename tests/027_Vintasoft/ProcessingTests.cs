@@ -1,0 +1,229 @@
+using System.Drawing;
+using Vintasoft.Imaging;
+using Vintasoft.Imaging.ImageColors;
+using Vintasoft.Imaging.ImageProcessing;
+using Vintasoft.Imaging.ImageProcessing.Color;
+using Vintasoft.Imaging.ImageProcessing.Filters;
+using Vintasoft.Imaging.ImageProcessing.Info;
+using Xunit;
+
+namespace Tests
+{
+    public class ProcessingTests
+    {
+        public ProcessingTests()
+        {
+            TestLicence.Use();
+        }
+
+        static VintasoftImage MakeSplit(int w, int h, int leftArgb, int rightArgb)
+        {
+            VintasoftImage image = new VintasoftImage(w, h, PixelFormat.Bgr24);
+            PixelManipulator pm = image.OpenPixelManipulator();
+            pm.LockPixels(new Rectangle(0, 0, w, h), BitmapLockMode.Write);
+            for (int y = 0; y < h; y++)
+                for (int x = 0; x < w; x++)
+                    pm.SetPixelArgbColor(x, y, x < w / 2 ? leftArgb : rightArgb);
+            pm.UnlockPixels();
+            image.ClosePixelManipulator(true);
+            return image;
+        }
+        static VintasoftImage MakeBgr24(int w, int h, int argb)
+        {
+            VintasoftImage image = new VintasoftImage(w, h, PixelFormat.Bgr24);
+            PixelManipulator pm = image.OpenPixelManipulator();
+            pm.LockPixels(new Rectangle(0, 0, w, h), BitmapLockMode.Write);
+            for (int y = 0; y < h; y++)
+                for (int x = 0; x < w; x++)
+                    pm.SetPixelArgbColor(x, y, argb);
+            pm.UnlockPixels();
+            image.ClosePixelManipulator(true);
+            return image;
+        }
+
+        static int PixelAt(VintasoftImage image, int x, int y)
+        {
+            PixelManipulator pm = image.OpenPixelManipulator();
+            pm.LockPixels(new Rectangle(0, 0, image.Width, image.Height), BitmapLockMode.Read);
+            int c = pm.GetPixelArgbColor(x, y);
+            pm.UnlockPixels();
+            image.ClosePixelManipulator(false);
+            return c & 0xFFFFFF;
+        }
+
+        [Fact]
+        public void InvertCommand_InvertsEveryChannel()
+        {
+            using (VintasoftImage image = MakeBgr24(4, 3, 0x102030))
+            {
+                new InvertCommand().ExecuteInPlace(image);
+                Assert.Equal(0xEFDFCF, PixelAt(image, 2, 1));
+            }
+        }
+
+        [Fact]
+        public void ChangePixelFormatToBlackWhite_ThresholdSplitsDarkAndLight()
+        {
+            using (VintasoftImage image = MakeBgr24(8, 2, 0xF0F0F0))
+            {
+                ChangePixelFormatToBlackWhiteCommand command = new ChangePixelFormatToBlackWhiteCommand(BinarizationMode.Threshold);
+                command.ExecuteInPlace(image);
+                Assert.Equal(PixelFormat.BlackWhite, image.PixelFormat);
+                Assert.Equal(0xFFFFFF, PixelAt(image, 0, 0));
+            }
+        }
+
+        [Fact]
+        public void OverlayCommand_CopiesOverlayAtPosition()
+        {
+            using (VintasoftImage image = MakeBgr24(6, 6, 0x000000))
+            using (VintasoftImage overlay = MakeBgr24(2, 2, 0x00FF00))
+            {
+                new OverlayCommand(overlay, new Point(3, 3)).ExecuteInPlace(image);
+                Assert.Equal(0x00FF00, PixelAt(image, 4, 4));
+                Assert.Equal(0x000000, PixelAt(image, 1, 1));
+            }
+        }
+
+        [Fact]
+        public void OpenGraphics_DrawingReachesPixelsOnClose()
+        {
+            using (VintasoftImage image = MakeBgr24(5, 5, 0xFFFFFF))
+            {
+                Graphics g = image.OpenGraphics();
+                g.FillRectangle(Brushes.Red, 0, 0, 2, 2);
+                image.CloseGraphics(true);
+                Assert.Equal(0xFF0000, PixelAt(image, 1, 1));
+                Assert.Equal(0xFFFFFF, PixelAt(image, 4, 4));
+            }
+        }
+
+        [Fact]
+        public void LabColor_WhiteAndMidGrayToSrgb()
+        {
+            Assert.Equal(Color.FromArgb(255, 255, 255).ToArgb(), new LabColor(100, 0, 0).ToColor().ToArgb());
+            Color gray = new LabColor(50, 0, 0).ToColor();
+            Assert.InRange(gray.R, 117, 121);
+            Assert.Equal(gray.R, gray.G);
+        }
+
+        [Fact]
+        public void CropCommand_UnsupportedRegionThrows()
+        {
+            using (VintasoftImage image = MakeBgr24(4, 4, 0))
+            {
+                CropCommand crop = new CropCommand(new Rectangle(10, 10, 5, 5));
+                Assert.ThrowsAny<System.Exception>(() => crop.ExecuteInPlace(image));
+            }
+        }
+
+        [Fact]
+        public void ResizeCommand_BilinearKeepsFlatColourAndSize()
+        {
+            using (VintasoftImage image = MakeBgr24(4, 4, 0x336699))
+            {
+                new ResizeCommand(9, 7).ExecuteInPlace(image);
+                Assert.Equal(9, image.Width);
+                Assert.Equal(7, image.Height);
+                Assert.Equal(0x336699, PixelAt(image, 8, 6));
+            }
+        }
+
+        [Fact]
+        public void ResizeCommand_OutOfRangeWidthThrows()
+        {
+            Assert.Throws<ImageProcessingException>(() => new ResizeCommand(0, 5));
+        }
+
+        [Fact]
+        public void GetThresholdCommand_TakesMedianOfHistogram()
+        {
+            using (VintasoftImage image = MakeSplit(10, 2, 0x000000, 0xFFFFFF))
+            {
+                GetThresholdCommand command = new GetThresholdCommand();
+                command.ExecuteInPlace(image);
+                // half the pixels are black: the median level is 0
+                Assert.Equal(0, command.Threshold);
+            }
+        }
+
+        [Fact]
+        public void BinarizeCommand_HalftoneOfMidGrayMixesBlackAndWhite()
+        {
+            using (VintasoftImage image = MakeBgr24(16, 16, 0x808080))
+            {
+                ChangePixelFormatToBlackWhiteCommand command = new ChangePixelFormatToBlackWhiteCommand(BinarizationMode.Halftone);
+                command.ExecuteInPlace(image);
+                Assert.Equal(PixelFormat.BlackWhite, image.PixelFormat);
+                int white = 0;
+                for (int y = 0; y < 16; y++)
+                    for (int x = 0; x < 16; x++)
+                        if (PixelAt(image, x, y) == 0xFFFFFF)
+                            white++;
+                Assert.InRange(white, 96, 160);
+            }
+        }
+
+        [Fact]
+        public void ChangePixelFormatCommand_ToIndexed8KeepsTwoColours()
+        {
+            using (VintasoftImage image = MakeSplit(8, 4, 0xFF0000, 0x0000FF))
+            {
+                new ChangePixelFormatCommand(PixelFormat.Indexed8).ExecuteInPlace(image);
+                Assert.Equal(PixelFormat.Indexed8, image.PixelFormat);
+                Assert.Equal(0xFF0000, PixelAt(image, 0, 0));
+                Assert.Equal(0x0000FF, PixelAt(image, 7, 3));
+            }
+        }
+
+        [Fact]
+        public void MedianCommand_RemovesSinglePixelNoise()
+        {
+            using (VintasoftImage image = MakeBgr24(7, 7, 0x000000))
+            {
+                PixelManipulator pm = image.OpenPixelManipulator();
+                pm.LockPixels(new Rectangle(0, 0, 7, 7), BitmapLockMode.Write);
+                pm.SetPixelArgbColor(3, 3, 0xFFFFFF);
+                pm.UnlockPixels();
+                image.ClosePixelManipulator(true);
+                new MedianCommand(3).ExecuteInPlace(image);
+                Assert.Equal(0x000000, PixelAt(image, 3, 3));
+            }
+        }
+
+        [Fact]
+        public void ErodeCommand_GrowsWhiteIntoBlack()
+        {
+            using (VintasoftImage image = MakeSplit(8, 3, 0x000000, 0xFFFFFF))
+            {
+                new ErodeCommand(3).ExecuteInPlace(image);
+                Assert.Equal(0xFFFFFF, PixelAt(image, 3, 1));
+                Assert.Equal(0x000000, PixelAt(image, 1, 1));
+            }
+        }
+
+        [Fact]
+        public void OverlayWithBlendingCommand_SubAndMultiplyOnGray8()
+        {
+            using (VintasoftImage image = MakeBgr24(3, 3, 0xC8C8C8))
+            using (VintasoftImage overlay = MakeBgr24(3, 3, 0x646464))
+            {
+                new ChangePixelFormatCommand(PixelFormat.Gray8).ExecuteInPlace(image);
+                new ChangePixelFormatCommand(PixelFormat.Gray8).ExecuteInPlace(overlay);
+                using (VintasoftImage multiplied = (VintasoftImage)image.Clone())
+                {
+                    OverlayWithBlendingCommand sub = new OverlayWithBlendingCommand(overlay);
+                    sub.BlendingMode = BlendingMode.Sub;
+                    sub.ExecuteInPlace(image);
+                    Assert.Equal(0x646464, PixelAt(image, 1, 1));
+
+                    OverlayWithBlendingCommand multiply = new OverlayWithBlendingCommand(overlay);
+                    multiply.BlendingMode = BlendingMode.Multiply;
+                    multiply.ExecuteInPlace(multiplied);
+                    // 200 * 100 / 255
+                    Assert.Equal(0x4E4E4E, PixelAt(multiplied, 1, 1));
+                }
+            }
+        }
+    }
+}
