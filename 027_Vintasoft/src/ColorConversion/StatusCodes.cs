@@ -3,7 +3,7 @@ namespace ColorConversion
 	/// <summary>
 	/// Contains the status codes.
 	/// </summary>
-	internal class StatusCodes
+	internal partial class StatusCodes
 	{
 		public StatusCodes()
 		{

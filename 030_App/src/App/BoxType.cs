@@ -12,78 +12,78 @@ namespace App
         /// <summary>
         /// Signature box: ‘jP<SP><SP>’ – 0x6A502020. 
         /// </summary>
-        BoxType01 = 0x6A502020,
+        Signature = 0x6A502020,
         /// <summary>
         /// File type box: ‘ftyp’ – 0x66747970. 
         /// </summary>
-        BoxType02 = 0x66747970,
+        FileType = 0x66747970,
         /// <summary>
         /// JP2 header box: ‘jp2h’ – 0x6A703268. 
         /// </summary>
-        BoxType03 = 0x6a703268,
+        Jp2Header = 0x6a703268,
         /// <summary>
         /// Image header box: ‘ihdr’ – 0x69686472. 
         /// </summary>
-        BoxType04 = 0x69686472,
+        ImageHeader = 0x69686472,
         /// <summary>
         /// Bits per component box: ‘bpcc’ – 0x62706363. 
         /// </summary>
-        BoxType05 = 0x62706363,
+        BitsPerComponent = 0x62706363,
         /// <summary>
         /// Colour specification box: ‘colr’- 0x636F6C72. 
         /// </summary>
-        BoxType06 = 0x636f6c72,
+        ColourSpecification = 0x636f6c72,
         /// <summary>
         /// Palette box: ‘pclr’ – 0x70636C72. 
         /// </summary>
-        BoxType07 = 0x70636C72,
+        Palette = 0x70636C72,
         /// <summary>
         /// Component mapping box: ‘cmap’ – 0x636D6170. 
         /// </summary>
-        BoxType08 = 0x636D6170,
+        ComponentMapping = 0x636D6170,
         /// <summary>
         /// Channel definition box: ‘cdef’ – 0x63646566. 
         /// </summary>
-        BoxType09 = 0x63646566,
+        ChannelDefinition = 0x63646566,
         /// <summary>
         /// Resolution box: ‘res<SP>’ – 0x72657320. 
         /// </summary>
-        BoxType10 = 0x72657320,
+        Resolution = 0x72657320,
         /// <summary>
         /// Capture resolution box: ‘resc’ – 0x72657363. 
         /// </summary>
-        BoxType11 = 0x72657363,
+        CaptureResolution = 0x72657363,
         /// <summary>
         /// Default display resolution box: ‘resd’ – 0x72657364. 
         /// </summary>
-        BoxType12 = 0x72657364,
+        DisplayResolution = 0x72657364,
         /// <summary>
         /// Contiguous codestream box: ‘jp2c’ – 0x6A703263. 
         /// </summary>
-        BoxType13 = 0x6a703263,
+        ContiguousCodestream = 0x6a703263,
         /// <summary>
         /// Intellectual property box: ‘jp2i’ – 0x6A703269. 
         /// </summary>
-        BoxType14 = 0x6a703269,
+        IntellectualProperty = 0x6a703269,
         /// <summary>
         /// XML box: ‘xml<SP>’ – 0x786D6C20. 
         /// </summary>
-        BoxType15 = 0x786D6C20,
+        Xml = 0x786D6C20,
         /// <summary>
         /// UUID box: ‘uuid’ – 0x75756964. 
         /// </summary>
-        BoxType16 = 0x75756964,
+        Uuid = 0x75756964,
         /// <summary>
         /// UUID info box: ‘uinf’ – 0x75696E66. 
         /// </summary>
-        BoxType17 = 0x75696E66,
+        UuidInfo = 0x75696E66,
         /// <summary>
         /// Box code 0x75637374.
         /// </summary>
-        BoxType18 = 0x75637374,
+        UuidList = 0x75637374,
         /// <summary>
         /// Data entry URL box: ‘url<SP>’ – 0x75726C20.
         /// </summary>
-        BoxType19 = 0x75726C20,
+        DataEntryUrl = 0x75726C20,
     }
 }

@@ -267,6 +267,15 @@ namespace App
             return palette;
         }
 
+        /// <summary>
+        /// Returns the ceiling of value / divisor for a non-negative value and positive divisor;
+        /// (10, 4) gives 3.
+        /// </summary>
+        internal static int DivideRoundUp(int value, int divisor)
+        {
+            return (int)(((long)value + divisor - 1) / divisor);
+        }
+
         public ImageArrayHelpers()
         {
         }

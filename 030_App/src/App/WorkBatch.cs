@@ -1,6 +1,7 @@
 namespace App
 {
     using System.Threading;
+    using Vintasoft.Imaging.Codecs.ImageFiles;
 
     /// <summary>
     /// Groups blocks with their indices and an auto-reset event.

@@ -7,7 +7,7 @@ namespace Vintasoft.Imaging
     /// The exception that is thrown when an image file can not be read or written.
     /// </summary>
     [Serializable]
-    public class ImageFileException : Exception
+    public partial class ImageFileException : Exception
     {
 
         /// <summary>

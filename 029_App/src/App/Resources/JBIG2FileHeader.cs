@@ -1,5 +1,6 @@
 using System;
 
+using Vintasoft.Imaging.Codecs;
 using Vintasoft.Imaging.Codecs.Decoders;
 using Vintasoft.Imaging.Codecs.ImageFiles;
 

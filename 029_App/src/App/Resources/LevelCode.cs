@@ -6,9 +6,9 @@ namespace App.Resources
     /// </summary>
     enum LevelCode
     {
-        LevelZero,
-        LevelOne,
-        LevelTwo,
-        LevelThree,
+        Jbig2FileNotContainsInformation,
+        CorruptedSourceStream,
+        InvalidImageSize,
+        Error,
     }
 }

@@ -9,19 +9,19 @@ namespace App.Resources
         /// <summary>
         /// Symbol Dictionary
         /// </summary>
-        Slot01 = 0,
+        SymbolDictionary = 0,
         /// <summary>
         /// Intermediate Text Region
         /// </summary>
-        Slot02 = 4,
+        IntermediateTextRegion = 4,
         /// <summary>
         /// Immediate Text Region
         /// </summary>
-        Slot03 = 6,
+        ImmediateTextRegion = 6,
         /// <summary>
         /// Immediate Lossless Text Region
         /// </summary>
-        Slot04 = 7,
+        ImmediateLosslessTextRegion = 7,
         /// <summary>
         /// Pattern Dictionary
         /// </summary>
@@ -29,51 +29,51 @@ namespace App.Resources
         /// <summary>
         /// Intermediate Halftone Region
         /// </summary>
-        Slot06 = 20,
+        IntermediateHalftoneRegion = 20,
         /// <summary>
         /// Immediate Halftone Region
         /// </summary>
-        Slot07 = 22,
+        ImmediateHalftoneRegion = 22,
         /// <summary>
         /// Immediate Lossless Halftone Region
         /// </summary>
-        Slot08 = 23,
+        ImmediateLosslessHalftoneRegion = 23,
         /// <summary>
         /// Intermediate Generic Region
         /// </summary>
-        Slot09 = 36,
+        IntermediateGenericRegion = 36,
         /// <summary>
         /// Immediate Generic Region
         /// </summary>
-        Slot10 = 38,
+        ImmediateGenericRegion = 38,
         /// <summary>
         /// Immediate Lossless Generic Region
         /// </summary>
-        Slot11 = 39,
+        ImmediateLosslessGenericRegion = 39,
         /// <summary>
         /// Intermediate Generic Refinement Region
         /// </summary>
-        Slot12 = 40,
+        IntermediateGenericRefinementRegion = 40,
         /// <summary>
         /// Immediate Generic Refinement Region
         /// </summary>
-        Slot13 = 42,
+        ImmediateGenericRefinementRegion = 42,
         /// <summary>
         /// Immediate Lossless Generic Refinement Region
         /// </summary>
-        Slot14 = 43,
+        ImmediateLosslessGenericRefinementRegion = 43,
         /// <summary>
         /// Page Information
         /// </summary>
-        Slot15 = 48,
+        PageInformation = 48,
         /// <summary>
         /// End of Page
         /// </summary>
-        Slot16 = 49,
+        EndOfPage = 49,
         /// <summary>
         /// End of Stripe
         /// </summary>
-        Slot17 = 50,
+        EndOfStripe = 50,
         /// <summary>
         /// End of File
         /// </summary>

@@ -962,16 +962,16 @@ namespace Vintasoft.Imaging.Print
             DrawImage(image, graphics, srcRectInResolution, destRect, printerResolutionX, printerResolutionY);
 		}
 
-		private StatusCode getInterpolationMode()
+		private System.Drawing.Drawing2D.InterpolationMode getInterpolationMode()
 		{
 			// Bilinear smooths scaled images. Nearest neighbour keeps hard pixel edges.
 			if (antiAliasing)
 			{
-				return StatusCode.Bilinear;
+				return System.Drawing.Drawing2D.InterpolationMode.Bilinear;
 			}
 			else
 			{
-				return StatusCode.NearestNeighbor;
+				return System.Drawing.Drawing2D.InterpolationMode.NearestNeighbor;
 			}
 		}
 

@@ -4,7 +4,6 @@ namespace Vintasoft.Imaging.Processing
     using System.Collections.Generic;
     using System.ComponentModel;
     using Vintasoft.Imaging;
-    using Vintasoft.Imaging.Drawing;
     using Vintasoft.Imaging.Processing;
     using Vintasoft.Imaging.Processing.Analyzers;
     using ColorConversion;

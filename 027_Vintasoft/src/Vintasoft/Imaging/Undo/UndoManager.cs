@@ -644,7 +644,7 @@ namespace Vintasoft.Imaging.Undo
                     return;
                 }
 
-                UndoManagerChangingEventArgs argsBefore = new UndoManagerChangingEventArgs(UndoManagerChangeActionType.AddAction, undoAction);
+                UndoManagerChangingEventArgs argsBefore = new UndoManagerChangingEventArgs(UndoManagerChangeActionType.AddActions, undoAction);
                 OnChanging(argsBefore);
 
                 // The manager is set to initializing so that nested calls made from event handlers
@@ -696,7 +696,7 @@ namespace Vintasoft.Imaging.Undo
 
                 RemoveInvalidActions();
 
-                UndoManagerChangedEventArgs argsAfter = new UndoManagerChangedEventArgs(UndoManagerChangeActionType.AddAction, undoAction);
+                UndoManagerChangedEventArgs argsAfter = new UndoManagerChangedEventArgs(UndoManagerChangeActionType.AddActions, undoAction);
                 OnChanged(argsAfter);
 
                 // Adding an action is always reported as moving forward by one step.
@@ -751,14 +751,14 @@ namespace Vintasoft.Imaging.Undo
 
             // raise 'Changing' event
             UndoAction action = undoActions[0];
-            UndoManagerChangingEventArgs args = new UndoManagerChangingEventArgs(UndoManagerChangeActionType.RemoveAction, action);
+            UndoManagerChangingEventArgs args = new UndoManagerChangingEventArgs(UndoManagerChangeActionType.RemoveActions, action);
             OnChanging(args);
 
             undoActions.RemoveAt(0);
             action.Dispose();
 
             // raise 'Changed' event
-            UndoManagerChangedEventArgs argsAfter = new UndoManagerChangedEventArgs(UndoManagerChangeActionType.RemoveAction, action);
+            UndoManagerChangedEventArgs argsAfter = new UndoManagerChangedEventArgs(UndoManagerChangeActionType.RemoveActions, action);
             OnChanged(argsAfter);
         }
 

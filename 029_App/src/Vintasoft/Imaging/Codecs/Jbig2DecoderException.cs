@@ -1,6 +1,10 @@
 using System;
 using System.Runtime.Serialization;
 
+using Vintasoft.Imaging.Codecs.Decoders;
+
+using App.Resources;
+
 namespace Vintasoft.Imaging.Codecs
 {
     /// <summary>
@@ -65,6 +69,15 @@ namespace Vintasoft.Imaging.Codecs
         /// <param name="state">The exception state.</param>
         internal Jbig2DecoderException(Jbig2DecoderExceptionState state)
             : base(GetMessageByState(state))
+        {
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="Jbig2DecoderException"/> class.
+        /// </summary>
+        /// <param name="code">The error code of the segment decoding.</param>
+        internal Jbig2DecoderException(LevelCode code)
+            : base(code.ToString())
         {
         }
 

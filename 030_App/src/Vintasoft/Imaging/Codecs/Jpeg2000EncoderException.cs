@@ -1,6 +1,7 @@
 using System;
 using System.Runtime.Serialization;
 using System.Runtime.Serialization.Formatters.Binary;
+using Vintasoft.Imaging.Codecs.Encoders;
 
 
 namespace Vintasoft.Imaging.Codecs

@@ -3,7 +3,6 @@ namespace Vintasoft.Imaging.Processing.Analyzers
     using System;
     using System.ComponentModel;
     using Vintasoft.Imaging;
-    using Vintasoft.Imaging.Drawing;
     using Vintasoft.Imaging.Processing;
     using ColorConversion;
 

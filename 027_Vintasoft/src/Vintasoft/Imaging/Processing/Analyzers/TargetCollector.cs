@@ -1,6 +1,5 @@
 namespace Vintasoft.Imaging.Processing.Analyzers
 {
-    using Vintasoft.Imaging.Drawing;
     using ColorConversion;
 
     /// <summary>

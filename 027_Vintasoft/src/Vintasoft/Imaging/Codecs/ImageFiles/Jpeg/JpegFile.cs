@@ -304,7 +304,8 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
         internal ImageInfo GetFileInfo()
         {
             int bitsPerPixel = (_frame.componentIds.Length == 1) ? 8 : 24;
-            return new ImageInfo(_frame.width, _frame.height, bitsPerPixel, null, GetResolution());
+            Palette palette = (bitsPerPixel == 8) ? Palette.CreateGrayscalePalette() : new Palette();
+            return new ImageInfo(_frame.width, _frame.height, bitsPerPixel, palette, GetResolution());
         }
 
         Resolution GetResolution()
