@@ -10,6 +10,12 @@ namespace RawInternal
         Reading = 2,
         Seeking = 3,
         Flushing = 4,
-        Closed = 5
+        Closed = 5,
+
+        // failure states given to RawImageFileException
+        Failure = 6,
+        Failure_CorruptFile = 7,
+        Failure_NotSupported = 8,
+        Failure_UnknownImageSize = 9
     }
 }

@@ -550,7 +550,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
                 VintasoftImage image;
                 if (rect.Y == 0 && rect.Height == bitmap.Height && scale == 1)
                 {
-                    image = new VintasoftImage(bitmap);
+                    image = new VintasoftImage(new GdiBitmapAdapter((Image)bitmap.Clone()), true); // the bitmap is disposed below
                 }
                 else
                 {
@@ -558,7 +558,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
                     {
                         using (Graphics g = Graphics.FromImage(part))
                             g.DrawImage(bitmap, new Rectangle(0, 0, width, height), rect, GraphicsUnit.Pixel);
-                        image = new VintasoftImage(part);
+                        image = new VintasoftImage(new GdiBitmapAdapter((Image)part.Clone()), true);
                     }
                 }
                 Resolution resolution = GetResolution();

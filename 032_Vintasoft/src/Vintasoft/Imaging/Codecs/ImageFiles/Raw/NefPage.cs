@@ -372,7 +372,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Raw
                         preRawProcessor.Update(converter);
                     }
                 
-                    if (tiffCompression == (TiffCompression)NefCompression || tiffCompression == TiffCompression.PackBits)
+                    if (tiffCompression == (TiffCompression)NefCompression || tiffCompression == TiffCompression.Packbits)
                     {
                         if (tiffCompression == (TiffCompression)NefCompression)
                         {
@@ -869,7 +869,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Raw
                 id = id.ToUpperInvariant();
 
                 if (id.Contains(StringTable.DecodeStringAt3438Len6()))
-                    return TiffCompression.PackBits;
+                    return TiffCompression.Packbits;
             }
 
             TiffTag compressionTag = thumbIFD.Tags.Find(TiffTagId.Compression);
