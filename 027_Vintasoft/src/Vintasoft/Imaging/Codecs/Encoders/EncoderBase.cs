@@ -334,7 +334,10 @@ namespace Vintasoft.Imaging.Codecs.Encoders
         /// </summary>
         protected virtual PageMetadata GetPageMetadata(Stream encodeStream, VintasoftImage image)
         {
-            return CreatePageVirtualMetadata();
+            PageMetadata metadata = CreatePageVirtualMetadata();
+            if (metadata != null)
+                image.Metadata.SaveTo(metadata, this);
+            return metadata;
         }
 
         /// <summary>
