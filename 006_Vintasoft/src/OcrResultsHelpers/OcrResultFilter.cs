@@ -131,6 +131,16 @@ namespace OcrResultsHelpers
         #endregion
 
         /// <summary>
+        /// Returns the objects of the specified type, in the area, with a low confidence.
+        /// </summary>
+        internal static OcrObject[] GetObjects(OcrPage page, OcrObjectType type, Rectangle area, float symbolConf, float dictWordConf)
+        {
+            OcrResultFilter filter = new OcrResultFilter(type, area, symbolConf, dictWordConf);
+            filter.Visit(page);
+            return filter._detectedObjects.ToArray();
+        }
+
+        /// <summary>
         /// Registers the OCR result object.
         /// </summary>
         /// <param name="obj">The OCR result object.</param>

@@ -6,7 +6,7 @@ namespace Ocr.Interop
 	/// <summary>
 	/// Provides the encoded strings of the assembly.
 	/// </summary>
-	internal sealed class EncodedStrings
+	internal sealed partial class EncodedStrings
 	{
 		/// <summary>
 		/// Decoded once, when the class is first used. The stored bytes only become readable text

@@ -15,8 +15,14 @@ namespace Ocr.Interop
 		/// <returns>
 		/// If the function succeeds, the return value is a handle to the module.
 		/// </returns>
-		[DllImport("kernel32.dll")]
-		internal static extern IntPtr LoadLibrary(string lpFileName);
+		internal static IntPtr LoadLibrary(string lpFileName)
+		{
+			// Linux: dlopen with RTLD_NOW (2) in place of kernel32's LoadLibrary.
+			return dlopen(lpFileName, 2);
+		}
+
+		[DllImport("libdl.so.2")]
+		static extern IntPtr dlopen(string fileName, int flags);
 
 		/// <summary>
 		/// Retrieves the address of an exported function or variable from the specified dynamic-link library (DLL).
@@ -27,7 +33,7 @@ namespace Ocr.Interop
 		/// If the function succeeds, the return value is the address of the exported function or variable.
 		/// If the function fails, the return value is <c>NULL</c>.
 		/// </returns>
-		[DllImport("kernel32.dll")]
+		[DllImport("libdl.so.2", EntryPoint = "dlsym")]
 		internal static extern IntPtr GetProcAddress(IntPtr hModule, string lpProcName);
 
 		/// <summary>
@@ -41,7 +47,12 @@ namespace Ocr.Interop
 		/// If the function succeeds, the return value is nonzero.
 		/// If the function fails, the return value is zero.
 		/// </returns>
-		[DllImport("kernel32.dll")]
-		internal static extern bool FreeLibrary(IntPtr hLibModule);
+		internal static bool FreeLibrary(IntPtr hLibModule)
+		{
+			return dlclose(hLibModule) == 0;
+		}
+
+		[DllImport("libdl.so.2")]
+		static extern int dlclose(IntPtr handle);
 	}
 }

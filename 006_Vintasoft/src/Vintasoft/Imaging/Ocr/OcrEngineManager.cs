@@ -1,3 +1,4 @@
+using Vintasoft.Twain;
 using Vintasoft.Imaging.ImageProcessing.Info;
 using Vintasoft.Imaging.Ocr.Results;
 using Vintasoft.Imaging.VintasoftResources;

@@ -289,5 +289,161 @@ namespace Vintasoft.Imaging.Ocr
         /// Telugu.
         /// </summary>
         Telugu,
+
+        /// <summary>
+        /// Abkhazian.
+        /// </summary>
+        Abkhazian,
+
+        /// <summary>
+        /// Afar.
+        /// </summary>
+        Afar,
+
+        /// <summary>
+        /// Amharic.
+        /// </summary>
+        Amharic,
+
+        /// <summary>
+        /// Armenian.
+        /// </summary>
+        Armenian,
+
+        /// <summary>
+        /// Assamese.
+        /// </summary>
+        Assamese,
+
+        /// <summary>
+        /// Aymara.
+        /// </summary>
+        Aymara,
+
+        /// <summary>
+        /// Bashkir.
+        /// </summary>
+        Bashkir,
+
+        /// <summary>
+        /// Bhutani.
+        /// </summary>
+        Bhutani,
+
+        /// <summary>
+        /// Bihari.
+        /// </summary>
+        Bihari,
+
+        /// <summary>
+        /// Bislama.
+        /// </summary>
+        Bislama,
+
+        /// <summary>
+        /// Breton.
+        /// </summary>
+        Breton,
+
+        /// <summary>
+        /// Burmese.
+        /// </summary>
+        Burmese,
+
+        /// <summary>
+        /// Byelorussian.
+        /// </summary>
+        Byelorussian,
+
+        /// <summary>
+        /// Cambodian.
+        /// </summary>
+        Cambodian,
+
+        /// <summary>
+        /// Chinese.
+        /// </summary>
+        Chinese,
+
+        /// <summary>
+        /// Corsican.
+        /// </summary>
+        Corsican,
+
+        /// <summary>
+        /// Ethiopic.
+        /// </summary>
+        Ethiopic,
+
+        /// <summary>
+        /// Faeroese.
+        /// </summary>
+        Faeroese,
+
+        /// <summary>
+        /// Farsi.
+        /// </summary>
+        Farsi,
+
+        /// <summary>
+        /// Fiji.
+        /// </summary>
+        Fiji,
+
+        /// <summary>
+        /// Frisian.
+        /// </summary>
+        Frisian,
+
+        /// <summary>
+        /// Gaelic.
+        /// </summary>
+        Gaelic,
+
+        /// <summary>
+        /// Georgian.
+        /// </summary>
+        Georgian,
+
+        /// <summary>
+        /// German (new spelling).
+        /// </summary>
+        GermanNewSpelling,
+
+        /// <summary>
+        /// Greenlandic.
+        /// </summary>
+        Greenlandic,
+
+        /// <summary>
+        /// Guarani.
+        /// </summary>
+        Guarani,
+
+        /// <summary>
+        /// Gujarati.
+        /// </summary>
+        Gujarati,
+
+        /// <summary>
+        /// Hausa.
+        /// </summary>
+        Hausa,
+
+        /// <summary>
+        /// Interlingua.
+        /// </summary>
+        Interlingua,
+
+        /// <summary>
+        /// Inuktitut.
+        /// </summary>
+        Inuktitut,
+
+        /// <summary>
+        /// Inupiak.
+        /// </summary>
+        Inupiak,
+
     }
 }

@@ -161,6 +161,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
         Line = 1,
         Other = 2,
         Undefined = 3,
+        Include,
     }
 }
 

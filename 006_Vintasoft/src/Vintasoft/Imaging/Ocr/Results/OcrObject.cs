@@ -157,6 +157,12 @@ namespace Vintasoft.Imaging.Ocr.Results
         {
         }
         /// <summary>
+        /// Finishes the object once its children are filled in.
+        /// </summary>
+        internal virtual void FinalizeObject()
+        {
+        }
+        /// <summary>
         /// Reloads bounding box, according with bounding boxes of specified OCR objects.
         /// </summary>
         /// <typeparam name="T">Type of OCR object.</typeparam>

@@ -1,3 +1,4 @@
+using Vintasoft.Twain;
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -13,6 +14,9 @@ using Vintasoft.Imaging.Ocr.Results;
 
 namespace Vintasoft.Imaging.Ocr.Tesseract
 {
+    // 012 declares a global namespace EncodedStrings, which would hide the table of Ocr.Interop.
+    using EncodedStrings = global::Ocr.Interop.EncodedStrings;
+
     /// <summary>
     /// Provides an interface for recognition of OCR documents with TesseractOcr engine.
     /// </summary>
@@ -90,7 +94,7 @@ namespace Vintasoft.Imaging.Ocr.Tesseract
         {
             // Fixed-threshold binarization is the default for non-bilevel images. Callers may
             // replace it before SetImage.
-            Binarization = new ChangePixelFormatToBlackWhiteCommand(BinarizationMode.FixedThreshold);
+            Binarization = new ChangePixelFormatToBlackWhiteCommand(BinarizationMode.Threshold);
             LoadNativeApi(dllDirectory);
         }
 
@@ -165,7 +169,7 @@ namespace Vintasoft.Imaging.Ocr.Tesseract
                         string languageCode = Path.GetFileNameWithoutExtension(trainedDataFileName);
                         OcrLanguage language = GetOcrLanguage(languageCode);
                         // Files whose name is not a known language code are skipped.
-                        if (language != OcrLanguage.NotSet)
+                        if (language != OcrLanguage.None)
                             languages.Add(language);
                     }
 
@@ -335,7 +339,7 @@ namespace Vintasoft.Imaging.Ocr.Tesseract
                 // is not used.
                 int imageDpi = (int)tesseractImage.Resolution.Vertical;
 
-                pm.LockPixels(new System.Drawing.Rectangle(0, 0, imageWidth, imageHeight), BitmapLockMode.ReadOnly);
+                pm.LockPixels(new System.Drawing.Rectangle(0, 0, imageWidth, imageHeight), BitmapLockMode.Read);
                 
                 int stride = pm.Stride;
 
@@ -486,9 +490,8 @@ namespace Vintasoft.Imaging.Ocr.Tesseract
                                 // block creates a new text region.
                                 if (GetOcrRegionType(apiResult.RegionType) == OcrRegionType.Text)
                                 {
-                                    OcrObjectLocation location = new OcrObjectLocation(
-                                        apiResult.Left, apiResult.Top, apiResult.Right, apiResult.Bottom,
-                                        apiResult.BaseLine_X1, apiResult.BaseLine_Y1, apiResult.BaseLine_X2, apiResult.BaseLine_Y2);
+                                    OcrObjectLocation location = new OcrObjectLocation(apiResult.BaseLine_X1, apiResult.BaseLine_Y1, apiResult.BaseLine_X2, apiResult.BaseLine_Y2,
+                                        apiResult.Left, apiResult.Top, apiResult.Right - apiResult.Left, apiResult.Bottom - apiResult.Top);
 
                                     ocrRegion = new OcrTextRegion(location,
                                         apiResult.ClassifierStepsCount, apiResult.ClassifierTimeCount,
@@ -505,9 +508,8 @@ namespace Vintasoft.Imaging.Ocr.Tesseract
                                 if (ocrTextRegion == null)
                                     throw new OcrException(ResourceStrings.ERROR_PARAGRAPH_WITHOUT_TEXT_REGION);
 
-                                OcrObjectLocation location = new OcrObjectLocation(
-                                        apiResult.Left, apiResult.Top, apiResult.Right, apiResult.Bottom,
-                                        apiResult.BaseLine_X1, apiResult.BaseLine_Y1, apiResult.BaseLine_X2, apiResult.BaseLine_Y2);
+                                OcrObjectLocation location = new OcrObjectLocation(apiResult.BaseLine_X1, apiResult.BaseLine_Y1, apiResult.BaseLine_X2, apiResult.BaseLine_Y2,
+                                        apiResult.Left, apiResult.Top, apiResult.Right - apiResult.Left, apiResult.Bottom - apiResult.Top);
 
                                 ocrPragraph = new OcrParagraph(location, apiResult.ClassifierStepsCount,
                                     apiResult.ClassifierTimeCount, apiResult.Confidence, apiResult.Text);
@@ -521,9 +523,8 @@ namespace Vintasoft.Imaging.Ocr.Tesseract
                                 if (ocrPragraph == null)
                                     throw new OcrException(ResourceStrings.ERROR_OBJECT_WITHOUT_PARENT);
 
-                                OcrObjectLocation location = new OcrObjectLocation(
-                                       apiResult.Left, apiResult.Top, apiResult.Right, apiResult.Bottom,
-                                        apiResult.BaseLine_X1, apiResult.BaseLine_Y1, apiResult.BaseLine_X2, apiResult.BaseLine_Y2);
+                                OcrObjectLocation location = new OcrObjectLocation(apiResult.BaseLine_X1, apiResult.BaseLine_Y1, apiResult.BaseLine_X2, apiResult.BaseLine_Y2,
+                                        apiResult.Left, apiResult.Top, apiResult.Right - apiResult.Left, apiResult.Bottom - apiResult.Top);
 
                                 ocrTextLine = new OcrTextLine(location,
                                         apiResult.ClassifierStepsCount, apiResult.ClassifierTimeCount,
@@ -545,13 +546,12 @@ namespace Vintasoft.Imaging.Ocr.Tesseract
                                 if (apiResult.Text == null && confidence > 50f)
                                     confidence = 50f;
 
-                                OcrObjectLocation location = new OcrObjectLocation(
-                                       apiResult.Left, apiResult.Top, apiResult.Right, apiResult.Bottom,
-                                        apiResult.BaseLine_X1, apiResult.BaseLine_Y1, apiResult.BaseLine_X2, apiResult.BaseLine_Y2);
+                                OcrObjectLocation location = new OcrObjectLocation(apiResult.BaseLine_X1, apiResult.BaseLine_Y1, apiResult.BaseLine_X2, apiResult.BaseLine_Y2,
+                                        apiResult.Left, apiResult.Top, apiResult.Right - apiResult.Left, apiResult.Bottom - apiResult.Top);
 
-                                OcrTextFont font = new OcrTextFont(apiResult.FontName, apiResult.FontSerif,
-                                    apiResult.FontBold, apiResult.FontAntialisization, apiResult.FontFixedPitch,
-                                    apiResult.FontItalic, apiResult.FontSize);
+                                OcrTextFont font = new OcrTextFont(apiResult.FontName, apiResult.FontBold,
+                                    apiResult.FontItalic, apiResult.FontAntialisization, apiResult.FontFixedPitch,
+                                    apiResult.FontSerif, apiResult.FontSize);
 
                                 ocrWord = new OcrWord(location, apiResult.ClassifierStepsCount,
                                     apiResult.ClassifierTimeCount, confidence, apiResult.Text,
@@ -566,9 +566,8 @@ namespace Vintasoft.Imaging.Ocr.Tesseract
                                 if (ocrWord == null)
                                     throw new OcrException(ResourceStrings.ERROR_SYMBOL_WITHOUT_WORD);
 
-                                OcrObjectLocation location = new OcrObjectLocation(
-                                apiResult.Left, apiResult.Top, apiResult.Right, apiResult.Bottom,
-                                 apiResult.BaseLine_X1, apiResult.BaseLine_Y1, apiResult.BaseLine_X2, apiResult.BaseLine_Y2);
+                                OcrObjectLocation location = new OcrObjectLocation(apiResult.BaseLine_X1, apiResult.BaseLine_Y1, apiResult.BaseLine_X2, apiResult.BaseLine_Y2,
+                                 apiResult.Left, apiResult.Top, apiResult.Right - apiResult.Left, apiResult.Bottom - apiResult.Top);
 
                                 ocrChar = new OcrSymbol(location, apiResult.ClassifierStepsCount,
                                     apiResult.ClassifierTimeCount, apiResult.Confidence, apiResult.Text,
@@ -789,11 +788,9 @@ namespace Vintasoft.Imaging.Ocr.Tesseract
             }
 
             string fullPathToLibrary = Path.GetFullPath(Path.Combine(dllDirectory, filename));
-            if (!File.Exists(fullPathToLibrary))
-                throw new OcrException(string.Format(ResourceStrings.ERROR_UNABLE_TO_LOAD_TESSERACT_LIBRARY_TEMPLATE, fullPathToLibrary));
-
+            // Linux: the engine is the system's Tesseract library, loaded by its name.
             // load tesseract.dll and get handle
-            IntPtr dll = NativeMethods.LoadLibrary(fullPathToLibrary);
+            IntPtr dll = NativeMethods.LoadLibrary(TesseractEngine.LibraryName);
             if (dll == IntPtr.Zero)
                 throw new OcrException(ResourceStrings.ERROR_FAILED_GET_HANDLE_FOR_TESSERACT_LIBRARY);
 
@@ -811,7 +808,7 @@ namespace Vintasoft.Imaging.Ocr.Tesseract
             // A 1-bit image whose palette is inverted gets both its pixels and its palette
             // inverted. It looks the same, but its bit values now follow the normal black/white
             // meaning.
-            if (image.PixelFormat == PixelFormat.Indexed && image.Palette.IsBlackWhiteInverted)
+            if (image.PixelFormat == PixelFormat.Indexed1 && image.Palette.IsBlackWhiteInverted)
             {
                 InvertCommand invertCommand = new InvertCommand();
                 image = invertCommand.Execute(image);
@@ -1000,7 +997,7 @@ namespace Vintasoft.Imaging.Ocr.Tesseract
         {
             // A null code maps to NotSet rather than throwing.
             if (nativeLanguage == null)
-                return OcrLanguage.NotSet;
+                return OcrLanguage.None;
 
             if (_nativeLanguages == null)
             {
@@ -1016,7 +1013,7 @@ namespace Vintasoft.Imaging.Ocr.Tesseract
             if (_nativeLanguages.TryGetValue(nativeLanguage, out result))
                 return result;
 
-            return OcrLanguage.NotSet;
+            return OcrLanguage.None;
         }
 
         /// <summary>
