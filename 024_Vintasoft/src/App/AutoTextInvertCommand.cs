@@ -612,7 +612,7 @@ namespace App
         /// Gets the graphics path of this instance.
         /// </summary>
         /// <returns></returns>
-        internal virtual GraphicsPath GetGraphicsPath()
+        internal virtual GraphicsPath ToGraphicsPath()
         {
             // Combines the outlines of all parts without joining them, so a block with no parts
             // gives an empty path.
@@ -636,6 +636,8 @@ namespace App
         internal virtual void Offset2(int dx, int dy)
         {
         }
+
+        internal virtual double Score { get; set; }
 
         internal virtual void Normalize()
         {

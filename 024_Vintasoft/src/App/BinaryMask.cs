@@ -133,7 +133,7 @@ namespace App
 			int nextProgressLimitAsInt = (int)nextProgressLimit;
 
 			PixelManipulator pixelManipulator = image.OpenPixelManipulator();
-			pixelManipulator.LockPixels(roi, BitmapLockMode.ReadOnly);
+			pixelManipulator.LockPixels(roi, BitmapLockMode.Read);
 
 			// The row buffer is sized for the width of the region, since the lock covers only the
 			// region and rows are read from 0.

@@ -84,7 +84,7 @@ namespace App
         /// the rectangle horizontally.</param>
         /// <param name="y">Number of pixels by which to offset the
         /// rectangle vertically.</param>
-        internal override void Offset(int x, int y)
+        internal override void Offset2(int x, int y)
         {
             // An empty rectangle means no area was set, so offsetting is refused.
             if (circleRect == Rectangle.Empty)
@@ -96,7 +96,7 @@ namespace App
         /// </summary>
         /// <param name="graphics">Drawing context.</param>
         /// <param name="brush">Brush, which used to fill an interior of hole punch.</param>
-        internal override void FillEllipse(Graphics graphics, Brush brush)
+        internal override void Draw(Graphics graphics, Brush brush)
         {
             // create fillet rectangle
             Rectangle fillRect = new Rectangle(circleRect.X - 1, circleRect.Y - 1,

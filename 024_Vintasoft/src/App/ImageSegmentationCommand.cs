@@ -65,7 +65,7 @@ namespace App
         {
             // Rgb24 is the only entry, so IsPixelFormatSupported rejects every other input format.
             List<PixelFormat> supportedPixelFormats = new List<PixelFormat>();
-            supportedPixelFormats.Add(PixelFormat.Rgb24);
+            supportedPixelFormats.Add(PixelFormat.Bgr24);
             _supportedPixelFormats = supportedPixelFormats.AsReadOnly();     
         }
 
@@ -316,7 +316,7 @@ namespace App
             Rectangle imageRectangle = new Rectangle(0, 0, image.Width, image.Height);
             // The source stays locked for reading until the finally block, which must run even
             // when a progress callback cancels.
-            initialImagePixelManipulator.LockPixels(imageRectangle, BitmapLockMode.ReadOnly);
+            initialImagePixelManipulator.LockPixels(imageRectangle, BitmapLockMode.Read);
             VintasoftImage sobelImage = null;
 
             try
@@ -383,11 +383,11 @@ namespace App
         {
             // Each Grayscale8 pixel holds the length, capped at 255, of the longest horizontal or
             // vertical run of mid-strength colour change through it; zero means no content.
-            VintasoftImage resultImage = new VintasoftImage(sourceImageWidth, sourceImageHeight, PixelFormat.Grayscale8);
+            VintasoftImage resultImage = new VintasoftImage(sourceImageWidth, sourceImageHeight, PixelFormat.Gray8);
             Rectangle resultImageRectangle = new Rectangle(0, 0, sourceImageWidth, sourceImageHeight);
 
             PixelManipulator resultImagePixelManipulator = resultImage.OpenPixelManipulator();
-            resultImagePixelManipulator.LockPixels(resultImageRectangle, BitmapLockMode.WriteOnly);
+            resultImagePixelManipulator.LockPixels(resultImageRectangle, BitmapLockMode.Write);
             int resultImageStride = resultImagePixelManipulator.Stride;
 
             try

@@ -19,5 +19,19 @@ namespace App
 
 			this.third = third;
 		}
+		internal int lx()
+		{
+			return third;
+		}
+
+		internal int ly()
+		{
+			return first;
+		}
+
+		internal int lz()
+		{
+			return second;
+		}
 	}
 }

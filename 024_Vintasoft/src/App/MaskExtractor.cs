@@ -21,7 +21,7 @@ namespace App
                 throw new ArgumentException();
 
             PixelManipulator pixelManipulator = image.OpenPixelManipulator();
-            pixelManipulator.LockPixelsForSerialAccess(new Rectangle(0, 0, width, height), BitmapLockMode.ReadOnly, image.PixelFormat);
+            pixelManipulator.LockPixelsForSerialAccess(new Rectangle(0, 0, width, height), BitmapLockMode.Read, image.PixelFormat);
             // The same buffer receives each row as ReadRowAndMoveToNext is called, so it has to be
             // read before the next call.
             byte[] rowData = pixelManipulator.SerialBuffer;

@@ -8,11 +8,11 @@ namespace App
         /// <summary>
         /// The first member.
         /// </summary>
-        First = 0,
+        Ellipse = 0,
 
         /// <summary>
         /// The second member.
         /// </summary>
-        Second = 1
+        Polygon = 1
     }
 }

@@ -41,7 +41,7 @@ namespace App
 			return path;
 		}
 		
-		internal override void FillPolygons(Graphics graphics, Brush brush)
+		internal override void Draw(Graphics graphics, Brush brush)
 		{
 			for (int index = 0; index < polygons.Count; index++)
 			{
@@ -53,7 +53,7 @@ namespace App
 		/// Point is a struct, so it is changed in place through the array element. Copying the
 		/// Point into a local first would lose the offset.
 		/// </summary>
-		internal override void Offset3(int dx, int dy)
+		internal override void Offset2(int dx, int dy)
 		{
 			for (int polygonIndex = 0; polygonIndex < polygons.Count; polygonIndex++)
 			{

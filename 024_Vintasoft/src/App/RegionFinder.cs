@@ -287,7 +287,7 @@ namespace App
 
                 Vintasoft.Imaging.PixelManipulator manipulator = bitmap.OpenPixelManipulator();
                 manipulator.LockPixels(new Rectangle(0, 0, shapeWidth, shapeHeight),
-                    Vintasoft.Imaging.BitmapLockMode.ReadOnly);
+                    Vintasoft.Imaging.BitmapLockMode.Read);
                 int stride = manipulator.Stride;
                 byte[] pixelRow = new byte[stride];
                 // number of detected white colors
@@ -343,7 +343,7 @@ namespace App
 
                 Vintasoft.Imaging.PixelManipulator manipulator = bitmap.OpenPixelManipulator();
                 manipulator.LockPixels(new Rectangle(0, 0, shapeWidth, shapeHeight),
-                    Vintasoft.Imaging.BitmapLockMode.ReadOnly);
+                    Vintasoft.Imaging.BitmapLockMode.Read);
                 int stride = manipulator.Stride;
                 byte[] pixelRow = new byte[stride];
                 // number of detected white colors

@@ -65,7 +65,7 @@ namespace App
 
             int imageWidth = rectangle.Width;
             int imageHeight = rectangle.Height;
-            PixelFormat pixelFormat = PixelFormat.Format24bppRgb;
+            System.Drawing.Imaging.PixelFormat pixelFormat = System.Drawing.Imaging.PixelFormat.Format24bppRgb;
             using (Bitmap imageBmp = new Bitmap(imageWidth, imageHeight, pixelFormat))
             {
                 using (Graphics g = Graphics.FromImage(imageBmp))
@@ -107,7 +107,7 @@ namespace App
             if (width == -1 || height == -1)
                 throw new InvalidOperationException();
 
-            RectangleF shapeBounds = shape.Filter().GetBounds();
+            RectangleF shapeBounds = shape.ToGraphicsPath().GetBounds();
             Rectangle shapeRect = GeometryMath.ToEnclosingRectangle(shapeBounds);
             Rectangle imageRect = new Rectangle(0, 0, width, height);
             // The shape is clipped to the image. An empty intersection gives a zero-sized bitmap.
@@ -135,7 +135,7 @@ namespace App
                     pixels = new byte[width * height];
 
                 PixelManipulator manipulator = bitmap.OpenPixelManipulator();
-                manipulator.LockPixels(new Rectangle(0, 0, iWidth, iHeight), Vintasoft.Imaging.BitmapLockMode.ReadOnly);
+                manipulator.LockPixels(new Rectangle(0, 0, iWidth, iHeight), Vintasoft.Imaging.BitmapLockMode.Read);
                 int rowSize = Math.Abs(manipulator.Stride);
                 byte[] rowBytes = new byte[rowSize];
                 // The start is the top-left of the clipped area in the unpadded one-byte-per-pixel

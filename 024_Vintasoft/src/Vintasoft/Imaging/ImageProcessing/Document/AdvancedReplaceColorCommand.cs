@@ -3,13 +3,15 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using App;
+using Vintasoft.Twain;
 
 namespace Vintasoft.Imaging.ImageProcessing.Document
 {
+	using Color = System.Drawing.Color;
 	/// <summary>
 	/// Replaces the image colors, which are located in the specified color spheres, with new colors.
 	/// </summary>
-	[System.ComponentModel.LicenseProvider(typeof(Vintasoft.Imaging.VintasoftLicenseProvider))]
+	[System.ComponentModel.LicenseProvider(typeof(VintasoftLicenseProvider))]
 	public class AdvancedReplaceColorCommand : ProcessingCommandBase
 	{
 		
@@ -430,7 +432,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
 			PixelManipulator pixelManipulatorForMask = maskImage.OpenPixelManipulator();
 			// The mask is locked with the image's rectangle, so it must be at least as large as
 			// the image.
-			pixelManipulatorForMask.LockPixels(rect, BitmapLockMode.ReadOnly);
+			pixelManipulatorForMask.LockPixels(rect, BitmapLockMode.Read);
 
 			// row data buffer
 			byte[] rowDataForMask = new byte[pixelManipulatorForMask.StrideLength];

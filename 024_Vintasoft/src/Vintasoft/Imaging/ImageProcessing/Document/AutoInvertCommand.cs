@@ -2,13 +2,14 @@ using System;
 using System.Collections.ObjectModel;
 using System.ComponentModel;
 using App;
+using Vintasoft.Twain;
 
 namespace Vintasoft.Imaging.ImageProcessing.Document
 {
 	/// <summary>
 	/// Inverts the image if the image is an inverted document image.
 	/// </summary>
-	[System.ComponentModel.LicenseProvider(typeof(Vintasoft.Imaging.VintasoftLicenseProvider))]
+	[System.ComponentModel.LicenseProvider(typeof(VintasoftLicenseProvider))]
 	public class AutoInvertCommand : ProcessingCommandBase
 	{
 

@@ -12,9 +12,10 @@ using Vintasoft.Imaging.ImageProcessing;
 using Vintasoft.Imaging.ImageProcessing.Info;
 using Vintasoft.Imaging.ImageProcessing.Filters;
 using Vintasoft.Imaging.ImageProcessing.Transforms;
-using Vintasoft.Imaging.Utils.SmartObjects;
+// using Vintasoft.Imaging.Utils.SmartObjects; (no type of it is used; 027 has no such namespace)
 
 using App;
+using Vintasoft.Twain;
 
 namespace Vintasoft.Imaging.ImageProcessing.Document
 {

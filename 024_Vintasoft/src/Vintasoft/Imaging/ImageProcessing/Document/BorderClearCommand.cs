@@ -13,9 +13,11 @@ using Vintasoft.Imaging.ImageProcessing;
 using Vintasoft.Imaging.ImageProcessing.Info;
 
 using DrawingRectangle = System.Drawing.Rectangle;
+using Vintasoft.Twain;
 
 namespace Vintasoft.Imaging.ImageProcessing.Document
 {
+    using Color = System.Drawing.Color;
     /// <summary>
     /// Clears borders of the image.
     /// </summary>
@@ -232,8 +234,8 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
                         command.IsNested = true;
                         // The image is binarized with one global mean threshold on weighted
                         // luminance. The mask is built from that copy, not from the source pixels.
-                        command.BinarizationMode = BinarizationMode.GlobalMean;
-                        command.LuminanceComputationMode = LuminanceComputationMode.Weighted;
+                        command.BinarizationMode = BinarizationMode.Global;
+                        command.LuminanceComputationMode = LuminanceComputationMode.Standard;
                         command.Progress += new EventHandler<ImageProcessingProgressEventArgs>(bwCommand_Progress);
                         command.Canceled += new EventHandler<ImageProcessingCanceledEventArgs>(bwCommand_Canceled);
                         // The black-white copy is disposed when this block ends, so the mask must

@@ -9,9 +9,11 @@ using System.Linq;
 using Vintasoft.Imaging;
 using Vintasoft.Imaging.ImageColors;
 using Vintasoft.Imaging.ImageProcessing;
+using Vintasoft.Twain;
 
 namespace Vintasoft.Imaging.ImageProcessing.Document
 {
+	using Color = System.Drawing.Color;
     /// <summary>
     /// Clears colored noise from the image.
     /// </summary>

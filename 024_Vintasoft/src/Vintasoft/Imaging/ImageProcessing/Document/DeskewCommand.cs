@@ -10,8 +10,10 @@ using Vintasoft.Imaging;
 using Vintasoft.Imaging.ImageProcessing;
 using Vintasoft.Imaging.ImageProcessing.Info;
 using Vintasoft.Imaging.ImageProcessing.Transforms;
+using Vintasoft.Twain;
 namespace Vintasoft.Imaging.ImageProcessing.Document
 {
+	using Color = System.Drawing.Color;
 	/// <summary>
 	/// Deskews image.
 	/// </summary>
@@ -142,7 +144,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
             {
                 // Setting a color always switches the type to UserDefined, so the color takes
                 // effect during rotation.
-                BorderColorType = BorderColorType.UserDefined;
+                BorderColorType = BorderColorType.Custom;
                 borderColor = value;
             }
         }
@@ -303,7 +305,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
 
                 // The explicit color is passed only for UserDefined. Other types let the rotate
                 // command choose the border.
-                if (BorderColorType == BorderColorType.UserDefined)
+                if (BorderColorType == BorderColorType.Custom)
                     rotateCommand.BorderColor = borderColor;
 
                 rotateCommand.Progress += rotateCommand_Progress;

@@ -6,9 +6,11 @@ using System.Drawing;
 using App;
 
 using Vintasoft.Imaging.ImageProcessing.Info;
+using Vintasoft.Twain;
 
 namespace Vintasoft.Imaging.ImageProcessing.Document
 {
+    using Color = System.Drawing.Color;
     /// <summary>
     /// The command for removal of a binary noise.
     /// </summary>

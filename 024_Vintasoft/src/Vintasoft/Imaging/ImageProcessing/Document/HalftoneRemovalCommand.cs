@@ -5,9 +5,11 @@ using System.ComponentModel;
 using System.Drawing;
 
 using App;
+using Vintasoft.Twain;
 
 namespace Vintasoft.Imaging.ImageProcessing.Document
 {
+    using Color = System.Drawing.Color;
     /// <summary>
     /// Removes halftones from image.
     /// </summary>

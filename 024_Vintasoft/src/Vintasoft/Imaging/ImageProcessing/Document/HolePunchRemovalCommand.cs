@@ -11,9 +11,11 @@ using Vintasoft.Imaging.ImageColors;
 using Vintasoft.Imaging.ImageProcessing;
 using Vintasoft.Imaging.ImageProcessing.Document;
 using Vintasoft.Imaging.ImageProcessing.Info;
+using Vintasoft.Twain;
 
 namespace Vintasoft.Imaging.ImageProcessing.Document
 {
+    using Color = System.Drawing.Color;
     /// <summary>
     /// Removing hole punches from the image.
     /// </summary>
@@ -57,7 +59,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
             supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Gray8);
             supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Indexed8);
             supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Gray16);
-            supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Rgb24);
+            supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Bgr24);
             supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Rgb48);
             supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Rgb32);
             supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Argb32);
@@ -563,7 +565,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
                             break;
                         // if bits per pixel is more than 8
                         case Imaging.PixelFormat.Gray16:
-                        case Imaging.PixelFormat.Rgb24:
+                        case Imaging.PixelFormat.Bgr24:
                         case Imaging.PixelFormat.Rgb32:
                         case Imaging.PixelFormat.Argb32:
                         case Imaging.PixelFormat.Rgb48:

@@ -6,9 +6,11 @@ using Vintasoft.Imaging.ImageProcessing.Info;
 using System.ComponentModel;
 using System.Drawing;
 using App;
+using Vintasoft.Twain;
 
 namespace Vintasoft.Imaging.ImageProcessing.Document
 {
+	using Color = System.Drawing.Color;
 	[System.ComponentModel.LicenseProvider(typeof(VintasoftLicenseProvider))]
 	public class LineFillingCommand : ProcessingCommandWithRegion
 	{

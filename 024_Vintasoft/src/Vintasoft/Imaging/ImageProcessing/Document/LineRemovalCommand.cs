@@ -8,9 +8,11 @@ using System.Drawing;
 using App;
 using Vintasoft.Imaging.ImageProcessing.Info;
 using Vintasoft.Imaging.TypeConverters;
+using Vintasoft.Twain;
 
 namespace Vintasoft.Imaging.ImageProcessing.Document
 {
+    using Color = System.Drawing.Color;
     /// <summary>
     /// Object that removes lines from images and works with regions of interest.
     /// </summary>
@@ -301,7 +303,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
         /// <summary>
         /// Gets or sets the lines direction.
         /// </summary>
-        [DefaultValue(ImageProcessingDirection.Both)]
+        [DefaultValue(ImageProcessingDirection.Horizontal | ImageProcessingDirection.Vertical)]
         [Description("Direction of lines.")]
         public ImageProcessingDirection Direction
         {

@@ -8,13 +8,15 @@ using App;
 using Vintasoft.Imaging.ImageProcessing.Document;
 using Vintasoft.Imaging.ImageProcessing.Info;
 using Vintasoft.Imaging.Utils;
+using Vintasoft.Twain;
 
 namespace Vintasoft.Imaging.ImageProcessing.Document
 {
+    using Color = System.Drawing.Color;
     /// <summary>
     /// Restores the text that covered by black halftone from an image.
     /// </summary>
-    [LicenseProvider(typeof(Vintasoft.Imaging.VintasoftLicenseProvider))]
+    [LicenseProvider(typeof(VintasoftLicenseProvider))]
     public class RestoreTextFromHalftoneCommand : ProcessingCommandWithRegion
     {
 

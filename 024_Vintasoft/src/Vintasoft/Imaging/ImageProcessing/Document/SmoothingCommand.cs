@@ -5,6 +5,7 @@ using System.ComponentModel;
 using System.Drawing;
 
 using App;
+using Vintasoft.Twain;
 
 namespace Vintasoft.Imaging.ImageProcessing.Document
 {
@@ -12,7 +13,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
 	/// <summary>
 	/// Applies smoothing of digitized contours on image.
 	/// </summary>
-	[LicenseProvider(typeof(Vintasoft.Imaging.VintasoftLicenseProvider))]
+	[LicenseProvider(typeof(VintasoftLicenseProvider))]
 	public class SmoothingCommand : ProcessingCommandWithRegion
 	{
 
@@ -179,7 +180,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
 			// index, not relative to the region.
 			pm.LockPixels(
 				new Rectangle(0, 0, w, h),
-				BitmapLockMode.ReadOnly | BitmapLockMode.WriteOnly);
+				BitmapLockMode.Read | BitmapLockMode.Write);
 
 			bool isChanged;
 			bool isCanceled;
@@ -239,7 +240,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
 				// The top and bottom rows are never changed, so progress counts only the height -
 				// 2 inner rows.
 				cancelProgress.Value = y - 1;
-				if (cancelProgress.CommitPixel() && !RaiseProgress(cancelProgress.Value, true))
+				if (cancelProgress.HasPixelChanged && cancelProgress.CommitPixel >= 0 && !RaiseProgress(cancelProgress.Value, true))
 					return false;
 
 				// move scan lines up by one
@@ -417,7 +418,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
 			for (int y = 1; y < height - 1; y++)
 			{
 				cancelProgress.Value = y - 1;
-				if (cancelProgress.CommitPixel() && !RaiseProgress(cancelProgress.Value, true))
+				if (cancelProgress.HasPixelChanged && cancelProgress.CommitPixel >= 0 && !RaiseProgress(cancelProgress.Value, true))
 					return false;
 
 				// On the first pass the rows are already in place; later passes shift the window

@@ -10,9 +10,11 @@ using Vintasoft.Imaging;
 using Vintasoft.Imaging.TypeConverters;
 using Vintasoft.Imaging.ImageProcessing;
 using Vintasoft.Imaging.ImageProcessing.Document;
+using Vintasoft.Twain;
 
 namespace Vintasoft.Imaging.ImageProcessing.Document
 {
+    using Color = System.Drawing.Color;
     /// <summary>
     /// Inverts areas with dark background and light small text inside.
     /// </summary>

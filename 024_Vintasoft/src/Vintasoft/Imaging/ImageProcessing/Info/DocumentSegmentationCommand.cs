@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using App;
+using Vintasoft.Twain;
 
 namespace Vintasoft.Imaging.ImageProcessing.Info
 {

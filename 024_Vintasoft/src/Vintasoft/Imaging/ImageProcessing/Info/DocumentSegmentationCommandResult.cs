@@ -9,7 +9,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
 	/// Represents the result of the document image segmentation.
 	/// </summary>
 	[Serializable]
-	[TypeConverter(typeof(Vintasoft.Imaging.TypeConverters.SimpleTypeConverter<DocumentSegmentationCommandResult>))]
+	[TypeConverter(typeof(Vintasoft.Imaging.SimpleTypeConverter<DocumentSegmentationCommandResult>))]
 	public class DocumentSegmentationCommandResult : ProcessingCommandResult
 	{
 

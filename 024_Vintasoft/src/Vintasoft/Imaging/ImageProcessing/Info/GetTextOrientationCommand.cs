@@ -10,6 +10,7 @@ using Vintasoft.Imaging.ImageProcessing;
 using Vintasoft.Imaging.ImageProcessing.Info;
 using Vintasoft.Imaging.TypeConverters;
 using Vintasoft.Imaging.Utils;
+using Vintasoft.Twain;
 
 namespace Vintasoft.Imaging.ImageProcessing.Info
 {

@@ -9,6 +9,7 @@ using Vintasoft.Imaging.ImageProcessing;
 using Vintasoft.Imaging.Utils;
 
 using App;
+using Vintasoft.Twain;
 
 namespace Vintasoft.Imaging.ImageProcessing.Info
 {

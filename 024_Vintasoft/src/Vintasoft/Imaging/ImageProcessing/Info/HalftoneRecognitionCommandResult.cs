@@ -10,7 +10,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
 	/// Represents the result of halftone recognition command.
 	/// </summary>
 	[Serializable]
-	[TypeConverter(typeof(Vintasoft.Imaging.TypeConverters.SimpleTypeConverter<HalftoneRecognitionCommandResult>))]
+	[TypeConverter(typeof(Vintasoft.Imaging.SimpleTypeConverter<HalftoneRecognitionCommandResult>))]
 	public class HalftoneRecognitionCommandResult : ProcessingCommandResult
 	{
 		#region Fields

@@ -6,6 +6,7 @@ using Vintasoft.Imaging.Utils;
 using Vintasoft.Imaging.ImageProcessing.Info;
 
 using App;
+using Vintasoft.Twain;
 
 namespace Vintasoft.Imaging.ImageProcessing.Info
 {

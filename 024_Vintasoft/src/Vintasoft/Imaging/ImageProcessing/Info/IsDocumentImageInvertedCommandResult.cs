@@ -7,7 +7,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
     /// Result of <see cref="Vintasoft.Imaging.ImageProcessing.IsDocumentImageInvertedCommand"/> command. 
     /// </summary>
     [Serializable]
-    [TypeConverter(typeof(Vintasoft.Imaging.TypeConverters.SimpleTypeConverter<IsDocumentImageInvertedCommandResult>))]
+    [TypeConverter(typeof(Vintasoft.Imaging.SimpleTypeConverter<IsDocumentImageInvertedCommandResult>))]
     public class IsDocumentImageInvertedCommandResult : ProcessingCommandResult
     {
         #region Fields

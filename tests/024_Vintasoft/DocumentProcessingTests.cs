@@ -1,0 +1,144 @@
+using System.Drawing;
+using Vintasoft.Imaging;
+using Vintasoft.Imaging.ImageProcessing.Document;
+using Vintasoft.Imaging.ImageProcessing.Info;
+using Xunit;
+
+namespace Tests
+{
+    public class DocumentProcessingTests
+    {
+        // A page: white paper with a few dark text-like bars; inverted: black paper, white bars.
+        static VintasoftImage MakePage(bool inverted)
+        {
+            VintasoftImage page = new VintasoftImage(200, 200, PixelFormat.Bgr24);
+            using (Graphics g = page.OpenGraphics())
+            {
+                g.Clear(inverted ? Color.Black : Color.White);
+                using (Brush b = new SolidBrush(inverted ? Color.White : Color.Black))
+                    for (int y = 20; y < 180; y += 20)
+                        g.FillRectangle(b, 20, y, 160, 6);
+            }
+            page.CloseGraphics();
+            return page;
+        }
+
+        [Fact]
+        public void InvertDetection_TellsAnInvertedPageFromANormalOne()
+        {
+            TestLicence.Use();
+            IsDocumentImageInvertedCommand normal = new IsDocumentImageInvertedCommand();
+            using (VintasoftImage page = MakePage(false))
+                normal.ExecuteInPlace(page);
+            IsDocumentImageInvertedCommand inverted = new IsDocumentImageInvertedCommand();
+            using (VintasoftImage page = MakePage(true))
+                inverted.ExecuteInPlace(page);
+
+            Assert.True(normal.IsDocumentImage);
+            Assert.False(normal.Result);
+            Assert.True(inverted.IsDocumentImage);
+            Assert.True(inverted.Result);
+        }
+
+        [Fact]
+        public void AutoInvert_TurnsAnInvertedPageBackToWhitePaper()
+        {
+            TestLicence.Use();
+            using (VintasoftImage page = MakePage(true))
+            {
+                new AutoInvertCommand().ExecuteInPlace(page);
+                using (Bitmap bmp = page.GetAsBitmap())
+                {
+                    Assert.Equal(255, bmp.GetPixel(5, 5).R);
+                    Assert.Equal(0, bmp.GetPixel(50, 22).R);
+                }
+            }
+        }
+
+        [Fact]
+        public void AutoInvert_LeavesANormalPageAlone()
+        {
+            TestLicence.Use();
+            using (VintasoftImage page = MakePage(false))
+            {
+                new AutoInvertCommand().ExecuteInPlace(page);
+                using (Bitmap bmp = page.GetAsBitmap())
+                    Assert.Equal(255, bmp.GetPixel(5, 5).R);
+            }
+        }
+
+        [Fact]
+        public void ColourReplacement_ReplacesColoursInsideTheSphereOnly()
+        {
+            TestLicence.Use();
+            using (VintasoftImage page = new VintasoftImage(40, 20, PixelFormat.Bgr24))
+            {
+                using (Graphics g = page.OpenGraphics())
+                {
+                    g.Clear(Color.White);
+                    g.FillRectangle(Brushes.Red, 0, 0, 20, 20);
+                }
+                page.CloseGraphics();
+
+                // red (255,0,0) within 100 becomes green (0,255,0)
+                new AdvancedReplaceColorCommand(new[] { new ColorReplaceSphere(255, 0, 0, 100, 0, 255, 0, 0) }).ExecuteInPlace(page);
+
+                using (Bitmap bmp = page.GetAsBitmap())
+                {
+                    Assert.Equal(Color.FromArgb(0, 255, 0).ToArgb(), bmp.GetPixel(10, 10).ToArgb());
+                    Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(30, 10).ToArgb());
+                }
+            }
+        }
+
+        [Fact]
+        public void Smoothing_RemovesASmallBumpFromAContour()
+        {
+            TestLicence.Use();
+            VintasoftImage colour = new VintasoftImage(60, 60, PixelFormat.Bgr24);
+            using (Graphics g = colour.OpenGraphics())
+            {
+                g.Clear(Color.White);
+                g.FillRectangle(Brushes.Black, 10, 20, 40, 30);
+                g.FillRectangle(Brushes.Black, 30, 19, 1, 1); // one-pixel bump on the top edge
+            }
+            colour.CloseGraphics();
+            using (VintasoftImage page = new Vintasoft.Imaging.ImageProcessing.ChangePixelFormatToBlackWhiteCommand().Execute(colour))
+            {
+                colour.Dispose();
+                using (Bitmap before = page.GetAsBitmap())
+                    Assert.Equal(0, before.GetPixel(30, 19).R);
+                new SmoothingCommand(2).ExecuteInPlace(page);
+                using (Bitmap bmp = page.GetAsBitmap())
+                {
+                    Assert.Equal(255, bmp.GetPixel(30, 19).R);
+                    Assert.Equal(0, bmp.GetPixel(30, 35).R);
+                }
+            }
+        }
+
+        [Fact]
+        public void ColourNoiseClear_PullsNoisyPixelsToThePureColours()
+        {
+            TestLicence.Use();
+            using (VintasoftImage page = new VintasoftImage(20, 10, PixelFormat.Bgr24))
+            {
+                using (Graphics g = page.OpenGraphics())
+                {
+                    g.Clear(Color.FromArgb(245, 250, 240));
+                    using (Brush b = new SolidBrush(Color.FromArgb(10, 5, 15)))
+                        g.FillRectangle(b, 10, 0, 10, 10);
+                }
+                page.CloseGraphics();
+
+                new ColorNoiseClearCommand().ExecuteInPlace(page);
+
+                using (Bitmap bmp = page.GetAsBitmap())
+                {
+                    Assert.Equal(Color.White.ToArgb(), bmp.GetPixel(5, 5).ToArgb());
+                    Assert.Equal(Color.Black.ToArgb(), bmp.GetPixel(15, 5).ToArgb());
+                }
+            }
+        }
+    }
+}
