@@ -225,5 +225,34 @@ namespace Tests
                 }
             }
         }
+
+        [Fact]
+        public void RotateCommand_TurnsBgr48Image()
+        {
+            using (VintasoftImage image = new VintasoftImage(4, 2, PixelFormat.Bgr48))
+            {
+                PixelManipulator pm = image.OpenPixelManipulator();
+                pm.LockPixels(new Rectangle(0, 0, 4, 2), BitmapLockMode.Write);
+                for (int y = 0; y < 2; y++)
+                    for (int x = 0; x < 4; x++)
+                        pm.SetPixelColor(x, y, x < 2 ? new Rgb48Color(0xFFFF, 0x1212, 0) : new Rgb48Color(0, 0, 0xFFFF));
+                pm.UnlockPixels();
+                image.ClosePixelManipulator(true);
+
+                new Vintasoft.Imaging.ImageProcessing.Transforms.RotateCommand(90).ExecuteInPlace(image);
+
+                Assert.Equal(2, image.Width);
+                Assert.Equal(4, image.Height);
+                pm = image.OpenPixelManipulator();
+                pm.LockPixels(new Rectangle(0, 0, 2, 4), BitmapLockMode.Read);
+                Rgb48Color top = (Rgb48Color)pm.GetPixelColor(1, 0);
+                pm.UnlockPixels();
+                image.ClosePixelManipulator(false);
+                // the left half turns to the top
+                Assert.Equal(0xFFFF, top.Red);
+                Assert.Equal(0x1212, top.Green);
+                Assert.Equal(0, top.Blue);
+            }
+        }
     }
 }

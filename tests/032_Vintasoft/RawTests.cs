@@ -59,10 +59,11 @@ namespace Tests
         /// NEF: IFD0 = 4x4 RGB thumbnail (blue), SubIFD = 8x8 12-bit RGGB raw strip with a red
         /// top-left 4x4 patch (grey elsewhere), Exif IFD with ISO and a Nikon maker note.
         /// </summary>
-        static MemoryStream MakeNef(string make)
+        static MemoryStream MakeNef(string make, ushort orientation = 1, bool huffman = false)
         {
             byte[] thumb = new byte[4 * 4 * 3];
             for (int i = 0; i < thumb.Length; i += 3) thumb[i + 2] = 255; // RGB: blue
+            thumb[0] = 255; thumb[2] = 0; // top-left pixel red
             ushort[] raw = MakeRaw();
             byte[] packed = new byte[96]; // 12 bits, big-endian
             for (int i = 0, j = 0; i < 64; i += 2, j += 3)
@@ -72,7 +73,15 @@ namespace Tests
                 packed[j + 2] = (byte)raw[i + 1];
             }
             var makerNote = new List<byte>(Encoding.ASCII.GetBytes("Nikon\0"));
-            makerNote.AddRange(new byte[] { 2, 16, 0, 0, (byte)'I', (byte)'I', 42, 0, 8, 0, 0, 0, 1, 0, 1, 0, 7, 0, 4, 0, 0, 0, 48, 50, 49, 48, 0, 0, 0, 0 });
+            if (huffman)
+            {
+                packed = NikonHuffman(raw);
+                // maker note tags 1 (version) and 0x96 (12-bit lossless, row predictors 2048)
+                makerNote.AddRange(new byte[] { 2, 16, 0, 0, (byte)'I', (byte)'I', 42, 0, 8, 0, 0, 0, 2, 0, 1, 0, 7, 0, 4, 0, 0, 0, 48, 50, 49, 48,
+                    0x96, 0, 7, 0, 12, 0, 0, 0, 38, 0, 0, 0, 0, 0, 0, 0, 0x46, 0x30, 0, 8, 0, 8, 0, 8, 0, 8, 0, 0 });
+            }
+            else
+                makerNote.AddRange(new byte[] { 2, 16, 0, 0, (byte)'I', (byte)'I', 42, 0, 8, 0, 0, 0, 1, 0, 1, 0, 7, 0, 4, 0, 0, 0, 48, 50, 49, 48, 0, 0, 0, 0 });
 
             var ifd0 = new Ifd { Position = 8 };
             var raw0 = new Ifd();
@@ -80,8 +89,9 @@ namespace Tests
             ifd0.Long(254, 1); ifd0.Short(256, 4); ifd0.Short(257, 4); ifd0.Short(258, 8, 8, 8); ifd0.Short(259, 1); ifd0.Short(262, 2);
             ifd0.Ascii(271, make); ifd0.Ascii(272, "NIKON D1X"); ifd0.Short(277, 3); ifd0.Short(278, 4); ifd0.Long(279, 48);
             ifd0.Long(273, 0); ifd0.Long(330, 0); ifd0.Long(34665, 0);
-            raw0.Long(254, 0); raw0.Short(256, 8); raw0.Short(257, 8); raw0.Short(258, 12); raw0.Short(259, 1); raw0.Short(262, 32803);
-            raw0.Long(273, 0); raw0.Short(278, 8); raw0.Long(279, 96); raw0.Rational(282, 300, 1); raw0.Rational(283, 300, 1);
+            if (orientation != 1) ifd0.Short(274, orientation);
+            raw0.Long(254, 0); raw0.Short(256, 8); raw0.Short(257, 8); raw0.Short(258, 12); raw0.Short(259, (ushort)(huffman ? 34713 : 1)); raw0.Short(262, 32803);
+            raw0.Long(273, 0); raw0.Short(278, 8); raw0.Long(279, (uint)packed.Length); raw0.Rational(282, 300, 1); raw0.Rational(283, 300, 1);
             raw0.Short(33421, 2, 2); raw0.Bytes(33422, 1, new byte[] { 0, 1, 1, 2 }); raw0.Short(37399, 2);
             exif.Short(34855, 100); exif.Bytes(37500, 7, makerNote.ToArray());
 
@@ -98,6 +108,35 @@ namespace Tests
             ms.Position = thumbAt; w.Write(thumb); w.Write(packed);
             ms.Position = 0;
             return ms;
+        }
+
+        /// <summary>
+        /// Nikon Huffman coding (12-bit lossless table) of the 8x8 raw: each sample is the difference to
+        /// the previous one of its colour in the row (the first two to those two rows above, 2048 at the top).
+        /// </summary>
+        static byte[] NikonHuffman(ushort[] raw)
+        {
+            byte[] counts = { 0, 1, 4, 2, 3, 1, 2 };
+            byte[] symbols = { 5, 4, 6, 3, 7, 2, 8, 1, 9, 0, 10, 11, 12 };
+            var codes = new Dictionary<int, Tuple<int, int>>();
+            for (int length = 1, code = 0, k = 0; length <= counts.Length; length++, code <<= 1)
+                for (int n = 0; n < counts[length - 1]; n++)
+                    codes[symbols[k++]] = Tuple.Create(code++, length);
+            var bits = new List<int>();
+            Action<int, int> put = (v, n) => { for (int i = n - 1; i >= 0; i--) bits.Add((v >> i) & 1); };
+            for (int y = 0; y < 8; y++)
+                for (int x = 0; x < 8; x++)
+                {
+                    int p = x >= 2 ? raw[y * 8 + x - 2] : y >= 2 ? raw[(y - 2) * 8 + x] : 2048;
+                    int d = raw[y * 8 + x] - p, s = 0;
+                    while ((Math.Abs(d) >> s) != 0) s++;
+                    put(codes[s].Item1, codes[s].Item2);
+                    if (s > 0) put(d < 0 ? d + (1 << s) - 1 : d, s);
+                }
+            while (bits.Count % 64 != 0) bits.Add(0);
+            byte[] o = new byte[bits.Count / 8];
+            for (int i = 0; i < bits.Count; i++) o[i / 8] |= (byte)(bits[i] << (7 - i % 8));
+            return o;
         }
 
         /// <summary>
@@ -236,6 +275,55 @@ namespace Tests
             {
                 Assert.Equal(8, image.Width);
                 Assert.Equal(8, image.Height);
+                int[] patch = Bgr48Pixel(image, 1, 1);
+                Assert.True(patch[0] > 60000 && patch[1] < 1000 && patch[2] < 1000, string.Join(",", patch));
+                int[] grey = Bgr48Pixel(image, 6, 6);
+                Assert.True(grey[0] == grey[1] && grey[1] == grey[2] && grey[0] > 30000, string.Join(",", grey));
+            }
+        }
+
+        [Theory]
+        [InlineData(BayerGridInterpolationMethod.Vng)]
+        [InlineData(BayerGridInterpolationMethod.Ahd)]
+        public void AdaptiveInterpolationDiffersFromBilinearOnlyAtEdges(BayerGridInterpolationMethod method)
+        {
+            TestLicence.Use();
+            using (MemoryStream file = MakeNef("NIKON CORPORATION"))
+            using (RawDecoder decoder = new RawDecoder(file))
+            using (VintasoftImage bilinear = decoder.GetImage(0, new RawDecodingSettings(BayerGridInterpolationMethod.Bilinear, WhiteBalanceMethod.None), RenderingSettings.Empty, null))
+            using (VintasoftImage adaptive = decoder.GetImage(0, new RawDecodingSettings(method, WhiteBalanceMethod.None), RenderingSettings.Empty, null))
+            {
+                Assert.Equal(Bgr48Pixel(bilinear, 6, 6), Bgr48Pixel(adaptive, 6, 6));
+                bool edgeDiffers = false;
+                for (int y = 0; y < 8; y++)
+                    for (int x = 3; x < 5; x++)
+                        edgeDiffers |= string.Join(",", Bgr48Pixel(bilinear, x, y)) != string.Join(",", Bgr48Pixel(adaptive, x, y));
+                Assert.True(edgeDiffers);
+            }
+        }
+
+        [Fact]
+        public void OrientationTagTurnsTheImage()
+        {
+            TestLicence.Use();
+            using (MemoryStream file = MakeNef("NIKON CORPORATION", 6))
+            using (RawDecoder decoder = new RawDecoder(file))
+            using (VintasoftImage thumbnail = decoder.Page.GetThumbnailImage())
+            {
+                // turned 90 degrees clockwise: the red top-left pixel is now top-right
+                Assert.Equal(System.Drawing.Color.FromArgb(255, 255, 0, 0).ToArgb(), ArgbAt(thumbnail, 3, 0));
+                Assert.Equal(System.Drawing.Color.FromArgb(255, 0, 0, 255).ToArgb(), ArgbAt(thumbnail, 0, 0));
+            }
+        }
+
+        [Fact]
+        public void NefHuffmanCompressedRawIsDecoded()
+        {
+            TestLicence.Use();
+            using (MemoryStream file = MakeNef("NIKON CORPORATION", 1, true))
+            using (RawDecoder decoder = new RawDecoder(file))
+            using (VintasoftImage image = decoder.GetImage(0, new RawDecodingSettings(BayerGridInterpolationMethod.Bilinear, WhiteBalanceMethod.None), RenderingSettings.Empty, null))
+            {
                 int[] patch = Bgr48Pixel(image, 1, 1);
                 Assert.True(patch[0] > 60000 && patch[1] < 1000 && patch[2] < 1000, string.Join(",", patch));
                 int[] grey = Bgr48Pixel(image, 6, 6);

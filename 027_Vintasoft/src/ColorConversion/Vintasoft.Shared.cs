@@ -338,7 +338,7 @@ namespace ColorConversion {
         }
     }
 
-    internal class RepaintTask: ViewerTask {
+    internal partial class RepaintTask: ViewerTask {
         Rectangle region = Rectangle.Empty;
         internal RepaintTask()
             : base(ColorComponent.Repaint) {

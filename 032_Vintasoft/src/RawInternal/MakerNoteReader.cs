@@ -13,8 +13,14 @@ namespace RawInternal
     {
         TiffTagCollection tags = new TiffTagCollection();
 
+        /// <summary>
+        /// Byte order of the maker note's own TIFF structure.
+        /// </summary>
+        internal TiffFileFormat Format;
+
         internal MakerNoteReader(byte[] data, TiffFileFormat format)
         {
+            Format = format;
             int start = 0;
             if (data != null && data.Length > 10 && Encoding.ASCII.GetString(data, 0, 5) == "Nikon")
                 start = 10;
@@ -23,6 +29,7 @@ namespace RawInternal
             using (MemoryStream stream = new MemoryStream(data, start, data.Length - start))
             using (TiffFile file = new TiffFile(stream))
             {
+                Format = file.Format;
                 if (file.Pages.Count > 0)
                     foreach (TiffTag tag in file.Pages[0].IFD.Tags)
                         tags.Add(tag.Id, tag.Data);

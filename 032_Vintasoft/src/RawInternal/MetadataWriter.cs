@@ -9,8 +9,7 @@ namespace RawInternal
 {
     /// <summary>
     /// Keeps the orientation of a page (TIFF Orientation tag or maker note record).
-    /// The image itself is not turned: 027's processing commands (rotation) are out of its build,
-    /// so sizes stay as stored.
+    /// The image is turned with 027's FlipCommand; page sizes are swapped for quarter turns.
     /// </summary>
     internal class MetadataWriter
     {
@@ -36,6 +35,12 @@ namespace RawInternal
 
         internal void GetSize(ref int width, ref int height, ref Resolution resolution)
         {
+            if (((int)RotateFlip / 4) % 2 == 0)
+                return;
+            int temp = width;
+            width = height;
+            height = temp;
+            resolution = new Resolution(resolution.Vertical, resolution.Horizontal);
         }
 
         internal void AdjustSize(ref int width, ref int height, ref Resolution resolution)
@@ -45,6 +50,8 @@ namespace RawInternal
 
         internal void Apply(VintasoftImage image)
         {
+            if (RotateFlip != ImageRotateFlipType.RotateNoneFlipNone)
+                new FlipCommand(RotateFlip).ExecuteInPlace(image);
         }
 
         internal void ApplyMetadata(VintasoftImage image)

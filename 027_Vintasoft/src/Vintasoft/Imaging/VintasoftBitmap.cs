@@ -2,6 +2,7 @@ using System;
 using System.Runtime.InteropServices;
 
 using ColorConversion;
+using Vintasoft.Imaging.ImageColors;
 
 namespace Vintasoft.Imaging
 {
@@ -320,7 +321,7 @@ namespace Vintasoft.Imaging
                 throw new ArgumentOutOfRangeException();
             // a lock in another format with the same pixel size (Bgr32 as Bgra32, Gray8 as Indexed8) reads the same bytes
             if (pixelFormat != _pixelFormat && GetBitsPerPixel(pixelFormat) != BitsPerPixel)
-                throw new NotSupportedException(pixelFormat.ToString());
+                return LockConvertedBits(x, y, width, height, lockMode, pixelFormat);
             IntPtr scan0 = LockPixels();
             int bitsPerPixel = BitsPerPixel;
             long rowOffset = (long)x * bitsPerPixel / 8;
@@ -334,7 +335,95 @@ namespace Vintasoft.Imaging
         /// </summary>
         internal void UnlockBits(BitmapLockData lockData)
         {
+            ConvertedLockData converted = lockData as ConvertedLockData;
+            if (converted != null)
+            {
+                // a writable lock gives its pixels back in the format of the bitmap
+                if ((converted.GetLockMode() & BitmapLockMode.Write) != 0)
+                    ConvertRows(converted.Buffer, converted.GetStride(), converted.LockPixelFormat,
+                        converted.BitmapPointer, _stride, _pixelFormat, converted.Width, converted.GetHeight());
+                Marshal.FreeHGlobal(converted.Buffer);
+            }
             ReleasePixels();
+        }
+
+        /// <summary>
+        /// Locks a rectangle of the bitmap in a format of another pixel size: the pixels are converted
+        /// into a temporary buffer (8 or 16 bits per channel, alpha added or dropped, gray or color).
+        /// </summary>
+        BitmapLockData LockConvertedBits(int x, int y, int width, int height, BitmapLockMode lockMode, PixelFormat pixelFormat)
+        {
+            if (GetChannelCount(pixelFormat) == 0 || GetChannelCount(_pixelFormat) == 0)
+                throw new NotSupportedException(pixelFormat.ToString());
+            IntPtr scan0 = LockPixels();
+            IntPtr pointer = new IntPtr(scan0.ToInt64() + (long)y * _stride + (long)x * BitsPerPixel / 8);
+            int stride = GetStride(pixelFormat, width);
+            IntPtr buffer = Marshal.AllocHGlobal(new IntPtr((long)stride * height));
+            ConvertRows(pointer, _stride, _pixelFormat, buffer, stride, pixelFormat, width, height);
+            return new ConvertedLockData(this, x, y, width, stride, GetRowWidthInBytes(pixelFormat, width), buffer, height, lockMode, pixelFormat, pointer);
+        }
+
+        /// <summary>
+        /// Returns the number of channels of a format of 8 or 16 bits per channel; 0 for other formats.
+        /// </summary>
+        static int GetChannelCount(PixelFormat pixelFormat)
+        {
+            switch (pixelFormat)
+            {
+                case PixelFormat.Gray8:
+                case PixelFormat.Gray16:
+                    return 1;
+                case PixelFormat.Bgr24:
+                case PixelFormat.Bgr48:
+                    return 3;
+                case PixelFormat.Bgr32:
+                case PixelFormat.Bgra32:
+                case PixelFormat.Bgra64:
+                    return 4;
+                default:
+                    return 0;
+            }
+        }
+
+        /// <summary>
+        /// Converts rows of pixels from one format of 8 or 16 bits per channel to another.
+        /// </summary>
+        static unsafe void ConvertRows(IntPtr source, int sourceStride, PixelFormat sourceFormat,
+            IntPtr dest, int destStride, PixelFormat destFormat, int width, int height)
+        {
+            int sourceChannels = GetChannelCount(sourceFormat);
+            int destChannels = GetChannelCount(destFormat);
+            bool source16 = GetBitsPerPixel(sourceFormat) / sourceChannels == 16;
+            bool dest16 = GetBitsPerPixel(destFormat) / destChannels == 16;
+            int[] values = new int[4];
+            for (int row = 0; row < height; row++)
+            {
+                byte* sourceRow = (byte*)source.ToPointer() + (long)row * sourceStride;
+                byte* destRow = (byte*)dest.ToPointer() + (long)row * destStride;
+                for (int i = 0; i < width; i++)
+                {
+                    // values in B, G, R, A order, 16 bits each
+                    for (int c = 0; c < sourceChannels; c++)
+                    {
+                        int index = i * sourceChannels + c;
+                        values[c] = source16 ? ((ushort*)sourceRow)[index] : ColorBase.LinearConvert8BitTo16Bit(sourceRow[index]);
+                    }
+                    if (sourceChannels == 1)
+                        values[1] = values[2] = values[0];
+                    if (sourceChannels != 4)
+                        values[3] = 0xFFFF;
+                    if (destChannels == 1)
+                        values[0] = (int)((19595L * values[2] + 38470L * values[1] + 7471L * values[0]) >> 16);
+                    for (int c = 0; c < destChannels; c++)
+                    {
+                        int index = i * destChannels + c;
+                        if (dest16)
+                            ((ushort*)destRow)[index] = (ushort)values[c];
+                        else
+                            destRow[index] = ColorBase.LinearConvert16BitTo8Bit(values[c]);
+                    }
+                }
+            }
         }
 
         /// <summary>
@@ -370,6 +459,32 @@ namespace Vintasoft.Imaging
         }
 
         #endregion
+
+
+
+        /// <summary>
+        /// The data of a lock in another pixel size: the temporary buffer and the locked pixels of the bitmap.
+        /// </summary>
+        class ConvertedLockData : BitmapLockData
+        {
+            internal ConvertedLockData(VintasoftBitmap image, int x, int y, int width, int stride, int rowWidthInBytes,
+                IntPtr buffer, int height, BitmapLockMode lockMode, PixelFormat lockPixelFormat, IntPtr bitmapPointer)
+                : base(image, x, y, width, stride, rowWidthInBytes, stride, buffer, height, lockMode)
+            {
+                Width = width;
+                Buffer = buffer;
+                LockPixelFormat = lockPixelFormat;
+                BitmapPointer = bitmapPointer;
+            }
+
+            internal int Width { get; private set; }
+
+            internal IntPtr Buffer { get; private set; }
+
+            internal PixelFormat LockPixelFormat { get; private set; }
+
+            internal IntPtr BitmapPointer { get; private set; }
+        }
 
     }
 }

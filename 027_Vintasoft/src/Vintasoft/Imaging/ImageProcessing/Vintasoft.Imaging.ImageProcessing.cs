@@ -89,6 +89,7 @@ namespace Vintasoft.Imaging.ImageProcessing
         Standard = 0,
         Sum = 1,
         Ntsc1953 = 2,
+        IsoRGB,
     }
     
     public enum NoiseType : int

@@ -771,7 +771,7 @@ namespace Vintasoft.Imaging.UI
                     }
                     else
                     {
-                        Images[FocusedIndex].SetImage(Clipboard.GetImage());
+                        Images[FocusedIndex].SetImage(new VintasoftImage(Clipboard.GetImage()));
                     }
                 }
                 else

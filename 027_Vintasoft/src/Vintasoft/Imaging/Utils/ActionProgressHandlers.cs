@@ -5,7 +5,7 @@ namespace Vintasoft.Imaging.Utils
     /// <summary>
     /// Creates action progress handlers.
     /// </summary>
-    public static class ActionProgressHandlers
+    public static partial class ActionProgressHandlers
     {
 
         /// <summary>
