@@ -140,5 +140,87 @@ namespace Tests
                 }
             }
         }
+
+        // The widest run of dark pixels any one row holds: long for level text lines, short for slanted ones.
+        static int MaxDarkPixelsInARow(VintasoftImage image)
+        {
+            int max = 0;
+            using (Bitmap bmp = image.GetAsBitmap())
+                for (int y = 0; y < bmp.Height; y++)
+                {
+                    int n = 0;
+                    for (int x = 0; x < bmp.Width; x++)
+                        if (bmp.GetPixel(x, y).R < 128)
+                            n++;
+                    max = System.Math.Max(max, n);
+                }
+            return max;
+        }
+
+        [Fact]
+        public void Deskew_StraightensATextBlockTurnedByFiveDegrees()
+        {
+            TestLicence.Use();
+            using (VintasoftImage page = new VintasoftImage(300, 300, PixelFormat.Bgr24))
+            {
+                using (Graphics g = page.OpenGraphics())
+                {
+                    g.Clear(Color.White);
+                    g.TranslateTransform(150, 150);
+                    g.RotateTransform(5);
+                    for (int y = -100; y < 100; y += 20)
+                        g.FillRectangle(Brushes.Black, -100, y, 200, 4);
+                }
+                page.CloseGraphics();
+                Assert.True(MaxDarkPixelsInARow(page) < 120);
+
+                DeskewCommand deskew = new DeskewCommand(Vintasoft.Imaging.ImageProcessing.BorderColorType.White, 1, 1);
+                Assert.True(deskew.ExecuteInPlace(page));
+
+                Assert.True(MaxDarkPixelsInARow(page) > 180);
+            }
+        }
+
+        [Fact]
+        public void Despeckle_ClearsLoneSpecksAndKeepsTheText()
+        {
+            TestLicence.Use();
+            using (VintasoftImage page = MakePage(false))
+            {
+                using (Graphics g = page.OpenGraphics())
+                    for (int i = 0; i < 8; i++)
+                        g.FillRectangle(Brushes.Black, 10 + i * 23, 190, 1, 1);
+                page.CloseGraphics();
+
+                Assert.True(new DespeckleCommand().ExecuteInPlace(page));
+
+                using (Bitmap bmp = page.GetAsBitmap())
+                {
+                    Assert.Equal(255, bmp.GetPixel(10, 190).R);
+                    Assert.Equal(255, bmp.GetPixel(56, 190).R);
+                    Assert.Equal(0, bmp.GetPixel(100, 22).R);
+                }
+            }
+        }
+
+        [Fact]
+        public void BorderClear_WhitensTheScannerBorderAndKeepsTheText()
+        {
+            TestLicence.Use();
+            using (VintasoftImage page = MakePage(false))
+            {
+                using (Graphics g = page.OpenGraphics())
+                    g.FillRectangle(Brushes.Black, 0, 0, 200, 8); // dark band along the top edge
+                page.CloseGraphics();
+
+                Assert.True(new BorderClearCommand().ExecuteInPlace(page));
+
+                using (Bitmap bmp = page.GetAsBitmap())
+                {
+                    Assert.Equal(255, bmp.GetPixel(100, 3).R);
+                    Assert.Equal(0, bmp.GetPixel(100, 22).R);
+                }
+            }
+        }
     }
 }

@@ -2351,6 +2351,22 @@ namespace App
         }
 
         /// <summary>
+        /// Sets the top boundary of the text sizes: the peak of the histogram of component sizes.
+        /// </summary>
+        private void InvertBorderPixels()
+        {
+            textTop = FindHistogramPeak(stats.Length - 1);
+        }
+
+        /// <summary>
+        /// Sets the bottom boundary of the text sizes: the size that halves the counts from the top boundary on.
+        /// </summary>
+        private void RemoveIsolatedPixels()
+        {
+            textBottom = FindBalanceIndex(stats, textTop, stats.Length);
+        }
+
+        /// <summary>
         /// Finds the peak of the histogram of component sizes.
         /// </summary>
         /// <param name="index">Index, where the search starts.</param>

@@ -152,7 +152,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
         {
             // Automatic binarization is the default; any replacement must pass the Binarization
             // setter's output-format check.
-            _binarization = new ChangePixelFormatToBlackWhiteCommand(BinarizationMode.Automatic);
+            _binarization = new ChangePixelFormatToBlackWhiteCommand(BinarizationMode.Global);
 
             // initialize license
             LicenseManager.Validate(this.GetType());

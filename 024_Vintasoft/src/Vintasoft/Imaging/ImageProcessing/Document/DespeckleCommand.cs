@@ -473,7 +473,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
                         ChangePixelFormatToBlackWhiteCommand cmd =
                             new ChangePixelFormatToBlackWhiteCommand();
                         cmd.IsNested = true;
-                        cmd.BinarizationMode = BinarizationMode.Automatic;
+                        cmd.BinarizationMode = BinarizationMode.Global;
                         cmd.LuminanceComputationMode = LuminanceComputationMode.IsoRGB;
                         // The handlers forward the conversion's progress and cancel state into
                         // this command's own progress and cancel state.
