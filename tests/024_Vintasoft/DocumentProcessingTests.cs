@@ -1,5 +1,6 @@
 using System.Drawing;
 using Vintasoft.Imaging;
+using Vintasoft.Imaging.ImageProcessing;
 using Vintasoft.Imaging.ImageProcessing.Document;
 using Vintasoft.Imaging.ImageProcessing.Info;
 using Xunit;
@@ -220,6 +221,36 @@ namespace Tests
                     Assert.Equal(255, bmp.GetPixel(100, 3).R);
                     Assert.Equal(0, bmp.GetPixel(100, 22).R);
                 }
+            }
+        }
+
+        [Fact]
+        public void TextOrientation_TellsAnUprightPageFromATurnedOne()
+        {
+            TestLicence.Use();
+            Assert.Equal(ImageOrthogonalOrientation.Rotated0, GetTextOrientation(false));
+            Assert.Equal(ImageOrthogonalOrientation.Rotated90, GetTextOrientation(true));
+        }
+
+        // A page of several lines of large text, upright or turned by 90 degrees.
+        static ImageOrthogonalOrientation GetTextOrientation(bool turned)
+        {
+            using (Bitmap bmp = new Bitmap(600, 400))
+            {
+                using (Graphics g = Graphics.FromImage(bmp))
+                using (Font font = new Font(FontFamily.GenericSansSerif, 28))
+                {
+                    g.Clear(Color.White);
+                    for (int y = 20; y < 360; y += 60)
+                        g.DrawString("Quick brown fox jumps daily", font, Brushes.Black, 10, y);
+                }
+                if (turned)
+                    bmp.RotateFlip(RotateFlipType.Rotate90FlipNone);
+                GetTextOrientationCommand command = new GetTextOrientationCommand();
+                command.Results = new ProcessingCommandResults();
+                using (VintasoftImage page = new VintasoftImage(bmp))
+                    command.ExecuteInPlace(page);
+                return ((GetTextOrientationCommandResult)command.Results[0]).Orientation;
             }
         }
     }
