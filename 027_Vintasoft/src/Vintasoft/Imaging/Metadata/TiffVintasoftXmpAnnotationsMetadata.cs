@@ -70,26 +70,11 @@ namespace Vintasoft.Imaging.Metadata
         {
             get
             {
-                TiffTag tag = _tiffTags.Find(_tagId);
-                if (tag == null)
-                    return null;
-                return tag.Data as byte[];
+                return TiffTagBytes.Get(_tiffTags, _tagId);
             }
             set
             {
-                // A null value removes the tag, a non-null value updates the tag or adds one.
-                TiffTag tag = _tiffTags.Find(_tagId);
-                if (tag != null)
-                {
-                    if (value != null)
-                        tag.Data = value;
-                    else
-                        _tiffTags.Remove(tag);
-                }
-                else if (value != null)
-                {
-                    _tiffTags.Add(new TiffTag(_tagId, value));
-                }
+                TiffTagBytes.Set(_tiffTags, _tagId, value);
                 OnChanged(new MetadataNodeChangedEventArgs(this));
             }
         }
