@@ -253,5 +253,194 @@ namespace Tests
                 return ((GetTextOrientationCommandResult)command.Results[0]).Orientation;
             }
         }
+
+        [Fact]
+        public void AutoTextOrientation_TurnsATurnedPageUpright()
+        {
+            TestLicence.Use();
+            using (Bitmap bmp = new Bitmap(600, 400))
+            {
+                using (Graphics g = Graphics.FromImage(bmp))
+                using (Font font = new Font(FontFamily.GenericSansSerif, 28))
+                {
+                    g.Clear(Color.White);
+                    for (int y = 20; y < 360; y += 60)
+                        g.DrawString("Quick brown fox jumps daily", font, Brushes.Black, 10, y);
+                }
+                bmp.RotateFlip(RotateFlipType.Rotate90FlipNone);
+                using (VintasoftImage page = new VintasoftImage(bmp))
+                {
+                    Assert.True(new AutoTextOrientationCommand().ExecuteInPlace(page));
+                    Assert.Equal(600, page.Width);
+                    Assert.Equal(400, page.Height);
+                }
+            }
+        }
+
+        [Fact]
+        public void AutoTextInvert_InvertsAWhiteOnBlackTextBlock()
+        {
+            TestLicence.Use();
+            using (VintasoftImage page = new VintasoftImage(400, 300, PixelFormat.Bgr24))
+            {
+                using (Graphics g = page.OpenGraphics())
+                using (Font font = new Font(FontFamily.GenericSansSerif, 14))
+                {
+                    g.Clear(Color.White);
+                    g.DrawString("Quick brown fox jumps", font, Brushes.Black, 20, 20);
+                    g.FillRectangle(Brushes.Black, 40, 120, 300, 80);
+                    g.DrawString("Quick brown fox jumps", font, Brushes.White, 60, 140);
+                }
+                page.CloseGraphics();
+
+                Assert.True(new AutoTextInvertCommand().ExecuteInPlace(page));
+
+                Rectangle block = new Rectangle(40, 120, 300, 80);
+                int dark = CountDarkPixels(page, block);
+                Assert.True(dark > 100 && dark < block.Width * block.Height / 10);
+            }
+        }
+
+        // A page with text bars and a punched hole (a dark disk) near its left margin.
+        static VintasoftImage MakePunchedPage()
+        {
+            VintasoftImage page = new VintasoftImage(300, 400, PixelFormat.Bgr24);
+            using (Graphics g = page.OpenGraphics())
+            {
+                g.Clear(Color.White);
+                g.FillEllipse(Brushes.Black, 10, 180, 36, 36);
+                for (int y = 40; y < 360; y += 20)
+                    g.FillRectangle(Brushes.Black, 100, y, 160, 6);
+            }
+            page.CloseGraphics();
+            return page;
+        }
+
+        [Fact]
+        public void HolePunchRemoval_RemovesADarkDiskNearTheLeftMarginAndKeepsTheText()
+        {
+            TestLicence.Use();
+            using (VintasoftImage page = MakePunchedPage())
+            {
+                Assert.True(new HolePunchRemovalCommand().ExecuteInPlace(page));
+
+                using (Bitmap bmp = page.GetAsBitmap())
+                {
+                    Assert.Equal(255, bmp.GetPixel(28, 198).R);
+                    Assert.Equal(0, bmp.GetPixel(150, 42).R);
+                }
+            }
+        }
+
+        [Fact]
+        public void HolePunchRemoval_LeavesAHoleOutsideTheChosenMargin()
+        {
+            TestLicence.Use();
+            using (VintasoftImage page = MakePunchedPage())
+            {
+                HolePunchRemovalCommand command = new HolePunchRemovalCommand();
+                command.HolePunchLocation = HolePunchLocation.Right;
+                Assert.False(command.ExecuteInPlace(page));
+                using (Bitmap bmp = page.GetAsBitmap())
+                    Assert.Equal(0, bmp.GetPixel(28, 198).R);
+            }
+        }
+
+        [Fact]
+        public void LineRemoval_RemovesALongHorizontalLineAndKeepsTextLikeBlobs()
+        {
+            TestLicence.Use();
+            using (VintasoftImage page = new VintasoftImage(300, 200, PixelFormat.Bgr24))
+            {
+                using (Graphics g = page.OpenGraphics())
+                {
+                    g.Clear(Color.White);
+                    g.FillRectangle(Brushes.Black, 20, 100, 260, 3);
+                    for (int x = 30; x < 270; x += 12)
+                        g.FillRectangle(Brushes.Black, x, 80, 7, 12);
+                }
+                page.CloseGraphics();
+
+                Assert.True(new LineRemovalCommand().ExecuteInPlace(page));
+
+                using (Bitmap bmp = page.GetAsBitmap())
+                {
+                    Assert.Equal(255, bmp.GetPixel(150, 101).R);
+                    Assert.Equal(0, bmp.GetPixel(33, 85).R);
+                }
+            }
+        }
+
+        static int CountDarkPixels(VintasoftImage image, Rectangle area)
+        {
+            int n = 0;
+            using (Bitmap bmp = image.GetAsBitmap())
+                for (int y = area.Top; y < area.Bottom; y++)
+                    for (int x = area.Left; x < area.Right; x++)
+                        if (bmp.GetPixel(x, y).R < 128)
+                            n++;
+            return n;
+        }
+
+        [Fact]
+        public void HalftoneRemoval_ThinsTheDotsOfAHalftoneAreaAndKeepsTheTextBar()
+        {
+            TestLicence.Use();
+            VintasoftImage colour = new VintasoftImage(400, 400, PixelFormat.Bgr24);
+            using (Graphics g = colour.OpenGraphics())
+            {
+                g.Clear(Color.White);
+                // a dot screen of one- and two-pixel dots, and a text bar above it
+                for (int y = 100; y < 300; y += 3)
+                    for (int x = 100; x < 300; x += 3)
+                        g.FillRectangle(Brushes.Black, x, y, 1 + (x + y) % 2, 1);
+                g.FillRectangle(Brushes.Black, 20, 20, 300, 6);
+            }
+            colour.CloseGraphics();
+            using (VintasoftImage page = new ChangePixelFormatToBlackWhiteCommand().Execute(colour))
+            {
+                colour.Dispose();
+                Rectangle halftone = new Rectangle(100, 100, 200, 200);
+                int before = CountDarkPixels(page, halftone);
+
+                Assert.True(new HalftoneRemovalCommand().ExecuteInPlace(page));
+
+                Assert.True(CountDarkPixels(page, halftone) < before * 3 / 4);
+                Assert.Equal(300 * 6, CountDarkPixels(page, new Rectangle(20, 20, 300, 6)));
+            }
+        }
+
+        [Fact]
+        public void DocumentSegmentation_FindsATextRegionAndAPictureRegion()
+        {
+            TestLicence.Use();
+            using (Bitmap bmp = new Bitmap(600, 600))
+            {
+                using (Graphics g = Graphics.FromImage(bmp))
+                using (Font font = new Font(FontFamily.GenericSansSerif, 14))
+                {
+                    g.Clear(Color.White);
+                    for (int y = 20; y < 260; y += 30)
+                        g.DrawString("Quick brown fox jumps over the lazy dog", font, Brushes.Black, 20, y);
+                    g.FillEllipse(Brushes.Black, 100, 320, 300, 240);
+                }
+                DocumentSegmentationCommand command = new DocumentSegmentationCommand();
+                using (VintasoftImage page = new VintasoftImage(bmp))
+                    command.ExecuteInPlace(page);
+
+                ImageRegion text = null, picture = null;
+                foreach (ImageRegion region in command.Regions)
+                {
+                    if (region.Type == ImageRegionType.Text)
+                        text = region;
+                    else if (region.Type == ImageRegionType.Picture)
+                        picture = region;
+                }
+                Assert.NotNull(text);
+                Assert.NotNull(picture);
+                Assert.True(text.Y < 60 && text.Y + text.Height < 300);
+                Assert.True(picture.Y > 300 && picture.X < 120 && picture.X + picture.Width > 380);
+            }
+        }
     }
 }

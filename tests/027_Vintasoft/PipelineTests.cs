@@ -73,6 +73,16 @@ namespace Tests
             public override void Dispose() { Disposed++; }
         }
 
+        sealed class Width : PropertyGetter<VintasoftImage, int>
+        {
+            public Width() : base("width") { }
+            public override bool TryGetPropertyValue(VintasoftImage target, out int value)
+            {
+                value = target.Width;
+                return true;
+            }
+        }
+
         static VintasoftImage MakeSplit(int w, int h, int leftArgb, int rightArgb)
         {
             VintasoftImage image = new VintasoftImage(w, h, PixelFormat.Bgr24);
@@ -187,6 +197,58 @@ namespace Tests
             }
             record.Seen.Sort();
             Assert.Equal(new string[] { "apple", "avocado" }, record.Seen.ToArray());
+        }
+
+        [Fact]
+        public void VerificationProfile_FailsImageThatActivatesTrigger()
+        {
+            Trigger<VintasoftImage> tooWide = ProcessingHelper.CreateTrigger<VintasoftImage>("too wide",
+                ProcessingHelper.CreateValueComparer<VintasoftImage, int>(new Width(), ComparisonOperator.Greater, 8), true, TriggerSeverity.Important);
+            VerificationProfile<VintasoftImage> profile = new VerificationProfile<VintasoftImage>("size", tooWide);
+            List<string> fired = new List<string>();
+            using (VintasoftImage small = MakeSplit(8, 2, 0x000000, 0xFFFFFF), wide = MakeSplit(16, 2, 0x000000, 0xFFFFFF))
+            using (ProcessingState state = new ProcessingState())
+            {
+                state.TriggerActivated += (sender, e) => fired.Add(e.Result.Description);
+                using (VerificationProfileResult result = profile.Verify(small, state))
+                    Assert.True(result.IsPassed);
+                using (VerificationProfileResult result = profile.Verify(wide, state))
+                    Assert.False(result.IsPassed);
+                // a thrown activation stops the verification and is still counted
+                state.ThrowTriggerActivatedException = true;
+                using (VerificationProfileResult result = profile.Verify(wide, state))
+                    Assert.False(result.IsPassed);
+            }
+            Assert.Equal(new string[] { "too wide" }, fired.ToArray());
+        }
+
+        [Fact]
+        public void ProcessingCommandTree_RunsCollectedResultCommandsAfterCollecting()
+        {
+            Record record = new Record();
+            ProcessingCommandTree<string> tree = new ProcessingCommandTree<string>("tree", new IProcessingCommandInfo[] {
+                ProcessingHelper.CreateCollectorResultsAnalyzer<string, string, string>(new TargetCollector<string>(new StartsWith('a')), record) });
+            Assert.NotNull(tree.Execute("apple"));
+            Assert.Equal(new string[] { "apple" }, record.Seen.ToArray());
+        }
+
+        [Fact]
+        public void TriggerActivationPredicate_ReportsInnerActivationsAsOne()
+        {
+            Trigger<string> inner = ProcessingHelper.CreateTrigger<string>(new StartsWith('a'), true, TriggerSeverity.Critical);
+            Trigger<string> outer = ProcessingHelper.CreateTrigger<string>("outer",
+                ProcessingHelper.CreateTriggerActivationPredicate<string>(TriggerSeverity.Critical, inner, inner), true, TriggerSeverity.Important);
+            Trigger<string> otherSeverity = ProcessingHelper.CreateTrigger<string>("major",
+                ProcessingHelper.CreateTriggerActivationPredicate<string>(TriggerSeverity.Major, inner), true, TriggerSeverity.Important);
+            List<string> fired = new List<string>();
+            using (ProcessingState state = new ProcessingState())
+            {
+                state.TriggerActivated += (sender, e) => fired.Add(e.Result.Description);
+                Assert.NotNull(outer.Execute("apple", state));
+                Assert.Null(outer.Execute("berry", state));
+                Assert.Null(otherSeverity.Execute("apple", state));
+            }
+            Assert.Equal(new string[] { "outer" }, fired.ToArray());
         }
 
         [Fact]

@@ -1,9 +1,13 @@
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Printing;
+using System.Windows.Forms;
 using Vintasoft.Imaging;
 using Vintasoft.Imaging.ImageProcessing.Color;
 using Vintasoft.Imaging.Print;
+using Vintasoft.Imaging.UI;
+using Vintasoft.Imaging.UI.VisualTools;
+using Vintasoft.Imaging.UI.VisualTools.UserInteraction;
 using Vintasoft.Imaging.Undo;
 using Xunit;
 
@@ -39,6 +43,115 @@ namespace Tests
             return c & 0xFFFFFF;
         }
 
+        /// <summary>
+        /// The colour the control shows at the point, as drawn by its own painting.
+        /// </summary>
+        static int Shown(Control control, int x, int y)
+        {
+            Application.DoEvents();
+            using (Bitmap b = new Bitmap(control.Width, control.Height))
+            {
+                control.DrawToBitmap(b, new Rectangle(0, 0, b.Width, b.Height));
+                return b.GetPixel(x, y).ToArgb() & 0xFFFFFF;
+            }
+        }
+
+        [Fact]
+        public void ImageViewer_ZoomChangesWhatItShows()
+        {
+            // left half red, right half blue
+            VintasoftImage image = MakeBgr24(40, 40, 0xFF0000);
+            PixelManipulator pm = image.OpenPixelManipulator();
+            pm.LockPixels(new Rectangle(0, 0, 40, 40), BitmapLockMode.Write);
+            for (int y = 0; y < 40; y++)
+                for (int x = 20; x < 40; x++)
+                    pm.SetPixelArgbColor(x, y, 0x0000FF);
+            pm.UnlockPixels();
+            image.ClosePixelManipulator(true);
+            using (Form form = new Form())
+            {
+                form.ClientSize = new Size(200, 200);
+                ImageViewer viewer = new ImageViewer();
+                viewer.Dock = DockStyle.Fill;
+                form.Controls.Add(viewer);
+                form.Show();
+                viewer.Images.Add(image);
+                viewer.FocusedIndex = 0;
+                viewer.SizeMode = ImageSizeMode.Zoom;
+
+                Assert.Equal(0x0000FF, Shown(viewer, 30, 10));
+
+                viewer.Zoom = 400;
+                Assert.Equal(0xFF0000, Shown(viewer, 30, 10));
+                Assert.Equal(0x0000FF, Shown(viewer, 100, 10));
+            }
+        }
+
+        [Fact]
+        public void PanTool_DragScrollsTheViewer()
+        {
+            using (Form form = new Form())
+            {
+                form.ClientSize = new Size(100, 100);
+                DragViewer viewer = new DragViewer();
+                viewer.Dock = DockStyle.Fill;
+                form.Controls.Add(viewer);
+                form.Show();
+                viewer.Images.Add(MakeBgr24(400, 400, 0xFF0000));
+                viewer.FocusedIndex = 0;
+                viewer.VisualTool = new PanTool();
+
+                viewer.Drag(new Point(60, 70), new Point(20, 30));
+
+                Assert.Equal(new PointF(40, 40), viewer.AutoScrollPositionEx);
+            }
+        }
+
+        /// <summary>
+        /// An image viewer that is given a left-button drag as the mouse gives it.
+        /// </summary>
+        class DragViewer : ImageViewer
+        {
+            public void Drag(Point from, Point to)
+            {
+                OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+                OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
+                OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
+            }
+        }
+
+        [Fact]
+        public void ThumbnailViewer_HoldsOneThumbnailPerPage()
+        {
+            using (Form form = new Form())
+            {
+                form.ClientSize = new Size(200, 300);
+                ThumbnailViewer viewer = new ThumbnailViewer();
+                viewer.Dock = DockStyle.Fill;
+                form.Controls.Add(viewer);
+                form.Show();
+                viewer.Images.Add(MakeBgr24(60, 40, 0xFF0000));
+                viewer.Images.Add(MakeBgr24(60, 40, 0x0000FF));
+
+                Size size = viewer.ThumbnailSize;
+                System.Diagnostics.Stopwatch watch = System.Diagnostics.Stopwatch.StartNew();
+                while (watch.ElapsedMilliseconds < 10000 &&
+                    !(viewer.Images[0].Thumbnail.IsThumbnailImageCached(size.Width, size.Height) &&
+                      viewer.Images[1].Thumbnail.IsThumbnailImageCached(size.Width, size.Height)))
+                    Application.DoEvents();
+
+                Assert.NotSame(viewer.Images[0].Thumbnail, viewer.Images[1].Thumbnail);
+                Assert.Same(viewer.Images[1], viewer.Images[1].Thumbnail.Source);
+                // one column of cells of ThumbnailSize plus margins, the thumbnails in the cell centres
+                int cell = size.Height + viewer.ThumbnailMargin.Vertical;
+                int x = viewer.ClientSize.Width / 2;
+                Assert.Equal(0xFF0000, Shown(viewer, x, viewer.ThumbnailMargin.Top + size.Height / 2));
+                Assert.Equal(0x0000FF, Shown(viewer, x, cell + viewer.ThumbnailMargin.Top + size.Height / 2));
+                Assert.Equal(0, viewer.PointToThumbnailIndex(x, size.Height / 2));
+                Assert.Equal(1, viewer.PointToThumbnailIndex(x, cell + size.Height / 2));
+            }
+        }
+
         [Fact]
         public void UndoManager_UndoRestoresPixelsAndRedoChangesThemAgain()
         {
@@ -58,6 +171,91 @@ namespace Tests
                     Assert.Equal(0xEFDFCF, PixelAt(image, 1, 1));
                 }
             }
+        }
+
+        [Fact]
+        public void CompositeUndoManager_UndoAndRedoTheFocusedImageOfAViewer()
+        {
+            using (ImageViewer viewer = new ImageViewer())
+            using (CompositeUndoManager manager = new CompositeUndoManager())
+            {
+                viewer.Images.Add(MakeBgr24(4, 3, 0x102030));
+                viewer.FocusedIndex = 0;
+                InvertCommand command = new InvertCommand();
+                using (new ImageViewerUndoMonitor(manager, viewer))
+                using (new ImageProcessingUndoMonitor(manager, command))
+                {
+                    command.ExecuteInPlace(viewer.Image);
+                    Assert.Equal(0xEFDFCF, PixelAt(viewer.Image, 1, 1));
+
+                    manager.Undo(1);
+                    Assert.Equal(0x102030, PixelAt(viewer.Image, 1, 1));
+
+                    manager.Redo(1);
+                    Assert.Equal(0xEFDFCF, PixelAt(viewer.Image, 1, 1));
+                }
+            }
+        }
+
+        [Fact]
+        public void VisualToolUndoMonitor_UndoRestoresTheImageAToolChanged()
+        {
+            using (ImageViewer viewer = new ImageViewer())
+            using (UndoManager manager = new UndoManager())
+            {
+                viewer.Images.Add(MakeBgr24(4, 3, 0x102030));
+                viewer.FocusedIndex = 0;
+                InvertingTool tool = new InvertingTool();
+                viewer.VisualTool = tool;
+                using (new VisualToolUndoMonitor(manager, tool))
+                {
+                    tool.Invert();
+                    Assert.Equal(0xEFDFCF, PixelAt(viewer.Image, 1, 1));
+
+                    manager.Undo(1);
+                    Assert.Equal(0x102030, PixelAt(viewer.Image, 1, 1));
+                }
+            }
+        }
+
+        /// <summary>
+        /// A visual tool that inverts the image of its viewer, telling about the change as image-changing tools do.
+        /// </summary>
+        class InvertingTool : VisualTool
+        {
+            public override bool CanModifyImage
+            {
+                get { return true; }
+            }
+
+            public void Invert()
+            {
+                VintasoftImage image = ImageViewer.Image;
+                OnImageChanging(new ImageChangedEventArgs(image));
+                new InvertCommand().ExecuteInPlace(image);
+                OnImageChanged(new ImageChangedEventArgs(image));
+            }
+        }
+
+        [Fact]
+        public void RectangularSelectionRegion_DragGivesItsRectangle()
+        {
+            RectangularSelectionRegion region = new RectangularSelectionRegion();
+            IInteractionController builder = region.BuildingInteractionController;
+            InteractionArea area = builder.InteractionAreas[0];
+            PointF start = new PointF(10, 20);
+            builder.OnInteraction(new InteractionEventArgs(area, InteractionAreaAction.Begin, start, start));
+            builder.OnInteraction(new InteractionEventArgs(area, InteractionAreaAction.Move, start, new PointF(40, 60)));
+            builder.OnInteraction(new InteractionEventArgs(area, InteractionAreaAction.End, start, new PointF(40, 60)));
+
+            // the region starts as a 0.1 x 0.1 square, which the drag moves and scales
+            RectangleF rect = region.GetBoundingBox();
+            Assert.Equal(10, rect.X, 3);
+            Assert.Equal(20, rect.Y, 3);
+            Assert.Equal(40.1, rect.Right, 3);
+            Assert.Equal(60.1, rect.Bottom, 3);
+            Assert.True(region.IsPointOnObject(25, 40));
+            Assert.False(region.IsPointOnObject(45, 40));
         }
 
         [Fact]

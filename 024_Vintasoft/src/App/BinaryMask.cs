@@ -107,7 +107,7 @@ namespace App
 		internal void ExtractFromImage(VintasoftImage image, Rectangle roi, double progressStart, double progressEnd, EventHandler<ProgressEventArgs> progress, out bool isCanceled)
 		{
 			// Only one-bit images are read.
-			if (image.PixelFormat != PixelFormat.Indexed1)
+			if (image.PixelFormat != PixelFormat.Indexed1 && image.PixelFormat != PixelFormat.BlackWhite)
 				throw new NotImplementedException();
 
 			int left = roi.X;

@@ -60,6 +60,33 @@ namespace App
 			}
 		}
 
+		internal int Top
+		{
+			get
+			{
+				return _top;
+			}
+		}
+
+		internal int Bottom
+		{
+			get
+			{
+				return _bottom;
+			}
+		}
+
+		/// <summary>
+		/// The direction of search set by SetMarked: true when the area was found on the transposed mask.
+		/// </summary>
+		internal bool Transposed
+		{
+			get
+			{
+				return _isMarked;
+			}
+		}
+
 		internal int Width
 		{
 			get

@@ -178,7 +178,7 @@ namespace App
         internal void LoadBitonalMask(VintasoftImage image, Rectangle region, bool invertedImage,
             double minProgress, double maxProgress, EventHandler<ProgressEventArgs> progressEvent, out bool cancel)
         {
-            if (image.PixelFormat != PixelFormat.Indexed1)
+            if (image.PixelFormat != PixelFormat.Indexed1 && image.PixelFormat != PixelFormat.BlackWhite)
                 throw new ArgumentException();
 
             int blackPixelCount;
@@ -492,7 +492,7 @@ namespace App
             double minProgress, double maxProgress,
             EventHandler<ProgressEventArgs> progressEvent, out bool cancel, out int blackPixelCount)
         {
-            if (image.PixelFormat != PixelFormat.Indexed1)
+            if (image.PixelFormat != PixelFormat.Indexed1 && image.PixelFormat != PixelFormat.BlackWhite)
                 throw new NotImplementedException();
 
 
@@ -2684,6 +2684,15 @@ namespace App
         internal void MarkIndex(int index)
         {
             pixels[index] = INVERTED_PIXEL;
+        }
+
+        /// <summary>
+        /// Sets state of the specified pixel to INVERTED_PIXEL_X.
+        /// </summary>
+        /// <param name="index">Index of the pixel.</param>
+        internal void UnmarkIndex(int index)
+        {
+            pixels[index] = INVERTED_PIXEL_X;
         }
 
         /// <summary>

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Drawing2D;
 using Vintasoft.Imaging;
@@ -113,6 +114,71 @@ namespace App
                 rowOffset += stride;
             }
             return mask;
+        }
+
+        /// <summary>
+        /// Traces the outer outline of a connected group of grid cells and returns its corners in pixels,
+        /// going clockwise from the top-left corner of the topmost-leftmost cell.
+        /// </summary>
+        /// <param name="cells">The cells (column, row) of the group.</param>
+        /// <param name="cellCountX">The number of cell columns.</param>
+        /// <param name="cellCountY">The number of cell rows.</param>
+        /// <param name="cellWidth">The cell width, in pixels.</param>
+        /// <param name="cellHeight">The cell height, in pixels.</param>
+        internal static Point[] TraceOutline(Point[] cells, int cellCountX, int cellCountY, int cellWidth, int cellHeight)
+        {
+            bool[] grid = new bool[cellCountX * cellCountY];
+            Point start = cells[0];
+            for (int i = 0; i < cells.Length; i++)
+            {
+                Point cell = cells[i];
+                grid[cell.Y * cellCountX + cell.X] = true;
+                if (cell.Y < start.Y || (cell.Y == start.Y && cell.X < start.X))
+                    start = cell;
+            }
+
+            // steps of the directions Right, Up, Left, Down
+            int[] stepX = { 1, 0, -1, 0 };
+            int[] stepY = { 0, -1, 0, 1 };
+
+            // the walk goes along cell edges from corner to corner and keeps the group on its right
+            List<Point> outline = new List<Point>();
+            outline.Add(new Point(start.X * cellWidth, start.Y * cellHeight));
+            int x = start.X;
+            int y = start.Y;
+            int direction = (int)TraceDirection.Right;
+            do
+            {
+                x += stepX[direction];
+                y += stepY[direction];
+                int left = (direction + 1) & 3;
+                int right = (direction + 3) & 3;
+                int newDirection;
+                if (IsCellSet(grid, cellCountX, cellCountY, x, y, stepX[direction] + stepX[left], stepY[direction] + stepY[left]))
+                    newDirection = left;
+                else if (IsCellSet(grid, cellCountX, cellCountY, x, y, stepX[direction] + stepX[right], stepY[direction] + stepY[right]))
+                    newDirection = direction;
+                else
+                    newDirection = right;
+                if (newDirection != direction && (x != start.X || y != start.Y))
+                    outline.Add(new Point(x * cellWidth, y * cellHeight));
+                direction = newDirection;
+            }
+            while (x != start.X || y != start.Y || direction != (int)TraceDirection.Right);
+
+            return outline.ToArray();
+        }
+
+        /// <summary>
+        /// Returns whether the cell beside the corner (x, y) toward (dx, dy) belongs to the group.
+        /// </summary>
+        private static bool IsCellSet(bool[] grid, int cellCountX, int cellCountY, int x, int y, int dx, int dy)
+        {
+            int cellX = dx > 0 ? x : x - 1;
+            int cellY = dy > 0 ? y : y - 1;
+            if (cellX < 0 || cellY < 0 || cellX >= cellCountX || cellY >= cellCountY)
+                return false;
+            return grid[cellY * cellCountX + cellX];
         }
 
         private enum TraceDirection

@@ -53,7 +53,7 @@ namespace App
 		/// Returns null when no candidate passes. Each up/down run pair is tried, so one component
 		/// can yield several overlapping boxes.
 		/// </summary>
-		internal override ImageBounds FindRectangles(BinaryMask mask, ImageBounds bounds)
+		internal override ImageBounds ExtractComponent(BinaryMask mask, ImageBounds bounds)
 		{
 			int left = bounds.Left;
 
@@ -298,7 +298,7 @@ namespace App
 		/// Only a RectangleRegion from FindRectangles is accepted. The first candidate whose
 		/// confidence reaches minConfidence wins, not the highest one.
 		/// </summary>
-		internal override DetectedBlock SelectBestRectangle(BinaryMask mask, ImageBounds bounds, double minConfidence)
+		internal override DetectedBlock CreateBlock(BinaryMask mask, ImageBounds bounds, double minConfidence)
 		{
 			if (!(bounds is RectangleRegion))
 			{

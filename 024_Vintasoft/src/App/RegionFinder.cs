@@ -238,7 +238,7 @@ namespace App
         /// <param name="bounds">The image bounds.</param>
         /// <param name="value">The value.</param>
         /// <returns>Always <b>null</b>.</returns>
-        internal override DetectedBlock CreateShape(BinaryMask mask, ImageBounds bounds, double value)
+        internal override DetectedBlock CreateBlock(BinaryMask mask, ImageBounds bounds, double value)
         {
             // Always returns null. Shapes come only from ExtractBlocks.
             return null;

@@ -176,5 +176,24 @@ namespace App
             // mask must already have been filled by AddShape.
             return pixels[y * width + x] == 255;
         }
+
+        /// <summary>
+        /// Returns a value indicating that a pixel of the mask made from shapes is filled
+        /// (the first byte of its three-byte pixel is 255).
+        /// </summary>
+        /// <param name="x">The X coordinate.</param>
+        /// <param name="y">The Y coordinate.</param>
+        internal bool IsMaskPixel(int x, int y)
+        {
+            return pixels[y * stride + x * 3] == 255;
+        }
+
+        /// <summary>
+        /// Returns a value indicating that the point lies inside the shapes of the mask.
+        /// </summary>
+        internal bool ContainsPoint(int x, int y)
+        {
+            return IsMaskPixel(x, y);
+        }
     }
 }

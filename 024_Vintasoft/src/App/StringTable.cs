@@ -11,6 +11,11 @@ namespace App
             return string.Empty;
         }
 
+        internal static string ReadLineRecognitionName()
+        {
+            return string.Empty;
+        }
+
         internal static string ReadFiltersNotSetText()
         {
             return string.Empty;

@@ -73,7 +73,7 @@ namespace App
 		/// if the object has been found successfully;
 		/// null, otherwise.
 		/// </returns>
-		internal override ImageBounds FindCandidate(BinaryMask mask, ImageBounds bounds)
+		internal override ImageBounds ExtractComponent(BinaryMask mask, ImageBounds bounds)
 		{
 			int left = bounds.Left;
 			int top = bounds.Top;
@@ -333,7 +333,7 @@ namespace App
 		/// if the border detection is successful;
 		/// null, otherwise.
 		/// </returns>
-		internal override DetectedBlock TraceOutline(BinaryMask mask, ImageBounds bounds, double minFilling)
+		internal override DetectedBlock CreateBlock(BinaryMask mask, ImageBounds bounds, double minFilling)
 		{
 			// Only bounds made by FindCandidate can be traced here.
 			if (!(bounds is SlantedQuad))

@@ -21,41 +21,41 @@ namespace ColorConversion
 
         [SpecialName]
         internal int GetHorizontalOffset() => 
-            this.maxHorizontalComponent.HuffmanDcTableId();
+            this.maxHorizontalComponent.HuffmanDcTableId;
 
         [SpecialName]
         internal int GetVerticalOffset() => 
-            this.maxVerticalComponent.HuffmanAcTableId();
+            this.maxVerticalComponent.HuffmanAcTableId;
 
         [SpecialName]
         internal int GetBlocksPerLine() => 
-            this.maxHorizontalComponent.HorizontalShift();
+            this.maxHorizontalComponent.HorizontalShift;
 
         [SpecialName]
         internal int GetBlocksPerMcu() => 
-            (this.maxHorizontalComponent.BlocksPerLine() * this.maxVerticalComponent.BlocksPerColumn());
+            (this.maxHorizontalComponent.BlocksPerLine * this.maxVerticalComponent.BlocksPerColumn);
 
         [SpecialName]
         internal int GetHorizontalFactor() => 
-            this.maxHorizontalComponent.BlocksPerLine();
+            this.maxHorizontalComponent.BlocksPerLine;
 
         [SpecialName]
         internal int GetVerticalFactor() => 
-            this.maxVerticalComponent.BlocksPerColumn();
+            this.maxVerticalComponent.BlocksPerColumn;
 
         [SpecialName]
         internal int GetScaledWidth() => 
-            this.maxHorizontalComponent.BlockWidth();
+            this.maxHorizontalComponent.BlockWidth;
 
         [SpecialName]
         internal int GetScaledHeight() => 
-            this.maxVerticalComponent.BlockHeight();
+            this.maxVerticalComponent.BlockHeight;
 
         internal int FindIndexById(int componentId)
         {
             for (int i = 0; i < this.items.Count; i++)
             {
-                if (this.items[i].ComponentId() == componentId)
+                if (this.items[i].ComponentId == componentId)
                 {
                     return i;
                 }
@@ -67,31 +67,31 @@ namespace ColorConversion
         /// Requires at least one item. On a tie the earlier component is kept, because the
         /// comparison is strict.
         /// </summary>
-        private void UpdateBlockCounts(FrameHeader frame)
+        private void UpdateBlockCounts(SegmentBase frame)
         {
             this.maxVerticalComponent = this.items[0];
             this.maxHorizontalComponent = this.items[0];
             foreach (FrameComponent2 component in this.items)
             {
-                if (component.VerticalSampling() > this.maxVerticalComponent.VerticalSampling())
+                if (component.VerticalSampling > this.maxVerticalComponent.VerticalSampling)
                 {
                     this.maxVerticalComponent = component;
                 }
-                if (component.HorizontalSampling() > this.maxHorizontalComponent.HorizontalSampling())
+                if (component.HorizontalSampling > this.maxHorizontalComponent.HorizontalSampling)
                 {
                     this.maxHorizontalComponent = component;
                 }
             }
-            double maxHorizontal = frame.bva();
-            double maxVertical = frame.bvb();
-            double width = frame.buz().cog();
-            double height = frame.buz().coe();
+            double maxHorizontal = frame.GetMaxHorizontalFactor();
+            double maxVertical = frame.GetMaxVerticalFactor();
+            double width = frame.width;
+            double height = frame.height;
             foreach (FrameComponent2 item in this.items)
             {
                 // Example: width 100 gives ceil(100 / 8) = 13 blocks. With sampling 1 against a
                 // maximum of 2 that is ceil(6.5) = 7.
-                item.McuIndex((int) Math.Ceiling((Math.Ceiling((double) (width / 8.0)) * item.HorizontalSampling()) / maxHorizontal));
-                item.DcPredictor((int) Math.Ceiling((Math.Ceiling((double) (height / 8.0)) * item.VerticalSampling()) / maxVertical));
+                item.McuIndex = (int) Math.Ceiling((Math.Ceiling((double) (width / 8.0)) * item.HorizontalSampling) / maxHorizontal);
+                item.DcPredictor = (int) Math.Ceiling((Math.Ceiling((double) (height / 8.0)) * item.VerticalSampling) / maxVertical);
             }
         }
 

@@ -19,7 +19,7 @@ namespace ColorConversion {
 			this.blockWidth = (byte)(this.horizontalSampling * 8);
 			this.blockHeight = (byte)(this.verticalSampling * 8);
 			this.width = spec.GetWidth();
-			this.height = spec.GetHorizontalSampling();
+			this.height = spec.GetHeight();
 			// Rounds up so that a partial block at the edge still counts. For example, a width of
 			// 100 with a block width of 16 gives 7 blocks.
 			this.blocksPerLine = (int)Math.Ceiling((double)this.width / this.blockWidth);
@@ -57,7 +57,7 @@ namespace ColorConversion {
 		/// <summary>
 		/// Initializes a new instance of the <see cref="FrameComponent2" /> class.
 		/// </summary>
-		internal FrameComponent2(ComponentSpec spec, QuantizationTable owner, int index, BlockReader dcTable, BlockReader acTable)
+		internal FrameComponent2(ComponentSpec spec, QuantizationTable owner, int index, HuffmanTable dcTable, HuffmanTable acTable)
 			: this(spec, owner, index) {
 			this.DcTable = dcTable;
 			this.AcTable = acTable;
@@ -203,7 +203,7 @@ namespace ColorConversion {
 			}
 		}
 
-		internal BlockReader DcTable {
+		internal HuffmanTable DcTable {
 			get {
 				return this.dcTable;
 			}
@@ -226,7 +226,7 @@ namespace ColorConversion {
 			}
 		}
 
-		internal BlockReader AcTable {
+		internal HuffmanTable AcTable {
 			get {
 				return this.acTable;
 			}
@@ -340,8 +340,8 @@ namespace ColorConversion {
 		private byte mcuBlocksHigh;
 		private byte blocksPerMcu;
 		private QuantizationTable owner;
-		private BlockReader dcTable;
-		private BlockReader acTable;
+		private HuffmanTable dcTable;
+		private HuffmanTable acTable;
 		private ScanComponent2 quantTable;
 		private ScanComponent2 secondaryQuantTable;
 		private int pixelsPerBlock;

@@ -28,12 +28,12 @@ namespace ColorConversion
         {
             this.output = output;
             this.dcTables = new HuffmanTable[4];
-            this.dcTables[0] = tables.bmz();
+            this.dcTables[0] = tables.GetDcTable0();
             this.dcTables[1] = tables.GetDcTable1();
-            this.dcTables[2] = tables.bnb();
-            this.dcTables[3] = tables.bnc();
+            this.dcTables[2] = tables.GetDcTable2();
+            this.dcTables[3] = tables.GetDcTable3();
             this.acTables = new HuffmanTable[4];
-            this.acTables[0] = tables.bnd();
+            this.acTables[0] = tables.GetAcTable0();
             this.acTables[1] = tables.GetAcTable1();
             this.acTables[2] = tables.GetAcTable2();
             this.acTables[3] = tables.GetAcTable3();
@@ -44,14 +44,14 @@ namespace ColorConversion
         /// </summary>
         public void SwitchToAc(int tableId)
         {
-            this.acCodes = this.acTables[tableId].blv();
-            this.acCodeLengths = this.acTables[tableId].blu();
+            this.acCodes = this.acTables[tableId].GetCodes();
+            this.acCodeLengths = this.acTables[tableId].GetCodeLengths();
         }
 
         public void EncodeDcHuffman(int value, int tableId)
         {
             HuffmanTable table = this.dcTables[tableId];
-            this.WriteBits(table.blv()[value], table.blu()[value]);
+            this.WriteBits(table.GetCodes()[value], table.GetCodeLengths()[value]);
         }
 
         public void EncodeAcHuffman(int value)

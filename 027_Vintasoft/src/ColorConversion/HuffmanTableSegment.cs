@@ -56,6 +56,12 @@ namespace ColorConversion
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
+		internal List<SegmentReader> GetTables()
+		{
+			return tables;
+		}
+
+		[System.Runtime.CompilerServices.SpecialName]
 		internal void SetTables(List<SegmentReader> value)
 		{
 			tables = value;

@@ -60,7 +60,7 @@ namespace ColorConversion
             switch (tableId)
             {
                 case 0:
-                    return this.bnd();
+                    return this.GetAcTable0();
                 case 1:
                     return this.GetAcTable1();
                 case 2:
@@ -72,14 +72,14 @@ namespace ColorConversion
             }
         }
 
-        private void LoadTable(HuffmanTable2 table)
+        internal void LoadTable(SegmentReader table)
         {
-            bool hasValues = table.cnu() != null;
+            bool hasValues = table.GetCodeValues() != null;
             // Class 0 is DC and any other class is AC. Ids above 3 are ignored silently, and any
             // existing table keeps its value.
-            if (table.cnq() == 0)
+            if (table.GetTableClass() == 0)
             {
-                switch (table.cnr())
+                switch (table.GetTableId())
                 {
                     case 0:
                         this.dcTable0 = new HuffmanTable(table, hasValues, true);
@@ -97,7 +97,7 @@ namespace ColorConversion
                         return;
                 }
             }
-            switch (table.cnr())
+            switch (table.GetTableId())
             {
                 case 0:
                     this.acTable0 = new HuffmanTable(table, hasValues, true);

@@ -185,15 +185,15 @@ namespace ColorConversion
             verticalRefComponent = mcuBlocks[0];
             foreach (FrameComponent2 component in mcuBlocks)
             {
-                if (component.VerticalSampling() > horizontalRefComponent.VerticalSampling())
+                if (component.VerticalSampling > horizontalRefComponent.VerticalSampling)
                     horizontalRefComponent = component;
-                if (component.HorizontalSampling() > verticalRefComponent.HorizontalSampling())
+                if (component.HorizontalSampling > verticalRefComponent.HorizontalSampling)
                     verticalRefComponent = component;
             }
             // The MCU covers the block area of the reference components, so every component's
             // blocks fit inside one MCU.
-            mcuWidth = verticalRefComponent.BlockWidth();
-            mcuHeight = horizontalRefComponent.BlockHeight();
+            mcuWidth = verticalRefComponent.BlockWidth;
+            mcuHeight = horizontalRefComponent.BlockHeight;
         }
 
         /// <summary>
@@ -208,8 +208,8 @@ namespace ColorConversion
             thirdBlock = new double[64];
             // % binds tighter than <<, so this is (mcuIndex % perLine) * 16. Example: mcuIndex 5
             // with 4 MCUs per line gives column 1, left = 16, and row 5 / 4 = 1, top = 16.
-            int left = mcuIndex % horizontalRefComponent.BlocksPerLine() << 4;
-            int top = mcuIndex / verticalRefComponent.BlocksPerLine() << 4;
+            int left = mcuIndex % horizontalRefComponent.BlocksPerLine << 4;
+            int top = mcuIndex / verticalRefComponent.BlocksPerLine << 4;
             // No row term is added, so pixels is expected to begin at the top row of this MCU's
             // band.
             int offset = left * bytesPerPixel;
@@ -316,8 +316,8 @@ namespace ColorConversion
         private void ReadGray8Block(int mcuIndex, byte[] pixels)
         {
             // 8x8 block origin: (mcuIndex % perLine) * 8 and (mcuIndex / perLine) * 8.
-            int left = mcuIndex % horizontalRefComponent.BlocksPerLine() << 3;
-            int top = mcuIndex / verticalRefComponent.BlocksPerLine() << 3;
+            int left = mcuIndex % horizontalRefComponent.BlocksPerLine << 3;
+            int top = mcuIndex / verticalRefComponent.BlocksPerLine << 3;
             // Byte offset of the first column. At 8 bits per pixel this equals left.
             int offset = left * bitsPerPixel / 8;
             int availableWidth = imageWidth - left;
@@ -363,8 +363,8 @@ namespace ColorConversion
         /// </summary>
         private void ReadGrayIndexedBlock(int mcuIndex, byte[] pixels)
         {
-            int left = mcuIndex % horizontalRefComponent.BlocksPerLine() << 3;
-            int top = mcuIndex / verticalRefComponent.BlocksPerLine() << 3;
+            int left = mcuIndex % horizontalRefComponent.BlocksPerLine << 3;
+            int top = mcuIndex / verticalRefComponent.BlocksPerLine << 3;
             // left is a multiple of 8, so at 1 or 4 bits per pixel this lands on a whole byte.
             // Example: left 16 at 4 bpp gives offset 8.
             int offset = left * bitsPerPixel / 8;
@@ -495,12 +495,12 @@ namespace ColorConversion
         {
             // Block sizes come from each component, so subsampled slots get smaller arrays. They
             // start at zero because the loops below add into them.
-            firstBlock = new double[firstComponent.PixelsPerBlock()];
-            secondBlock = new double[secondComponent.PixelsPerBlock()];
-            thirdBlock = new double[thirdComponent.PixelsPerBlock()];
+            firstBlock = new double[firstComponent.PixelsPerBlock];
+            secondBlock = new double[secondComponent.PixelsPerBlock];
+            thirdBlock = new double[thirdComponent.PixelsPerBlock];
             // MCU origin in pixels: the MCU column and row times the MCU width and height.
-            int left = mcuIndex % horizontalRefComponent.BlocksPerLine() * mcuWidth;
-            int top = mcuIndex / verticalRefComponent.BlocksPerLine() * mcuHeight;
+            int left = mcuIndex % horizontalRefComponent.BlocksPerLine * mcuWidth;
+            int top = mcuIndex / verticalRefComponent.BlocksPerLine * mcuHeight;
             int offset = left * bitsPerPixel / 8;
             int availableWidth = imageWidth - left;
             int availableHeight = imageHeight - top;
@@ -513,9 +513,9 @@ namespace ColorConversion
                 {
                     // Block row start: the pixel row reduced by the vertical subsampling, then
                     // scaled by the component's row length through its HorizontalShift.
-                    firstRow = row >> firstVerticalShift << firstComponent.HorizontalShift();
-                    secondRow = row >> secondVerticalShift << secondComponent.HorizontalShift();
-                    thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift();
+                    firstRow = row >> firstVerticalShift << firstComponent.HorizontalShift;
+                    secondRow = row >> secondVerticalShift << secondComponent.HorizontalShift;
+                    thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift;
                     int bit = 7;
                     bool nextByteTaken = false;
                     for (int column = 0; column < mcuWidth; column++)
@@ -547,9 +547,9 @@ namespace ColorConversion
             int columns = Math.Min(mcuWidth, availableWidth);
             for (int row = 0; row < rows; row++)
             {
-                firstRow = row >> firstVerticalShift << firstComponent.HorizontalShift();
-                secondRow = row >> secondVerticalShift << secondComponent.HorizontalShift();
-                thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift();
+                firstRow = row >> firstVerticalShift << firstComponent.HorizontalShift;
+                secondRow = row >> secondVerticalShift << secondComponent.HorizontalShift;
+                thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift;
                 int bit = 7;
                 bool nextByteTaken = false;
                 int lastIndex = 0;
@@ -594,9 +594,9 @@ namespace ColorConversion
                 int lastRowOffset = left * bitsPerPixel / 8 + stride * (rows - 1);
                 for (int row = rows; row < mcuHeight; row++)
                 {
-                    firstRow = row >> firstVerticalShift << firstComponent.HorizontalShift();
-                    secondRow = row >> secondVerticalShift << secondComponent.HorizontalShift();
-                    thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift();
+                    firstRow = row >> firstVerticalShift << firstComponent.HorizontalShift;
+                    secondRow = row >> secondVerticalShift << secondComponent.HorizontalShift;
+                    thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift;
                     offset = lastRowOffset;
                     int bit = 7;
                     int lastIndex = 0;
@@ -636,11 +636,11 @@ namespace ColorConversion
         private void ReadIndexed8BitBlock(int mcuIndex, byte[] pixels)
         {
             // New zeroed blocks, because the samples below are built up with +=.
-            firstBlock = new double[firstComponent.PixelsPerBlock()];
-            secondBlock = new double[secondComponent.PixelsPerBlock()];
-            thirdBlock = new double[thirdComponent.PixelsPerBlock()];
-            int left = mcuIndex % horizontalRefComponent.BlocksPerLine() * mcuWidth;
-            int top = mcuIndex / verticalRefComponent.BlocksPerLine() * mcuHeight;
+            firstBlock = new double[firstComponent.PixelsPerBlock];
+            secondBlock = new double[secondComponent.PixelsPerBlock];
+            thirdBlock = new double[thirdComponent.PixelsPerBlock];
+            int left = mcuIndex % horizontalRefComponent.BlocksPerLine * mcuWidth;
+            int top = mcuIndex / verticalRefComponent.BlocksPerLine * mcuHeight;
             int offset = left * bitsPerPixel / 8;
             int availableWidth = imageWidth - left;
             int availableHeight = imageHeight - top;
@@ -650,9 +650,9 @@ namespace ColorConversion
             {
                 for (int row = 0; row < mcuHeight; row++)
                 {
-                    firstRow = row >> firstVerticalShift << firstComponent.HorizontalShift();
-                    secondRow = row >> secondVerticalShift << secondComponent.HorizontalShift();
-                    thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift();
+                    firstRow = row >> firstVerticalShift << firstComponent.HorizontalShift;
+                    secondRow = row >> secondVerticalShift << secondComponent.HorizontalShift;
+                    thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift;
                     for (int column = 0; column < mcuWidth; column++)
                     {
                         // One byte per pixel is used directly as the palette index.
@@ -674,9 +674,9 @@ namespace ColorConversion
             int columns = Math.Min(mcuWidth, availableWidth);
             for (int row = 0; row < rows; row++)
             {
-                firstRow = row >> firstVerticalShift << firstComponent.HorizontalShift();
-                secondRow = row >> secondVerticalShift << secondComponent.HorizontalShift();
-                thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift();
+                firstRow = row >> firstVerticalShift << firstComponent.HorizontalShift;
+                secondRow = row >> secondVerticalShift << secondComponent.HorizontalShift;
+                thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift;
                 int lastIndex = 0;
                 for (int column = 0; column < columns; column++)
                 {
@@ -709,9 +709,9 @@ namespace ColorConversion
                 int lastRowOffset = left * bitsPerPixel / 8 + stride * (rows - 1);
                 for (int row = rows; row < mcuHeight; row++)
                 {
-                    firstRow = row >> firstVerticalShift << firstComponent.HorizontalShift();
-                    secondRow = row >> secondVerticalShift << secondComponent.HorizontalShift();
-                    thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift();
+                    firstRow = row >> firstVerticalShift << firstComponent.HorizontalShift;
+                    secondRow = row >> secondVerticalShift << secondComponent.HorizontalShift;
+                    thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift;
                     offset = lastRowOffset;
                     int lastIndex = 0;
                     for (int column = 0; column < columns; column++)
@@ -745,11 +745,11 @@ namespace ColorConversion
         private void ReadIndexed16BitBlock(int mcuIndex, byte[] pixels)
         {
             // New zeroed blocks, because the samples below are built up with +=.
-            firstBlock = new double[firstComponent.PixelsPerBlock()];
-            secondBlock = new double[secondComponent.PixelsPerBlock()];
-            thirdBlock = new double[thirdComponent.PixelsPerBlock()];
-            int left = mcuIndex % horizontalRefComponent.BlocksPerLine() * mcuWidth;
-            int top = mcuIndex / verticalRefComponent.BlocksPerLine() * mcuHeight;
+            firstBlock = new double[firstComponent.PixelsPerBlock];
+            secondBlock = new double[secondComponent.PixelsPerBlock];
+            thirdBlock = new double[thirdComponent.PixelsPerBlock];
+            int left = mcuIndex % horizontalRefComponent.BlocksPerLine * mcuWidth;
+            int top = mcuIndex / verticalRefComponent.BlocksPerLine * mcuHeight;
             int offset = left * bitsPerPixel / 8;
             int availableWidth = imageWidth - left;
             int availableHeight = imageHeight - top;
@@ -758,9 +758,9 @@ namespace ColorConversion
             {
                 for (int row = 0; row < mcuHeight; row++)
                 {
-                    firstRow = row >> firstVerticalShift << firstComponent.HorizontalShift();
-                    secondRow = row >> secondVerticalShift << secondComponent.HorizontalShift();
-                    thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift();
+                    firstRow = row >> firstVerticalShift << firstComponent.HorizontalShift;
+                    secondRow = row >> secondVerticalShift << secondComponent.HorizontalShift;
+                    thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift;
                     for (int column = 0; column < mcuWidth; column++)
                     {
                         index = (pixels[offset] << 8) + pixels[offset];
@@ -782,9 +782,9 @@ namespace ColorConversion
             int columns = Math.Min(mcuWidth, availableWidth);
             for (int row = 0; row < rows; row++)
             {
-                firstRow = row >> firstVerticalShift << firstComponent.HorizontalShift();
-                secondRow = row >> secondVerticalShift << secondComponent.HorizontalShift();
-                thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift();
+                firstRow = row >> firstVerticalShift << firstComponent.HorizontalShift;
+                secondRow = row >> secondVerticalShift << secondComponent.HorizontalShift;
+                thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift;
                 int lastIndex = 0;
                 for (int column = 0; column < columns; column++)
                 {
@@ -817,9 +817,9 @@ namespace ColorConversion
                 int lastRowOffset = left * bitsPerPixel / 8 + stride * (rows - 1);
                 for (int row = rows; row < mcuHeight; row++)
                 {
-                    firstRow = row >> firstVerticalShift << firstComponent.HorizontalShift();
-                    secondRow = row >> secondVerticalShift << secondComponent.HorizontalShift();
-                    thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift();
+                    firstRow = row >> firstVerticalShift << firstComponent.HorizontalShift;
+                    secondRow = row >> secondVerticalShift << secondComponent.HorizontalShift;
+                    thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift;
                     offset = lastRowOffset;
                     int lastIndex = 0;
                     for (int column = 0; column < columns; column++)
@@ -860,10 +860,10 @@ namespace ColorConversion
             int firstRow, secondRow, thirdRow, fourthRow;
             for (int row = 0; row < height; row++)
             {
-                firstRow = row >> firstVerticalShift << firstComponent.HorizontalShift();
-                secondRow = row >> secondVerticalShift << secondComponent.HorizontalShift();
-                thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift();
-                fourthRow = row >> fourthVerticalShift << fourthComponent.HorizontalShift();
+                firstRow = row >> firstVerticalShift << firstComponent.HorizontalShift;
+                secondRow = row >> secondVerticalShift << secondComponent.HorizontalShift;
+                thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift;
+                fourthRow = row >> fourthVerticalShift << fourthComponent.HorizontalShift;
                 for (int column = 0; column < width; column++)
                 {
                     // Each byte is level-shifted by 128 and then divided so that the accumulated
@@ -900,10 +900,10 @@ namespace ColorConversion
                 int lastRowOffset = left * bytesPerPixel + stride * (height - 1);
                 for (int row = height; row < mcuHeight; row++)
                 {
-                    firstRow = row >> firstVerticalShift << firstComponent.HorizontalShift();
-                    secondRow = row >> secondVerticalShift << secondComponent.HorizontalShift();
-                    thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift();
-                    fourthRow = row >> fourthVerticalShift << fourthComponent.HorizontalShift();
+                    firstRow = row >> firstVerticalShift << firstComponent.HorizontalShift;
+                    secondRow = row >> secondVerticalShift << secondComponent.HorizontalShift;
+                    thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift;
+                    fourthRow = row >> fourthVerticalShift << fourthComponent.HorizontalShift;
                     offset = lastRowOffset;
                     for (int column = 0; column < width; column++)
                     {
@@ -938,8 +938,8 @@ namespace ColorConversion
         {
             // 8x8 block origin, computed with the same split of the MCU index as the other
             // readers.
-            int left = mcuIndex % horizontalRefComponent.BlocksPerLine() * 8;
-            int top = mcuIndex / verticalRefComponent.BlocksPerLine() * 8;
+            int left = mcuIndex % horizontalRefComponent.BlocksPerLine * 8;
+            int top = mcuIndex / verticalRefComponent.BlocksPerLine * 8;
             int offset = left * bytesPerPixel;
             // Only a full 8x8 block inside the image takes the fast path. Edge blocks go to the
             // padding reader.

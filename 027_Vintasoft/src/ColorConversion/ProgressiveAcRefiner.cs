@@ -5,7 +5,7 @@ namespace ColorConversion
     /// <summary>
     /// Decodes AC refinement scans of progressive JPEG. endOfBandRun carries across blocks.
     /// </summary>
-    internal class ProgressiveAcRefiner
+    internal partial class ProgressiveAcRefiner
     {
         private int[] coefficientBuffer;
         private int endOfBandRun;
@@ -26,20 +26,20 @@ namespace ColorConversion
             if (this.endOfBandRun == 0)
             {
                 // Lookup data for the table is built on first use.
-                if (table.blu() == null)
+                if (table.GetCodeLengths() == null)
                 {
-                    table.bma();
+                    table.BuildLookup();
                 }
                 while (index <= spectralEnd)
                 {
-                    int symbol = this.bitReader.bld(table);
+                    int symbol = this.bitReader.DecodeValue(table);
                     // The high nibble is the zero run and the low nibble the size. In refinement
                     // the size can only be 0 or 1.
                     int zeroRun = symbol >> 4;
                     int value = symbol & 15;
                     if (value == 1)
                     {
-                        if (this.bitReader.mif() == 1)
+                        if (this.bitReader.ReadBit() == 1)
                         {
                             value = positiveBit;
                         }
@@ -57,7 +57,7 @@ namespace ColorConversion
                             this.endOfBandRun = 1 << zeroRun;
                             if (zeroRun > 0)
                             {
-                                this.endOfBandRun += this.bitReader.blf(zeroRun);
+                                this.endOfBandRun += this.bitReader.ReadBits(zeroRun);
                             }
                             break;
                         }
@@ -75,7 +75,7 @@ namespace ColorConversion
                         {
                             // The bit is added only if it is not set yet, with the coefficient's
                             // own sign.
-                            if ((this.bitReader.mif() == 1) && ((coefficients[offset + index] & positiveBit) == 0))
+                            if ((this.bitReader.ReadBit() == 1) && ((coefficients[offset + index] & positiveBit) == 0))
                             {
                                 if (coefficients[offset + index] >= 0)
                                 {
@@ -109,7 +109,7 @@ namespace ColorConversion
             {
                 while (index <= spectralEnd)
                 {
-                    if ((coefficients[offset + index] != 0) && (this.bitReader.mif() == 1) && ((coefficients[offset + index] & positiveBit) == 0))
+                    if ((coefficients[offset + index] != 0) && (this.bitReader.ReadBit() == 1) && ((coefficients[offset + index] & positiveBit) == 0))
                     {
                         if (coefficients[offset + index] >= 0)
                         {

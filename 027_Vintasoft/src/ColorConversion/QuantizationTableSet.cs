@@ -56,6 +56,17 @@ namespace ColorConversion
             }
         }
 
+        /// <summary>
+        /// The table stored under destination identifier 1.
+        /// </summary>
+        internal QuantizationTable ChromaQuantTable
+        {
+            get
+            {
+                return secondTable;
+            }
+        }
+
         #endregion
 
 
@@ -65,10 +76,10 @@ namespace ColorConversion
         /// <summary>
         /// Stores the table in the slot given by its destination identifier.
         /// </summary>
-        private void SetTable(QuantizationTable table)
+        internal void SetTable(QuantizationTable table)
         {
             // Identifiers outside 0 to 3 are ignored and the set stays unchanged.
-            switch (table.GetDestinationId())
+            switch (table.GetTableId())
             {
                 case 0:
                     firstTable = table;

@@ -2,7 +2,7 @@ using Vintasoft.Imaging.Codecs.ImageFiles;
 
 namespace ColorConversion
 {
-    internal class ScanDecoder2
+    internal partial class ScanDecoder2
     {
         internal BitReader HuffmanTables;
         internal ImageFileSource Source;
@@ -49,7 +49,7 @@ namespace ColorConversion
         private void SkipBlock(FrameComponent2 jpeg_block, int component)
         {
             // The Huffman lookup is built on first use and then reused.
-            if (jpeg_block.DcTable.GetLookup() == null)
+            if (jpeg_block.DcTable.GetCodeLengths() == null)
             {
                 jpeg_block.DcTable.BuildLookup();
             }
@@ -58,8 +58,8 @@ namespace ColorConversion
             // prediction.
             DcPredictions[component] += BitReader.ExtendValue(HuffmanTables.ReadBits(bit_count), bit_count);
 
-            BlockReader ac_table = jpeg_block.AcTable;
-            if (ac_table.GetLookup() == null)
+            HuffmanTable ac_table = jpeg_block.AcTable;
+            if (ac_table.GetCodeLengths() == null)
             {
                 ac_table.BuildLookup();
             }

@@ -49,7 +49,7 @@ namespace ColorConversion
                 switch (spec.GetHorizontalFactor())
                 {
                     case 0:
-                        component.DcTable(this.brh().fbg().bmz());
+                        component.DcTable(this.brh().fbg().GetDcTable0());
                         break;
 
                     case 1:
@@ -57,17 +57,17 @@ namespace ColorConversion
                         break;
 
                     case 2:
-                        component.DcTable(this.brh().fbg().bnb());
+                        component.DcTable(this.brh().fbg().GetDcTable2());
                         break;
 
                     case 3:
-                        component.DcTable(this.brh().fbg().bnc());
+                        component.DcTable(this.brh().fbg().GetDcTable3());
                         break;
                 }
                 switch (spec.GetVerticalFactor())
                 {
                     case 0:
-                        component.AcTable(this.brh().fbg().bnd());
+                        component.AcTable(this.brh().fbg().GetAcTable0());
                         break;
 
                     case 1:

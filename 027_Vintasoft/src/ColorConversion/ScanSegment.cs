@@ -43,6 +43,28 @@ namespace ColorConversion {
 			}
 		}
 
+		internal byte SpectralEnd {
+			get {
+				return this.spectralEnd;
+			}
+		}
+
+		internal byte ApproximationHigh {
+			get {
+				return this.approximationHigh;
+			}
+		}
+
+		internal byte ApproximationLow {
+			get {
+				return this.approximationLow;
+			}
+		}
+
+		internal System.Collections.Generic.List<ComponentSpec2> GetComponents() {
+			return this.components;
+		}
+
 		internal override void ReadHeader() {
 			base.ReadHeader();
 

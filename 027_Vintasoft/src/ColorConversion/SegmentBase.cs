@@ -45,6 +45,28 @@ namespace ColorConversion
             }
         }
 
+        /// <summary>
+        /// The largest horizontal sampling factor of the components (Hmax, ITU-T T.81 A.1.1).
+        /// </summary>
+        internal int GetMaxHorizontalFactor()
+        {
+            int max = 0;
+            foreach (byte factor in this.horizontalFactors)
+                max = System.Math.Max(max, factor);
+            return max;
+        }
+
+        /// <summary>
+        /// The largest vertical sampling factor of the components (Vmax).
+        /// </summary>
+        internal int GetMaxVerticalFactor()
+        {
+            int max = 0;
+            foreach (byte factor in this.verticalFactors)
+                max = System.Math.Max(max, factor);
+            return max;
+        }
+
         internal override bool IsValid() =>
             (this.length == this.ExpectedLength) && (this.componentIds.Length > 0);
     }

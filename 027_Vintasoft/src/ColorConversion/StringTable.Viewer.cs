@@ -10,5 +10,50 @@ namespace ColorConversion
         {
             return string.Empty;
         }
+
+        internal static string GetDefaultToolTipPrefix()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetNoThumbnailText()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetToolTipFormat()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetFocusedIndexParamName()
+        {
+            return string.Empty;
+        }
+
+        internal static string GetFocusedIndexOutOfRangeMessage()
+        {
+            return string.Empty;
+        }
+
+        internal static string Rectangular()
+        {
+            return string.Empty;
+        }
+
+        internal static string DistortionByRectOrder()
+        {
+            return string.Empty;
+        }
+
+        internal static string Distortion()
+        {
+            return string.Empty;
+        }
+
+        internal static string Polygonal()
+        {
+            return string.Empty;
+        }
     }
 }

@@ -38,8 +38,8 @@ namespace ColorConversion {
             int height = size.Height - 1;
             VintasoftBitmap datumImage = VintasoftBitmap.Create(width, height, Vintasoft.Imaging.PixelFormat.Bgra32);
 
-            using (ImageWrapper data = ImageWrapper.hew(datumImage)) {
-                using (Graphics g = System.Drawing.Graphics.FromImage(data.hew())) {
+            using (ImageWrapper data = ImageWrapper.FromBitmap(datumImage)) {
+                using (Graphics g = System.Drawing.Graphics.FromImage(data.GetImage())) {
                     g.Clear(Color.Transparent);
                     g.FillRectangle(Brushes.White, new Rectangle(0, 0, width - 1, height - 1));
                     g.DrawRectangle(new Pen(Brushes.Red), new Rectangle(0, 0, width - 1, height - 1));

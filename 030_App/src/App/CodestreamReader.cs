@@ -4,6 +4,7 @@ namespace App
 	using System.IO;
 	using Vintasoft.Imaging.Codecs.ImageFiles;
 	using Vintasoft.Imaging.Codecs.ImageFiles.Jpeg2000;
+	using Vintasoft.Imaging.Codecs.Jpeg2000;
 
 	/// <summary>
 	/// Reads JPEG 2000 codestream marker segments into typed Segment objects, leaving the stream

@@ -31,6 +31,33 @@ namespace App
         {
         }
 
+        /// <summary>
+        /// Creates a quantization default segment to be written.
+        /// </summary>
+        internal QuantizationSegment(byte style, int[] stepSizes, ParseContext jp2File)
+            : base(NavigationKey.QuantizationDefault, jp2File)
+        {
+            _style = style;
+            _stepSizes = stepSizes;
+            SetLength(5 + stepSizes.Length * ((style & 0x1F) == 0 ? 1 : 2));
+        }
+
+        #endregion
+
+
+
+        #region Properties
+
+        internal byte Style
+        {
+            get { return _style; }
+        }
+
+        internal int[] StepSizes
+        {
+            get { return _stepSizes; }
+        }
+
         #endregion
 
 

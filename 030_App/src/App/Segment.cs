@@ -83,6 +83,14 @@ namespace App
         }
 
         /// <summary>
+        /// Writes the whole segment.
+        /// </summary>
+        internal void Save(ImageFileSource source)
+        {
+            Write(source);
+        }
+
+        /// <summary>
         /// Reads the segment's parameters, which follow its length field.
         /// </summary>
         protected virtual void Parse()

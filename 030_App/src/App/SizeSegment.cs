@@ -176,7 +176,7 @@ namespace App
             // by them.
             if (_xTileSize <= 0 || _yTileSize <= 0)
             {
-                throw new Vintasoft.Imaging.Codecs.Decoders.Jpeg2000DecoderException(ResourceStrings.ErrorText04); /*Tile width/height cannot be 0.*/
+                throw new Vintasoft.Imaging.Codecs.Jpeg2000DecoderException(ResourceStrings.ErrorText04); /*Tile width/height cannot be 0.*/
             }
             _xTileOffset = Source.ReadInt32();
             _yTileOffset = Source.ReadInt32();
@@ -189,7 +189,7 @@ namespace App
                 _xTileOffset < 0 || _yTileOffset < 0 ||
                 _xTileOffset > _xOffset || _yTileOffset > _yOffset)
             {
-                throw new Vintasoft.Imaging.Codecs.Decoders.Jpeg2000DecoderException("Invalid image and tile size marker segment.");
+                throw new Vintasoft.Imaging.Codecs.Jpeg2000DecoderException("Invalid image and tile size marker segment.");
             }
 
             _clippedTileHeight = Math.Min(_yTileOffset + _yTileSize, _ySize) - _yOffset;
@@ -200,7 +200,7 @@ namespace App
             _componentCount = Source.ReadUInt16();
             if (_componentCount == 0)
             {
-                throw new Vintasoft.Imaging.Codecs.Decoders.Jpeg2000DecoderException("Invalid image and tile size marker segment.");
+                throw new Vintasoft.Imaging.Codecs.Jpeg2000DecoderException("Invalid image and tile size marker segment.");
             }
 
             ComponentData.Components = new ImageComponent[_componentCount];
@@ -220,7 +220,7 @@ namespace App
                 // A zero subsampling step would make the component bounds below divide by zero.
                 if (xSiz == 0 || ySiz == 0)
                 {
-                    throw new Vintasoft.Imaging.Codecs.Decoders.Jpeg2000DecoderException("Invalid image and tile size marker segment.");
+                    throw new Vintasoft.Imaging.Codecs.Jpeg2000DecoderException("Invalid image and tile size marker segment.");
                 }
 
                 int x0 = ImageArrayHelpers.DivideRoundUp(_xOffset, xSiz);

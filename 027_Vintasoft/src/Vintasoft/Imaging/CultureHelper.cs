@@ -43,6 +43,11 @@ namespace Vintasoft.Imaging
                 return string.Empty;
             }
 
+            internal static string kwa()
+            {
+                return string.Empty;
+            }
+
             internal static string lkw()
             {
                 return string.Empty;

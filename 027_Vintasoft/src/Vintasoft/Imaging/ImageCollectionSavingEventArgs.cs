@@ -5,7 +5,7 @@ namespace Vintasoft.Imaging
     /// <summary>
     /// Provides data for the image collection saving events.
     /// </summary>
-    public sealed class ImageCollectionSavingEventArgs : EventArgs
+    public sealed partial class ImageCollectionSavingEventArgs : EventArgs
     {
 
         #region Fields

@@ -3,7 +3,7 @@ namespace Vintasoft.Imaging
     /// <summary>
     /// Represents image event data, for events that are caused by image saving operation.
     /// </summary>
-    public sealed class ImageSavingEventArgs : ImageEventArgs
+    public sealed partial class ImageSavingEventArgs : ImageEventArgs
     {
         #region Fields
 

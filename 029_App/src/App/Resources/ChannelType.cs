@@ -5,9 +5,9 @@ namespace App.Resources
     /// </summary>
     enum ChannelType : byte
     {
-        ChannelZero = 0,
-        ChannelOne = 1,
-        ChannelTwo = 2,
-        ChannelThree = 3,
+        BottomLeft = 0,
+        TopLeft = 1,
+        BottomRight = 2,
+        TopRight = 3,
     }
 }

@@ -5,7 +5,7 @@ namespace App.Resources
     /// </summary>
     enum FlagCode : int
     {
-        FlagZero = 0,
-        FlagOne = 1,
+        Sequential = 0,
+        RandomAccess = 1,
     }
 }

@@ -14,6 +14,16 @@ namespace App.Resources
         /// </summary>
         private SegmentHeader header;
 
+        /// <summary>
+        /// The encoding state (file) the segment belongs to.
+        /// </summary>
+        private Jbig2EncodingState state;
+
+        /// <summary>
+        /// The data of a segment read from a file.
+        /// </summary>
+        private byte[] rawData;
+
         #endregion
 
 
@@ -39,6 +49,7 @@ namespace App.Resources
         internal Jbig2Segment(Jbig2EncodingState state)
             : base(null, 0)
         {
+            this.state = state;
         }
 
         #endregion
@@ -73,12 +84,53 @@ namespace App.Resources
             header = value;
         }
 
+        internal Jbig2EncodingState GetEncodingState()
+        {
+            return state;
+        }
+
+        internal void SetEncodingState(Jbig2EncodingState value)
+        {
+            state = value;
+        }
+
+        internal byte[] GetRawData()
+        {
+            return rawData;
+        }
+
+        /// <summary>
+        /// Reads the data of the segment from the source and parses it.
+        /// </summary>
+        internal void ParseData()
+        {
+            this.Source.Position = this.Offset;
+            rawData = this.Source.ReadBytes(header.GetDataLength());
+            this.Source.Position = this.Offset;
+            Parse();
+        }
+
+        /// <summary>
+        /// Returns the length of the segment data.
+        /// </summary>
+        internal int GetDataLength()
+        {
+            int length;
+            GetSegmentData(out length);
+            return length;
+        }
+
         /// <summary>
         /// Returns the data of this segment; by default the data as it stands in the source.
         /// </summary>
         /// <param name="length">The length of the data.</param>
         internal virtual byte[] GetSegmentData(out int length)
         {
+            if (rawData != null)
+            {
+                length = rawData.Length;
+                return rawData;
+            }
             length = header.GetDataLength();
             if (this.Source == null)
             {

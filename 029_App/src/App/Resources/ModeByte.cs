@@ -5,11 +5,11 @@ namespace App.Resources
     /// </summary>
     enum ModeByte : byte
     {
-        ModeFirst = 0,
-        ModeSecond = 1,
-        ModeThird = 2,
-        ModeFourth = 3,
-        ModeFifth = 4,
+        Or = 0,
+        And = 1,
+        Xor = 2,
+        Xnor = 3,
+        Replace = 4,
         ModeSixth = 5,
     }
 }

@@ -16,7 +16,7 @@ namespace App.Resources
 		[global::System.Flags]
 		internal enum PageFlags : byte
 		{
-			Lossless=0x1,
+			EventuallyLossless=0x1,
 			ContainsRefinement=0x2,
 			DefaultPixelValue=0x4,
 			DefaultCombinationOperator=0x18,
@@ -92,6 +92,41 @@ namespace App.Resources
 		/// <summary>
 		/// Gets a <see cref="System.Boolean"/> indicating whether the default pixel value flag is set.
 		/// </summary>
+		internal int GetWidth()
+		{
+			return this.width;
+		}
+
+		internal int GetHeight()
+		{
+			return this.height;
+		}
+
+		internal bool GetDefaultPixelValue()
+		{
+			return (this.flags & PageFlags.DefaultPixelValue) != 0;
+		}
+
+		internal void SetDefaultPixelValue(bool value)
+		{
+			if (value)
+				this.flags |= PageFlags.DefaultPixelValue;
+			else
+				this.flags &= ~PageFlags.DefaultPixelValue;
+		}
+
+		internal void SetDefaultCombinationOperator(ModeByte value)
+		{
+			this.flags = (this.flags & ~PageFlags.DefaultCombinationOperator) | (PageFlags)(((int)value & 3) << 3);
+		}
+
+		/// <summary>
+		/// The page information has no coded part: its data is made when it is written.
+		/// </summary>
+		internal void Encode()
+		{
+		}
+
 		internal bool HasRefinement()
 		{ 
 			return (this.flags & PageFlags.DefaultPixelValue) != 0; 
@@ -128,8 +163,8 @@ namespace App.Resources
 			{
 				if (horizontalResolutionPixelsPer10M == 0 && verticalResolutionPixelsPer10M == 0)
 				{
-					hRes = global::Vintasoft.Imaging.ImagingEnvironment.ScreenDpiX;
-					vRes = global::Vintasoft.Imaging.ImagingEnvironment.ScreenDpiY;
+					hRes = global::Vintasoft.Imaging.Resolution.ScreenResolution.Horizontal;
+					vRes = global::Vintasoft.Imaging.Resolution.ScreenResolution.Vertical;
 				}
 				else if (horizontalResolutionPixelsPer10M == 0)
 					hRes = vRes;

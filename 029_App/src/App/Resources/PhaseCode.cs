@@ -5,8 +5,8 @@ namespace App.Resources
     /// </summary>
     enum PhaseCode : int
     {
-        PhaseZero = 0,
-        PhaseOne = 1,
+        Add = 0,
+        EncodeAll = 1,
         PhaseTwo = 2,
     }
 }

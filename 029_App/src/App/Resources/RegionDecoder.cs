@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 
+using Vintasoft.Imaging.Codecs;
 using Vintasoft.Imaging.Codecs.Decoders;
 using Vintasoft.Imaging.Utils;
 

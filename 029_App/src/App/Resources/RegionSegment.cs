@@ -59,6 +59,51 @@ namespace App.Resources
 			return this.region; 
 		}
 
+		internal void SetRegion(BinaryBitmap value)
+		{
+			this.region = value;
+		}
+
+		internal int GetWidth()
+		{
+			return this.width;
+		}
+
+		internal int GetHeight()
+		{
+			return this.height;
+		}
+
+		internal int GetX()
+		{
+			return this.x;
+		}
+
+		internal void SetX(int value)
+		{
+			this.x = value;
+		}
+
+		internal int GetY()
+		{
+			return this.y;
+		}
+
+		internal void SetY(int value)
+		{
+			this.y = value;
+		}
+
+		internal ModeByte GetCombinationOperator()
+		{
+			return this.flags;
+		}
+
+		internal void SetCombinationOperator(ModeByte value)
+		{
+			this.flags = value;
+		}
+
 
 	    /// <summary>
 		/// Parses the region segment information field from source.
@@ -81,7 +126,7 @@ namespace App.Resources
 			this.flags = (ModeByte)(byte)(this.Source.ReadByte() & 0x07);
 
 			if (width < 0 || height < 0 || (((long)width * (long)height) >> 35) > 0)
-				throw new global::Vintasoft.Imaging.Codecs.Decoders.Jbig2DecoderException(global::App.Resources.LevelCode.InvalidImageSize);
+				throw new global::Vintasoft.Imaging.Codecs.Jbig2DecoderException(global::App.Resources.LevelCode.InvalidImageSize);
 		}
 
 		internal override byte[] GetSegmentData(out int length)

@@ -5,9 +5,9 @@ namespace App.Resources
     /// </summary>
     enum ResultCode : int
     {
-        ResultZero = 0,
-        ResultOne = 1,
-        ResultTwo = 2,
-        ResultThree = 3,
+        ThreeLine16Pixels = 0,
+        ThreeLine13Pixels = 1,
+        ThreeLine10Pixels = 2,
+        TwoLine10Pixels = 3,
     }
 }

@@ -5,7 +5,7 @@ namespace App.Resources
     /// </summary>
     enum StateCode : int
     {
-        StateZero = 0,
-        StateOne = 1,
+        ThreeLine13Pixels = 0,
+        ThreeLine10Pixels = 1,
     }
 }

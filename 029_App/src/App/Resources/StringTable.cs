@@ -2,7 +2,7 @@ using System;
 
 namespace App.Resources
 {
-    sealed class StringTable
+    sealed partial class StringTable
     {
         static byte[] data;
         static System.Text.Encoding encoding = System.Text.Encoding.Unicode;

@@ -5,7 +5,7 @@ namespace App.Resources
 	/// <summary>
 	/// Represents horizontal row-wise storage for bitmap compression.
 	/// </summary>
-	internal class SymbolInstanceEncoder
+	internal partial class SymbolInstanceEncoder
 	{
 		// List of binary image rows
 		List<SymbolRow> rows = new List<SymbolRow>();
@@ -98,12 +98,12 @@ namespace App.Resources
 		/// <param name="page">The encoder to write to.</param>
 		internal void Encode(TextRegionParams state, ArithmeticEncoder page)
 		{
-			IntegerEncoder.Encode(state.DeltaTContext, page, this.GetWidth());
+			IntegerEncoder.Encode(state.DeltaTContexts, page, this.GetWidth());
 
 			// for each row
 			foreach (SymbolRow segment_row in rows)
 			{
-				IntegerEncoder.Encode(state.DeltaTContext, page, segment_row.GetDeltaT());
+				IntegerEncoder.Encode(state.DeltaTContexts, page, segment_row.GetDeltaT());
 
 				bool first = true;
 
@@ -112,22 +112,22 @@ namespace App.Resources
 				{
 					if (first)
 					{
-						IntegerEncoder.Encode(state.FirstSContext, page, region.GetDeltaS());
+						IntegerEncoder.Encode(state.FirstSContexts, page, region.GetDeltaS());
 						first = false;
 					}
 					else
 					{
-						IntegerEncoder.Encode(state.DeltaSContext, page, region.GetDeltaS());
+						IntegerEncoder.Encode(state.DeltaSContexts, page, region.GetDeltaS());
 					}
 
-					if (state.StripSize != 1)
-						IntegerEncoder.Encode(state.CurTContext, page, region.GetCurT());
+					if (state.Strips != 1)
+						IntegerEncoder.Encode(state.CurrentTContexts, page, region.GetCurT());
 
-					IntegerEncoder.Encode(state.SymbolIdContext, page, (int)state.SymbolCodeLength, region.GetSymbolId());
+					IntegerEncoder.Encode(state.SymbolIdContexts, page, (int)state.SymbolCodeLength, region.GetSymbolId());
 				}
 
 				// stop the row
-				IntegerEncoder.Encode(state.DeltaSContext, page);
+				IntegerEncoder.Encode(state.DeltaSContexts, page);
 			}
 		}
 
@@ -143,7 +143,7 @@ namespace App.Resources
 				if (segments[i].GetSymbolId() < 0) // inline symbol
 				{
 					var seg = this.segments[i];
-					region.Draw(seg.GetSymbol().GetBitmap(), seg.GetX(), seg.GetY(), global::App.Resources.ModeByte.Or);
+					region.Combine(seg.GetSymbol().GetBitmap(), seg.GetX(), seg.GetY(), global::App.Resources.ModeByte.Or);
 					this.segments.RemoveAt(i);
 				}
 			}

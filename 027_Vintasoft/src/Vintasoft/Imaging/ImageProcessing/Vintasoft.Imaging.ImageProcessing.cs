@@ -163,6 +163,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
         Other = 2,
         Undefined = 3,
         Include,
+        Picture,
     }
 }
 

@@ -37,6 +37,16 @@ namespace Vintasoft.Imaging.Processing
         }
 
         /// <summary>
+        /// Initializes a new instance of the <see cref="CompositeProcessingCommand&lt;TTarget&gt;"/> class
+        /// that has no name.
+        /// </summary>
+        /// <param name="commands">The nested commands.</param>
+        public CompositeProcessingCommand(IEnumerable<IProcessingCommand<TTarget>> commands)
+            : this(null, commands)
+        {
+        }
+
+        /// <summary>
         /// Initializes a new instance of the <see cref="CompositeProcessingCommand&lt;TTarget&gt;"/> class.
         /// </summary>
         /// <param name="name">The name of processing command.</param>
@@ -95,6 +105,19 @@ namespace Vintasoft.Imaging.Processing
         public static IProcessingCommand<TTarget> ConvertTarget<TSourceTarget>(string name, params IProcessingCommand<TSourceTarget>[] commands)
         {
             return ProcessingHelper.ConvertTarget<TSourceTarget, TTarget>(name, new TargetTypeCast<TTarget, TSourceTarget>(), commands);
+        }
+
+        /// <summary>
+        /// Returns a command for targets of type <typeparamref name="TTarget"/> that turns the target
+        /// into a <typeparamref name="TSourceTarget"/> with <paramref name="targetConverter"/> and
+        /// executes the specified commands on it.
+        /// </summary>
+        /// <param name="name">The name of the new command.</param>
+        /// <param name="targetConverter">The analyzer that converts the target.</param>
+        /// <param name="commands">Commands for targets of type <typeparamref name="TSourceTarget"/>.</param>
+        public static IProcessingCommand<TTarget> ConvertTarget<TSourceTarget>(string name, Analyzer<TTarget, TSourceTarget> targetConverter, params IProcessingCommand<TSourceTarget>[] commands)
+        {
+            return ProcessingHelper.ConvertTarget<TSourceTarget, TTarget>(name, targetConverter, commands);
         }
 
         #endregion

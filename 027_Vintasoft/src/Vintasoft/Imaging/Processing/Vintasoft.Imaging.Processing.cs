@@ -73,6 +73,9 @@ namespace Vintasoft.Imaging.Processing
         Information = 0,
         Unimportant = 1,
         Important = 2,
+        Critical,
+        Error,
+        Major,
     }
 }
 
@@ -139,5 +142,6 @@ namespace Vintasoft.Imaging.Processing.Analyzers
         ProcessingAndSet = 2,
         ProcessingAndRemove = 3,
         Remove = 4,
+        ByReference,
     }
 }

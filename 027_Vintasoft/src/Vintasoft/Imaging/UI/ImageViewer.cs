@@ -1,14 +1,22 @@
+using System;
 using System.Drawing;
 using System.Windows.Forms;
+
+using Vintasoft.Imaging.UI.VisualTools;
 
 namespace Vintasoft.Imaging.UI
 {
     /// <summary>
-    /// Control which displays the focused image of its image collection at its own size, scrolled by the
-    /// scroll bars.
+    /// Control which displays the focused image of its image collection, sized by <see cref="SizeMode"/>
+    /// (at <see cref="Zoom"/> percent in <see cref="ImageSizeMode.Zoom"/>), scrolled by the scroll bars, with a
+    /// visual tool over it.
     /// </summary>
-    public class ImageViewer : ImageViewerBase
+    public partial class ImageViewer : ImageViewerBase
     {
+        ImageSizeMode sizeMode = ImageSizeMode.Normal;
+        float zoom = 100;
+        VisualTool visualTool;
+
         /// <summary>
         /// Gets the displayed (focused) image, or null when no image is focused.
         /// </summary>
@@ -23,6 +31,115 @@ namespace Vintasoft.Imaging.UI
         }
 
         /// <summary>
+        /// Gets or sets how the image is sized in the viewer.
+        /// </summary>
+        public ImageSizeMode SizeMode
+        {
+            get { return sizeMode; }
+            set
+            {
+                sizeMode = value;
+                SetAutoScrollMinSizeAndInvalidate(CalculateScrolls());
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the zoom, in percent, of the image in <see cref="ImageSizeMode.Zoom"/> mode.
+        /// </summary>
+        public float Zoom
+        {
+            get { return zoom; }
+            set
+            {
+                if (value <= 0)
+                    throw new ArgumentOutOfRangeException();
+                zoom = value;
+                SetAutoScrollMinSizeAndInvalidate(CalculateScrolls());
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets the visual tool that takes the mouse events of the viewer and draws over the image.
+        /// </summary>
+        public VisualTool VisualTool
+        {
+            get { return visualTool; }
+            set
+            {
+                if (visualTool == value)
+                    return;
+                if (visualTool != null)
+                    visualTool.SetViewer(null);
+                visualTool = value;
+                if (visualTool != null)
+                    visualTool.SetViewer(this);
+                if (VisualToolChanged != null)
+                    VisualToolChanged(this, new VisualToolChangedEventArgs(visualTool));
+                InvalidateViewer();
+            }
+        }
+
+        /// <summary>
+        /// Gets where the image is shown: the transforms between the image and the viewer.
+        /// </summary>
+        public ImageViewerState ViewerState
+        {
+            get { return new ImageViewerState(this); }
+        }
+
+        /// <summary>
+        /// Returns the scale of the displayed image (1 when no image is displayed).
+        /// </summary>
+        internal float GetImageScale()
+        {
+            VintasoftImage image = Image;
+            return image == null ? 1 : GetScale(image);
+        }
+
+        /// <summary>
+        /// Returns the scale of the displayed image: image pixels to screen pixels.
+        /// </summary>
+        float GetScale(VintasoftImage image)
+        {
+            Size client = GetClientAreaSize();
+            switch (sizeMode)
+            {
+                case ImageSizeMode.Zoom:
+                    return zoom / 100f;
+                case ImageSizeMode.BestFit:
+                    return Math.Min((float)client.Width / image.Width, (float)client.Height / image.Height);
+                case ImageSizeMode.FitToWidth:
+                    return (float)client.Width / image.Width;
+                case ImageSizeMode.FitToHeight:
+                    return (float)client.Height / image.Height;
+                default:
+                    return 1;
+            }
+        }
+
+        /// <summary>
+        /// Converts a point of the viewer to a point of the displayed image.
+        /// </summary>
+        public PointF PointToImage(Point point)
+        {
+            float scale = GetImageScale();
+            Point offset = GetScrollOffset();
+            return new PointF((point.X + offset.X) / scale, (point.Y + offset.Y) / scale);
+        }
+
+        /// <summary>
+        /// Sets the focused index on the thread of the viewer and waits for it; other threads (the animation of
+        /// an animated viewer) call this.
+        /// </summary>
+        internal void SetFocusedIndexSync(int index)
+        {
+            if (InvokeRequired)
+                InvokeOnUiThread(new Action<int>(SetFocusedIndexSync), index);
+            else
+                FocusedIndex = index;
+        }
+
+        /// <summary>
         /// Calculates the scroll sizes: the size of the displayed image.
         /// </summary>
         protected override Size CalculateScrolls()
@@ -30,7 +147,8 @@ namespace Vintasoft.Imaging.UI
             VintasoftImage image = Image;
             if (image == null)
                 return Size.Empty;
-            return new Size(image.Width, image.Height);
+            float scale = GetScale(image);
+            return new Size((int)Math.Round(image.Width * scale), (int)Math.Round(image.Height * scale));
         }
 
         /// <summary>
@@ -43,7 +161,17 @@ namespace Vintasoft.Imaging.UI
         }
 
         /// <summary>
-        /// Paints the background and the displayed image.
+        /// Sizes the image again in the modes that follow the viewer size.
+        /// </summary>
+        protected override void OnResize(EventArgs e)
+        {
+            base.OnResize(e);
+            if (sizeMode == ImageSizeMode.BestFit || sizeMode == ImageSizeMode.FitToWidth || sizeMode == ImageSizeMode.FitToHeight)
+                SetAutoScrollMinSizeAndInvalidate(CalculateScrolls());
+        }
+
+        /// <summary>
+        /// Paints the background, the displayed image and the visual tool.
         /// </summary>
         protected override void OnPaint(PaintEventArgs e)
         {
@@ -52,10 +180,44 @@ namespace Vintasoft.Imaging.UI
             if (image != null)
             {
                 Point offset = GetScrollOffset();
-                image.Draw(e.Graphics, new Rectangle(-offset.X, -offset.Y, image.Width, image.Height));
+                float scale = GetScale(image);
+                image.Draw(e.Graphics, new RectangleF(-offset.X, -offset.Y, image.Width * scale, image.Height * scale),
+                    new RectangleF(0, 0, image.Width, image.Height));
             }
+            if (visualTool != null && visualTool.Enabled)
+                visualTool.ProcessPaint(e);
             base.OnPaint(e);
             EndInvalidate(image != null);
         }
+
+        protected override void OnMouseDown(MouseEventArgs e)
+        {
+            if (visualTool == null || !visualTool.ProcessMouseEvent(e, -1))
+                base.OnMouseDown(e);
+        }
+
+        protected override void OnMouseMove(MouseEventArgs e)
+        {
+            if (visualTool == null || !visualTool.ProcessMouseEvent(e, 0))
+                base.OnMouseMove(e);
+        }
+
+        protected override void OnMouseUp(MouseEventArgs e)
+        {
+            if (visualTool == null || !visualTool.ProcessMouseEvent(e, 1))
+                base.OnMouseUp(e);
+        }
+
+        protected override void OnLostFocus(EventArgs e)
+        {
+            base.OnLostFocus(e);
+            if (visualTool != null)
+                visualTool.ProcessLostFocus();
+        }
+
+        /// <summary>
+        /// Occurs when the visual tool of the viewer is changed.
+        /// </summary>
+        public event EventHandler<VisualToolChangedEventArgs> VisualToolChanged;
     }
 }

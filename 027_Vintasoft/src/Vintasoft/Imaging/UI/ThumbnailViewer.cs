@@ -14,7 +14,7 @@ namespace Vintasoft.Imaging.UI
     /// Provides functionality to create, display and manage thumbnails.
     /// </summary>
     [LicenseProvider(typeof(VintasoftLicenseProvider))]
-    public class ThumbnailViewer : ImageViewerBase
+    public partial class ThumbnailViewer : ImageViewerBase
     {
         #region Delegates
 
@@ -973,9 +973,9 @@ namespace Vintasoft.Imaging.UI
             {
                 // Converts client coordinates to content coordinates by adding the scroll offset.
                 // All layout below is measured from the content origin.
-                Point scrollPosition = GetAutoScrollPosition();
+                Point scrollPosition = GetScrollOffset();
                 y = scrollPosition.Y + y;
-                x = GetAutoScrollPosition().X + x;
+                x = GetScrollOffset().X + x;
 
                 float top = 0f;
                 float left = 0f;
@@ -1285,7 +1285,7 @@ namespace Vintasoft.Imaging.UI
             if (ThumbnailPainting != null)
             {
                 if (InvokeRequired)
-                    InvokeSafe(thumbnailPaintingEventHandlerWrapper, new object[] { sender, e });
+                    InvokeOnUiThread(thumbnailPaintingEventHandlerWrapper, new object[] { sender, e });
                 else
                     ThumbnailPainting(sender, e);
             }
@@ -1299,7 +1299,7 @@ namespace Vintasoft.Imaging.UI
             if (ThumbnailPainted != null)
             {
                 if (InvokeRequired)
-                    InvokeSafe(thumbnailPaintedEventHandlerWrapper, new object[] { sender, e });
+                    InvokeOnUiThread(thumbnailPaintedEventHandlerWrapper, new object[] { sender, e });
                 else
                     ThumbnailPainted(sender, e);
             }
@@ -1312,14 +1312,14 @@ namespace Vintasoft.Imaging.UI
         protected override void OnPaint(PaintEventArgs e)
         {
             // The scroll position is synchronised before any layout is computed for this paint.
-            UpdateAutoScrollPosition((PointF)AutoScrollPosition);
+            SetScrollPositionValue((PointF)AutoScrollPosition);
 
-            OnPaintPageHeader(e);
+            PaintBackground(e);
 
-            Point p = GetAutoScrollPosition();
+            Point p = GetScrollOffset();
 
             int y = -p.Y;
-            int x = -GetAutoScrollPosition().X;
+            int x = -GetScrollOffset().X;
 
             // Y position of the current thumbnail
             int yPosition = 0;
@@ -2472,11 +2472,11 @@ namespace Vintasoft.Imaging.UI
         protected RectangleF GetThumbnailRectangle(int index)
         {
             // get the position
-            Point p = GetAutoScrollPosition();
+            Point p = GetScrollOffset();
 
             // x and y are offset: if we have a scroll, it will be a negative values.
             int y = -p.Y;
-            int x = -GetAutoScrollPosition().X;
+            int x = -GetScrollOffset().X;
 
             // the start position
             int startYPosition = y;
@@ -2589,7 +2589,7 @@ namespace Vintasoft.Imaging.UI
             if (ThumbnailAppearanceSelected != null)
             {
                 if (InvokeRequired)
-                    InvokeSafe(thumbnailSelectedProxy, new object[] { e });
+                    InvokeOnUiThread(thumbnailSelectedProxy, new object[] { e });
                 else
                     ThumbnailAppearanceSelected(this, e);
             }
@@ -2728,8 +2728,8 @@ namespace Vintasoft.Imaging.UI
             int offset = 0;
 
             // Converts to content coordinates before computing the insertion cell.
-            x += GetAutoScrollPosition().X;
-            y += GetAutoScrollPosition().Y;
+            x += GetScrollOffset().X;
+            y += GetScrollOffset().Y;
 
             switch (this.ThumbnailFlowStyle)
             {
@@ -2944,7 +2944,7 @@ namespace Vintasoft.Imaging.UI
         /// <param name="rect">Thumbnail rectangle.</param>
         private void DrawPlaceholder(Graphics graphics, string text, Rectangle rect)
         {
-            using (VintasoftBitmap placeholder = PlaceholderImageFactory.CreatePlaceholder(text))
+            using (VintasoftBitmap placeholder = PlaceholderImageFactory.CreatePlaceholderBitmap(text))
             {
                 using (ImageWrapper wrapper = ImageWrapper.FromBitmap(placeholder))
                 {
@@ -3083,7 +3083,7 @@ namespace Vintasoft.Imaging.UI
 
             // The points are kept in content coordinates. The rectangle is stored in client
             // coordinates by subtracting the scroll offset again.
-            SelectionRect = new Rectangle(left - GetAutoScrollPosition().X, top - GetAutoScrollPosition().Y, (int)width, (int)height);
+            SelectionRect = new Rectangle(left - GetScrollOffset().X, top - GetScrollOffset().Y, (int)width, (int)height);
         }
 
         /// <summary>
@@ -3098,16 +3098,16 @@ namespace Vintasoft.Imaging.UI
             thumbnailSelectionManager.SelectionRectExitPoint = PointToAbsolute(location);
             // Dragging near an edge scrolls the view, so the exit point is clamped afterwards to
             // the visible origin and the content extent.
-            AutoScrollToPoint(location);
+            TryScrollAtEdges(location);
 
             int maxX = Math.Max(AutoScrollMinSizeEx.Width - 1, ClientSize.Width - 1);
             int maxY = Math.Max(AutoScrollMinSizeEx.Height - 1, ClientSize.Height - 1);
 
             Point exitPoint = thumbnailSelectionManager.SelectionRectExitPoint;
-            if (exitPoint.X < GetAutoScrollPosition().X)
-                exitPoint.X = GetAutoScrollPosition().X;
-            if (exitPoint.Y < GetAutoScrollPosition().Y)
-                exitPoint.Y = GetAutoScrollPosition().Y;
+            if (exitPoint.X < GetScrollOffset().X)
+                exitPoint.X = GetScrollOffset().X;
+            if (exitPoint.Y < GetScrollOffset().Y)
+                exitPoint.Y = GetScrollOffset().Y;
             if (exitPoint.X > maxX)
                 exitPoint.X = maxX;
             if (exitPoint.Y > maxY)
@@ -3177,7 +3177,7 @@ namespace Vintasoft.Imaging.UI
         /// <returns>A point in absolute coordinates.</returns>
         private Point PointToAbsolute(Point point)
         {
-            return new Point(point.X + GetAutoScrollPosition().X, point.Y + GetAutoScrollPosition().Y);
+            return new Point(point.X + GetScrollOffset().X, point.Y + GetScrollOffset().Y);
         }
 
         /// <summary>
@@ -3201,7 +3201,7 @@ namespace Vintasoft.Imaging.UI
         {
             if (InvokeRequired)
             {
-                InvokeSafe(invalidateViewerProxy, new object[0]);
+                InvokeOnUiThread(invalidateViewerProxy, new object[0]);
                 return;
             }
 
@@ -3215,9 +3215,9 @@ namespace Vintasoft.Imaging.UI
         {
             // Scrolls just enough to bring the focused thumbnail fully into view. In the grid
             // layouts it relies on the focused row and column being current.
-            Point autoScrollPosition = GetAutoScrollPosition();
+            Point autoScrollPosition = GetScrollOffset();
             int x = autoScrollPosition.X;
-            int y = GetAutoScrollPosition().Y;
+            int y = GetScrollOffset().Y;
 
             // creates a rectangle for the currently visible thumbnails
             Rectangle visibleControlRegion = new Rectangle(x, y, this.ClientRectangle.Width, this.ClientRectangle.Height);
@@ -3323,7 +3323,7 @@ namespace Vintasoft.Imaging.UI
         {
             if (InvokeRequired)
             {
-                InvokeSafe(invalidateCurrentThumbnailFocusProxy, new object[0]);
+                InvokeOnUiThread(invalidateCurrentThumbnailFocusProxy, new object[0]);
                 return;
             }
 
@@ -3506,7 +3506,7 @@ namespace Vintasoft.Imaging.UI
             if (ThumbnailsLoadingProgress != null)
             {
                 if (InvokeRequired)
-                    InvokeSafe(thumbnailsLoadingEventHandler, new object[] { e });
+                    InvokeOnUiThread(thumbnailsLoadingEventHandler, new object[] { e });
                 else
                     ThumbnailsLoadingProgress(this, e);
             }
@@ -3561,7 +3561,7 @@ namespace Vintasoft.Imaging.UI
             if (ThumbnailLoadingException != null)
             {
                 if (InvokeRequired)
-                    InvokeSafe(thumbnailLoadingExceptionEventHandlerWrapper, new object[] { e });
+                    InvokeOnUiThread(thumbnailLoadingExceptionEventHandlerWrapper, new object[] { e });
                 else
                     ThumbnailLoadingException(this, e);
             }
@@ -3578,7 +3578,7 @@ namespace Vintasoft.Imaging.UI
             if (ThumbnailAdded != null)
             {
                 if (InvokeRequired)
-                    InvokeSafe(thumbnailAddedEventHandlerWrapper, new object[] { sender, e });
+                    InvokeOnUiThread(thumbnailAddedEventHandlerWrapper, new object[] { sender, e });
                 else
                     ThumbnailAdded(this, e);
             }
@@ -3593,7 +3593,7 @@ namespace Vintasoft.Imaging.UI
             if (ThumbnailChanged != null)
             {
                 if (InvokeRequired)
-                    InvokeSafe(thumbnailChangedEventHandlerWrapper, new object[] { sender, e });
+                    InvokeOnUiThread(thumbnailChangedEventHandlerWrapper, new object[] { sender, e });
                 else
                     ThumbnailChanged(this, e);
             }
@@ -3607,7 +3607,7 @@ namespace Vintasoft.Imaging.UI
             if (ThumbnailRemoved != null)
             {
                 if (InvokeRequired)
-                    InvokeSafe(thumbnailRemovedEventHandlerWrapper, new object[] { sender, e });
+                    InvokeOnUiThread(thumbnailRemovedEventHandlerWrapper, new object[] { sender, e });
                 else
                     ThumbnailRemoved(this, e);
             }
@@ -3638,7 +3638,7 @@ namespace Vintasoft.Imaging.UI
             if (SelectionRectChanged != null)
             {
                 if (InvokeRequired)
-                    InvokeSafe(selectionRectChangedEventHandlerWrapper, new object[] { e });
+                    InvokeOnUiThread(selectionRectChangedEventHandlerWrapper, new object[] { e });
                 else
                     SelectionRectChanged(this, e);
             }
@@ -3652,7 +3652,7 @@ namespace Vintasoft.Imaging.UI
             if (HoveredThumbnailChanged != null)
             {
                 if (InvokeRequired)
-                    InvokeSafe(hoveredThumbnailChangedEventHandlerWrapper, new object[] { e });
+                    InvokeOnUiThread(hoveredThumbnailChangedEventHandlerWrapper, new object[] { e });
                 else
                     HoveredThumbnailChanged(this, e);
             }
@@ -3666,7 +3666,7 @@ namespace Vintasoft.Imaging.UI
             if (ThumbnailSizeChanged != null)
             {
                 if (InvokeRequired)
-                    InvokeSafe(thumbnailSizeChangedEventHandlerWrapper, new object[] { e });
+                    InvokeOnUiThread(thumbnailSizeChangedEventHandlerWrapper, new object[] { e });
                 else
                     ThumbnailSizeChanged(this, e);
             }

@@ -9,6 +9,7 @@ namespace Vintasoft.Imaging.UI {
 
     using Vintasoft.Imaging;
     using Vintasoft.Imaging.Codecs.Decoders;
+    using ColorConversion;
 
     /// \if russian
     /// Компонент, который расширяет возможности ImageViewer т.о. что пользователь может автоматически проигрывать анимированные изображения.

@@ -429,10 +429,10 @@ namespace Vintasoft.Imaging.Undo
         /// <summary>
         /// Returns the length of the history of actions.
         /// </summary>
-        internal override int __n2f03920238beeef65ce0d1f4()
+        internal override int ActionsCount
         {
             // The count covers the whole merged history, undo and redo actions alike.
-            return actionStore.GetActions().Count;
+            get { return actionStore.GetActions().Count; }
         }
 
         #endregion

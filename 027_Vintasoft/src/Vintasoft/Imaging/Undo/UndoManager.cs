@@ -755,6 +755,8 @@ namespace Vintasoft.Imaging.Undo
             OnChanging(args);
 
             undoActions.RemoveAt(0);
+            if (currentActionIndex > 0 || undoActions.Count == 0)
+                currentActionIndex--;
             action.Dispose();
 
             // raise 'Changed' event

@@ -5,7 +5,7 @@ namespace Vintasoft.Imaging.Utils
     /// <summary>
     /// Helpers for <see cref="System.Drawing.Graphics"/> objects.
     /// </summary>
-    public static class GraphicsUtils
+    public static partial class GraphicsUtils
     {
 
         /// <summary>

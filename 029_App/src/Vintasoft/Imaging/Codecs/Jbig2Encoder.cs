@@ -1,7 +1,7 @@
 using System;
 
 using Vintasoft.Imaging.Codecs.Jbig2;
-using Vintasoft.Imaging.ImageColors.Bitonal;
+using Vintasoft.Imaging.Codecs.Encoders;
 using Vintasoft.Imaging.Utils;
 
 namespace Vintasoft.Imaging.Codecs
@@ -79,7 +79,7 @@ namespace Vintasoft.Imaging.Codecs
                 jbig2GlobalsFile = new Jbig2File(fs);
                 jbig2GlobalsFile.Pages.EncoderSettings = this.Settings;
                 jbig2GlobalsFile.Initialize(false);
-                jbig2GlobalsFile.GetGlobalSegments().SetGlobal(true);
+                jbig2GlobalsFile.UpdateGlobalSegments = true;
                 fs.Close();
                 fs = null;
             }
@@ -90,7 +90,7 @@ namespace Vintasoft.Imaging.Codecs
                 // An existing globals stream is read (Initialize(true)) before its segments are
                 // marked as global.
                 jbig2GlobalsFile.Initialize(true);
-                jbig2GlobalsFile.GetGlobalSegments().SetGlobal(true);
+                jbig2GlobalsFile.UpdateGlobalSegments = true;
             }
             // Only this constructor sets the flag, so every other instance uses the collection
             // path.
@@ -161,7 +161,7 @@ namespace Vintasoft.Imaging.Codecs
         /// <remarks>This method uses <see cref="Vintasoft.Imaging.VintasoftImage.LockPixelData()"/>
         /// to lock image before saving and <see cref="Vintasoft.Imaging.VintasoftImage.UnlockPixelData()"/> 
         /// to unlock image after saving.</remarks>
-        public override void SaveImage(VintasoftImage image, System.IO.Stream stream, EventHandler<ProgressEventArgs> imageSavingProgress)
+        public override bool SaveImage(VintasoftImage image, System.IO.Stream stream, EventHandler<ProgressEventArgs> imageSavingProgress)
         {
             if (image == null)
                 throw new ArgumentNullException("image");
@@ -177,7 +177,7 @@ namespace Vintasoft.Imaging.Codecs
             if (cancel || suppress)
             {
                 RaiseImageSavingFinishedEvent(image);
-                return;
+                return false;
             }
 
             // A new file replaces any existing content of the stream.
@@ -201,7 +201,7 @@ namespace Vintasoft.Imaging.Codecs
                     // With globals initialized, the image is written straight through the globals
                     // file. It bypasses the collection path, and the image source is never
                     // switched (see the check in finally).
-                    jbig2GlobalsFile.WriteImage(image, stream);
+                    jbig2GlobalsFile.AddImage(image, stream);
                 }
                 else
                 {
@@ -238,6 +238,7 @@ namespace Vintasoft.Imaging.Codecs
 
             // RaiseImageSaved event
             RaiseImageSavedEvent(image);
+            return true;
         }
 
         /// <summary>
@@ -266,7 +267,7 @@ namespace Vintasoft.Imaging.Codecs
         /// to lock image before saving and <see cref="Vintasoft.Imaging.VintasoftImage.UnlockPixelData()"/> 
         /// to unlock image after saving.
         /// </remarks>
-        public override void SaveImages(ImageCollection images, System.IO.Stream stream, EventHandler<ProgressEventArgs> imageSavingProgress)
+        public override bool SaveImages(ImageCollection images, System.IO.Stream stream, IProgressController progressController)
         {
             if (images == null)
                 throw new ArgumentNullException("images");
@@ -275,7 +276,7 @@ namespace Vintasoft.Imaging.Codecs
             
             // if image collection is empty
             if (images.Count == 0)
-                return;
+                return true;
 
             // remove the bad images from image collection
             RemoveBadImages(images);
@@ -291,7 +292,7 @@ namespace Vintasoft.Imaging.Codecs
                 if (commands != null)
                 {
                     if (commands.Length == 0)
-                        return;
+                        return true;
 
                     // save image collection
                     SaveImages(images, imagesArray, stream, commands);
@@ -299,7 +300,7 @@ namespace Vintasoft.Imaging.Codecs
                     // Images are switched to read from the stream they were just saved to.
                     UpdateSources(images, stream);
 
-                    return;
+                    return true;
                 }
                 else
                 {
@@ -312,14 +313,14 @@ namespace Vintasoft.Imaging.Codecs
             ImageCollectionSavingEventArgs cse = new ImageCollectionSavingEventArgs(images);
             OnImageCollectionSaving(cse);
             if (cse.Cancel)
-                return;
+                return false;
 
 
             // report about begin of image collection saving
             ImageCollectionSavingProgressEventArgs pe = new ImageCollectionSavingProgressEventArgs(images, 0, true);
             OnImageCollectionProgress(pe);
             if (pe.Cancel)
-                return;
+                return false;
 
             // Truncation happens only after both cancellable events have passed, so a cancel
             // leaves the stream intact.
@@ -329,7 +330,7 @@ namespace Vintasoft.Imaging.Codecs
             // save image collection
             try
             {
-                SaveImages(images, false, stream, imageSavingProgress);
+                SaveImages(images, false, stream, null);
             }
             finally
             {
@@ -343,7 +344,7 @@ namespace Vintasoft.Imaging.Codecs
             // RaiseImageCollectionSaved event
             ImageCollectionSavedEventArgs se = new ImageCollectionSavedEventArgs(images);
             OnImageCollectionSaved(se);        
-
+            return true;
         }
 
         /// <summary>
@@ -510,7 +511,7 @@ namespace Vintasoft.Imaging.Codecs
                                 }
                                 foreach (int sortValue in map.Keys)
                                 {
-                                    jbig2File.Pages.SetJbig2PageAfterSorting(map[sortValue], sortValue);
+                                    jbig2File.Pages.MovePage(map[sortValue], sortValue);
 
                                     commandIndex++;
                                     percentDone = commandIndex * 100 / totalCommandCount;
@@ -636,7 +637,7 @@ namespace Vintasoft.Imaging.Codecs
                 }
                 else
                 {
-                    jbig2File = MultiTiffHelper.GetJBig2File(stream);
+                    jbig2File = App.Resources.Jbig2FileExtension.ReadFile(stream);
                 }
 
             }
@@ -685,17 +686,17 @@ namespace Vintasoft.Imaging.Codecs
                 {
                     // Image events are forwarded only when append is false. A single-image save
                     // passes true and raises its own events.
-                    jbig2File.RaiseImageSaving += new EventHandler<ImageSavingEventArgs>(jbig2File_RaiseImageSaving);
-                    jbig2File.RaiseImageSaved += new EventHandler<ImageSavedEventArgs>(jbig2File_RaiseImageSaved);
-                    jbig2File.RaiseCollectionProgress += new EventHandler<ImageCollectionSavingProgressEventArgs>(jbig2File_RaiseCollectionProgress);
+                    jbig2File.ImageSaving += new EventHandler<ImageSavingEventArgs>(jbig2File_RaiseImageSaving);
+                    jbig2File.ImageSaved += new EventHandler<ImageSavedEventArgs>(jbig2File_RaiseImageSaved);
+                    jbig2File.ImageCollectionSavingProgress += new EventHandler<ImageCollectionSavingProgressEventArgs>(jbig2File_RaiseCollectionProgress);
                 }
 
                 // set progress event handler
                 if (imageSavingProgress != null)
-                    jbig2File.SaveProgress += imageSavingProgress;
+                    jbig2File.ImageSavingProgress += imageSavingProgress;
 
                 // Add image collection to the JBIG2 file
-                jbig2File.AddImages(images, append);
+                jbig2File.EncodeImages(images, append);
 
                 // Handlers are detached before SaveChanges, so writing raises only events already
                 // attached to the file.
@@ -712,13 +713,13 @@ namespace Vintasoft.Imaging.Codecs
                 // if image events of the file must be forwarded
                 if (!append)
                 {
-                    jbig2File.RaiseImageSaved += new EventHandler<ImageSavedEventArgs>(jbig2File_RaiseImageSaved);
-                    jbig2File.RaiseCollectionProgress += new EventHandler<ImageCollectionSavingProgressEventArgs>(jbig2File_RaiseCollectionProgress);
+                    jbig2File.ImageSaved += new EventHandler<ImageSavedEventArgs>(jbig2File_RaiseImageSaved);
+                    jbig2File.ImageCollectionSavingProgress += new EventHandler<ImageCollectionSavingProgressEventArgs>(jbig2File_RaiseCollectionProgress);
                 }
 
                 // set progress event handler
                 if (imageSavingProgress != null)
-                    jbig2File.SaveProgress += imageSavingProgress;
+                    jbig2File.ImageSavingProgress += imageSavingProgress;
 
                 // Add image collection to the JBIG2 file
                 jbig2File.Pages.Add(images);
@@ -751,14 +752,14 @@ namespace Vintasoft.Imaging.Codecs
             // is false.
             if (!globalSegmentsOfJbig2AreInked)
             {
-                jbig2File.RaiseImageSaving += new EventHandler<ImageSavingEventArgs>(jbig2File_RaiseImageSaving);
-                jbig2File.RaiseImageSaved += new EventHandler<ImageSavedEventArgs>(jbig2File_RaiseImageSaved);
-                jbig2File.RaiseCollectionProgress += new EventHandler<ImageCollectionSavingProgressEventArgs>(jbig2File_RaiseCollectionProgress);
+                jbig2File.ImageSaving += new EventHandler<ImageSavingEventArgs>(jbig2File_RaiseImageSaving);
+                jbig2File.ImageSaved += new EventHandler<ImageSavedEventArgs>(jbig2File_RaiseImageSaved);
+                jbig2File.ImageCollectionSavingProgress += new EventHandler<ImageCollectionSavingProgressEventArgs>(jbig2File_RaiseCollectionProgress);
             }
             
             if (imageSavingProgress != null)
             {
-                jbig2File.SaveProgress += imageSavingProgress;
+                jbig2File.ImageSavingProgress += imageSavingProgress;
             }
         }
 
@@ -776,14 +777,14 @@ namespace Vintasoft.Imaging.Codecs
             // detach the handlers added earlier.
             if (!globalSegmentsOfJbig2AreInked)
             {
-                jbig2File.RaiseImageSaving -= new EventHandler<ImageSavingEventArgs>(jbig2File_RaiseImageSaving);
-                jbig2File.RaiseImageSaved -= new EventHandler<ImageSavedEventArgs>(jbig2File_RaiseImageSaved);
-                jbig2File.RaiseCollectionProgress -= new EventHandler<ImageCollectionSavingProgressEventArgs>(jbig2File_RaiseCollectionProgress);
+                jbig2File.ImageSaving -= new EventHandler<ImageSavingEventArgs>(jbig2File_RaiseImageSaving);
+                jbig2File.ImageSaved -= new EventHandler<ImageSavedEventArgs>(jbig2File_RaiseImageSaved);
+                jbig2File.ImageCollectionSavingProgress -= new EventHandler<ImageCollectionSavingProgressEventArgs>(jbig2File_RaiseCollectionProgress);
             }
 
             if (imageSavingProgress != null)
             {
-                jbig2File.SaveProgress -= imageSavingProgress;
+                jbig2File.ImageSavingProgress -= imageSavingProgress;
             }
         }
 

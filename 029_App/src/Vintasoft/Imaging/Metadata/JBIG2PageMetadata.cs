@@ -2,6 +2,7 @@ using System;
 using System.ComponentModel;
 
 using Vintasoft.Imaging.Codecs.ImageFiles.Jbig2;
+using Vintasoft.Imaging.Codecs.Jbig2;
 
 using App.Resources;
 

@@ -5,6 +5,9 @@ using Vintasoft.Imaging;
 using Vintasoft.Imaging.Codecs;
 using System.Drawing.Imaging;
 using Vintasoft.Imaging.Codecs.Jpeg2000;
+using Vintasoft.Imaging.Codecs.Decoders;
+using Vintasoft.Imaging.ImageRendering;
+using Vintasoft.Imaging.Metadata;
 
 namespace Vintasoft.Imaging.Codecs
 {
@@ -19,7 +22,7 @@ namespace Vintasoft.Imaging.Codecs
     /// <version version="11.1">The "CanUseProgressiveDecoding" method implementation is fixed.</version>
     /// <version version="13.0.0">Updated the GetImageInfo method.</version>
     /// <version version="13.0.0">Updated the GetImage method.</version>
-    public sealed class Jpeg2000Decoder : DecoderBase, IRasterGridDecoder
+    public sealed partial class Jpeg2000Decoder : DecoderBase, IRasterGridDecoder
     {
         #region Constants
 
@@ -111,7 +114,7 @@ namespace Vintasoft.Imaging.Codecs
         /// <see cref="ImageInfo"/> object that contains information about the image.
         /// </returns>
         /// <version version="10.3.0">Updated the method implementation.</version>
-        public override ImageInfo GetImageInfo(int pageIndex, RenderingSettings renderingSettings)
+        public override ImageInfo GetImageInfo(int pageIndex, RenderingSettings renderingSettings, DecodingSettings decodingSettings)
         {
             // check that page index is valid
             CheckPageIndexValue(pageIndex);
@@ -138,7 +141,7 @@ namespace Vintasoft.Imaging.Codecs
         /// <see cref="VintasoftImage"/> class created from decoded image.
         /// </returns>
         /// <version version="10.3.0">Updated the method implementation.</version>
-        public override VintasoftImage GetImage(int pageIndex, RenderingSettings renderingSettings, EventHandler<ProgressEventArgs> imageLoadingProgress)
+        public override VintasoftImage GetImage(int pageIndex, DecodingSettings decodingSettings, RenderingSettings renderingSettings, EventHandler<ProgressEventArgs> imageLoadingProgress)
         {
             CheckPageIndexValue(pageIndex);
             CheckRenderingSettingsValue(renderingSettings);
@@ -184,7 +187,7 @@ namespace Vintasoft.Imaging.Codecs
         /// </returns>
         /// <version version="10.3.0">Updated the method implementation.</version>
         /// <version version="13.0.0">Updated the method implementation.</version>
-        public override VintasoftImage GetThumbnail(int pageIndex, Size size, EventHandler<ProgressEventArgs> thumbnailLoadingProgress)
+        public override VintasoftImage GetThumbnail(int pageIndex, Size size, DecodingSettings decodingSettings, RenderingSettings renderingSettings, EventHandler<ProgressEventArgs> thumbnailLoadingProgress)
         {
             // check that page index is valid
             CheckPageIndexValue(pageIndex);
@@ -497,7 +500,7 @@ namespace Vintasoft.Imaging.Codecs
             try
             {
                 if (!CanReadImageRegion(pageIndex))
-                    throw new InvalidOperationException(Resources.ExceptionMessages.WholeImageMustBeStoredInOneRegion);
+                    throw new InvalidOperationException(App.Resources.ExceptionMessages.WholeImageMustBeStoredInOneRegion);
 
                 Jpeg2000Page jp2page = _jpeg2000File.Page;
                 jp2page.ReadTileComponents(true);
@@ -526,7 +529,7 @@ namespace Vintasoft.Imaging.Codecs
                 if (tileRect.X < tileRect0.X ||
                    tileRect.Y < tileRect0.Y)
                 {
-                    throw new InvalidOperationException(Resources.ExceptionMessages.NeedLeftTopTile);
+                    throw new InvalidOperationException(App.Resources.ExceptionMessages.NeedLeftTopTile);
                 }
                 // The region spans from the top-left corner of the first block to the bottom-right
                 // corner of the second. Example: blocks at x 512 and 1024 with width 512 give

@@ -4,6 +4,7 @@ using System.ComponentModel;
 using App;
 
 using Vintasoft.Imaging.Codecs.ImageFiles.Jpeg2000;
+using Vintasoft.Imaging.Codecs.Jpeg2000;
 using Vintasoft.Imaging.Metadata;
 
 
@@ -177,7 +178,7 @@ namespace Vintasoft.Imaging.Metadata
         {
             get
             {
-                return _page.ColorSpace;
+                return (Jpeg2000ColorSpaceType)_page.ColorSpace;
             }
         }
 

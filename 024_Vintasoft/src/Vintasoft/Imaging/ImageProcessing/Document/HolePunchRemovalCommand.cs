@@ -54,16 +54,16 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
             // create supported pixel formats collection
             List<PixelFormat> supportedFormats = new List<PixelFormat>();
             supportedFormats.Add(Vintasoft.Imaging.PixelFormat.BlackWhite);
-            supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Gray1);
-            supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Gray4);
+            supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Indexed1);
+            supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Indexed4);
             supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Gray8);
             supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Indexed8);
             supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Gray16);
             supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Bgr24);
-            supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Rgb48);
-            supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Rgb32);
-            supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Argb32);
-            supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Rgb64);
+            supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Bgr48);
+            supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Bgr32);
+            supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Bgra32);
+            supportedFormats.Add(Vintasoft.Imaging.PixelFormat.Bgra64);
 
             // create collection of supported pixel formats
             supportedPixelFormats = supportedFormats.AsReadOnly();
@@ -426,7 +426,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
             else
             {
                 // convert image to black/white format and execute search command
-                ChangePixelFormatToBlackWhiteCommand blackWhiteCommand = new ChangePixelFormatToBlackWhiteCommand(BinarizationMode.DefaultErrorDiffusion);
+                ChangePixelFormatToBlackWhiteCommand blackWhiteCommand = new ChangePixelFormatToBlackWhiteCommand(BinarizationMode.Halftone);
                 blackWhiteCommand.IsNested = true;
                 blackWhiteCommand.Progress += blackWhiteCommand_Progress;
                 blackWhiteCommand.Canceled += blackWhiteCommand_Canceled;
@@ -548,8 +548,8 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
                     // take a direct color; white is the fallback when no background is found.
                     switch (image.PixelFormat)
                     {
-                        case Imaging.PixelFormat.Gray1:
-                        case Imaging.PixelFormat.Gray4:
+                        case Imaging.PixelFormat.Indexed1:
+                        case Imaging.PixelFormat.Indexed4:
                         case Imaging.PixelFormat.Gray8:
                         case Imaging.PixelFormat.Indexed8:
                             // get indexed fill color
@@ -566,10 +566,10 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
                         // if bits per pixel is more than 8
                         case Imaging.PixelFormat.Gray16:
                         case Imaging.PixelFormat.Bgr24:
-                        case Imaging.PixelFormat.Rgb32:
-                        case Imaging.PixelFormat.Argb32:
-                        case Imaging.PixelFormat.Rgb48:
-                        case Imaging.PixelFormat.Rgb64:
+                        case Imaging.PixelFormat.Bgr32:
+                        case Imaging.PixelFormat.Bgra32:
+                        case Imaging.PixelFormat.Bgr48:
+                        case Imaging.PixelFormat.Bgra64:
                             if (findFillColor.IsBackgroundColorFound)
                                 fillVintasoftColor = new Argb32Color(findFillColor.BackgroundColor);
                             else

@@ -501,7 +501,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
                     // get the foreground area
                     List<DetectedBlock> regions = new List<DetectedBlock>();
                     regions.Add(area);
-                    Rectangle roi = area.Bounds;
+                    Rectangle roi = area.Rectangle;
                     // The mask is built from this block alone, so ContainsPoint works in
                     // block-local coordinates.
                     ShapeMask roiRegion = new ShapeMask(roi, regions);
@@ -518,7 +518,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
                                 fgArea.ToggleMaskPixel(x + roiRectX, y + roiRectY);
                     // Pixel offsets are row-major within the region of interest; with roiWidth
                     // 100, offset 250 means x 50, y 2.
-                    foreach (int pixelOffset in area.GetPixels())
+                    foreach (int pixelOffset in area.Indices)
                     {
                         int pixelX = pixelOffset % roiWidth;
                         int pixelY = pixelOffset / roiWidth;

@@ -4,7 +4,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
     /// Settings of a JPEG 2000 encoder (the encoder itself is in another assembly and is found
     /// through <see cref="AvailableEncoders"/>).
     /// </summary>
-    public class Jpeg2000EncoderSettings : EncoderSettings
+    public partial class Jpeg2000EncoderSettings : EncoderSettings
     {
         public override object Clone()
         {

@@ -9,7 +9,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
     /// <summary>
     /// The base class for encoders that can save multiple images to the file.
     /// </summary>
-    public abstract class MultipageEncoderBase : EncoderBase
+    public abstract partial class MultipageEncoderBase : EncoderBase
     {
 
     #region Fields

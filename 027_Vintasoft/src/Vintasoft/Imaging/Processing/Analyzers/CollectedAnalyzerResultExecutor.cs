@@ -12,7 +12,7 @@ namespace Vintasoft.Imaging.Processing.Analyzers
     /// <typeparam name="TTarget">Type of analyzed target.</typeparam>
     /// <typeparam name="TCollectorTarget">Type of object from witch the analyzer results are collected.</typeparam>
     /// <typeparam name="TValue">Type of value, analyzer result.</typeparam>
-    public class CollectedAnalyzerResultExecutor<TTarget, TCollectorTarget, TValue> : CompositeProcessingCommand<IEnumerable<TValue>>, IProcessingCommand<TTarget>
+    public class CollectedAnalyzerResultExecutor<TTarget, TCollectorTarget, TValue> : CompositeProcessingCommand<IEnumerable<TValue>>, IProcessingCommand<TTarget>, ICollectedResultExecutor
     {
 
         #region Fields
@@ -75,6 +75,14 @@ namespace Vintasoft.Imaging.Processing.Analyzers
         /// </summary>
         [System.ComponentModel.Browsable(false)]
         public AnalyzerResultCollector<TCollectorTarget, TValue> ResultCollector
+        {
+            get
+            {
+                return resultCollector;
+            }
+        }
+
+        IProcessingCommandInfo ICollectedResultExecutor.ResultCollector
         {
             get
             {

@@ -28,12 +28,12 @@ namespace Vintasoft.Imaging.UI.VisualTools
 
             // Each transformation mode key may be added only once; a second Add with the same key
             // throws.
-            base.AvailableTransformInteractionControllers.Add(TransformationModes.Transformation, TransformInteractionController);
+            base.AvailableTransformInteractionControllers.Add(ColorConversion.StringTable.Rectangular(), TransformInteractionController);
             // Distortion transformer created with true; handles
             // TransformationModes.InnerPointsTransformation.
-            base.AvailableTransformInteractionControllers.Add(TransformationModes.InnerPointsTransformation, new PointBasedObjectDistortionTransformer(this, true));
-            base.AvailableTransformInteractionControllers.Add(TransformationModes.AllPointsTransformation, new PointBasedObjectDistortionTransformer(this));
-            base.AvailableTransformInteractionControllers.Add(TransformationModes.PointTransformation, new PointBasedObjectPointTransformer(this));
+            base.AvailableTransformInteractionControllers.Add(ColorConversion.StringTable.DistortionByRectOrder(), new PointBasedObjectDistortionTransformer(this, true));
+            base.AvailableTransformInteractionControllers.Add(ColorConversion.StringTable.Distortion(), new PointBasedObjectDistortionTransformer(this));
+            base.AvailableTransformInteractionControllers.Add(ColorConversion.StringTable.Polygonal(), new PointBasedObjectPointTransformer(this));
         }
 
         /// <summary>

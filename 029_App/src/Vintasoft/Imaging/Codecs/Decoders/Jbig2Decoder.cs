@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using Vintasoft.Imaging.Metadata;
 using Vintasoft.Imaging.Codecs.ImageFiles.Jbig2;
+using Vintasoft.Imaging.Codecs.Jbig2;
 
 using App.Resources;
 
@@ -151,7 +152,7 @@ namespace Vintasoft.Imaging.Codecs.Decoders
                 // fill array of source images with Jbig2Image objects
                 page = jbig2File.Pages[pageIndex];
                 // fill main page with required information
-                jpis = page.GetPageInformationSegment();
+                jpis = page.PageInformationSegment;
             }
 
             return new ImageInfo(
@@ -217,7 +218,7 @@ namespace Vintasoft.Imaging.Codecs.Decoders
             {
                 lock (jbig2File)
                 {
-                    jbig2File.ReadFileFromStreamIntoFile(stream);
+                    jbig2File.ReloadPages(stream);
                 }
             }
             catch (NotSupportedException ex)

@@ -3,13 +3,19 @@ using System.Collections.Generic;
 using System.IO;
 
 using Vintasoft.Imaging;
+using Vintasoft.Imaging.Codecs.Encoders;
+using Vintasoft.Imaging.Codecs.ImageFiles;
+using Vintasoft.Imaging.Codecs.ImageFiles.Jbig2;
+using Vintasoft.Imaging.Utils;
+
+using App.Resources;
 
 namespace Vintasoft.Imaging.Codecs.Jbig2
 {
     /// <summary>
     /// Represents a JBIG2 file.
     /// </summary>
-    public sealed class Jbig2File : ImageFile<Jbig2Page, Jbig2PageCollection>
+    public sealed partial class Jbig2File : ImageFile<Jbig2Page, Jbig2PageCollection>
     {
 
         #region Fields
@@ -23,15 +29,15 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
 
         private ImageFileSource _source;
 
-        private a.da _fileHeader;
+        private Jbig2FileHeader _fileHeader;
 
-        private a.cx _genericRegionTemplate;
+        private ResultCode _genericRegionTemplate;
 
-        private a.cy _refinementRegionTemplate;
+        private StateCode _refinementRegionTemplate;
 
         private int _encoderParameter;
 
-        private a.bh _document = new a.bh();
+        private Jbig2EncodingState _document = new Jbig2EncodingState();
 
         private Jbig2EncoderSettings _encoderSettings = new Jbig2EncoderSettings();
 
@@ -78,7 +84,7 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
                 _pages = new Jbig2PageCollection(this, _document);
                 if (_source.IsNewFile)
                 {
-                    _document.wc(_document.wd());
+                    _document.SetCurrentSegments(_document.GetSegments());
                     EncodeImages(new ImageCollection(), true);
                 }
                 else
@@ -114,7 +120,7 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
             _pages = new Jbig2PageCollection(this, _document);
             if (_source.IsNewFile)
             {
-                _document.wc(_document.wd());
+                _document.SetCurrentSegments(_document.GetSegments());
                 EncodeImages(new ImageCollection(), true);
             }
             else
@@ -149,7 +155,7 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
             set
             {
                 if (value == null)
-                    throw new ArgumentNullException(a.dk.anu());
+                    throw new ArgumentNullException(StringTable.ValueParamName());
                 if (_pages != null)
                     _pages.EncoderSettings = value;
             }
@@ -182,11 +188,11 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
         {
             get
             {
-                return !FileHeader.aji();
+                return !FileHeader.IsSequential();
             }
         }
 
-        internal a.da FileHeader
+        internal Jbig2FileHeader FileHeader
         {
             get
             {
@@ -194,19 +200,19 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
             }
         }
 
-        internal List<a.bi> Segments
+        internal List<Jbig2Segment> Segments
         {
             get
             {
-                return _document.wd();
+                return _document.GetSegments();
             }
         }
 
-        internal a.af CurrentSegments
+        internal List<Jbig2Segment> CurrentSegments
         {
             get
             {
-                return _document.wc();
+                return _document.GetCurrentSegments();
             }
         }
 
@@ -214,15 +220,15 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
         {
             get
             {
-                return _document.wl();
+                return _document.GetUpdateGlobalSegments();
             }
             set
             {
-                _document.wm(value);
+                _document.SetUpdateGlobalSegments(value);
             }
         }
 
-        internal a.cx GenericRegionTemplate
+        internal ResultCode GenericRegionTemplate
         {
             get
             {
@@ -235,26 +241,26 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
             {
                 switch (value)
                 {
-                    case a.cx.ThreeLine16Pixels:
+                    case ResultCode.ThreeLine16Pixels:
                         // Four offset pairs, one (x, y) pair per adaptive pixel of the 16-pixel
                         // template.
                         _genericRegionAdaptivePixels = new sbyte[] { 3, -1, -3, -1, 2, -2, -2, -2 };
                         break;
 
-                    case a.cx.ThreeLine13Pixels:
+                    case ResultCode.ThreeLine13Pixels:
                         _genericRegionAdaptivePixels = new sbyte[] { 3, -1 };
                         break;
 
-                    case a.cx.ThreeLine10Pixels:
+                    case ResultCode.ThreeLine10Pixels:
                         _genericRegionAdaptivePixels = new sbyte[] { 2, -1 };
                         break;
 
-                    case a.cx.TwoLine10Pixels:
+                    case ResultCode.TwoLine10Pixels:
                         _genericRegionAdaptivePixels = new sbyte[] { 2, -1 };
                         break;
 
                     default:
-                        throw new ArgumentOutOfRangeException(a.dk.anu());
+                        throw new ArgumentOutOfRangeException(StringTable.ValueParamName());
                 }
                 _genericRegionTemplate = value;
             }
@@ -272,7 +278,7 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
             }
         }
 
-        internal a.cy RefinementRegionTemplate
+        internal StateCode RefinementRegionTemplate
         {
             get
             {
@@ -282,18 +288,18 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
             {
                 switch (value)
                 {
-                    case a.cy.ThreeLine13Pixels:
+                    case StateCode.ThreeLine13Pixels:
                         _refinementRegionAdaptivePixels = new sbyte[] { -1, -1, -1, -1 };
                         break;
 
-                    case a.cy.ThreeLine10Pixels:
+                    case StateCode.ThreeLine10Pixels:
                         // This template uses no adaptive pixels, so the offset array is empty
                         // rather than null.
                         _refinementRegionAdaptivePixels = new sbyte[0];
                         break;
 
                     default:
-                        throw new ArgumentOutOfRangeException(a.dk.anu());
+                        throw new ArgumentOutOfRangeException(StringTable.ValueParamName());
                 }
                 _refinementRegionTemplate = value;
             }
@@ -354,11 +360,11 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
         /// temporary file back; writing straight into the source would overwrite segment data that
         /// is still being read from it.
         /// </summary>
-        public override void SaveChanges()
+        public override void SaveChanges(IProgressController progressController)
         {
             // A read-only source can't be truncated or rewritten.
             if (_source.IsReadOnly)
-                throw new NotSupportedException(a.dk.aoi());
+                throw new NotSupportedException(StringTable.SourceIsReadOnlyMessage());
 
             string tempFileName = Path.GetTempFileName();
             try
@@ -384,16 +390,16 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
         /// The new stream becomes the source and is closed on dispose; the flag is set after the
         /// call because the stream overload clears it.
         /// </summary>
-        public override void SaveChanges(string filename)
+        public override void SaveChanges(string filename, IProgressController progressController)
         {
             SaveChanges(new FileStream(filename, FileMode.Create, FileAccess.ReadWrite));
             _ownsStream = true;
         }
 
-        public override void SaveChanges(Stream stream)
+        public override void SaveChanges(Stream stream, IProgressController progressController)
         {
             if (stream == null)
-                throw new ArgumentNullException(a.dk.ans());
+                throw new ArgumentNullException(StringTable.StreamParamName());
 
             // Saving to the stream already in use goes through the temporary-file path, as the
             // data would otherwise be overwritten while read.
@@ -403,7 +409,7 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
                 return;
             }
 
-            _document.wr();
+            _document.UpdateDataLengths();
             using (BigEndianImageSource newSource = new BigEndianImageSource(stream))
             {
                 newSource.SwitchToThisSource = true;
@@ -427,14 +433,14 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
             {
                 ImageFileBlockSourceInfoChangedEventArgs args =
                     new ImageFileBlockSourceInfoChangedEventArgs(_source, Pages[i].Offset);
-                Pages[i].zr(args);
+                Pages[i].OnSaved(args);
             }
 
             // The stream came from the caller, so it is not closed on dispose.
             _ownsStream = false;
         }
 
-        public override void Save(string filename)
+        public override void Save(string filename, IProgressController progressController)
         {
             using (BigEndianImageSource newSource = new BigEndianImageSource(filename, FileMode.Create, FileAccess.Write))
             {
@@ -442,10 +448,10 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
             }
         }
 
-        public override void Save(Stream stream)
+        public override void Save(Stream stream, IProgressController progressController)
         {
             if (stream == null)
-                throw new ArgumentNullException(a.dk.ans());
+                throw new ArgumentNullException(StringTable.StreamParamName());
 
             // Unlike the SaveChanges overload, Source is not checked for null here.
             if (stream == Source.Stream)
@@ -464,15 +470,15 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
         /// Compacts the segment list before writing, then switches the file to the new target like
         /// SaveChanges.
         /// </summary>
-        public override void Pack(string filename)
+        public override void Pack(string filename, IProgressController progressController)
         {
-            _document.wq();
+            _document.Pack();
             SaveChanges(filename);
         }
 
-        public override void Pack(Stream stream)
+        public override void Pack(Stream stream, IProgressController progressController)
         {
-            _document.wq();
+            _document.Pack();
             SaveChanges(stream);
         }
 
@@ -487,28 +493,28 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
         /// </summary>
         protected override void Parse()
         {
-            _document.wd(new List<a.bi>());
-            _document.wc(_document.wd());
-            _fileHeader = new a.da(Source, (int)Source.Stream.Position);
+            _document.SetSegments(new List<Jbig2Segment>());
+            _document.SetCurrentSegments(_document.GetSegments());
+            _fileHeader = new Jbig2FileHeader(Source, (int)Source.Stream.Position);
 
-            List<a.bi> segments = _document.wd();
-            segments.AddRange(a.br.aad(Source, _fileHeader.aji() ? a.bs.Sequential : a.bs.RandomAccess));
+            List<Jbig2Segment> segments = _document.GetSegments();
+            segments.AddRange(Jbig2SegmentReader.ReadSegments(Source, _fileHeader.IsSequential() ? FlagCode.Sequential : FlagCode.RandomAccess));
             for (int i = 0; i < segments.Count; i++)
             {
-                a.bi segment = segments[i];
-                segment.wz(_document);
-                a.ca pageInformation = segment as a.ca;
+                Jbig2Segment segment = segments[i];
+                segment.SetEncodingState(_document);
+                PageInformationSegment pageInformation = segment as PageInformationSegment;
                 if (pageInformation != null)
                 {
                     Jbig2Page page = new Jbig2Page(Source, pageInformation, _document);
-                    Pages.aiu(page);
+                    Pages.AddPage(page);
                 }
             }
 
             // When the header states a page count, fewer page-information segments than that count
             // mean the file is truncated or damaged.
-            if (!_fileHeader.ajn() && !_fileHeader.ajj() && _fileHeader.ajl() > Pages.Count)
-                throw new Jbig2DecoderException(a.bc.FileIsCorrupted);
+            if (!_fileHeader.GetIsEmbeddedStream() && !_fileHeader.HasUnknownPageCount() && _fileHeader.GetPageCount() > Pages.Count)
+                throw new Jbig2DecoderException(Jbig2DecoderExceptionState.FileIsCorrupted);
         }
 
         /// <summary>
@@ -525,20 +531,20 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
 
             if (Pages != null)
             {
-                _pages.aiw();
+                _pages.ClearPages();
                 _pages = null;
             }
 
-            if (_document.wd() != null)
+            if (_document.GetSegments() != null)
             {
-                _document.wd().Clear();
-                _document.wd((List<a.bi>)null);
+                _document.GetSegments().Clear();
+                _document.SetSegments((List<Jbig2Segment>)null);
             }
 
-            if (_document.wc() != null)
+            if (_document.GetCurrentSegments() != null)
             {
-                _document.wc().Clear();
-                _document.wc((List<a.bi>)null);
+                _document.GetCurrentSegments().Clear();
+                _document.SetCurrentSegments((List<Jbig2Segment>)null);
             }
 
             base.Dispose(disposing);
@@ -556,23 +562,23 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
         {
             // Old pages are released before the segments read from the new stream are appended to
             // a copy of the current list, which leaves the original list unchanged.
-            Pages.aiw();
+            Pages.ClearPages();
             ImageFileSource newSource = new BigEndianImageSource(stream);
-            _document.we(new List<a.bi>(_document.wd()));
-            _document.wc(_document.we());
+            _document.SetReloadedSegments(new List<Jbig2Segment>(_document.GetSegments()));
+            _document.SetCurrentSegments(_document.GetReloadedSegments());
             // The stream is always read as sequential organization, whatever the file header says.
-            _document.we().AddRange(a.br.aad(newSource, a.bs.Sequential));
+            _document.GetReloadedSegments().AddRange(Jbig2SegmentReader.ReadSegments(newSource, FlagCode.Sequential));
 
-            List<a.bi> segments = _document.we();
+            List<Jbig2Segment> segments = _document.GetReloadedSegments();
             for (int i = 0; i < segments.Count; i++)
             {
-                a.bi segment = segments[i];
-                segment.wz(_document);
-                a.ca pageInformation = segment as a.ca;
+                Jbig2Segment segment = segments[i];
+                segment.SetEncodingState(_document);
+                PageInformationSegment pageInformation = segment as PageInformationSegment;
                 if (pageInformation != null)
                 {
                     Jbig2Page page = new Jbig2Page(newSource, pageInformation, _document);
-                    Pages.aiu(page);
+                    Pages.AddPage(page);
                 }
             }
         }
@@ -583,15 +589,15 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
         internal void AddImage(VintasoftImage image, Stream stream)
         {
             if (stream == null)
-                throw new ArgumentNullException(a.dk.aoh());
+                throw new ArgumentNullException(StringTable.AddImageStreamParamName());
 
             // New pages get page association index + 1, so the page at index 0 has association 1,
             // which is what is written below.
-            _document.wc(a.bf.Add);
-            _document.wn();
-            Pages.air(Pages.Count);
-            Pages.aiu(image);
-            _fileHeader.ajm(Pages.Count);
+            _document.SetEncodingMode(PhaseCode.Add);
+            _document.CreateNewPage();
+            Pages.SetPageNumber(Pages.Count);
+            Pages.Add(image);
+            _fileHeader.SetPageCount(Pages.Count);
             WritePageSegments(0, stream);
 
             // Global segments, association 0, are rewritten at the start of the own source stream
@@ -604,17 +610,17 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
 
             // Segments of the written page, association 1, are dropped from the list after
             // writing; the index steps back so the element moved into slot i is not skipped.
-            for (int i = 0; i < _document.wd().Count; i++)
+            for (int i = 0; i < _document.GetSegments().Count; i++)
             {
-                a.bi segment = _document.wd()[i];
-                if (segment.wz().ze() == 1)
+                Jbig2Segment segment = _document.GetSegments()[i];
+                if (segment.GetHeader().GetPageAssociation() == 1)
                 {
-                    _document.wd().RemoveAt(i);
+                    _document.GetSegments().RemoveAt(i);
                     i--;
                 }
             }
 
-            Pages.aiv(0);
+            Pages.RemovePageAt(0);
         }
 
         /// <summary>
@@ -625,27 +631,27 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
             // Rebuilds the document from scratch: pages, segment counters and the header are
             // reset, so any earlier pages are discarded.
             if (images == null)
-                throw new ArgumentNullException(a.dk.anr());
+                throw new ArgumentNullException(StringTable.ImagesParamName());
 
-            _document.wc(a.bf.EncodeAll);
-            _document.wn();
-            Pages.air(0);
-            _document.wg(0);
-            _document.wk(-1);
-            _document.wc((a.bj)null);
+            _document.SetEncodingMode(PhaseCode.EncodeAll);
+            _document.CreateNewPage();
+            Pages.SetPageNumber(0);
+            _document.SetNextSegmentNumber(0);
+            _document.SetSymbolDictionarySegmentNumber(-1);
+            _document.SetSymbolDictionary(null);
 
-            _fileHeader = new a.da();
+            _fileHeader = new Jbig2FileHeader();
             if (!Pages.EncoderSettings.RandomAccessFileOrganization)
-                _fileHeader.ajk(a.da.di.Sequential);
+                _fileHeader.SetFlags(Jbig2FileHeader.FileFlags.Sequential);
             // The header page count is set before encoding and set again afterwards, because the
             // page collection may hold a different number than the input.
-            _fileHeader.ajm(images.Count);
+            _fileHeader.SetPageCount(images.Count);
 
             if (Comments != null && Comments.Count > 0)
-                _document.wc(Comments);
+                _document.SetComments(Comments);
 
-            Pages.aiu(images, false, !isNewFile, false);
-            _fileHeader.ajm(Pages.Count);
+            Pages.Add(images);
+            _fileHeader.SetPageCount(Pages.Count);
         }
 
         internal void OnImageSaving(ImageSavingEventArgs args)
@@ -712,7 +718,7 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
         {
             OnSaving(EventArgs.Empty);
             OnSavingProgress(new ImageFileProgressEventArgs(ImageFileAction.Saving, 0, false));
-            _document.wr();
+            _document.UpdateDataLengths();
             WriteFile(source);
             OnSavingProgress(new ImageFileProgressEventArgs(ImageFileAction.Saving, 100, false));
             OnSaved(EventArgs.Empty);
@@ -724,24 +730,24 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
         private void WriteSegments(Stream stream, int pageAssociation)
         {
             if (stream == null)
-                throw new ArgumentNullException(a.dk.º());
+                throw new ArgumentNullException(StringTable.WriteStreamParamName());
 
             using (BigEndianImageSource target = new BigEndianImageSource(stream))
             {
-                for (int i = 0; i < _document.wd().Count; i++)
+                for (int i = 0; i < _document.GetSegments().Count; i++)
                 {
-                    a.bi segment = _document.wd()[i];
+                    Jbig2Segment segment = _document.GetSegments()[i];
                     // Non-global segments are rewritten with association 1 so the written page
                     // stands alone as page 1 of the target stream.
-                    if (segment.wz().ze() == pageAssociation)
+                    if (segment.GetHeader().GetPageAssociation() == pageAssociation)
                     {
-                        if (segment.wz().ze() != 0)
-                            segment.wz().zf(1);
+                        if (segment.GetHeader().GetPageAssociation() != 0)
+                            segment.GetHeader().SetPageAssociation(1);
                         // Virtual segments of this kind are materialized before their header and
                         // data are saved.
-                        if (segment.IsVirtual && segment is a.bt)
-                            segment.xf();
-                        segment.wz().Save(target);
+                        if (segment.IsVirtual && segment is SymbolDictionarySegment)
+                            ((SymbolDictionarySegment)segment).Encode();
+                        segment.GetHeader().Save(target);
                         segment.Save(target);
                     }
                 }
@@ -756,9 +762,10 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
             int processedCount = 0;
             // Progress below divides by this count; with no segments the loops don't run, so
             // there's no division by zero.
-            int totalCount = _document.wd().Count;
+            int totalCount = _document.GetSegments().Count;
             int lastProgress = 0;
 
+            _fileHeader.SetPageCount(Pages.Count);
             _fileHeader.Save(source);
 
             // A 4 MiB scratch buffer shared by all virtual segments; it is zeroed after each use
@@ -769,15 +776,15 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
             if (!Pages.EncoderSettings.RandomAccessFileOrganization)
             {
                 // sequential organization: each header is followed by its data
-                for (int i = 0; i < _document.wd().Count; i++)
+                for (int i = 0; i < _document.GetSegments().Count; i++)
                 {
-                    a.bi segment = _document.wd()[i];
-                    if (segment.IsVirtual && segment is a.bt)
+                    Jbig2Segment segment = _document.GetSegments()[i];
+                    if (segment.IsVirtual && segment is SymbolDictionarySegment)
                     {
-                        segment.xg(buffer);
+                        ((SymbolDictionarySegment)segment).Encode(buffer);
                         Array.Clear(buffer, 0, bufferSize);
                     }
-                    segment.wz().Save(source);
+                    segment.GetHeader().Save(source);
                     segment.Save(source);
 
                     // Progress is raised only when the whole percentage grows, e.g. 200 segments
@@ -794,20 +801,20 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
             }
 
             // random-access organization: all headers first, then all data
-            for (int i = 0; i < _document.wd().Count; i++)
+            for (int i = 0; i < _document.GetSegments().Count; i++)
             {
-                a.bi segment = _document.wd()[i];
-                if (segment.IsVirtual && segment is a.bt)
+                Jbig2Segment segment = _document.GetSegments()[i];
+                if (segment.IsVirtual && segment is SymbolDictionarySegment)
                 {
-                    segment.xg(buffer);
+                    ((SymbolDictionarySegment)segment).Encode(buffer);
                     Array.Clear(buffer, 0, bufferSize);
                 }
-                segment.wz().Save(source);
+                segment.GetHeader().Save(source);
             }
 
-            for (int i = 0; i < _document.wd().Count; i++)
+            for (int i = 0; i < _document.GetSegments().Count; i++)
             {
-                a.bi segment = _document.wd()[i];
+                Jbig2Segment segment = _document.GetSegments()[i];
                 segment.Save(source);
 
                 // Progress counts only the data pass, since headers are small next to the data.

@@ -1,6 +1,11 @@
 using System;
 using System.Drawing;
 
+using Vintasoft.Imaging.Codecs.Decoders;
+using Vintasoft.Imaging.Codecs.ImageFiles;
+
+using App.Resources;
+
 namespace Vintasoft.Imaging.Codecs.Jbig2
 {
     /// <summary>
@@ -14,7 +19,7 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
         /// <summary>
         /// Parser of the JBIG2 file.
         /// </summary>
-        private Jbig2FileParser _jbig2File;
+        private Jbig2EncodingState _jbig2File;
 
         /// <summary>
         /// Palette.
@@ -48,7 +53,7 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
         /// <param name="fileSource">Source of the JBIG2 image file.</param>
         /// <param name="pageInfo">Information about the page.</param>
         /// <param name="fileParser">Parser of the JBIG2 file.</param>
-        internal Jbig2Page(ImageFileSource fileSource, PageInformationSegment pageInfo, Jbig2FileParser fileParser)
+        internal Jbig2Page(ImageFileSource fileSource, PageInformationSegment pageInfo, Jbig2EncodingState fileParser)
             : base(fileSource, pageInfo.Header.Offset)
         {
             // sets the decoded page
@@ -63,7 +68,7 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
         /// </summary>
         /// <param name="pageInfo">Information about the page.</param>
         /// <param name="fileParser">Parser of the JBIG2 file.</param>
-        internal Jbig2Page(PageInformationSegment pageInfo, Jbig2FileParser fileParser)
+        internal Jbig2Page(PageInformationSegment pageInfo, Jbig2EncodingState fileParser)
             : this(null, pageInfo, fileParser)
         {
         }
@@ -125,6 +130,22 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
             get
             {
                 return PageInformationSegment.GetResolution();
+            }
+            set
+            {
+                PageInformationSegment.SetResolution(value);
+            }
+        }
+
+        /// <summary>
+        /// Gets a value indicating whether the page stores its resolution; the page information
+        /// segment always has the resolution fields.
+        /// </summary>
+        public override bool HasResolution
+        {
+            get
+            {
+                return true;
             }
         }
 
@@ -197,12 +218,12 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
         /// </summary>
         /// <param name="imageLoadingProgress">Handler of image loading progress events.</param>
         /// <returns>Image that corresponds to this instance.</returns>
-        public override VintasoftImage GetImage(EventHandler<ProgressEventArgs> imageLoadingProgress)
+        public override VintasoftImage GetImage(DecodingSettings decodingSettings, EventHandler<ProgressEventArgs> imageLoadingProgress)
         {
             // Progress is reported as 0 and 100 around decoding; these two reports cannot be
             // cancelled, only the per-segment ones can.
             if (imageLoadingProgress != null)
-                imageLoadingProgress(this, new ProgressEventArgs(0, isCancellable: false));
+                imageLoadingProgress(this, new ProgressEventArgs(0, canCancel: false));
 
             // initializes the image that corresponds to this object
             this._image = new AndroidBitmap(this.PageInformationSegment.GetWidth(),
@@ -214,16 +235,16 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
 
             // convert internal image representation into bitmap
 
-            Image resultImage = this._image.GetBitmap();
+            VintasoftImage resultImage = this._image.GetBitmap();
 
             // The working bitmap is released after conversion so a page does not keep its decoded
             // pixels between calls, and each call decodes from scratch.
             _image = null;
 
             if (imageLoadingProgress != null)
-                imageLoadingProgress(this, new ProgressEventArgs(100, isCancellable: false));
+                imageLoadingProgress(this, new ProgressEventArgs(100, canCancel: false));
 
-            return new VintasoftImage(resultImage, true);
+            return resultImage;
         }
 
         /// <summary>
@@ -262,10 +283,10 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
                 // before any decoding happens.
                 int n = 0;
                 // count the segments defined with current page number
-                for (int i = segmentHeaderIndex; i < this._jbig2File.GetSegments().Count; i++)
+                for (int i = segmentHeaderIndex; i < this._jbig2File.GetCurrentSegments().Count; i++)
                 {
                     // get the segment
-                    Jbig2Segment segment = this._jbig2File.GetSegments()[i];
+                    Jbig2Segment segment = this._jbig2File.GetCurrentSegments()[i];
 
                     // if the belonging page of the current segment is not equal to the specified page
                     if (segment.Header.GetPageAssociation() != pageNumber + 1 &&
@@ -281,10 +302,10 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
                 // 25 and the last segment reports 75, never 100.
                 int k = 0;
                 // for each segment defined with current page number
-                for (int i = segmentHeaderIndex; i < this._jbig2File.GetSegments().Count; i++)
+                for (int i = segmentHeaderIndex; i < this._jbig2File.GetCurrentSegments().Count; i++)
                 {
                     // get the segment
-                    Jbig2Segment segment = this._jbig2File.GetSegments()[i];
+                    Jbig2Segment segment = this._jbig2File.GetCurrentSegments()[i];
 
                     // if the belonging page of the current segment is not equal to the specified page
                     if (segment.Header.GetPageAssociation() != pageNumber + 1 &&
@@ -299,7 +320,7 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
                     if (imageLoadingProgress != null)
                     {
                         k += n;
-                        ProgressEventArgs args = new ProgressEventArgs(k, isCancellable: true);
+                        ProgressEventArgs args = new ProgressEventArgs(k, canCancel: true);
                         imageLoadingProgress(this, args);
 
                         // Stopping here returns normally, so the caller still converts and returns

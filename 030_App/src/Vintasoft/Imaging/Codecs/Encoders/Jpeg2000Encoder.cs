@@ -5,6 +5,8 @@ using App;
 
 using Vintasoft.Imaging.Codecs.Decoders;
 using Vintasoft.Imaging.Codecs.ImageFiles.Jpeg2000;
+using Vintasoft.Imaging.Codecs.ImageFiles.Tiff;
+using Vintasoft.Imaging.Codecs.Jpeg2000;
 using Vintasoft.Imaging.Metadata;
 using Vintasoft.Imaging.Utils;
 
@@ -223,7 +225,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
             // images that were loaded by the JPEG2000 decoder.
             Jpeg2000Decoder decoder = image.SourceInfo.Decoder as Jpeg2000Decoder;
             if (decoder == null)
-                throw new Decoders.Jpeg2000DecoderException(StringTable.ResourceText01());
+                throw new Jpeg2000DecoderException(StringTable.ResourceText01());
             decoder.ImageFile.SaveChanges();
         }
 
@@ -252,7 +254,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
             if (image.SourceInfo.Stream == stream && image.IsChanged && !image.HasBitmapData)
             {
                 // clone it
-                image = image.Clone();
+                image = (VintasoftImage)image.Clone();
                 isImageCopy = true;
             }
             try

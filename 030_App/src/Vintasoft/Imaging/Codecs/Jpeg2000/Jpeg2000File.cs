@@ -2,6 +2,11 @@ using System;
 using System.IO;
 using System.Text;
 using Vintasoft.Imaging.Codecs;
+using App;
+using Vintasoft.Imaging.Codecs.Encoders;
+using Vintasoft.Imaging.Codecs.ImageFiles;
+using Vintasoft.Imaging.Codecs.ImageFiles.Jpeg2000;
+using Vintasoft.Imaging.Utils;
 
 namespace Vintasoft.Imaging.Codecs.Jpeg2000
 {
@@ -101,7 +106,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 
             // The 100 percent event is raised only when the new page does not report itself as
             // changed.
-            if (encodingProgress != null && !base.Page.IsChanged())
+            if (encodingProgress != null && !base.Page.IsChanged)
                 encodingProgress(this, new ProgressEventArgs(100, false));
         }
         #endregion
@@ -175,7 +180,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
         /// To save JPEG2000 image in file,
         /// use <see cref="Save(string)"/> method.
         /// </remarks>
-        public override void Save(Stream stream)
+        public override void Save(Stream stream, IProgressController progressController)
         {
             if (stream == null)
                 throw new ArgumentNullException("stream");
@@ -192,7 +197,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
         /// Saves JPEG2000 image in file.
         /// </summary>
         /// <param name="filename">Name of file.</param>
-        public override void Save(string filename)
+        public override void Save(string filename, IProgressController progressController)
         {
             BigEndianImageSource src = new BigEndianImageSource(filename, FileMode.Create, FileAccess.Write);
             Save(src, false);
@@ -207,7 +212,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
         /// </summary>
         /// <exception cref="InvalidOperationException">JPEG2000 file was not opened.</exception>
         /// <exception cref="NotSupportedException">Stream doesn't support writing.</exception>
-        public override void SaveChanges()
+        public override void SaveChanges(IProgressController progressController)
         {
             if (_source == null)
                 throw new InvalidOperationException(Resources.ExceptionMessages.JPEG2000FileMustBeOpened);
@@ -243,7 +248,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
         /// Saves the changes to specified stream.
         /// </summary>
         /// <param name="stream">A stream to which JPEG2000 file must be saved.</param>
-        public override void SaveChanges(Stream stream)
+        public override void SaveChanges(Stream stream, IProgressController progressController)
         {
             // Writing to the stream the file was read from goes through the temporary-file path in
             // SaveChanges.
@@ -263,7 +268,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
         /// Saves the changes to specified file.
         /// </summary>
         /// <param name="filename">Name of a file to which JPEG2000 file must be saved.</param>
-        public override void SaveChanges(string filename)
+        public override void SaveChanges(string filename, IProgressController progressController)
         {
             // File names are compared case-insensitively to detect saving onto the opened file.
             if (_source != null && _source.Filename != null && _source.Filename.ToLower() == filename.ToLower())
@@ -294,7 +299,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
         {
             // Any recognized container or codestream format counts as valid; only Unknown is
             // rejected.
-            return !(Jpeg2000Page.GetJpeg2000FileFormat(stream) == Jpeg2000FileFormat.Unknown);
+            return !(Jpeg2000Page.GetFileFormat(stream) == Jpeg2000FileFormat.Unknown);
         }
         #endregion
 
@@ -334,13 +339,13 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
         }
 
         /// <exception cref="System.NotImplementedException">Not implemented.</exception>
-        public override void Pack(Stream stream)
+        public override void Pack(Stream stream, IProgressController progressController)
         {
             throw new NotImplementedException();
         }
 
         /// <exception cref="System.NotImplementedException">Not implemented.</exception>
-        public override void Pack(string filename)
+        public override void Pack(string filename, IProgressController progressController)
         {
             throw new NotImplementedException();
         }

@@ -6,6 +6,11 @@ using System.IO;
 
 using Vintasoft.Imaging.Codecs;
 using Vintasoft.Imaging.ImageProcessing;
+using App;
+using Vintasoft.Imaging.Codecs.Decoders;
+using Vintasoft.Imaging.Codecs.Encoders;
+using Vintasoft.Imaging.Codecs.ImageFiles;
+using Vintasoft.Imaging.Codecs.ImageFiles.Jpeg2000;
 
 
 namespace Vintasoft.Imaging.Codecs.Jpeg2000
@@ -13,7 +18,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 	/// <summary>
 	/// Represents the page of image file in JPEG 2000 format.
 	/// </summary>
-	public class Jpeg2000Page : ImagePage
+	public partial class Jpeg2000Page : ImagePage
 	{
 		#region Fields
 
@@ -48,7 +53,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 		/// </summary>
 		Palette _palette = null;
 
-		Vintasoft.Imaging.Codecs.Jpeg2000EncoderSettings _encoderSettings;
+		Jpeg2000EncoderSettings _encoderSettings;
 
 		/// <summary>
 		/// JP2-file signature.
@@ -125,7 +130,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 		/// <param name="progressHandler">Handler for the JPEG 2000 compression progress.</param>
 		internal Jpeg2000Page(
 			VintasoftImage image,
-			Vintasoft.Imaging.Codecs.Jpeg2000EncoderSettings encoderSettings,
+			Jpeg2000EncoderSettings encoderSettings,
 			EventHandler<ProgressEventArgs> progressHandler
 			)
 			:
@@ -358,7 +363,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 
 			#endregion
 
-			using (VintasoftImage labeledImage = new VintasoftImage(bitmap, false))
+			using (VintasoftImage labeledImage = new VintasoftImage(bitmap))
 			{
 				#region Convert label image pixel format
 
@@ -471,7 +476,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 			PixelManipulator pixelManipulator = image.GetPixelManipulator();
 			pixelManipulator.LockPixelsForSerialAccess(
 					new Rectangle(0, 0, _width, _height),
-					ImageLockMode.ReadOnly,
+					BitmapLockMode.Read,
 					image.PixelFormat); // locks the image
 
 			byte[] imgData = pixelManipulator.SerialBuffer; // get the sequential access buffer
@@ -485,7 +490,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 
 					for (int i = 0; i < _height; ++i)
 					{
-						pixelManipulator.ReadNextRow();		// while there is a next row - read next row
+						pixelManipulator.ReadRowAndMoveToNext();		// while there is a next row - read next row
 						for (int j = 0; j < _width; ++j)
 						{
 							rowData[i, j] = imgData[j];
@@ -503,7 +508,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 					int index = 0;
 					while (index < length)
 					{
-						pixelManipulator.ReadNextRow();
+						pixelManipulator.ReadRowAndMoveToNext();
 						Array.Copy(imgData, 0, _codestreamBox.GetUncompressedData(), index, lineBytesSize);
 						index += lineBytesSize;
 					}
@@ -516,7 +521,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 					int indexRGBA = 0;
 					while (indexRGBA < lengthRGBA)
 					{
-						pixelManipulator.ReadNextRow();
+						pixelManipulator.ReadRowAndMoveToNext();
 						Array.Copy(imgData, 0, _codestreamBox.GetUncompressedData(), indexRGBA, lineBytesSizeRGBA);
 						indexRGBA += lineBytesSizeRGBA;
 					}
@@ -652,6 +657,10 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 				}
 
 				return _bitmapResolution;
+			}
+			set
+			{
+				SetResolution(value);
 			}
 		}
 
@@ -952,7 +961,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 		/// <exception cref="NotSupportedException">Decoding of indexed JPEG 2000 image failed.</exception>
 		/// <exception cref="NotSupportedException">Decoding of JPEG 2000 image, which sample is different from 8 bit, failed.</exception>
 		/// <exception cref="NotSupportedException">Decoding of JPEG 2000 image, which subsampling is not (1,1), failed.</exception>
-		public override VintasoftImage GetImage(EventHandler<ProgressEventArgs> imageLoadingProgress)
+		public override VintasoftImage GetImage(DecodingSettings decodingSettings, EventHandler<ProgressEventArgs> imageLoadingProgress)
 		{
 			// Progress 0 is raised with cancel allowed. If the handler cancels, null is returned
 			// before any decoding.
@@ -1020,7 +1029,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 
 			pixManipulator.LockPixelsForSerialAccess(
 					new Rectangle(0, 0, W, H),
-					ImageLockMode.WriteOnly,
+					BitmapLockMode.Write,
 					image.PixelFormat); // locks the image
 			byte[] imgData = pixManipulator.SerialBuffer; // get the sequential access buffer
 
@@ -1036,7 +1045,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 					while (index < length)
 					{
 						Array.Copy(pixels, index, imgData, 0, W);
-						pixManipulator.WriteNextRow();
+						pixManipulator.WriteRowAndMoveToNext();
 						index += W;
 					}
 					break;
@@ -1048,7 +1057,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 					while (index < length)
 					{
 						Array.Copy(pixels, index, imgData, 0, lineBytesSize);
-						pixManipulator.WriteNextRow();
+						pixManipulator.WriteRowAndMoveToNext();
 						index += lineBytesSize;
 					}
 					break;
@@ -1060,7 +1069,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 					while (index < length)
 					{
 						Array.Copy(pixels, index, imgData, 0, lineBytesSize);
-						pixManipulator.WriteNextRow();
+						pixManipulator.WriteRowAndMoveToNext();
 						index += lineBytesSize;
 					}
 					break;
@@ -1069,7 +1078,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 			// The pixels must be unlocked before the manipulator closes; the palette and
 			// resolution are set after this.
 			pixManipulator.UnlockPixels(); 	// it's important to unlock the pixels,
-			image.ClosePixelManipulator();					// otherwise the application will not be able
+			image.ClosePixelManipulator(true);					// otherwise the application will not be able
 											// to alter the image, and also it may end up in a deadlock
 
 			// sets the color palette
@@ -1244,7 +1253,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 
 			#endregion
 
-			using (VintasoftImage labeledImage = new VintasoftImage(labelBitmap, false))
+			using (VintasoftImage labeledImage = new VintasoftImage(labelBitmap))
 			{
 				#region Convert label image pixel format
 
@@ -1439,7 +1448,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 				PixelManipulator pixManipulator = image.GetPixelManipulator();
 				pixManipulator.LockPixelsForSerialAccess(
 						new Rectangle(0, 0, W, H),
-						ImageLockMode.WriteOnly,
+						BitmapLockMode.Write,
 						image.PixelFormat); // lock the buffer
 				byte[] imgData = pixManipulator.SerialBuffer; // get the sequential access buffer
 
@@ -1455,7 +1464,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 						while (index < length)
 						{
 							Array.Copy(pixels, index, imgData, 0, W);
-							pixManipulator.WriteNextRow();
+							pixManipulator.WriteRowAndMoveToNext();
 							index += W;
 						}
 						break;
@@ -1467,7 +1476,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 						while (index < length)
 						{
 							Array.Copy(pixels, index, imgData, 0, lineBytesSize);
-							pixManipulator.WriteNextRow();
+							pixManipulator.WriteRowAndMoveToNext();
 							index += lineBytesSize;
 						}
 						break;
@@ -1479,7 +1488,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 						while (index < length)
 						{
 							Array.Copy(pixels, index, imgData, 0, lineBytesSize);
-							pixManipulator.WriteNextRow();
+							pixManipulator.WriteRowAndMoveToNext();
 							index += lineBytesSize;
 						}
 						break;
@@ -1487,7 +1496,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 				}
 
 				pixManipulator.UnlockPixels(); // it's important to unlock the pixels,
-				image.ClosePixelManipulator();				// otherwise the application will not be able
+				image.ClosePixelManipulator(true);				// otherwise the application will not be able
 											// to alter the image, and also it may end up in a deadlock
 
 				// sets the color palette
@@ -1648,7 +1657,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 
 				#endregion
 
-				using (VintasoftImage labeledImage = new VintasoftImage(labelBitmap, false))
+				using (VintasoftImage labeledImage = new VintasoftImage(labelBitmap))
 				{
 					#region Convert label image pixel format
 
@@ -1794,7 +1803,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 			PixelManipulator pixManipulator = image.GetPixelManipulator();
 			pixManipulator.LockPixelsForSerialAccess(
 					new Rectangle(0, 0, w, h),
-					ImageLockMode.WriteOnly,
+					BitmapLockMode.Write,
 					image.PixelFormat); // lock the buffer
 			byte[] imgData = pixManipulator.SerialBuffer; // get the sequential access buffer
 
@@ -1810,7 +1819,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 					while (index < length)
 					{
 						Array.Copy(pixels, index, imgData, 0, w);
-						pixManipulator.WriteNextRow();
+						pixManipulator.WriteRowAndMoveToNext();
 						index += w;
 					}
 					break;
@@ -1822,7 +1831,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 					while (index < length)
 					{
 						Array.Copy(pixels, index, imgData, 0, lineBytesSize);
-						pixManipulator.WriteNextRow();
+						pixManipulator.WriteRowAndMoveToNext();
 						index += lineBytesSize;
 					}
 					break;
@@ -1834,14 +1843,14 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 					while (index < length)
 					{
 						Array.Copy(pixels, index, imgData, 0, lineBytesSize);
-						pixManipulator.WriteNextRow();
+						pixManipulator.WriteRowAndMoveToNext();
 						index += lineBytesSize;
 					}
 					break;
 			}
 
 			pixManipulator.UnlockPixels(); // it's important to unlock the pixels,
-			image.ClosePixelManipulator();				// otherwise the application will not be able
+			image.ClosePixelManipulator(true);				// otherwise the application will not be able
 										// to alter the image, and also it may end up in a deadlock
 
 			// sets the color palette
@@ -2001,7 +2010,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 
 			#endregion
 
-			using (VintasoftImage labeledImage = new VintasoftImage(labelBitmap, false))
+			using (VintasoftImage labeledImage = new VintasoftImage(labelBitmap))
 			{
 				#region Convert label image pixel format
 
@@ -2085,7 +2094,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 
 				// A JP2 file must start with the signature box and then the file type box. Their
 				// positions are checked before the casts below.
-				if (_boxes[0].Type != BoxType.Jpeg2000Signature)
+				if (_boxes[0].Type != BoxType.Signature)
 					throw new Jpeg2000FileException(ExceptionMessages.JP2_HEADER_STRUCTURE);
 
 				_signatureBox = (Signature)_boxes[0];
@@ -2101,7 +2110,7 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 				// the whole list is scanned. If several JP2 headers exist, the last one wins.
 				for (int i = 0; i < boxCount; i++)
 				{
-					if (_boxes[i].Type == BoxType.JP2Header)
+					if (_boxes[i].Type == BoxType.Jp2Header)
 					{
 						_jp2HeaderBox = (Jpeg2000Header)_boxes[i];
 					}

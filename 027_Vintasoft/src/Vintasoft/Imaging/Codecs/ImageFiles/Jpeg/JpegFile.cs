@@ -15,9 +15,10 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
     /// <summary>
     /// A JPEG file: its marker segments (application data, comments, frame header) and its coded image data.
     /// The segments are read and written by the segment classes; the pixels of the coded image data are
-    /// decoded and encoded through the JPEG codec of GDI+ (System.Drawing).
+    /// decoded by the codec's own decoder (JpegFile.Decoding.cs) where it handles the frame, otherwise, and
+    /// for encoding, through the JPEG codec of GDI+ (System.Drawing).
     /// </summary>
-    public class JpegFile : IDisposable
+    public partial class JpegFile : IDisposable
     {
 
         #region Fields
@@ -531,6 +532,12 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
         internal VintasoftImage GetImageRect(int firstRowIndex, int rowCount, int scale, DecodingSettings decodingSettings,
             EventHandler<ProgressEventArgs> imageLoadingProgress, EventHandler<IntermediateImageRequestEventArgs> intermediateImageRequest)
         {
+            if (firstRowIndex == 0 && rowCount >= _frame.height && scale == 1)
+            {
+                VintasoftImage decoded = DecodeImage();
+                if (decoded != null)
+                    return decoded;
+            }
             byte[] fileData = new byte[_stream.Length];
             _stream.Position = 0;
             int read = 0;

@@ -15,7 +15,7 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
 
         private PointF[] _points;
         private RectangleF _initRect;
-        private ImageViewerArea _area = new ImageViewerArea(InteractionAreaType.Movable);
+        private ImageBoundsArea _area = new ImageBoundsArea(InteractionAreaType.Movable);
 
         #endregion
 

@@ -3,10 +3,13 @@ using System.Collections.Generic;
 
 using Vintasoft.Imaging.Codecs.Decoders;
 using Vintasoft.Imaging.Codecs.Encoders;
+using Vintasoft.Imaging.Codecs.Jbig2;
 using Vintasoft.Imaging.ImageProcessing;
 using Vintasoft.Imaging.Utils;
 
 using App.Resources;
+
+using PageFlags = App.Resources.PageInformationSegment.PageFlags;
 
 namespace Vintasoft.Imaging.Codecs.ImageFiles.Jbig2
 {
@@ -359,7 +362,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jbig2
             if (_pages.Count > 0)
             {
                 // set the next segment number to the first segment of first page
-                _encodeContext.SetNextSegmentNumber(_pages[0].GetFirstSegmentNumber());
+                _encodeContext.SetNextSegmentNumber(_pages[0].PageSegmentNumber);
                 // The segment list is cleared before the page list so the two are never left
                 // describing different content.
                 _encodeContext.ClearSegments();
@@ -674,7 +677,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jbig2
                     }
                     // For an embedded stream, an oversized dictionary is dropped entirely instead
                     // of being trimmed step by step.
-                    if (_owner.GetFileHeader().GetIsEmbeddedStream() &&
+                    if (_owner.FileHeader.GetIsEmbeddedStream() &&
                         SymbolDictionary.GetUsedMemory(_encodeContext.GetSymbolDictionary().GetSymbols()) > EncoderSettings.SymbolDictionarySize)
                     {
                         // clear symbol dictionary
@@ -815,7 +818,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jbig2
             else
             {
                 // set number of next segment
-                _encodeContext.SetNextSegmentNumber(_pages[index].GetFirstSegmentNumber());
+                _encodeContext.SetNextSegmentNumber(_pages[index].PageSegmentNumber);
 
                 // remember initial number of next segment
                 globalInformation = _encodeContext.GetNextSegmentNumber();
@@ -876,12 +879,12 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jbig2
                 return;
 
             // number of first segment of first removed page
-            int segmentPosition = this._pages[index].GetFirstSegmentNumber();
+            int segmentPosition = this._pages[index].PageSegmentNumber;
 
             // number of first segment after removed pages
             int oldStartPageNumber;
             if (lastIndex + 1 < Count)
-                oldStartPageNumber = this._pages[lastIndex + 1].GetFirstSegmentNumber();
+                oldStartPageNumber = this._pages[lastIndex + 1].PageSegmentNumber;
             else
                 oldStartPageNumber = _encodeContext.GetSegments()[_encodeContext.GetSegments().Count - 1].GetHeader().GetSegmentNumber() + 1;
 
@@ -889,7 +892,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jbig2
             int removedSegments = 0;
 
             // set number of next segment
-            _encodeContext.SetNextSegmentNumber(_pages[index].GetFirstSegmentNumber());
+            _encodeContext.SetNextSegmentNumber(_pages[index].PageSegmentNumber);
 
             // remove segments, associated with specified pages
             for (int i = 0; i < _encodeContext.GetSegments().Count; i++)
@@ -1049,8 +1052,8 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jbig2
             symbolDictionaryRegion.SetFlags(new SymbolDictionaryFlags(0));
             // Adaptive and refinement templates come from the owning file, so every dictionary
             // segment uses the same ones.
-            symbolDictionaryRegion.SetAdaptiveTemplate(_owner.GetAdaptiveTemplatePixels());
-            symbolDictionaryRegion.SetRefinementTemplate(_owner.GetRefinementTemplatePixels());
+            symbolDictionaryRegion.SetAdaptiveTemplate(_owner.GenericRegionAdaptivePixels);
+            symbolDictionaryRegion.SetRefinementTemplate(_owner.RefinementRegionAdaptivePixels);
             // Input symbols are the previous dictionary's symbols, or none when the chain starts
             // again.
             if (_encodeContext.GetSymbolDictionary() == null)
@@ -1085,7 +1088,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jbig2
             if (_encodeContext.GetSymbolDictionarySegmentNumber() >= 0)
                 symbolHeader.GetReferredSegments().Add(_encodeContext.GetSymbolDictionarySegmentNumber());
             // A global dictionary gets page association 0, so it is not tied to one page.
-            symbolHeader.SetPageAssociation(_owner.UseGlobalSymbolDictionary() ? 0 : _pageNumber);
+            symbolHeader.SetPageAssociation(_owner.UpdateGlobalSegments ? 0 : _pageNumber);
             // The header is set only after every field is filled.
             symbolDictionaryRegion.SetHeader(symbolHeader);
 
@@ -1111,12 +1114,12 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jbig2
 
                 // refinement template and refinement/aggregate coding
                 ushort dictionaryFlags
-                    = (ushort)((((byte)_owner.GetCodingTemplate()) << 12) + 2);
+                    = (ushort)((((byte)_owner.GenericRegionTemplate) << 12) + 2);
                 // The flags hold the coding template shifted left by 12, plus 2. For example,
                 // template 1 gives 0x1002.
                 refinementRegion.SetFlags(new SymbolDictionaryFlags(dictionaryFlags));
-                refinementRegion.SetAdaptiveTemplate(_owner.GetAdaptiveTemplatePixels());
-                refinementRegion.SetRefinementTemplate(_owner.GetRefinementTemplatePixels());
+                refinementRegion.SetAdaptiveTemplate(_owner.GenericRegionAdaptivePixels);
+                refinementRegion.SetRefinementTemplate(_owner.RefinementRegionAdaptivePixels);
                 // The whole first dictionary is passed as input to the refinement.
                 refinementRegion.SetInputSymbols(symbolDictionary.GetSymbols().ToArray());
                 refinementRegion.SetNewSymbolCount(refinementDictionary.GetNewSymbolCount());
@@ -1140,7 +1143,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jbig2
                 // At this point the stored dictionary number is still the first dictionary's
                 // number, because it is updated only after this line.
                 refinementHeader.GetReferredSegments().Add(_encodeContext.GetSymbolDictionarySegmentNumber());
-                refinementHeader.SetPageAssociation(_owner.UseGlobalSymbolDictionary() ? 0 : _pageNumber);
+                refinementHeader.SetPageAssociation(_owner.UpdateGlobalSegments ? 0 : _pageNumber);
 
                 // encode segment
                 refinementRegion.Encode();
@@ -1276,9 +1279,9 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jbig2
             genericRegion.SetX(0);
             genericRegion.SetY(0);
             // MMR, coding template and typical prediction come from the settings and the owner.
-            GenericRegionFlags regionFlags = new GenericRegionFlags(EncoderSettings.UseMmr, (byte)_owner.GetCodingTemplate(), EncoderSettings.UseTypicalPrediction);
+            GenericRegionFlags regionFlags = new GenericRegionFlags(EncoderSettings.UseMmr, (byte)_owner.GenericRegionTemplate, EncoderSettings.UseTypicalPrediction);
             genericRegion.SetFlags(regionFlags);
-            genericRegion.SetAdaptiveTemplate(_owner.GetAdaptiveTemplatePixels());
+            genericRegion.SetAdaptiveTemplate(_owner.GenericRegionAdaptivePixels);
             // The region is combined with the page using OR, matching the page default set in the
             // page information segment.
             genericRegion.SetCombinationOperator(ModeByte.Or);

@@ -114,6 +114,15 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction.GraphicObjects
 		#region IInteractiveObject Members
 
 		/// <summary>
+		/// Returns the object-to-viewer transform of <see cref="GetPointTransform"/> as the interface gives it.
+		/// </summary>
+		Vintasoft.Imaging.Utils.PointFTransform IInteractiveObject.GetPointTransform(ImageViewer viewer)
+		{
+			InteractiveObjectPointTransform transform = GetPointTransform(viewer);
+			return transform == null ? null : new InteractiveObjectPointFTransform(transform, false);
+		}
+
+		/// <summary>
 		/// Gets or sets an interactive object interaction controller.
 		/// </summary>
 		public IInteractionController InteractionController

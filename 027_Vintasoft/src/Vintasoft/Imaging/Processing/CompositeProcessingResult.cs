@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 
-namespace Vintasoft.Imaging.Processing.Analyzers
+namespace Vintasoft.Imaging.Processing
 {
     /// <summary>
     /// Result of a command that ran several commands: holds their results.
@@ -31,6 +31,23 @@ namespace Vintasoft.Imaging.Processing.Analyzers
             : base(processingCommand, target)
         {
             _results = results;
+        }
+
+        #endregion
+
+
+
+        #region Properties
+
+        /// <summary>
+        /// Gets the nested results.
+        /// </summary>
+        internal ICollection<ProcessingResult> Results
+        {
+            get
+            {
+                return _results;
+            }
         }
 
         #endregion
