@@ -1,6 +1,6 @@
 namespace ColorConversion
 {
-    internal class HuffmanStatisticsEncoder : IEntropyEncoder
+    internal partial class HuffmanStatisticsEncoder : IEntropyEncoder
     {
         internal const int DcCategoryCount = 12;
         internal const int AcSymbolCount = 0x100;

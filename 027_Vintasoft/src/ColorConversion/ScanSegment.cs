@@ -6,7 +6,7 @@ namespace ColorConversion {
 	/// Start-of-scan header: the component selectors, the spectral range and the
 	/// successive-approximation bits.
 	/// </summary>
-	internal class ScanSegment:JpegSegment {
+	internal partial class ScanSegment:JpegSegment {
 		internal ScanSegment(SegmentBase frame)
 			: base(JpegMarker.SOS) {
 			// Only baseline SOF0 frames are supported. They use the full spectrum 0..63 with no

@@ -21,6 +21,14 @@ namespace ColorConversion
         {
         }
 
+        /// <summary>
+        /// A frame header to be written; the caller sets its fields.
+        /// </summary>
+        internal SegmentBase(JpegMarker marker)
+            : base(marker)
+        {
+        }
+
         internal override int ExpectedLength =>
             8 + 3 * this.componentIds.Length;
 
@@ -69,5 +77,26 @@ namespace ColorConversion
 
         internal override bool IsValid() =>
             (this.length == this.ExpectedLength) && (this.componentIds.Length > 0);
+
+        internal override int GetLength() =>
+            this.ExpectedLength;
+
+        /// <summary>
+        /// Writes the segment in the order ReadHeader reads it.
+        /// </summary>
+        internal override void Write(ImageFileSource target)
+        {
+            base.Write(target);
+            target.WriteByte(this.precision);
+            target.WriteUInt16((ushort)this.height);
+            target.WriteUInt16((ushort)this.width);
+            target.WriteByte((byte)this.componentIds.Length);
+            for (int i = 0; i < this.componentIds.Length; i++)
+            {
+                target.WriteByte(this.componentIds[i]);
+                target.WriteByte((byte)((this.horizontalFactors[i] << 4) | this.verticalFactors[i]));
+                target.WriteByte(this.quantizationTableIds[i]);
+            }
+        }
     }
 }

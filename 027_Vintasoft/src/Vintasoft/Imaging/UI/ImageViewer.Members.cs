@@ -12,6 +12,56 @@ namespace Vintasoft.Imaging.UI
         ViewerViewState viewState;
         RenderingSettings imageRenderingSettings;
         IObjectClipboard clipboard;
+        int imageRotationAngle;
+
+        /// <summary>
+        /// Gets or sets the angle, in degrees clockwise, by which the viewer shows its image rotated.
+        /// </summary>
+        public int ImageRotationAngle
+        {
+            get { return imageRotationAngle; }
+            set
+            {
+                imageRotationAngle = value;
+                SetAutoScrollMinSizeAndInvalidate(CalculateScrolls());
+            }
+        }
+
+        /// <summary>
+        /// Returns the rotation of the image by <see cref="ImageRotationAngle"/>, moved so that the rotated image
+        /// starts at the origin.
+        /// </summary>
+        internal AffineMatrix GetImageRotation(VintasoftImage image)
+        {
+            RectangleF bounds;
+            AffineMatrix matrix = GetRotation(image, out bounds);
+            matrix.Translate(-bounds.X, -bounds.Y);
+            return matrix;
+        }
+
+        /// <summary>
+        /// Returns the size of the image rotated by <see cref="ImageRotationAngle"/>.
+        /// </summary>
+        internal SizeF GetRotatedImageSize(VintasoftImage image)
+        {
+            RectangleF bounds;
+            GetRotation(image, out bounds);
+            return bounds.Size;
+        }
+
+        AffineMatrix GetRotation(VintasoftImage image, out RectangleF bounds)
+        {
+            AffineMatrix matrix = new AffineMatrix();
+            matrix.Rotate(imageRotationAngle);
+            PointF[] corners = { new PointF(0, 0), new PointF(image.Width, 0), new PointF(image.Width, image.Height), new PointF(0, image.Height) };
+            PointFAffineTransform.TransformPoints(matrix, corners);
+            float left = Math.Min(Math.Min(corners[0].X, corners[1].X), Math.Min(corners[2].X, corners[3].X));
+            float top = Math.Min(Math.Min(corners[0].Y, corners[1].Y), Math.Min(corners[2].Y, corners[3].Y));
+            float right = Math.Max(Math.Max(corners[0].X, corners[1].X), Math.Max(corners[2].X, corners[3].X));
+            float bottom = Math.Max(Math.Max(corners[0].Y, corners[1].Y), Math.Max(corners[2].Y, corners[3].Y));
+            bounds = RectangleF.FromLTRB(left, top, right, bottom);
+            return matrix;
+        }
 
         /// <summary>
         /// Gets or sets the rendering settings of the images of the viewer; a set value is given to every image of

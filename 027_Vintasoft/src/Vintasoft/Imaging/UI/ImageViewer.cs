@@ -107,11 +107,11 @@ namespace Vintasoft.Imaging.UI
                 case ImageSizeMode.Zoom:
                     return zoom / 100f;
                 case ImageSizeMode.BestFit:
-                    return Math.Min((float)client.Width / image.Width, (float)client.Height / image.Height);
+                    return Math.Min((float)client.Width / GetRotatedImageSize(image).Width, (float)client.Height / GetRotatedImageSize(image).Height);
                 case ImageSizeMode.FitToWidth:
-                    return (float)client.Width / image.Width;
+                    return (float)client.Width / GetRotatedImageSize(image).Width;
                 case ImageSizeMode.FitToHeight:
-                    return (float)client.Height / image.Height;
+                    return (float)client.Height / GetRotatedImageSize(image).Height;
                 default:
                     return 1;
             }
@@ -122,9 +122,7 @@ namespace Vintasoft.Imaging.UI
         /// </summary>
         public PointF PointToImage(Point point)
         {
-            float scale = GetImageScale();
-            Point offset = GetScrollOffset();
-            return new PointF((point.X + offset.X) / scale, (point.Y + offset.Y) / scale);
+            return Utils.PointFAffineTransform.TransformPoint(ViewerState.GetTransformToImage(), point);
         }
 
         /// <summary>
@@ -148,7 +146,8 @@ namespace Vintasoft.Imaging.UI
             if (image == null)
                 return Size.Empty;
             float scale = GetScale(image);
-            return new Size((int)Math.Round(image.Width * scale), (int)Math.Round(image.Height * scale));
+            SizeF size = GetRotatedImageSize(image);
+            return new Size((int)Math.Round(size.Width * scale), (int)Math.Round(size.Height * scale));
         }
 
         /// <summary>
@@ -179,10 +178,10 @@ namespace Vintasoft.Imaging.UI
             VintasoftImage image = Image;
             if (image != null)
             {
-                Point offset = GetScrollOffset();
-                float scale = GetScale(image);
-                image.Draw(e.Graphics, new RectangleF(-offset.X, -offset.Y, image.Width * scale, image.Height * scale),
-                    new RectangleF(0, 0, image.Width, image.Height));
+                // the image goes to the parallelogram of its upper-left, upper-right and lower-left corners in the viewer
+                PointF[] corners = { new PointF(0, 0), new PointF(image.Width, 0), new PointF(0, image.Height) };
+                Utils.PointFAffineTransform.TransformPoints(ViewerState.GetTransformToViewer(), corners);
+                image.Draw(e.Graphics, corners);
             }
             if (visualTool != null && visualTool.Enabled)
                 visualTool.ProcessPaint(e);

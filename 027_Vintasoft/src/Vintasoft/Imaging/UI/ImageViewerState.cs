@@ -15,13 +15,15 @@ namespace Vintasoft.Imaging.UI
         }
 
         /// <summary>
-        /// Returns the transform from image coordinates to viewer coordinates: the scale of the image, then the scroll.
+        /// Returns the transform from image coordinates to viewer coordinates: the rotation of the image, its scale, then
+        /// the scroll.
         /// </summary>
         public AffineMatrix GetTransformToViewer()
         {
             float scale = viewer.GetImageScale();
             System.Drawing.Point offset = viewer.GetScrollOffset();
-            AffineMatrix matrix = AffineMatrix.CreateScaling(scale, scale);
+            AffineMatrix matrix = viewer.Image == null ? new AffineMatrix() : viewer.GetImageRotation(viewer.Image);
+            matrix.Scale(scale, scale);
             matrix.Translate(-offset.X, -offset.Y);
             return matrix;
         }
@@ -37,9 +39,21 @@ namespace Vintasoft.Imaging.UI
                 if (image == null)
                     return System.Drawing.RectangleF.Empty;
                 System.Drawing.Size client = viewer.GetClientAreaSize();
-                System.Drawing.PointF[] corners = { new System.Drawing.PointF(0, 0), new System.Drawing.PointF(client.Width, client.Height) };
+                System.Drawing.PointF[] corners =
+                {
+                    new System.Drawing.PointF(0, 0), new System.Drawing.PointF(client.Width, 0),
+                    new System.Drawing.PointF(client.Width, client.Height), new System.Drawing.PointF(0, client.Height)
+                };
                 PointFAffineTransform.TransformPoints(GetTransformToImage(), corners);
-                System.Drawing.RectangleF visible = System.Drawing.RectangleF.FromLTRB(corners[0].X, corners[0].Y, corners[1].X, corners[1].Y);
+                float left = float.MaxValue, top = float.MaxValue, right = float.MinValue, bottom = float.MinValue;
+                foreach (System.Drawing.PointF corner in corners)
+                {
+                    left = System.Math.Min(left, corner.X);
+                    top = System.Math.Min(top, corner.Y);
+                    right = System.Math.Max(right, corner.X);
+                    bottom = System.Math.Max(bottom, corner.Y);
+                }
+                System.Drawing.RectangleF visible = System.Drawing.RectangleF.FromLTRB(left, top, right, bottom);
                 return System.Drawing.RectangleF.Intersect(visible, new System.Drawing.RectangleF(0, 0, image.Width, image.Height));
             }
         }

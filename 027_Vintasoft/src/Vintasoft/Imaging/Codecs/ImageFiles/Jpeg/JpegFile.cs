@@ -15,8 +15,9 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
     /// <summary>
     /// A JPEG file: its marker segments (application data, comments, frame header) and its coded image data.
     /// The segments are read and written by the segment classes; the pixels of the coded image data are
-    /// decoded by the codec's own decoder (JpegFile.Decoding.cs) where it handles the frame, otherwise, and
-    /// for encoding, through the JPEG codec of GDI+ (System.Drawing).
+    /// decoded by the codec's own decoder (JpegFile.Decoding.cs) where it handles the frame, otherwise
+    /// through the JPEG codec of GDI+ (System.Drawing); images are encoded by the codec's own encoder
+    /// (JpegFile.Encoding.cs).
     /// </summary>
     public partial class JpegFile : IDisposable
     {
@@ -61,18 +62,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
         internal JpegFile(VintasoftImage image, JpegEncoderSettings settings, IProgressController progressController)
         {
             MemoryStream encoded = new MemoryStream();
-            using (Bitmap bitmap = image.GetAsBitmap())
-            {
-                ImageCodecInfo jpegCodec = null;
-                foreach (ImageCodecInfo codec in ImageCodecInfo.GetImageEncoders())
-                    if (codec.FormatID == ImageFormat.Jpeg.Guid)
-                        jpegCodec = codec;
-                using (EncoderParameters parameters = new EncoderParameters(1))
-                {
-                    parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)settings.Quality);
-                    bitmap.Save(encoded, jpegCodec, parameters);
-                }
-            }
+            EncodeImage(image, settings, encoded);
             encoded.Position = 0;
             _stream = encoded;
             _ownsStream = true;
