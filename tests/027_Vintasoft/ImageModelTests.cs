@@ -328,5 +328,14 @@ namespace Tests
             Assert.True(bgr[0] > 245 && bgr[1] > 245 && bgr[2] > 245);
             Assert.True(bgr[3] < 10 && bgr[4] < 10 && bgr[5] > 200);
         }
+
+        [Fact]
+        public void A4PaperIs595By842PdfUserUnits()
+        {
+            // the size a PDF page gets when its media box is missing
+            ImageSize a4 = ImageSize.FromPaperKind(PaperSizeKind.A4);
+            Assert.Equal(595.28, Vintasoft.Imaging.Utils.UnitOfMeasureConverter.ConvertToPdfUserUnits(a4.WidthInInch, UnitOfMeasure.Inches), 2);
+            Assert.Equal(841.89, Vintasoft.Imaging.Utils.UnitOfMeasureConverter.ConvertToPdfUserUnits(a4.HeightInInch, UnitOfMeasure.Inches), 2);
+        }
     }
 }

@@ -227,6 +227,18 @@ namespace Tests
         }
 
         [Fact]
+        public void ColorBlendCommand_MultipliesTheColourIntoEachPixel()
+        {
+            using (VintasoftImage image = MakeSplit(4, 2, unchecked((int)0xFFFFFFFF), unchecked((int)0xFFC8C8C8)))
+            {
+                new ColorBlendCommand(BlendingMode.Multiply, Color.FromArgb(100, 100, 100)).ExecuteInPlace(image);
+                Assert.Equal(0x646464, PixelAt(image, 0, 1));
+                // 200 * 100 / 255
+                Assert.Equal(0x4E4E4E, PixelAt(image, 3, 1));
+            }
+        }
+
+        [Fact]
         public void RotateCommand_TurnsBgr48Image()
         {
             using (VintasoftImage image = new VintasoftImage(4, 2, PixelFormat.Bgr48))

@@ -114,9 +114,96 @@ namespace Tests
         {
             public void Drag(Point from, Point to)
             {
-                OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, from.X, from.Y, 0));
+                Press(from);
                 OnMouseMove(new MouseEventArgs(MouseButtons.Left, 0, to.X, to.Y, 0));
-                OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, to.X, to.Y, 0));
+                Release(to);
+            }
+
+            public void Press(Point at)
+            {
+                OnMouseDown(new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0));
+            }
+
+            public void Release(Point at)
+            {
+                OnMouseUp(new MouseEventArgs(MouseButtons.Left, 1, at.X, at.Y, 0));
+            }
+        }
+
+        [Fact]
+        public void CompositeVisualTool_PansTheImageUnderATextLabelFixedInTheWindow()
+        {
+            using (Form form = new Form())
+            {
+                form.ClientSize = new Size(100, 100);
+                DragViewer viewer = new DragViewer();
+                viewer.Dock = DockStyle.Fill;
+                form.Controls.Add(viewer);
+                form.Show();
+                viewer.Images.Add(MakeBgr24(400, 400, 0xFF0000));
+                viewer.FocusedIndex = 0;
+                Vintasoft.Imaging.UI.VisualTools.GraphicObjects.TextGraphicObject label = new Vintasoft.Imaging.UI.VisualTools.GraphicObjects.TextGraphicObject();
+                label.Brush = Brushes.Blue;
+                label.FontBrush = Brushes.White;
+                label.Font = new Font(FontFamily.GenericSansSerif, 12);
+                label.Text = "W";
+                label.TextAnchor = AnchorType.Top | AnchorType.Bottom | AnchorType.Left | AnchorType.Right;
+                label.Rectangle = new RectangleF(10, 10, 40, 30);
+                label.PointTransform = new Vintasoft.Imaging.Utils.PixelsToImageViewerPointFTransform();
+                Vintasoft.Imaging.UI.VisualTools.GraphicObjects.GraphicObjectTool labels = new Vintasoft.Imaging.UI.VisualTools.GraphicObjects.GraphicObjectTool();
+                labels.GraphicObjectCollection.Add(label);
+                viewer.VisualTool = new CompositeVisualTool(new VisualTool[] { new PanTool(), labels });
+
+                viewer.Drag(new Point(80, 80), new Point(60, 70));
+
+                Assert.Equal(new PointF(20, 10), viewer.AutoScrollPositionEx);
+                Assert.Equal(0xFF0000, Shown(viewer, 70, 70));
+                Assert.Equal(0x0000FF, Shown(viewer, 12, 12));
+                // the text is drawn in the label
+                bool text = false;
+                using (Bitmap b = new Bitmap(viewer.Width, viewer.Height))
+                {
+                    viewer.DrawToBitmap(b, new Rectangle(0, 0, b.Width, b.Height));
+                    for (int y = 12; y < 38 && !text; y++)
+                        for (int x = 12; x < 48 && !text; x++)
+                            text = (b.GetPixel(x, y).ToArgb() & 0xFFFFFF) != 0x0000FF;
+                }
+                Assert.True(text);
+            }
+        }
+
+        [Fact]
+        public void MagnifierTool_ShowsTheImageEnlargedAroundTheMouseWhilePressed()
+        {
+            // left half red, right half blue
+            VintasoftImage image = MakeBgr24(100, 100, 0xFF0000);
+            PixelManipulator pm = image.OpenPixelManipulator();
+            pm.LockPixels(new Rectangle(0, 0, 100, 100), BitmapLockMode.Write);
+            for (int y = 0; y < 100; y++)
+                for (int x = 50; x < 100; x++)
+                    pm.SetPixelArgbColor(x, y, 0x0000FF);
+            pm.UnlockPixels();
+            image.ClosePixelManipulator(true);
+            using (Form form = new Form())
+            {
+                form.ClientSize = new Size(200, 200);
+                DragViewer viewer = new DragViewer();
+                viewer.Dock = DockStyle.Fill;
+                form.Controls.Add(viewer);
+                form.Show();
+                viewer.Images.Add(image);
+                viewer.FocusedIndex = 0;
+                MagnifierTool magnifier = new MagnifierTool();
+                magnifier.Size = new Size(40, 40);
+                magnifier.Zoom = 400;
+                viewer.VisualTool = magnifier;
+
+                // at 400% about (58, 20) the lens point (42, 20) shows the image point (54, 20)
+                viewer.Press(new Point(58, 20));
+                Assert.Equal(0x0000FF, Shown(viewer, 42, 20));
+
+                viewer.Release(new Point(58, 20));
+                Assert.Equal(0xFF0000, Shown(viewer, 42, 20));
             }
         }
 

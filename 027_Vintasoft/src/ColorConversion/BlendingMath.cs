@@ -328,7 +328,7 @@ namespace ColorConversion
         /// These four modes work on whole pixels, not on each channel alone, so they run in
         /// BlendNonSeparable* and not in the per-channel switch.
         /// </summary>
-        private static bool IsNonSeparableMode(BlendingMode blendingMode)
+        internal static bool IsNonSeparableMode(BlendingMode blendingMode)
         {
             return blendingMode == BlendingMode.Hue ||
                 blendingMode == BlendingMode.Saturation ||

@@ -4,44 +4,44 @@ using System.IO;
 using Vintasoft.Imaging;
 using Vintasoft.Imaging.Metadata;
 
-namespace ColorConversion
+namespace Vintasoft.Imaging.Codecs.Encoders
 {
     /// <summary>
     /// The kind of a change that a multipage encoder makes to the file that its images come from.
     /// </summary>
-    internal enum Endianness
+    public enum PageOperationKind
     {
         /// <summary>The pages of the images at the given image indexes are written again in place.</summary>
-        ChangePageIndex,
+        Update,
         /// <summary>The file pages at the given page indexes are removed.</summary>
-        RemovePage,
+        Remove,
         /// <summary>The images at the given image indexes are added at the end of the file.</summary>
-        InsertPage,
+        Add,
         /// <summary>The file pages are put in order of the given target indexes (one per page).</summary>
-        ChangePageSequence
+        Move
     }
 
     /// <summary>
     /// A change that a multipage encoder makes to the file that its images come from.
     /// </summary>
-    internal class PageOperation
+    public class PageOperation
     {
-        Endianness _actionType;
+        PageOperationKind _actionType;
 
         int[] _pageIndexes;
 
-        internal PageOperation(Endianness actionType, int[] pageIndexes)
+        internal PageOperation(PageOperationKind actionType, int[] pageIndexes)
         {
             _actionType = actionType;
             _pageIndexes = pageIndexes;
         }
 
-        internal Endianness GetActionType()
+        public PageOperationKind GetKind()
         {
             return _actionType;
         }
 
-        internal int[] GetPageIndexes()
+        public int[] GetPageIndices()
         {
             return _pageIndexes;
         }
@@ -50,14 +50,14 @@ namespace ColorConversion
     /// <summary>
     /// Works out how the images of a collection are saved into the file they (partly) come from.
     /// </summary>
-    internal static class GifSaveHelper
+    public static class PageOperations
     {
         /// <summary>
         /// Returns the operations that turn the file in <paramref name="stream"/> into the file of
         /// <paramref name="images"/>: null when no image comes from the stream or a page of it is
         /// used twice (a new file must be written), an empty array when nothing changes.
         /// </summary>
-        internal static PageOperation[] GetPageOperations(VintasoftImage[] images, PageMetadata[] metadata, Stream stream)
+        public static PageOperation[] GetPartsOfChanges(VintasoftImage[] images, PageMetadata[] metadata, Stream stream)
         {
             int pageCount = -1;
             for (int i = 0; i < images.Length; i++)
@@ -109,20 +109,20 @@ namespace ColorConversion
             List<PageOperation> operations = new List<PageOperation>();
             // pages are written again while their indexes are those of the source file
             if (isChanged)
-                operations.Add(new PageOperation(Endianness.ChangePageIndex, updated.ToArray()));
+                operations.Add(new PageOperation(PageOperationKind.Update, updated.ToArray()));
             if (removed.Count > 0)
-                operations.Add(new PageOperation(Endianness.RemovePage, removed.ToArray()));
+                operations.Add(new PageOperation(PageOperationKind.Remove, removed.ToArray()));
             if (inserted.Count > 0)
-                operations.Add(new PageOperation(Endianness.InsertPage, inserted.ToArray()));
+                operations.Add(new PageOperation(PageOperationKind.Add, inserted.ToArray()));
             if (isReordered)
-                operations.Add(new PageOperation(Endianness.ChangePageSequence, order.ToArray()));
+                operations.Add(new PageOperation(PageOperationKind.Move, order.ToArray()));
             return operations.ToArray();
         }
 
         /// <summary>
         /// Returns a value indicating whether an image of the collection is read from the stream.
         /// </summary>
-        internal static bool IsStreamUsedByImages(ImageCollection images, Stream stream)
+        public static bool SourceIsOpenedResourse(ImageCollection images, Stream stream)
         {
             for (int i = 0; i < images.Count; i++)
                 if (images[i].SourceInfo.Stream == stream)

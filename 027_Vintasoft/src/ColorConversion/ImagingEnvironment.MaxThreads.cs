@@ -1,11 +1,13 @@
-namespace ColorConversion
+using ColorConversion;
+
+namespace Vintasoft.Imaging
 {
-    internal static partial class ImagingEnvironment
+    public static partial class ImagingEnvironment
     {
         /// <summary>
         /// Gets the largest number of worker threads the library uses for one job.
         /// </summary>
-        internal static int MaxThreads
+        public static int MaxThreads
         {
             get { return WorkerThreadPool.MaxWorkers(); }
         }

@@ -1,8 +1,10 @@
 using System.Threading;
 
-namespace ColorConversion
+using ColorConversion;
+
+namespace Vintasoft.Imaging
 {
-    internal static partial class ImagingEnvironment
+    public static partial class ImagingEnvironment
     {
         /// <summary>
         /// Registers a worker thread the library starts.

@@ -1,17 +1,15 @@
-using Vintasoft.Imaging;
-
-namespace ColorConversion
+namespace Vintasoft.Imaging
 {
     /// <summary>
     /// The settings of the environment the library works in.
     /// </summary>
-    internal static partial class ImagingEnvironment
+    public static partial class ImagingEnvironment
     {
 
         /// <summary>
         /// Gets the horizontal resolution of the screen, in dots per inch.
         /// </summary>
-        internal static float ScreenDpiX
+        public static float ScreenDpiX
         {
             get { return Resolution.ScreenResolution.Horizontal; }
         }
@@ -19,9 +17,20 @@ namespace ColorConversion
         /// <summary>
         /// Gets the vertical resolution of the screen, in dots per inch.
         /// </summary>
-        internal static float ScreenDpiY
+        public static float ScreenDpiY
         {
             get { return Resolution.ScreenResolution.Vertical; }
+        }
+
+        static ImagingResourceManager _resourceManager = new ImagingResourceManager();
+
+        /// <summary>
+        /// Gets the texts the library's parts register under keys (for example the descriptions of
+        /// progress actions).
+        /// </summary>
+        public static ImagingResourceManager ResourceManager
+        {
+            get { return _resourceManager; }
         }
 
     }

@@ -82,5 +82,17 @@ namespace ColorConversion
         {
             _formsProcessing = regCode;
         }
+
+        /// <summary>The user given to the last RegisterImaging call.</summary>
+        internal static string GetUserText()
+        {
+            return _user;
+        }
+
+        /// <summary>The registration code given to the last RegisterImaging call.</summary>
+        internal static string GetCoreCodeText()
+        {
+            return _imaging;
+        }
     }
 }

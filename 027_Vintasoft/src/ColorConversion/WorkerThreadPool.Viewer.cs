@@ -1,5 +1,7 @@
 using System.Threading;
 
+using Vintasoft.Imaging;
+
 namespace ColorConversion
 {
 	internal static partial class WorkerThreadPool

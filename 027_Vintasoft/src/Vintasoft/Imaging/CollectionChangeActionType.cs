@@ -16,6 +16,16 @@ namespace Vintasoft.Imaging
         /// <summary>ReorderItems.</summary>
         ReorderItems,
         /// <summary>SetItem.</summary>
-        SetItem
+        SetItem,
+        /// <summary>The items are to be read again.</summary>
+        Refresh,
+        /// <summary>InsertItem (the name the annotation part uses).</summary>
+        Insert = InsertItem,
+        /// <summary>RemoveItem (the name the annotation part uses).</summary>
+        Remove = RemoveItem,
+        /// <summary>ReorderItems (the name the annotation part uses).</summary>
+        Reorder = ReorderItems,
+        /// <summary>SetItem (the name the annotation part uses).</summary>
+        Set = SetItem
     }
 }

@@ -1,6 +1,7 @@
 using System.IO;
 
 using ColorConversion;
+using Vintasoft.Imaging.Codecs.Encoders;
 
 namespace Vintasoft.Imaging
 {
@@ -58,29 +59,29 @@ namespace Vintasoft.Imaging
         /// </summary>
         public static Command[] GetCommandsAndModifyImages(VintasoftImage[] images, Stream stream)
         {
-            PageOperation[] operations = GifSaveHelper.GetPageOperations(images, new Metadata.PageMetadata[images.Length], stream);
+            PageOperation[] operations = PageOperations.GetPartsOfChanges(images, new Metadata.PageMetadata[images.Length], stream);
             if (operations == null)
                 return null;
             Command[] commands = new Command[operations.Length];
             for (int i = 0; i < operations.Length; i++)
             {
                 CommandType type;
-                switch (operations[i].GetActionType())
+                switch (operations[i].GetKind())
                 {
-                    case Endianness.InsertPage:
+                    case PageOperationKind.Add:
                         type = CommandType.AddPages;
                         break;
-                    case Endianness.RemovePage:
+                    case PageOperationKind.Remove:
                         type = CommandType.DeletePages;
                         break;
-                    case Endianness.ChangePageSequence:
+                    case PageOperationKind.Move:
                         type = CommandType.SortPages;
                         break;
                     default:
                         type = CommandType.ChangePages;
                         break;
                 }
-                commands[i] = new Command(type, operations[i].GetPageIndexes());
+                commands[i] = new Command(type, operations[i].GetPageIndices());
             }
             return commands;
         }

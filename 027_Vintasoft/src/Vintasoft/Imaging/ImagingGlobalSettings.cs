@@ -222,6 +222,28 @@ namespace Vintasoft.Imaging
         }
 
         /// <summary>
+        /// Gets the user that was registered with <see cref="RegisterImaging"/>.
+        /// </summary>
+        public static string RegUser
+        {
+            get
+            {
+                return ColorConversion.SettingsStore.GetUserText();
+            }
+        }
+
+        /// <summary>
+        /// Gets the registration code that was registered with <see cref="RegisterImaging"/>.
+        /// </summary>
+        public static string RegCodeImaging
+        {
+            get
+            {
+                return ColorConversion.SettingsStore.GetCoreCodeText();
+            }
+        }
+
+        /// <summary>
         /// Each Register method stores one module code in its own SettingsStore slot. The method
         /// names do not match the setter names, so change each pairing with care.
         /// </summary>

@@ -18,6 +18,11 @@ namespace Vintasoft.Imaging
 		#region Fields
 
 		/// <summary>
+		/// The padding with all edges zero.
+		/// </summary>
+		public static readonly PaddingF Empty = new PaddingF(0);
+
+		/// <summary>
 		/// The four edge values are the whole state, so a default instance has every edge at zero.
 		/// </summary>
 		float bottomInt;
@@ -190,6 +195,17 @@ namespace Vintasoft.Imaging
 		#region Methods
 
 		#region Public
+
+		/// <summary>
+		/// Returns the rectangle that is left inside the specified rectangle when this padding
+		/// is taken off its edges.
+		/// </summary>
+		public System.Drawing.RectangleF ApplyTo(System.Drawing.RectangleF rect)
+		{
+			return new System.Drawing.RectangleF(
+				rect.X + leftInt, rect.Y + topInt,
+				rect.Width - leftInt - rightInt, rect.Height - topInt - bottomInt);
+		}
 
 		/// <summary>
 		/// Returns a string that represents this <see cref="PaddingF"/> object.

@@ -32,6 +32,8 @@ namespace Vintasoft.Imaging
         /// <summary>48 bits per pixel, 16 bits for each of blue, green and red.</summary>
         Bgr48,
         /// <summary>64 bits per pixel, 16 bits for each of blue, green, red and alpha.</summary>
-        Bgra64
+        Bgra64,
+        /// <summary>24 bits per pixel colour (the name the annotation appearance part uses); the same as <see cref="Bgr24"/>.</summary>
+        Rgb24bpp = Bgr24
     }
 }

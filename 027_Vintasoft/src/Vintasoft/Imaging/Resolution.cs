@@ -62,9 +62,9 @@ namespace Vintasoft.Imaging
         /// <summary>
         /// Gets a value indicating whether this resolution is empty.
         /// </summary>
-        public bool IsEmpty
+        public bool IsEmpty()
         {
-            get { return _horizontal == 0 && _vertical == 0; }
+            return _horizontal == 0 && _vertical == 0;
         }
 
         /// <summary>

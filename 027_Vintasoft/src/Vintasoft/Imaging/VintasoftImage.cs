@@ -396,7 +396,7 @@ namespace Vintasoft.Imaging
         /// </summary>
         internal void PrepareRenderingSettings(RenderingSettings renderingSettings)
         {
-            if (renderingSettings.Resolution.IsEmpty)
+            if (renderingSettings.Resolution.IsEmpty())
                 renderingSettings.Resolution = Resolution;
         }
 

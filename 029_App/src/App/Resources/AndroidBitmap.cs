@@ -26,6 +26,14 @@ namespace App.Resources
         }
 
         /// <summary>
+        /// Returns a copy of the specified rectangle of the page: the reference of a refinement region.
+        /// </summary>
+        internal BinaryBitmap GetRegion(int x, int y, int width, int height)
+        {
+            return bitmap.GetRegion(x, y, width, height);
+        }
+
+        /// <summary>
         /// Returns the page as a black-white image (index 0 black, index 1 white).
         /// </summary>
         internal VintasoftImage GetBitmap()

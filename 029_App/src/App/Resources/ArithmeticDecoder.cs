@@ -30,8 +30,8 @@ namespace App.Resources
         }
 
         /// <summary>
-        /// Reads <paramref name="count"/> bits (0 to 32), the first bit read being the highest. Bits past
-        /// the end of the data read as 0.
+        /// Reads <paramref name="count"/> bits (0 to 32), the first bit read being the highest. Data that
+        /// ends before the bits is corrupted (a Huffman coded strip only ends with its out-of-band code).
         /// </summary>
         /// <param name="count">The count of bits.</param>
         internal uint ReadBits(int count)
@@ -40,12 +40,10 @@ namespace App.Resources
             for (int i = 0; i < count; i++)
             {
                 int byteIndex = (int)(bitPosition >> 3);
-                int bit = 0;
-                if (byteIndex < length)
-                {
-                    int shift = (int)(bitPosition & 7);
-                    bit = (data[byteIndex] >> (lsbFirst ? shift : 7 - shift)) & 1;
-                }
+                if (byteIndex >= length)
+                    throw new Vintasoft.Imaging.Codecs.Jbig2DecoderException(LevelCode.Error);
+                int shift = (int)(bitPosition & 7);
+                int bit = (data[byteIndex] >> (lsbFirst ? shift : 7 - shift)) & 1;
                 value = (value << 1) | (uint)bit;
                 bitPosition++;
             }

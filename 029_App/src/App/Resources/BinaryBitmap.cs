@@ -49,14 +49,15 @@ namespace App.Resources
         }
 
         /// <summary>
-        /// Creates a bitmap over packed rows; with <i>useData</i> the array is taken as it is, else copied.
+        /// Creates a bitmap from packed rows; with <i>copyData</i> the rows are copied (the gray-scale
+        /// decoding reuses one buffer for all bit planes), else the array is taken as it is.
         /// </summary>
-        internal BinaryBitmap(int width, int height, byte[] data, bool useData)
+        internal BinaryBitmap(int width, int height, byte[] data, bool copyData)
         {
             this.width = width;
             this.height = height;
             this.stride = (width + 7) / 8;
-            if (useData)
+            if (!copyData)
             {
                 this.data = data;
             }

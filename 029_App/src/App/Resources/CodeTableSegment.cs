@@ -36,7 +36,7 @@ namespace App.Resources
 		/// </summary>
 		/// <param name="file">The owner of data buffer.</param>
 		/// <param name="reader">The decoding context.</param>
-		internal override void ParseData(global::Vintasoft.Imaging.Codecs.ImageFiles.Jbig2.Jbig2Page file, global::App.Resources.SegmentDecodingContext reader)
+		internal override void ParseData(global::Vintasoft.Imaging.Codecs.Jbig2.Jbig2Page file, global::App.Resources.SegmentDecodingContext reader)
 		{
 			base.ParseData(file, reader);
 

@@ -13,7 +13,35 @@ namespace App.Resources
         private HuffmanLine upperRangeLine;
         private HuffmanLine outOfBandLine;
         private bool hasCodes;
+        private Dictionary<long, HuffmanLine> linesByCode;
+        private TableFlags flags;
+        private int lowValue;
+        private int highValue;
 
+        /// <summary>
+        /// The flags of a code table segment (ITU-T T.88): HTOOB in bit 0, HTPS - 1 in
+        /// bits 1 to 3, HTRS - 1 in bits 4 to 6.
+        /// </summary>
+        internal sealed class TableFlags
+        {
+            private readonly byte value;
+
+            internal TableFlags(byte value)
+            {
+                this.value = value;
+            }
+
+            internal bool HasOutOfBand() { return (value & 1) != 0; }
+            internal uint GetPrefixBits() { return (uint)((value >> 1) & 7) + 1; }
+            internal uint GetRangeBits() { return (uint)((value >> 4) & 7) + 1; }
+        }
+
+        internal TableFlags GetFlags() { return flags; }
+        internal void SetFlags(TableFlags value) { flags = value; }
+        internal int GetLowValue() { return lowValue; }
+        internal void SetLowValue(int value) { lowValue = value; }
+        internal int GetHighValue() { return highValue; }
+        internal void SetHighValue(int value) { highValue = value; }
         internal List<HuffmanLine> GetLines() { return lines; }
         internal void SetLowerRangeLine(HuffmanLine value) { lowerRangeLine = value; }
         internal void SetUpperRangeLine(HuffmanLine value) { upperRangeLine = value; }
@@ -30,10 +58,9 @@ namespace App.Resources
             for (int length = 1; length <= 32; length++)
             {
                 code = (code << 1) | reader.ReadBits(1);
-                foreach (HuffmanLine line in lines)
+                HuffmanLine line;
+                if (linesByCode.TryGetValue(((long)length << 32) | code, out line))
                 {
-                    if (line.GetCodeLength() != length || line.GetCode() != code)
-                        continue;
                     if (line == outOfBandLine)
                     {
                         value = 0;
@@ -59,6 +86,7 @@ namespace App.Resources
             foreach (HuffmanLine line in lines)
                 lengthCount[line.GetCodeLength()]++;
             lengthCount[0] = 0;
+            linesByCode = new Dictionary<long, HuffmanLine>();
             uint firstCode = 0;
             for (int length = 1; length <= maxLength; length++)
             {
@@ -67,7 +95,10 @@ namespace App.Resources
                 foreach (HuffmanLine line in lines)
                 {
                     if (line.GetCodeLength() == length)
+                    {
                         line.SetCode(code++);
+                        linesByCode[((long)length << 32) | line.GetCode()] = line;
+                    }
                 }
             }
             hasCodes = true;
@@ -92,12 +123,60 @@ namespace App.Resources
                 new int[] { 6, 32, -2049 }, new int[] { 6, 32, 2048 }, 0);
         }
 
-        /// <summary>
-        /// Table B.8 is not written: its lines are given nowhere in the code.
-        /// </summary>
+        internal static HuffmanTable GetTableB2()
+        {
+            return Create(new int[,] { { 1, 0, 0 }, { 2, 0, 1 }, { 3, 0, 2 }, { 4, 3, 3 }, { 5, 6, 11 } },
+                null, new int[] { 6, 32, 75 }, 6);
+        }
+
+        internal static HuffmanTable GetTableB3()
+        {
+            return Create(new int[,] { { 8, 8, -256 }, { 1, 0, 0 }, { 2, 0, 1 }, { 3, 0, 2 }, { 4, 3, 3 }, { 5, 6, 11 } },
+                new int[] { 8, 32, -257 }, new int[] { 7, 32, 75 }, 6);
+        }
+
+        internal static HuffmanTable GetTableB4()
+        {
+            return Create(new int[,] { { 1, 0, 1 }, { 2, 0, 2 }, { 3, 0, 3 }, { 4, 3, 4 }, { 5, 6, 12 } },
+                null, new int[] { 5, 32, 76 }, 0);
+        }
+
+        internal static HuffmanTable GetTableB5()
+        {
+            return Create(new int[,] { { 7, 8, -255 }, { 1, 0, 1 }, { 2, 0, 2 }, { 3, 0, 3 }, { 4, 3, 4 }, { 5, 6, 12 } },
+                new int[] { 7, 32, -256 }, new int[] { 6, 32, 76 }, 0);
+        }
+
+        internal static HuffmanTable GetTableB7()
+        {
+            return Create(new int[,] { { 4, 9, -1024 }, { 3, 8, -512 }, { 4, 7, -256 }, { 5, 6, -128 }, { 5, 5, -64 },
+                { 4, 5, -32 }, { 4, 5, 0 }, { 5, 5, 32 }, { 5, 6, 64 }, { 4, 7, 128 }, { 3, 8, 256 }, { 3, 9, 512 },
+                { 4, 10, 1024 } },
+                new int[] { 5, 32, -1025 }, new int[] { 5, 32, 2048 }, 0);
+        }
+
         internal static HuffmanTable GetTableB8()
         {
-            return new HuffmanTable();
+            return Create(new int[,] { { 8, 3, -15 }, { 9, 1, -7 }, { 8, 1, -5 }, { 9, 0, -3 }, { 7, 0, -2 }, { 4, 0, -1 },
+                { 2, 1, 0 }, { 5, 0, 2 }, { 6, 0, 3 }, { 3, 4, 4 }, { 6, 1, 20 }, { 4, 4, 22 }, { 4, 5, 38 }, { 5, 6, 70 },
+                { 5, 7, 134 }, { 6, 7, 262 }, { 7, 8, 390 }, { 6, 10, 646 } },
+                new int[] { 9, 32, -16 }, new int[] { 9, 32, 1670 }, 2);
+        }
+
+        internal static HuffmanTable GetTableB9()
+        {
+            return Create(new int[,] { { 8, 4, -31 }, { 9, 2, -15 }, { 8, 2, -11 }, { 9, 1, -7 }, { 7, 1, -5 }, { 4, 1, -3 },
+                { 3, 1, -1 }, { 3, 1, 1 }, { 5, 1, 3 }, { 6, 1, 5 }, { 3, 5, 7 }, { 6, 2, 39 }, { 4, 5, 43 }, { 4, 6, 75 },
+                { 5, 7, 139 }, { 5, 8, 267 }, { 6, 8, 523 }, { 7, 9, 779 }, { 6, 11, 1291 } },
+                new int[] { 9, 32, -32 }, new int[] { 9, 32, 3339 }, 2);
+        }
+
+        internal static HuffmanTable GetTableB10()
+        {
+            return Create(new int[,] { { 7, 4, -21 }, { 8, 0, -5 }, { 7, 0, -4 }, { 5, 0, -3 }, { 2, 2, -2 }, { 5, 0, 2 },
+                { 6, 0, 3 }, { 7, 0, 4 }, { 8, 0, 5 }, { 2, 6, 6 }, { 5, 5, 70 }, { 6, 5, 102 }, { 6, 6, 134 }, { 6, 7, 198 },
+                { 6, 8, 326 }, { 6, 9, 582 }, { 6, 10, 1094 }, { 7, 11, 2118 } },
+                new int[] { 8, 32, -22 }, new int[] { 8, 32, 4166 }, 2);
         }
 
         internal static HuffmanTable GetTableB11()
@@ -105,6 +184,25 @@ namespace App.Resources
             return Create(new int[,] { { 1, 0, 1 }, { 2, 1, 2 }, { 4, 0, 4 }, { 4, 1, 5 }, { 5, 1, 7 }, { 5, 2, 9 },
                 { 6, 2, 13 }, { 7, 2, 17 }, { 7, 3, 21 }, { 7, 4, 29 }, { 7, 5, 45 }, { 7, 6, 77 } },
                 null, new int[] { 7, 32, 141 }, 0);
+        }
+
+        internal static HuffmanTable GetTableB12()
+        {
+            return Create(new int[,] { { 1, 0, 1 }, { 2, 0, 2 }, { 3, 1, 3 }, { 5, 0, 5 }, { 5, 1, 6 }, { 6, 1, 8 },
+                { 7, 0, 10 }, { 7, 1, 11 }, { 7, 2, 13 }, { 7, 3, 17 }, { 7, 4, 25 }, { 8, 5, 41 } },
+                null, new int[] { 8, 32, 73 }, 0);
+        }
+
+        internal static HuffmanTable GetTableB13()
+        {
+            return Create(new int[,] { { 1, 0, 1 }, { 3, 0, 2 }, { 4, 0, 3 }, { 5, 0, 4 }, { 4, 1, 5 }, { 3, 3, 7 },
+                { 6, 1, 15 }, { 6, 2, 17 }, { 6, 3, 21 }, { 6, 4, 29 }, { 6, 5, 45 }, { 7, 6, 77 } },
+                null, new int[] { 7, 32, 141 }, 0);
+        }
+
+        internal static HuffmanTable GetTableB14()
+        {
+            return Create(new int[,] { { 3, 0, -2 }, { 3, 0, -1 }, { 1, 0, 0 }, { 3, 0, 1 }, { 3, 0, 2 } }, null, null, 0);
         }
 
         internal static HuffmanTable GetTableB15()
@@ -125,9 +223,12 @@ namespace App.Resources
                 table.GetLines().Add(line);
                 table.SetLowerRangeLine(line);
             }
-            HuffmanLine upperLine = new HuffmanLine(upper[2], (byte)upper[0], (byte)upper[1], 0);
-            table.GetLines().Add(upperLine);
-            table.SetUpperRangeLine(upperLine);
+            if (upper != null)
+            {
+                HuffmanLine upperLine = new HuffmanLine(upper[2], (byte)upper[0], (byte)upper[1], 0);
+                table.GetLines().Add(upperLine);
+                table.SetUpperRangeLine(upperLine);
+            }
             if (outOfBandLength > 0)
             {
                 HuffmanLine line = new HuffmanLine(0, (byte)outOfBandLength, 0, 0);

@@ -202,9 +202,51 @@ namespace App.Resources
                     page.PageImage.Compose(region, textRegion.GetX(), textRegion.GetY(), textRegion.GetCombinationOperator());
                 return;
             }
+            HalftoneRegionSegment halftoneRegion = segment as HalftoneRegionSegment;
+            if (halftoneRegion != null)
+            {
+                BinaryBitmap region = halftoneRegion.Decode(this);
+                if (segment.GetHeader().GetSegmentType() != RecordTag.IntermediateHalftoneRegion)
+                    page.PageImage.Compose(region, halftoneRegion.GetX(), halftoneRegion.GetY(), halftoneRegion.GetCombinationOperator());
+                return;
+            }
+            RefinementRegionSegment refinementRegion = segment as RefinementRegionSegment;
+            if (refinementRegion != null)
+            {
+                // the reference is the region of the segment referred to or, if none, the part of the page the region covers
+                BinaryBitmap reference = null;
+                foreach (int number in segment.GetHeader().GetReferredSegments())
+                {
+                    int index = GetPageSegmentIndex(number);
+                    if (index >= 0 && currentSegments[index] is RegionSegment)
+                        reference = ((RegionSegment)currentSegments[index]).GetRegion();
+                }
+                if (reference == null)
+                    reference = page.PageImage.GetRegion(refinementRegion.GetX(), refinementRegion.GetY(), refinementRegion.GetWidth(), refinementRegion.GetHeight());
+                BinaryBitmap region = refinementRegion.Decode(reference);
+                if (segment.GetHeader().GetSegmentType() != RecordTag.IntermediateGenericRefinementRegion)
+                    page.PageImage.Compose(region, refinementRegion.GetX(), refinementRegion.GetY(), refinementRegion.GetCombinationOperator());
+                return;
+            }
             SymbolDictionarySegment symbolDictionary = segment as SymbolDictionarySegment;
             if (symbolDictionary != null)
                 symbolDictionary.GetExportedSymbols(this);
+        }
+
+        /// <summary>
+        /// Returns the tables of the code table segments the specified segment refers to, in order.
+        /// </summary>
+        internal List<HuffmanTable> GetReferredTables(Jbig2Segment segment)
+        {
+            List<HuffmanTable> tables = new List<HuffmanTable>();
+            foreach (int number in segment.GetHeader().GetReferredSegments())
+            {
+                int index = GetPageSegmentIndex(number);
+                CodeTableSegment table = index < 0 ? null : currentSegments[index] as CodeTableSegment;
+                if (table != null)
+                    tables.Add(table.GetHuffmanTable());
+            }
+            return tables;
         }
 
         /// <summary>

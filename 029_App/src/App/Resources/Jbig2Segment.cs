@@ -102,12 +102,22 @@ namespace App.Resources
         /// <summary>
         /// Reads the data of the segment from the source and parses it.
         /// </summary>
-        internal void ParseData()
+        /// <param name="file">The page being read; the segments of this code base need none.</param>
+        /// <param name="reader">The decoding context.</param>
+        internal virtual void ParseData(Vintasoft.Imaging.Codecs.Jbig2.Jbig2Page file, SegmentDecodingContext reader)
         {
             this.Source.Position = this.Offset;
             rawData = this.Source.ReadBytes(header.GetDataLength());
             this.Source.Position = this.Offset;
             Parse();
+        }
+
+        /// <summary>
+        /// Returns the data of the segment as read from the source.
+        /// </summary>
+        internal byte[] GetDataBuffer()
+        {
+            return rawData;
         }
 
         /// <summary>

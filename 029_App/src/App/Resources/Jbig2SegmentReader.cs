@@ -84,11 +84,27 @@ namespace App.Resources
                 case RecordTag.ImmediateLosslessTextRegion:
                     segment = new TextRegionSegment(source, offset, header);
                     break;
+                case RecordTag.Slot05: // pattern dictionary
+                    segment = new PatternDictionarySegment(source, offset, header);
+                    break;
+                case RecordTag.IntermediateHalftoneRegion:
+                case RecordTag.ImmediateHalftoneRegion:
+                case RecordTag.ImmediateLosslessHalftoneRegion:
+                    segment = new HalftoneRegionSegment(source, offset, header);
+                    break;
+                case RecordTag.IntermediateGenericRefinementRegion:
+                case RecordTag.ImmediateGenericRefinementRegion:
+                case RecordTag.ImmediateLosslessGenericRefinementRegion:
+                    segment = new RefinementRegionSegment(source, offset, header);
+                    break;
+                case RecordTag.Slot20: // tables
+                    segment = new CodeTableSegment(source, offset, header);
+                    break;
                 default:
                     segment = new Jbig2Segment(source, offset, header);
                     break;
             }
-            segment.ParseData();
+            segment.ParseData(null, new SegmentDecodingContext());
             return segment;
         }
     }

@@ -57,7 +57,7 @@ namespace App.Resources
                     for (int x = 0; x < width; x++)
                     {
                         int typicalPixel;
-                        bool isTypical = bitmap.TryGetTypicalPixel(x, y, out typicalPixel);
+                        bool isTypical = regionParams.GetReference().TryGetTypicalPixel(x - dx, y - dy, out typicalPixel);
                         if (isTypical)
                         {
                             bitmap.SetPixel(x, rowOffset, typicalPixel);
@@ -108,6 +108,7 @@ namespace App.Resources
             byte bitsPerPixel = Convert.ToByte(Math.Log(halftoneParams.GetNumberOfPatterns(), 2d));
             HalftoneParams grayScaleParams = new HalftoneParams();
             grayScaleParams.SetMmr(halftoneParams.IsMmr());
+            grayScaleParams.SetTemplate(halftoneParams.GetTemplate());
             grayScaleParams.SetWidth(halftoneParams.GetGridWidth());
             grayScaleParams.SetHeight(halftoneParams.GetGridHeight());
             grayScaleParams.SetBitsPerPixel(bitsPerPixel);
@@ -622,8 +623,8 @@ namespace App.Resources
                             refinementWidth--;
                         if (refinementHeight < 0)
                             refinementHeight--;
-                        refinementParams.SetReferenceDx((refinementWidth >> 1) + refinementX);
-                        refinementParams.SetReferenceDy((refinementHeight >> 1) + refinementY);
+                        refinementParams.SetReferenceDx((refinementWidth / 2) + refinementX);
+                        refinementParams.SetReferenceDy((refinementHeight / 2) + refinementY);
                         refinementParams.SetTypicalPrediction(false);
                         refinementParams.SetAdaptivePixels(textParams.RefinementAdaptivePixels);
                         if (textParams.IsHuffman)

@@ -33,8 +33,8 @@ namespace App.Resources
     }
 
     /// <summary>
-    /// The parameters of a symbol dictionary decoding (ITU-T T.88, 6.5.2); Huffman coded
-    /// dictionaries are not decoded, so their tables stay unset.
+    /// The parameters of a symbol dictionary decoding (ITU-T T.88, 6.5.2); the tables are those of
+    /// Huffman coded dictionaries.
     /// </summary>
     internal sealed class SymbolDictionaryParams
     {
@@ -69,9 +69,13 @@ namespace App.Resources
         internal int GetNumberOfNewSymbols() { return numberOfNewSymbols; }
         internal void SetNumberOfNewSymbols(int value) { numberOfNewSymbols = value; }
         internal HuffmanTable GetDeltaHeightTable() { return deltaHeightTable; }
+        internal void SetDeltaHeightTable(HuffmanTable value) { deltaHeightTable = value; }
         internal HuffmanTable GetDeltaWidthTable() { return deltaWidthTable; }
+        internal void SetDeltaWidthTable(HuffmanTable value) { deltaWidthTable = value; }
         internal HuffmanTable GetBitmapSizeTable() { return bitmapSizeTable; }
+        internal void SetBitmapSizeTable(HuffmanTable value) { bitmapSizeTable = value; }
         internal HuffmanTable GetAggregationInstancesTable() { return aggregationInstancesTable; }
+        internal void SetAggregationInstancesTable(HuffmanTable value) { aggregationInstancesTable = value; }
     }
 
     /// <summary>
@@ -118,7 +122,7 @@ namespace App.Resources
     }
 
     /// <summary>
-    /// The parameters of a halftone region (ITU-T T.88, 6.6.2); halftone region segments are not parsed yet.
+    /// The parameters of a halftone region (ITU-T T.88, 6.6.2).
     /// </summary>
     internal sealed class GrayScaleParams
     {
@@ -140,21 +144,37 @@ namespace App.Resources
         private BinaryBitmap[] patterns = new BinaryBitmap[0];
 
         internal int GetWidth() { return width; }
+        internal void SetWidth(int value) { width = value; }
         internal int GetHeight() { return height; }
+        internal void SetHeight(int value) { height = value; }
         internal bool GetDefaultPixel() { return defaultPixel; }
+        internal void SetDefaultPixel(bool value) { defaultPixel = value; }
         internal ModeByte GetCombinationOperator() { return combinationOperator; }
+        internal void SetCombinationOperator(ModeByte value) { combinationOperator = value; }
         internal bool IsMmr() { return mmr; }
+        internal void SetMmr(bool value) { mmr = value; }
         internal int GetTemplate() { return template; }
+        internal void SetTemplate(int value) { template = value; }
         internal bool IsSkipEnabled() { return skipEnabled; }
+        internal void SetSkipEnabled(bool value) { skipEnabled = value; }
         internal int GetGridWidth() { return gridWidth; }
+        internal void SetGridWidth(int value) { gridWidth = value; }
         internal int GetGridHeight() { return gridHeight; }
+        internal void SetGridHeight(int value) { gridHeight = value; }
         internal int GetGridX() { return gridX; }
+        internal void SetGridX(int value) { gridX = value; }
         internal int GetGridY() { return gridY; }
+        internal void SetGridY(int value) { gridY = value; }
         internal int GetVectorX() { return vectorX; }
+        internal void SetVectorX(int value) { vectorX = value; }
         internal int GetVectorY() { return vectorY; }
+        internal void SetVectorY(int value) { vectorY = value; }
         internal int GetPatternWidth() { return patternWidth; }
+        internal void SetPatternWidth(int value) { patternWidth = value; }
         internal int GetPatternHeight() { return patternHeight; }
+        internal void SetPatternHeight(int value) { patternHeight = value; }
         internal BinaryBitmap[] GetPatterns() { return patterns; }
+        internal void SetPatterns(BinaryBitmap[] value) { patterns = value; }
         internal int GetNumberOfPatterns() { return patterns.Length; }
     }
 
@@ -181,6 +201,7 @@ namespace App.Resources
         internal byte GetBitsPerPixel() { return bitsPerPixel; }
         internal void SetBitsPerPixel(byte value) { bitsPerPixel = value; }
         internal int GetTemplate() { return template; }
+        internal void SetTemplate(int value) { template = value; }
         internal bool IsUseSkip() { return useSkip; }
         internal void SetUseSkip(bool value) { useSkip = value; }
         internal void SetEnableSkip(bool value) { enableSkip = value; }
@@ -189,7 +210,7 @@ namespace App.Resources
     }
 
     /// <summary>
-    /// The parameters of a pattern dictionary (ITU-T T.88, 6.7.2); pattern dictionary segments are not parsed yet.
+    /// The parameters of a pattern dictionary (ITU-T T.88, 6.7.2).
     /// </summary>
     internal sealed class PatternDictionaryParams
     {
@@ -200,20 +221,28 @@ namespace App.Resources
         private int template;
 
         internal bool IsMmr() { return mmr; }
+        internal void SetMmr(bool value) { mmr = value; }
         internal int GetPatternWidth() { return patternWidth; }
+        internal void SetPatternWidth(int value) { patternWidth = value; }
         internal int GetPatternHeight() { return patternHeight; }
+        internal void SetPatternHeight(int value) { patternHeight = value; }
         internal uint GetGrayMax() { return grayMax; }
+        internal void SetGrayMax(uint value) { grayMax = value; }
         internal int GetTemplate() { return template; }
+        internal void SetTemplate(int value) { template = value; }
     }
 
     /// <summary>
-    /// The typical prediction contexts of the generic refinement region decoding (ITU-T T.88, 6.3.5.6).
+    /// The typical prediction contexts of the generic refinement region decoding (ITU-T T.88, 6.3.5.6):
+    /// the context in which only the reference pixel at the place of the decoded pixel is set. The
+    /// standard writes it 0x0010 (template 0) and 0x0008 (template 1), counting from the reference
+    /// pixels; the refinement contexts here hold the 4 pixels of the decoded bitmap in the low bits.
     /// </summary>
     internal static class GrayCode
     {
         internal static int GetTypicalPredictionContext(bool template)
         {
-            return template ? 0x0008 : 0x0010;
+            return template ? 0x0080 : 0x0100;
         }
     }
 }

@@ -20,13 +20,18 @@ namespace App.Resources
         internal ushort GetValue() { return value; }
         internal bool IsHuffman() { return (value & 1) != 0; }
         internal bool IsRefinementAggregate() { return (value & 2) != 0; }
+        internal int GetDeltaHeightTableSelection() { return (value >> 2) & 3; }
+        internal int GetDeltaWidthTableSelection() { return (value >> 4) & 3; }
+        internal bool IsBitmapSizeTableCustom() { return (value & 0x40) != 0; }
+        internal bool IsAggregationInstancesTableCustom() { return (value & 0x80) != 0; }
         internal int GetTemplate() { return (value >> 10) & 3; }
         internal bool GetRefinementTemplate() { return (value & 0x1000) != 0; }
     }
 
     /// <summary>
     /// A symbol dictionary segment (ITU-T T.88, 7.4.3). The encoder codes its new symbols with
-    /// arithmetic coding, in height classes, when the segment data is first asked for.
+    /// arithmetic coding, in height classes, when the segment data is first asked for; read
+    /// dictionaries may be arithmetic or Huffman coded.
     /// </summary>
     internal sealed class SymbolDictionarySegment : Jbig2Segment
     {
@@ -145,10 +150,23 @@ namespace App.Resources
             if (dictionary != null)
                 return exportedSymbols = dictionary.GetExportedSymbols();
 
-            // Huffman coded dictionaries need the tables B.2 to B.5, which are not written
-            if (flags.IsHuffman())
+            // Huffman coded refinement/aggregate dictionaries: the region decoder reads their symbol IDs
+            // with no code length and their refinement data from the start of the segment data
+            if (flags.IsHuffman() && flags.IsRefinementAggregate())
                 throw new System.NotSupportedException();
             SymbolDictionaryParams symbolParams = new SymbolDictionaryParams();
+            if (flags.IsHuffman())
+            {
+                // the tables chosen by the flags (7.4.3.1.1); the custom ones are the code table
+                // segments referred to, in the order of the choices
+                Queue<HuffmanTable> tables = new Queue<HuffmanTable>(state.GetReferredTables(this));
+                int selection = flags.GetDeltaHeightTableSelection();
+                symbolParams.SetDeltaHeightTable(selection == 0 ? ContextTables.GetTableB4() : selection == 1 ? ContextTables.GetTableB5() : tables.Dequeue());
+                selection = flags.GetDeltaWidthTableSelection();
+                symbolParams.SetDeltaWidthTable(selection == 0 ? ContextTables.GetTableB2() : selection == 1 ? ContextTables.GetTableB3() : tables.Dequeue());
+                symbolParams.SetBitmapSizeTable(flags.IsBitmapSizeTableCustom() ? tables.Dequeue() : ContextTables.GetTableB1());
+                symbolParams.SetAggregationInstancesTable(flags.IsAggregationInstancesTableCustom() ? tables.Dequeue() : ContextTables.GetTableB1());
+            }
             symbolParams.SetHuffman(flags.IsHuffman());
             symbolParams.SetRefinementAggregate(flags.IsRefinementAggregate());
             symbolParams.SetTemplate(flags.GetTemplate());

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 using Vintasoft.Imaging.Codecs;
 using Vintasoft.Imaging.Codecs.ImageFiles;
 
@@ -35,13 +37,14 @@ namespace App.Resources
 
     /// <summary>
     /// A text region segment (ITU-T T.88, 7.4.4): symbol instances placed on the page, coded with
-    /// arithmetic coding.
+    /// arithmetic or Huffman coding, optionally refined.
     /// </summary>
     internal sealed class TextRegionSegment : RegionSegment
     {
         #region Fields
 
         private TextRegionFlags flags = new TextRegionFlags(0);
+        private ushort huffmanFlags;
         private sbyte[] refinementTemplate;
         private int symbolInstanceCount;
         private SymbolInstanceEncoder instanceEncoder;
@@ -89,14 +92,33 @@ namespace App.Resources
         /// </summary>
         internal BinaryBitmap Decode(Jbig2EncodingState state)
         {
-            // Huffman coded text regions need the tables of 7.4.4.1.2, which are not all written
-            if (flags.IsHuffman() || flags.UseRefinement())
-                throw new System.NotSupportedException();
             BinaryBitmap[] symbols = state.GetReferredSymbols(this).ToArray();
             TextRegionParams textParams = CreateParams(symbols.Length);
             textParams.Symbols = symbols;
+            byte[] data = codedData;
+            if (flags.IsHuffman())
+            {
+                // the tables chosen by the Huffman flags (7.4.4.1.2); the custom ones are the code
+                // table segments referred to, in the order of the choices
+                Queue<HuffmanTable> tables = new Queue<HuffmanTable>(state.GetReferredTables(this));
+                textParams.FirstSTable = SelectTable(huffmanFlags & 3, tables, ContextTables.GetTableB6(), ContextTables.GetTableB7());
+                textParams.DeltaSTable = SelectTable((huffmanFlags >> 2) & 3, tables, ContextTables.GetTableB8(), ContextTables.GetTableB9(), ContextTables.GetTableB10());
+                textParams.DeltaTTable = SelectTable((huffmanFlags >> 4) & 3, tables, ContextTables.GetTableB11(), ContextTables.GetTableB12(), ContextTables.GetTableB13());
+                textParams.RefinementWidthTable = SelectTable((huffmanFlags >> 6) & 3, tables, ContextTables.GetTableB14(), ContextTables.GetTableB15());
+                textParams.RefinementHeightTable = SelectTable((huffmanFlags >> 8) & 3, tables, ContextTables.GetTableB14(), ContextTables.GetTableB15());
+                textParams.RefinementXTable = SelectTable((huffmanFlags >> 10) & 3, tables, ContextTables.GetTableB14(), ContextTables.GetTableB15());
+                textParams.RefinementYTable = SelectTable((huffmanFlags >> 12) & 3, tables, ContextTables.GetTableB14(), ContextTables.GetTableB15());
+                textParams.RefinementSizeTable = SelectTable((huffmanFlags >> 14) & 1, tables, ContextTables.GetTableB1());
+
+                // the symbol ID table comes first in the data; the coded instances start at the next byte
+                ArithmeticDecoder reader = ArithmeticDecoder.Create(data, data.Length, false);
+                textParams.SymbolIdTable = ReadSymbolIdTable(reader, symbols.Length);
+                reader.AlignToByte();
+                data = new byte[System.Math.Max(0, codedData.Length - reader.GetBytePosition())];
+                System.Array.Copy(codedData, codedData.Length - data.Length, data, 0, data.Length);
+            }
             DataSource source = new DataSource();
-            source.Initialize(codedData);
+            source.Initialize(data);
             SetRegion(RegionDecoder.DecodeTextRegion(textParams, source));
             return GetRegion();
         }
@@ -106,9 +128,11 @@ namespace App.Resources
             base.Parse();
             flags = new TextRegionFlags(this.Source.ReadUInt16());
             int headerLength = 23;
-            // the Huffman table selection and the symbol ID table follow: such regions are not decoded
             if (flags.IsHuffman())
-                return;
+            {
+                huffmanFlags = this.Source.ReadUInt16();
+                headerLength += 2;
+            }
             if (flags.UseRefinement() && !flags.GetRefinementTemplate())
             {
                 refinementTemplate = this.Source.ReadSBytes(4);
@@ -159,12 +183,59 @@ namespace App.Resources
             textParams.DsOffset = flags.GetDsOffset();
             textParams.RefinementTemplate = flags.GetRefinementTemplate();
             textParams.RefinementAdaptivePixels = refinementTemplate;
+            textParams.UseRefinement = flags.UseRefinement();
+            textParams.IsHuffman = flags.IsHuffman();
+            if (flags.UseRefinement())
+            {
+                textParams.RefinementContexts = new byte[512];
+                textParams.RefinementWidthContexts = new byte[512];
+                textParams.RefinementHeightContexts = new byte[512];
+                textParams.RefinementXContexts = new byte[512];
+                textParams.RefinementYContexts = new byte[512];
+            }
             textParams.DeltaTContexts = new byte[512];
             textParams.FirstSContexts = new byte[512];
             textParams.DeltaSContexts = new byte[512];
             textParams.CurrentTContexts = new byte[512];
             textParams.SymbolIdContexts = new byte[1 << codeLength];
             return textParams;
+        }
+
+        private static HuffmanTable SelectTable(int selection, Queue<HuffmanTable> customTables, params HuffmanTable[] standardTables)
+        {
+            return selection < standardTables.Length ? standardTables[selection] : customTables.Dequeue();
+        }
+
+        /// <summary>
+        /// Reads the symbol ID Huffman table of the segment data: the prefix lengths of 35 run codes, then the
+        /// code length of each symbol, coded with the run codes; 32 repeats the previous length 3 to 6
+        /// times, 33 and 34 give 3 to 10 and 11 to 138 zero lengths.
+        /// </summary>
+        private static HuffmanTable ReadSymbolIdTable(ArithmeticDecoder reader, int symbolCount)
+        {
+            HuffmanTable runCodes = new HuffmanTable();
+            for (int i = 0; i < 35; i++)
+                runCodes.GetLines().Add(new HuffmanLine(i, (byte)reader.ReadBits(4), 0, 0));
+            int[] lengths = new int[symbolCount];
+            int index = 0;
+            while (index < symbolCount)
+            {
+                int code;
+                runCodes.DecodeValue(reader, out code);
+                if (code < 32)
+                {
+                    lengths[index++] = code;
+                    continue;
+                }
+                int length = code == 32 ? lengths[index - 1] : 0;
+                int repeat = code == 32 ? 3 + (int)reader.ReadBits(2) : code == 33 ? 3 + (int)reader.ReadBits(3) : 11 + (int)reader.ReadBits(7);
+                for (int i = 0; i < repeat; i++)
+                    lengths[index++] = length;
+            }
+            HuffmanTable table = new HuffmanTable();
+            for (int i = 0; i < symbolCount; i++)
+                table.GetLines().Add(new HuffmanLine(i, (byte)lengths[i], 0, 0));
+            return table;
         }
 
         #endregion

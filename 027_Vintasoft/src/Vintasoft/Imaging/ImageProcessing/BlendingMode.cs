@@ -52,6 +52,8 @@ namespace Vintasoft.Imaging.ImageProcessing
         /// <summary>Sub.</summary>
         Sub,
         /// <summary>Sum.</summary>
-        Sum
+        Sum,
+        /// <summary>No blending.</summary>
+        None
     }
 }

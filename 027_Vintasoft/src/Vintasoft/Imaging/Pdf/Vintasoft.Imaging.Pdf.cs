@@ -16,5 +16,13 @@ namespace Vintasoft.Imaging.Pdf
         PdfA_3a = 32,
         PdfA_3b = 64,
         PdfA_3u = 128,
+        /// <summary>No conformance (the name the PDF part uses).</summary>
+        NoConformance = Undefined,
+        /// <summary>PDF/A-1b (the name the PDF part uses).</summary>
+        PdfA1b = PdfA_1b,
+        /// <summary>PDF/A-2b (the name the PDF part uses).</summary>
+        PdfA2b = PdfA_2b,
+        /// <summary>PDF/A-3b (the name the PDF part uses).</summary>
+        PdfA3b = PdfA_3b,
     }
 }

@@ -409,6 +409,36 @@ namespace Vintasoft.Imaging.Print
 						}
 						break;
 
+					case PrintScaleMode.Zoom:
+						if (isPageInitialized(e, printerResolutionX, printerResolutionY)) // e.HasMorePages => true
+						{
+							srcBitmapWidthInInches =
+								image.Width / image.Resolution.Horizontal;
+							srcBitmapHeightInInches =
+								image.Height / image.Resolution.Vertical;
+
+							xPos = leftMarginInInches;
+							yPos = topMarginInInches;
+							if (center)
+							{
+								xPos += (pageWidthInInches - srcBitmapWidthInInches) / 2;
+								yPos += (pageHeightInInches - srcBitmapHeightInInches) / 2;
+							}
+
+							xPos *= printerResolutionX;
+							yPos *= printerResolutionY;
+							e.Graphics.PageUnit = GraphicsUnit.Pixel;
+							printImage(e.Graphics,
+								new RectangleF(xPos, yPos, srcBitmapWidthInInches * printerResolutionX, srcBitmapHeightInInches * printerResolutionY),
+								printerResolutionX, printerResolutionY);
+							e.Graphics.Flush();
+
+							// release the image
+							EndPrintImage(image);
+							printedPageCount++;
+						}
+						break;
+
 					case PrintScaleMode.CropToPageSize:
 						if (isPageInitialized(e, printerResolutionX, printerResolutionY)) // e.HasMorePages => true
 						{

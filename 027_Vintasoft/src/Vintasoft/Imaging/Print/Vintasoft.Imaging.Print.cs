@@ -11,5 +11,8 @@ namespace Vintasoft.Imaging.Print
         Stretch = 2,
         CropToPageSize = 3,
         Mosaic = 4,
+        /// <summary>The whole image at its own size (its pixels at its resolution) on one page; a
+        /// subclass's DrawImage may scale the destination rectangle.</summary>
+        Zoom,
     }
 }

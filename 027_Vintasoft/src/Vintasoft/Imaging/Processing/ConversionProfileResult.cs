@@ -51,6 +51,29 @@ namespace Vintasoft.Imaging.Processing
             }
         }
 
+        /// <summary>
+        /// Gets the activated triggers, grouped by the trigger that was activated.
+        /// </summary>
+        public Dictionary<IProcessingCommandInfo, List<TriggerActivationResult>> ActivatedTriggers
+        {
+            get
+            {
+                Dictionary<IProcessingCommandInfo, List<TriggerActivationResult>> triggers =
+                    new Dictionary<IProcessingCommandInfo, List<TriggerActivationResult>>();
+                foreach (TriggerActivationResult activatedTrigger in _activatedTriggers)
+                {
+                    List<TriggerActivationResult> list;
+                    if (!triggers.TryGetValue(activatedTrigger.ProcessingCommand, out list))
+                    {
+                        list = new List<TriggerActivationResult>();
+                        triggers.Add(activatedTrigger.ProcessingCommand, list);
+                    }
+                    list.Add(activatedTrigger);
+                }
+                return triggers;
+            }
+        }
+
         #endregion
 
 

@@ -14,7 +14,7 @@ namespace Vintasoft.Imaging.UI
     public partial class ImageViewer : ImageViewerBase
     {
         ImageSizeMode sizeMode = ImageSizeMode.Normal;
-        float zoom = 100;
+        int zoom = 100;
         VisualTool visualTool;
 
         /// <summary>
@@ -46,7 +46,7 @@ namespace Vintasoft.Imaging.UI
         /// <summary>
         /// Gets or sets the zoom, in percent, of the image in <see cref="ImageSizeMode.Zoom"/> mode.
         /// </summary>
-        public float Zoom
+        public int Zoom
         {
             get { return zoom; }
             set

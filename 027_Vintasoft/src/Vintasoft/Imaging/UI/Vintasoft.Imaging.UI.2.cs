@@ -208,6 +208,11 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
         Cancel = 16,
         KeyDown = 32,
         KeyUp = 64,
+        // the same actions under the names some controllers use
+        BeginAction = Begin,
+        FinishAction = End,
+        MoveAction = Move,
+        CancelAction = Cancel,
     }
 
     /// <summary>

@@ -10,7 +10,7 @@ namespace Vintasoft.Imaging.Utils
         /// (where it can be) once <paramref name="actionProgressController"/> is canceled.
         /// </summary>
         /// <param name="actionProgressController">The controller of the enclosing action.</param>
-        public static EventHandler<T> CreateProgressEventHandler<T>(ActionProgressController actionProgressController)
+        public static EventHandler<T> CreateProgressEventHandler<T>(IActionProgressController actionProgressController)
             where T : ProgressEventArgs
         {
             return delegate (object sender, T e)
@@ -18,6 +18,15 @@ namespace Vintasoft.Imaging.Utils
                 if (e.CanCancel && actionProgressController.IsCanceled)
                     e.Cancel = true;
             };
+        }
+
+        /// <summary>
+        /// Creates a handler of <see cref="ProgressEventArgs"/> progress events that cancels the
+        /// action when the controller is canceled.
+        /// </summary>
+        public static EventHandler<ProgressEventArgs> CreateProgressEventHandler(IActionProgressController actionProgressController)
+        {
+            return CreateProgressEventHandler<ProgressEventArgs>(actionProgressController);
         }
 
     }

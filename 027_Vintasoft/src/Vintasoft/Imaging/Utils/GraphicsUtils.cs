@@ -17,5 +17,21 @@ namespace Vintasoft.Imaging.Utils
             return new AffineMatrix(elements[0], elements[1], elements[2], elements[3], elements[4], elements[5]);
         }
 
+        /// <summary>
+        /// Returns the affine matrix of six matrix elements (m11, m12, m21, m22, dx, dy).
+        /// </summary>
+        public static AffineMatrix ConvertToAffineMatrix(float[] elements)
+        {
+            return new AffineMatrix(elements[0], elements[1], elements[2], elements[3], elements[4], elements[5]);
+        }
+
+        /// <summary>
+        /// Returns the six elements (m11, m12, m21, m22, dx, dy) of the matrix.
+        /// </summary>
+        public static float[] GetMatrixElements(AffineMatrix matrix)
+        {
+            return new float[] { (float)matrix.M11, (float)matrix.M12, (float)matrix.M21, (float)matrix.M22, (float)matrix.OffsetX, (float)matrix.OffsetY };
+        }
+
     }
 }

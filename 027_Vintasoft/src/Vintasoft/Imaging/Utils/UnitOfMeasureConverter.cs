@@ -25,5 +25,22 @@ namespace Vintasoft.Imaging.Utils
             throw new ArgumentOutOfRangeException("unitOfMeasure");
         }
 
+        /// <summary>
+        /// Converts a length in the specified unit of measure to device-independent pixels
+        /// (1/96 inch).
+        /// </summary>
+        public static double ConvertToDeviceIndependentPixels(double value, UnitOfMeasure unitOfMeasure)
+        {
+            return ConvertToPixels(value, unitOfMeasure, 96);
+        }
+
+        /// <summary>
+        /// Converts a length in the specified unit of measure to PDF user units (1/72 inch).
+        /// </summary>
+        public static double ConvertToPdfUserUnits(double value, UnitOfMeasure unitOfMeasure)
+        {
+            return ConvertToPixels(value, unitOfMeasure, 72);
+        }
+
     }
 }

@@ -1,4 +1,4 @@
-namespace Vintasoft.Imaging.Codecs.Decoders
+namespace Vintasoft.Imaging
 {
     /// <summary>
     /// The size of an image in inches together with its resolution.
@@ -47,6 +47,28 @@ namespace Vintasoft.Imaging.Codecs.Decoders
         public static ImageSize FromInches(double widthInInch, double heightInInch, Resolution resolution)
         {
             return new ImageSize(widthInInch, heightInInch, resolution);
+        }
+
+        /// <summary>
+        /// Returns the size of an image of the specified size in pixels at the specified resolution.
+        /// </summary>
+        public static ImageSize FromPixels(int width, int height, Resolution resolution)
+        {
+            return new ImageSize(width / resolution.Horizontal, height / resolution.Vertical, resolution);
+        }
+
+        /// <summary>
+        /// Returns the size of a paper of the specified kind (no resolution).
+        /// </summary>
+        public static ImageSize FromPaperKind(PaperSizeKind paperKind)
+        {
+            switch (paperKind)
+            {
+                case PaperSizeKind.A4:
+                    // ISO 216: 210 x 297 millimeters
+                    return new ImageSize(210 / 25.4, 297 / 25.4, Resolution.Empty);
+            }
+            throw new System.ArgumentOutOfRangeException("paperKind");
         }
 
     }

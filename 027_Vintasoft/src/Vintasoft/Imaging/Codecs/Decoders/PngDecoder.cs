@@ -136,7 +136,7 @@ namespace Vintasoft.Imaging.Codecs.Decoders
             Resolution resolution = this.png.Page.Resolution;
             // An empty resolution is replaced by screen resolution so that callers never receive a
             // zero DPI.
-            if (resolution.IsEmpty)
+            if (resolution.IsEmpty())
                 resolution = Resolution.ScreenResolution;
             PixelFormat pixelFormat = this.png.Page.PixelFormat;
             // Indexed palettes that are pure black/white or gray are reported as the matching

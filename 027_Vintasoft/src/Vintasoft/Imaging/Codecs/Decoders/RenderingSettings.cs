@@ -44,7 +44,7 @@ namespace Vintasoft.Imaging.Codecs.Decoders
 
         #region Constructors
 
-        private RenderingSettings()
+        public RenderingSettings()
         {
         }
 
@@ -73,6 +73,18 @@ namespace Vintasoft.Imaging.Codecs.Decoders
         {
             _interpolationMode = interpolationMode;
             _smoothingMode = smoothingMode;
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="RenderingSettings"/> class with the
+        /// specified resolution. The interpolation and smoothing keep their defaults: how the
+        /// members of <see cref="ImageInterpolationMode"/> and
+        /// <see cref="Vintasoft.Imaging.Drawing.DrawingSmoothingMode"/> map to them is given nowhere.
+        /// </summary>
+        public RenderingSettings(float horizontalResolution, float verticalResolution,
+            ImageInterpolationMode interpolationMode, Vintasoft.Imaging.Drawing.DrawingSmoothingMode smoothingMode)
+            : this(horizontalResolution, verticalResolution)
+        {
         }
 
         /// <summary>

@@ -10,7 +10,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
         /// Makes the saved images read their pages from the stream they were saved to: image i
         /// becomes page i of the stream.
         /// </summary>
-        internal static void ChangeSources(ImageCollection images, Stream stream)
+        protected internal static void ChangeSources(ImageCollection images, Stream stream)
         {
             stream.Position = 0;
             DecoderFactory source = new DecoderFactory(stream, false);

@@ -60,7 +60,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                     // pages are still in place.
                     metadata[i] = GetPageMetadata(stream, imageArray[i]);
                 }
-                ColorConversion.PageOperation[] operationInfo = ColorConversion.GifSaveHelper.GetPageOperations(imageArray, metadata, stream);
+                PageOperation[] operationInfo = PageOperations.GetPartsOfChanges(imageArray, metadata, stream);
                 if (operationInfo != null)
                 {
                     // An empty operation list means the page order and count are unchanged; the
@@ -117,7 +117,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
             {
                 // Truncating a stream that the images still read from would destroy their source
                 // data, so this is refused.
-                if (ColorConversion.GifSaveHelper.IsStreamUsedByImages(images, stream))
+                if (PageOperations.SourceIsOpenedResourse(images, stream))
                 {
                     throw new GifEncoderException(ColorConversion.StringTable.GetStreamInUseMessage());
                 }
@@ -321,7 +321,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
             }
         }
 
-        private bool UpdateTargetFile(ImageCollection virtualCollection, VintasoftImage[] images, PageMetadata[] virtualMetadata, Stream stream, ColorConversion.PageOperation[] operationInfo, IProgressController progressController)
+        private bool UpdateTargetFile(ImageCollection virtualCollection, VintasoftImage[] images, PageMetadata[] virtualMetadata, Stream stream, PageOperation[] operationInfo, IProgressController progressController)
         {
             // Forces the existing file to be opened for editing rather than truncated.
             base.CreateNewFile = false;
@@ -332,18 +332,18 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                 // Tracks which original pages will be removed or overwritten, to tell whether the
                 // whole file is replaced.
                 bool[] replacedPages = new bool[file.Pages.Count];
-                foreach (ColorConversion.PageOperation operation in operationInfo)
+                foreach (PageOperation operation in operationInfo)
                 {
-                    if (operation.GetActionType() == ColorConversion.Endianness.RemovePage)
+                    if (operation.GetKind() == PageOperationKind.Remove)
                     {
-                        foreach (int pageIndex in operation.GetPageIndexes())
+                        foreach (int pageIndex in operation.GetPageIndices())
                         {
                             replacedPages[pageIndex] = true;
                         }
                     }
-                    else if (operation.GetActionType() == ColorConversion.Endianness.ChangePageIndex)
+                    else if (operation.GetKind() == PageOperationKind.Update)
                     {
-                        foreach (int imageIndex in operation.GetPageIndexes())
+                        foreach (int imageIndex in operation.GetPageIndices())
                         {
                             VintasoftImage image = images[imageIndex];
                             replacedPages[image.SourceInfo.PageIndex] = true;
@@ -384,14 +384,14 @@ namespace Vintasoft.Imaging.Codecs.Encoders
             }
 
             int stageCount = 0;
-            foreach (ColorConversion.PageOperation operation in operationInfo)
+            foreach (PageOperation operation in operationInfo)
             {
-                ColorConversion.Endianness operationType = operation.GetActionType();
-                if ((operationType == ColorConversion.Endianness.InsertPage) || (operationType == ColorConversion.Endianness.ChangePageIndex))
+                PageOperationKind operationType = operation.GetKind();
+                if ((operationType == PageOperationKind.Add) || (operationType == PageOperationKind.Update))
                 {
                     // Only added and updated pages count as progress stages; removals and
                     // reordering are not reported.
-                    stageCount += operation.GetPageIndexes().Length;
+                    stageCount += operation.GetPageIndices().Length;
                 }
             }
 
@@ -402,12 +402,12 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                 {
                     progressController.Start(stageCount + 1);
                 }
-                foreach (ColorConversion.PageOperation operation in operationInfo)
+                foreach (PageOperation operation in operationInfo)
                 {
-                    int[] indices = operation.GetPageIndexes();
-                    switch (operation.GetActionType())
+                    int[] indices = operation.GetPageIndices();
+                    switch (operation.GetKind())
                     {
-                        case ColorConversion.Endianness.RemovePage:
+                        case PageOperationKind.Remove:
                         {
                             // Removing from the highest index down keeps the lower indices valid
                             // after each removal.
@@ -430,7 +430,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                             }
                             break;
                         }
-                        case ColorConversion.Endianness.InsertPage:
+                        case PageOperationKind.Add:
                         {
                             for (int i = 0; i < indices.Length; i++)
                             {
@@ -447,7 +447,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                             }
                             break;
                         }
-                        case ColorConversion.Endianness.ChangePageSequence:
+                        case PageOperationKind.Move:
                         {
                             bool lockTaken = false;
                             try
@@ -472,7 +472,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                             }
                             break;
                         }
-                        case ColorConversion.Endianness.ChangePageIndex:
+                        case PageOperationKind.Update:
                         {
                             for (int i = 0; i < indices.Length; i++)
                             {
@@ -502,7 +502,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                             break;
                         }
                         default:
-                            throw new GifEncoderException(ColorConversion.StringTable.GetUnknownOperationMessage() + operation.GetActionType());
+                            throw new GifEncoderException(ColorConversion.StringTable.GetUnknownOperationMessage() + operation.GetKind());
                     }
                     if (isCanceled)
                     {

@@ -289,7 +289,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
 
                 // Null means the stream cannot be edited in place, so the method falls back to
                 // writing a whole new file. An empty array means nothing changed.
-                PageOperation[] actions = GifSaveHelper.GetPageOperations(imageArray, metadata, stream);
+                PageOperation[] actions = PageOperations.GetPartsOfChanges(imageArray, metadata, stream);
                 
                 if (actions == null)
                 {
@@ -465,12 +465,12 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                 int steps = 0;
                 for (int index1 = 0; index1 < actions.Length; index1++)
                 {
-                    if (actions[index1].GetActionType() == Endianness.InsertPage)
-                        steps += actions[index1].GetPageIndexes().Length;
-                    else if (actions[index1].GetActionType() == Endianness.ChangePageIndex)
+                    if (actions[index1].GetKind() == PageOperationKind.Add)
+                        steps += actions[index1].GetPageIndices().Length;
+                    else if (actions[index1].GetKind() == PageOperationKind.Update)
                     {
-                        for (int j = 0; j < actions[index1].GetPageIndexes().Length; j++)
-                            if (images[actions[index1].GetPageIndexes()[j]].IsChanged)
+                        for (int j = 0; j < actions[index1].GetPageIndices().Length; j++)
+                            if (images[actions[index1].GetPageIndices()[j]].IsChanged)
                                 steps++;
                     }
                 }
@@ -484,11 +484,11 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                 // operations rely on.
                 for (int i = 0; i < actions.Length; i++)
                 {
-                    int[] indexArray = actions[i].GetPageIndexes();
+                    int[] indexArray = actions[i].GetPageIndices();
 
-                    switch (actions[i].GetActionType())
+                    switch (actions[i].GetKind())
                     {
-                        case Endianness.ChangePageIndex:
+                        case PageOperationKind.Update:
                             for (int j = 0; j < indexArray.Length; j++)
                             {
                                 VintasoftImage image = imageArray[indexArray[j]];
@@ -527,7 +527,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                                 }
                             }
                             break;
-                        case Endianness.RemovePage:
+                        case PageOperationKind.Remove:
                             {
                                 // Indexes are removed from highest to lowest, so each removal does
                                 // not shift the positions of pages still to be removed.
@@ -542,7 +542,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                                 }
                                 break;
                             }
-                        case Endianness.InsertPage:
+                        case PageOperationKind.Add:
                             for (int j = 0; j < indexArray.Length; j++)
                             {
                                 VintasoftImage image = imageArray[indexArray[j]];
@@ -573,7 +573,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                             }
                             break;
 
-                        case Endianness.ChangePageSequence:
+                        case PageOperationKind.Move:
                             lock (tiffFile)
                             {
                                 // indexArray gives the new page order that is applied to the file.
@@ -583,7 +583,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                             break;
 
                         default:
-                            throw new TiffEncoderException(StringTable.UnknownTransactionAction() + actions[i].GetActionType());
+                            throw new TiffEncoderException(StringTable.UnknownTransactionAction() + actions[i].GetKind());
                     }
                 }
             }

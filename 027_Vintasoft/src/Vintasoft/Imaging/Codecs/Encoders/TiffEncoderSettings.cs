@@ -148,6 +148,16 @@ namespace Vintasoft.Imaging.Codecs.Encoders
             set { _jpegEncoderSettings = value; }
         }
 
+        /// <summary>
+        /// Gets or sets the quality, in percents, of JPEG compression (the quality of
+        /// <see cref="JpegEncoderSettings"/>).
+        /// </summary>
+        public int JpegQuality
+        {
+            get { return _jpegEncoderSettings.Quality; }
+            set { _jpegEncoderSettings.Quality = value; }
+        }
+
         Jpeg2000EncoderSettings _jpeg2000EncoderSettings = new Jpeg2000EncoderSettings();
         /// <summary>
         /// Gets or sets the settings of JPEG 2000 compression.

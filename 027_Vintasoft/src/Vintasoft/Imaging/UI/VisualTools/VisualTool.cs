@@ -78,7 +78,7 @@ namespace Vintasoft.Imaging.UI.VisualTools
         /// <summary>
         /// Sets the viewer of the tool (null: the tool is taken out of its viewer).
         /// </summary>
-        internal void SetViewer(ImageViewer viewer)
+        internal virtual void SetViewer(ImageViewer viewer)
         {
             if (imageViewer != null)
                 Reset();

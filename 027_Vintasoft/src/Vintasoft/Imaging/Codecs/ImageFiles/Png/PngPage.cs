@@ -168,7 +168,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Png
 
         public override bool HasResolution
         {
-            get { return _physicalDimensions != null && !_physicalDimensions.Resolution().IsEmpty; }
+            get { return _physicalDimensions != null && !_physicalDimensions.Resolution().IsEmpty(); }
         }
 
         public override Palette Palette

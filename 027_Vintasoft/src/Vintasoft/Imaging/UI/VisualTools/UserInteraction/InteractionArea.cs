@@ -15,6 +15,7 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
         Cursor cursor;
         Brush fillBrush;
         Pen borderPen;
+        bool isVisible = true;
 
         protected InteractionArea(string interactionName)
             : this(interactionName, InteractionAreaType.Movable)
@@ -72,6 +73,15 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
         }
 
         /// <summary>
+        /// Gets or sets whether the area is shown (an area that is not shown is not drawn).
+        /// </summary>
+        public bool IsVisible
+        {
+            get { return isVisible; }
+            set { isVisible = value; }
+        }
+
+        /// <summary>
         /// Determines whether the point (viewer coordinates) is on the area.
         /// </summary>
         public abstract bool IsPointOnArea(ImageViewer viewer, int x, int y);
@@ -98,6 +108,7 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
             area.cursor = cursor;
             area.fillBrush = fillBrush;
             area.borderPen = borderPen;
+            area.isVisible = isVisible;
         }
     }
 }

@@ -15,6 +15,10 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
         /// <summary>
         /// Interaction area should be drawn under interactive object.
         /// </summary>
-        UnderInteractiveObject
+        UnderInteractiveObject,
+        /// <summary>
+        /// Interaction area should be drawn with a raised (embossed) border.
+        /// </summary>
+        Embossed
     }
 }

@@ -13,6 +13,16 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
         InteractionAreaAction action;
         PointF startLocation;
         PointF location;
+        ImageViewer viewer;
+        bool interactionFinished;
+        bool interactionOccured;
+        bool refreshNeeded;
+
+        public InteractionEventArgs(ImageViewer viewer, InteractionArea area, InteractionAreaAction action, PointF startLocation, PointF location)
+            : this(area, action, startLocation, location)
+        {
+            this.viewer = viewer;
+        }
 
         public InteractionEventArgs(InteractionArea area, InteractionAreaAction action, PointF startLocation, PointF location)
         {
@@ -40,6 +50,48 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
         public PointF Location
         {
             get { return location; }
+        }
+
+        /// <summary>
+        /// Gets the viewer the interaction is in, or null.
+        /// </summary>
+        public ImageViewer Viewer
+        {
+            get { return viewer; }
+        }
+
+        /// <summary>
+        /// Gets or sets whether the interaction is over (a controller sets it to end the interaction at this event).
+        /// </summary>
+        public bool InteractionFinished
+        {
+            get { return interactionFinished; }
+            set { interactionFinished = value; }
+        }
+
+        /// <summary>
+        /// Tells that the controller acted on the interaction, and whether the viewer is to be drawn again.
+        /// </summary>
+        public void InteractionOccured(bool refresh)
+        {
+            interactionOccured = true;
+            refreshNeeded |= refresh;
+        }
+
+        /// <summary>
+        /// Gets whether a controller acted on the interaction.
+        /// </summary>
+        internal bool IsInteractionOccured
+        {
+            get { return interactionOccured; }
+        }
+
+        /// <summary>
+        /// Gets whether a controller that acted asked to draw the viewer again.
+        /// </summary>
+        internal bool IsRefreshNeeded
+        {
+            get { return refreshNeeded; }
         }
     }
 }

@@ -11,6 +11,7 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
     {
         PointF location;
         float interactionRadius = 4;
+        bool isEnabled = true;
 
         public InteractionPoint(string interactionName)
             : base(interactionName)
@@ -21,6 +22,34 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
             : base(interactionName)
         {
             this.Cursor = cursor;
+        }
+
+        public InteractionPoint(string interactionName, Cursor cursor, Color fillColor)
+            : this(interactionName, cursor)
+        {
+            FillColor = fillColor;
+        }
+
+        /// <summary>
+        /// Gets or sets whether the point takes interaction (a point that is not enabled is never hit).
+        /// </summary>
+        public bool IsEnabled
+        {
+            get { return isEnabled; }
+            set { isEnabled = value; }
+        }
+
+        /// <summary>
+        /// Gets or sets the colour the point is filled with (the colour of <see cref="InteractionArea.FillBrush"/>).
+        /// </summary>
+        public Color FillColor
+        {
+            get
+            {
+                SolidBrush brush = FillBrush as SolidBrush;
+                return brush == null ? Color.Empty : brush.Color;
+            }
+            set { FillBrush = new SolidBrush(value); }
         }
 
         /// <summary>
@@ -51,6 +80,8 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
 
         public override bool IsPointOnArea(ImageViewer viewer, int x, int y)
         {
+            if (!isEnabled)
+                return false;
             float dx = x - location.X;
             float dy = y - location.Y;
             return dx * dx + dy * dy <= interactionRadius * interactionRadius;
@@ -58,6 +89,8 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
 
         public override void Draw(ImageViewer viewer, Graphics g)
         {
+            if (!IsVisible)
+                return;
             RectangleF rect = GetDrawingRect();
             if (FillBrush != null)
                 g.FillEllipse(FillBrush, rect);
@@ -78,6 +111,7 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
             InteractionPoint point = (InteractionPoint)area;
             point.location = location;
             point.interactionRadius = interactionRadius;
+            point.isEnabled = isEnabled;
         }
     }
 }

@@ -46,6 +46,8 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
         /// </summary>
         public override void Draw(ImageViewer viewer, Graphics g)
         {
+            if (!IsVisible)
+                return;
             // Rounding snaps the handle to whole pixels so fill and border line up; the result is
             // widened back to RectangleF for the float overloads.
             RectangleF rect = Rectangle.Round(GetDrawingRect());

@@ -101,7 +101,7 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
             PerformInteraction(args);
             if (Interaction != null)
                 Interaction(this, args);
-            if ((args.Action & (InteractionAreaAction.End | InteractionAreaAction.Cancel)) != 0)
+            if (args.InteractionFinished || (args.Action & (InteractionAreaAction.End | InteractionAreaAction.Cancel)) != 0)
             {
                 isInteracting = false;
                 if (InteractionFinished != null)

@@ -15,6 +15,7 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
         static readonly bool[] movesBottom = { false, false, false, false, true, true, true, false };
 
         InteractiveObjectArea moveArea;
+        InteractiveObjectBoundingBoxArea boundingBoxArea;
         PointF[] initialPoints;
         RectangleF initialRect;
         bool canRotate = true;
@@ -26,6 +27,16 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
                 InteractionAreaList.Add(new InteractionRectangularPoint("Resize"));
             moveArea = new InteractiveObjectArea("Move", interactiveObject, InteractionAreaType.Movable);
             InteractionAreaList.Add(moveArea);
+            boundingBoxArea = new InteractiveObjectBoundingBoxArea(string.Empty, interactiveObject, InteractionAreaType.NonInteractionArea, null);
+            InteractionAreaList.Add(boundingBoxArea);
+        }
+
+        /// <summary>
+        /// Gets the frame of the bounding box of the object, which is drawn only (the object is moved by its own area).
+        /// </summary>
+        public InteractiveObjectBoundingBoxArea BoundingBoxArea
+        {
+            get { return boundingBoxArea; }
         }
 
         /// <summary>
@@ -53,6 +64,8 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
             InteractiveObject.GetPointTransform(viewer).TransformPoints(handles);
             for (int i = 0; i < 8; i++)
                 ((InteractionPoint)InteractionAreaList[i]).Location = handles[i];
+            for (int i = 0; i < 4; i++)
+                boundingBoxArea.Points[i] = handles[i * 2];
         }
 
         protected override void PerformInteraction(InteractionEventArgs args)

@@ -4,7 +4,7 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
 {
     /// <summary>
     /// The area that shows the rotation of an interactive object while it is rotated (see
-    /// <see cref="ISupportInteractiveObjectRotation"/>): a circle of <see cref="Radius"/> around <see cref="Center"/>.
+    /// <see cref="ISupportInteractiveObjectRotation"/>): a circle of <see cref="Radius"/> around <see cref="Location"/>.
     /// </summary>
     public class RotationAssistantArea : InteractionArea
     {
@@ -16,7 +16,15 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
         {
         }
 
-        public PointF Center
+        public RotationAssistantArea()
+            : this(string.Empty)
+        {
+        }
+
+        /// <summary>
+        /// Gets or sets the centre of the rotation, in viewer coordinates.
+        /// </summary>
+        public PointF Location
         {
             get { return center; }
             set { center = value; }
@@ -38,7 +46,7 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
 
         public override void Draw(ImageViewer viewer, Graphics g)
         {
-            if (BorderPen != null && radius > 0)
+            if (IsVisible && BorderPen != null && radius > 0)
                 g.DrawEllipse(BorderPen, center.X - radius, center.Y - radius, radius * 2, radius * 2);
         }
 

@@ -10,6 +10,11 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
         {
         }
 
+        public RotationPoint()
+            : this(string.Empty)
+        {
+        }
+
         public override InteractionArea Clone()
         {
             RotationPoint point = new RotationPoint(InteractionName);

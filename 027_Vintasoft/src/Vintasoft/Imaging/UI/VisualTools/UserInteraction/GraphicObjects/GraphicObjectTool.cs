@@ -1,8 +1,10 @@
 using System.Collections.Generic;
 using Vintasoft.Imaging.Utils;
 using Vintasoft.Imaging.ImageProcessing;
+using Vintasoft.Imaging.UI.VisualTools.UserInteraction;
+using Vintasoft.Imaging.UI.VisualTools.UserInteraction.GraphicObjects;
 
-namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction.GraphicObjects
+namespace Vintasoft.Imaging.UI.VisualTools.GraphicObjects
 {
 	/// <summary>
 	/// Represents a tool that helps you to interactively work with graphic objects within Vintasoft.Imaging.UI.ImageViewer.
