@@ -105,7 +105,9 @@ namespace App.Resources
                     }
                 }
             }
-            byte bitsPerPixel = Convert.ToByte(Math.Log(halftoneParams.GetNumberOfPatterns(), 2d));
+            byte bitsPerPixel = 0;
+            while ((1 << bitsPerPixel) < halftoneParams.GetNumberOfPatterns())
+                bitsPerPixel++;
             HalftoneParams grayScaleParams = new HalftoneParams();
             grayScaleParams.SetMmr(halftoneParams.IsMmr());
             grayScaleParams.SetTemplate(halftoneParams.GetTemplate());

@@ -207,7 +207,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                     finally
                     {
                         if (jpeg2000Encoder != null)
-                            ((DecoderBase)(object)jpeg2000Encoder).Dispose();
+                            ((System.IDisposable)jpeg2000Encoder).Dispose();
                     }
 
                 default:
