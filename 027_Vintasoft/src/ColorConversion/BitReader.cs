@@ -10,7 +10,7 @@ namespace ColorConversion
     /// (ITU-T T.81, F.2.2.4 and F.2.2.5): a byte 0xFF followed by a stuffed 0x00 is one data byte
     /// 0xFF; at a marker, or past the end of the data, the reader gives 1-bits.
     /// </summary>
-    internal class BitReader
+    internal partial class BitReader
     {
         private readonly byte[] data;
 
@@ -101,6 +101,11 @@ namespace ColorConversion
 
         private void Fill()
         {
+            if (jpegLsStuffing)
+            {
+                FillJpegLs();
+                return;
+            }
             int value = 0xFF;
             if (position < data.Length)
             {

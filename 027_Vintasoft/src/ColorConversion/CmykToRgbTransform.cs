@@ -25,7 +25,7 @@ namespace ColorConversion
             Cmyk2RgbDoNotUse(c / 255.0, m / 255.0, y / 255.0, k / 255.0, out r, out g, out b);
         }
 
-        static void Cmyk2RgbDoNotUse(byte c, byte m, byte y, byte k, out byte r, out byte g, out byte b)
+        internal static void Cmyk2RgbDoNotUse(byte c, byte m, byte y, byte k, out byte r, out byte g, out byte b)
         {
             Blend_Cmyk2(c / 255.0, m / 255.0, y / 255.0, k / 255.0, out r, out g, out b);
         }

@@ -8,9 +8,7 @@ using Vintasoft.Imaging.Codecs.Encoders;
 namespace ColorConversion
 {
     /// <summary>
-    /// Represents the codec of JPEG-LS images. Its decoder waits for the JPEG-LS scan decoders
-    /// (JpegLsScanDecoder, RunLengthScanDecoder, which are out of the build, issue 7), so the codec
-    /// can create neither a decoder nor an encoder and <see cref="AvailableCodecs"/> does not add it.
+    /// Represents the codec of JPEG-LS images. It creates a <see cref="JpegLsDecoder"/>; it has no encoder.
     /// </summary>
     sealed class FormatCodec06 : Codec
     {
@@ -24,7 +22,7 @@ namespace ColorConversion
 
         public override bool CanCreateDecoder
         {
-            get { return false; }
+            get { return true; }
         }
 
         public override bool CanCreateEncoder
@@ -34,12 +32,12 @@ namespace ColorConversion
 
         public override DecoderBase CreateDecoder(Stream stream)
         {
-            throw new NotSupportedException();
+            return new JpegLsDecoder(stream);
         }
 
         public override DecoderBase CreateDecoder()
         {
-            throw new NotSupportedException();
+            return new JpegLsDecoder();
         }
 
         public override EncoderBase CreateEncoder()

@@ -5,7 +5,7 @@ namespace ColorConversion {
 	/// Describes one colour component of a frame. It holds the sampling factors, the derived block
 	/// geometry, the table ids and the decoding state (DC predictor, MCU index).
 	/// </summary>
-	internal class FrameComponent2:ICloneable {
+	internal partial class FrameComponent2:ICloneable {
 		internal FrameComponent2(ComponentSpec spec, QuantizationTable owner, int index) {
 			this.dcTableIndex = -1;
 			this.acTableIndex = -1;

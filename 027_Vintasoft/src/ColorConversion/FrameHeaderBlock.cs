@@ -29,6 +29,11 @@ namespace ColorConversion
 			return this.height;
 		}
 
+		internal ushort Width()
+		{
+			return this.width;
+		}
+
 		internal byte Precision()
 		{
 			return this.precision;

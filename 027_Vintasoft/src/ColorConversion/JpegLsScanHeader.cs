@@ -4,7 +4,6 @@ using Vintasoft.Imaging.Codecs.Encoders;
 using Vintasoft.Imaging.Codecs.ImageFiles;
 using Vintasoft.Imaging.Codecs.ImageFiles.Jpeg;
 using Vintasoft.Imaging.Codecs.ImageFiles.JpegLs;
-using Vintasoft.Imaging.FormatConverters;
 using Vintasoft.Imaging.Utils;
 
 namespace ColorConversion

@@ -12,7 +12,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
         /// Decodes the whole image through the codec's own decoder (ScanDecoder2): Huffman-coded
         /// sequential (SOF0, SOF1) and progressive (SOF2) DCT frames of 8-bit samples with one
         /// (grayscale) or three (YCbCr or RGB) components whose quantization tables are at
-        /// destinations 0 and 1. Gives null for any other frame, which is then decoded through GDI+.
+        /// destinations 0 and 1; four (CMYK) components go through JpegDecoderFactory. Gives null for any other frame, which is then decoded through GDI+.
         /// </summary>
         VintasoftImage DecodeImage()
         {
@@ -23,7 +23,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
             if (_frame.precision != 8)
                 return null;
             JpegColorSpace colorSpace = GetFileColorSpace();
-            if (colorSpace != JpegColorSpace.Grayscale && colorSpace != JpegColorSpace.YCbCr && colorSpace != JpegColorSpace.RGB)
+            if (colorSpace != JpegColorSpace.Grayscale && colorSpace != JpegColorSpace.YCbCr && colorSpace != JpegColorSpace.RGB && colorSpace != JpegColorSpace.CMYK)
                 return null;
             int componentCount = _frame.componentIds.Length;
             foreach (byte id in _frame.quantizationTableIds)
@@ -107,6 +107,8 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
                         planes[i].Length / strides[i] / 8, planes[i], strides[i]);
                 }
             }
+            if (colorSpace == JpegColorSpace.CMYK)
+                return ConvertImage(planes, strides, mcusPerLine, mcuRows);
             return ToImage(colorSpace, planes, strides, maxH, maxV);
         }
 
@@ -253,6 +255,56 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
                         }
                     }
                     pm.WriteRowData(y, row, 0, row.Length);
+                }
+            }
+            finally
+            {
+                pm.UnlockPixels();
+                image.ClosePixelManipulator(true);
+            }
+            return image;
+        }
+
+        /// <summary>
+        /// Makes a Bgr24 image from the sample planes MCU by MCU through the color converter that
+        /// JpegDecoderFactory chooses for the file (for a CMYK frame: CmykInvertingConverter).
+        /// </summary>
+        VintasoftImage ConvertImage(byte[][] planes, int[] strides, int mcusPerLine, int mcuRows)
+        {
+            int width = _frame.width;
+            int height = _frame.height;
+            ComponentList components = CreateComponents(_frame, new QuantizationTableSet(), null);
+            VintasoftImage image = new VintasoftImage(width, height, PixelFormat.Bgr24);
+            image.Resolution = GetResolution();
+            PixelManipulator pm = image.GetPixelManipulator();
+            pm.LockPixels(new Rectangle(0, 0, width, height), BitmapLockMode.Write);
+            try
+            {
+                int stride = pm.RowWidthInBytes;
+                BlockColorConverterBase converter = JpegDecoderFactory.CreateDecoder(null, null, components, this, _frame.precision,
+                    width, height, stride, default(JpegSubsamplingInterpolationMode));
+                int mcuHeight = 8 * _frame.GetMaxVerticalFactor();
+                byte[] lines = new byte[stride * mcuHeight];
+                int[][] samples = new int[planes.Length][];
+                for (int c = 0; c < planes.Length; c++)
+                    samples[c] = new int[64 * _frame.horizontalFactors[c] * _frame.verticalFactors[c]];
+                for (int row = 0; row < mcuRows; row++)
+                {
+                    for (int column = 0; column < mcusPerLine; column++)
+                    {
+                        // the converters take the samples of an MCU plane by plane, scaled by 256
+                        for (int c = 0; c < planes.Length; c++)
+                        {
+                            int blockWidth = 8 * _frame.horizontalFactors[c];
+                            int blockHeight = 8 * _frame.verticalFactors[c];
+                            for (int y = 0; y < blockHeight; y++)
+                                for (int x = 0; x < blockWidth; x++)
+                                    samples[c][y * blockWidth + x] = planes[c][(row * blockHeight + y) * strides[c] + column * blockWidth + x] << 8;
+                        }
+                        converter.Convert(row * mcusPerLine + column, 0, 1, samples, lines, null);
+                    }
+                    for (int y = 0; y < mcuHeight && row * mcuHeight + y < height; y++)
+                        pm.WriteRowData(row * mcuHeight + y, lines, y * stride, stride);
                 }
             }
             finally

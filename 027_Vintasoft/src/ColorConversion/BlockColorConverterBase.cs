@@ -1,0 +1,126 @@
+using System;
+using Vintasoft.Imaging.ColorManagement;
+
+namespace ColorConversion
+{
+	/// <summary>
+	/// Converts the decoded samples of one MCU of a JPEG image into pixel bytes of an output strip.
+	/// JpegDecoderFactory chooses the subclass for the image's color space.
+	/// </summary>
+	internal class BlockColorConverterBase
+	{
+		/// <summary>Image width in pixels.</summary>
+		protected readonly int cby;
+
+		/// <summary>Image height in pixels.</summary>
+		protected readonly int cbz;
+
+		/// <summary>Bytes in a line of the output.</summary>
+		protected readonly int cca;
+
+		/// <summary>MCU width in pixels.</summary>
+		protected readonly int ccc;
+
+		/// <summary>MCU height in pixels.</summary>
+		protected readonly int ccd;
+
+		/// <summary>Image components; samples[i] of Convert holds the MCU samples of ccb[i].</summary>
+		protected readonly ComponentList ccb;
+
+		private readonly FrameComponent2 widestComponent;
+
+		private readonly FrameComponent2 tallestComponent;
+
+		internal BlockColorConverterBase(int width, int height, int stride, ComponentList components)
+		{
+			this.cby = width;
+			this.cbz = height;
+			this.cca = stride;
+			this.ccb = components;
+			this.widestComponent = components[0];
+			this.tallestComponent = components[0];
+			foreach (FrameComponent2 component in components)
+			{
+				if (component.HorizontalSampling > this.widestComponent.HorizontalSampling)
+				{
+					this.widestComponent = component;
+				}
+				if (component.VerticalSampling > this.tallestComponent.VerticalSampling)
+				{
+					this.tallestComponent = component;
+				}
+			}
+			foreach (FrameComponent2 component in components)
+			{
+				component.SetMaxSampling(this.widestComponent.HorizontalSampling, this.tallestComponent.VerticalSampling);
+			}
+			this.ccc = this.widestComponent.BlockWidth;
+			this.ccd = this.tallestComponent.BlockHeight;
+		}
+
+		/// <summary>The component with the largest horizontal sampling; its btq() is the MCU count of a line.</summary>
+		internal FrameComponent2 cch()
+		{
+			return this.widestComponent;
+		}
+
+		/// <summary>The component with the largest vertical sampling.</summary>
+		internal FrameComponent2 ccg()
+		{
+			return this.tallestComponent;
+		}
+
+		/// <summary>
+		/// Converts a CMYK color to RGB with the codec's CMYK to RGB transform (CmykToRgbTransform).
+		/// </summary>
+		internal static void ccg(int cyan, int magenta, int yellow, int black, out byte red, out byte green, out byte blue)
+		{
+			CmykToRgbTransform.Cmyk2RgbDoNotUse((byte)cyan, (byte)magenta, (byte)yellow, (byte)black, out red, out green, out blue);
+		}
+
+		/// <summary>
+		/// Writes the MCU blockIndex into the output: one byte per component and pixel in component
+		/// order, or with a transform the transform's bytes of each pixel.
+		/// </summary>
+		/// <param name="blockIndex">Index of the MCU in the image.</param>
+		/// <param name="rowOffset">First image row that the output holds.</param>
+		/// <param name="scale">1, or 8 for one pixel of every 8 x 8.</param>
+		/// <param name="samples">Samples of each component, scaled by 256.</param>
+		/// <param name="output">Output lines.</param>
+		/// <param name="transform">Color transform, or null.</param>
+		internal virtual void Convert(int blockIndex, int rowOffset, int scale, int[][] samples, byte[] output, ColorTransform transform)
+		{
+			int count = this.ccb.Count;
+			byte[] pixel = new byte[count];
+			int pixelSize = transform == null ? count : transform.DestColorFormat.ColorChannelCount;
+			int left = blockIndex % this.cch().btq() * ccc / scale;
+			int top = blockIndex / this.ccg().btq() * ccd / scale - rowOffset;
+			int limitX = (cby - left) * scale;
+			int limitY = (cbz - top) * scale;
+			int position = left * pixelSize;
+			for (int i = 0; i < ccd && i < limitY; i += scale)
+			{
+				int j;
+				for (j = 0; j < ccc && j < limitX; j += scale)
+				{
+					for (int c = 0; c < count; c++)
+					{
+						FrameComponent2 component = this.ccb[c];
+						int value = samples[c][(i >> component.btw() << component.btp()) + (j >> component.btv())] >> 8;
+						pixel[c] = (byte)(value < 0 ? 0 : (value > 255 ? 255 : value));
+					}
+					if (transform != null)
+					{
+						transform.Transform8bitVector(pixel, 0, 1, output, position);
+					}
+					else
+					{
+						Array.Copy(pixel, 0, output, position, count);
+					}
+					position += pixelSize;
+				}
+				position += cca - j / scale * pixelSize;
+			}
+		}
+	}
+}
