@@ -22,6 +22,18 @@ namespace AnnotationSupport
         Item12 = 12,
         Item13 = 13,
         Item14 = 14,
-        Item15 = 15
+        Item15 = 15,
+        // the mark types the code names, numbered as the WANG annotation format gives them
+        EmbeddedImage = Item1,
+        StraightLine = Item3,
+        ArbitraryLine = Item4,
+        HollowRectangle = Item5,
+        BlackenedRectangle = Item6,
+        Text = Item7,
+        TextFromFile = Item8,
+        TextStamp = Item9,
+        Note = Item10,
+        HollowPolygon = Item14,
+        BlackenedPolygon = Item15
     }
 }

@@ -254,7 +254,7 @@ namespace AnnotationSupport
                     PointF startPoint = points[i - 1];
                     PointF endPoint = points[i];
                     stepPoints.Add(startPoint);
-                    float segmentLength = GeometryUtils.GetDistance(startPoint, endPoint);
+                    float segmentLength = (float)GeometryUtils.GetDistance(startPoint, endPoint);
                     // Points go every step along each segment, starting at the segment start. A
                     // segment 45 long with step 20 gives points at 0, 20 and 40. The remaining 5
                     // units are covered by the next segment's start point.

@@ -23,6 +23,11 @@ namespace AnnotationSupport
         /// <summary>
         /// Fill mode.
         /// </summary>
-        Fill = 6
+        Fill = 6,
+        // the WANG block types the code names: a named block for all marks (2), the attributes
+        // that start a mark (5), a named block of the current mark (6)
+        DefaultBlock = Fixed,
+        MarkStart = Stretch,
+        MarkBlock = Fill
     }
 }

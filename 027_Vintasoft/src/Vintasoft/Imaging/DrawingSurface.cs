@@ -9,7 +9,7 @@ namespace Vintasoft.Imaging
     /// A surface an image is shown on, that objects over the image are drawn on: <see cref="Transform"/> takes the
     /// image to the surface, and a part of the surface is visible.
     /// </summary>
-    public abstract class DrawingSurface : IDisposable
+    public abstract partial class DrawingSurface : IDisposable
     {
         VintasoftImage image;
         AffineMatrix transform;

@@ -19,7 +19,7 @@ namespace App.Text
 			{
 				// Characters with a mapping are replaced by their whole mapped sequence, which may
 				// be several code units or none. All other characters are copied unchanged.
-				if (this.mappings.__n043d7e5f02c6dacf0ecb6e71(c))
+				if (this.mappings.IsMapped(c))
 				{
 					int[] mappedChar = this.mappings.GetMapping(c);
 					foreach (int mc in mappedChar)

@@ -4,7 +4,7 @@ using System.Security.Cryptography;
 
 namespace App.Text
 {
-	internal class CipherStream : System.IDisposable
+	internal partial class CipherStream : System.IDisposable
 	{
 		private const int BlockSizeBytes = 16;
 

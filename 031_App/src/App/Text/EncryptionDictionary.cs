@@ -21,6 +21,14 @@ namespace App.Text
 			SetNodeKind(kind);
 		}
 
+		/// <summary>
+		/// Gets the method of the crypt filter (the kind read by <see cref="GetNodeKind"/>).
+		/// </summary>
+		internal SecurityRevision Method
+		{
+			get { return GetNodeKind(); }
+		}
+
 		internal SecurityRevision GetNodeKind()
 		{
 			// Unknown doubles as "not read yet", so a missing or unrecognised entry leaves it

@@ -66,9 +66,9 @@ namespace App.Text
 		}
 
 		[System.Runtime.CompilerServices.SpecialName]
-		internal float[] GetOperands()
+		internal FloatStack GetOperands()
 		{
-			return operands;
+			return operandStack;
 		}
 	}
 }

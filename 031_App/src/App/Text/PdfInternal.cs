@@ -84,7 +84,7 @@ namespace App.Text
 
 	internal abstract class StringValidator
 	{
-		internal abstract string Validate(string value);
+		internal abstract string __n9c26af204be4682132edef5e(string value);
 
 		protected StringValidator()
 			: base()
@@ -111,7 +111,7 @@ namespace App.Text
 		/// Checks every char against the prohibited set first, so a forbidden character throws
 		/// InvalidCharException even when the string would also break a direction rule.
 		/// </summary>
-		internal override string Validate(string value)
+		internal override string __n9c26af204be4682132edef5e(string value)
 		{
 			bool firstIsNotRandAL = false;
 			bool lastIsRandAL = false;
@@ -158,7 +158,7 @@ namespace App.Text
 			return value;
 		}
 	}
-	internal class CodePointRanges
+	internal partial class CodePointRanges
 	{
 		private readonly int[] ranges;
 
@@ -255,7 +255,7 @@ namespace App.Text
 			System.Collections.Generic.List<CharLookup> lookups = new System.Collections.Generic.List<CharLookup>();
 			// The merged dictionaries come first in the composite, ahead of every range lookup, in
 			// the order the ranges were added.
-			lookups.Add(new SortedCharLookup(TableMerger.Merge(mappings.ToArray(), exclusions.ToArray(), flags.ToArray())));
+			lookups.Add(new SortedCharLookup(TableMerger.Combine(mappings.ToArray(), exclusions.ToArray(), flags.ToArray())));
 			foreach (System.Collections.Generic.KeyValuePair<int[], int[]> rangeMapping in rangeMappings)
 			{
 				// Each range mapping is compiled on its own with no exclusions but with all flags,

@@ -17,7 +17,7 @@ namespace App.Text
 		{
 			for (int i = 0; i < text.Length; i++)
 			{
-				if (this.prohibited.jdn(text[i]))
+				if (this.prohibited.Contains(text[i]))
 					throw new InvalidCharException(text[i]);
 			}
 			return text;

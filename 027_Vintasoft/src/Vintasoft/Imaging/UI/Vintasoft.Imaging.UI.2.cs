@@ -227,5 +227,9 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
         Hover = 4,
         KeyDown = 8,
         KeyUp = 16,
+        // the names the annotation controllers give their areas that move an object (values of their own are given nowhere)
+        MoveArea = Movable,
+        Nonproportional = Movable,
+        RelativeToInteractiveObject = Movable,
     }
 }

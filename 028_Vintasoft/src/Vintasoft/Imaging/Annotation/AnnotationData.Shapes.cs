@@ -161,7 +161,7 @@ namespace Vintasoft.Imaging.Annotation
             get
             {
                 // The Resizeable flag overrides the stored field.
-                if (!this.Resizeable)
+                if (!this.CanResize)
                     return false;
                 // Used by the Size setter to decide whether to make the size square.
                 return _symmetry;
@@ -170,7 +170,7 @@ namespace Vintasoft.Imaging.Annotation
             set
             {
                 // The set is ignored silently rather than throwing.
-                if (!this.Resizeable)
+                if (!this.CanResize)
                     return;
 
                 // Compares with the property, not the field, so the not-resizeable rule applies

@@ -10,6 +10,7 @@ using AnnotationSupport;
 
 using Vintasoft.Imaging.ImageProcessing;
 using Vintasoft.Imaging.Utils;
+using Vintasoft.Twain;
 
 namespace Vintasoft.Imaging.Annotation.UI
 {

@@ -299,7 +299,7 @@ namespace Vintasoft.Imaging.Annotation.UI
             RectangleF bufferBoundingBox = GetDrawingBox(drawingSurface);
 
             // transform bounding box to buffer space
-            bufferBoundingBox = GeometryUtils.GetBoundsForVectorBlock(bufferBoundingBox, drawingSurface.Transform);
+            bufferBoundingBox = GeometryUtils.TransformRectangleAffine(bufferBoundingBox, drawingSurface.Transform);
 
             // The drawing area is limited to the part of the image that is also visible, so
             // blending never touches pixels outside either.

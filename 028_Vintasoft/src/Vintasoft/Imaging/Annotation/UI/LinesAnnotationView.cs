@@ -320,8 +320,8 @@ namespace Vintasoft.Imaging.Annotation.UI
                     // each figure end. NoAnchor removes those caps.
                     if (LineStyle != AnnotationLineStyle.Solid)
                     {
-                        penPath.StartCap = LineCap.NoAnchor;
-                        penPath.EndCap = LineCap.NoAnchor;
+                        penPath.StartCap = System.Drawing.Drawing2D.LineCap.NoAnchor;
+                        penPath.EndCap = System.Drawing.Drawing2D.LineCap.NoAnchor;
                     }
 
                     // save current clip region of graphics context

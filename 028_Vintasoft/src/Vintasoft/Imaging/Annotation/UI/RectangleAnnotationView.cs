@@ -527,7 +527,7 @@ namespace Vintasoft.Imaging.Annotation.UI
 
                 // Solid borders are inset by half the pen width, so the stroke stays inside the
                 // annotation's bounds.
-                if (Outline.DashStyle == DashStyle.Solid)
+                if (Outline.DashStyle == AnnotationPenDashStyle.Solid)
                 {
                     // create a pen
                     using (Pen pen = ObjectConverter.CreateDrawingPen(Outline))
@@ -554,8 +554,8 @@ namespace Vintasoft.Imaging.Annotation.UI
                         using (Pen pen = ObjectConverter.CreateDrawingPen(Outline))
                         {
                             // specify the pen
-                            pen.StartCap = LineCap.NoAnchor;
-                            pen.EndCap = LineCap.NoAnchor;
+                            pen.StartCap = System.Drawing.Drawing2D.LineCap.NoAnchor;
+                            pen.EndCap = System.Drawing.Drawing2D.LineCap.NoAnchor;
 
                             // draw the sides of the rectangle
                             g.DrawLine(pen, x, y + halfOutlineWidth, x + width - outlineWidth, y + halfOutlineWidth);

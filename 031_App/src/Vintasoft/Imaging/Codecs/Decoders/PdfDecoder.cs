@@ -54,7 +54,7 @@ namespace Vintasoft.Imaging.Codecs.Decoders
 
 		#region Fields
 
-		internal static string decoderName = StringTable.EncodedText3380Of6();
+		internal static string DecoderName = StringTable.EncodedText3380Of6();
 
 		/// <summary>
 		/// This is null when the decoder is created without a stream and after Close.
@@ -425,7 +425,7 @@ namespace Vintasoft.Imaging.Codecs.Decoders
 		{
 			get
 			{
-				return decoderName;
+				return DecoderName;
 			}
 		}
 

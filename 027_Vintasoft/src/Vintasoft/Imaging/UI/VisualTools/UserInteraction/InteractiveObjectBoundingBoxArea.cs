@@ -9,7 +9,7 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
     /// viewer (clockwise from the top-left one), which the interaction controller places; a point in the box is on
     /// the area; the box is drawn, while the area is visible, in the style of <see cref="DrawStyle"/>.
     /// </summary>
-    public class InteractiveObjectBoundingBoxArea : InteractiveObjectArea
+    public partial class InteractiveObjectBoundingBoxArea : InteractiveObjectArea
     {
         InteractionAreaDrawingStyle drawStyle;
         PointF[] points = new PointF[4];

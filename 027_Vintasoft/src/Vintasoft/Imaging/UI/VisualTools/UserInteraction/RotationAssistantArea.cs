@@ -6,7 +6,7 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
     /// The area that shows the rotation of an interactive object while it is rotated (see
     /// <see cref="ISupportInteractiveObjectRotation"/>): a circle of <see cref="Radius"/> around <see cref="Location"/>.
     /// </summary>
-    public class RotationAssistantArea : InteractionArea
+    public partial class RotationAssistantArea : InteractionArea
     {
         PointF center;
         float radius;

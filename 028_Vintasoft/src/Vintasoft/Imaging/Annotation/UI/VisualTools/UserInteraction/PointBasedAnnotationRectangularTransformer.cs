@@ -749,7 +749,7 @@ namespace Vintasoft.Imaging.Annotation.UI.VisualTools.UserInteraction
                         // Origin of rotation
                         PointF origin = rectanglePointsBeforeScalingSelectionPoints[9];
                         // rotate on angle created by start/end rotation interaction
-                        float deltaAngle = GeometryUtils.RadiansToDegreesSingle(GeometryUtils.GetAngle(origin, args.StartLocation, args.Location));
+                        float deltaAngle = GeometryUtils.RadiansToDegreesSingle(GeometryUtils.GetAngleBetween(origin, args.StartLocation, args.Location));
 
                         // If mouse move on final angle point: take in account move:Discrete angle
                         if (rotationAssistant.IsVisible)
@@ -926,8 +926,8 @@ namespace Vintasoft.Imaging.Annotation.UI.VisualTools.UserInteraction
                 return;
 
             // calculate the length of [1]->[2] vector and [1]->[0] (this vectors are rectangle height and width)
-            float resizePartX = GeometryUtils.GetDistance(initialMovementResizePoints[1], initialMovementResizePoints[2]);
-            float resizePartY = GeometryUtils.GetDistance(initialMovementResizePoints[1], initialMovementResizePoints[0]);
+            float resizePartX = GeometryUtils.Distance(initialMovementResizePoints[1], initialMovementResizePoints[2]);
+            float resizePartY = GeometryUtils.Distance(initialMovementResizePoints[1], initialMovementResizePoints[0]);
 
             // angle of selection rectangle
             float selectionRotationAngle = 0;

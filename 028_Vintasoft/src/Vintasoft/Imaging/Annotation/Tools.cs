@@ -14,7 +14,7 @@ namespace Vintasoft.Imaging.Annotation
 	/// <summary>
 	/// Contains tools used in annotations.
 	/// </summary>
-    internal class Tools
+    internal partial class Tools
     {
         #region Methods
 
@@ -199,7 +199,6 @@ namespace Vintasoft.Imaging.Annotation
                 // World and Pixel are both treated as being in the 96 DPI base already and are
                 // returned unchanged.
                 case AnnotationFontUnit.World:
-                case AnnotationFontUnit.Pixel:
                     return fontSize;
 
                 default:
@@ -428,14 +427,14 @@ namespace Vintasoft.Imaging.Annotation
             float maxDelta = 0;
 
             // if start cap is defined
-            if (outline.StartCap.Style != LineCapStyles.Empty)
+            if (outline.StartCap.Style != LineCapStyles.None)
             {
                 maxDelta = Math.Max(maxDelta,
                     Math.Max(outline.StartCap.Size.Width, outline.StartCap.Size.Height));
             }
 
             // if end cap is defined
-            if (outline.EndCap.Style != LineCapStyles.Empty)
+            if (outline.EndCap.Style != LineCapStyles.None)
             {
                 maxDelta = Math.Max(maxDelta,
                     Math.Max(outline.EndCap.Size.Width, outline.EndCap.Size.Height));

@@ -1,0 +1,23 @@
+namespace App.Text
+{
+	internal class NotOp : OperationBase
+	{
+		internal NotOp()
+			: base(OpCode.Not) {
+		}
+
+		internal override void Apply(OperandStack<float> stack) {
+			float operand;
+			operand = stack.Peek();
+			// A boolean (1 or 0) is negated, another value has its integer bits inverted.
+			if (obu(operand, operand))
+			{
+				stack.SetTop(obv(operand) ? 0f : 1f);
+			}
+			else
+			{
+				stack.SetTop((float)~(int)operand);
+			}
+		}
+	}
+}

@@ -1,0 +1,159 @@
+namespace Vintasoft.Imaging.Pdf.BasicTypes
+{
+    public partial class PdfDictionary
+    {
+        /// <summary>
+        /// Returns the entry as a name value, or null.
+        /// </summary>
+        internal string jqg(string key)
+        {
+            return GetName(key);
+        }
+
+        /// <summary>
+        /// Returns the entry as a name value, or null.
+        /// </summary>
+        internal string jqh(string key)
+        {
+            return GetName(key);
+        }
+
+        /// <summary>
+        /// Sets the entry to a name (null removes the entry).
+        /// </summary>
+        internal void jqj(string key, string value)
+        {
+            SetNameValue(key, value);
+        }
+
+        /// <summary>
+        /// Sets the entry to a name (null removes the entry).
+        /// </summary>
+        internal void SetName(string key, string value)
+        {
+            SetNameValue(key, value);
+        }
+
+        /// <summary>
+        /// Sets the entry to an integer.
+        /// </summary>
+        internal void jqj(string key, int value)
+        {
+            this[key] = new PdfIntegerNumber(value);
+        }
+
+        /// <summary>
+        /// Returns the entry as a boolean (false when missing).
+        /// </summary>
+        internal bool jqf(string key)
+        {
+            return GetBoolean(key);
+        }
+
+        /// <summary>
+        /// Sets the entry to a boolean.
+        /// </summary>
+        internal void jqf(string key, bool value)
+        {
+            SetBoolean(key, value);
+        }
+
+        /// <summary>
+        /// Returns the entry as a boolean (false when missing or no boolean).
+        /// </summary>
+        internal bool GetBoolean(string key)
+        {
+            PdfBoolean value = Get(key) as PdfBoolean;
+            return value != null && value.Value;
+        }
+
+        /// <summary>
+        /// Sets the entry to a boolean.
+        /// </summary>
+        internal void SetBoolean(string key, bool value)
+        {
+            this[key] = new PdfBoolean(value);
+        }
+
+        /// <summary>
+        /// Returns the entry as an integer (0 when missing or no number).
+        /// </summary>
+        internal int GetInteger(string key)
+        {
+            return jqj(key);
+        }
+
+        /// <summary>
+        /// Sets the entry to an integer.
+        /// </summary>
+        internal void SetInteger(string key, int value)
+        {
+            this[key] = new PdfIntegerNumber(value);
+        }
+
+        /// <summary>
+        /// Returns the entry as an integer (0 when missing or no number).
+        /// </summary>
+        internal int GetInt(string key)
+        {
+            return jqj(key);
+        }
+
+        /// <summary>
+        /// Returns the entry as a float (0 when missing or no number).
+        /// </summary>
+        internal float zjz(string key)
+        {
+            return GetFloat(key, 0);
+        }
+
+        /// <summary>
+        /// Sets the entry to a number.
+        /// </summary>
+        internal void zke(string key, float value)
+        {
+            this[key] = PdfArray.CreateNumber(value);
+        }
+
+        /// <summary>
+        /// Returns the entry as a text string, or null.
+        /// </summary>
+        internal string GetString(string key)
+        {
+            PdfString value = Get(key) as PdfString;
+            return value == null ? null : value.ValueAsTextString;
+        }
+
+        /// <summary>
+        /// Sets the entry to a text string (null removes the entry).
+        /// </summary>
+        internal void SetString(string key, string value)
+        {
+            this[key] = value == null ? null : new PdfString(value);
+        }
+
+        /// <summary>
+        /// Returns the entry as a text string, or null.
+        /// </summary>
+        internal string GetUnicodeString(string key)
+        {
+            return GetString(key);
+        }
+
+        /// <summary>
+        /// Sets the entry to a text string (null removes the entry).
+        /// </summary>
+        internal void SetUnicodeString(string key, string value)
+        {
+            SetString(key, value);
+        }
+
+        /// <summary>
+        /// Returns the entry as stored when it is an indirect reference, or null.
+        /// </summary>
+        internal PdfIndirectReference GetIndirectReference(string key)
+        {
+            return this[key] as PdfIndirectReference;
+        }
+    }
+}
