@@ -2,7 +2,8 @@ using System;
 
 namespace ColorConversion
 {
-    internal sealed class CcittEncoder
+    // public: Vintasoft.Imaging.Pdf writes its CCITT fax (Group 4) images with it
+    public sealed class CcittEncoder
     {
         private const byte MaxMakeupCodeIndex = 40;
 
@@ -88,11 +89,11 @@ namespace ColorConversion
             _firstSetBitTable[0] = -1;
         }
 
-        internal CcittEncoder()
+        public CcittEncoder()
         {
         }
 
-        internal void Encode(Vintasoft.Imaging.VintasoftImage image, System.IO.Stream stream, bool whiteIsOne)
+        public void Encode(Vintasoft.Imaging.VintasoftImage image, System.IO.Stream stream, bool whiteIsOne)
         {
             if (image.PixelFormat != Vintasoft.Imaging.PixelFormat.BlackWhite && image.PixelFormat != Vintasoft.Imaging.PixelFormat.Indexed1)
             {

@@ -6,10 +6,10 @@ namespace ColorConversion
     /// <summary>
     /// Holds a code of Length bits, right-aligned in Bits. Length is at most 32.
     /// </summary>
-    internal struct BitCode
+    public struct BitCode
     {
-        internal uint Bits;
-        internal byte Length;
+        public uint Bits;
+        public byte Length;
 
         internal BitCode(byte nBits, uint bits)
         {

@@ -4,16 +4,17 @@ namespace ColorConversion
 {
     /// <summary>
     /// The run-length codes of CCITT T.4 (fax): terminating codes for runs 0..63 and makeup codes
-    /// indexed by run / 64 (1..40, index 0 unused), for white and black runs.
+    /// indexed by run / 64 (1..40, index 0 unused), for white and black runs. Public: the CCITT
+    /// fax decoding of Vintasoft.Imaging.Pdf reads them.
     /// </summary>
-    internal sealed class FaxCodeTables
+    public sealed class FaxCodeTables
     {
         static FaxCodeTables _instance;
 
-        internal readonly BitCode[] WhiteTerminatingCodes;
-        internal readonly BitCode[] BlackTerminatingCodes;
-        internal readonly BitCode[] WhiteMakeupCodes;
-        internal readonly BitCode[] BlackMakeupCodes;
+        public readonly BitCode[] WhiteTerminatingCodes;
+        public readonly BitCode[] BlackTerminatingCodes;
+        public readonly BitCode[] WhiteMakeupCodes;
+        public readonly BitCode[] BlackMakeupCodes;
 
         static readonly string[] WhiteTerminating = {
             "00110101", "000111", "0111", "1000", "1011", "1100", "1110", "1111",
@@ -61,7 +62,7 @@ namespace ColorConversion
             BlackMakeupCodes = Makeup(BlackMakeup);
         }
 
-        internal static FaxCodeTables GetInstance()
+        public static FaxCodeTables GetInstance()
         {
             if (_instance == null)
                 _instance = new FaxCodeTables();

@@ -329,10 +329,11 @@ namespace Vintasoft.Imaging.Pdf.Tree
                     int blackBit = samples.InvertedDecode ? 1 : 0;
                     if (samples.ColorSpace == ImageSampleCodec.SampleColorSpace.Indexed)
                         blackBit = GetBrightness(samples.Palette[1]) < GetBrightness(samples.Palette[0]) ? 1 : 0;
-                    byte[] data = CcittFaxCodec.EncodeGroup4(samples.Samples, samples.Width, samples.Height, blackBit);
+                    MemoryStream data = new MemoryStream();
+                    new ColorConversion.CcittEncoder().Encode(source, data, blackBit == 0);
                     stream["ColorSpace"] = new PdfName("DeviceGray");
                     stream["BitsPerComponent"] = new PdfIntegerNumber(1);
-                    stream.SetEncodedData(data, "CCITTFaxDecode");
+                    stream.SetEncodedData(data.ToArray(), "CCITTFaxDecode");
                     PdfDictionary parameters = new PdfDictionary(Document);
                     parameters["K"] = new PdfIntegerNumber(-1);
                     parameters["Columns"] = new PdfIntegerNumber(samples.Width);
