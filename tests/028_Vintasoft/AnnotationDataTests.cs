@@ -86,62 +86,30 @@ namespace Tests
         // The WANG block names come from the hidden string table (empty here), so only marks
         // that carry no named block of their own (rectangles) come back; see the issue note.
         [Fact]
-        public void WangRoundTripKeepsRectangles()
-        {
-            // 192 dpi: the formatter writes image pixels and reads back device-independent pixels
-            Resolution resolution = new Resolution(192, 192);
-            RectangleAnnotationData hollow = new RectangleAnnotationData();
-            hollow.Location = new PointF(60, 50);
-            hollow.Size = new SizeF(40, 30);
-            hollow.Outline = new AnnotationPen(Color.Red, 2);
-            hollow.FillBrush = new AnnotationSolidBrush(Color.Transparent);
-            RectangleAnnotationData filled = new RectangleAnnotationData();
-            filled.Location = new PointF(20, 100);
-            filled.Size = new SizeF(10, 8);
-            filled.Border = false;
-            filled.FillBrush = new AnnotationSolidBrush(Color.Blue);
-            AnnotationDataCollection annotations = new AnnotationDataCollection();
-            annotations.Add(hollow);
-            annotations.Add(filled);
-
-            AnnotationWangFormatter formatter = new AnnotationWangFormatter(resolution);
-            AnnotationData[] result;
-            using (MemoryStream stream = new MemoryStream())
-            {
-                formatter.Serialize(stream, annotations);
-                stream.Position = 0;
-                result = (AnnotationData[])formatter.Deserialize(stream);
-            }
-
-            Assert.Equal(2, result.Length);
-            RectangleAnnotationData hollow2 = Assert.IsType<RectangleAnnotationData>(result[0]);
-            Assert.Equal(hollow.Location, hollow2.Location);
-            Assert.Equal(hollow.Size, hollow2.Size);
-            Assert.True(hollow2.Border);
-            Assert.Equal(Color.Red.ToArgb(), hollow2.Outline.Color.ToArgb());
-            Assert.Equal(2f, hollow2.Outline.Width);
-            RectangleAnnotationData filled2 = Assert.IsType<RectangleAnnotationData>(result[1]);
-            Assert.Equal(filled.Location, filled2.Location);
-            Assert.Equal(filled.Size, filled2.Size);
-            Assert.False(filled2.Border);
-            Assert.Equal(Color.Blue.ToArgb(), ((AnnotationSolidBrush)filled2.FillBrush).Color.ToArgb());
-        }
-
-        [Fact]
-        public void WangAnnotationsOfATiffPageAreRecognisedAndLoaded()
+        public void WangRoundTripThroughATiffPageKeepsRectangles()
         {
             string path = Path.Combine(Path.GetTempPath(), "a28_" + Guid.NewGuid().ToString("N") + ".tif");
             try
             {
                 using (ImageCollection images = new ImageCollection())
                 {
-                    images.AddRange(new VintasoftImage[] { new VintasoftImage(100, 100, PixelFormat.Bgr24) });
-                    RectangleAnnotationData rect = new RectangleAnnotationData();
-                    rect.Location = new PointF(30, 40);
-                    rect.Size = new SizeF(20, 10);
-                    rect.Border = false;
-                    rect.FillBrush = new AnnotationSolidBrush(Color.Yellow);
-                    new AnnotationDataController(images).GetAnnotations(0).Add(rect);
+                    // 192 dpi: the formatter writes image pixels and reads back device-independent pixels
+                    VintasoftImage image = new VintasoftImage(200, 200, PixelFormat.Bgr24);
+                    image.Resolution = new Resolution(192, 192);
+                    images.Add(image);
+                    RectangleAnnotationData hollow = new RectangleAnnotationData();
+                    hollow.Location = new PointF(60, 50);
+                    hollow.Size = new SizeF(40, 30);
+                    hollow.Outline = new AnnotationPen(Color.Red, 2);
+                    hollow.FillBrush = new AnnotationSolidBrush(Color.Transparent);
+                    RectangleAnnotationData filled = new RectangleAnnotationData();
+                    filled.Location = new PointF(20, 70);
+                    filled.Size = new SizeF(10, 8);
+                    filled.Border = false;
+                    filled.FillBrush = new AnnotationSolidBrush(Color.Yellow);
+                    AnnotationDataCollection annotations = new AnnotationDataController(images).GetAnnotations(0);
+                    annotations.Add(hollow);
+                    annotations.Add(filled);
                     TiffEncoder encoder = new TiffEncoder();
                     encoder.AnnotationsFormat = AnnotationsFormat.Wang;
                     images.SaveSync(path, encoder);
@@ -150,9 +118,18 @@ namespace Tests
                 {
                     images.Add(path);
                     AnnotationDataCollection loaded = new AnnotationDataController(images).GetAnnotations(0);
-                    RectangleAnnotationData rect = Assert.IsType<RectangleAnnotationData>(Assert.Single(loaded));
-                    Assert.Equal(new PointF(30, 40), rect.Location);
-                    Assert.Equal(Color.Yellow.ToArgb(), ((AnnotationSolidBrush)rect.FillBrush).Color.ToArgb());
+                    Assert.Equal(2, loaded.Count);
+                    RectangleAnnotationData hollow = Assert.IsType<RectangleAnnotationData>(loaded[0]);
+                    Assert.Equal(new PointF(60, 50), hollow.Location);
+                    Assert.Equal(new SizeF(40, 30), hollow.Size);
+                    Assert.True(hollow.Border);
+                    Assert.Equal(Color.Red.ToArgb(), hollow.Outline.Color.ToArgb());
+                    Assert.Equal(2f, hollow.Outline.Width);
+                    RectangleAnnotationData filled = Assert.IsType<RectangleAnnotationData>(loaded[1]);
+                    Assert.Equal(new PointF(20, 70), filled.Location);
+                    Assert.Equal(new SizeF(10, 8), filled.Size);
+                    Assert.False(filled.Border);
+                    Assert.Equal(Color.Yellow.ToArgb(), ((AnnotationSolidBrush)filled.FillBrush).Color.ToArgb());
                 }
             }
             finally

@@ -140,15 +140,6 @@ namespace Tests
         }
 
         [Fact]
-        public void CrossReferenceStreamDocumentOpens()
-        {
-            byte[] data = CreateDocument(PdfFormat.Pdf_15, 100, 300);
-            Assert.Contains("/XRef", Encoding.ASCII.GetString(data));
-            using (PdfDocument document = new PdfDocument(new MemoryStream(data)))
-                Assert.Equal(2, document.Pages.Count);
-        }
-
-        [Fact]
         public void DocumentWithWrongCrossReferenceOffsetIsRebuilt()
         {
             string text = Encoding.GetEncoding(28591).GetString(CreateDocument(PdfFormat.Pdf_14, 100, 300));

@@ -97,7 +97,7 @@ namespace Tests
         {
             MemoryStream encrypted = new MemoryStream();
             using (PdfDocument source = Open(SharedResourcesDocument))
-                source.Save(encrypted, PdfFormat.Pdf_17, new EncryptionSystem(EncryptionAlgorithm.AES, 256, "", "owner", UserAccessPermissions.PrintDocument));
+                source.Pack(encrypted, PdfFormat.Pdf_17, new EncryptionSystem(EncryptionAlgorithm.AES, 256, "", "owner", UserAccessPermissions.PrintDocument));
             MemoryStream merged = new MemoryStream();
             using (PdfDocument target = new PdfDocument(PdfFormat.Pdf_14))
             using (PdfDocument source = new PdfDocument(new MemoryStream(encrypted.ToArray())))

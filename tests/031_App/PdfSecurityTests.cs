@@ -19,7 +19,7 @@ namespace Tests
                 document.DocumentInformation = new PdfDocumentInformation(document);
                 document.DocumentInformation.Title = "Secret title";
                 MemoryStream stream = new MemoryStream();
-                document.Save(stream, format, encryption);
+                document.Pack(stream, format, encryption);
                 stream.Position = 0;
                 return stream;
             }

@@ -63,8 +63,6 @@ namespace Vintasoft.Imaging.Annotation
         protected AnnotationData(SerializationInfo info, StreamingContext context)
             : this()
         {
-            if (info == null)
-                throw new ArgumentNullException("info");
             _isInitializing = true;
             try
             {
@@ -282,8 +280,7 @@ namespace Vintasoft.Imaging.Annotation
         }
 
         /// <summary>
-        /// Gets a value indicating whether the annotation is being initialized (deserialized or
-        /// between <see cref="BeginInit"/> and <see cref="EndInit"/>).
+        /// Gets a value indicating whether the annotation is being initialized (deserialized).
         /// </summary>
         [Browsable(false)]
         public bool IsInitializing
@@ -314,22 +311,6 @@ namespace Vintasoft.Imaging.Annotation
         #region Methods
 
         #region PUBLIC
-
-        /// <summary>
-        /// Marks the start of initialization.
-        /// </summary>
-        public void BeginInit()
-        {
-            _isInitializing = true;
-        }
-
-        /// <summary>
-        /// Marks the end of initialization.
-        /// </summary>
-        public void EndInit()
-        {
-            _isInitializing = false;
-        }
 
         /// <summary>
         /// Returns the bounding box of the annotation.
@@ -422,8 +403,6 @@ namespace Vintasoft.Imaging.Annotation
         [SecurityPermission(SecurityAction.LinkDemand, Flags = SecurityPermissionFlag.SerializationFormatter)]
         public virtual void GetObjectData(SerializationInfo info, StreamingContext context)
         {
-            if (info == null)
-                throw new ArgumentNullException("info");
             info.AddValue("Location", _location);
             info.AddValue("Size", _size);
             info.AddValue("Rotation", _rotation);

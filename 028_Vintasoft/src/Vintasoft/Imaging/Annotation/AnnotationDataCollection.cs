@@ -94,20 +94,8 @@ namespace Vintasoft.Imaging.Annotation
         /// <summary>Inserts an annotation at <paramref name="index"/>.</summary>
         public void Insert(int index, AnnotationData item)
         {
-            if (item == null)
-                throw new ArgumentNullException("item");
             _items.Insert(index, item);
             OnChanged(CollectionChangeEventArgs<AnnotationData>.CreateInsertItemEventArgs(index, item));
-        }
-
-        /// <summary>Removes an annotation; returns false if it is not in the collection.</summary>
-        public bool Remove(AnnotationData item)
-        {
-            int index = _items.IndexOf(item);
-            if (index < 0)
-                return false;
-            RemoveAt(index);
-            return true;
         }
 
         /// <summary>Removes the annotation at <paramref name="index"/>.</summary>

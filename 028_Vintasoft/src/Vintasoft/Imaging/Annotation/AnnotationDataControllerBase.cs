@@ -29,8 +29,6 @@ namespace Vintasoft.Imaging.Annotation
         /// </summary>
         protected AnnotationDataControllerBase(ImageCollection images)
         {
-            if (images == null)
-                throw new ArgumentNullException("images");
             _images = images;
             _images.ImageCollectionChanged += Images_ImageCollectionChanged;
         }
@@ -80,8 +78,6 @@ namespace Vintasoft.Imaging.Annotation
         /// <summary>Returns the annotations of <paramref name="image"/>.</summary>
         public AnnotationDataCollection GetAnnotations(VintasoftImage image)
         {
-            if (image == null)
-                throw new ArgumentNullException("image");
             lock (_lockObject)
             {
                 AnnotationDataCollection annotations;

@@ -41,25 +41,22 @@ namespace Vintasoft.Imaging.Annotation
             _transform = new Matrix(m[0], m[1], m[2], m[3], m[4], m[5]);
         }
 
-        /// <summary>Gets or sets the image of the brush.</summary>
+        /// <summary>Gets the image of the brush.</summary>
         public VintasoftImage Image
         {
             get { return _image; }
-            set { _image = value; }
         }
 
-        /// <summary>Gets or sets how the image is tiled.</summary>
+        /// <summary>Gets how the image is tiled.</summary>
         public WrapMode WrapMode
         {
             get { return _wrapMode; }
-            set { _wrapMode = value; }
         }
 
-        /// <summary>Gets or sets the transform of the image.</summary>
+        /// <summary>Gets the transform of the image.</summary>
         public Matrix Transform
         {
             get { return _transform; }
-            set { _transform = value; }
         }
 
         /// <summary>Creates a copy of the brush (with a copy of the image).</summary>

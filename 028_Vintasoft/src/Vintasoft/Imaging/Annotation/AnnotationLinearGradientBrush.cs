@@ -62,25 +62,22 @@ namespace Vintasoft.Imaging.Annotation
             _transform = new Matrix(m[0], m[1], m[2], m[3], m[4], m[5]);
         }
 
-        /// <summary>Gets or sets the gradient rectangle.</summary>
+        /// <summary>Gets the gradient rectangle.</summary>
         public RectangleF Rectangle
         {
             get { return _rectangle; }
-            set { _rectangle = value; }
         }
 
-        /// <summary>Gets or sets the start and end colours.</summary>
+        /// <summary>Gets the start and end colours.</summary>
         public Color[] LinearColors
         {
             get { return _linearColors; }
-            set { _linearColors = value; }
         }
 
-        /// <summary>Gets or sets the gradient direction.</summary>
+        /// <summary>Gets the gradient direction.</summary>
         public LinearGradientMode LinearGradientMode
         {
             get { return _linearGradientMode; }
-            set { _linearGradientMode = value; }
         }
 
         /// <summary>Gets or sets the blend; null means a linear blend.</summary>
@@ -111,11 +108,10 @@ namespace Vintasoft.Imaging.Annotation
             set { _wrapMode = value; }
         }
 
-        /// <summary>Gets or sets the transform of the gradient.</summary>
+        /// <summary>Gets the transform of the gradient.</summary>
         public Matrix Transform
         {
             get { return _transform; }
-            set { _transform = value; }
         }
 
         /// <summary>Creates a copy of the brush.</summary>

@@ -29,11 +29,10 @@ namespace Vintasoft.Imaging.Annotation
             _color = color;
         }
 
-        /// <summary>Gets or sets the brush colour.</summary>
+        /// <summary>Gets the brush colour.</summary>
         public Color Color
         {
             get { return _color; }
-            set { _color = value; }
         }
 
         /// <summary>Creates a copy of the brush.</summary>

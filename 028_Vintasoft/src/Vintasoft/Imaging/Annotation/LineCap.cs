@@ -11,7 +11,7 @@ namespace Vintasoft.Imaging.Annotation
     {
 
         LineCapStyles _style = LineCapStyles.None;
-        SizeF _size = new SizeF(10, 10);
+        SizeF _size;
 
         /// <summary>
         /// Initializes a new instance of the <see cref="LineCap"/> class (no cap).
@@ -29,18 +29,16 @@ namespace Vintasoft.Imaging.Annotation
             _size = size;
         }
 
-        /// <summary>Gets or sets the cap style.</summary>
+        /// <summary>Gets the cap style.</summary>
         public LineCapStyles Style
         {
             get { return _style; }
-            set { _style = value; }
         }
 
-        /// <summary>Gets or sets the cap size.</summary>
+        /// <summary>Gets the cap size.</summary>
         public SizeF Size
         {
             get { return _size; }
-            set { _size = value; }
         }
 
         /// <summary>Creates a copy of the cap.</summary>

@@ -30,26 +30,6 @@ namespace Vintasoft.Imaging.Pdf
         }
 
         /// <summary>
-        /// Saves the document in full to a stream in another format and with another encryption.
-        /// </summary>
-        public void Save(Stream stream, PdfFormat format, EncryptionSystem encryptionSystem)
-        {
-            PdfFormat oldFormat = _format;
-            EncryptionSystem oldEncryption = _encryptionSystem;
-            _format = format ?? _format;
-            EncryptionSystem = encryptionSystem;
-            try
-            {
-                WriteDocument(stream, true);
-            }
-            finally
-            {
-                _format = oldFormat;
-                EncryptionSystem = oldEncryption;
-            }
-        }
-
-        /// <summary>
         /// Writes the document anew into its source in the specified format and encryption.
         /// </summary>
         public void Pack(PdfFormat format, EncryptionSystem encryptionSystem)

@@ -285,14 +285,6 @@ namespace Vintasoft.Imaging.Pdf
             get { return _trailer; }
         }
 
-        /// <summary>
-        /// Gets the errors found while the document was read.
-        /// </summary>
-        internal string[] ProcessingErrors
-        {
-            get { return _processingErrors.ToArray(); }
-        }
-
         #endregion
 
         #region Methods
@@ -351,14 +343,6 @@ namespace Vintasoft.Imaging.Pdf
             }
             WriteIncrementalUpdate();
             _stream.Flush();
-        }
-
-        /// <summary>
-        /// Saves the document in full to a file and makes the file the source of this document.
-        /// </summary>
-        public void SaveChanges(string filename)
-        {
-            Save(filename);
         }
 
         /// <summary>

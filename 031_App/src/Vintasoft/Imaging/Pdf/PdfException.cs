@@ -7,8 +7,6 @@ namespace Vintasoft.Imaging.Pdf
     /// </summary>
     public class PdfException : Exception
     {
-        PdfExceptionCode _code;
-
         /// <summary>
         /// Initializes a new instance of the <see cref="PdfException"/> class.
         /// </summary>
@@ -18,28 +16,11 @@ namespace Vintasoft.Imaging.Pdf
         }
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="PdfException"/> class.
-        /// </summary>
-        public PdfException(string message, Exception innerException)
-            : base(message, innerException)
-        {
-        }
-
-        /// <summary>
         /// Initializes a new instance of the <see cref="PdfException"/> class with a code.
         /// </summary>
         public PdfException(PdfExceptionCode code)
             : base(code.ToString())
         {
-            _code = code;
-        }
-
-        /// <summary>
-        /// Gets the code of the error.
-        /// </summary>
-        public PdfExceptionCode Code
-        {
-            get { return _code; }
         }
     }
 }

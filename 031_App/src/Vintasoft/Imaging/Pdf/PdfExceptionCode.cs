@@ -5,8 +5,6 @@ namespace Vintasoft.Imaging.Pdf
     /// </summary>
     public enum PdfExceptionCode
     {
-        /// <summary>No code.</summary>
-        Undefined,
         /// <summary>A page (tree node) has no media box.</summary>
         MediaBoxMissing
     }

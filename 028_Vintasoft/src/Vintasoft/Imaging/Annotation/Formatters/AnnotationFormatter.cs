@@ -93,8 +93,6 @@ namespace Vintasoft.Imaging.Annotation.Formatters
         /// </summary>
         internal static AnnotationData[] GetAnnotations(object graph)
         {
-            if (graph == null)
-                throw new ArgumentNullException("graph");
             if (graph is AnnotationDataCollection)
                 return ((AnnotationDataCollection)graph).ToArray();
             if (graph is AnnotationData[])

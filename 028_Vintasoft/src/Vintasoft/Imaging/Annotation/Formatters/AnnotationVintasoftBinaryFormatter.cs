@@ -42,8 +42,6 @@ namespace Vintasoft.Imaging.Annotation.Formatters
         /// </summary>
         public override object Deserialize(Stream serializationStream)
         {
-            if (serializationStream == null)
-                throw new ArgumentNullException("serializationStream");
             BinaryReader reader = new BinaryReader(serializationStream);
             byte[] header = reader.ReadBytes(27);
             if (header.Length < 27 || Encoding.ASCII.GetString(header, 0, 4) != "VSBS" || Encoding.ASCII.GetString(header, 7, 6) != "ANNOTS")
@@ -73,8 +71,6 @@ namespace Vintasoft.Imaging.Annotation.Formatters
         /// </summary>
         public override void Serialize(Stream serializationStream, object graph)
         {
-            if (serializationStream == null)
-                throw new ArgumentNullException("serializationStream");
             AnnotationData[] annotations = GetAnnotations(graph);
             BinaryWriter writer = new BinaryWriter(serializationStream);
             writer.Write(Encoding.ASCII.GetBytes("VSBS"));

@@ -41,8 +41,6 @@ namespace Vintasoft.Imaging.Annotation.Formatters
         /// </summary>
         public override object Deserialize(Stream serializationStream)
         {
-            if (serializationStream == null)
-                throw new ArgumentNullException("serializationStream");
             XmlDocument document = new XmlDocument();
             document.Load(serializationStream);
             XmlNamespaceManager namespaces = new XmlNamespaceManager(document.NameTable);
@@ -61,8 +59,6 @@ namespace Vintasoft.Imaging.Annotation.Formatters
         /// </summary>
         public override void Serialize(Stream serializationStream, object graph)
         {
-            if (serializationStream == null)
-                throw new ArgumentNullException("serializationStream");
             string data;
             using (MemoryStream stream = new MemoryStream())
             {

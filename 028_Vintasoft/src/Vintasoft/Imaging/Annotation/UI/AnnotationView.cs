@@ -44,8 +44,6 @@ namespace Vintasoft.Imaging.Annotation.UI
         /// <param name="data">The annotation data.</param>
         protected AnnotationView(AnnotationData data)
         {
-            if (data == null)
-                throw new ArgumentNullException("data");
             _data = data;
             _data.PropertyChanged += new EventHandler<ObjectPropertyChangedEventArgs>(Data_PropertyChanged);
         }
@@ -112,12 +110,11 @@ namespace Vintasoft.Imaging.Annotation.UI
         }
 
         /// <summary>
-        /// Gets or sets the least width and height, in device-independent pixels, a figure is hit in.
+        /// Gets the least width and height, in device-independent pixels, a figure is hit in.
         /// </summary>
         public float MinInteractiveSize
         {
             get { return _minInteractiveSize; }
-            set { _minInteractiveSize = value; }
         }
 
         /// <summary>
@@ -188,21 +185,19 @@ namespace Vintasoft.Imaging.Annotation.UI
         }
 
         /// <summary>
-        /// Gets or sets the outline of the annotation.
+        /// Gets the outline of the annotation.
         /// </summary>
         public AnnotationPen Outline
         {
             get { return _data.Outline; }
-            set { _data.Outline = value; }
         }
 
         /// <summary>
-        /// Gets or sets the fill brush of the annotation.
+        /// Gets the fill brush of the annotation.
         /// </summary>
         public AnnotationBrushBase FillBrush
         {
             get { return _data.FillBrush; }
-            set { _data.FillBrush = value; }
         }
 
         /// <summary>

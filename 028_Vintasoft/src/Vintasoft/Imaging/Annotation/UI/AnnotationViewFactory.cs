@@ -44,8 +44,6 @@ namespace Vintasoft.Imaging.Annotation.UI
         /// <exception cref="NotSupportedException">No view is registered for the type of the data.</exception>
         public static AnnotationView CreateView(AnnotationData data)
         {
-            if (data == null)
-                throw new ArgumentNullException("data");
             for (Type dataType = data.GetType(); dataType != null; dataType = dataType.BaseType)
             {
                 Type viewType;

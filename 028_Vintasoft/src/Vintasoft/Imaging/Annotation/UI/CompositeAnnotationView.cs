@@ -42,14 +42,6 @@ namespace Vintasoft.Imaging.Annotation.UI
 
         #region Properties
 
-        /// <summary>
-        /// Gets the views of the parts of the annotation.
-        /// </summary>
-        public ReadOnlyCollection<AnnotationView> Annotations
-        {
-            get { return _annotations; }
-        }
-
         double IRectangularInteractiveObject.RotationAngle
         {
             get { return Rotation; }

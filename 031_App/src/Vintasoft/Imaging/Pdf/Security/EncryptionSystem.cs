@@ -196,17 +196,6 @@ namespace Vintasoft.Imaging.Pdf.Security
         }
 
         /// <summary>
-        /// Gets a value indicating whether the file key is known, i.e. strings and streams can be decrypted.
-        /// </summary>
-        internal bool IsAuthorized
-        {
-            get
-            {
-                return _fileKey != null;
-            }
-        }
-
-        /// <summary>
         /// Gets a value indicating whether the owner password was authenticated.
         /// </summary>
         internal bool IsOwnerAuthorized

@@ -251,16 +251,6 @@ namespace Vintasoft.Imaging.Pdf.Tree
         }
 
         /// <summary>
-        /// Replaces the content of the page with one Flate-compressed content stream.
-        /// </summary>
-        internal void SetContentData(byte[] data)
-        {
-            PdfStream stream = new PdfStream(Document);
-            stream.SetData(data, true);
-            iqd()["Contents"] = Document.CreateIndirectObject(stream).Reference;
-        }
-
-        /// <summary>
         /// Appends a Flate-compressed content stream to the content of the page.
         /// </summary>
         internal void AddContentData(byte[] data)

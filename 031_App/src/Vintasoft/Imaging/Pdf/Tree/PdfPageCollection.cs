@@ -81,7 +81,8 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// </summary>
         public void Add(PdfPage page)
         {
-            Insert(_pages.Count, page);
+            _pages.Add(Import(page));
+            _isChanged = true;
         }
 
         /// <summary>
@@ -94,33 +95,12 @@ namespace Vintasoft.Imaging.Pdf.Tree
         }
 
         /// <summary>
-        /// Inserts a page at an index (a page of another document is copied).
-        /// </summary>
-        public void Insert(int index, PdfPage page)
-        {
-            _pages.Insert(index, Import(page));
-            _isChanged = true;
-        }
-
-        /// <summary>
         /// Removes the page at an index.
         /// </summary>
         public void RemoveAt(int index)
         {
             _pages.RemoveAt(index);
             _isChanged = true;
-        }
-
-        /// <summary>
-        /// Removes a page.
-        /// </summary>
-        public bool Remove(PdfPage page)
-        {
-            int index = IndexOf(page);
-            if (index < 0)
-                return false;
-            RemoveAt(index);
-            return true;
         }
 
         /// <summary>
