@@ -9,6 +9,11 @@ namespace Tests
 {
     public class DocumentProcessingTests
     {
+        public DocumentProcessingTests()
+        {
+            TestLicence.Use();
+        }
+
         // A page: white paper with a few dark text-like bars; inverted: black paper, white bars.
         static VintasoftImage MakePage(bool inverted)
         {
@@ -24,10 +29,22 @@ namespace Tests
             return page;
         }
 
+        // A white page of the size with what the test draws on it.
+        static VintasoftImage MakeWhitePage(int width, int height, System.Action<Graphics> draw)
+        {
+            VintasoftImage page = new VintasoftImage(width, height, PixelFormat.Bgr24);
+            using (Graphics g = page.OpenGraphics())
+            {
+                g.Clear(Color.White);
+                draw(g);
+            }
+            page.CloseGraphics();
+            return page;
+        }
+
         [Fact]
         public void InvertDetection_TellsAnInvertedPageFromANormalOne()
         {
-            TestLicence.Use();
             IsDocumentImageInvertedCommand normal = new IsDocumentImageInvertedCommand();
             using (VintasoftImage page = MakePage(false))
                 normal.ExecuteInPlace(page);
@@ -44,7 +61,6 @@ namespace Tests
         [Fact]
         public void AutoInvert_TurnsAnInvertedPageBackToWhitePaper()
         {
-            TestLicence.Use();
             using (VintasoftImage page = MakePage(true))
             {
                 new AutoInvertCommand().ExecuteInPlace(page);
@@ -59,7 +75,6 @@ namespace Tests
         [Fact]
         public void AutoInvert_LeavesANormalPageAlone()
         {
-            TestLicence.Use();
             using (VintasoftImage page = MakePage(false))
             {
                 new AutoInvertCommand().ExecuteInPlace(page);
@@ -71,16 +86,8 @@ namespace Tests
         [Fact]
         public void ColourReplacement_ReplacesColoursInsideTheSphereOnly()
         {
-            TestLicence.Use();
-            using (VintasoftImage page = new VintasoftImage(40, 20, PixelFormat.Bgr24))
+            using (VintasoftImage page = MakeWhitePage(40, 20, g => g.FillRectangle(Brushes.Red, 0, 0, 20, 20)))
             {
-                using (Graphics g = page.OpenGraphics())
-                {
-                    g.Clear(Color.White);
-                    g.FillRectangle(Brushes.Red, 0, 0, 20, 20);
-                }
-                page.CloseGraphics();
-
                 // red (255,0,0) within 100 becomes green (0,255,0)
                 new AdvancedReplaceColorCommand(new[] { new ColorReplaceSphere(255, 0, 0, 100, 0, 255, 0, 0) }).ExecuteInPlace(page);
 
@@ -95,15 +102,11 @@ namespace Tests
         [Fact]
         public void Smoothing_RemovesASmallBumpFromAContour()
         {
-            TestLicence.Use();
-            VintasoftImage colour = new VintasoftImage(60, 60, PixelFormat.Bgr24);
-            using (Graphics g = colour.OpenGraphics())
+            VintasoftImage colour = MakeWhitePage(60, 60, g =>
             {
-                g.Clear(Color.White);
                 g.FillRectangle(Brushes.Black, 10, 20, 40, 30);
                 g.FillRectangle(Brushes.Black, 30, 19, 1, 1); // one-pixel bump on the top edge
-            }
-            colour.CloseGraphics();
+            });
             using (VintasoftImage page = new Vintasoft.Imaging.ImageProcessing.ChangePixelFormatToBlackWhiteCommand().Execute(colour))
             {
                 colour.Dispose();
@@ -121,7 +124,6 @@ namespace Tests
         [Fact]
         public void ColourNoiseClear_PullsNoisyPixelsToThePureColours()
         {
-            TestLicence.Use();
             using (VintasoftImage page = new VintasoftImage(20, 10, PixelFormat.Bgr24))
             {
                 using (Graphics g = page.OpenGraphics())
@@ -161,18 +163,14 @@ namespace Tests
         [Fact]
         public void Deskew_StraightensATextBlockTurnedByFiveDegrees()
         {
-            TestLicence.Use();
-            using (VintasoftImage page = new VintasoftImage(300, 300, PixelFormat.Bgr24))
+            using (VintasoftImage page = MakeWhitePage(300, 300, g =>
             {
-                using (Graphics g = page.OpenGraphics())
-                {
-                    g.Clear(Color.White);
-                    g.TranslateTransform(150, 150);
-                    g.RotateTransform(5);
-                    for (int y = -100; y < 100; y += 20)
-                        g.FillRectangle(Brushes.Black, -100, y, 200, 4);
-                }
-                page.CloseGraphics();
+                g.TranslateTransform(150, 150);
+                g.RotateTransform(5);
+                for (int y = -100; y < 100; y += 20)
+                    g.FillRectangle(Brushes.Black, -100, y, 200, 4);
+            }))
+            {
                 Assert.True(MaxDarkPixelsInARow(page) < 120);
 
                 DeskewCommand deskew = new DeskewCommand(Vintasoft.Imaging.ImageProcessing.BorderColorType.White, 1, 1);
@@ -185,7 +183,6 @@ namespace Tests
         [Fact]
         public void Despeckle_ClearsLoneSpecksAndKeepsTheText()
         {
-            TestLicence.Use();
             using (VintasoftImage page = MakePage(false))
             {
                 using (Graphics g = page.OpenGraphics())
@@ -207,7 +204,6 @@ namespace Tests
         [Fact]
         public void BorderClear_WhitensTheScannerBorderAndKeepsTheText()
         {
-            TestLicence.Use();
             using (VintasoftImage page = MakePage(false))
             {
                 using (Graphics g = page.OpenGraphics())
@@ -227,25 +223,30 @@ namespace Tests
         [Fact]
         public void TextOrientation_TellsAnUprightPageFromATurnedOne()
         {
-            TestLicence.Use();
             Assert.Equal(ImageOrthogonalOrientation.Rotated0, GetTextOrientation(false));
             Assert.Equal(ImageOrthogonalOrientation.Rotated90, GetTextOrientation(true));
         }
 
         // A page of several lines of large text, upright or turned by 90 degrees.
+        static Bitmap MakeTextPage(bool turned)
+        {
+            Bitmap bmp = new Bitmap(600, 400);
+            using (Graphics g = Graphics.FromImage(bmp))
+            using (Font font = new Font(FontFamily.GenericSansSerif, 28))
+            {
+                g.Clear(Color.White);
+                for (int y = 20; y < 360; y += 60)
+                    g.DrawString("Quick brown fox jumps daily", font, Brushes.Black, 10, y);
+            }
+            if (turned)
+                bmp.RotateFlip(RotateFlipType.Rotate90FlipNone);
+            return bmp;
+        }
+
         static ImageOrthogonalOrientation GetTextOrientation(bool turned)
         {
-            using (Bitmap bmp = new Bitmap(600, 400))
+            using (Bitmap bmp = MakeTextPage(turned))
             {
-                using (Graphics g = Graphics.FromImage(bmp))
-                using (Font font = new Font(FontFamily.GenericSansSerif, 28))
-                {
-                    g.Clear(Color.White);
-                    for (int y = 20; y < 360; y += 60)
-                        g.DrawString("Quick brown fox jumps daily", font, Brushes.Black, 10, y);
-                }
-                if (turned)
-                    bmp.RotateFlip(RotateFlipType.Rotate90FlipNone);
                 GetTextOrientationCommand command = new GetTextOrientationCommand();
                 command.Results = new ProcessingCommandResults();
                 using (VintasoftImage page = new VintasoftImage(bmp))
@@ -257,17 +258,8 @@ namespace Tests
         [Fact]
         public void AutoTextOrientation_TurnsATurnedPageUpright()
         {
-            TestLicence.Use();
-            using (Bitmap bmp = new Bitmap(600, 400))
+            using (Bitmap bmp = MakeTextPage(true))
             {
-                using (Graphics g = Graphics.FromImage(bmp))
-                using (Font font = new Font(FontFamily.GenericSansSerif, 28))
-                {
-                    g.Clear(Color.White);
-                    for (int y = 20; y < 360; y += 60)
-                        g.DrawString("Quick brown fox jumps daily", font, Brushes.Black, 10, y);
-                }
-                bmp.RotateFlip(RotateFlipType.Rotate90FlipNone);
                 using (VintasoftImage page = new VintasoftImage(bmp))
                 {
                     Assert.True(new AutoTextOrientationCommand().ExecuteInPlace(page));
@@ -280,19 +272,16 @@ namespace Tests
         [Fact]
         public void AutoTextInvert_InvertsAWhiteOnBlackTextBlock()
         {
-            TestLicence.Use();
-            using (VintasoftImage page = new VintasoftImage(400, 300, PixelFormat.Bgr24))
+            using (VintasoftImage page = MakeWhitePage(400, 300, g =>
             {
-                using (Graphics g = page.OpenGraphics())
                 using (Font font = new Font(FontFamily.GenericSansSerif, 14))
                 {
-                    g.Clear(Color.White);
                     g.DrawString("Quick brown fox jumps", font, Brushes.Black, 20, 20);
                     g.FillRectangle(Brushes.Black, 40, 120, 300, 80);
                     g.DrawString("Quick brown fox jumps", font, Brushes.White, 60, 140);
                 }
-                page.CloseGraphics();
-
+            }))
+            {
                 Assert.True(new AutoTextInvertCommand().ExecuteInPlace(page));
 
                 Rectangle block = new Rectangle(40, 120, 300, 80);
@@ -304,22 +293,17 @@ namespace Tests
         // A page with text bars and a punched hole (a dark disk) near its left margin.
         static VintasoftImage MakePunchedPage()
         {
-            VintasoftImage page = new VintasoftImage(300, 400, PixelFormat.Bgr24);
-            using (Graphics g = page.OpenGraphics())
+            return MakeWhitePage(300, 400, g =>
             {
-                g.Clear(Color.White);
                 g.FillEllipse(Brushes.Black, 10, 180, 36, 36);
                 for (int y = 40; y < 360; y += 20)
                     g.FillRectangle(Brushes.Black, 100, y, 160, 6);
-            }
-            page.CloseGraphics();
-            return page;
+            });
         }
 
         [Fact]
         public void HolePunchRemoval_RemovesADarkDiskNearTheLeftMarginAndKeepsTheText()
         {
-            TestLicence.Use();
             using (VintasoftImage page = MakePunchedPage())
             {
                 Assert.True(new HolePunchRemovalCommand().ExecuteInPlace(page));
@@ -335,7 +319,6 @@ namespace Tests
         [Fact]
         public void HolePunchRemoval_LeavesAHoleOutsideTheChosenMargin()
         {
-            TestLicence.Use();
             using (VintasoftImage page = MakePunchedPage())
             {
                 HolePunchRemovalCommand command = new HolePunchRemovalCommand();
@@ -349,18 +332,13 @@ namespace Tests
         [Fact]
         public void LineRemoval_RemovesALongHorizontalLineAndKeepsTextLikeBlobs()
         {
-            TestLicence.Use();
-            using (VintasoftImage page = new VintasoftImage(300, 200, PixelFormat.Bgr24))
+            using (VintasoftImage page = MakeWhitePage(300, 200, g =>
             {
-                using (Graphics g = page.OpenGraphics())
-                {
-                    g.Clear(Color.White);
-                    g.FillRectangle(Brushes.Black, 20, 100, 260, 3);
-                    for (int x = 30; x < 270; x += 12)
-                        g.FillRectangle(Brushes.Black, x, 80, 7, 12);
-                }
-                page.CloseGraphics();
-
+                g.FillRectangle(Brushes.Black, 20, 100, 260, 3);
+                for (int x = 30; x < 270; x += 12)
+                    g.FillRectangle(Brushes.Black, x, 80, 7, 12);
+            }))
+            {
                 Assert.True(new LineRemovalCommand().ExecuteInPlace(page));
 
                 using (Bitmap bmp = page.GetAsBitmap())
@@ -385,18 +363,14 @@ namespace Tests
         [Fact]
         public void HalftoneRemoval_ThinsTheDotsOfAHalftoneAreaAndKeepsTheTextBar()
         {
-            TestLicence.Use();
-            VintasoftImage colour = new VintasoftImage(400, 400, PixelFormat.Bgr24);
-            using (Graphics g = colour.OpenGraphics())
+            VintasoftImage colour = MakeWhitePage(400, 400, g =>
             {
-                g.Clear(Color.White);
                 // a dot screen of one- and two-pixel dots, and a text bar above it
                 for (int y = 100; y < 300; y += 3)
                     for (int x = 100; x < 300; x += 3)
                         g.FillRectangle(Brushes.Black, x, y, 1 + (x + y) % 2, 1);
                 g.FillRectangle(Brushes.Black, 20, 20, 300, 6);
-            }
-            colour.CloseGraphics();
+            });
             using (VintasoftImage page = new ChangePixelFormatToBlackWhiteCommand().Execute(colour))
             {
                 colour.Dispose();
@@ -413,7 +387,6 @@ namespace Tests
         [Fact]
         public void DocumentSegmentation_FindsATextRegionAndAPictureRegion()
         {
-            TestLicence.Use();
             using (Bitmap bmp = new Bitmap(600, 600))
             {
                 using (Graphics g = Graphics.FromImage(bmp))

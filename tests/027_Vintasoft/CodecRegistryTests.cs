@@ -1,4 +1,4 @@
-// They join ImageModelTests.cs (same helpers: TestLicence.Use(), MakeBmp(), MakeImage(), SetPixel(), GetPixel()).
+// They join ImageModelTests.cs (same helpers: TestLicence.Use(), MakeBmp(), MakeImage(), SetPixel(); PixelAt() from TestImages.cs).
 using System;
 using System.Drawing.Imaging;
 using System.IO;
@@ -9,6 +9,7 @@ using Vintasoft.Imaging.Codecs.Encoders;
 using Vintasoft.Imaging.Codecs.ImageFiles.Bmp;
 using Vintasoft.Imaging.Codecs.ImageFiles.Pcx;
 using Xunit;
+using static Tests.TestImages;
 
 namespace Tests
 {
@@ -34,7 +35,7 @@ namespace Tests
                 }
             }
             using (VintasoftImage image = new VintasoftImage(new MemoryStream(saved)))
-                Assert.Equal(0x102030, GetPixel(image, 2, 1));
+                Assert.Equal(0x102030, PixelAt(image, 2, 1));
         }
 
         // issue 6 job: the same for PNG (PngEncoder / PngDecoder chosen by the registry from the signature).
@@ -71,8 +72,8 @@ namespace Tests
                 using (VintasoftImage page = gif.Pages[0].GetImage())
                 {
                     Assert.Equal(5, page.Width);
-                    Assert.Equal(0x000000, GetPixel(page, 3, 2));
-                    Assert.Equal(0xFFFFFF, GetPixel(page, 0, 0));
+                    Assert.Equal(0x000000, PixelAt(page, 3, 2));
+                    Assert.Equal(0xFFFFFF, PixelAt(page, 0, 0));
                 }
             }
         }
@@ -93,7 +94,7 @@ namespace Tests
                 stream.Position = 0;
                 using (PcxDecoder decoder = new PcxDecoder(stream))
                 using (VintasoftImage image = decoder.GetImage(0, null, RenderingSettings.Empty, null))
-                    Assert.Equal(0x405060, GetPixel(image, 1, 1));
+                    Assert.Equal(0x405060, PixelAt(image, 1, 1));
             }
         }
 
@@ -119,7 +120,7 @@ namespace Tests
                 {
                     Assert.Equal(5, page.Width);
                     Assert.Equal(4, page.Height);
-                    Assert.Equal(0x405060, GetPixel(page, 2, 2));
+                    Assert.Equal(0x405060, PixelAt(page, 2, 2));
                 }
             }
         }

@@ -10,6 +10,7 @@ using Vintasoft.Imaging.Codecs.ImageFiles.Png;
 using Vintasoft.Imaging.ColorManagement;
 using Vintasoft.Imaging.ColorManagement.Icc;
 using Xunit;
+using static Tests.TestImages;
 
 namespace Tests
 {
@@ -62,14 +63,7 @@ namespace Tests
         {
             using (Image source = Image.FromStream(new MemoryStream(file)))
             using (VintasoftImage image = new VintasoftImage(source))
-            {
-                PixelManipulator pm = image.OpenPixelManipulator();
-                pm.LockPixels(new Rectangle(0, 0, image.Width, image.Height), BitmapLockMode.Read);
-                int color = pm.GetPixelArgbColor(x, y) & 0xFFFFFF;
-                pm.UnlockPixels();
-                image.ClosePixelManipulator(false);
-                return color;
-            }
+                return PixelAt(image, x, y);
         }
 
         static void SetPixel(VintasoftImage image, int x, int y, int argb)
@@ -79,16 +73,6 @@ namespace Tests
             pm.SetPixelArgbColor(x, y, argb);
             pm.UnlockPixels();
             image.ClosePixelManipulator(true);
-        }
-
-        static int GetPixel(VintasoftImage image, int x, int y)
-        {
-            PixelManipulator pm = image.OpenPixelManipulator();
-            pm.LockPixels(new Rectangle(0, 0, image.Width, image.Height), BitmapLockMode.Read);
-            int color = pm.GetPixelArgbColor(x, y) & 0xFFFFFF;
-            pm.UnlockPixels();
-            image.ClosePixelManipulator(false);
-            return color;
         }
 
         [Fact]
@@ -114,8 +98,8 @@ namespace Tests
             using (BmpFile bmp = new BmpFile(new MemoryStream(saved)))
             using (VintasoftImage image = bmp.Page.GetImage())
             {
-                Assert.Equal(0x102030, GetPixel(image, 2, 1));
-                Assert.Equal(0xFFFFFF, GetPixel(image, 0, 0));
+                Assert.Equal(0x102030, PixelAt(image, 2, 1));
+                Assert.Equal(0xFFFFFF, PixelAt(image, 0, 0));
                 Assert.Equal(200f, image.Resolution.Vertical, 0);
             }
             // the file is read by GDI+ as well
@@ -192,8 +176,8 @@ namespace Tests
                 {
                     Assert.Equal(image.PixelFormat, decoded.PixelFormat);
                     Assert.Equal(200f, decoded.Resolution.Vertical, 0);
-                    Assert.Equal(0x102030, GetPixel(decoded, 2, 1));
-                    Assert.Equal(0xFFFFFF, GetPixel(decoded, 0, 0));
+                    Assert.Equal(0x102030, PixelAt(decoded, 2, 1));
+                    Assert.Equal(0xFFFFFF, PixelAt(decoded, 0, 0));
                 }
             }
         }
@@ -221,9 +205,9 @@ namespace Tests
                 Assert.Equal(3, image.Height);
                 Assert.Equal(Vintasoft.Imaging.PixelFormat.Bgr24, image.PixelFormat);
                 Assert.Equal(200f, image.Resolution.Vertical, 0);
-                Assert.Equal(0xFFFFFF, GetPixel(image, 0, 0));
-                Assert.Equal(0x102030, GetPixel(image, 4, 2));
-                Assert.Equal(0, GetPixel(image, 1, 1));
+                Assert.Equal(0xFFFFFF, PixelAt(image, 0, 0));
+                Assert.Equal(0x102030, PixelAt(image, 4, 2));
+                Assert.Equal(0, PixelAt(image, 1, 1));
             }
             // a file cut inside its header is refused
             Array.Resize(ref saved, 2);

@@ -6,6 +6,7 @@ using Vintasoft.Imaging.ImageProcessing.Color;
 using Vintasoft.Imaging.ImageProcessing.Filters;
 using Vintasoft.Imaging.ImageProcessing.Info;
 using Xunit;
+using static Tests.TestImages;
 
 namespace Tests
 {
@@ -14,41 +15,6 @@ namespace Tests
         public ProcessingTests()
         {
             TestLicence.Use();
-        }
-
-        static VintasoftImage MakeSplit(int w, int h, int leftArgb, int rightArgb)
-        {
-            VintasoftImage image = new VintasoftImage(w, h, PixelFormat.Bgr24);
-            PixelManipulator pm = image.OpenPixelManipulator();
-            pm.LockPixels(new Rectangle(0, 0, w, h), BitmapLockMode.Write);
-            for (int y = 0; y < h; y++)
-                for (int x = 0; x < w; x++)
-                    pm.SetPixelArgbColor(x, y, x < w / 2 ? leftArgb : rightArgb);
-            pm.UnlockPixels();
-            image.ClosePixelManipulator(true);
-            return image;
-        }
-        static VintasoftImage MakeBgr24(int w, int h, int argb)
-        {
-            VintasoftImage image = new VintasoftImage(w, h, PixelFormat.Bgr24);
-            PixelManipulator pm = image.OpenPixelManipulator();
-            pm.LockPixels(new Rectangle(0, 0, w, h), BitmapLockMode.Write);
-            for (int y = 0; y < h; y++)
-                for (int x = 0; x < w; x++)
-                    pm.SetPixelArgbColor(x, y, argb);
-            pm.UnlockPixels();
-            image.ClosePixelManipulator(true);
-            return image;
-        }
-
-        static int PixelAt(VintasoftImage image, int x, int y)
-        {
-            PixelManipulator pm = image.OpenPixelManipulator();
-            pm.LockPixels(new Rectangle(0, 0, image.Width, image.Height), BitmapLockMode.Read);
-            int c = pm.GetPixelArgbColor(x, y);
-            pm.UnlockPixels();
-            image.ClosePixelManipulator(false);
-            return c & 0xFFFFFF;
         }
 
         [Fact]

@@ -6,6 +6,7 @@ using Vintasoft.Imaging.Codecs.ImageFiles;
 using Vintasoft.Imaging.Codecs.ImageFiles.Tiff;
 using Vintasoft.Imaging.Metadata;
 using Xunit;
+using static Tests.TestImages;
 
 namespace Tests
 {
@@ -61,16 +62,6 @@ namespace Tests
             return row[x];
         }
 
-        static int Pixel(VintasoftImage image, int x, int y)
-        {
-            PixelManipulator pm = image.OpenPixelManipulator();
-            pm.LockPixels(new Rectangle(0, 0, image.Width, image.Height), BitmapLockMode.Read);
-            int color = pm.GetPixelArgbColor(x, y) & 0xFFFFFF;
-            pm.UnlockPixels();
-            image.ClosePixelManipulator(false);
-            return color;
-        }
-
         [Fact]
         public void TwoPagesWithTwoCompressionsRoundTrip()
         {
@@ -91,8 +82,8 @@ namespace Tests
                 Assert.Equal(TiffCompression.Lzw, file.Pages[1].Compression);
                 using (VintasoftImage first = file.Pages[0].GetImage())
                 {
-                    Assert.Equal(0x3366CC, Pixel(first, 2, 2));
-                    Assert.Equal(0, Pixel(first, 1, 2));
+                    Assert.Equal(0x3366CC, PixelAt(first, 2, 2));
+                    Assert.Equal(0, PixelAt(first, 1, 2));
                 }
                 using (VintasoftImage second = file.Pages[1].GetImage())
                 {
@@ -132,7 +123,7 @@ namespace Tests
             stream.Position = 0;
             using (TiffFile file = new TiffFile(stream))
             using (VintasoftImage image = file.Pages[0].GetImage())
-                Assert.Equal(0x102030, Pixel(image, 0, 0));
+                Assert.Equal(0x102030, PixelAt(image, 0, 0));
         }
 
         [Fact]
@@ -177,9 +168,9 @@ namespace Tests
             using (TiffFile file = new TiffFile(stream))
             using (VintasoftImage image = file.Pages[0].GetImage())
             {
-                Assert.Equal(0xFFFFFF, Pixel(image, 0, 2));
-                Assert.Equal(0x3366CC, Pixel(image, 0, 0));
-                Assert.Equal(0x3366CC, Pixel(image, 0, 4));
+                Assert.Equal(0xFFFFFF, PixelAt(image, 0, 2));
+                Assert.Equal(0x3366CC, PixelAt(image, 0, 0));
+                Assert.Equal(0x3366CC, PixelAt(image, 0, 4));
             }
         }
         [Fact]
@@ -192,7 +183,7 @@ namespace Tests
             using (VintasoftImage image = new VintasoftImage(stream))
             {
                 Assert.Equal(7, image.Width);
-                Assert.Equal(0x3366CC, Pixel(image, 2, 2));
+                Assert.Equal(0x3366CC, PixelAt(image, 2, 2));
             }
         }
         [Fact]

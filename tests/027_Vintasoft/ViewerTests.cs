@@ -10,6 +10,7 @@ using Vintasoft.Imaging.UI.VisualTools;
 using Vintasoft.Imaging.UI.VisualTools.UserInteraction;
 using Vintasoft.Imaging.Undo;
 using Xunit;
+using static Tests.TestImages;
 
 namespace Tests
 {
@@ -18,29 +19,6 @@ namespace Tests
         public ViewerTests()
         {
             TestLicence.Use();
-        }
-
-        static VintasoftImage MakeBgr24(int w, int h, int argb)
-        {
-            VintasoftImage image = new VintasoftImage(w, h, PixelFormat.Bgr24);
-            PixelManipulator pm = image.OpenPixelManipulator();
-            pm.LockPixels(new Rectangle(0, 0, w, h), BitmapLockMode.Write);
-            for (int y = 0; y < h; y++)
-                for (int x = 0; x < w; x++)
-                    pm.SetPixelArgbColor(x, y, argb);
-            pm.UnlockPixels();
-            image.ClosePixelManipulator(true);
-            return image;
-        }
-
-        static int PixelAt(VintasoftImage image, int x, int y)
-        {
-            PixelManipulator pm = image.OpenPixelManipulator();
-            pm.LockPixels(new Rectangle(0, 0, image.Width, image.Height), BitmapLockMode.Read);
-            int c = pm.GetPixelArgbColor(x, y);
-            pm.UnlockPixels();
-            image.ClosePixelManipulator(false);
-            return c & 0xFFFFFF;
         }
 
         /// <summary>
@@ -56,27 +34,29 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// A viewer that fills the shown form of the given client size, showing the image.
+        /// </summary>
+        static T ShowViewer<T>(Form form, int size, VintasoftImage image) where T : ImageViewer, new()
+        {
+            form.ClientSize = new Size(size, size);
+            T viewer = new T();
+            viewer.Dock = DockStyle.Fill;
+            form.Controls.Add(viewer);
+            form.Show();
+            viewer.Images.Add(image);
+            viewer.FocusedIndex = 0;
+            return viewer;
+        }
+
         [Fact]
         public void ImageViewer_ZoomChangesWhatItShows()
         {
             // left half red, right half blue
-            VintasoftImage image = MakeBgr24(40, 40, 0xFF0000);
-            PixelManipulator pm = image.OpenPixelManipulator();
-            pm.LockPixels(new Rectangle(0, 0, 40, 40), BitmapLockMode.Write);
-            for (int y = 0; y < 40; y++)
-                for (int x = 20; x < 40; x++)
-                    pm.SetPixelArgbColor(x, y, 0x0000FF);
-            pm.UnlockPixels();
-            image.ClosePixelManipulator(true);
+            VintasoftImage image = MakeSplit(40, 40, 0xFF0000, 0x0000FF);
             using (Form form = new Form())
             {
-                form.ClientSize = new Size(200, 200);
-                ImageViewer viewer = new ImageViewer();
-                viewer.Dock = DockStyle.Fill;
-                form.Controls.Add(viewer);
-                form.Show();
-                viewer.Images.Add(image);
-                viewer.FocusedIndex = 0;
+                ImageViewer viewer = ShowViewer<ImageViewer>(form, 200, image);
                 viewer.SizeMode = ImageSizeMode.Zoom;
 
                 Assert.Equal(0x0000FF, Shown(viewer, 30, 10));
@@ -92,13 +72,7 @@ namespace Tests
         {
             using (Form form = new Form())
             {
-                form.ClientSize = new Size(100, 100);
-                DragViewer viewer = new DragViewer();
-                viewer.Dock = DockStyle.Fill;
-                form.Controls.Add(viewer);
-                form.Show();
-                viewer.Images.Add(MakeBgr24(400, 400, 0xFF0000));
-                viewer.FocusedIndex = 0;
+                DragViewer viewer = ShowViewer<DragViewer>(form, 100, MakeBgr24(400, 400, 0xFF0000));
                 viewer.VisualTool = new PanTool();
 
                 viewer.Drag(new Point(60, 70), new Point(20, 30));
@@ -135,13 +109,7 @@ namespace Tests
         {
             using (Form form = new Form())
             {
-                form.ClientSize = new Size(100, 100);
-                DragViewer viewer = new DragViewer();
-                viewer.Dock = DockStyle.Fill;
-                form.Controls.Add(viewer);
-                form.Show();
-                viewer.Images.Add(MakeBgr24(400, 400, 0xFF0000));
-                viewer.FocusedIndex = 0;
+                DragViewer viewer = ShowViewer<DragViewer>(form, 100, MakeBgr24(400, 400, 0xFF0000));
                 Vintasoft.Imaging.UI.VisualTools.GraphicObjects.TextGraphicObject label = new Vintasoft.Imaging.UI.VisualTools.GraphicObjects.TextGraphicObject();
                 label.Brush = Brushes.Blue;
                 label.FontBrush = Brushes.White;
@@ -176,23 +144,10 @@ namespace Tests
         public void MagnifierTool_ShowsTheImageEnlargedAroundTheMouseWhilePressed()
         {
             // left half red, right half blue
-            VintasoftImage image = MakeBgr24(100, 100, 0xFF0000);
-            PixelManipulator pm = image.OpenPixelManipulator();
-            pm.LockPixels(new Rectangle(0, 0, 100, 100), BitmapLockMode.Write);
-            for (int y = 0; y < 100; y++)
-                for (int x = 50; x < 100; x++)
-                    pm.SetPixelArgbColor(x, y, 0x0000FF);
-            pm.UnlockPixels();
-            image.ClosePixelManipulator(true);
+            VintasoftImage image = MakeSplit(100, 100, 0xFF0000, 0x0000FF);
             using (Form form = new Form())
             {
-                form.ClientSize = new Size(200, 200);
-                DragViewer viewer = new DragViewer();
-                viewer.Dock = DockStyle.Fill;
-                form.Controls.Add(viewer);
-                form.Show();
-                viewer.Images.Add(image);
-                viewer.FocusedIndex = 0;
+                DragViewer viewer = ShowViewer<DragViewer>(form, 200, image);
                 MagnifierTool magnifier = new MagnifierTool();
                 magnifier.Size = new Size(40, 40);
                 magnifier.Zoom = 400;

@@ -149,16 +149,7 @@ namespace Tests
                 "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
                 "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 100 50] /Resources << >> /Contents 4 0 R >>",
                 "<< /Length " + content.Length + " >>\nstream\n" + content + "\nendstream" };
-            StringBuilder pdf = new StringBuilder("%PDF-1.4\n");
-            StringBuilder xref = new StringBuilder("xref\n0 5\n0000000000 65535 f \n");
-            for (int i = 0; i < objects.Length; i++)
-            {
-                xref.Append(pdf.Length.ToString("D10")).Append(" 00000 n \n");
-                pdf.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n");
-            }
-            int xrefOffset = pdf.Length;
-            pdf.Append(xref).Append("trailer\n<< /Size 5 /Root 1 0 R >>\nstartxref\n").Append(xrefOffset).Append("\n%%EOF\n");
-            byte[] data = Encoding.ASCII.GetBytes(pdf.ToString());
+            byte[] data = PdfRenderTests.WritePdf(objects);
             MemoryStream output = new MemoryStream();
             using (PdfDocument document = new PdfDocument(new MemoryStream(data)))
             {

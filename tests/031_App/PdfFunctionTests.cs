@@ -10,6 +10,11 @@ namespace Tests
 {
     public class PdfFunctionTests
     {
+        public PdfFunctionTests()
+        {
+            TestLicence.Use();
+        }
+
         /// <summary>
         /// A one-page PDF file (200 x 100 points) written by hand: the left half is filled with
         /// tint 1 and the right half with tint 0 of a Separation colour space /CS0 whose tint
@@ -26,19 +31,7 @@ namespace Tests
                 "<< /Length " + content.Length + " >>\nstream\n" + content + "\nendstream",
                 "<< /FunctionType 4 /Domain [0 1] /Range [0 1 0 1 0 1] /Length " + functionCode.Length + " >>\nstream\n" + functionCode + "\nendstream",
             };
-            StringBuilder pdf = new StringBuilder("%PDF-1.4\n");
-            int[] offsets = new int[objects.Length];
-            for (int i = 0; i < objects.Length; i++)
-            {
-                offsets[i] = pdf.Length;
-                pdf.Append(i + 1).Append(" 0 obj\n").Append(objects[i]).Append("\nendobj\n");
-            }
-            int xref = pdf.Length;
-            pdf.Append("xref\n0 ").Append(objects.Length + 1).Append("\n0000000000 65535 f \n");
-            foreach (int offset in offsets)
-                pdf.Append(offset.ToString("D10")).Append(" 00000 n \n");
-            pdf.Append("trailer\n<< /Size ").Append(objects.Length + 1).Append(" /Root 1 0 R >>\nstartxref\n").Append(xref).Append("\n%%EOF\n");
-            return Encoding.ASCII.GetBytes(pdf.ToString());
+            return PdfRenderTests.WritePdf(objects);
         }
 
         /// <summary>
@@ -46,20 +39,13 @@ namespace Tests
         /// </summary>
         static Color[] RenderHalves(string functionCode)
         {
-            using (PdfDocument document = new PdfDocument(new MemoryStream(CreateDocument(functionCode))))
-            {
-                PdfRenderingSettings settings = new PdfRenderingSettings();
-                settings.Resolution = new Resolution(72, 72);
-                using (VintasoftImage image = document.Pages[0].Render(settings, null, null))
-                using (Bitmap bitmap = image.GetAsBitmap())
-                    return new Color[] { bitmap.GetPixel(50, 50), bitmap.GetPixel(150, 50) };
-            }
+            using (Bitmap bitmap = PdfRenderTests.RenderFirstPage(CreateDocument(functionCode), 72))
+                return new Color[] { bitmap.GetPixel(50, 50), bitmap.GetPixel(150, 50) };
         }
 
         [Fact]
         public void TintTransformOfType4GivesTheSpotColour()
         {
-            TestLicence.Use();
             // tint t gives RGB (t, 0, 1 - t): tint 1 red, tint 0 blue
             Color[] halves = RenderHalves("{ 0 1 2 index sub }");
             Assert.Equal(Color.Red.ToArgb(), halves[0].ToArgb());
@@ -69,7 +55,6 @@ namespace Tests
         [Fact]
         public void IfElseRunsTheBranchTheConditionSelects()
         {
-            TestLicence.Use();
             // tint above 0.5 gives green, else black
             Color[] halves = RenderHalves("{ 0.5 gt { 0 1 0 } { 0 0 0 } ifelse }");
             Assert.Equal(Color.Lime.ToArgb(), halves[0].ToArgb());
@@ -79,7 +64,6 @@ namespace Tests
         [Fact]
         public void OutputsAreClippedToTheRange()
         {
-            TestLicence.Use();
             // 3 times the tint and minus it: clipped to 1 and 0
             Color[] halves = RenderHalves("{ 3 mul dup neg 0 }");
             Assert.Equal(Color.Red.ToArgb(), halves[0].ToArgb());

@@ -13,6 +13,11 @@ namespace Tests
 {
     public class PdfRenderTests
     {
+        public PdfRenderTests()
+        {
+            TestLicence.Use();
+        }
+
         /// <summary>
         /// A one-page PDF file (200 x 100 points) written by hand: the page holds the given
         /// content, a form XObject /Fm1 (BBox 0 0 50 50) with the given content and an
@@ -31,6 +36,15 @@ namespace Tests
                 "<< /ShadingType 2 /ColorSpace /DeviceRGB /Coords [0 0 100 0] /Function << /FunctionType 2 /Domain [0 1] /C0 [1 0 0] /C1 [0 0 1] /N 1 >> >>",
                 "<< /Type /OCG /Name (Off) >>",
             };
+            return WritePdf(objects);
+        }
+
+        /// <summary>
+        /// A PDF file of the given objects (numbered from 1, object 1 the catalog), with its
+        /// cross-reference table and trailer; the 031 test files share it.
+        /// </summary>
+        internal static byte[] WritePdf(string[] objects)
+        {
             StringBuilder pdf = new StringBuilder("%PDF-1.4\n");
             int[] offsets = new int[objects.Length];
             for (int i = 0; i < objects.Length; i++)
@@ -46,7 +60,7 @@ namespace Tests
             return Encoding.ASCII.GetBytes(pdf.ToString());
         }
 
-        static Bitmap RenderFirstPage(byte[] data, float dpi)
+        internal static Bitmap RenderFirstPage(byte[] data, float dpi)
         {
             using (PdfDocument document = new PdfDocument(new MemoryStream(data)))
             {
@@ -89,7 +103,6 @@ namespace Tests
         [Fact]
         public void ImageOfAPageIsFoundAtItsPlaceThroughPdfDecoder()
         {
-            TestLicence.Use();
             byte[] data;
             // 40 x 20 pixels: left half red, right half blue
             using (Bitmap bitmap = new Bitmap(40, 20, System.Drawing.Imaging.PixelFormat.Format24bppRgb))
@@ -122,7 +135,6 @@ namespace Tests
         [Fact]
         public void ImageOnlyPageReportsTheImageSizeAndDepth()
         {
-            TestLicence.Use();
             byte[] data;
             // a black 1-bit image over the whole page: the page is image-only
             using (Bitmap bitmap = new Bitmap(400, 200, System.Drawing.Imaging.PixelFormat.Format1bppIndexed))
@@ -145,7 +157,6 @@ namespace Tests
         [Fact]
         public void PathsFormsAndClippingAreDrawnInPageSpace()
         {
-            TestLicence.Use();
             // red 20x20 square at (10,10) from the bottom; a form with a clipped blue fill moved to (100,0)
             byte[] data = CreateDocument(
                 "1 0 0 rg 10 10 20 20 re f q 1 0 0 1 100 0 cm /Fm1 Do Q",
@@ -168,7 +179,6 @@ namespace Tests
         [Fact]
         public void EvenOddFillLeavesTheInnerSquareEmpty()
         {
-            TestLicence.Use();
             string squares = "0 0 100 100 re 25 25 50 50 re ";
             byte[] evenOdd = CreateDocument("0 g " + squares + "f*", null);
             byte[] nonZero = CreateDocument("0 g " + squares + "f", null);
@@ -184,7 +194,6 @@ namespace Tests
         [Fact]
         public void CmykAndIndexedColoursAreConverted()
         {
-            TestLicence.Use();
             byte[] data = CreateDocument(
                 "0 1 1 0 k 0 0 50 100 re f /CS0 cs 1 sc 50 0 50 100 re f", null);
             using (Bitmap bitmap = RenderFirstPage(data, 72))
@@ -197,7 +206,6 @@ namespace Tests
         [Fact]
         public void AxialShadingFillsTheClipFromStartToEndColour()
         {
-            TestLicence.Use();
             byte[] data = CreateDocument("q 0 0 100 100 re W n /Sh1 sh Q", null);
             using (Bitmap bitmap = RenderFirstPage(data, 72))
             {
@@ -216,7 +224,6 @@ namespace Tests
         [Fact]
         public void ContentOfAnOptionalContentGroupThatIsOffIsNotDrawn()
         {
-            TestLicence.Use();
             byte[] data = CreateDocument("/OC /Off BDC 1 0 0 rg 0 0 100 100 re f EMC 0 0 1 rg 100 0 100 100 re f", null);
             using (Bitmap bitmap = RenderFirstPage(data, 72))
             {
@@ -228,7 +235,6 @@ namespace Tests
         [Fact]
         public void InlineImageWithAbbreviatedKeysIsDrawn()
         {
-            TestLicence.Use();
             // 2 x 1 RGB samples (red, green) in ASCIIHex, drawn over x 0..100, y 0..50
             byte[] data = CreateDocument("q 100 0 0 50 0 0 cm BI /W 2 /H 1 /BPC 8 /CS /RGB /F /AHx ID FF000000FF00> EI Q 0 0 1 rg 150 0 50 50 re f", null);
             using (Bitmap bitmap = RenderFirstPage(data, 72))

@@ -15,12 +15,23 @@ namespace ColorConversion
     {
         ILineInterlacedDecoder _decoder;
 
+        DecoderBase _pageDecoder;
+
         internal LineInterlacedAdapter(ILineInterlacedDecoder decoder)
+            : this((DecoderBase)decoder)
         {
             _decoder = decoder;
         }
 
-        public bool CanUseProgressiveDecoding(int pageIndex)
+        /// <summary>
+        /// For the adapter of another line decoder, which gives its own image: here only the page size is read.
+        /// </summary>
+        protected LineInterlacedAdapter(DecoderBase pageDecoder)
+        {
+            _pageDecoder = pageDecoder;
+        }
+
+        public virtual bool CanUseProgressiveDecoding(int pageIndex)
         {
             return false;
         }
@@ -32,7 +43,7 @@ namespace ColorConversion
 
         public Rectangle[] GetImageRectGrid(int pageIndex)
         {
-            ImageInfo imageInfo = ((DecoderBase)_decoder).GetImageInfo(pageIndex);
+            ImageInfo imageInfo = _pageDecoder.GetImageInfo(pageIndex);
             return new Rectangle[] { new Rectangle(0, 0, imageInfo.Width, imageInfo.Height) };
         }
 
@@ -41,7 +52,7 @@ namespace ColorConversion
             return new int[] { 1 };
         }
 
-        public VintasoftImage GetImageRect(int pageIndex, int rectIndex, int scale, DecodingSettings decodingSettings,
+        public virtual VintasoftImage GetImageRect(int pageIndex, int rectIndex, int scale, DecodingSettings decodingSettings,
             EventHandler<ProgressEventArgs> imageLoadingProgress, EventHandler<IntermediateImageRequestEventArgs> intermediateImageRequest)
         {
             return _decoder.GetImage(pageIndex, decodingSettings, new InterlaceSettings(), imageLoadingProgress);

@@ -1,5 +1,4 @@
 using System;
-using System.Drawing;
 
 using Vintasoft.Imaging;
 using Vintasoft.Imaging.Codecs.Decoders;
@@ -11,46 +10,25 @@ namespace ColorConversion
     /// Lets the renderer read an image of a simple line-interlaced decoder (every line, lineStep 1) as a grid of one tile (the
     /// whole page, at scale 1).
     /// </summary>
-    internal class SimpleLineInterlacedAdapter : IRasterGridDecoder
+    internal class SimpleLineInterlacedAdapter : LineInterlacedAdapter
     {
         ISimpleLineInterlacedDecoder _decoder;
 
         internal SimpleLineInterlacedAdapter(ISimpleLineInterlacedDecoder decoder)
+            : base((DecoderBase)decoder)
         {
             _decoder = decoder;
         }
 
-        public bool CanUseProgressiveDecoding(int pageIndex)
+        public override bool CanUseProgressiveDecoding(int pageIndex)
         {
             return true;
         }
 
-        public bool CanReadImageRegion(int pageIndex)
-        {
-            return false;
-        }
-
-        public Rectangle[] GetImageRectGrid(int pageIndex)
-        {
-            ImageInfo imageInfo = ((DecoderBase)_decoder).GetImageInfo(pageIndex);
-            return new Rectangle[] { new Rectangle(0, 0, imageInfo.Width, imageInfo.Height) };
-        }
-
-        public int[] GetImageRectScales(int pageIndex)
-        {
-            return new int[] { 1 };
-        }
-
-        public VintasoftImage GetImageRect(int pageIndex, int rectIndex, int scale, DecodingSettings decodingSettings,
+        public override VintasoftImage GetImageRect(int pageIndex, int rectIndex, int scale, DecodingSettings decodingSettings,
             EventHandler<ProgressEventArgs> imageLoadingProgress, EventHandler<IntermediateImageRequestEventArgs> intermediateImageRequest)
         {
             return _decoder.GetImage(pageIndex, 1, decodingSettings, imageLoadingProgress, intermediateImageRequest);
-        }
-
-        public VintasoftImage GetImageRegion(int pageIndex, int leftTopRectIndex, int rightBottomRectIndex, int scale,
-            DecodingSettings decodingSettings, EventHandler<ProgressEventArgs> imageLoadingProgress, EventHandler<IntermediateImageRequestEventArgs> intermediateImageRequest)
-        {
-            return GetImageRect(pageIndex, leftTopRectIndex, scale, decodingSettings, imageLoadingProgress, intermediateImageRequest);
         }
     }
 }

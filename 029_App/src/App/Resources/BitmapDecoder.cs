@@ -255,20 +255,18 @@ namespace App.Resources
             int[] modeValues = new int[] { 0, 1, 2, 3, -1, -2, -3, ModeHorizontal, ModePass, ModeEndOfLine };
             for (int i = 0; i < modeStrings.Length; i++)
                 modes.Add(MmrCodes.Key(modeStrings[i]), modeValues[i]);
-            whiteCodes = CreateRunTable(MmrCodes.WhiteTerminating, MmrCodes.WhiteMakeup);
-            blackCodes = CreateRunTable(MmrCodes.BlackTerminating, MmrCodes.BlackMakeup);
+            whiteCodes = CreateRunTable(MmrCodes.Runs.WhiteTerminatingCodes, MmrCodes.Runs.WhiteMakeupCodes);
+            blackCodes = CreateRunTable(MmrCodes.Runs.BlackTerminatingCodes, MmrCodes.Runs.BlackMakeupCodes);
             modeCodes = modes;
         }
 
-        private static Dictionary<int, int> CreateRunTable(string[] terminating, string[] makeup)
+        private static Dictionary<int, int> CreateRunTable(ColorConversion.BitCode[] terminating, ColorConversion.BitCode[] makeup)
         {
             Dictionary<int, int> table = new Dictionary<int, int>();
             for (int i = 0; i < terminating.Length; i++)
                 table.Add(MmrCodes.Key(terminating[i]), i);
-            for (int i = 0; i < makeup.Length; i++)
-                table.Add(MmrCodes.Key(makeup[i]), (i + 1) * 64);
-            for (int i = 0; i < MmrCodes.ExtendedMakeup.Length; i++)
-                table.Add(MmrCodes.Key(MmrCodes.ExtendedMakeup[i]), 1792 + i * 64);
+            for (int i = 1; i < makeup.Length; i++)
+                table.Add(MmrCodes.Key(makeup[i]), i * 64);
             // EOL: not a run
             table.Add(MmrCodes.Key("000000000001"), -1);
             return table;

@@ -49,16 +49,10 @@ namespace App.Text
 		/// </summary>
 		internal byte[] Decrypt(byte[] data, int objectNumber, int generation)
 		{
-			switch (algorithm)
-			{
-				case EncryptionAlgorithm.RC4:
-					byte[] result = (byte[])data.Clone();
-					rc4Cipher.Transform(result, GetObjectKey(objectNumber, generation));
-					return result;
-				case EncryptionAlgorithm.AES:
-					return cipherStream.Decrypt(GetObjectKey(objectNumber, generation), data);
-			}
-			return data;
+			if (algorithm == EncryptionAlgorithm.AES)
+				return cipherStream.Decrypt(GetObjectKey(objectNumber, generation), data);
+			// RC4 is its own inverse
+			return Encrypt(data, objectNumber, generation);
 		}
 
 		/// <summary>

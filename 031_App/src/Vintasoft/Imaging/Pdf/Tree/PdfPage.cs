@@ -122,16 +122,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// </summary>
         public PdfResources Resources
         {
-            get
-            {
-                PdfResources resources = GetResources();
-                if (resources == null)
-                {
-                    resources = new PdfResources(Document);
-                    SetParentResources(resources);
-                }
-                return resources;
-            }
+            get { return GetOrCreateResources(); }
             set { SetParentResources(value); }
         }
 

@@ -252,6 +252,20 @@ namespace Vintasoft.Imaging.Pdf.Tree
         }
 
         /// <summary>
+        /// Returns the resources of this node, made (and set) when missing.
+        /// </summary>
+        internal PdfResources GetOrCreateResources()
+        {
+            PdfResources resources = GetResources();
+            if (resources == null)
+            {
+                resources = new PdfResources(_document);
+                SetParentResources(resources);
+            }
+            return resources;
+        }
+
+        /// <summary>
         /// Sets the resources of this node (the Resources entry).
         /// </summary>
         internal virtual void SetParentResources(PdfResources value)
