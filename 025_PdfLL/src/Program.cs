@@ -53,6 +53,10 @@ namespace PdfLL
                 string query = string.Format(
                                   "SELECT ParentProcessId FROM Win32_Process WHERE ProcessId = {0}",
                                   Process.GetCurrentProcess().Id);
+                // WMI is not there under Mono on Linux: /proc gives the parent's name.
+                if (Environment.OSVersion.Platform == PlatformID.Unix)
+                    pname = ParentProcess.GetName(Process.GetCurrentProcess().Id);
+                else
                 using (ManagementObjectSearcher searcher =
                        new ManagementObjectSearcher("root\\CIMV2", query))
                 using (var results = searcher.Get().GetEnumerator())

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 
 namespace App.Text
 {
-	internal class ByteEncodingSubtable : CMapSubtable
+	internal partial class ByteEncodingSubtable : CMapSubtable
 	{
 		private const ushort SubtableLength = 262;
 

@@ -27,6 +27,15 @@ namespace App.Text
         internal float FillAlpha = 1;
         /// <summary>The pattern name of the fill colour in a Pattern colour space (null: none).</summary>
         internal string FillPattern;
+        /// <summary>The text state (9.3): font, size, spacings, horizontal scaling (percent), leading, rise, render mode.</summary>
+        internal Vintasoft.Imaging.Pdf.Tree.Fonts.PdfFont Font;
+        internal float FontSize;
+        internal float CharSpacing;
+        internal float WordSpacing;
+        internal float HorizontalScaling = 100;
+        internal float Leading;
+        internal float Rise;
+        internal int TextRenderMode;
 
         internal ContentRenderState Clone()
         {
@@ -39,7 +48,7 @@ namespace App.Text
     /// <summary>
     /// Interprets a content stream (PDF 32000-1, 8 and 9) and draws it with System.Drawing.
     /// Paths (fill, stroke, non-zero and even-odd), colours, the CTM, clipping, images, form
-    /// XObjects, axial and radial shadings are drawn; text showing operators are read but not drawn.
+    /// XObjects, axial and radial shadings and text are drawn.
     /// </summary>
     internal sealed partial class ContentRenderer
     {
@@ -446,9 +455,10 @@ namespace App.Text
                     EndMarkedContent();
                     break;
 
-                // text objects, text state and text showing, marked-content points,
-                // compatibility and Type 3 glyph operators are read and not drawn
+                // text objects, text state and text showing (ContentRenderer.Text.cs); marked-content
+                // points, compatibility and Type 3 glyph operators are read and not drawn
                 default:
+                    ExecuteTextOperator(op, o);
                     break;
             }
         }

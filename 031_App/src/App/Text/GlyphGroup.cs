@@ -4,7 +4,7 @@ using Vintasoft.Imaging.Utils;
 
 namespace App.Text
 {
-	internal class GlyphGroup : GlyphPathBase
+	internal partial class GlyphGroup : GlyphPathBase
 	{
 		private List<GlyphPathBase> children;
 

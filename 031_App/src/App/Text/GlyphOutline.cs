@@ -3,7 +3,7 @@ using System.Drawing.Drawing2D;
 
 namespace App.Text
 {
-	internal class GlyphOutline : GlyphPathBase
+	internal partial class GlyphOutline : GlyphPathBase
 	{
 		private float[] xCoordinates;
 

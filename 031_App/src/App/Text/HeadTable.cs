@@ -2,7 +2,7 @@ using System;
 
 namespace App.Text
 {
-	internal class HeadTable : FontEntryBase
+	internal partial class HeadTable : FontEntryBase
 	{
 		internal static readonly string TableTag = StringTable.DecodeText338();
 

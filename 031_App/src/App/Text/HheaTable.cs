@@ -1,6 +1,6 @@
 namespace App.Text
 {
-	internal class HheaTable : FontEntryBase
+	internal partial class HheaTable : FontEntryBase
 	{
 		internal static readonly string TableTag = StringTable.DecodeText337();
 

@@ -174,7 +174,7 @@ namespace App.Text
     }
 
 
-    internal class GlyphInfo
+    internal partial class GlyphInfo
     {
         // Fields
         private bool hasData;

@@ -1,5 +1,5 @@
 using Vintasoft.Imaging.Pdf.Tree;
-using Vintasoft.Imaging.Pdf.Tree.Actions;
+// using Vintasoft.Imaging.Pdf.Tree.Actions; (no type of this build stands in this namespace)
 
 namespace Vintasoft.Imaging.Pdf
 {

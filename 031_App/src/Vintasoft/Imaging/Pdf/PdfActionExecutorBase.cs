@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 using Vintasoft.Imaging.Pdf.JavaScriptApi;
 using Vintasoft.Imaging.Pdf.Tree;
-using Vintasoft.Imaging.Pdf.Tree.Actions;
+// using Vintasoft.Imaging.Pdf.Tree.Actions; (no type of this build stands in this namespace)
 
 namespace Vintasoft.Imaging.Pdf
 {

@@ -1,4 +1,7 @@
+using System;
+
 using Vintasoft.Imaging.Pdf.BasicTypes;
+using Vintasoft.Imaging.Pdf.Tree;
 using Vintasoft.Imaging.Pdf.Tree.InteractiveForms;
 
 namespace Vintasoft.Imaging.Pdf
@@ -8,8 +11,12 @@ namespace Vintasoft.Imaging.Pdf
     /// </summary>
     public partial class PdfDocument
     {
+        PdfDocumentInteractiveForm _interactiveForm;
+
+        PdfXfaData _xfaData;
+
         /// <summary>
-        /// Gets the interactive form of the document (the catalog's AcroForm), or null.
+        /// Gets or sets the interactive form of the document (the catalog's AcroForm), or null.
         /// </summary>
         public PdfDocumentInteractiveForm InteractiveForm
         {
@@ -18,8 +25,68 @@ namespace Vintasoft.Imaging.Pdf
                 PdfDictionary catalog = Catalog.iqd();
                 if (!(catalog.Get("AcroForm") is PdfDictionary))
                     return null;
-                return new PdfDocumentInteractiveForm(this, catalog["AcroForm"]);
+                if (_interactiveForm == null || _interactiveForm.iqd() != catalog.Get("AcroForm"))
+                    _interactiveForm = new PdfDocumentInteractiveForm(this, catalog["AcroForm"]);
+                return _interactiveForm;
             }
+            set
+            {
+                _interactiveForm = value;
+                Catalog.iqd()["AcroForm"] = value == null ? null : value.BasicObject;
+            }
+        }
+
+        /// <summary>
+        /// Gets the XFA data the document keeps for the export of its form data.
+        /// </summary>
+        internal PdfXfaData XfaData
+        {
+            get
+            {
+                if (_xfaData == null)
+                    _xfaData = new PdfXfaData();
+                return _xfaData;
+            }
+        }
+
+        /// <summary>
+        /// Returns the tree node made for the object a reference names when it is of the type the key names.
+        /// </summary>
+        internal bool ces(Type key, PdfIndirectReference reference, out PdfTreeNodeBase treeNode)
+        {
+            return ces(reference, out treeNode) && key.IsInstanceOfType(treeNode);
+        }
+
+        /// <summary>
+        /// Returns the indirect object named by a reference (same as <see cref="ces(PdfIndirectReference)"/>).
+        /// </summary>
+        internal PdfIndirectObject cfy(PdfIndirectReference reference)
+        {
+            return ces(reference);
+        }
+
+        /// <summary>
+        /// Returns the object that guards the tree node table (same as <see cref="ces()"/>).
+        /// </summary>
+        internal object cfy()
+        {
+            return ces();
+        }
+
+        /// <summary>
+        /// Returns the tree node made for the object a reference names (same as <see cref="ces(PdfIndirectReference, out PdfTreeNodeBase)"/>).
+        /// </summary>
+        internal bool cfy(PdfIndirectReference reference, out PdfTreeNodeBase treeNode)
+        {
+            return ces(reference, out treeNode);
+        }
+
+        /// <summary>
+        /// Remembers a tree node made for an indirect object (same as <see cref="cet"/>).
+        /// </summary>
+        internal void cfz(PdfTreeNodeBase treeNode)
+        {
+            cet(treeNode);
         }
     }
 }

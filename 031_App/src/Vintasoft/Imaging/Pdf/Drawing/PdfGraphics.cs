@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
 using System.Text;
@@ -8,10 +9,10 @@ using Vintasoft.Imaging.Pdf.Tree;
 namespace Vintasoft.Imaging.Pdf.Drawing
 {
     /// <summary>
-    /// Draws on a PDF page: writes content stream operators (PDF 32000-1, 8.2 and 8.4),
-    /// which are added to the page content when the graphics is disposed.
+    /// Draws on a PDF page or form XObject: writes content stream operators (PDF 32000-1, 8.2 and 8.4),
+    /// which are added to the page content (or become the form content) when the graphics is disposed.
     /// </summary>
-    public sealed class PdfGraphics : IDisposable
+    public sealed partial class PdfGraphics : IDisposable
     {
 
         #region Fields
@@ -20,6 +21,26 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         /// The page the graphics draws on.
         /// </summary>
         PdfPage _page;
+
+        /// <summary>
+        /// The form XObject the graphics draws on (when not a page).
+        /// </summary>
+        PdfFormXObjectResource _form;
+
+        /// <summary>
+        /// Whether the operators are appended to the existing content of the form.
+        /// </summary>
+        bool _appendToForm;
+
+        /// <summary>
+        /// The resources the drawn images, fonts and graphics states are registered in.
+        /// </summary>
+        PdfResources _resources;
+
+        /// <summary>
+        /// Names of the graphics state parameter dictionaries made for opacity and blend mode.
+        /// </summary>
+        Dictionary<string, string> _graphicsStateNames = new Dictionary<string, string>();
 
         /// <summary>
         /// The written operators.
@@ -41,6 +62,15 @@ namespace Vintasoft.Imaging.Pdf.Drawing
             if (page == null)
                 throw new ArgumentNullException("page");
             _page = page;
+        }
+
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PdfGraphics"/> class that draws on a form XObject.
+        /// </summary>
+        PdfGraphics(PdfFormXObjectResource form, bool append)
+        {
+            _form = form;
+            _appendToForm = append;
         }
 
         #endregion
@@ -98,7 +128,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         {
             if (image == null)
                 throw new ArgumentNullException("image");
-            string name = _page.AddXObjectResource(image);
+            string name = _page != null ? _page.AddXObjectResource(image) : Resources.AddResource("XObject", image, "Im");
             _content.Append('/').Append(name).Append(" Do\n");
         }
 
@@ -107,6 +137,21 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         /// </summary>
         public void Dispose()
         {
+            if (_form != null)
+            {
+                byte[] data = Encoding.ASCII.GetBytes(_content.ToString());
+                if (_appendToForm)
+                {
+                    byte[] existing = _form.GetBytes();
+                    byte[] joined = new byte[existing.Length + 1 + data.Length];
+                    existing.CopyTo(joined, 0);
+                    joined[existing.Length] = (byte)'\n';
+                    data.CopyTo(joined, existing.Length + 1);
+                    data = joined;
+                }
+                _form.iyb(data);
+                _form = null;
+            }
             if (_page == null)
                 return;
             if (_content.Length > 0)

@@ -292,6 +292,23 @@ namespace Vintasoft.Imaging.Pdf.JavaScriptApi
         }
 
         /// <summary>
+        /// Sets the focused page index.
+        /// </summary>
+        /// <param name="doc">The document.</param>
+        /// <param name="pageIndex">The page index.</param>
+        public virtual void SetFocusedPageIndex(PdfJsDoc doc, int pageIndex)
+        {
+            // Base implementation has no page focus, so there is nothing to move.
+        }
+
+        /// <summary>
+        /// Prints the document; the base application has no printer and prints nothing (hosts override this).
+        /// </summary>
+        public virtual void PrintDoc(PdfJsDoc doc, bool bUI, int nStart, int nEnd, bool bSilent, bool bShrinkToFit, bool bPrintAsImage, bool bReverse, bool bAnnotations)
+        {
+        }
+
+        /// <summary>
         /// Creates the JS document.
         /// </summary>
         /// <param name="document">The document.</param>

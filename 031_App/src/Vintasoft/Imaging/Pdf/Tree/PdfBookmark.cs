@@ -15,12 +15,35 @@ namespace Vintasoft.Imaging.Pdf.Tree
         }
 
         /// <summary>
+        /// Initializes a new item with a title, held by a new indirect object; it joins the outline
+        /// when added to a <see cref="PdfBookmarkCollection"/>.
+        /// </summary>
+        public PdfBookmark(PdfDocument document, string title)
+            : base(document, null, (string)null, new PdfDictionary(document))
+        {
+            Title = title;
+        }
+
+        /// <summary>
         /// Gets or sets the text shown for the item.
         /// </summary>
         public string Title
         {
             get { return iqd().GetString("Title"); }
             set { iqd().SetString("Title", value ?? string.Empty); }
+        }
+
+        /// <summary>
+        /// Gets or sets the destination shown when the item is activated (Dest), or null.
+        /// </summary>
+        public PdfDestinationBase Destination
+        {
+            get
+            {
+                PdfBasicObject destination = iqd()["Dest"];
+                return destination == null ? null : PdfDestinationBase.Create(Document, destination);
+            }
+            set { iqd()["Dest"] = value == null ? null : value.BasicObject; }
         }
 
         /// <summary>

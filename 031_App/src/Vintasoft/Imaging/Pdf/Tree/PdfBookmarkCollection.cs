@@ -12,8 +12,17 @@ namespace Vintasoft.Imaging.Pdf.Tree
     {
         List<PdfBookmark> _items = new List<PdfBookmark>();
 
+        PdfDocument _document;
+
+        PdfDictionary _parent;
+
+        PdfTreeNodeBase _parentNode;
+
         internal PdfBookmarkCollection(PdfDocument document, PdfDictionary parent, PdfTreeNodeBase parentNode)
         {
+            _document = document;
+            _parent = parent;
+            _parentNode = parentNode;
             HashSet<PdfDictionary> visited = new HashSet<PdfDictionary>();
             PdfBasicObject item = parent == null ? null : parent["First"];
             while (item != null)
@@ -40,6 +49,44 @@ namespace Vintasoft.Imaging.Pdf.Tree
         public PdfBookmark this[int index]
         {
             get { return _items[index]; }
+        }
+
+        /// <summary>
+        /// Adds an item at the end of the level: it is chained after the last item (Prev/Next), the
+        /// parent's First/Last entries are set, and the Count of the parent and its ancestors grows by one
+        /// (the items are open). The top level makes the catalog's Outlines dictionary when it has none.
+        /// </summary>
+        public void Add(PdfBookmark bookmark)
+        {
+            if (_parent == null)
+            {
+                PdfDictionary outlines = new PdfDictionary(_document);
+                outlines.SetName("Type", "Outlines");
+                _document.Catalog.iqd()["Outlines"] = _document.MakeIndirect(outlines);
+                _parent = outlines;
+            }
+            PdfIndirectReference parentReference = _parentNode is PdfBookmark ? _parentNode.MakeIndirect() : _document.Catalog.iqd()["Outlines"] as PdfIndirectReference;
+            PdfIndirectReference reference = bookmark.MakeIndirect();
+            PdfDictionary item = bookmark.iqd();
+            item["Parent"] = parentReference;
+            if (_items.Count > 0)
+            {
+                PdfBookmark last = _items[_items.Count - 1];
+                last.iqd()["Next"] = reference;
+                item["Prev"] = last.MakeIndirect();
+            }
+            else
+            {
+                _parent["First"] = reference;
+            }
+            _parent["Last"] = reference;
+            _items.Add(bookmark);
+            PdfDictionary ancestor = _parent;
+            for (int depth = 0; ancestor != null && depth < 100; depth++)
+            {
+                ancestor.SetInteger("Count", ancestor.GetInteger("Count") + 1);
+                ancestor = ancestor.Get("Parent") as PdfDictionary;
+            }
         }
 
         /// <summary>

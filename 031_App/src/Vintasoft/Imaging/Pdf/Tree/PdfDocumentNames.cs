@@ -10,6 +10,8 @@ namespace Vintasoft.Imaging.Pdf.Tree
     {
         NameTreeNode _dests;
 
+        NameTreeNode _javaScript;
+
         internal PdfDocumentNames(PdfDocument document, PdfBasicObject basicObject)
             : base(document, basicObject)
         {
@@ -25,6 +27,19 @@ namespace Vintasoft.Imaging.Pdf.Tree
                 if (_dests == null && iqd().Get("Dests") is PdfDictionary)
                     _dests = new NameTreeNode(Document, iqd()["Dests"], this);
                 return _dests;
+            }
+        }
+
+        /// <summary>
+        /// Gets the name tree of the document-level JavaScript actions (JavaScript), or null.
+        /// </summary>
+        internal NameTreeNode JavaScript
+        {
+            get
+            {
+                if (_javaScript == null && iqd().Get("JavaScript") is PdfDictionary)
+                    _javaScript = new NameTreeNode(Document, iqd()["JavaScript"], this);
+                return _javaScript;
             }
         }
 

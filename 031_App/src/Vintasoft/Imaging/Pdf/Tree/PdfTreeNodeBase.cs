@@ -6,7 +6,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
     /// Base class of the nodes of the PDF document tree: a node wraps a basic object (mostly a
     /// dictionary), direct or held by an indirect object.
     /// </summary>
-    public abstract class PdfTreeNodeBase
+    public abstract partial class PdfTreeNodeBase
     {
         #region Fields
 

@@ -2,7 +2,7 @@ using System;
 
 using Vintasoft.Imaging.Pdf.Content.TextExtraction;
 using Vintasoft.Imaging.Pdf.Tree;
-using Vintasoft.Imaging.Pdf.UI.Services;
+using Vintasoft.Imaging.Text;
 
 namespace Vintasoft.Imaging.Pdf.UI
 {

@@ -6,6 +6,7 @@ using ICSharpCode.SharpZipLib.Zip.Compression;
 
 using ColorConversion;
 using Vintasoft.Imaging.Codecs.Encoders;
+using Vintasoft.Imaging.ImageProcessing;
 using Vintasoft.Imaging.Utils;
 
 namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
@@ -42,6 +43,11 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
         /// The encoded blocks, for data that is not in a file yet.
         /// </summary>
         byte[][] _blockData;
+
+        /// <summary>
+        /// The settings of JPEG compression, for data that is encoded as JPEG.
+        /// </summary>
+        JpegEncoderSettings _jpegSettings;
 
         bool _isChanged;
 
@@ -129,11 +135,26 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
             if (_compression == TiffCompression.Unknown)
                 _compression = TiffCompression.Zip;
             if (_compression != TiffCompression.None && _compression != TiffCompression.Packbits &&
-                _compression != TiffCompression.Lzw && _compression != TiffCompression.Zip)
+                _compression != TiffCompression.Lzw && _compression != TiffCompression.Zip && _compression != TiffCompression.Jpeg)
                 throw new TiffEncoderException(string.Format("{0}", _compression));
             TiffRational.ConvertResolutionToTiffRationals(image.Resolution, out _xResolution, out _yResolution);
 
             PixelFormat pixelFormat = image.PixelFormat;
+            VintasoftImage converted = null;
+            if (_compression == TiffCompression.Jpeg)
+            {
+                // JPEG blocks hold 8-bit gray or colour samples (TIFF Technical Note 2): the image
+                // is converted as the JPEG encoder would convert it.
+                _jpegSettings = settings.JpegEncoderSettings;
+                bool gray = pixelFormat == PixelFormat.BlackWhite || pixelFormat == PixelFormat.Indexed1 ||
+                    pixelFormat == PixelFormat.Gray8 || pixelFormat == PixelFormat.Gray16;
+                if (pixelFormat != (gray ? PixelFormat.Gray8 : PixelFormat.Bgr24))
+                {
+                    converted = new ChangePixelFormatCommand(gray ? PixelFormat.Gray8 : PixelFormat.Bgr24).Execute(image);
+                    image = converted;
+                    pixelFormat = image.PixelFormat;
+                }
+            }
             int bitsPerSample;
             switch (pixelFormat)
             {
@@ -179,6 +200,10 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
             _bitsPerSample = new ushort[_samplesPerPixel];
             for (int i = 0; i < _bitsPerSample.Length; i++)
                 _bitsPerSample[i] = (ushort)bitsPerSample;
+            // The JPEG encoder writes colour as YCbCr with the chrominance halved both ways: the
+            // default YCbCrSubsampling (2, 2) of photometric YCbCr.
+            if (_compression == TiffCompression.Jpeg && _photometric == 2)
+                _photometric = 6;
             if (_photometric == 3)
             {
                 int[] colors = image.Palette.GetAsArray();
@@ -193,6 +218,8 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
             }
 
             byte[] pixels = ReadImageRows(image);
+            if (converted != null)
+                converted.Dispose();
             int rowLength = GetRowLength(_width);
             List<byte[]> blocks = new List<byte[]>();
             if (settings.UseTiles)
@@ -218,6 +245,9 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
             else
             {
                 _rowsPerStrip = settings.RowsPerStrip > 0 ? settings.RowsPerStrip : Math.Max(1, 8192 / Math.Max(1, rowLength));
+                // JPEG strips hold whole rows of 16 x 16 blocks, except the last one.
+                if (_compression == TiffCompression.Jpeg)
+                    _rowsPerStrip = (_rowsPerStrip + 15) / 16 * 16;
                 _rowsPerStrip = Math.Min(_rowsPerStrip, Math.Max(1, _height));
                 for (int y = 0; y < _height; y += _rowsPerStrip)
                 {
@@ -513,6 +543,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                     }
                     break;
                 case 2:
+                case 6:
                     if (bits == 8 && _samplesPerPixel == 3)
                         return PixelFormat.Bgr24;
                     if (bits == 8 && _samplesPerPixel == 4)
@@ -728,6 +759,9 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                         throw new TiffFileException(ex.Message, ex);
                     }
                     break;
+                case TiffCompression.Jpeg:
+                    result = DecodeJpeg(data, rowLength, rows);
+                    break;
                 default:
                     throw new TiffFileException(string.Format("{0}", _compression));
             }
@@ -758,9 +792,66 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                         stream.Write(buffer, 0, count);
                     }
                     return stream.ToArray();
+                case TiffCompression.Jpeg:
+                    return EncodeJpeg(data, rowLength, rows);
                 default:
                     return data;
             }
+        }
+
+        /// <summary>
+        /// Encodes a block of gray or BGR rows as one JPEG stream with its own tables.
+        /// </summary>
+        byte[] EncodeJpeg(byte[] data, int rowLength, int rows)
+        {
+            int width = rowLength * 8 / GetBitsPerPixel();
+            using (VintasoftImage block = new VintasoftImage(width, rows, _samplesPerPixel == 1 ? PixelFormat.Gray8 : PixelFormat.Bgr24))
+            {
+                PixelManipulator pm = block.GetPixelManipulator();
+                pm.LockPixels(new System.Drawing.Rectangle(0, 0, width, rows), BitmapLockMode.Write);
+                try
+                {
+                    for (int y = 0; y < rows; y++)
+                        pm.WriteRowData(y, data, y * rowLength, rowLength);
+                }
+                finally
+                {
+                    pm.UnlockPixels();
+                    block.ClosePixelManipulator(true);
+                }
+                MemoryStream stream = new MemoryStream();
+                using (JpegEncoder encoder = new JpegEncoder(_jpegSettings))
+                    block.Save(stream, encoder);
+                return stream.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// Decodes a block that is one JPEG stream into gray or BGR rows.
+        /// </summary>
+        static byte[] DecodeJpeg(byte[] data, int rowLength, int rows)
+        {
+            byte[] result = new byte[rowLength * rows];
+            using (VintasoftImage block = new VintasoftImage(new MemoryStream(data), true))
+            {
+                PixelManipulator pm = block.GetPixelManipulator();
+                pm.LockPixels(new System.Drawing.Rectangle(0, 0, block.Width, block.Height), BitmapLockMode.Read);
+                try
+                {
+                    byte[] row = new byte[pm.RowWidthInBytes];
+                    for (int y = 0; y < rows && y < block.Height; y++)
+                    {
+                        pm.ReadRowData(y, row);
+                        Array.Copy(row, 0, result, y * rowLength, Math.Min(rowLength, row.Length));
+                    }
+                }
+                finally
+                {
+                    pm.UnlockPixels();
+                    block.ClosePixelManipulator(false);
+                }
+            }
+            return result;
         }
 
         /// <summary>

@@ -55,6 +55,26 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 
 
 
+        #region Methods
+
+        /// <summary>
+        /// Returns the annotation of a name (the NM entry), or null when no annotation has it.
+        /// </summary>
+        /// <param name="name">The annotation name.</param>
+        public PdfAnnotation FindAnnotationByName(string name)
+        {
+            foreach (PdfAnnotation annotation in this)
+            {
+                if (annotation.iqd() != null && annotation.iqd().GetUnicodeString("NM") == name)
+                    return annotation;
+            }
+            return null;
+        }
+
+        #endregion
+
+
+
         /// <summary>
         /// Creates the annotation of an Annots array entry.
         /// </summary>
@@ -62,7 +82,41 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             internal override PdfTreeNodeBase CreateNode(PdfDocument document, PdfBasicObject basicObject, PdfTreeNodeBase parent)
             {
-                return new PdfAnnotation(document, basicObject);
+                // an annotation made in this session keeps its class
+                PdfTreeNodeBase node;
+                PdfIndirectReference reference = basicObject as PdfIndirectReference;
+                if (reference != null && document.TryGetFromReferenceTable(reference, out node) && node is PdfAnnotation)
+                    return node;
+                PdfDictionary dictionary = PdfBasicObject.Extract(basicObject) as PdfDictionary;
+                switch (dictionary == null ? null : dictionary.GetName("Subtype"))
+                {
+                    case "Link":
+                        return new PdfLinkAnnotation(document, basicObject);
+                    case "Line":
+                        return new PdfLineAnnotation(document, basicObject);
+                    case "Square":
+                        return new PdfRectangleAnnotation(document, basicObject);
+                    case "Circle":
+                        return new PdfCircleAnnotation(document, basicObject);
+                    case "Stamp":
+                        return new PdfRubberStampAnnotation(document, basicObject);
+                    case "Polygon":
+                        return new PdfPolygonAnnotation(document, basicObject);
+                    case "PolyLine":
+                        return new PdfPolylineAnnotation(document, basicObject);
+                    case "Highlight":
+                        return new PdfHighlightAnnotation(document, basicObject);
+                    case "Underline":
+                        return new PdfTextMarkupAnnotation(document, basicObject, PdfAnnotationType.Underline);
+                    case "Squiggly":
+                        return new PdfTextMarkupAnnotation(document, basicObject, PdfAnnotationType.Squiggly);
+                    case "StrikeOut":
+                        return new PdfTextMarkupAnnotation(document, basicObject, PdfAnnotationType.StrikeOut);
+                    case "Widget":
+                        return new PdfWidgetAnnotation(document, basicObject);
+                    default:
+                        return new PdfAnnotation(document, basicObject);
+                }
             }
         }
     }

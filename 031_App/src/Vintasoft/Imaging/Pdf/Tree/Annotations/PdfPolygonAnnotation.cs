@@ -2,7 +2,7 @@ using System.ComponentModel;
 
 using Vintasoft.Imaging.Pdf.BasicTypes;
 using App.Text;
-using Vintasoft.Imaging.Pdf.Tree.Interactive;
+// using Vintasoft.Imaging.Pdf.Tree.Interactive; (no type of this build stands in this namespace)
 
 namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 {

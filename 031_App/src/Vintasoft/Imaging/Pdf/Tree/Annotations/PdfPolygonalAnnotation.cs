@@ -2,7 +2,7 @@ using System.Drawing;
 
 using Vintasoft.Imaging.Pdf.BasicTypes;
 using App.Text;
-using Vintasoft.Imaging.Pdf.Tree.Interactive;
+// using Vintasoft.Imaging.Pdf.Tree.Interactive; (no type of this build stands in this namespace)
 
 namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 {
@@ -79,7 +79,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             {
                 // A missing entry gives null, and the appearance generator then skips drawing.
                 if (PdfObject.ContainsKey(PdfNameConstants.CachedPdfString226))
-                    return ((PdfArray)PdfObject[PdfNameConstants.CachedPdfString226]).ToPointFArray();
+                    return ((PdfArray)PdfObject[PdfNameConstants.CachedPdfString226]).kvt();
                 else
                     return null;
             }
@@ -111,6 +111,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 
         #endregion
 
+#if GRAPHICS_FIGURES // the graphics figures come with issue 21
         /// <summary>
         /// Creates the graphics figure that represents this annotation in viewer.
         /// </summary>
@@ -121,6 +122,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             return new Vintasoft.Imaging.Pdf.Drawing.GraphicsFigures.PdfPolygonalAnnotationGraphicsFigure(this);
         }
+#endif
 
     }
 }

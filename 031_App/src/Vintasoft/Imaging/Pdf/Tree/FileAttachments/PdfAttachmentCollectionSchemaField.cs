@@ -23,7 +23,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.FileAttachments
 			: base(document, null, "", new PdfDictionary(document))
 		{
 			// None has no data-type name, so it is rejected before anything is written.
-			if (dataType == AttachmentCollectionSchemaFieldDataType.None)
+			if (dataType == AttachmentCollectionSchemaFieldDataType.Undefined)
 				throw new ArgumentOutOfRangeException();
 
 			// The data type is written before the name, while the dictionary is still new.

@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 using Vintasoft.Imaging.Pdf.BasicTypes;
 
 namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
@@ -8,7 +10,26 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
     public class PdfDocumentInteractiveForm : PdfTreeNodeBase
     {
 
+        #region Fields
+
+        PdfInteractiveFormFieldList _fields;
+
+        PdfInteractiveFormFieldList _calculationOrder;
+
+        #endregion
+
+
+
         #region Constructors
+
+        /// <summary>
+        /// Initializes a new, empty interactive form of a document.
+        /// </summary>
+        public PdfDocumentInteractiveForm(PdfDocument document)
+            : base(document, null, (string)null, new PdfDictionary(document))
+        {
+            iqd()["Fields"] = new PdfArray(document);
+        }
 
         /// <summary>
         /// Initializes a new instance of the <see cref="PdfDocumentInteractiveForm"/> class.
@@ -16,6 +37,60 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         internal PdfDocumentInteractiveForm(PdfDocument document, PdfBasicObject basicObject)
             : base(document, basicObject)
         {
+        }
+
+        #endregion
+
+
+
+        #region Properties
+
+        /// <summary>
+        /// Gets the root fields of the form (Fields).
+        /// </summary>
+        public PdfInteractiveFormFieldList Fields
+        {
+            get
+            {
+                if (_fields == null)
+                {
+                    if (!(iqd().Get("Fields") is PdfArray))
+                        iqd()["Fields"] = new PdfArray(Document);
+                    _fields = new PdfInteractiveFormFieldList(Document, iqd()["Fields"], this);
+                }
+                return _fields;
+            }
+        }
+
+        /// <summary>
+        /// Gets the fields in the order their values are calculated (CO), or null.
+        /// </summary>
+        public PdfInteractiveFormFieldList CalculationOrder
+        {
+            get
+            {
+                if (_calculationOrder == null && iqd().Get("CO") is PdfArray)
+                    _calculationOrder = new PdfInteractiveFormFieldList(Document, iqd()["CO"], this);
+                return _calculationOrder;
+            }
+        }
+
+        /// <summary>
+        /// Gets or sets a value indicating whether viewers must make the appearances of the fields (NeedAppearances).
+        /// </summary>
+        public bool NeedAppearances
+        {
+            get { return iqd().GetBoolean("NeedAppearances"); }
+            set { iqd().SetBoolean("NeedAppearances", value); }
+        }
+
+        /// <summary>
+        /// Gets or sets the signature flags of the document (SigFlags).
+        /// </summary>
+        public PdfDocumentSignatureFlags SignatureFlags
+        {
+            get { return (PdfDocumentSignatureFlags)iqd().GetInteger("SigFlags"); }
+            set { iqd().SetInteger("SigFlags", (int)value); }
         }
 
         #endregion
@@ -38,6 +113,63 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
             if (sourceDictionary == targetDictionary)
                 return;
             sourceDictionary.CopyTo(targetDictionary, true, new string[] { "Parent", "Kids", "P", "Rect" });
+        }
+
+        /// <summary>
+        /// Returns all fields of the form, each parent before its kids.
+        /// </summary>
+        public PdfInteractiveFormField[] GetFields()
+        {
+            List<PdfInteractiveFormField> result = new List<PdfInteractiveFormField>();
+            AddFields(Fields, result, false, new HashSet<PdfInteractiveFormField>());
+            return result.ToArray();
+        }
+
+        /// <summary>
+        /// Returns the terminal fields of the form.
+        /// </summary>
+        public PdfInteractiveFormField[] GetTerminalFields()
+        {
+            List<PdfInteractiveFormField> result = new List<PdfInteractiveFormField>();
+            AddFields(Fields, result, true, new HashSet<PdfInteractiveFormField>());
+            return result.ToArray();
+        }
+
+        /// <summary>
+        /// Returns the signature fields of the form.
+        /// </summary>
+        public PdfInteractiveFormSignatureField[] GetSignatureFields()
+        {
+            List<PdfInteractiveFormSignatureField> result = new List<PdfInteractiveFormSignatureField>();
+            foreach (PdfInteractiveFormField field in GetFields())
+                if (field is PdfInteractiveFormSignatureField)
+                    result.Add((PdfInteractiveFormSignatureField)field);
+            return result.ToArray();
+        }
+
+        /// <summary>
+        /// Returns the field with a fully qualified name, or null.
+        /// </summary>
+        public PdfInteractiveFormField FindField(string fullyQualifiedName)
+        {
+            foreach (PdfInteractiveFormField field in GetFields())
+                if (field.FullyQualifiedName == fullyQualifiedName)
+                    return field;
+            return null;
+        }
+
+        static void AddFields(PdfInteractiveFormFieldList fields, List<PdfInteractiveFormField> result, bool terminalOnly, HashSet<PdfInteractiveFormField> visited)
+        {
+            foreach (PdfInteractiveFormField field in fields)
+            {
+                if (field == null || !visited.Add(field))
+                    continue;
+                PdfInteractiveFormFieldList kids = field.Kids;
+                if (!terminalOnly || kids == null)
+                    result.Add(field);
+                if (kids != null)
+                    AddFields(kids, result, terminalOnly, visited);
+            }
         }
 
         #endregion

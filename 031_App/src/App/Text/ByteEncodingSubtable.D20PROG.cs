@@ -1,0 +1,22 @@
+namespace App.Text
+{
+	/// <summary>
+	/// Format 0 of the 'cmap' table: one glyph index byte for each of the 256 codes
+	/// (OpenType specification, "cmap", format 0).
+	/// </summary>
+	internal partial class ByteEncodingSubtable
+	{
+		internal override void ReadData()
+		{
+			FontStream stream = oyb();
+			SetLength(stream.izr());
+			oyc(stream.izr());
+			for (uint code = 0; code < 256; code++)
+			{
+				byte glyph = stream.izs();
+				if (glyph != 0)
+					oye()[code] = glyph;
+			}
+		}
+	}
+}

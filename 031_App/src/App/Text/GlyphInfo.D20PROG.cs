@@ -1,0 +1,13 @@
+namespace App.Text
+{
+	internal partial class GlyphInfo
+	{
+		/// <summary>
+		/// Passes over the instructions of a composite glyph (glyph programs are not run).
+		/// </summary>
+		internal void pfp(GlyphPathBase shape, FontStream buffer, int count)
+		{
+			buffer.izr(buffer.izq() + (uint)count);
+		}
+	}
+}

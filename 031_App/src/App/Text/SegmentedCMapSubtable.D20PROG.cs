@@ -1,0 +1,59 @@
+using System.Collections.Generic;
+
+namespace App.Text
+{
+	/// <summary>
+	/// Format 12 of the 'cmap' table: segmented coverage, groups of sequential codes mapped to
+	/// sequential glyphs (OpenType specification, "cmap", format 12).
+	/// </summary>
+	internal partial class SegmentedCMapSubtable
+	{
+		internal override void ReadData()
+		{
+			FontStream stream = oyb();
+			stream.izr();
+			SetLength(stream.zix());
+			oyc(stream.zix());
+			uint groupCount = stream.zix();
+			for (uint i = 0; i < groupCount; i++)
+			{
+				uint startCode = stream.zix();
+				uint endCode = stream.zix();
+				uint glyph = stream.zix();
+				for (uint code = startCode; code <= endCode && code >= startCode; code++)
+					oye()[code] = glyph + code - startCode;
+			}
+		}
+
+		/// <summary>Builds the groups of the mapping.</summary>
+		private void oym()
+		{
+			List<uint> codes = new List<uint>(oye().Keys);
+			codes.Sort();
+			List<uint> values = new List<uint>();
+			for (int i = 0; i < codes.Count; i++)
+			{
+				uint glyph = oye()[codes[i]];
+				int last = values.Count - 3;
+				if (last >= 0 && values[last + 1] + 1 == codes[i] && values[last + 2] + (codes[i] - values[last]) == glyph)
+					values[last + 1] = codes[i];
+				else
+					values.AddRange(new uint[] { codes[i], codes[i], glyph });
+			}
+			groups = values.ToArray();
+			subtableLength = (uint)(16 + groups.Length * 4);
+		}
+
+		internal override void Serialize(FontStreamWriter writer)
+		{
+			oym();
+			writer.jai((ushort)12);
+			writer.jai((ushort)0);
+			writer.jai(subtableLength);
+			writer.jai(oyd());
+			writer.jai((uint)(groups.Length / 3));
+			foreach (uint value in groups)
+				writer.jai(value);
+		}
+	}
+}

@@ -1,0 +1,53 @@
+using System.Collections.Generic;
+
+namespace App.Text
+{
+	/// <summary>
+	/// Format 6 of the 'cmap' table: a trimmed table, one glyph for each code of a dense range
+	/// (OpenType specification, "cmap", format 6).
+	/// </summary>
+	internal partial class TrimmedCMapSubtable
+	{
+		private ushort firstCode;
+
+		internal override void ReadData()
+		{
+			FontStream stream = oyb();
+			SetLength(stream.izr());
+			oyc(stream.izr());
+			uint first = stream.izr();
+			int count = stream.izr();
+			for (uint i = 0; i < count; i++)
+			{
+				ushort glyph = stream.izr();
+				if (glyph != 0)
+					oye()[first + i] = glyph;
+			}
+		}
+
+		/// <summary>Builds the glyph array of the code range.</summary>
+		private void oyw()
+		{
+			List<uint> codes = new List<uint>(oye().Keys);
+			codes.Sort();
+			firstCode = codes.Count > 0 ? (ushort)codes[0] : (ushort)0;
+			int count = codes.Count > 0 ? (int)(codes[codes.Count - 1] - firstCode + 1) : 0;
+			glyphIds = new ushort[count];
+			foreach (uint code in codes)
+				glyphIds[code - firstCode] = (ushort)oye()[code];
+			subtableLength = (ushort)(10 + count * 2);
+		}
+
+		internal override void Serialize(FontStreamWriter writer)
+		{
+			oyw();
+			writer.jai((ushort)6);
+			writer.jai(subtableLength);
+			writer.jai((ushort)oyd());
+			writer.jai(firstCode);
+			writer.jai((ushort)glyphIds.Length);
+			foreach (ushort glyph in glyphIds)
+				writer.jai(glyph);
+		}
+	}
+}

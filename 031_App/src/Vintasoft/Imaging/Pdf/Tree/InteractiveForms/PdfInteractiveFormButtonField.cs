@@ -1,0 +1,31 @@
+using Vintasoft.Imaging.Pdf.BasicTypes;
+
+namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
+{
+    /// <summary>
+    /// A button field of an interactive form (PDF 32000-1, 12.7.4.2).
+    /// </summary>
+    public class PdfInteractiveFormButtonField : PdfInteractiveFormField
+    {
+        internal PdfInteractiveFormButtonField(PdfDocument document, PdfBasicObject basicObject)
+            : base(document, basicObject)
+        {
+        }
+
+        /// <summary>
+        /// Returns whether the button is a push button (Ff bit 17).
+        /// </summary>
+        internal bool nmi()
+        {
+            return (Flags & (1 << 16)) != 0;
+        }
+
+        /// <summary>
+        /// Returns whether the button is a radio button (Ff bit 16).
+        /// </summary>
+        internal bool nmg()
+        {
+            return (Flags & (1 << 15)) != 0;
+        }
+    }
+}

@@ -1,0 +1,30 @@
+using Vintasoft.Imaging.Pdf.BasicTypes;
+
+namespace Vintasoft.Imaging.Pdf.Tree
+{
+    public partial class PdfDocumentCatalog
+    {
+        PdfFileReferenceSpecificationList _associatedFiles;
+
+        /// <summary>
+        /// Gets or sets the files associated with the document (AF, ISO 32000-2, 14.13), or null.
+        /// </summary>
+        public PdfFileReferenceSpecificationList AssociatedFiles
+        {
+            get
+            {
+                PdfArray array = iqd().Get("AF") as PdfArray;
+                if (array == null)
+                    return null;
+                if (_associatedFiles == null || _associatedFiles.Array != array)
+                    _associatedFiles = new PdfFileReferenceSpecificationList(Document, iqd()["AF"], this);
+                return _associatedFiles;
+            }
+            set
+            {
+                _associatedFiles = value;
+                iqd()["AF"] = value == null ? null : value.Array;
+            }
+        }
+    }
+}
