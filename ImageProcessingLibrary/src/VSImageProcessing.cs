@@ -44,10 +44,7 @@ namespace ImageProcessingLibrary
 
             _steps.Clear();
             foreach (XmlElement step in xml.DocumentElement.SelectNodes("Step"))
-            {
-                GetCommandType(step);
                 _steps.Add(step);
-            }
         }
 
         /// <summary>
@@ -57,7 +54,7 @@ namespace ImageProcessingLibrary
         {
             string name = step.GetAttribute("Name");
             Type type = typeof(DeskewCommand).Assembly.GetType(typeof(DeskewCommand).Namespace + "." + name + "Command");
-            if (type == null || !typeof(ProcessingCommandBase).IsAssignableFrom(type))
+            if (type == null)
                 throw new InvalidDataException("Unknown processing step: " + name);
             return type;
         }

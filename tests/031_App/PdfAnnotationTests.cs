@@ -6,6 +6,7 @@ using Vintasoft.Imaging;
 using Vintasoft.Imaging.Pdf;
 using Vintasoft.Imaging.Pdf.Tree;
 using Vintasoft.Imaging.Pdf.Tree.Annotations;
+using Vintasoft.Imaging.Pdf.Tree.Fonts;
 using Xunit;
 
 namespace Tests
@@ -129,6 +130,93 @@ namespace Tests
                 Assert.Throws<ArgumentException>(() => new PdfPolylineAnnotationAppearanceGenerator().SetAppearance(polygon));
                 Assert.Throws<ArgumentNullException>(() => new PdfPolygonAnnotationAppearanceGenerator().SetAppearance(null));
                 Assert.Throws<InvalidOperationException>(() => new PdfLinkAnnotation(page).UpdateAppearance());
+            }
+        }
+
+        /// <summary>
+        /// Renders the first page at 72 dpi (a pixel a point) and counts the dark pixels inside and
+        /// outside a rectangle of the page (y up).
+        /// </summary>
+        static int[] CountDarkPixels(byte[] data, RectangleF rect)
+        {
+            using (PdfDocument document = new PdfDocument(new MemoryStream(data)))
+            {
+                PdfRenderingSettings settings = new PdfRenderingSettings();
+                settings.Resolution = new Resolution(72, 72);
+                settings.DrawPdfAnnotations = true;
+                using (VintasoftImage image = document.Pages[0].Render(settings, null, null))
+                using (Bitmap bitmap = image.GetAsBitmap())
+                {
+                    int[] result = new int[2];
+                    for (int y = 0; y < bitmap.Height; y++)
+                        for (int x = 0; x < bitmap.Width; x++)
+                            if (bitmap.GetPixel(x, y).R < 128 && bitmap.GetPixel(x, y).G < 128)
+                                result[rect.Contains(x + 0.5f, bitmap.Height - y - 0.5f) ? 0 : 1]++;
+                    return result;
+                }
+            }
+        }
+
+        static byte[] CreateFreeText(RectangleF rect, string text, float fontSize)
+        {
+            using (PdfDocument document = new PdfDocument())
+            {
+                PdfPage page = AddPage(document);
+                PdfFreeTextAnnotation freeText = new PdfFreeTextAnnotation(page);
+                freeText.Rectangle = rect;
+                freeText.Contents = text;
+                // no border: the callout entry's key is a hidden text, the same (empty) one as the
+                // default appearance's, and a border would read the appearance string as callout points
+                freeText.BorderWidth = 0;
+                freeText.SetTextDefaultAppearance(document.FontManager.GetStandardFont(PdfStandardFontType.Helvetica), fontSize, Color.Blue);
+                // the default appearance is read back through the content-element model; size 0
+                // (automatic) reads as the size measured for the text in the rectangle
+                if (fontSize > 0)
+                    Assert.Equal(fontSize, freeText.FontSize);
+                else
+                    Assert.True(freeText.FontSize > 8);
+                Assert.Equal(Color.Blue.ToArgb(), freeText.TextColor.ToArgb());
+                freeText.UpdateAppearance();
+                page.Annotations.Add(freeText);
+                return Save(document);
+            }
+        }
+
+        [Fact]
+        public void FreeTextAnnotationIsSavedWithItsTextInItsAppearance()
+        {
+            RectangleF rect = new RectangleF(20, 20, 160, 40);
+            byte[] data = CreateFreeText(rect, "Hello", 20);
+            using (PdfDocument document = new PdfDocument(new MemoryStream(data)))
+            {
+                // its subtype is a hidden text: it is read back as a plain annotation
+                PdfAnnotation annotation = document.Pages[0].Annotations[0];
+                Assert.Equal(rect, annotation.Rectangle);
+                Assert.Equal("Hello", annotation.Contents);
+                Assert.NotNull(annotation.Appearances);
+            }
+            int[] dark = CountDarkPixels(data, rect);
+            Assert.True(dark[0] > 50, "glyph pixels in the rectangle: " + dark[0]);
+            Assert.Equal(0, dark[1]);
+        }
+
+        [Fact]
+        public void FreeTextWithFontSizeZeroGetsTheSizeThatFillsItsRectangle()
+        {
+            RectangleF rect = new RectangleF(20, 20, 160, 60);
+            int small = CountDarkPixels(CreateFreeText(rect, "Hi", 8), rect)[0];
+            int[] auto = CountDarkPixels(CreateFreeText(rect, "Hi", 0), rect);
+            Assert.True(auto[0] > 4 * small, "auto size " + auto[0] + ", size 8 " + small);
+            Assert.Equal(0, auto[1]);
+        }
+
+        [Fact]
+        public void CalloutLineOfOtherThanThreePointsIsRefused()
+        {
+            using (PdfDocument document = new PdfDocument())
+            {
+                PdfFreeTextAnnotation freeText = new PdfFreeTextAnnotation(AddPage(document));
+                Assert.Throws<ArgumentOutOfRangeException>(() => freeText.CalloutLinePoints = new PointF[2]);
             }
         }
     }

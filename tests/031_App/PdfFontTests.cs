@@ -3,6 +3,8 @@ using System.IO;
 using System.Text;
 
 using Vintasoft.Imaging.Pdf;
+using Vintasoft.Imaging.Pdf.Drawing;
+using Vintasoft.Imaging.Pdf.Tree;
 using Vintasoft.Imaging.Pdf.Tree.Fonts;
 using Xunit;
 
@@ -203,6 +205,127 @@ namespace Tests
                             dark++;
                 Assert.True(dark > 100);
             }
+        }
+        /// <summary>
+        /// Draws the text on a new page (300 x 100 points) in a font of the document's font manager,
+        /// with the font manager's work done before saving, and returns the saved document.
+        /// </summary>
+        static byte[] DrawAndSave(string text, System.Func<PdfDocument, PdfFont> getFont, System.Action<PdfDocument, PdfFont> beforeSaving)
+        {
+            using (PdfDocument document = new PdfDocument())
+            {
+                PdfPage page = new PdfPage(document, new RectangleF(0, 0, 300, 100));
+                document.Pages.Add(page);
+                PdfFont font = getFont(document);
+                using (PdfGraphics graphics = page.GetGraphics())
+                    graphics.DrawString(text, font, 40, new PdfBrush(Color.Black), new RectangleF(10, 10, 280, 80), PdfContentAlignment.Left | PdfContentAlignment.Top, false);
+                beforeSaving(document, font);
+                MemoryStream saved = new MemoryStream();
+                document.Save(saved);
+                return saved.ToArray();
+            }
+        }
+
+        static int CountDarkPixels(byte[] data)
+        {
+            int dark = 0;
+            using (Bitmap bitmap = PdfRenderTests.RenderFirstPage(data, 72))
+                for (int y = 0; y < bitmap.Height; y++)
+                    for (int x = 0; x < bitmap.Width; x++)
+                        if (bitmap.GetPixel(x, y).GetBrightness() < 0.5f)
+                            dark++;
+            return dark;
+        }
+
+        [Fact]
+        public void StandardFontOfTheFontManagerIsEmbeddedAndItsTextExtracted()
+        {
+            bool embedded = false;
+            byte[] data = DrawAndSave("Hello", document => document.FontManager.GetStandardFont(PdfStandardFontType.Helvetica),
+                (document, font) =>
+                {
+                    Assert.Same(font, document.FontManager.GetStandardFont(PdfStandardFontType.Helvetica));
+                    document.FontManager.EmbedFont(font);
+                    embedded = font.IsFullyDefined;
+                });
+
+            Assert.True(embedded);
+            Assert.Equal("Hello", GetText(data));
+            Assert.True(CountDarkPixels(data) > 200);
+        }
+
+        [Fact]
+        public void TrueTypeFontIsPackedToTheGlyphsOfItsText()
+        {
+            int fullSize = 0, packedSize = 0;
+            bool packed = false;
+            byte[] data = DrawAndSave("Packed", document => document.FontManager.CreateSimpleFontFromTrueTypeFont(TrueTypeFontFile),
+                (document, font) =>
+                {
+                    fullSize = GetFontProgramLength(font);
+                    packed = document.FontManager.PackAllFonts();
+                    packedSize = GetFontProgramLength(font);
+                });
+
+            Assert.True(packed);
+            Assert.True(packedSize < fullSize / 4);
+            Assert.Equal("Packed", GetText(data));
+            using (PdfDocument document = new PdfDocument(new MemoryStream(data)))
+            {
+                PdfFont font = First(document.Pages[0].Resources.Fonts.Values);
+                Assert.Equal(PdfFontType.TrueType, font.FontType);
+                Assert.True(font.IsFullyDefined);
+            }
+            Assert.True(CountDarkPixels(data) > 200);
+        }
+
+        [Fact]
+        public void TrueTypeProgramConvertedToCffStillDrawsTheText()
+        {
+            bool converted = false;
+            byte[] data = DrawAndSave("CFF", document => document.FontManager.CreateSimpleFontFromTrueTypeFont(TrueTypeFontFile),
+                (document, font) => converted = document.FontManager.ConvertTrueTypeFontProgramToCffFontProgram(font, true));
+
+            Assert.True(converted);
+            using (PdfDocument document = new PdfDocument(new MemoryStream(data)))
+            {
+                PdfFont font = First(document.Pages[0].Resources.Fonts.Values);
+                Assert.True(font.GetDictionary().GetDictionary("FontDescriptor").Get("FontFile3") is Vintasoft.Imaging.Pdf.BasicTypes.PdfStream);
+            }
+            Assert.Equal("CFF", GetText(data));
+            Assert.True(CountDarkPixels(data) > 200);
+        }
+
+        [Fact]
+        public void FontOfAnotherDocumentIsRefusedByTheFontManager()
+        {
+            using (PdfDocument first = new PdfDocument())
+            using (PdfDocument second = new PdfDocument())
+            {
+                PdfFont font = first.FontManager.GetStandardFont(PdfStandardFontType.Courier);
+                Assert.Throws<System.InvalidOperationException>(() => second.FontManager.EmbedFont(font));
+                Assert.Throws<System.InvalidOperationException>(() => second.FontManager.PackFont(font));
+                Assert.False(font.IsFullyDefined);
+            }
+        }
+
+        static PdfFont First(System.Collections.Generic.ICollection<PdfFont> fonts)
+        {
+            foreach (PdfFont font in fonts)
+                return font;
+            return null;
+        }
+
+        /// <summary>
+        /// Returns the length of the (decoded) font program of a font, read from its descriptor.
+        /// </summary>
+        static int GetFontProgramLength(PdfFont font)
+        {
+            Vintasoft.Imaging.Pdf.BasicTypes.PdfDictionary descriptor = font.GetDictionary().GetDictionary("FontDescriptor");
+            foreach (string key in new string[] { "FontFile", "FontFile2", "FontFile3" })
+                if (descriptor.Get(key) is Vintasoft.Imaging.Pdf.BasicTypes.PdfStream)
+                    return ((Vintasoft.Imaging.Pdf.BasicTypes.PdfStream)descriptor.Get(key)).GetDecodedData().Length;
+            return 0;
         }
     }
 }

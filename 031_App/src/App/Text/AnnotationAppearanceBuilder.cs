@@ -53,8 +53,8 @@ namespace App.Text
             ContentStreamWriter writer = graphics.jnj();
             // The default appearance is parsed against the graphics' own resources, so fonts must
             // be registered there before the operators are replayed.
-            ContentStreamBuffer content = ContentStreamParser.muv(defaultAppearance, graphics.jnj());
-            AddMissingFonts(graphics.jnj(), content, defaultFontName);
+            ContentStreamBuffer content = ContentStreamParser.muv(defaultAppearance, graphics.Resources);
+            AddMissingFonts(graphics.Resources, content, defaultFontName);
             // Replaying the parsed operators sets the current font in the graphics state; without
             // a font nothing is measured.
             writer.mqt((IEnumerable<ContentElement>)content.jxm());

@@ -11,7 +11,7 @@ namespace App.Text
 	/// A Compact Font Format font program (Adobe Technical Note #5176, "The Compact Font Format
 	/// Specification"; charstrings: Technical Note #5177, "The Type 2 Charstring Format").
 	/// </summary>
-	internal class CffCidFontProgram : FontProgram
+	internal partial class CffCidFontProgram : FontProgram
 	{
 		private string fontName;
 

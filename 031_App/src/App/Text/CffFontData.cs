@@ -11,7 +11,7 @@ namespace App.Text
 	/// A Type 1 font program (Adobe Type 1 Font Format): the clear-text part, the eexec-encrypted
 	/// private part with its subroutines and charstrings, and the glyph outlines of the charstrings.
 	/// </summary>
-	internal class CffFontData : FontProgram
+	internal partial class CffFontData : FontProgram
 	{
 		private Dictionary<string, byte[]> charStrings = new Dictionary<string, byte[]>();
 
@@ -30,7 +30,11 @@ namespace App.Text
 			int length = length2 > 0 && length1 + length2 <= data.Length ? length2 : data.Length - length1;
 			byte[] encrypted = new byte[length];
 			Array.Copy(data, length1, encrypted, 0, length);
-			ReadPrivate(Decrypt(ToBinary(encrypted), 55665, 4));
+			privateData = Decrypt(ToBinary(encrypted), 55665, 4);
+			programData = data;
+			clearTextLength = length1;
+			encryptedLength = length;
+			ReadPrivate(privateData);
 		}
 
 		/// <summary>eexec data may be written in hexadecimal.</summary>

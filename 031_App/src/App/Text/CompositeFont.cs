@@ -1,8 +1,9 @@
 using System;
+using Vintasoft.Imaging.Pdf.Tree.Fonts;
 
 namespace App.Text
 {
-    internal class CompositeFont : Vintasoft.Imaging.Pdf.Tree.Fonts.PdfFont
+    internal partial class CompositeFont : Vintasoft.Imaging.Pdf.Tree.Fonts.PdfFont
     {
 
 		#region Fields

@@ -159,7 +159,7 @@ namespace App.Text
 
         /// <summary>
         /// Draws the glyph of a code at the origin of the text matrix: its outline in an embedded TrueType
-        /// font program, else its text in a System.Drawing font.
+        /// or CFF font program, else its text in a System.Drawing font.
         /// </summary>
         void DrawGlyph(PdfFont font, uint code)
         {
@@ -171,6 +171,19 @@ namespace App.Text
                 if (outline == null || outline.PointCount == 0)
                     return;
                 float unit = _state.FontSize / program.GetUnitsPerEm();
+                using (GraphicsPath glyph = (GraphicsPath)outline.Clone())
+                using (Matrix m = new Matrix(unit * _state.HorizontalScaling / 100f, 0, 0, unit, 0, _state.Rise))
+                    PaintGlyph(glyph, m);
+                return;
+            }
+            CffCidFontProgram cff = font.GetCffProgram();
+            int cffGlyphIndex = cff == null ? 0 : font.GetCffGlyphIndex(code);
+            if (cffGlyphIndex > 0 && cffGlyphIndex < cff.GetGlyphCount())
+            {
+                GraphicsPath outline = cff.GetGlyphPath(cffGlyphIndex);
+                if (outline == null || outline.PointCount == 0)
+                    return;
+                float unit = _state.FontSize * cff.GetFontMatrixScale();
                 using (GraphicsPath glyph = (GraphicsPath)outline.Clone())
                 using (Matrix m = new Matrix(unit * _state.HorizontalScaling / 100f, 0, 0, unit, 0, _state.Rise))
                     PaintGlyph(glyph, m);

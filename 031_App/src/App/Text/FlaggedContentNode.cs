@@ -1,5 +1,4 @@
 using Vintasoft.Imaging.Pdf;
-using Vintasoft.Imaging.Pdf.Tree.Objects;
 
 namespace App.Text
 {

@@ -6,7 +6,7 @@ namespace App.Text
 	/// <summary>
 	/// A TrueType font program: its glyphs and metrics.
 	/// </summary>
-	internal class FontProgramData : FontProgram
+	internal partial class FontProgramData : FontProgram
 	{
 		private GlyphSource source;
 

@@ -8,7 +8,7 @@ namespace App.Text
     /// Owns Path. Dispose releases it, so whoever creates or assigns Path must not dispose it
     /// separately.
     /// </summary>
-    internal class PathItem : IDisposable
+    internal partial class PathItem : IDisposable
     {
         uint id;
         string name;

@@ -66,14 +66,6 @@ namespace Vintasoft.Imaging.Pdf
         }
 
         /// <summary>
-        /// Returns the object that guards the tree node table (same as <see cref="ces()"/>).
-        /// </summary>
-        internal object cfy()
-        {
-            return ces();
-        }
-
-        /// <summary>
         /// Returns the tree node made for the object a reference names (same as <see cref="ces(PdfIndirectReference, out PdfTreeNodeBase)"/>).
         /// </summary>
         internal bool cfy(PdfIndirectReference reference, out PdfTreeNodeBase treeNode)

@@ -28,23 +28,19 @@ namespace Vintasoft.Imaging.Pdf
                 if (Catalog.Names == null || Catalog.Names.JavaScript == null)
                     return null;
                 Dictionary<string, PdfJavaScriptAction> result = new Dictionary<string, PdfJavaScriptAction>();
-                AddJavaScripts(Catalog.Names.JavaScript, result, 0);
+                AddJavaScripts(Catalog.Names.JavaScript, result);
                 return result;
             }
         }
 
-        void AddJavaScripts(NameTreeNode node, Dictionary<string, PdfJavaScriptAction> result, int depth)
+        void AddJavaScripts(NameTreeNode node, Dictionary<string, PdfJavaScriptAction> result)
         {
-            if (depth > 32)
-                return;
             if (node.Names != null)
             {
                 foreach (KeyValuePair<string, PdfBasicObject> entry in node.Names)
                 {
                     // The values of this name tree are JavaScript actions (ISO 32000-1, 7.7.4).
                     PdfJavaScriptAction action = ActionFactory.CreateAction(this, entry.Value, node) as PdfJavaScriptAction;
-                    if (action == null && PdfBasicObject.Extract(entry.Value) is PdfDictionary)
-                        action = new PdfJavaScriptAction(this, entry.Value);
                     if (action != null)
                         result[entry.Key] = action;
                 }
@@ -52,7 +48,7 @@ namespace Vintasoft.Imaging.Pdf
             else if (node.Kids != null)
             {
                 foreach (NameTreeNode kid in node.Kids)
-                    AddJavaScripts(kid, result, depth + 1);
+                    AddJavaScripts(kid, result);
             }
         }
     }

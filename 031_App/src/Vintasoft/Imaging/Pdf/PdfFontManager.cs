@@ -1091,7 +1091,7 @@ namespace Vintasoft.Imaging.Pdf
                 additionalFlag, firstAdditionalValue, secondAdditionalValue);
         }
 
-        internal PdfFont ResolveFontByName(string fontName)
+        internal PdfFont iqs(string fontName)
         {
             PdfStandardFontType standardFontType = GetStandardFontType(fontName);
             if (standardFontType != PdfStandardFontType.NotStandard)
@@ -1859,7 +1859,7 @@ namespace Vintasoft.Imaging.Pdf
                 font.FontObject = font.FontObject.Clone();
             font.FontObject.SetFontProgram(fontProgramBytes, PdfCompression.Zip);
             font.SetFontProgramSubtype(StringTable.ReadSegment_3710_10());
-            font.SetFontProgramKind(FontFlagKind.Cff);
+            font.SetFontProgramKind(FontFlagKind.CFF);
 
             CompositeFont compositeFont = font as CompositeFont;
             if (compositeFont != null && compositeFont.Encoding != null &&

@@ -180,6 +180,14 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
         }
 
         /// <summary>
+        /// Creates an array of numbers from points (same as <see cref="Create(PointF[])"/>).
+        /// </summary>
+        internal static PdfArray kvo(PointF[] points)
+        {
+            return Create(points);
+        }
+
+        /// <summary>
         /// Creates an array of numbers from points (x y pairs).
         /// </summary>
         public static PdfArray Create(PointF[] points)

@@ -137,9 +137,14 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         /// </summary>
         public void Dispose()
         {
+            if (_page == null && _form == null && _writer != null)
+            {
+                GetContentData();
+                return;
+            }
             if (_form != null)
             {
-                byte[] data = Encoding.ASCII.GetBytes(_content.ToString());
+                byte[] data = GetContentData();
                 if (_appendToForm)
                 {
                     byte[] existing = _form.GetBytes();
@@ -154,8 +159,8 @@ namespace Vintasoft.Imaging.Pdf.Drawing
             }
             if (_page == null)
                 return;
-            if (_content.Length > 0)
-                _page.AddContentData(Encoding.ASCII.GetBytes(_content.ToString()));
+            if (_content.Length > 0 || _writer != null)
+                _page.AddContentData(GetContentData());
             _content.Length = 0;
             _page = null;
         }

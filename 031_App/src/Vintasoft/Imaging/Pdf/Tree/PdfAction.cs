@@ -35,14 +35,6 @@ namespace Vintasoft.Imaging.Pdf.Tree
         #region Properties
 
         /// <summary>
-        /// Gets the type of the action (S).
-        /// </summary>
-        public PdfActionType ActionType
-        {
-            get { return PdfActionTypeParser.yuw(iqd().GetName("S")); }
-        }
-
-        /// <summary>
         /// Gets the actions that follow this action (Next: one action or an array of them), or null.
         /// </summary>
         public IList<PdfAction> NextActions

@@ -81,12 +81,8 @@ namespace Vintasoft.Imaging.Pdf.Tree
             }
             _parent["Last"] = reference;
             _items.Add(bookmark);
-            PdfDictionary ancestor = _parent;
-            for (int depth = 0; ancestor != null && depth < 100; depth++)
-            {
+            for (PdfDictionary ancestor = _parent; ancestor != null; ancestor = ancestor.Get("Parent") as PdfDictionary)
                 ancestor.SetInteger("Count", ancestor.GetInteger("Count") + 1);
-                ancestor = ancestor.Get("Parent") as PdfDictionary;
-            }
         }
 
         /// <summary>

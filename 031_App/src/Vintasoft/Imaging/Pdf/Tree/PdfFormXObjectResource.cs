@@ -7,7 +7,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
     /// <summary>
     /// A form XObject (ISO 32000-1, 8.10): a content stream with its own resources, drawn by "Do".
     /// </summary>
-    public class PdfFormXObjectResource : PdfResource
+    public partial class PdfFormXObjectResource : PdfResource
     {
         /// <summary>
         /// Initializes a form XObject of a stream object.

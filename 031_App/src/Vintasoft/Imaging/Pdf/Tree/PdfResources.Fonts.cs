@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 using Vintasoft.Imaging.Pdf.Tree.Fonts;
 
 namespace Vintasoft.Imaging.Pdf.Tree
@@ -10,6 +12,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         public PdfFontDictionary Fonts
         {
             get { return new PdfFontDictionary(this); }
+            set { iqd()["Font"] = value == null ? null : value.GetFontCategory(); }
         }
 
         /// <summary>
@@ -18,6 +21,20 @@ namespace Vintasoft.Imaging.Pdf.Tree
         internal void jus(string name, PdfFont font)
         {
             Fonts[name] = font;
+        }
+
+        /// <summary>
+        /// Sets the font resources that name the listed fonts to their current objects.
+        /// </summary>
+        internal void UpdateFonts(List<PdfFont> fonts)
+        {
+            PdfFontDictionary fontResources = Fonts;
+            foreach (string name in new List<string>(fontResources.Keys))
+            {
+                PdfFont font = fontResources[name];
+                if (font != null && fonts.Contains(font))
+                    fontResources[name] = font;
+            }
         }
     }
 }

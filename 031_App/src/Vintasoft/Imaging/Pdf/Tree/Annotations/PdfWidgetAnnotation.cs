@@ -6,7 +6,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
     /// <summary>
     /// A widget annotation (PDF 32000-1, 12.5.6.19): the view of an interactive form field.
     /// </summary>
-    public class PdfWidgetAnnotation : PdfAnnotation
+    public partial class PdfWidgetAnnotation : PdfAnnotation
     {
 
         #region Constructors

@@ -8,7 +8,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
     /// A CIDFont (CIDFontType0 or CIDFontType2; ISO 32000-1, 9.7.4), the descendant of a Type0 font:
     /// glyphs selected by CID, widths in the W array with the default width DW.
     /// </summary>
-    public class CidFont : PdfFont
+    public partial class CidFont : PdfFont
     {
         Dictionary<int, float> _widths;
 

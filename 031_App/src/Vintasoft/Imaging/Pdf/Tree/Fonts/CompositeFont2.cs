@@ -6,7 +6,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
     /// A Type0 (composite) font (ISO 32000-1, 9.7): multi-byte codes mapped to CIDs by a CMap
     /// (Identity-H/V: the two-byte code is the CID), glyphs and widths in its descendant CIDFont.
     /// </summary>
-    public class CompositeFont2 : PdfFont
+    public partial class CompositeFont2 : PdfFont
     {
         #region Fields
 
@@ -56,9 +56,10 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         /// <summary>
         /// Gets the font descriptor of the descendant font.
         /// </summary>
-        internal override PdfDictionary FontDescriptor
+        internal override App.Text.FontObject FontObject
         {
-            get { return GetDescendantFont() == null ? null : GetDescendantFont().FontDescriptor; }
+            get { return GetDescendantFont() == null ? null : GetDescendantFont().FontObject; }
+            set { GetDescendantFont().FontObject = value; }
         }
 
         /// <summary>

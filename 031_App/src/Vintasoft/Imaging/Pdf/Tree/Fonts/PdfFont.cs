@@ -9,7 +9,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
     /// A font resource of a PDF document (ISO 32000-1, 9.5): the font dictionary, its character codes,
     /// widths (in glyph space, 1/1000 of the font size) and the Unicode text of its codes.
     /// </summary>
-    public class PdfFont : PdfTreeNodeBase
+    public partial class PdfFont : PdfTreeNodeBase
     {
         #region Fields
 
@@ -70,11 +70,11 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         }
 
         /// <summary>
-        /// Gets the font descriptor dictionary (null when the font has none).
+        /// Gets the font descriptor (null when the font has none).
         /// </summary>
-        internal virtual PdfDictionary FontDescriptor
+        internal App.Text.FontObject FontDescriptor
         {
-            get { return iqd().GetDictionary("FontDescriptor"); }
+            get { return FontObject; }
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         {
             get
             {
-                PdfDictionary descriptor = FontDescriptor;
+                PdfDictionary descriptor = FontDescriptor == null ? null : FontDescriptor.iqd();
                 if (descriptor == null)
                     return null;
                 foreach (string key in new string[] { "FontFile", "FontFile2", "FontFile3" })
@@ -110,6 +110,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
                         try
                         {
                             _toUnicode = ToUnicodeCMap.Parse(stream.GetDecodedData());
+                            _toUnicode.SetSource(stream, iqd()["ToUnicode"] as PdfIndirectReference);
                         }
                         catch (Exception exception)
                         {
@@ -129,9 +130,12 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
                 }
                 else
                 {
+                    if (value.CodeSpaceLength == 0)
+                        value.AddCodeSpace(0, GetCodeLength(0) == 2 ? 0xFFFFu : 0xFFu, GetCodeLength(0));
                     PdfStream stream = new PdfStream(Document);
                     stream.SetData(value.ToBytes(), true);
                     iqd()["ToUnicode"] = Document.CreateIndirectObject(stream).Reference;
+                    value.SetSource(stream, iqd()["ToUnicode"] as PdfIndirectReference);
                 }
             }
         }
@@ -197,7 +201,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
                     case PdfFontType.TrueType:
                         return new App.Text.TrueTypeFont(document, basicObject);
                     case PdfFontType.Type3:
-                        return new SimpleFont(document, basicObject);
+                        return new App.Text.Type3Font(document, basicObject);
                     case PdfFontType.Type0:
                         return new CompositeFont2(document, basicObject);
                     case PdfFontType.CIDFontType0:
@@ -247,7 +251,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
             if (!_trueTypeProgramRead)
             {
                 _trueTypeProgramRead = true;
-                PdfDictionary descriptor = FontDescriptor;
+                PdfDictionary descriptor = FontDescriptor == null ? null : FontDescriptor.iqd();
                 PdfStream fontFile = descriptor == null ? null : descriptor.Get("FontFile2") as PdfStream;
                 if (fontFile != null)
                 {
@@ -329,7 +333,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         /// </summary>
         internal float GetDescriptorValue(string key, float defaultValue)
         {
-            PdfDictionary descriptor = FontDescriptor;
+            PdfDictionary descriptor = FontDescriptor == null ? null : FontDescriptor.iqd();
             return descriptor == null ? defaultValue : descriptor.GetFloat(key, defaultValue);
         }
 

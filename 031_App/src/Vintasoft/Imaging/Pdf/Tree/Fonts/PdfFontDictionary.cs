@@ -17,6 +17,22 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         }
 
         /// <summary>
+        /// Initializes a new, empty font dictionary of a document.
+        /// </summary>
+        internal PdfFontDictionary(PdfDocument document)
+            : this(new PdfResources(document))
+        {
+        }
+
+        /// <summary>
+        /// Returns the font category dictionary (created when missing).
+        /// </summary>
+        internal PdfDictionary GetFontCategory()
+        {
+            return _resources.GetCategory("Font", true);
+        }
+
+        /// <summary>
         /// Gets the number of fonts.
         /// </summary>
         public int Count

@@ -6,7 +6,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
     /// A simple font (Type1, MMType1, TrueType, Type3; ISO 32000-1, 9.6): one-byte codes, an encoding
     /// and a Widths array from FirstChar to LastChar.
     /// </summary>
-    public class SimpleFont : PdfFont
+    public partial class SimpleFont : PdfFont
     {
         #region Fields
 
@@ -49,7 +49,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         /// <summary>
         /// Gets the standard font this font names (NotStandard for any other).
         /// </summary>
-        internal PdfStandardFontType StandardFontType
+        internal override PdfStandardFontType StandardFontType
         {
             get { return StandardFontMetrics.GetFontType(GetBaseFontName()); }
         }

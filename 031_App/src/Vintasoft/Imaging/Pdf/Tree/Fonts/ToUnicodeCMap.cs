@@ -9,7 +9,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
     /// A ToUnicode CMap (ISO 32000-1, 9.10.3): the code space ranges of a font's codes and the Unicode
     /// text of its codes (bfchar and bfrange mappings).
     /// </summary>
-    internal sealed class ToUnicodeCMap
+    internal sealed partial class ToUnicodeCMap
     {
         #region Fields
 

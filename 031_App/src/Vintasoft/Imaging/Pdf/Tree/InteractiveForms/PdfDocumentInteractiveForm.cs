@@ -7,7 +7,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
     /// <summary>
     /// The interactive form of a document (the AcroForm dictionary, PDF 32000-1, 12.7.2).
     /// </summary>
-    public class PdfDocumentInteractiveForm : PdfTreeNodeBase
+    public partial class PdfDocumentInteractiveForm : PdfTreeNodeBase
     {
 
         #region Fields

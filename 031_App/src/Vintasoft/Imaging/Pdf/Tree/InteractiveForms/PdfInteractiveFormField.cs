@@ -9,7 +9,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
     /// <summary>
     /// A field of an interactive form (PDF 32000-1, 12.7.3).
     /// </summary>
-    public class PdfInteractiveFormField : PdfTreeNodeBase
+    public partial class PdfInteractiveFormField : PdfTreeNodeBase
     {
 
         #region Fields

@@ -1,0 +1,230 @@
+using System;
+using System.Collections.Generic;
+using System.Drawing;
+
+using Vintasoft.Imaging.Pdf;
+using Vintasoft.Imaging.Pdf.Tree;
+
+namespace App.Text
+{
+    /// <summary>
+    /// Writes content elements into a <see cref="ContentStreamBuffer"/> and follows the graphics
+    /// state they set (q/Q, Tf, and the nonstroking colour operators g, rg, k).
+    /// </summary>
+    internal sealed class ContentStreamWriter : IDisposable
+    {
+
+        #region Fields
+
+        ContentStreamBuffer _buffer;
+
+        /// <summary>
+        /// The resources the font names of Tf operators are looked up in.
+        /// </summary>
+        PdfResources _resources;
+
+        /// <summary>
+        /// Whether closing the writer closes the graphics states and marked-content sequences it opened.
+        /// </summary>
+        bool _closeOpenBlocks;
+
+        ContentGraphicsState _state = new ContentGraphicsState();
+
+        Stack<ContentGraphicsState> _savedStates = new Stack<ContentGraphicsState>();
+
+        /// <summary>
+        /// The closing operators ("Q", "EMC") of the blocks the writer opened, innermost first.
+        /// </summary>
+        Stack<string> _openBlocks = new Stack<string>();
+
+        #endregion
+
+
+
+        #region Constructors
+
+        ContentStreamWriter(ContentStreamBuffer buffer, PdfResources resources, bool closeOpenBlocks)
+        {
+            _buffer = buffer;
+            _resources = resources;
+            _closeOpenBlocks = closeOpenBlocks;
+        }
+
+        #endregion
+
+
+
+        #region Methods
+
+        /// <summary>
+        /// Returns a writer that adds to the buffer.
+        /// </summary>
+        /// <param name="document">The document the content belongs to.</param>
+        /// <param name="closeOpenBlocks">Whether closing the writer closes the graphics states and
+        /// marked-content sequences it opened.</param>
+        internal static ContentStreamWriter mqt(PdfDocument document, ContentStreamBuffer buffer, PdfResources resources, bool closeOpenBlocks)
+        {
+            return new ContentStreamWriter(buffer, resources, closeOpenBlocks);
+        }
+
+        /// <summary>
+        /// Writes the elements.
+        /// </summary>
+        internal void mqt(IEnumerable<ContentElement> elements)
+        {
+            foreach (ContentElement element in elements)
+                Write(element);
+        }
+
+        /// <summary>
+        /// Returns the current graphics state.
+        /// </summary>
+        internal ContentGraphicsState mqz()
+        {
+            return _state;
+        }
+
+        /// <summary>
+        /// Writes the text font operator.
+        /// </summary>
+        internal void mqz(string fontResourceName, float fontSize)
+        {
+            Write(new TextElement(fontResourceName, fontSize));
+        }
+
+        /// <summary>
+        /// Writes an RGB colour operator ("rg", or "RG" for stroking).
+        /// </summary>
+        internal void mqt(Color color, bool stroking)
+        {
+            Write(new ContentElement(stroking ? "RG" : "rg", new List<object>(new object[] { color.R / 255.0, color.G / 255.0, color.B / 255.0 })));
+        }
+
+        /// <summary>
+        /// Removes the written elements: drawing starts from scratch.
+        /// </summary>
+        internal void mrh()
+        {
+            _buffer.jxm().Clear();
+        }
+
+        /// <summary>
+        /// Begins a marked-content sequence with the tag ("/tag BMC").
+        /// </summary>
+        internal void mrn(string tag)
+        {
+            Write(new ContentElement("BMC", new List<object>(new object[] { new ContentName(tag) })));
+            _openBlocks.Push("EMC");
+        }
+
+        /// <summary>
+        /// Saves the graphics state ("q").
+        /// </summary>
+        internal void mro()
+        {
+            Write(new ContentElement("q"));
+            _openBlocks.Push("Q");
+        }
+
+        /// <summary>
+        /// Resets the followed graphics state to the initial one (nothing saved).
+        /// </summary>
+        internal void mri()
+        {
+            _state = new ContentGraphicsState();
+            _savedStates.Clear();
+        }
+
+        /// <summary>
+        /// Resets the followed graphics state to the initial one (same as <see cref="mri"/>).
+        /// </summary>
+        internal void mrl()
+        {
+            mri();
+        }
+
+        /// <summary>
+        /// Saves the graphics state before new drawing ("q"), restored when the writer is closed.
+        /// </summary>
+        internal void mrk()
+        {
+            mro();
+        }
+
+        /// <summary>
+        /// Adds an element as written, without following it.
+        /// </summary>
+        internal void WriteRaw(ContentElement element)
+        {
+            _buffer.jxm().Add(element);
+        }
+
+        /// <summary>
+        /// Closes the graphics states and marked-content sequences the writer opened (when so created).
+        /// </summary>
+        public void Dispose()
+        {
+            if (_closeOpenBlocks)
+            {
+                while (_openBlocks.Count > 0)
+                    Write(new ContentElement(_openBlocks.Pop()));
+            }
+        }
+
+        /// <summary>
+        /// Adds an element and applies it to the followed graphics state.
+        /// </summary>
+        void Write(ContentElement element)
+        {
+            _buffer.jxm().Add(element);
+            List<object> operands = element.GetOperands();
+            switch (element.GetName())
+            {
+                case "q":
+                    _savedStates.Push(_state.Clone());
+                    break;
+                case "Q":
+                    if (_savedStates.Count > 0)
+                        _state = _savedStates.Pop();
+                    break;
+                case "Tf":
+                    TextElement text = element as TextElement;
+                    if (text != null)
+                    {
+                        _state.TextState.TextFontResourceName = text.jye();
+                        _state.TextState.TextFont = text.jye() == null || _resources == null ? null : _resources.jut(text.jye());
+                        _state.TextFontSize = text.jyc();
+                    }
+                    break;
+                case "g":
+                    if (operands.Count == 1 && operands[0] is double)
+                        _state.NonStrokingRgbColor = ToColor((double)operands[0], (double)operands[0], (double)operands[0]);
+                    break;
+                case "rg":
+                    if (operands.Count == 3 && operands[0] is double && operands[1] is double && operands[2] is double)
+                        _state.NonStrokingRgbColor = ToColor((double)operands[0], (double)operands[1], (double)operands[2]);
+                    break;
+                case "k":
+                    if (operands.Count == 4 && operands[0] is double && operands[1] is double && operands[2] is double && operands[3] is double)
+                    {
+                        double black = (double)operands[3];
+                        _state.NonStrokingRgbColor = ToColor((1 - (double)operands[0]) * (1 - black), (1 - (double)operands[1]) * (1 - black), (1 - (double)operands[2]) * (1 - black));
+                    }
+                    break;
+            }
+        }
+
+        static Color ToColor(double r, double g, double b)
+        {
+            return Color.FromArgb(ToByte(r), ToByte(g), ToByte(b));
+        }
+
+        static int ToByte(double value)
+        {
+            return (int)Math.Round(Math.Max(0, Math.Min(1, value)) * 255);
+        }
+
+        #endregion
+
+    }
+}

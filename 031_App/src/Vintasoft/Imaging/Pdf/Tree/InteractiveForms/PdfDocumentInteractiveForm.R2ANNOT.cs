@@ -1,0 +1,21 @@
+namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
+{
+    public partial class PdfDocumentInteractiveForm
+    {
+        /// <summary>
+        /// Returns the default resources of the form (DR), or null.
+        /// </summary>
+        internal PdfResources jol()
+        {
+            return iqd().ContainsKey("DR") ? new PdfResources(Document, iqd()["DR"]) : null;
+        }
+
+        /// <summary>
+        /// Sets the default resources of the form (DR).
+        /// </summary>
+        internal void jom(PdfResources value)
+        {
+            iqd()["DR"] = value == null ? null : value.BasicObject;
+        }
+    }
+}

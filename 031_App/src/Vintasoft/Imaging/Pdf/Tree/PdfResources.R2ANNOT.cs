@@ -1,0 +1,23 @@
+using Vintasoft.Imaging.Pdf.Tree.Fonts;
+
+namespace Vintasoft.Imaging.Pdf.Tree
+{
+    public partial class PdfResources
+    {
+        /// <summary>
+        /// Returns the font of the resource name, or null.
+        /// </summary>
+        internal PdfFont jut(string name)
+        {
+            return Fonts[name];
+        }
+
+        /// <summary>
+        /// Returns the resource name of the font, adding the font when the resources lack it.
+        /// </summary>
+        internal string jur(PdfFont font)
+        {
+            return AddResource("Font", font, "F");
+        }
+    }
+}
