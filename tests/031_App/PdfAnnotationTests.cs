@@ -26,20 +26,25 @@ namespace Tests
             return page;
         }
 
-        static byte[] Save(PdfDocument document)
+        /// <summary>
+        /// A new document of one page, the annotations the action adds to the page, saved.
+        /// </summary>
+        static byte[] Create(Action<PdfDocument, PdfPage> addAnnotations)
         {
-            MemoryStream stream = new MemoryStream();
-            document.Save(stream);
-            return stream.ToArray();
+            using (PdfDocument document = new PdfDocument())
+            {
+                addAnnotations(document, AddPage(document));
+                MemoryStream stream = new MemoryStream();
+                document.Save(stream);
+                return stream.ToArray();
+            }
         }
 
         [Fact]
         public void AddedAnnotationsAreReadBackWithTypesAndRectangles()
         {
-            byte[] data;
-            using (PdfDocument document = new PdfDocument())
+            byte[] data = Create((document, page) =>
             {
-                PdfPage page = AddPage(document);
                 PdfLinkAnnotation link = new PdfLinkAnnotation(page);
                 link.Rectangle = new RectangleF(10, 20, 60, 15);
                 page.Annotations.Add(link);
@@ -47,8 +52,7 @@ namespace Tests
                 square.Rectangle = new RectangleF(100, 30, 50, 40);
                 square.InteriorColor = Color.Yellow;
                 page.Annotations.Add(square);
-                data = Save(document);
-            }
+            });
             using (PdfDocument document = new PdfDocument(new MemoryStream(data)))
             {
                 PdfAnnotationList annotations = document.Pages[0].Annotations;
@@ -65,34 +69,24 @@ namespace Tests
         [Fact]
         public void GeneratedPolygonAppearanceIsRendered()
         {
-            byte[] data;
-            using (PdfDocument document = new PdfDocument())
+            byte[] data = Create((document, page) =>
             {
-                PdfPage page = AddPage(document);
                 PdfPolygonAnnotation polygon = new PdfPolygonAnnotation(page);
                 PointF[] points = { new PointF(20, 20), new PointF(180, 20), new PointF(180, 80), new PointF(20, 80) };
                 polygon.Points = points;
                 polygon.Color = Color.Red;
                 polygon.BorderWidth = 4;
                 polygon.AppearanceGenerator.SetAnnotationRectangle(polygon, points);
-                polygon.UpdateAppearance();
+                polygon.AppearanceGenerator.SetAppearance(polygon);
                 page.Annotations.Add(polygon);
-                data = Save(document);
-            }
-            // 72 dpi: one pixel a point; the page y axis runs upwards
-            using (PdfDocument document = new PdfDocument(new MemoryStream(data)))
+            });
+            // the page y axis runs upwards
+            using (Bitmap bitmap = Render(data))
             {
-                PdfRenderingSettings settings = new PdfRenderingSettings();
-                settings.Resolution = new Resolution(72, 72);
-                settings.DrawPdfAnnotations = true;
-                using (VintasoftImage image = document.Pages[0].Render(settings, null, null))
-                using (Bitmap bitmap = image.GetAsBitmap())
-                {
-                    Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(100, 100 - 20).ToArgb());
-                    Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(20, 50).ToArgb());
-                    Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(100, 50).ToArgb());
-                    Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(5, 5).ToArgb());
-                }
+                Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(100, 100 - 20).ToArgb());
+                Assert.Equal(Color.Red.ToArgb(), bitmap.GetPixel(20, 50).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(100, 50).ToArgb());
+                Assert.Equal(Color.White.ToArgb(), bitmap.GetPixel(5, 5).ToArgb());
             }
         }
 
@@ -128,16 +122,13 @@ namespace Tests
                 PdfPage page = AddPage(document);
                 PdfPolygonAnnotation polygon = new PdfPolygonAnnotation(page);
                 Assert.Throws<ArgumentException>(() => new PdfPolylineAnnotationAppearanceGenerator().SetAppearance(polygon));
-                Assert.Throws<ArgumentNullException>(() => new PdfPolygonAnnotationAppearanceGenerator().SetAppearance(null));
-                Assert.Throws<InvalidOperationException>(() => new PdfLinkAnnotation(page).UpdateAppearance());
             }
         }
 
         /// <summary>
-        /// Renders the first page at 72 dpi (a pixel a point) and counts the dark pixels inside and
-        /// outside a rectangle of the page (y up).
+        /// Renders the first page with its annotations at 72 dpi (a pixel a point).
         /// </summary>
-        static int[] CountDarkPixels(byte[] data, RectangleF rect)
+        static Bitmap Render(byte[] data)
         {
             using (PdfDocument document = new PdfDocument(new MemoryStream(data)))
             {
@@ -145,23 +136,30 @@ namespace Tests
                 settings.Resolution = new Resolution(72, 72);
                 settings.DrawPdfAnnotations = true;
                 using (VintasoftImage image = document.Pages[0].Render(settings, null, null))
-                using (Bitmap bitmap = image.GetAsBitmap())
-                {
-                    int[] result = new int[2];
-                    for (int y = 0; y < bitmap.Height; y++)
-                        for (int x = 0; x < bitmap.Width; x++)
-                            if (bitmap.GetPixel(x, y).R < 128 && bitmap.GetPixel(x, y).G < 128)
-                                result[rect.Contains(x + 0.5f, bitmap.Height - y - 0.5f) ? 0 : 1]++;
-                    return result;
-                }
+                    return image.GetAsBitmap();
+            }
+        }
+
+        /// <summary>
+        /// Counts the dark pixels of the rendered first page inside and outside a rectangle of the page (y up).
+        /// </summary>
+        static int[] CountDarkPixels(byte[] data, RectangleF rect)
+        {
+            using (Bitmap bitmap = Render(data))
+            {
+                int[] result = new int[2];
+                for (int y = 0; y < bitmap.Height; y++)
+                    for (int x = 0; x < bitmap.Width; x++)
+                        if (bitmap.GetPixel(x, y).R < 128 && bitmap.GetPixel(x, y).G < 128)
+                            result[rect.Contains(x + 0.5f, bitmap.Height - y - 0.5f) ? 0 : 1]++;
+                return result;
             }
         }
 
         static byte[] CreateFreeText(RectangleF rect, string text, float fontSize)
         {
-            using (PdfDocument document = new PdfDocument())
+            return Create((document, page) =>
             {
-                PdfPage page = AddPage(document);
                 PdfFreeTextAnnotation freeText = new PdfFreeTextAnnotation(page);
                 freeText.Rectangle = rect;
                 freeText.Contents = text;
@@ -176,10 +174,9 @@ namespace Tests
                 else
                     Assert.True(freeText.FontSize > 8);
                 Assert.Equal(Color.Blue.ToArgb(), freeText.TextColor.ToArgb());
-                freeText.UpdateAppearance();
+                freeText.AppearanceGenerator.SetAppearance(freeText);
                 page.Annotations.Add(freeText);
-                return Save(document);
-            }
+            });
         }
 
         [Fact]

@@ -35,10 +35,10 @@ namespace Tests
             return document;
         }
 
-        static void Import(PdfDocumentInteractiveForm form, string fields)
+        static void Import(PdfDocumentInteractiveForm form, string fields, PdfInteractiveFormDataXfdfCodec codec = null)
         {
             string xfdf = "<?xml version=\"1.0\" encoding=\"UTF-8\"?><xfdf xmlns=\"http://ns.adobe.com/xfdf/\"><fields>" + fields + "</fields></xfdf>";
-            new PdfInteractiveFormDataXfdfCodec().Import(form, new MemoryStream(Encoding.UTF8.GetBytes(xfdf)));
+            (codec ?? new PdfInteractiveFormDataXfdfCodec()).Import(form, new MemoryStream(Encoding.UTF8.GetBytes(xfdf)));
         }
 
         [Fact]
@@ -90,8 +90,7 @@ namespace Tests
                 field.TextValue = "Old";
                 PdfInteractiveFormDataXfdfCodec codec = new PdfInteractiveFormDataXfdfCodec();
                 codec.FieldValueChanging += (sender, e) => e.Cancel = true;
-                string xfdf = "<xfdf xmlns=\"http://ns.adobe.com/xfdf/\"><fields><field name=\"Name\"><value>New</value></field></fields></xfdf>";
-                codec.Import(document.InteractiveForm, new MemoryStream(Encoding.UTF8.GetBytes(xfdf)));
+                Import(document.InteractiveForm, "<field name=\"Name\"><value>New</value></field>", codec);
                 Assert.Equal("Old", field.TextValue);
             }
         }

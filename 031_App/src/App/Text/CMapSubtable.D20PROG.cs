@@ -59,10 +59,5 @@ namespace App.Text
 		{
 			return mapping;
 		}
-
-		internal ushort GetFormat()
-		{
-			return format;
-		}
 	}
 }

@@ -565,11 +565,6 @@ namespace App.Text
 			}
 		}
 
-		internal string GetFontName()
-		{
-			return fontName;
-		}
-
 		internal int GetGlyphCount()
 		{
 			return charStrings.Length;

@@ -70,36 +70,17 @@ namespace App.Text
 			// private part: the CharStrings dictionary keeps the listed glyphs, copied as written
 			string text = latin1.GetString(privateData);
 			int charStringsAt = text.IndexOf("/CharStrings", StringComparison.Ordinal);
-			int position;
-			NextToken(text, charStringsAt + 12, out position);
-			int dictEnd = text.IndexOf("begin", position, StringComparison.Ordinal) + 5;
 			MemoryStream entries = new MemoryStream();
 			int count = 0;
-			position = dictEnd;
-			int charStringsEnd = position;
-			while (true)
+			int charStringsEnd = ReadCharStrings(privateData, text, charStringsAt, (name, start, end) =>
 			{
-				int slash = text.IndexOf('/', position);
-				int end = text.IndexOf("end", position, StringComparison.Ordinal);
-				if (slash < 0 || (end >= 0 && end < slash))
-				{
-					charStringsEnd = end < 0 ? text.Length : end;
-					break;
-				}
-				string name = NextToken(text, slash + 1, out position);
-				int length;
-				if (!int.TryParse(NextToken(text, position, out position), out length))
-					continue;
-				NextToken(text, position, out position);
-				position += 1 + length;
-				NextToken(text, position, out position);
 				if (kept.ContainsKey(name))
 				{
-					entries.Write(privateData, slash, position - slash);
+					entries.Write(privateData, start, end - start);
 					entries.WriteByte((byte)'\n');
 					count++;
 				}
-			}
+			});
 			MemoryStream plain = new MemoryStream();
 			byte[] head = latin1.GetBytes(text.Substring(0, charStringsAt) + "/CharStrings " + count + " dict dup begin\n");
 			plain.Write(head, 0, head.Length);

@@ -56,11 +56,7 @@ namespace App.Text
             PdfDictionary dictionary = descendant.iqd();
             dictionary["Subtype"] = new PdfName(subtype);
             dictionary["BaseFont"] = new PdfName(fontName);
-            PdfDictionary systemInfo = new PdfDictionary(document);
-            systemInfo["Registry"] = new PdfString("Adobe");
-            systemInfo["Ordering"] = new PdfString("Identity");
-            systemInfo["Supplement"] = new PdfIntegerNumber(0);
-            dictionary["CIDSystemInfo"] = systemInfo;
+            dictionary["CIDSystemInfo"] = CreateIdentitySystemInfo(document);
             dictionary["FontDescriptor"] = document.CreateIndirectObject(descriptor).Reference;
             if (subtype == "CIDFontType2")
                 dictionary["CIDToGIDMap"] = new PdfName("Identity");
@@ -102,14 +98,22 @@ namespace App.Text
             stream.SetData(System.Text.Encoding.ASCII.GetBytes(text), true);
             stream["Type"] = new PdfName("CMap");
             stream["CMapName"] = new PdfName(name);
+            stream["CIDSystemInfo"] = CreateIdentitySystemInfo(document);
+            if (vertical)
+                stream["WMode"] = new PdfIntegerNumber(1);
+            return document.CreateIndirectObject(stream).Reference;
+        }
+
+        /// <summary>
+        /// Returns the CIDSystemInfo of the Adobe-Identity-0 character collection (9.7.3).
+        /// </summary>
+        internal static PdfDictionary CreateIdentitySystemInfo(PdfDocument document)
+        {
             PdfDictionary systemInfo = new PdfDictionary(document);
             systemInfo["Registry"] = new PdfString("Adobe");
             systemInfo["Ordering"] = new PdfString("Identity");
             systemInfo["Supplement"] = new PdfIntegerNumber(0);
-            stream["CIDSystemInfo"] = systemInfo;
-            if (vertical)
-                stream["WMode"] = new PdfIntegerNumber(1);
-            return document.CreateIndirectObject(stream).Reference;
+            return systemInfo;
         }
     }
 }

@@ -10,7 +10,7 @@ namespace App.Text
     /// Converts colors and paddings to and from the arrays of PDF dictionaries (PDF 32000-1,
     /// 12.5.2: a color array of 0 (transparent), 1 (gray), 3 (RGB) or 4 (CMYK) numbers in 0..1).
     /// </summary>
-    internal static partial class ColorConverter
+    internal static class ColorConverter
     {
 
         /// <summary>
@@ -27,6 +27,22 @@ namespace App.Text
         internal static PdfArray ConvertFromColorToPdfObject(Color color)
         {
             return PdfArray.GetPdfArray(ColorToComponents(color));
+        }
+
+        /// <summary>
+        /// Returns the color of a color array (same as <see cref="ConvertFromPdfObjectToColor"/>).
+        /// </summary>
+        internal static Color ToColor(PdfArray array)
+        {
+            return ConvertFromPdfObjectToColor(array);
+        }
+
+        /// <summary>
+        /// Returns the color array of a color (same as <see cref="ConvertFromColorToPdfObject"/>).
+        /// </summary>
+        internal static PdfArray FromColor(Color color)
+        {
+            return ConvertFromColorToPdfObject(color);
         }
 
         /// <summary>

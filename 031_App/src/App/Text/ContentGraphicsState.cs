@@ -76,13 +76,11 @@ namespace App.Text
     }
 
     /// <summary>
-    /// The text state (PDF 32000-1, 9.3): the font (with the name of its resource) and the font size.
+    /// The text state (PDF 32000-1, 9.3): the font and the font size.
     /// </summary>
     internal sealed class ContentTextState
     {
         internal PdfFont TextFont;
-
-        internal string TextFontResourceName;
 
         internal float TextFontSize;
 

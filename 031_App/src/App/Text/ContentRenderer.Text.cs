@@ -125,11 +125,7 @@ namespace App.Text
         /// </summary>
         PdfFont GetFont(string name)
         {
-            PdfDictionary fonts = _resources == null ? null : _resources.GetDictionary("Font");
-            PdfBasicObject font = fonts == null ? null : fonts[name];
-            if (font == null || _document == null)
-                return null;
-            return PdfFont.Create(_document, font);
+            return _document == null ? null : ContentTextReplacer.GetFont(_document, _resources, name);
         }
 
         /// <summary>

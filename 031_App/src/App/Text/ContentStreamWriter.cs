@@ -191,37 +191,25 @@ namespace App.Text
                     TextElement text = element as TextElement;
                     if (text != null)
                     {
-                        _state.TextState.TextFontResourceName = text.jye();
                         _state.TextState.TextFont = text.jye() == null || _resources == null ? null : _resources.jut(text.jye());
                         _state.TextFontSize = text.jyc();
                     }
                     break;
                 case "g":
-                    if (operands.Count == 1 && operands[0] is double)
-                        _state.NonStrokingRgbColor = ToColor((double)operands[0], (double)operands[0], (double)operands[0]);
-                    break;
                 case "rg":
-                    if (operands.Count == 3 && operands[0] is double && operands[1] is double && operands[2] is double)
-                        _state.NonStrokingRgbColor = ToColor((double)operands[0], (double)operands[1], (double)operands[2]);
-                    break;
                 case "k":
-                    if (operands.Count == 4 && operands[0] is double && operands[1] is double && operands[2] is double && operands[3] is double)
+                    // g, rg and k take 1, 3 and 4 numbers: gray, RGB and CMYK components
+                    float[] components = new float[operands.Count];
+                    for (int i = 0; i < components.Length; i++)
                     {
-                        double black = (double)operands[3];
-                        _state.NonStrokingRgbColor = ToColor((1 - (double)operands[0]) * (1 - black), (1 - (double)operands[1]) * (1 - black), (1 - (double)operands[2]) * (1 - black));
+                        if (!(operands[i] is double))
+                            return;
+                        components[i] = (float)(double)operands[i];
                     }
+                    if (components.Length == (element.GetName() == "g" ? 1 : element.GetName() == "rg" ? 3 : 4))
+                        _state.NonStrokingRgbColor = ColorConverter.ComponentsToColor(components);
                     break;
             }
-        }
-
-        static Color ToColor(double r, double g, double b)
-        {
-            return Color.FromArgb(ToByte(r), ToByte(g), ToByte(b));
-        }
-
-        static int ToByte(double value)
-        {
-            return (int)Math.Round(Math.Max(0, Math.Min(1, value)) * 255);
         }
 
         #endregion

@@ -293,10 +293,7 @@ namespace App.Text
 
         PdfFont GetFont(string name)
         {
-            PdfDictionary fonts = _resources == null ? null : _resources.GetDictionary("Font");
-            if (fonts == null || !fonts.ContainsKey(name))
-                return null;
-            return PdfFont.Create(_document, fonts[name]);
+            return ContentTextReplacer.GetFont(_document, _resources, name);
         }
 
         /// <summary>

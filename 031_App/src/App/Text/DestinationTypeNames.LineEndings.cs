@@ -16,7 +16,7 @@ namespace App.Text
 		internal static PdfAnnotationLineEndingStyle zmt(string name)
 		{
 			PdfAnnotationLineEndingStyle style;
-			if (name != null && Enum.TryParse(name, false, out style) && Enum.IsDefined(typeof(PdfAnnotationLineEndingStyle), style) && name == style.ToString())
+			if (name != null && Enum.TryParse(name, false, out style) && name == style.ToString())
 				return style;
 			return PdfAnnotationLineEndingStyle.None;
 		}

@@ -6,14 +6,7 @@ namespace App.Text
     [System.Flags]
     internal enum FontFlags
     {
-        FixedPitch = 1,
-        Serif = 2,
         Symbolic = 4,
-        Script = 8,
-        Nonsymbolic = 32,
-        Italic = 64,
-        AllCap = 0x10000,
-        SmallCap = 0x20000,
-        ForceBold = 0x40000
+        Nonsymbolic = 32
     }
 }

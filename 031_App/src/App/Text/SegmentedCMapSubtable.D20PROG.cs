@@ -43,17 +43,5 @@ namespace App.Text
 			groups = values.ToArray();
 			subtableLength = (uint)(16 + groups.Length * 4);
 		}
-
-		internal override void Serialize(FontStreamWriter writer)
-		{
-			oym();
-			writer.jai((ushort)12);
-			writer.jai((ushort)0);
-			writer.jai(subtableLength);
-			writer.jai(oyd());
-			writer.jai((uint)(groups.Length / 3));
-			foreach (uint value in groups)
-				writer.jai(value);
-		}
 	}
 }

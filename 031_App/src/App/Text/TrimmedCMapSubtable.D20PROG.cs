@@ -8,8 +8,6 @@ namespace App.Text
 	/// </summary>
 	internal partial class TrimmedCMapSubtable
 	{
-		private ushort firstCode;
-
 		internal override void ReadData()
 		{
 			FontStream stream = oyb();
@@ -30,24 +28,12 @@ namespace App.Text
 		{
 			List<uint> codes = new List<uint>(oye().Keys);
 			codes.Sort();
-			firstCode = codes.Count > 0 ? (ushort)codes[0] : (ushort)0;
+			ushort firstCode = codes.Count > 0 ? (ushort)codes[0] : (ushort)0;
 			int count = codes.Count > 0 ? (int)(codes[codes.Count - 1] - firstCode + 1) : 0;
 			glyphIds = new ushort[count];
 			foreach (uint code in codes)
 				glyphIds[code - firstCode] = (ushort)oye()[code];
 			subtableLength = (ushort)(10 + count * 2);
-		}
-
-		internal override void Serialize(FontStreamWriter writer)
-		{
-			oyw();
-			writer.jai((ushort)6);
-			writer.jai(subtableLength);
-			writer.jai((ushort)oyd());
-			writer.jai(firstCode);
-			writer.jai((ushort)glyphIds.Length);
-			foreach (ushort glyph in glyphIds)
-				writer.jai(glyph);
 		}
 	}
 }

@@ -51,21 +51,19 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         #region Properties
 
         /// <summary>
-        /// Gets or sets the colour of the brush.
+        /// Gets the colour of the brush.
         /// </summary>
         public Color Color
         {
             get { return _color; }
-            set { _color = value; }
         }
 
         /// <summary>
-        /// Gets or sets the blend mode the brush paints with.
+        /// Gets the blend mode the brush paints with.
         /// </summary>
         public GraphicsStateBlendMode BlendMode
         {
             get { return _blendMode; }
-            set { _blendMode = value; }
         }
 
         /// <summary>

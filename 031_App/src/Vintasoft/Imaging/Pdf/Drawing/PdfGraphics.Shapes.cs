@@ -16,18 +16,6 @@ namespace Vintasoft.Imaging.Pdf.Drawing
     public sealed partial class PdfGraphics
     {
 
-        #region Constants
-
-        /// <summary>
-        /// The distance of the control points of a cubic Bezier curve that approximates
-        /// a quarter of a circle of radius 1.
-        /// </summary>
-        const double BezierCircleFactor = 0.5522847498;
-
-        #endregion
-
-
-
         #region Properties
 
         /// <summary>
@@ -60,8 +48,6 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         /// (otherwise it replaces it).</param>
         public static PdfGraphics FromForm(PdfFormXObjectResource form, bool append)
         {
-            if (form == null)
-                throw new ArgumentNullException("form");
             return new PdfGraphics(form, append);
         }
 
@@ -92,10 +78,6 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         /// </summary>
         public void DrawLines(PdfPen pen, PdfBrush capBrush, PointF[] points)
         {
-            if (pen == null)
-                throw new ArgumentNullException("pen");
-            if (points == null)
-                throw new ArgumentNullException("points");
             if (points.Length == 0)
                 return;
             BeginPaint(pen, null);
@@ -130,7 +112,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         /// <summary>
         /// Fills a rectangle with the brush and draws its outline with the pen; either may be null.
         /// </summary>
-        public void Rectangle(PdfPen pen, PdfBrush brush, RectangleF rect)
+        void Rectangle(PdfPen pen, PdfBrush brush, RectangleF rect)
         {
             if (pen == null && brush == null)
                 return;
@@ -175,8 +157,6 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         /// </summary>
         public void DrawArc(PdfPen pen, RectangleF rect, float startAngle, float sweepAngle)
         {
-            if (pen == null)
-                throw new ArgumentNullException("pen");
             BeginPaint(pen, null);
             AppendArc(rect, startAngle, sweepAngle, true);
             _content.Append("S\n");
@@ -204,8 +184,6 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         /// </summary>
         public void FillAndDrawPolygon(PdfPen pen, PdfBrush brush, PointF[] points)
         {
-            if (points == null)
-                throw new ArgumentNullException("points");
             if ((pen == null && brush == null) || points.Length == 0)
                 return;
             BeginPaint(pen, brush);
@@ -234,10 +212,6 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         /// <param name="closeFigures">Whether every figure is closed, also those the path leaves open.</param>
         public void DrawPath(PdfPen pen, GraphicsPath path, bool closeFigures)
         {
-            if (pen == null)
-                throw new ArgumentNullException("pen");
-            if (path == null)
-                throw new ArgumentNullException("path");
             if (path.PointCount == 0)
                 return;
             BeginPaint(pen, null);
@@ -262,10 +236,6 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         /// <param name="closeFigures">Whether every figure is closed, also those the path leaves open.</param>
         public void FillPath(PdfBrush brush, GraphicsPath path, bool closeFigures)
         {
-            if (brush == null)
-                throw new ArgumentNullException("brush");
-            if (path == null)
-                throw new ArgumentNullException("path");
             if (path.PointCount == 0)
                 return;
             BeginPaint(null, brush);
@@ -283,22 +253,10 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         /// </summary>
         public void DrawImage(PdfImageResource image, RectangleF rect)
         {
-            if (image == null)
-                throw new ArgumentNullException("image");
             SaveGraphicsState();
             MultiplyTransform(rect.Width, 0, 0, rect.Height, rect.X, rect.Y);
             DrawImage(image);
             RestoreGraphicsState();
-        }
-
-        /// <summary>
-        /// Draws an image into a rectangle and the outline of the rectangle with the pen (if not null).
-        /// </summary>
-        public void DrawImage(PdfPen pen, PdfImageResource image, RectangleF rect)
-        {
-            DrawImage(image, rect);
-            if (pen != null)
-                DrawRectangle(pen, rect);
         }
 
         /// <summary>

@@ -29,10 +29,6 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         public void DrawString(string text, PdfFont font, float fontSize, PdfBrush brush, RectangleF rect,
             PdfContentAlignment alignment, bool multiline)
         {
-            if (font == null)
-                throw new ArgumentNullException("font");
-            if (brush == null)
-                throw new ArgumentNullException("brush");
             if (string.IsNullOrEmpty(text))
                 return;
             List<string> lines = SplitLines(text, font, fontSize, multiline ? rect.Width : float.MaxValue);
@@ -51,7 +47,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing
             bool alignLeft = (alignment & PdfContentAlignment.Left) != 0;
             bool alignRight = (alignment & PdfContentAlignment.Right) != 0;
 
-            string fontName = Resources.AddResource("Font", font, "F");
+            string fontName = Resources.jur(font);
             BeginPaint(null, brush);
             _content.Append("BT\n/").Append(fontName).Append(' ');
             AppendNumbers(fontSize);
@@ -84,8 +80,6 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         /// </summary>
         public float MeasureFontSize(string text, PdfFont font, float width, float height)
         {
-            if (font == null)
-                throw new ArgumentNullException("font");
             string[] lines = (text ?? string.Empty).Replace("\r\n", "\n").Split('\n');
             float lineWidth = 0;
             foreach (string line in lines)
@@ -130,8 +124,6 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         /// </summary>
         static GraphicsPath CreateTextPath(string text, Font font, RectangleF rect, StringFormat format)
         {
-            if (font == null)
-                throw new ArgumentNullException("font");
             GraphicsPath path = new GraphicsPath(FillMode.Winding);
             if (string.IsNullOrEmpty(text))
                 return path;

@@ -35,8 +35,6 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         /// <param name="size">The size of the cap in user space units.</param>
         public PdfLineCap(PointF[] shape, bool isClosed, SizeF size)
         {
-            if (shape == null)
-                throw new ArgumentNullException("shape");
             _shape = shape;
             _isClosed = isClosed;
             _size = size;

@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 
 using Vintasoft.Imaging.Pdf.Drawing;
@@ -17,7 +16,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         PdfAnnotationAppearanceGenerator _appearanceGenerator;
 
         /// <summary>
-        /// Gets or sets the appearance generator of the annotation (by default the generator of
+        /// Gets the appearance generator of the annotation (by default the generator of
         /// the annotation type, or null when the type has none).
         /// </summary>
         public PdfAnnotationAppearanceGenerator AppearanceGenerator
@@ -28,22 +27,6 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
                     _appearanceGenerator = CreateDefaultAppearanceGenerator();
                 return _appearanceGenerator;
             }
-            set
-            {
-                _appearanceGenerator = value;
-            }
-        }
-
-        /// <summary>
-        /// Makes the appearance of the annotation with its appearance generator.
-        /// </summary>
-        /// <exception cref="InvalidOperationException">The annotation has no appearance generator.</exception>
-        public void UpdateAppearance()
-        {
-            PdfAnnotationAppearanceGenerator generator = AppearanceGenerator;
-            if (generator == null)
-                throw new InvalidOperationException("The annotation has no appearance generator.");
-            generator.SetAppearance(this);
         }
 
         /// <summary>

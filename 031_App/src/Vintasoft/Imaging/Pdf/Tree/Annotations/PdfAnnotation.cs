@@ -72,14 +72,6 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         }
 
         /// <summary>
-        /// Gets the subtype name of the annotation.
-        /// </summary>
-        public string SubtypeName
-        {
-            get { return iqd().GetName("Subtype"); }
-        }
-
-        /// <summary>
         /// Gets the page of the annotation (the P entry when the annotation was read).
         /// </summary>
         public PdfPage Page
@@ -103,11 +95,6 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
                     }
                 }
                 return _page;
-            }
-            internal set
-            {
-                _page = value;
-                iqd()["P"] = value == null ? null : value.MakeIndirect();
             }
         }
 
@@ -134,15 +121,6 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             get { return iqd().GetUnicodeString("Contents"); }
             set { iqd().SetUnicodeString("Contents", value); }
-        }
-
-        /// <summary>
-        /// Gets or sets the flags of the annotation.
-        /// </summary>
-        public PdfAnnotationFlags Flags
-        {
-            get { return (PdfAnnotationFlags)iqd().jqj("F"); }
-            set { iqd().jqj("F", (int)value); }
         }
 
         /// <summary>

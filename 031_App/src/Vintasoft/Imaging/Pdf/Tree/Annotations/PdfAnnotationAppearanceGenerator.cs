@@ -12,19 +12,6 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
     public abstract class PdfAnnotationAppearanceGenerator
     {
 
-        #region Constructors
-
-        /// <summary>
-        /// Initializes a new instance of the <see cref="PdfAnnotationAppearanceGenerator"/> class.
-        /// </summary>
-        protected PdfAnnotationAppearanceGenerator()
-        {
-        }
-
-        #endregion
-
-
-
         #region Methods
 
         #region PUBLIC
@@ -177,8 +164,6 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// </summary>
         protected void CopyTo(PdfAnnotationAppearanceGenerator target)
         {
-            if (target == null)
-                throw new ArgumentNullException("target");
         }
 
         #endregion

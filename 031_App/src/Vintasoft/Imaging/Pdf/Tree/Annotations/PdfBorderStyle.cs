@@ -62,7 +62,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         }
 
         /// <summary>
-        /// Gets or sets the border style (the S entry; default solid).
+        /// Gets the border style (the S entry; default solid).
         /// </summary>
         public PdfAnnotationBorderStyleType Style
         {
@@ -77,11 +77,6 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
                     case "U": return PdfAnnotationBorderStyleType.Underline;
                     default: return PdfAnnotationBorderStyleType.Solid;
                 }
-            }
-            set
-            {
-                string[] names = { null, "S", "D", "B", "I", "U" };
-                iqd()["S"] = value == PdfAnnotationBorderStyleType.Default ? null : new PdfName(names[(int)value]);
             }
         }
 
@@ -99,7 +94,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             set
             {
                 iqd()["D"] = value == null ? null : PdfArray.GetPdfArray(value);
-                Style = value == null ? PdfAnnotationBorderStyleType.Solid : PdfAnnotationBorderStyleType.Dashed;
+                iqd()["S"] = new PdfName(value == null ? "S" : "D");
             }
         }
 

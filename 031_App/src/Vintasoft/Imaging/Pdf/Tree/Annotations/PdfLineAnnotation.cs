@@ -22,10 +22,5 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
         }
 
-        internal override PdfTreeNodeBase CreateTreeNode(PdfDocument document, PdfBasicObject basicObject)
-        {
-            return new PdfLineAnnotation(document, basicObject);
-        }
-
     }
 }

@@ -67,12 +67,5 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 
         #endregion
 
-
-
-        internal override PdfTreeNodeBase CreateTreeNode(PdfDocument document, PdfBasicObject basicObject)
-        {
-            return new PdfLinkAnnotation(document, basicObject);
-        }
-
     }
 }

@@ -112,11 +112,6 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             lineEndings[index] = new PdfName(DestinationTypeNames.nge(value));
         }
 
-        internal override PdfTreeNodeBase CreateTreeNode(PdfDocument document, PdfBasicObject basicObject)
-        {
-            return new PdfMarkupAnnotation(document, basicObject);
-        }
-
         #endregion
 
     }

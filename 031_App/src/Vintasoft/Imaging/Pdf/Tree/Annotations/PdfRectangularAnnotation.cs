@@ -19,10 +19,5 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
         }
 
-        internal override PdfTreeNodeBase CreateTreeNode(PdfDocument document, PdfBasicObject basicObject)
-        {
-            return new PdfRectangularAnnotation(document, basicObject);
-        }
-
     }
 }

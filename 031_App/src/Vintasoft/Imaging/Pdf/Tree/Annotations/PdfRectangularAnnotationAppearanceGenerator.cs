@@ -1,4 +1,3 @@
-using System;
 using System.Drawing;
 
 using Vintasoft.Imaging.Pdf.Drawing;
@@ -11,19 +10,6 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
     /// </summary>
     public class PdfRectangularAnnotationAppearanceGenerator : PdfAnnotationAppearanceGenerator
     {
-
-        #region Constructors
-
-        /// <summary>
-        /// Initializes a new instance of the <see cref="PdfRectangularAnnotationAppearanceGenerator"/> class.
-        /// </summary>
-        public PdfRectangularAnnotationAppearanceGenerator()
-        {
-        }
-
-        #endregion
-
-
 
         #region Methods
 

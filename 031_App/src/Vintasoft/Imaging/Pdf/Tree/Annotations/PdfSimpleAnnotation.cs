@@ -46,12 +46,5 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 
         #endregion
 
-
-
-        internal override PdfTreeNodeBase CreateTreeNode(PdfDocument document, PdfBasicObject basicObject)
-        {
-            return new PdfSimpleAnnotation(document, basicObject);
-        }
-
     }
 }

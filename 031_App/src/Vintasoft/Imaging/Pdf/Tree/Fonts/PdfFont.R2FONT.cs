@@ -252,21 +252,8 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
             FontObject descriptor = target.FontObject;
             if (descriptor == null)
             {
-                float scale = 1000f / program.GetUnitsPerEm();
-                short[] box = program.GetBoundingBox();
-                PdfDictionary dictionary = new PdfDictionary(Document);
-                dictionary["Type"] = new PdfName("FontDescriptor");
-                dictionary["FontName"] = new PdfName(baseFontName);
                 bool symbolic = StandardFontType == PdfStandardFontType.Symbol || StandardFontType == PdfStandardFontType.ZapfDingbats;
-                dictionary["Flags"] = new PdfIntegerNumber((int)(symbolic || type0 != null ? FontFlags.Symbolic : FontFlags.Nonsymbolic));
-                dictionary["FontBBox"] = new PdfArray(Document,
-                    PdfArray.CreateNumber(Math.Round(box[0] * scale)), PdfArray.CreateNumber(Math.Round(box[1] * scale)),
-                    PdfArray.CreateNumber(Math.Round(box[2] * scale)), PdfArray.CreateNumber(Math.Round(box[3] * scale)));
-                dictionary["ItalicAngle"] = PdfArray.CreateNumber(program.GetItalicAngle());
-                dictionary["Ascent"] = PdfArray.CreateNumber(Math.Round(program.GetAscender() * scale));
-                dictionary["Descent"] = PdfArray.CreateNumber(Math.Round(program.GetDescender() * scale));
-                dictionary["CapHeight"] = PdfArray.CreateNumber(Math.Round(program.GetAscender() * scale));
-                dictionary["StemV"] = new PdfIntegerNumber(80);
+                PdfDictionary dictionary = PdfFontFactory.CreateDescriptor(Document, program, baseFontName, symbolic || type0 != null);
                 descriptor = target is CidFont ? new EmbeddedFontFile(Document, dictionary, target) : new FontObject(Document, dictionary, target);
                 descriptor.Register();
                 target.FontObject = descriptor;

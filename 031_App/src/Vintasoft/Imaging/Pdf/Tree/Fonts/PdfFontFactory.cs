@@ -24,21 +24,9 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
             byte[] data = memory.ToArray();
             App.Text.FontProgramData program = new App.Text.FontProgramData(data);
             float scale = 1000f / program.GetUnitsPerEm();
-            short[] boundingBox = program.GetBoundingBox();
             string fontName = GetPdfName(program.GetPostScriptName());
 
-            PdfDictionary descriptor = new PdfDictionary(document);
-            descriptor["Type"] = new PdfName("FontDescriptor");
-            descriptor["FontName"] = new PdfName(fontName);
-            descriptor["Flags"] = new PdfIntegerNumber(fontType == PdfFontType.TrueType ? 32 : 4);
-            descriptor["FontBBox"] = new PdfArray(document,
-                PdfArray.CreateNumber(Math.Round(boundingBox[0] * scale)), PdfArray.CreateNumber(Math.Round(boundingBox[1] * scale)),
-                PdfArray.CreateNumber(Math.Round(boundingBox[2] * scale)), PdfArray.CreateNumber(Math.Round(boundingBox[3] * scale)));
-            descriptor["ItalicAngle"] = PdfArray.CreateNumber(program.GetItalicAngle());
-            descriptor["Ascent"] = PdfArray.CreateNumber(Math.Round(program.GetAscender() * scale));
-            descriptor["Descent"] = PdfArray.CreateNumber(Math.Round(program.GetDescender() * scale));
-            descriptor["CapHeight"] = PdfArray.CreateNumber(Math.Round(program.GetAscender() * scale));
-            descriptor["StemV"] = new PdfIntegerNumber(80);
+            PdfDictionary descriptor = CreateDescriptor(document, program, fontName, fontType != PdfFontType.TrueType);
             PdfResource fontFile = new PdfResource(document, data, compression);
             fontFile.StreamObject["Length1"] = new PdfIntegerNumber(data.Length);
             descriptor["FontFile2"] = fontFile.MakeIndirect();
@@ -69,11 +57,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
                 CidFont descendant = new CidFont(document, PdfFontType.CIDFontType2);
                 PdfDictionary dictionary = descendant.iqd();
                 dictionary["BaseFont"] = new PdfName(fontName);
-                PdfDictionary systemInfo = new PdfDictionary(document);
-                systemInfo["Registry"] = new PdfString("Adobe");
-                systemInfo["Ordering"] = new PdfString("Identity");
-                systemInfo["Supplement"] = new PdfIntegerNumber(0);
-                dictionary["CIDSystemInfo"] = systemInfo;
+                dictionary["CIDSystemInfo"] = App.Text.CidFontFactory.CreateIdentitySystemInfo(document);
                 dictionary["FontDescriptor"] = descriptorReference;
                 dictionary["CIDToGIDMap"] = new PdfName("Identity");
                 dictionary["DW"] = PdfArray.CreateNumber(Math.Round(program.GetAdvanceWidth(0) * scale));
@@ -94,6 +78,28 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
                 return font;
             }
             throw new NotSupportedException(fontType.ToString());
+        }
+
+        /// <summary>
+        /// Returns a font descriptor (9.8) of the metrics of a TrueType font program.
+        /// </summary>
+        internal static PdfDictionary CreateDescriptor(PdfDocument document, App.Text.FontProgramData program, string fontName, bool symbolic)
+        {
+            float scale = 1000f / program.GetUnitsPerEm();
+            short[] boundingBox = program.GetBoundingBox();
+            PdfDictionary descriptor = new PdfDictionary(document);
+            descriptor["Type"] = new PdfName("FontDescriptor");
+            descriptor["FontName"] = new PdfName(fontName);
+            descriptor["Flags"] = new PdfIntegerNumber((int)(symbolic ? App.Text.FontFlags.Symbolic : App.Text.FontFlags.Nonsymbolic));
+            descriptor["FontBBox"] = new PdfArray(document,
+                PdfArray.CreateNumber(Math.Round(boundingBox[0] * scale)), PdfArray.CreateNumber(Math.Round(boundingBox[1] * scale)),
+                PdfArray.CreateNumber(Math.Round(boundingBox[2] * scale)), PdfArray.CreateNumber(Math.Round(boundingBox[3] * scale)));
+            descriptor["ItalicAngle"] = PdfArray.CreateNumber(program.GetItalicAngle());
+            descriptor["Ascent"] = PdfArray.CreateNumber(Math.Round(program.GetAscender() * scale));
+            descriptor["Descent"] = PdfArray.CreateNumber(Math.Round(program.GetDescender() * scale));
+            descriptor["CapHeight"] = PdfArray.CreateNumber(Math.Round(program.GetAscender() * scale));
+            descriptor["StemV"] = new PdfIntegerNumber(80);
+            return descriptor;
         }
 
         /// <summary>

@@ -1,11 +1,4 @@
-using System;
-using System.Collections.Generic;
-
-using App.Text;
 using Vintasoft.Imaging.Pdf.BasicTypes;
-using Vintasoft.Imaging.Pdf.Tree;
-using Vintasoft.Imaging.Pdf.Tree.Fonts;
-using Vintasoft.Imaging.Utils;
 
 namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
 {

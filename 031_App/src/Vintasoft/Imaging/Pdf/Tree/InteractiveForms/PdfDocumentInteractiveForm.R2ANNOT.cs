@@ -7,7 +7,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         /// </summary>
         internal PdfResources jol()
         {
-            return iqd().ContainsKey("DR") ? new PdfResources(Document, iqd()["DR"]) : null;
+            return GetDefaultResources();
         }
 
         /// <summary>

@@ -27,5 +27,14 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         {
             return (Flags & (1 << 15)) != 0;
         }
+
+        /// <summary>
+        /// Returns the state name the value (V) gives; null for none or Off.
+        /// </summary>
+        internal string GetStateName()
+        {
+            PdfName value = FieldValue as PdfName;
+            return value == null || value.Value == "Off" ? null : value.Value;
+        }
     }
 }

@@ -170,7 +170,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         }
 
         /// <summary>
-        /// Gets or sets the field flags (Ff, inherited from the parents).
+        /// Gets the field flags (Ff, inherited from the parents).
         /// </summary>
         internal int Flags
         {
@@ -179,7 +179,6 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
                 PdfNumber flags = GetInheritable("Ff") as PdfNumber;
                 return flags == null ? 0 : (int)flags.Number;
             }
-            set { iqd().SetInteger("Ff", value); }
         }
 
         /// <summary>
@@ -232,7 +231,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         internal PdfBasicObject GetInheritable(string key)
         {
             PdfDictionary dictionary = iqd();
-            for (int depth = 0; dictionary != null && depth < 100; depth++)
+            while (dictionary != null)
             {
                 PdfBasicObject value = dictionary.Get(key);
                 if (value != null)

@@ -17,13 +17,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         /// </summary>
         public string Value
         {
-            get
-            {
-                PdfName value = FieldValue as PdfName;
-                if (value == null || value.Value == "Off")
-                    return null;
-                return value.Value;
-            }
+            get { return GetStateName(); }
             set
             {
                 string state = value ?? "Off";

@@ -19,13 +19,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         /// </summary>
         public string CheckedAppearanceStateName
         {
-            get
-            {
-                PdfName value = FieldValue as PdfName;
-                if (value == null || value.Value == "Off")
-                    return null;
-                return value.Value;
-            }
+            get { return GetStateName(); }
             set
             {
                 string state = value ?? "Off";
