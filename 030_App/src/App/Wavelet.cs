@@ -162,6 +162,34 @@ namespace App
         }
 
         /// <summary>
+        /// Runs a 1-D filter over every row of a w x h rectangle; rows start at coordinate x0.
+        /// </summary>
+        static void FilterRows<T>(T[] data, int w, int h, int x0, Action<T[], int, int> filter)
+        {
+            T[] row = new T[w];
+            for (int y = 0; y < h; y++)
+            {
+                Array.Copy(data, y * w, row, 0, w);
+                filter(row, x0, w);
+                Array.Copy(row, 0, data, y * w, w);
+            }
+        }
+
+        /// <summary>
+        /// Runs a 1-D filter over every column of a w x h rectangle; columns start at coordinate y0.
+        /// </summary>
+        static void FilterColumns<T>(T[] data, int w, int h, int y0, Action<T[], int, int> filter)
+        {
+            T[] col = new T[h];
+            for (int x = 0; x < w; x++)
+            {
+                for (int y = 0; y < h; y++) col[y] = data[y * w + x];
+                filter(col, y0, h);
+                for (int y = 0; y < h; y++) data[y * w + x] = col[y];
+            }
+        }
+
+        /// <summary>
         /// One level of the 2-D forward transform (vertical, then horizontal) and the split into
         /// the LL, HL, LH and HH subbands.
         /// </summary>
@@ -173,37 +201,13 @@ namespace App
             {
                 if (rev)
                 {
-                    int[] col = new int[h];
-                    for (int x = 0; x < w; x++)
-                    {
-                        for (int y = 0; y < h; y++) col[y] = I[y * w + x];
-                        Wavelet.Forward53(col, Y0, h);
-                        for (int y = 0; y < h; y++) I[y * w + x] = col[y];
-                    }
-                    int[] row = new int[w];
-                    for (int y = 0; y < h; y++)
-                    {
-                        Array.Copy(I, y * w, row, 0, w);
-                        Wavelet.Forward53(row, X0, w);
-                        Array.Copy(row, 0, I, y * w, w);
-                    }
+                    FilterColumns(I, w, h, Y0, Wavelet.Forward53);
+                    FilterRows(I, w, h, X0, Wavelet.Forward53);
                 }
                 else
                 {
-                    float[] col = new float[h];
-                    for (int x = 0; x < w; x++)
-                    {
-                        for (int y = 0; y < h; y++) col[y] = F[y * w + x];
-                        Wavelet.Forward97(col, Y0, h);
-                        for (int y = 0; y < h; y++) F[y * w + x] = col[y];
-                    }
-                    float[] row = new float[w];
-                    for (int y = 0; y < h; y++)
-                    {
-                        Array.Copy(F, y * w, row, 0, w);
-                        Wavelet.Forward97(row, X0, w);
-                        Array.Copy(row, 0, F, y * w, w);
-                    }
+                    FilterColumns(F, w, h, Y0, Wavelet.Forward97);
+                    FilterRows(F, w, h, X0, Wavelet.Forward97);
                 }
             }
             Plane[] bands = CreateBands(X0, Y0, X1, Y1, rev);
@@ -251,37 +255,13 @@ namespace App
                 return p;
             if (rev)
             {
-                int[] row = new int[w];
-                for (int y = 0; y < h; y++)
-                {
-                    Array.Copy(p.I, y * w, row, 0, w);
-                    Wavelet.Inverse53(row, x0, w);
-                    Array.Copy(row, 0, p.I, y * w, w);
-                }
-                int[] col = new int[h];
-                for (int x = 0; x < w; x++)
-                {
-                    for (int y = 0; y < h; y++) col[y] = p.I[y * w + x];
-                    Wavelet.Inverse53(col, y0, h);
-                    for (int y = 0; y < h; y++) p.I[y * w + x] = col[y];
-                }
+                FilterRows(p.I, w, h, x0, Wavelet.Inverse53);
+                FilterColumns(p.I, w, h, y0, Wavelet.Inverse53);
             }
             else
             {
-                float[] row = new float[w];
-                for (int y = 0; y < h; y++)
-                {
-                    Array.Copy(p.F, y * w, row, 0, w);
-                    Wavelet.Inverse97(row, x0, w);
-                    Array.Copy(row, 0, p.F, y * w, w);
-                }
-                float[] col = new float[h];
-                for (int x = 0; x < w; x++)
-                {
-                    for (int y = 0; y < h; y++) col[y] = p.F[y * w + x];
-                    Wavelet.Inverse97(col, y0, h);
-                    for (int y = 0; y < h; y++) p.F[y * w + x] = col[y];
-                }
+                FilterRows(p.F, w, h, x0, Wavelet.Inverse97);
+                FilterColumns(p.F, w, h, y0, Wavelet.Inverse97);
             }
             return p;
         }

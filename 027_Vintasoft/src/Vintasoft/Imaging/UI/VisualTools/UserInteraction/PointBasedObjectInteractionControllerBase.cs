@@ -16,6 +16,7 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
         InteractionArea focusedInteractionArea;
         bool isInteracting;
         bool isActivated;
+        PointF[] initialPoints;
 
         protected PointBasedObjectInteractionControllerBase(IPointBasedInteractiveObject interactiveObject)
         {
@@ -82,6 +83,23 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
         }
 
         /// <summary>
+        /// Moves all points of the object by the way the mouse went since the drag started (a move only while canMove is set).
+        /// </summary>
+        protected void MoveTransformationPoints(InteractionEventArgs args, bool canMove)
+        {
+            if ((args.Action & InteractionAreaAction.Begin) != 0)
+                initialPoints = GetTransformationPoints();
+            if ((args.Action & InteractionAreaAction.Move) == 0 || initialPoints == null || !canMove)
+                return;
+            float dx = args.Location.X - args.StartLocation.X;
+            float dy = args.Location.Y - args.StartLocation.Y;
+            PointF[] points = new PointF[initialPoints.Length];
+            for (int i = 0; i < points.Length; i++)
+                points[i] = new PointF(initialPoints[i].X + dx, initialPoints[i].Y + dy);
+            SetTransformationPoints(points);
+        }
+
+        /// <summary>
         /// Changes the object for an interaction.
         /// </summary>
         protected abstract void PerformInteraction(InteractionEventArgs args);
@@ -115,6 +133,7 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
         public virtual void Reset()
         {
             isInteracting = false;
+            initialPoints = null;
         }
 
         public void OnActivate(UserInteractionVisualTool visualTool)

@@ -11,7 +11,6 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
     public class PointBasedObjectMoveBuilder : PointBasedObjectInteractionControllerBase
     {
         ImageBoundsArea area = new ImageBoundsArea(InteractionAreaType.Movable);
-        PointF[] initialPoints;
 
         public PointBasedObjectMoveBuilder(IPointBasedInteractiveObject interactiveObject)
             : base(interactiveObject)
@@ -21,22 +20,7 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
 
         protected override void PerformInteraction(InteractionEventArgs args)
         {
-            if ((args.Action & InteractionAreaAction.Begin) != 0)
-                initialPoints = GetTransformationPoints();
-            if ((args.Action & InteractionAreaAction.Move) == 0 || initialPoints == null)
-                return;
-            float dx = args.Location.X - args.StartLocation.X;
-            float dy = args.Location.Y - args.StartLocation.Y;
-            PointF[] points = new PointF[initialPoints.Length];
-            for (int i = 0; i < points.Length; i++)
-                points[i] = new PointF(initialPoints[i].X + dx, initialPoints[i].Y + dy);
-            SetTransformationPoints(points);
-        }
-
-        public override void Reset()
-        {
-            base.Reset();
-            initialPoints = null;
+            MoveTransformationPoints(args, true);
         }
     }
 }

@@ -10,7 +10,6 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
     {
         InteractiveObjectArea moveArea;
         bool canMove = true;
-        PointF[] initialPoints;
 
         public PointBasedObjectPointTransformer(IPointBasedInteractiveObject interactiveObject)
             : base(interactiveObject)
@@ -49,28 +48,13 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
         {
             if (args.Area == moveArea)
             {
-                if ((args.Action & InteractionAreaAction.Begin) != 0)
-                    initialPoints = GetTransformationPoints();
-                if ((args.Action & InteractionAreaAction.Move) == 0 || initialPoints == null || !canMove)
-                    return;
-                float dx = args.Location.X - args.StartLocation.X;
-                float dy = args.Location.Y - args.StartLocation.Y;
-                PointF[] points = new PointF[initialPoints.Length];
-                for (int i = 0; i < points.Length; i++)
-                    points[i] = new PointF(initialPoints[i].X + dx, initialPoints[i].Y + dy);
-                SetTransformationPoints(points);
+                MoveTransformationPoints(args, canMove);
                 return;
             }
             int index = InteractionAreaList.IndexOf(args.Area);
             if (index < 0 || index >= InteractiveObject.PointCount || (args.Action & InteractionAreaAction.Move) == 0)
                 return;
             InteractiveObject.SetPoint(index, args.Location);
-        }
-
-        public override void Reset()
-        {
-            base.Reset();
-            initialPoints = null;
         }
     }
 }
