@@ -32,9 +32,9 @@ namespace PrintServer.Core.App {
         string printer = cmd.GetString("printer", "");
         PrintMode mode = (PrintMode)cmd.GetInt32("mode", 1);
 
-        PrintEngine engine = (PrintEngine)cmd.GetInt32("engine", (int)PrintEngine.PdfLibrary);
+        PrintEngine engine = (PrintEngine)cmd.GetInt32("engine", (int)PrintEngine.AdvancedPrinting);
         bool preview = cmd.GetBool("preview", false);
-        PaperOrientation orientation = (PaperOrientation)cmd.GetInt32("orientation", (int)PaperOrientation.Portrait);
+        PaperOrientation orientation = (PaperOrientation)cmd.GetInt32("orientation", (int)PaperOrientation.portrait);
         int scale = cmd.GetInt32("scale", 100);
         int copies = cmd.GetInt32("copies", 1);
         // -1 means no tray kind was given on the command line.
@@ -51,7 +51,7 @@ namespace PrintServer.Core.App {
         if (!PdfPrint.PrintDocument(
           filepath, printer, engine, orientation, scale, mode, preview, copies, 
           paperSourceKind, paperSourceName, null, grayscale, jobName, pageRange, 
-          ref errorMessage)) {
+          out errorMessage)) {
           // Best-effort: write error to temp file
           try {
             File.WriteAllText(procErrFile, errorMessage);

@@ -77,6 +77,7 @@ namespace PDFViewEdit
             this.imageViewer1 = new Vintasoft.Imaging.UI.ImageViewer();
             this.toolTip1 = new System.Windows.Forms.ToolTip(this.components);
             this.panelBookmarks = new System.Windows.Forms.Panel();
+            this.bookmarkTree1 = new PDFViewEdit.BookmarkTree();
             this.panelSplitBookmarks = new System.Windows.Forms.Panel();
             this.panelAtts = new System.Windows.Forms.Panel();
             this.dataGridViewAtts = new System.Windows.Forms.DataGridView();
@@ -461,8 +462,14 @@ namespace PDFViewEdit
             // 
             // panelBookmarks
             // 
+            this.panelBookmarks.Controls.Add(this.bookmarkTree1);
             resources.ApplyResources(this.panelBookmarks, "panelBookmarks");
             this.panelBookmarks.Name = "panelBookmarks";
+            // 
+            // bookmarkTree1
+            // 
+            this.bookmarkTree1.Dock = System.Windows.Forms.DockStyle.Fill;
+            this.bookmarkTree1.Name = "bookmarkTree1";
             // 
             // panelSplitBookmarks
             // 
@@ -982,6 +989,7 @@ namespace PDFViewEdit
         private System.Windows.Forms.PictureBox pictureBox1;
         private System.Windows.Forms.ToolTip toolTip1;
         private System.Windows.Forms.Panel panelBookmarks;
+        private PDFViewEdit.BookmarkTree bookmarkTree1;
         private System.Windows.Forms.Panel panelSplitBookmarks;
         private System.Windows.Forms.ToolStripButton toolStripButtonBookmarks;
         private System.Windows.Forms.ToolStripButton toolStripButtonAtts;

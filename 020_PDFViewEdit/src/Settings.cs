@@ -22,6 +22,7 @@ namespace PDFViewEdit
     {
         print,
         view,
-        edit
+        edit,
+        single
 	}
 }

@@ -15,6 +15,7 @@ using Vintasoft.Imaging.Codecs.Decoders;
 using Vintasoft.Imaging.Pdf;
 using Vintasoft.Imaging.Pdf.Print;
 using Vintasoft.Imaging.Pdf.Tree;
+using Shell = NETCommon.Shell;
 
 namespace PrintServer.Core
 {
@@ -1098,10 +1099,12 @@ namespace PrintServer.Core
 		}
 	}
 
+#if REPEAT // repeat of QueryPageEventArgs in QueryPageEventArgs.cs, which is built
 	public class QueryPageEventArgs : EventArgs
 	{
 		public PageSettings PageSettings { get; internal set; }
 		public int PageNumber { get; internal set; } // с нумерации 1 !!!
 		public bool SkipAutoOrientation { get; set; } = false;
 	}
+#endif
 }

@@ -102,12 +102,14 @@ namespace Tests
         static void OnDialog<T>(Action show, Action<T> act) where T : Form
         {
             Exception error = null;
+            // forms that other tests left open are not the dialog
+            var before = Application.OpenForms.Cast<Form>().ToList();
             var thread = new Thread(() =>
             {
                 var timer = new System.Windows.Forms.Timer { Interval = 200 };
                 timer.Tick += (s, e) =>
                 {
-                    T form = Application.OpenForms.OfType<T>().FirstOrDefault();
+                    T form = Application.OpenForms.OfType<T>().FirstOrDefault(f => !before.Contains(f));
                     if (form == null) return;
                     timer.Stop();
                     try { act(form); }
@@ -198,10 +200,11 @@ namespace Tests
                 }
             }, form =>
             {
+                var open = Application.OpenForms.Cast<Form>().ToList();
                 var closer = new System.Windows.Forms.Timer { Interval = 500 };
                 closer.Tick += (s, e) =>
                 {
-                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => f != form);
+                    Form dialog = Application.OpenForms.Cast<Form>().FirstOrDefault(f => !open.Contains(f));
                     if (dialog == null) return;
                     closer.Stop();
                     dialogSeen = true;

@@ -159,7 +159,7 @@ namespace Tests
         /// Makes PdfDecoder known to the codec list: the library finds it by type names that its
         /// string table hides (empty in this build), so the test registers it itself.
         /// </summary>
-        sealed class PdfTestCodec : Vintasoft.Imaging.Codecs.Codec
+        internal sealed class PdfTestCodec : Vintasoft.Imaging.Codecs.Codec
         {
             internal PdfTestCodec() : base("PdfTest", new string[] { ".PDF" }) { }
             public override bool CanCreateDecoder { get { return true; } }

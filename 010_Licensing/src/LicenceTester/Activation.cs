@@ -334,11 +334,11 @@ namespace LicenceTester
                 {
                     // File.Copy without overwrite throws if the target exists, so any old file is
                     // removed first.
-                    if (File.Exists(FilePaths.LicenceFilePath))
+                    if (File.Exists(LicenseChecker.LicenseFilePath))
                     {
-                        File.Delete(FilePaths.LicenceFilePath);
+                        File.Delete(LicenseChecker.LicenseFilePath);
                     }
-                    File.Copy(o.FileName, FilePaths.LicenceFilePath);
+                    File.Copy(o.FileName, LicenseChecker.LicenseFilePath);
                 }
                 else
                 {
@@ -481,7 +481,7 @@ namespace LicenceTester
             sb.AppendLine(StringTable.Get(2951) + requestInfoTextBox.Text);
 
             sb.AppendLine(StringTable.Get(2986) + LicenseChecker.GetHardwareId());
-            sb.AppendLine(StringTable.Get(3021) + FilePaths.HardwareId);
+            sb.AppendLine(StringTable.Get(3021) + SystemInfo.GetHardwareId());
             // Machine and domain names are passed through SecretDecryptor.Encrypt, while both
             // hardware identifiers are written as they are.
             sb.AppendLine(StringTable.Get(3056) + SecretDecryptor.Encrypt(System.Environment.MachineName));

@@ -34,13 +34,13 @@ namespace Licensing
                 }
                 foreach (CustomBarcode customBarcode in list)
                 {
-                    var splitCommandTableModel = ErrorFileNamer.BuildOutputPath(queueData, new SplitCommandTableModel(customBarcode.BarcodeString, new System.Collections.Generic.List<int> { ConfigNumbers.Get(9525) }, ConfigNumbers.Get(9529) != 0), ConfigNumbers.Get(9533) != 0);
-                    BarcodeRules.ApplyRules(queueData, barcodes, ref splitCommandTableModel);
+                    var splitCommandTableModel = ErrorFileNamer.ResolveOutputPath(queueData, new SplitCommandTableModel(customBarcode.BarcodeString, new System.Collections.Generic.List<int> { ConfigNumbers.Get(9525) }, ConfigNumbers.Get(9529) != 0), ConfigNumbers.Get(9533) != 0);
+                    SubfolderResolver.ResolveOutputSubfolder(queueData, barcodes, ref splitCommandTableModel);
                     // The path is rebuilt only when the rules set a subfolder or file name, and
                     // its directory is created so the copy does not fail on a missing folder.
                     if (!string.IsNullOrEmpty(splitCommandTableModel.OutputSubFolder) || !string.IsNullOrEmpty(splitCommandTableModel.FileNameWithExtension))
                     {
-                        splitCommandTableModel.FullOutputPath = ErrorFileNamer.BuildOutputPath(queueData, splitCommandTableModel, ConfigNumbers.Get(9537) != 0).FullOutputPath;
+                        splitCommandTableModel.FullOutputPath = ErrorFileNamer.ResolveOutputPath(queueData, splitCommandTableModel, ConfigNumbers.Get(9537) != 0).FullOutputPath;
                         Directory.CreateDirectory(Path.GetDirectoryName(splitCommandTableModel.FullOutputPath));
                     }
                     bool failed = ConfigNumbers.Get(9541) != 0;
@@ -59,7 +59,7 @@ namespace Licensing
                     }
                     if (!failed)
                     {
-                        FileSizeFormatter.RecordResult(queueData.ConfigData, ConfigNumbers.Get(9549) != 0, queueData.FilePath, splitCommandTableModel.FullOutputPath, ConfigNumbers.Get(9553), ConfigNumbers.Get(9557), ErrorFileNamer.GetErrorDescription(splitCommandTableModel.ErrorReason),
+                        FileSizeFormatter.Record(queueData.ConfigData, ConfigNumbers.Get(9549) != 0, queueData.FilePath, splitCommandTableModel.FullOutputPath, ConfigNumbers.Get(9553), ConfigNumbers.Get(9557), ErrorFileNamer.GetErrorReasonName(splitCommandTableModel.ErrorReason),
                             customBarcode.BarcodeString);
                     }
                 }
@@ -90,9 +90,9 @@ namespace Licensing
                 }
                 if (!failed)
                 {
-                    FileSizeFormatter.RecordResult(queueData.ConfigData, ConfigNumbers.Get(9589) != 0, queueData.FilePath, path,
+                    FileSizeFormatter.Record(queueData.ConfigData, ConfigNumbers.Get(9589) != 0, queueData.FilePath, path,
                         ConfigNumbers.Get(9593), ConfigNumbers.Get(9597),
-                        ErrorFileNamer.GetErrorDescription((ErrorReason)ConfigNumbers.Get(9601)),
+                        ErrorFileNamer.GetErrorReasonName((ErrorReason)ConfigNumbers.Get(9601)),
                         "");
                     Log.Info(StringTable.Get(60321));
                     // Runs after the delete above has already succeeded, so the file is already

@@ -212,7 +212,7 @@ namespace Licensing
 
             // Page sizes must be collected before FilterValidBarcodes, whose area check looks them
             // up by page number.
-            if (scanner.queueData.ConfigData.ValidatePartialAreas && LicenceManager.IsFeatureLicensed(StringTable.GetString(52941)))
+            if (scanner.queueData.ConfigData.ValidatePartialAreas && LicenceManager.IsFeatureEnabled(StringTable.GetString(52941)))
             {
                 Log.Trace("Calctulate the size of the pages");
                 try
@@ -439,7 +439,7 @@ namespace Licensing
             reader.ScanPage = ConfigNumbers.GetInt(8329);
             var config = queueData.ConfigData;
 
-            var extendedTypesLicensed = LicenceManager.IsFeatureLicensed(StringTable.GetString(54383));
+            var extendedTypesLicensed = LicenceManager.IsFeatureEnabled(StringTable.GetString(54383));
             reader.ScanInterval = ConfigNumbers.GetInt(8333);
 
             // A null or unrecognised quiet zone value leaves the reader's own default in place.
@@ -835,7 +835,7 @@ namespace Licensing
                     processor.pdfDocument = new PdfDocument(queueData.FilePath);
 
                     if (queueData.ConfigData.UseMulticore &&
-                        LicenceManager.IsFeatureLicensed(StringTable.GetString(56157)))
+                        LicenceManager.IsFeatureEnabled(StringTable.GetString(56157)))
                     {
                         Log.Trace("Use Multicore - Exact Read - Scan Single Page");
 
@@ -1066,7 +1066,7 @@ namespace Licensing
                             if (isValid)
                             {
                                 Log.Trace("Barcode is valid. Store Result.");
-                                if (config.ValidatePartialAreas && LicenceManager.IsFeatureLicensed(StringTable.GetString(52941)))
+                                if (config.ValidatePartialAreas && LicenceManager.IsFeatureEnabled(StringTable.GetString(52941)))
                                 {
                                     // If AllowedAreas contains this lookup value, the barcode is
                                     // accepted without any position check.

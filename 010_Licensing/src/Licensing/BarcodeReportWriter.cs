@@ -29,12 +29,12 @@ namespace Licensing
                 {
                     return;
                 }
-                Localizer.Log(StringTable.Get(60561));
+                Localizer.LogDebug(StringTable.Get(60561));
                 // An info file left from an earlier run for the same output path is removed first,
                 // so the new report replaces it.
                 if (File.Exists(infoFilePath))
                 {
-                    Localizer.Log(StringTable.Get(60674));
+                    Localizer.LogDebug(StringTable.Get(60674));
                     File.Delete(infoFilePath);
                 }
                 XmlTextWriter xmlTextWriter = new XmlTextWriter(infoFilePath, Encoding.UTF8);
@@ -138,11 +138,11 @@ namespace Licensing
                 // message is logged only after the document has been written.
                 xmlTextWriter.Flush();
                 xmlTextWriter.Close();
-                Localizer.Log(StringTable.Get(61572) + infoFilePath);
+                Localizer.LogDebug(StringTable.Get(61572) + infoFilePath);
             }
             catch (Exception ex)
             {
-                Localizer.Log(StringTable.Get(61699) + ex.Message);
+                Localizer.LogDebug(StringTable.Get(61699) + ex.Message);
             }
         }
     }

@@ -94,7 +94,7 @@ namespace Licensing
                     writer.WriteLine(StringTable.Get(9997) + System.Environment.UserDomainName.ToString());
                     writer.WriteLine(StringTable.Get(10040) + numTempFiles.ToString());
                     writer.WriteLine(StringTable.Get(10083) + LicenseChecker.GetHardwareId());
-                    writer.WriteLine(StringTable.Get(10126) + FilePaths.HardwareId);
+                    writer.WriteLine(StringTable.Get(10126) + SystemInfo.GetHardwareId());
                     // Counting starts from a configured base value, and each processor entry found
                     // adds to it.
                     int availableSocketCount = ConfigNumbers.Get(2708);
@@ -151,7 +151,7 @@ namespace Licensing
                     Logger.Trace(StringTable.Get(11167) + System.Environment.Is64BitOperatingSystem.ToString());
                     Logger.Trace(StringTable.Get(11212) + Localizer.IsServerOperatingSystem().ToString());
                     Logger.Trace(StringTable.Get(11257) + LicenseChecker.GetHardwareId());
-                    Logger.Trace(StringTable.Get(11302) + FilePaths.HardwareId);
+                    Logger.Trace(StringTable.Get(11302) + SystemInfo.GetHardwareId());
                     int availableSocketCount = ConfigNumbers.Get(2712);
                     try
                     {
@@ -183,7 +183,7 @@ namespace Licensing
                 return;
             }
 
-            ActivationCleaner.Run();
+            ActivationCleaner.Clean();
 
             // Edition must be non-null here. This line is outside any try, so a
             // NullReferenceException from ToLower escapes Start.

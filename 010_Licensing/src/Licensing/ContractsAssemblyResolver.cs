@@ -60,7 +60,7 @@ namespace Licensing
                     ConfigNumbers.Get(11908) != 
                     0;
 
-                Localizer.WriteDebug(
+                Localizer.LogDebug(
                     StringTable.Get(88175));
             }
             finally
@@ -93,7 +93,7 @@ namespace Licensing
             }
             catch(Exception ex)
             {
-                Localizer.WriteDebug(
+                Localizer.LogDebug(
                     StringTable.Get(88300) + 
                         args.Name + 
                         StringTable.Get(88405) + ex.Message);
@@ -109,7 +109,7 @@ namespace Licensing
                 return null;
             }
 
-            Localizer.WriteDebug(
+            Localizer.LogDebug(
                 string.Format(
                         StringTable.Get(88457), 
                         requestedName.Version) + 
@@ -130,7 +130,7 @@ namespace Licensing
 
             if(loadedAssembly != null)
             {
-                Localizer.WriteDebug(
+                Localizer.LogDebug(
                     string.Format(
                             StringTable.Get(88651), 
                             loadedAssembly.GetName().Version));
@@ -141,12 +141,12 @@ namespace Licensing
             // As a last resort, the file is looked up only in the base directory.
             var assemblyPath =
                 Path.Combine(
-                    Localizer.BaseDirectory,
+                    Localizer.GetBaseDirectory(),
                     StringTable.Get(88807));
 
             if(!File.Exists(assemblyPath))
             {
-                Localizer.WriteDebug(
+                Localizer.LogDebug(
                     StringTable.Get(88834) + 
                         assemblyPath + 
                         StringTable.Get(88891));
@@ -160,7 +160,7 @@ namespace Licensing
                 var 
                     assembly = 
                         Assembly.LoadFrom(assemblyPath);
-                Localizer.WriteDebug(
+                Localizer.LogDebug(
                     string.Format(
                         StringTable.Get(88926), 
                         assemblyPath, 
@@ -170,7 +170,7 @@ namespace Licensing
             }
             catch(Exception ex2)
             {
-                Localizer.WriteDebug(
+                Localizer.LogDebug(
                     string.Format(
                         StringTable.Get(89062), 
                         assemblyPath, ex2));

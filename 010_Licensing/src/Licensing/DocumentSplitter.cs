@@ -45,35 +45,35 @@ namespace Licensing
             // The split works on a private copy, so the queued file is never opened by the TIFF
             // codec and can still be read by later steps that use queueData.FilePath.
             File.Copy(queueData.FilePath, tempInputPath);
-            BarcodeRules.Apply(queueData, barcodes, ref splitCommand);
+            SubfolderResolver.ResolveOutputSubfolder(queueData, barcodes, ref splitCommand);
             // The output path is rebuilt only when the barcode rules set a subfolder or file name;
             // otherwise the path already on splitCommand is used as is.
             if (!String.IsNullOrEmpty(splitCommand.OutputSubFolder) || !String.IsNullOrEmpty(splitCommand.FileNameWithExtension))
             {
-                splitCommand.FullOutputPath = ErrorFileNamer.BuildOutput(queueData, splitCommand, ConfigNumbers.Get(9769) != 0).FullOutputPath;
+                splitCommand.FullOutputPath = ErrorFileNamer.ResolveOutputPath(queueData, splitCommand, ConfigNumbers.Get(9769) != 0).FullOutputPath;
                 Directory.CreateDirectory(Path.GetDirectoryName(splitCommand.FullOutputPath));
             }
-            Localizer.Log(StringTable.Get(69219));
+            Localizer.LogDebug(StringTable.Get(69219));
             FileStream sourceStream = new FileStream(tempInputPath, FileMode.Open);
             // CreateNew throws if the file exists; the fresh Guid in the name keeps each call on
             // its own temp file.
             FileStream targetStream = new FileStream(tempOutputPath, FileMode.CreateNew);
             TiffFile sourceTiff = new TiffFile(sourceStream);
             TiffFile targetTiff = new TiffFile(targetStream);
-            Localizer.Log(StringTable.Get(69322));
+            Localizer.LogDebug(StringTable.Get(69322));
             // Page indexes are zero-based, while PageNumbers is compared after adding a configured
             // offset, so the list and this loop must agree on where numbering starts.
             for (int i = ConfigNumbers.Get(9781); i < sourceTiff.Pages.Count; i += ConfigNumbers.Get(9793))
             {
                 if (splitCommand.PageNumbers.Contains(i + ConfigNumbers.Get(9785)))
                 {
-                    Localizer.Log(StringTable.Get(69482) + (i + ConfigNumbers.Get(9789)).ToString() + StringTable.Get(69571));
+                    Localizer.LogDebug(StringTable.Get(69482) + (i + ConfigNumbers.Get(9789)).ToString() + StringTable.Get(69571));
                     targetTiff.Pages.Add(sourceTiff.Pages[i]);
                     // Saving after every added page writes each page out as it is copied.
                     targetTiff.SaveChanges();
                 }
             }
-            Localizer.Log(StringTable.Get(69582));
+            Localizer.LogDebug(StringTable.Get(69582));
             // The TIFF objects are disposed before their streams are closed, so any pending writes
             // reach the streams while they are still open.
             sourceTiff.Dispose();
@@ -87,13 +87,13 @@ namespace Licensing
             BarcodeReportWriter.WriteReport(barcodes, splitCommand.FullOutputPath + StringTable.Get(69697), splitCommand, queueData);
             // Indexing the first and last entries of PageNumbers throws on an empty list; this
             // point is reached only after at least one configured page range exists.
-            ConfigUpdater.Notify(queueData.ConfigData, StringTable.Get(69706) + splitCommand.PageNumbers[ConfigNumbers.Get(9809)].ToString() + StringTable.Get(20164) + splitCommand.PageNumbers[splitCommand.PageNumbers.Count - ConfigNumbers.Get(9821)].ToString() + StringTable.Get(69733) + Path.GetFileName(splitCommand.FullOutputPath));
+            ConfigUpdater.LogInfo(queueData.ConfigData, StringTable.Get(69706) + splitCommand.PageNumbers[ConfigNumbers.Get(9809)].ToString() + StringTable.Get(20164) + splitCommand.PageNumbers[splitCommand.PageNumbers.Count - ConfigNumbers.Get(9821)].ToString() + StringTable.Get(69733) + Path.GetFileName(splitCommand.FullOutputPath));
             // File.Copy does not overwrite, so this throws if the output file already exists, and
             // the temp files above are then left behind.
             File.Copy(tempOutputPath, splitCommand.FullOutputPath);
             // Min and Max also throw on an empty PageNumbers list.
-            FileSizeFormatter.Record(queueData.ConfigData, ConfigNumbers.Get(9833) != 0, queueData.FilePath, splitCommand.FullOutputPath, splitCommand.PageNumbers.Min(), splitCommand.PageNumbers.Max(), ErrorFileNamer.DescribeError(splitCommand.ErrorReason), splitCommand.BarcodeText);
-            PostProcessor.Run(queueData, barcodes, splitCommand);
+            FileSizeFormatter.Record(queueData.ConfigData, ConfigNumbers.Get(9833) != 0, queueData.FilePath, splitCommand.FullOutputPath, splitCommand.PageNumbers.Min(), splitCommand.PageNumbers.Max(), ErrorFileNamer.GetErrorReasonName(splitCommand.ErrorReason), splitCommand.BarcodeText);
+            ScriptRunner.RunPowerShellScript(queueData, barcodes, splitCommand);
             // The temp files are deleted only on this success path; an exception anywhere above
             // leaves them in the temp folder.
             File.Delete(tempOutputPath);
@@ -109,7 +109,7 @@ namespace Licensing
         internal static bool SplitTiffWithoutBarcode(QueueData queueData, SplitCommandTableModel splitCommand, CustomBarcode[] barcodes)
         {
             string sourcePath = queueData.FilePath;
-            Localizer.Log(StringTable.Get(69762));
+            Localizer.LogDebug(StringTable.Get(69762));
             string pathBuilder = string.Empty;
             pathBuilder = pathBuilder + Path.GetTempPath();
             pathBuilder = pathBuilder + queueData.ConfigData.ConfigurationGuid.ToString(StringTable.Get(69149));
@@ -125,28 +125,28 @@ namespace Licensing
             pathBuilder2 = pathBuilder2 + StringTable.Get(69867);
             string tempOutputPath = pathBuilder2;
             File.Copy(sourcePath, tempInputPath);
-            BarcodeRules.Apply(queueData, barcodes, ref splitCommand);
+            SubfolderResolver.ResolveOutputSubfolder(queueData, barcodes, ref splitCommand);
             if (!String.IsNullOrEmpty(splitCommand.OutputSubFolder) || !String.IsNullOrEmpty(splitCommand.FileNameWithExtension))
             {
-                splitCommand.FullOutputPath = ErrorFileNamer.BuildOutput(queueData, splitCommand, ConfigNumbers.Get(9889) != 0).FullOutputPath;
+                splitCommand.FullOutputPath = ErrorFileNamer.ResolveOutputPath(queueData, splitCommand, ConfigNumbers.Get(9889) != 0).FullOutputPath;
                 Directory.CreateDirectory(Path.GetDirectoryName(splitCommand.FullOutputPath));
             }
-            Localizer.Log(StringTable.Get(69900));
+            Localizer.LogDebug(StringTable.Get(69900));
             FileStream sourceStream = new FileStream(tempInputPath, FileMode.Open);
             FileStream targetStream = new FileStream(tempOutputPath, FileMode.CreateNew);
             TiffFile sourceTiff = new TiffFile(sourceStream);
             TiffFile targetTiff = new TiffFile(targetStream);
-            Localizer.Log(StringTable.Get(69993));
+            Localizer.LogDebug(StringTable.Get(69993));
             for (int i = ConfigNumbers.Get(9901); i < sourceTiff.Pages.Count; i += ConfigNumbers.Get(9913))
             {
                 if (splitCommand.PageNumbers.Contains(i + ConfigNumbers.Get(9905)))
                 {
-                    Localizer.Log(StringTable.Get(69482) + (i + ConfigNumbers.Get(9909)).ToString() + StringTable.Get(69571));
+                    Localizer.LogDebug(StringTable.Get(69482) + (i + ConfigNumbers.Get(9909)).ToString() + StringTable.Get(69571));
                     targetTiff.Pages.Add(sourceTiff.Pages[i]);
                     targetTiff.SaveChanges();
                 }
             }
-            Localizer.Log(StringTable.Get(70157));
+            Localizer.LogDebug(StringTable.Get(70157));
             sourceTiff.Dispose();
             targetTiff.Dispose();
             sourceStream.Close();
@@ -156,8 +156,8 @@ namespace Licensing
             // As in SplitTiff, this copy throws if the output file already exists.
             File.Copy(tempOutputPath, splitCommand.FullOutputPath);
             // The barcode text is passed as an empty string because this split has no barcode.
-            FileSizeFormatter.Record(queueData.ConfigData, ConfigNumbers.Get(9917) != 0, queueData.FilePath, splitCommand.FullOutputPath, splitCommand.PageNumbers.Min(), splitCommand.PageNumbers.Max(), ErrorFileNamer.DescribeError(splitCommand.ErrorReason), "");
-            PostProcessor.Run(queueData, barcodes, splitCommand);
+            FileSizeFormatter.Record(queueData.ConfigData, ConfigNumbers.Get(9917) != 0, queueData.FilePath, splitCommand.FullOutputPath, splitCommand.PageNumbers.Min(), splitCommand.PageNumbers.Max(), ErrorFileNamer.GetErrorReasonName(splitCommand.ErrorReason), "");
+            ScriptRunner.RunPowerShellScript(queueData, barcodes, splitCommand);
             File.Delete(tempOutputPath);
             File.Delete(tempInputPath);
             return ConfigNumbers.Get(9921) != 0;
@@ -192,14 +192,14 @@ namespace Licensing
                     }
                     catch (DecoderException decoderException)
                     {
-                        Localizer.Log(StringTable.Get(70363) + decoderException.Message);
+                        Localizer.LogDebug(StringTable.Get(70363) + decoderException.Message);
                         return ConfigNumbers.Get(9929) != 0;
                     }
                     // A null decoder means no available decoder matches the image format; this is
                     // handled like a decode failure, but with its own log message.
                     if (decoder == null)
                     {
-                        Localizer.Log(StringTable.Get(70420));
+                        Localizer.LogDebug(StringTable.Get(70420));
                         return ConfigNumbers.Get(9933) != 0;
                     }
                 }

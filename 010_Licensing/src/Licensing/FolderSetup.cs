@@ -15,11 +15,11 @@ namespace Licensing
         {
             try
             {
-                string defaultFolderName = Localizer.GetText("Default");
-                string destinationFolderName = Localizer.GetText("Error");
-                string errorFolderName = Localizer.GetText("Folder");
-                string configurationName = Localizer.GetText("Watcher");
-                string configFileName = Localizer.GetText("Default.cfg");
+                string defaultFolderName = Localizer.Translate("Default");
+                string destinationFolderName = Localizer.Translate("Error");
+                string errorFolderName = Localizer.Translate("Folder");
+                string configurationName = Localizer.Translate("Watcher");
+                string configFileName = Localizer.Translate("Default.cfg");
                 string documentsPath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
                 // The BarcodeOCR parent is built by string concatenation; CreateDirectory below
                 // also creates that parent if it is missing.
@@ -129,7 +129,7 @@ namespace Licensing
                 config.Orientation.Add("Landscape");
 
                 // Saving comes before the file copy, so a failed save also skips the copy.
-                new AppConfig().Save(config);
+                new ConfigurationStore().AddConfiguration(config);
                 string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
                 // Copies only when the target is absent, so an existing profile file is never
                 // overwritten.

@@ -28,6 +28,8 @@ using Vintasoft.Imaging.Pdf.Tree.DigitalSignatures;
 using Vintasoft.Imaging.Pdf.Tree.Fonts;
 using Vintasoft.Imaging.Pdf.Tree.InteractiveForms;
 
+using App;
+
 //contract library
 using BarcodeOCR.Contracts.Interfaces;
 using BarcodeOCR.Contracts.Models;
@@ -36,7 +38,7 @@ using BarcodeOCR.PowerShellModels;
 
 namespace Licensing
 {
-    internal class PdfProcessor
+    internal partial class PdfProcessor
     {
         /// <summary>
         /// With AllowDefault, the field stays null when no matching export is composed, so every
@@ -66,7 +68,7 @@ namespace Licensing
         /// <returns>true if the PDF file carries signature information</returns>
         internal static bool HasDigitalSignatures(string modifiedFile)
         {
-            Localizer.Write(StringTable.Get(73401));
+            Localizer.LogDebug(StringTable.Get(73401));
 
             // The initial value is what is returned when opening or reading the PDF throws,
             // because the exception is only logged.
@@ -84,11 +86,11 @@ namespace Licensing
                     // Any entry in the signature information counts, whether or not it is valid.
                     retVal = pdfImage.GetSignatureInformation().Any();
                 }
-                Localizer.Write(StringTable.Get(73551) + retVal.ToString());
+                Localizer.LogDebug(StringTable.Get(73551) + retVal.ToString());
             }
             catch (Exception exc)
             {
-                Localizer.Write(StringTable.Get(73650) + exc.ToString());
+                Localizer.LogDebug(StringTable.Get(73650) + exc.ToString());
             }
             return retVal;
         }
@@ -125,10 +127,10 @@ namespace Licensing
             // An empty setting leaves the document as it is and is logged; it is not an error.
             if (string.IsNullOrEmpty(queueData.ConfigData.ConvertToPdfFormatVersion))
             {
-                Localizer.Write(StringTable.Get(73835));
+                Localizer.LogDebug(StringTable.Get(73835));
                 return;
             }
-            Localizer.Write(StringTable.Get(73938) + queueData.ConfigData.ConvertToPdfFormatVersion);
+            Localizer.LogDebug(StringTable.Get(73938) + queueData.ConfigData.ConvertToPdfFormatVersion);
             PdfFormat pdfFormat;
             string formatVersion = queueData.ConfigData.ConvertToPdfFormatVersion;
             if (formatVersion == StringTable.Get(74047))
@@ -165,7 +167,7 @@ namespace Licensing
             }.Execute(inputFile);
             inputFile.SaveChanges();
 
-            Localizer.Write(StringTable.Get(74082));
+            Localizer.LogDebug(StringTable.Get(74082));
         }
 
         /// <summary>
@@ -1048,7 +1050,7 @@ namespace Licensing
                 Log.Trace(StringTable.Get(80062));
 
                 FileSizeFormatter.CheckLicense();
-                Localizer.Write(StringTable.Get(12438));
+                Localizer.LogDebug(StringTable.Get(12438));
 
                 // This stored setting is checked before the per-configuration flag. When it
                 // matches, the PDF is never opened, whatever the queue configuration says. The
@@ -1187,8 +1189,8 @@ namespace Licensing
             {
                 // The third argument is null, so the error name depends only on the queue data and
                 // the reason.
-                string newPath = ErrorFileNamer.CreateErrorFilePath(queueData, errorReason, null);
-                Localizer.Write(StringTable.Get(86535) + newPath);
+                string newPath = ErrorFileNamer.GetErrorFilePath(queueData, errorReason, null);
+                Localizer.LogDebug(StringTable.Get(86535) + newPath);
 
                 // The file is copied first and deleted afterwards. If the copy fails, the source
                 // stays where it is. If the delete fails, the file exists in both places and the
@@ -1200,7 +1202,7 @@ namespace Licensing
             }
             catch (Exception exc)
             {
-                Localizer.Write(StringTable.Get(86612) + exc.ToString());
+                Localizer.LogDebug(StringTable.Get(86612) + exc.ToString());
                 return ConfigNumbers.GetInt(11872) != 0;
             }
         }
@@ -1215,25 +1217,25 @@ namespace Licensing
         {
             try
             {
-                Localizer.Write(StringTable.Get(86659));
+                Localizer.LogDebug(StringTable.Get(86659));
                 PdfA3bConverter converter = new PdfA3bConverter { LzwFixupCompression = (PdfCompression)ConfigNumbers.GetInt(11876) };
                 // Convert works on the open document in place and returns whether the PDF/A-3b
                 // profile passed. A false result and a thrown exception both end in ReportFailure
                 // with the same message, so the configuration sees one outcome for either case.
                 if (converter.Convert(document))
                 {
-                    ConfigUpdater.ReportSuccess(queueData.ConfigData, StringTable.Get(86740));
-                    Localizer.Write(StringTable.Get(86821));
+                    ConfigUpdater.LogInfo(queueData.ConfigData, StringTable.Get(86740));
+                    Localizer.LogDebug(StringTable.Get(86821));
                 }
                 else
                 {
-                    ConfigUpdater.ReportFailure(queueData.ConfigData, "", StringTable.Get(86914));
+                    ConfigUpdater.LogError(queueData.ConfigData, "", StringTable.Get(86914));
                 }
             }
             catch (Exception ex)
             {
-                ConfigUpdater.ReportFailure(queueData.ConfigData, "", StringTable.Get(86914));
-                Localizer.WriteError(StringTable.Get(87054), ex);
+                ConfigUpdater.LogError(queueData.ConfigData, "", StringTable.Get(86914));
+                Localizer.LogError(StringTable.Get(87054), ex);
             }
         }
 
@@ -1264,7 +1266,7 @@ namespace Licensing
                     }
                     else
                     {
-                        Localizer.Write(StringTable.Get(87422));
+                        Localizer.LogDebug(StringTable.Get(87422));
                     }
                 }
             }
@@ -1315,17 +1317,17 @@ namespace Licensing
             // A missing file only writes a message; processing is not stopped.
             if (!File.Exists(filePath))
             {
-                Localizer.Write(String.Format(StringTable.Get(87661), filePath));
+                Localizer.LogDebug(String.Format(StringTable.Get(87661), filePath));
                 return;
             }
         }
 
         internal static void LogDocumentStatus(ref Document document)
         {
-            Localizer.Write(StringTable.Get(87742));
+            Localizer.LogDebug(StringTable.Get(87742));
             if (LicenceManager.IsLicensed)
             {
-                Localizer.Write(StringTable.Get(87863));
+                Localizer.LogDebug(StringTable.Get(87863));
             }
         }
 
@@ -1336,11 +1338,11 @@ namespace Licensing
 
         internal static void CheckTextWatermark(ref Document document, QueueData queueData)
         {
-            Localizer.Write(StringTable.Get(87952));
+            Localizer.LogDebug(StringTable.Get(87952));
             // Only a message is written here; the watermark itself is not added in this method.
             if (queueData.ConfigData.AddTextWatermark)
             {
-                Localizer.Write(StringTable.Get(88082));
+                Localizer.LogDebug(StringTable.Get(88082));
             }
         }
     }

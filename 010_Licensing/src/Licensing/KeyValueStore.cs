@@ -12,7 +12,7 @@ namespace Licensing
   static class KeyValueStore
   {
     internal static Dictionary<string, string> Values;
-    static string filePath = Localizer.DataFolder + StringTable.GetString(12787);
+    static string filePath = Localizer.DataFolderPath + StringTable.GetString(12787);
     internal static void Load()
     {
       try

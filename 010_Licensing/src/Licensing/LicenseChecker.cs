@@ -256,8 +256,8 @@ namespace Licensing
                             // written and shown.
                             LastReadableErrorMessageFromServer = license.InvalidReason;
                             logger.Debug(StringTable.Get(26940) + license.InvalidReason);
-                            ConfigUpdater.WriteStatus(null, "", StringTable.Get(27019));
-                            ConfigUpdater.ShowStatus(StringTable.Get(27019));
+                            ConfigUpdater.LogError(null, "", StringTable.Get(27019));
+                            ConfigUpdater.LogWarning(StringTable.Get(27019));
 
                             // An empty reason, or one containing the deactivation marker, gets the
                             // translated deactivation message; other reasons leave

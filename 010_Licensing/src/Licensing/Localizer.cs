@@ -217,6 +217,14 @@ namespace Licensing
 			return value;
 		}
 
+		/// <summary>
+		/// Texts are written in the program's one language; there is no translation table.
+		/// </summary>
+		internal static string Translate(string text)
+		{
+			return text;
+		}
+
 		public static bool IsServerOperatingSystem()
 		{
 			return IsOS(ConfigNumbers.GetValue(2908));

@@ -263,14 +263,14 @@ namespace Licensing
                 // Matching uses BarcodeRectangle, so SetBarcode must be called first.
                 foreach (var area in RectangleAreas)
                 {
-                    Localizer.Debug("RectangleAreas LOOP " + area.Rectangle + " BARCODE " + BarcodeRectangle);
+                    Localizer.LogDebug("RectangleAreas LOOP " + area.Rectangle + " BARCODE " + BarcodeRectangle);
                     if (area.Rectangle.Contains(BarcodeRectangle))
                     {
                         return area.Position;
                     }
                     else
                     {
-                        Localizer.Debug("Not Contains RectangleAreas LOOP " + area.Rectangle + " BARCODE " + BarcodeRectangle);
+                        Localizer.LogDebug("Not Contains RectangleAreas LOOP " + area.Rectangle + " BARCODE " + BarcodeRectangle);
                         Rectangle intersection = Rectangle.Intersect(BarcodeRectangle, area.Rectangle);
                         if (intersection != Rectangle.Empty)
                         {
@@ -281,13 +281,13 @@ namespace Licensing
                             {
                                 if (intersection.Height >= BarcodeRectangle.Height * (minAccuracy / 100.0))
                                 {
-                                    Localizer.Debug("intersection Found " + minAccuracy + " RECT " + intersection);
+                                    Localizer.LogDebug("intersection Found " + minAccuracy + " RECT " + intersection);
                                     stopWatch.Stop();
-                                    Localizer.Debug("elapsedTime " + stopWatch.ElapsedMilliseconds.ToString() + " ms");
+                                    Localizer.LogDebug("elapsedTime " + stopWatch.ElapsedMilliseconds.ToString() + " ms");
                                     return area.Position;
                                 }
                             }
-                            Localizer.Debug("intersection Not Found " + minAccuracy + " RECT " + intersection);
+                            Localizer.LogDebug("intersection Not Found " + minAccuracy + " RECT " + intersection);
                         }
                     }
                 }
@@ -344,7 +344,7 @@ namespace Licensing
                 default:
                     return;
             }
-            Localizer.Debug("Layout=" + Layout + " Zoom=" + horizontal);
+            Localizer.LogDebug("Layout=" + Layout + " Zoom=" + horizontal);
             int sum = Layout == 1 ? 2 : 3;
 
             // Only odd rows get cells because a steps by 2. A horizontal value of 3 gives row 1
@@ -365,7 +365,7 @@ namespace Licensing
                 }
             }
             stopWatch.Stop();
-            Localizer.Debug("elapsedTime " + stopWatch.ElapsedMilliseconds.ToString() + " ms");
+            Localizer.LogDebug("elapsedTime " + stopWatch.ElapsedMilliseconds.ToString() + " ms");
         }
     }
 }

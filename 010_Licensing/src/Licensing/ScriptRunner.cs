@@ -33,14 +33,14 @@ namespace Licensing
         {
             try
             {
-                Localizer.WriteDebug(
+                Localizer.LogDebug(
                     StringTable.Get(61879));
                 // A path that is set but no longer exists is treated the same as a turned-off
                 // script.
                 if (!queueData.ConfigData.UseSubfolderScript ||
                     !File.Exists(queueData.ConfigData.SubfolderScriptPath))
                 {
-                    Localizer.WriteDebug(
+                    Localizer.LogDebug(
                         StringTable.Get(62017));
                     splitCommand.OutputSubFolder = "";
                     return;
@@ -49,7 +49,7 @@ namespace Licensing
                 ConfigUpdater.LogInfo(
                     queueData.ConfigData,
                     StringTable.Get(62209));
-                Localizer.WriteDebug(
+                Localizer.LogDebug(
                     StringTable.Get(62302));
                 // The document is filled before the runspace opens. FillDocumentModel swallows its
                 // own errors, so the script may get a partly filled document.
@@ -67,7 +67,7 @@ namespace Licensing
                         document);
                 command.Parameters.Add(commandParameter);
                 pipeline.Commands.Add(command);
-                Localizer.WriteDebug(
+                Localizer.LogDebug(
                     StringTable.Get(62473));
                 // Every pipeline result must wrap a Hashtable. Any other object, or an entry whose
                 // value is null, throws and sends the run to the catch below.
@@ -83,7 +83,7 @@ namespace Licensing
                     {
                         var key = (string) entry.Key;
                         var value = entry.Value.ToString();
-                        Localizer.WriteDebug(
+                        Localizer.LogDebug(
                             StringTable.Get(62562) +
                             key + StringTable.Get(62629) +
                             value);
@@ -99,7 +99,7 @@ namespace Licensing
                     }
                 }
 
-                Localizer.WriteDebug(
+                Localizer.LogDebug(
                     StringTable.Get(62686));
                 // Both values are written even when the script returned neither key, so a
                 // successful run with no output clears the file name and the subfolder.
@@ -114,7 +114,7 @@ namespace Licensing
             }
             catch (Exception ex)
             {
-                Localizer.WriteDebug(
+                Localizer.LogDebug(
                     StringTable.Get(62923) + ex);
                 ConfigUpdater.LogError(
                     queueData.ConfigData, "",
@@ -132,14 +132,14 @@ namespace Licensing
         {
             try
             {
-                Localizer.WriteDebug(
+                Localizer.LogDebug(
                     StringTable.Get(63131));
                 // The licence check comes before the configuration check, so an unlicensed feature
                 // returns quietly whatever the settings say.
                 if (!LicenceManager.IsFeatureEnabled(
                         StringTable.Get(33761)))
                 {
-                    Localizer.WriteDebug(
+                    Localizer.LogDebug(
                         StringTable.Get(63224));
                     return;
                 }
@@ -147,7 +147,7 @@ namespace Licensing
                 if (!queueData.ConfigData.LaunchPowerShellScript ||
                     !File.Exists(queueData.ConfigData.PowerShellScriptPath))
                 {
-                    Localizer.WriteDebug(
+                    Localizer.LogDebug(
                         StringTable.Get(63368));
                     return;
                 }
@@ -155,7 +155,7 @@ namespace Licensing
                 ConfigUpdater.LogInfo(
                     queueData.ConfigData,
                     StringTable.Get(63506));
-                Localizer.WriteDebug(
+                Localizer.LogDebug(
                     StringTable.Get(63567));
                 var document = new Document();
                 FillDocumentModel(ref document, barcodes,
@@ -171,7 +171,7 @@ namespace Licensing
                         document);
                 command.Parameters.Add(commandParameter);
                 pipeline.Commands.Add(command);
-                Localizer.WriteDebug(
+                Localizer.LogDebug(
                     StringTable.Get(62473));
                 pipeline.Invoke();
                 runspace.Close();
@@ -181,7 +181,7 @@ namespace Licensing
             }
             catch (Exception ex)
             {
-                Localizer.WriteDebug(
+                Localizer.LogDebug(
                     StringTable.Get(63737) + ex);
                 throw;
             }
@@ -233,7 +233,7 @@ namespace Licensing
                         document);
                 command.Parameters.Add(commandParameter);
                 pipeline.Commands.Add(command);
-                Localizer.WriteDebug(
+                Localizer.LogDebug(
                     StringTable.Get(63978));
                 var collection = pipeline.Invoke();
                 runspace.Close();
@@ -245,7 +245,7 @@ namespace Licensing
                     {
                         var key = (string) entry.Key;
                         var value = entry.Value.ToString();
-                        Localizer.WriteDebug(
+                        Localizer.LogDebug(
                             StringTable.Get(62562) + key +
                             StringTable.Get(62629) + value);
                         if (key == StringTable.Get(64043))
@@ -265,12 +265,12 @@ namespace Licensing
                     queueData.ConfigData,
                     StringTable.Get(64105));
                 // A configuration name returned by the script switches the whole document to the
-                // first configuration in AppConfig.ConfigDataList whose name matches
+                // first configuration in ConfigurationStore.ConfigDataList whose name matches
                 // case-insensitively. An unknown name is logged and the current configuration is
                 // kept.
                 if (!string.IsNullOrEmpty(nameFilter.ConfigurationLookupName))
                 {
-                    ConfigurationData configuration = AppConfig.ConfigDataList
+                    ConfigurationData configuration = ConfigurationStore.ConfigDataList
                         .FirstOrDefault<ConfigurationData>(
                             nameFilter.MatchesConfigurationName);
                     if (configuration != null)
@@ -309,7 +309,7 @@ namespace Licensing
             }
             catch (Exception ex)
             {
-                Localizer.WriteDebug(
+                Localizer.LogDebug(
                     StringTable.Get(63737) + ex);
                 skipFile =
                     ConfigNumbers.Get(9641) != 0;
@@ -461,7 +461,7 @@ namespace Licensing
         {
             try
             {
-                Localizer.WriteDebug(
+                Localizer.LogDebug(
                     StringTable.Get(66087));
                 // The short form is used before splitting, when no split command exists yet.
                 if (barcodes == null || splitCommand == null)
@@ -472,7 +472,7 @@ namespace Licensing
                     document.ConfigurationName =
                         queueData.ConfigData.ConfigurationName;
                     document.ConfigurationFilePath =
-                        Localizer.ConfigDirectory +
+                        ConfigurationStore.configFolderPath +
                         StringTable.Get(66146);
                 }
                 else
@@ -499,7 +499,7 @@ namespace Licensing
                         splitCommand.CountOfRemovedPages;
                     document.SourceFilePath = queueData.FilePath;
                     document.ConfigurationFilePath =
-                        Localizer.ConfigDirectory +
+                        ConfigurationStore.configFolderPath +
                         StringTable.Get(66146);
                     document.UsedBarcode = splitCommand.BarcodeText;
                     document.ErrorReason =
@@ -512,7 +512,7 @@ namespace Licensing
                     document.StartPage = splitCommand.PageNumbers.Min();
                     document.EndPage = splitCommand.PageNumbers.Max();
                     document.Pages = new List<Page>();
-                    Localizer.WriteDebug(
+                    Localizer.LogDebug(
                         StringTable.Get(66183) +
                         document.StartPage +
                         StringTable.Get(58834) +
@@ -527,11 +527,11 @@ namespace Licensing
                         pageNumber +=
                         ConfigNumbers.Get(9689))
                     {
-                        Localizer.WriteDebug(
+                        Localizer.LogDebug(
                             StringTable.Get(66268) +
                             pageNumber +
                             StringTable.Get(18444));
-                        Localizer.WriteDebug(
+                        Localizer.LogDebug(
                             StringTable.Get(66331) +
                             queueData.RecognizedTextOnPages.Count +
                             StringTable.Get(18444));
@@ -543,7 +543,7 @@ namespace Licensing
                             queueData.RecognizedTextOnPages.ContainsKey(
                                 pageNumber))
                         {
-                            Localizer.WriteDebug(
+                            Localizer.LogDebug(
                                 StringTable.Get(66404) +
                                 pageNumber);
                             // ContainsKey has already confirmed the key, so this lookup finds
@@ -584,7 +584,7 @@ namespace Licensing
             }
             catch (Exception ex)
             {
-                Localizer.WriteDebug(
+                Localizer.LogDebug(
                     StringTable.Get(66479) + ex.Message);
             }
         }

@@ -19,7 +19,7 @@ namespace Licensing
             }
             // A template, when enabled and licensed, always wins: the early return below means the
             // script branch never runs in that case.
-            if (queueData.ConfigData.UseSubfolderTemplate && LicenceManager.IsEnabled(StringTable.Get(33794)))
+            if (queueData.ConfigData.UseSubfolderTemplate && LicenceManager.IsFeatureEnabled(StringTable.Get(33794)))
             {
                 Localizer.LogDebug(StringTable.Get(66910));
                 // Stays empty for an unknown SelectedTemplate, a caught exception or a too-short
@@ -128,7 +128,7 @@ namespace Licensing
                 splitCommand.OutputSubFolder = subFolder;
                 return;
             }
-            if (queueData.ConfigData.UseSubfolderScript && LicenceManager.IsEnabled(StringTable.Get(33831)))
+            if (queueData.ConfigData.UseSubfolderScript && LicenceManager.IsFeatureEnabled(StringTable.Get(33831)))
             {
                 Localizer.LogDebug(StringTable.Get(68599) + queueData.ConfigData.SubfolderScriptPath + StringTable.Get(35872));
                 try

@@ -31,9 +31,9 @@ namespace Licensing
             
             // A null list still produces a count, taken from ConfigNumbers, so the report always
             // has this field.
-            if (AppConfig.ConfigDataList != null)
+            if (ConfigurationStore.ConfigDataList != null)
             {
-                this.ConfigCount = AppConfig.ConfigDataList.Count;
+                this.ConfigCount = ConfigurationStore.ConfigDataList.Count;
             }
             else
             {

@@ -49,10 +49,10 @@ namespace qPrint
 				string[] pl = serverPrinters.Split(new char[] {';'});
 				foreach(string pr in pl) 
 				{
-					string newDir = folder + @"\" + subkey;
+					string newDir = Path.Combine(folder, subkey);
 					Directory.CreateDirectory(newDir);
 
-					string newFile = newDir + @"\" + Path.GetFileName(filePath);
+					string newFile = Path.Combine(newDir, Path.GetFileName(filePath));
 					File.Copy(filePath, newFile);
 
 					File.WriteAllText(Path.ChangeExtension(newFile, ".pcf"), newFile + "\t" + pr);
@@ -69,7 +69,7 @@ namespace qPrint
 					{
 						string ret;
 						System.Threading.Thread.Sleep(100);
-						PdfPrint.PrintDocument(filePath, pr, out ret, PaperOrientation.Portrait, 100, PrintMode.PrintEnoughCopies);
+						PdfPrint.PrintDocument(filePath, pr, PrintEngine.AdvancedPrinting, PaperOrientation.portrait, 100, PrintMode.fit, false, 1, -1, "", null, false, "", "", out ret);
 						progress += ret + "\r\n";
 					}
 				}

@@ -19,7 +19,7 @@ namespace AnnotationAppearances
         /// <summary>
         /// The PDF annotation.
         /// </summary>
-        PdfSimpleAnnotation annotation;
+        PdfMarkupAnnotation annotation;
 
         #endregion
 
@@ -30,7 +30,7 @@ namespace AnnotationAppearances
         /// </summary>
         /// <param name="sourceAnnotation">The source annotation.</param>
         /// <param name="annotation">The PDF annotation.</param>
-        internal SimpleAnnotationWrapper(AnnotationData sourceAnnotation, PdfSimpleAnnotation annotation)
+        internal SimpleAnnotationWrapper(AnnotationData sourceAnnotation, PdfMarkupAnnotation annotation)
             :
             base(sourceAnnotation, annotation)
         {

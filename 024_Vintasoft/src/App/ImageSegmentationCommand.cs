@@ -11,7 +11,7 @@ namespace App
     /// <summary>
     /// Processing command, which support autoregion definition.
     /// </summary>    
-    internal class ImageSegmentationCommand : ProcessingCommandBase
+    public class ImageSegmentationCommand : ProcessingCommandBase
     {
         #region Static fields
 

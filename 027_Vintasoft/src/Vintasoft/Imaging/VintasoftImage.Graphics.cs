@@ -77,7 +77,9 @@ namespace Vintasoft.Imaging
         /// </summary>
         public void Draw(Graphics graphics, Rectangle destRect)
         {
-            Draw(graphics, destRect, new Rectangle(0, 0, Width, Height));
+            // without a source rectangle: Mono's print graphics place the source-rectangle overloads in points
+            using (Bitmap bitmap = GetAsBitmap())
+                graphics.DrawImage(bitmap, destRect);
         }
 
         /// <summary>

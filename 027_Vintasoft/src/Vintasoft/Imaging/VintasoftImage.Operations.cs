@@ -34,7 +34,9 @@ namespace Vintasoft.Imaging
         /// </summary>
         public void Draw(Graphics graphics, RectangleF destRect)
         {
-            Draw(graphics, destRect, new RectangleF(0, 0, Width, Height));
+            // without a source rectangle: Mono's print graphics place the source-rectangle overloads in points
+            using (Bitmap bitmap = GetAsBitmap())
+                graphics.DrawImage(bitmap, destRect);
         }
 
         /// <summary>

@@ -58,7 +58,7 @@ namespace App.Text
                 try
                 {
                     // the path is in user space: the graphics transform is CTM x device here
-                    _graphics.SetClip(path, CombineMode.Intersect);
+                    SetClip(path);
                     PaintShading(shading, shadingToDevice);
                 }
                 finally

@@ -179,7 +179,7 @@ namespace App.Text
                     {
                         clip.AddRectangle(bbox.Value);
                         SetTransform();
-                        _graphics.SetClip(clip, CombineMode.Intersect);
+                        SetClip(clip);
                     }
                 }
                 GraphicsPath path = _path;
@@ -565,6 +565,36 @@ namespace App.Text
         /// <summary>
         /// Sets the graphics transform to CTM x device.
         /// </summary>
+        /// <summary>
+        /// Intersects the clip with a path in world space; a path that is a rectangle on the device is
+        /// clipped as that rectangle (libgdiplus keeps a clip path as a mask that it caps at 262144
+        /// bytes once a content transform scales it, and then nothing is drawn).
+        /// </summary>
+        void SetClip(GraphicsPath path)
+        {
+            using (GraphicsPath device = (GraphicsPath)path.Clone())
+            {
+                device.Transform(_graphics.Transform);
+                RectangleF bounds = device.GetBounds();
+                PointF[] points = device.PathPoints;
+                bool rectangle = points.Length == 4 || points.Length == 5;
+                foreach (PointF point in points)
+                    rectangle &= (Math.Abs(point.X - bounds.Left) < 0.01f || Math.Abs(point.X - bounds.Right) < 0.01f)
+                        && (Math.Abs(point.Y - bounds.Top) < 0.01f || Math.Abs(point.Y - bounds.Bottom) < 0.01f);
+                if (!rectangle)
+                {
+                    _graphics.SetClip(path, CombineMode.Intersect);
+                    return;
+                }
+                using (Matrix transform = _graphics.Transform)
+                {
+                    _graphics.ResetTransform();
+                    _graphics.SetClip(bounds, CombineMode.Intersect);
+                    _graphics.Transform = transform;
+                }
+            }
+        }
+
         void SetTransform()
         {
             using (Matrix m = _state.Ctm.Clone())
@@ -600,7 +630,7 @@ namespace App.Text
                 if (_pendingClip)
                 {
                     _path.FillMode = _pendingClipMode;
-                    _graphics.SetClip(_path, CombineMode.Intersect);
+                    SetClip(_path);
                 }
             }
             else if (_pendingClip)

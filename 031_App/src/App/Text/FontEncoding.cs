@@ -10,7 +10,7 @@ namespace App.Text
     /// <summary>
     /// An encoding of a simple font given by glyph names of codes (a Differences array, 9.6.6.1).
     /// </summary>
-    internal class FontEncoding
+    internal partial class FontEncoding
     {
         Dictionary<uint, string> _glyphNames;
 

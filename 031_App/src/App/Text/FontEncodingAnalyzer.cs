@@ -26,13 +26,13 @@ namespace App.Text
 					&& (target.GetFontSource() is FontDescriptor)
 					&& (target.Font.GetFontInfo() != null)
 					&& !(target.Font.GetFontInfo().IsStandard())
-					&& ((target.Font as CompositeFont).GetFontInfo() != null)
-					&& ((target.Font as CompositeFont).GetFontInfo().HasDifferences());
+					&& ((target.Font as SimpleFont).GetFontInfo() != null)
+					&& ((target.Font as SimpleFont).GetFontInfo().HasDifferences());
 		}
 
 		protected override bool Analyze(PdfFontProcessingParams target)
 		{
-			FontEncoding fontDescriptor = ((target.Font as CompositeFont)).GetFontInfo();
+			FontEncoding fontDescriptor = ((target.Font as SimpleFont)).GetFontInfo();
 
 			// Returns true on the first glyph name missing from the glyph name table. An empty
 			// Differences map yields false.

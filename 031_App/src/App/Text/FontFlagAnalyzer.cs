@@ -30,7 +30,7 @@ namespace App.Text
 
         protected override bool Analyze(PdfFontProcessingParams target)
         {
-            FontEncoding fontDescriptor = ((target.Font as CompositeFont)).GetFontInfo();
+            FontEncoding fontDescriptor = ((target.Font as SimpleFont)).GetFontInfo();
             // A missing encoding counts as no differences.
             if (fontDescriptor == null)
                 return false;

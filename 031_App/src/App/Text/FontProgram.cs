@@ -3,7 +3,7 @@ namespace App.Text
 	/// <summary>
 	/// A font program (the glyph outlines of a font) read from its data.
 	/// </summary>
-	internal abstract class FontProgram
+	internal abstract partial class FontProgram
 	{
 	}
 }

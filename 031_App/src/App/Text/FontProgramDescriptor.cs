@@ -5,7 +5,7 @@ namespace App.Text
 	/// <summary>
 	/// The glyph table of a TrueType font program.
 	/// </summary>
-	internal class FontProgramDescriptor
+	internal partial class FontProgramDescriptor
 	{
 		private FontProgramData fontProgram;
 

@@ -9,7 +9,7 @@ namespace App.Text
 	/// Points editor for ink annotations, whose reference points are all strokes flattened into one
 	/// list.
 	/// </summary>
-	internal class InkPointsEditor : AnnotationPointsEditor
+	internal partial class InkPointsEditor : AnnotationPointsEditor
 	{
 		internal InkPointsEditor(PdfInkAnnotationGraphicsFigure figure)
 			: base(figure)

@@ -2,7 +2,7 @@ using Vintasoft.Imaging.Pdf;
 using Vintasoft.Imaging.Pdf.Tree.ColorSpaces;
 using Vintasoft.Imaging.Processing;
 using Vintasoft.Imaging.Processing.Analyzers;
-using Vintasoft.Imaging.Pdf.Tree.Shadings;
+// using Vintasoft.Imaging.Pdf.Tree.Shadings; (no type of this build stands in this namespace)
 using Vintasoft.Imaging.Pdf.Tree;
 using Vintasoft.Imaging.Pdf.Processing;
 

@@ -33,6 +33,8 @@ namespace App.Text
             long position = stream.Position;
             try
             {
+                // the document is read from the start of the stream, whatever its position
+                stream.Position = 0;
                 byte[] buffer = new byte[length];
                 int count = 0;
                 int read;

@@ -2,7 +2,7 @@ using System.Collections.Generic;
 using Vintasoft.Imaging.Pdf.Processing;
 using Vintasoft.Imaging.Pdf.Tree;
 using Vintasoft.Imaging.Processing;
-using Vintasoft.Imaging.Pdf.Tree.Shadings;
+// using Vintasoft.Imaging.Pdf.Tree.Shadings; (no type of this build stands in this namespace)
 
 namespace App.Text
 {

@@ -11,7 +11,7 @@ namespace BarcodeOCR.Core.Extensions
 		public void WriteToSuccesLog(string message, ConfigurationData cd)
 		{
 			Licensing.ConfigUpdater
-				.WriteSuccessLog(
+				.LogInfo(
 				cd, message);
 		}
 
@@ -21,13 +21,13 @@ namespace BarcodeOCR.Core.Extensions
 		public void WriteToErrorLog(string message, Exception ex, ConfigurationData cd)
 		{
 			Licensing.ConfigUpdater
-				.WriteErrorLog(cd, "", message);
+				.LogError(cd, "", message);
 		}
 
 		public void WriteToDebugLog(string message)
 		{
 			Licensing.Localizer
-				.WriteDebug(message);
+				.LogDebug(message);
 		}
 	}
 }

@@ -378,7 +378,7 @@ namespace Vintasoft.Imaging.ImageProcessing
     /// <summary>
     /// Converts an image to black-white (1-bit) image by the chosen binarization mode.
     /// </summary>
-    public class ChangePixelFormatToBlackWhiteCommand : ProcessingCommandBase
+    public partial class ChangePixelFormatToBlackWhiteCommand : ProcessingCommandBase
     {
 
         BinarizationMode _binarizationMode = BinarizationMode.Global;
@@ -488,7 +488,7 @@ namespace Vintasoft.Imaging.ImageProcessing
             switch (_binarizationMode)
             {
                 case BinarizationMode.Threshold:
-                    ThresholdCommand thresholdCommand = new ThresholdCommand(true);
+                    ThresholdCommand thresholdCommand = _threshold < 0 ? new ThresholdCommand(true) : new ThresholdCommand(_threshold, true);
                     thresholdCommand.LuminanceMode = _luminanceComputationMode;
                     binarizeCommand = thresholdCommand;
                     break;

@@ -14,7 +14,7 @@ namespace Vintasoft.Imaging.Processing
     /// contributes its collector to the built commands and is itself executed after them, when
     /// the results are collected.
     /// </remarks>
-    public class ProcessingCommandTree<TTarget> : ProcessingCommand<TTarget>, IProcessingCommandTreeInfo
+    public partial class ProcessingCommandTree<TTarget> : ProcessingCommand<TTarget>, IProcessingCommandTreeInfo
     {
 
         #region Fields

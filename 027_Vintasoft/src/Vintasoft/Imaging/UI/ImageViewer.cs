@@ -44,11 +44,11 @@ namespace Vintasoft.Imaging.UI
         }
 
         /// <summary>
-        /// Gets or sets the zoom, in percent, of the image in <see cref="ImageSizeMode.Zoom"/> mode.
+        /// Gets the zoom, in percent, at which the image is shown; sets the zoom of <see cref="ImageSizeMode.Zoom"/> mode.
         /// </summary>
         public int Zoom
         {
-            get { return zoom; }
+            get { return sizeMode == ImageSizeMode.Zoom || Image == null ? zoom : (int)Math.Round(GetScale(Image) * 100); }
             set
             {
                 if (value <= 0)

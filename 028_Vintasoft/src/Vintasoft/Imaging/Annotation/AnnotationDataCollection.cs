@@ -14,7 +14,7 @@ namespace Vintasoft.Imaging.Annotation
     /// reports every change through <see cref="Changed"/>.
     /// </summary>
     [Serializable]
-    public class AnnotationDataCollection : IEnumerable<AnnotationData>, ICloneable
+    public partial class AnnotationDataCollection : IEnumerable<AnnotationData>, ICloneable
     {
 
         #region Fields

@@ -89,17 +89,16 @@ namespace Vintasoft.Imaging.Annotation.Pdf
             switch (pen.LineJoin)
             {
                 case AnnotationPenLineJoin.Round:
-                    result.LineJoinStyle = GraphicsStateLineJoinStyle.Round;
+                    result.LineJoinStyle = GraphicsStateLineJoinStyle.RoundJoin;
                     break;
 
                 case AnnotationPenLineJoin.Bevel:
-                    result.LineJoinStyle = GraphicsStateLineJoinStyle.Bevel;
+                    result.LineJoinStyle = GraphicsStateLineJoinStyle.BevelJoin;
                     break;
 
                 // PDF has no clipped miter join, so MiterClipped maps to plain Miter.
-                case AnnotationPenLineJoin.MiterClipped:
                 case AnnotationPenLineJoin.Miter:
-                    result.LineJoinStyle = GraphicsStateLineJoinStyle.Miter;
+                    result.LineJoinStyle = GraphicsStateLineJoinStyle.MiterJoin;
                     break;
             }
             // The miter limit is scaled by the same pixel-to-point factor as the width.
@@ -181,7 +180,7 @@ namespace Vintasoft.Imaging.Annotation.Pdf
                 {
                     // Children are flattened into the same list, and the composite itself adds
                     // nothing.
-                    foreach (AnnotationData data in (CompositeAnnotationData)image)
+                    foreach (AnnotationData data in ((CompositeAnnotationData)image).Items)
                     {
                         ConvertAnnotationToPdfAnnotation(data, imageResolution, annotationList, page);
                     }
@@ -478,7 +477,7 @@ namespace Vintasoft.Imaging.Annotation.Pdf
             {
                 // Only image annotations get a fill image; plain rectangles are filled with a
                 // color instead.
-                squareAnnotation.FillImage = new PdfImageResource(page.Document, ((ImageAnnotationData)image).Image, PdfCompression.Auto);
+                squareAnnotation.FillImage = new PdfImageResource(page.Document, ((EmbeddedImageAnnotationData)image).Image, PdfCompression.Auto);
             }
 
             return squareAnnotation.GetAnnotation();
@@ -533,7 +532,7 @@ namespace Vintasoft.Imaging.Annotation.Pdf
             HighlightAnnotationWrapper highlightAnnotation = new HighlightAnnotationWrapper(image, page);
 
             highlightAnnotation.Rectangle = GetPdfAnnotationBounds(image, page);
-            highlightAnnotation.BlendingMode = image.BlendingMode;
+            highlightAnnotation.BlendingMode = image.BlendingMode == Vintasoft.Imaging.ImageProcessing.BlendingMode.Multiply ? GraphicsStateBlendMode.Multiply : GraphicsStateBlendMode.Normal;
 
             return highlightAnnotation.GetAnnotation();
         }

@@ -8,7 +8,7 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
     /// <summary>
     /// The PDF array object (ISO 32000-1, 7.3.6).
     /// </summary>
-    public sealed class PdfArray : PdfBasicObject
+    public sealed partial class PdfArray : PdfBasicObject
     {
         List<PdfBasicObject> _items = new List<PdfBasicObject>();
 

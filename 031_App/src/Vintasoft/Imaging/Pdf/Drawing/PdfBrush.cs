@@ -7,7 +7,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing
     /// <summary>
     /// Fills areas with a colour (the nonstroking colour of the graphics state).
     /// </summary>
-    public class PdfBrush
+    public partial class PdfBrush
     {
 
         #region Fields

@@ -112,7 +112,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         /// <summary>
         /// Fills a rectangle with the brush and draws its outline with the pen; either may be null.
         /// </summary>
-        void Rectangle(PdfPen pen, PdfBrush brush, RectangleF rect)
+        public void Rectangle(PdfPen pen, PdfBrush brush, RectangleF rect)
         {
             if (pen == null && brush == null)
                 return;
@@ -353,7 +353,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing
             {
                 if (capBrush != null)
                     brush = capBrush;
-                else if (pen.MatchesFill)
+                else if (pen.MatchesFill || cap.IsFilled)
                     brush = new PdfBrush(pen.Color);
             }
             PdfPen solidPen = new PdfPen(pen.Color, pen.Width);

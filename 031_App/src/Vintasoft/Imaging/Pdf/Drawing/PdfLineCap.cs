@@ -10,7 +10,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing
     /// The shape is given in cap space: x runs from the end point (0) back along the line
     /// (1 = the width of the cap), y runs across the line (from -0.5 to 0.5 = the height of the cap).
     /// </remarks>
-    public class PdfLineCap
+    public partial class PdfLineCap
     {
 
         #region Fields

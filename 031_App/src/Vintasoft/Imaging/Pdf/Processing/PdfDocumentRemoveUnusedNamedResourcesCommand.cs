@@ -4,24 +4,24 @@ using App.Text;
 using Vintasoft.Imaging.Pdf;
 using Vintasoft.Imaging.Pdf.Processing;
 using Vintasoft.Imaging.Pdf.Tree;
-using Vintasoft.Imaging.Pdf.Tree.Actions;
+// using Vintasoft.Imaging.Pdf.Tree.Actions; (no type of this build stands in this namespace)
 using Vintasoft.Imaging.Pdf.Tree.ColorSpaces;
-using Vintasoft.Imaging.Pdf.Tree.ExtendedGraphicsStates;
-using Vintasoft.Imaging.Pdf.Tree.FilterData;
+// using Vintasoft.Imaging.Pdf.Tree.ExtendedGraphicsStates; (no type of this build stands in this namespace)
+// using Vintasoft.Imaging.Pdf.Tree.FilterData; (no type of this build stands in this namespace)
 using Vintasoft.Imaging.Pdf.Tree.Fonts;
-using Vintasoft.Imaging.Pdf.Tree.Fonts.CMap;
-using Vintasoft.Imaging.Pdf.Tree.Fonts.Cff;
-using Vintasoft.Imaging.Pdf.Tree.Fonts.Encodings;
-using Vintasoft.Imaging.Pdf.Tree.Fonts.TrueType;
-using Vintasoft.Imaging.Pdf.Tree.FormFields;
-using Vintasoft.Imaging.Pdf.Tree.FunctionBasedShadings;
-using Vintasoft.Imaging.Pdf.Tree.Halftones;
-using Vintasoft.Imaging.Pdf.Tree.GraphicsObjects;
-using Vintasoft.Imaging.Pdf.Tree.Interactive;
-using Vintasoft.Imaging.Pdf.Tree.References;
-using Vintasoft.Imaging.Pdf.Tree.Shadings;
+// using Vintasoft.Imaging.Pdf.Tree.Fonts.CMap; (no type of this build stands in this namespace)
+// using Vintasoft.Imaging.Pdf.Tree.Fonts.Cff; (no type of this build stands in this namespace)
+// using Vintasoft.Imaging.Pdf.Tree.Fonts.Encodings; (no type of this build stands in this namespace)
+// using Vintasoft.Imaging.Pdf.Tree.Fonts.TrueType; (no type of this build stands in this namespace)
+// using Vintasoft.Imaging.Pdf.Tree.FormFields; (no type of this build stands in this namespace)
+// using Vintasoft.Imaging.Pdf.Tree.FunctionBasedShadings; (no type of this build stands in this namespace)
+// using Vintasoft.Imaging.Pdf.Tree.Halftones; (no type of this build stands in this namespace)
+// using Vintasoft.Imaging.Pdf.Tree.GraphicsObjects; (no type of this build stands in this namespace)
+// using Vintasoft.Imaging.Pdf.Tree.Interactive; (no type of this build stands in this namespace)
+// using Vintasoft.Imaging.Pdf.Tree.References; (no type of this build stands in this namespace)
+// using Vintasoft.Imaging.Pdf.Tree.Shadings; (no type of this build stands in this namespace)
 using Vintasoft.Imaging.Processing;
-using Vintasoft.Imaging.Pdf.Tree.FunctionBasedShadings.Functions;
+// using Vintasoft.Imaging.Pdf.Tree.FunctionBasedShadings.Functions; (no type of this build stands in this namespace)
 
 namespace Vintasoft.Imaging.Pdf.Processing
 {

@@ -14,7 +14,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
     /// An image XObject (PDF 32000-1, 8.9.5): a stream of image samples, or of data of an image
     /// filter (DCTDecode, CCITTFaxDecode, JBIG2Decode, JPXDecode).
     /// </summary>
-    public class PdfImageResource : PdfResource
+    public partial class PdfImageResource : PdfResource
     {
 
         #region Constructors

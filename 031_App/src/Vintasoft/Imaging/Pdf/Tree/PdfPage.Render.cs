@@ -311,9 +311,10 @@ namespace Vintasoft.Imaging.Pdf.Tree
                     {
                         RectangleF box = BoundingBox;
                         pageClip.AddRectangle(box);
-                        graphics.Transform = device;
-                        graphics.SetClip(pageClip);
-                        graphics.ResetTransform();
+                        // a rectangle on the device: libgdiplus keeps a clip path as a mask that it caps at
+                        // 262144 bytes once a content transform scales it, and then nothing is drawn
+                        pageClip.Transform(device);
+                        graphics.SetClip(pageClip.GetBounds());
                     }
                     ContentRenderer renderer = new ContentRenderer(graphics, device);
                     renderer.Document = Document;

@@ -135,7 +135,7 @@ namespace Vintasoft.Imaging.Annotation.Pdf.Print
                     graphics.SetClip(destRect);
 
                     // get image fragment rectangle
-                    RectangleF imageFragmentRect = ConvertPixelsToDips(sourceRect, image.Resolution);
+                    RectangleF imageFragmentRect = AnnotationSupport.GeometryUtils.ConvertImageRectangle(sourceRect, image.Resolution);
 
                     // The source rectangle is converted to DIPs using the image resolution, so
                     // annotations line up with the printed page fragment.

@@ -6,7 +6,7 @@ namespace Vintasoft.Imaging.Pdf.Content.TextExtraction
     /// <summary>
     /// A line of a text region: its symbols from left to right.
     /// </summary>
-    public class PdfTextRegionLine
+    public partial class PdfTextRegionLine
     {
 
         #region Fields

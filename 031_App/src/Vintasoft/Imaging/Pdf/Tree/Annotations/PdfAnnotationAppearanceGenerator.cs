@@ -9,7 +9,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
     /// Base class of the generators that make the appearance (the normal appearance form) of an
     /// annotation from its properties.
     /// </summary>
-    public abstract class PdfAnnotationAppearanceGenerator
+    public class PdfAnnotationAppearanceGenerator
     {
 
         #region Methods
@@ -58,7 +58,12 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// <summary>
         /// Creates a copy of this generator.
         /// </summary>
-        public abstract PdfAnnotationAppearanceGenerator Clone();
+        public virtual PdfAnnotationAppearanceGenerator Clone()
+        {
+            PdfAnnotationAppearanceGenerator result = new PdfAnnotationAppearanceGenerator();
+            CopyTo(result);
+            return result;
+        }
 
         #endregion
 

@@ -94,6 +94,8 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
                         return new PdfLinkAnnotation(document, basicObject);
                     case "Line":
                         return new PdfLineAnnotation(document, basicObject);
+                    case "Ink":
+                        return new PdfInkAnnotation(document, basicObject);
                     case "Square":
                         return new PdfRectangleAnnotation(document, basicObject);
                     case "Circle":

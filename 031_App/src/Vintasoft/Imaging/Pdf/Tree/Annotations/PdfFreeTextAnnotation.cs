@@ -4,9 +4,7 @@ using System.Drawing;
 
 using Vintasoft.Imaging.Pdf.BasicTypes;
 using Vintasoft.Imaging.Pdf.Drawing;
-#if GRAPHICS_FIGURES // the graphics figures come with issue 21
 using Vintasoft.Imaging.Pdf.Drawing.GraphicsFigures;
-#endif
 using Vintasoft.Imaging.Pdf.Tree.Fonts;
 using Vintasoft.Imaging.Pdf.Tree.InteractiveForms;
 using App.Text;
@@ -433,7 +431,6 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             }
         }
 
-#if GRAPHICS_FIGURES // the graphics figures come with issue 21
         /// <summary>
         /// Creates the graphics figure for PdfAnnotation.
         /// </summary>
@@ -444,7 +441,6 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             return new PdfFreeTextAnnotationGraphicsFigure(this);
         }
-#endif
 
         /// <summary>
         /// Creates a PDF graphics for drawing in annotation appearance.

@@ -8,9 +8,7 @@ using Vintasoft.Imaging.Pdf.Drawing;
 using Vintasoft.Imaging.Pdf.Tree;
 using Vintasoft.Imaging.Pdf.Tree.Annotations;
 using Vintasoft.Imaging.Pdf.Tree.Fonts;
-#if GRAPHICS_FIGURES // the graphics figures come with issue 21
 using Vintasoft.Imaging.Pdf.Drawing.GraphicsFigures;
-#endif
 using App.Text;
 
 namespace Vintasoft.Imaging.Pdf.Tree.Annotations

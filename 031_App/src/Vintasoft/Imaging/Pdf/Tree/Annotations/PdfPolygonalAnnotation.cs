@@ -111,7 +111,6 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 
         #endregion
 
-#if GRAPHICS_FIGURES // the graphics figures come with issue 21
         /// <summary>
         /// Creates the graphics figure that represents this annotation in viewer.
         /// </summary>
@@ -122,7 +121,6 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             return new Vintasoft.Imaging.Pdf.Drawing.GraphicsFigures.PdfPolygonalAnnotationGraphicsFigure(this);
         }
-#endif
 
     }
 }

@@ -7,7 +7,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
     /// <summary>
     /// A signature field of an interactive form: its value is the signature dictionary.
     /// </summary>
-    public class PdfInteractiveFormSignatureField : PdfInteractiveFormField
+    public partial class PdfInteractiveFormSignatureField : PdfInteractiveFormField
     {
         /// <summary>
         /// Initializes a new signature field with its widget annotation on a rectangle.

@@ -1,0 +1,47 @@
+using System.Reflection;
+
+using Vintasoft.Imaging.Pdf.Tree;
+using Vintasoft.Imaging.Processing;
+
+namespace Vintasoft.Imaging.Pdf.Processing.PdfA
+{
+    /// <summary>
+    /// Converts PDF document to PDF/A-2a format (ISO 19005-2, conformance level A): the conversion of
+    /// <see cref="PdfA2bConverter"/>, for a document that already has a logical structure and Unicode mappings of its fonts.
+    /// </summary>
+    [Obfuscation(Exclude = true, ApplyToMembers = true)]
+    public class PdfA2aConverter : PdfA2bConverter
+    {
+        /// <summary>
+        /// Initializes a new instance of the <see cref="PdfA2aConverter"/> class.
+        /// </summary>
+        public PdfA2aConverter()
+            : base("PDF/A-2a Converter", "Converts PDF document to PDF/A-2a format.")
+        {
+        }
+
+        /// <summary>
+        /// Gets the conformance level of PDF/A standard.
+        /// </summary>
+        internal override string PdfAConformanceLevel
+        {
+            get
+            {
+                return "A";
+            }
+        }
+
+        /// <summary>
+        /// Returns the commands of the specified conversion stage; stage 0 checks the conformance level first.
+        /// </summary>
+        protected override IProcessingCommandInfo[] GetConversionCommands(int stageIndex, out string stageName)
+        {
+            IProcessingCommandInfo[] commands = base.GetConversionCommands(stageIndex, out stageName);
+            if (stageIndex != 0)
+                return commands;
+            return AddLevelChecks(commands,
+                    new CompositeProcessingCommand<PdfDocumentCatalog>("Logical structure", CreateLogicalStructureCheck()),
+                    new CompositeProcessingCommand<PdfFontProcessingParams>("Unicode mapping", CreateUnicodeMappingCheck()));
+        }
+    }
+}

@@ -1,0 +1,46 @@
+using System;
+using System.Globalization;
+
+using Vintasoft.Imaging.Pdf.BasicTypes;
+
+namespace Vintasoft.Imaging.Pdf.Tree.DigitalSignatures
+{
+    public partial class PdfSignatureInformation
+    {
+        /// <summary>
+        /// Initializes a new signature dictionary for a signature.
+        /// </summary>
+        public PdfSignatureInformation(PdfDocument document, PdfPkcsSignature signature)
+            : base(document, null, "Sig", new PdfDictionary(document))
+        {
+            iqd().SetName("Filter", signature.Filter);
+            iqd().SetName("SubFilter", signature.SubFilter);
+        }
+
+        /// <summary>
+        /// Gets or sets the name of the signer (Name).
+        /// </summary>
+        public string SignerName
+        {
+            get { return iqd().GetString("Name"); }
+            set { iqd().SetString("Name", value); }
+        }
+
+        /// <summary>
+        /// Gets or sets the time of signing (M).
+        /// </summary>
+        public DateTime SigningTime
+        {
+            get
+            {
+                string text = iqd().GetString("M");
+                DateTime time;
+                if (text != null && text.StartsWith("D:") && text.Length >= 16 &&
+                    DateTime.TryParseExact(text.Substring(2, 14), "yyyyMMddHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out time))
+                    return time;
+                return DateTime.MinValue;
+            }
+            set { iqd().SetString("M", "D:" + value.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture)); }
+        }
+    }
+}

@@ -1,0 +1,164 @@
+// Stand-in for DevExpress.XtraPdfViewer.PdfViewer of the outside viewer suite: the control that loads a PDF
+// document and prints it. It opens the document with the project's own PDF library (Vintasoft.Imaging.Pdf) and
+// prints each page rendered by that library, sized by the scale mode and turned by the page orientation of the
+// PdfPrinterSettings it is given.
+using System;
+using System.Drawing;
+using System.Drawing.Printing;
+using System.IO;
+using System.Windows.Forms;
+
+using DevExpress.Pdf;
+using Vintasoft.Imaging;
+using Vintasoft.Imaging.Pdf;
+using Vintasoft.Imaging.Pdf.Tree;
+
+namespace DevExpress.XtraPdfViewer
+{
+	public class PdfViewer : Control
+	{
+		PdfDocument document;
+
+		public PdfViewer()
+		{
+			ShowPrintStatusDialog = true;
+		}
+
+		/// <summary>When true the file is read into memory and not kept open after loading.</summary>
+		public bool DetachStreamAfterLoadComplete { get; set; }
+
+		/// <summary>There is no DirectX here: pages are always rendered by the PDF library.</summary>
+		public bool RenderPageContentWithDirectX { get; set; }
+
+		public bool ShowPrintStatusDialog { get; set; }
+
+		public string DocumentFilePath { get; private set; }
+
+		public event EventHandler DocumentChanged;
+
+		public event PdfQueryPageSettingsEventHandler QueryPageSettings;
+
+		public void LoadDocument(string filePath)
+		{
+			CloseDocument();
+			if (DetachStreamAfterLoadComplete)
+				document = new PdfDocument(new MemoryStream(File.ReadAllBytes(filePath), false));
+			else
+				document = new PdfDocument(filePath, true);
+			DocumentFilePath = filePath;
+			OnDocumentChanged();
+		}
+
+		public void CloseDocument()
+		{
+			if (document == null)
+				return;
+			document.Dispose();
+			document = null;
+			DocumentFilePath = null;
+			OnDocumentChanged();
+		}
+
+		void OnDocumentChanged()
+		{
+			EventHandler handler = DocumentChanged;
+			if (handler != null)
+				handler(this, EventArgs.Empty);
+		}
+
+		public void Print(PdfPrinterSettings printerSettings)
+		{
+			if (document == null)
+				throw new InvalidOperationException("No document is loaded.");
+			PrinterSettings settings = printerSettings.Settings;
+			int first = 0;
+			int last = document.Pages.Count - 1;
+			if (settings.PrintRange == PrintRange.SomePages)
+			{
+				first = Math.Max(settings.FromPage - 1, 0);
+				last = Math.Min(settings.ToPage - 1, last);
+			}
+			using (PrintDocument printDocument = new PrintDocument())
+			{
+				printDocument.PrinterSettings = settings;
+				printDocument.DefaultPageSettings = settings.DefaultPageSettings;
+				printDocument.DocumentName = Path.GetFileName(DocumentFilePath ?? string.Empty);
+				printDocument.PrintController = ShowPrintStatusDialog
+					? (PrintController)new PrintControllerWithStatusDialog(new StandardPrintController())
+					: new StandardPrintController();
+				int pageIndex = first;
+				printDocument.QueryPageSettings += (sender, e) =>
+				{
+					SizeF size = GetPageSize(document.Pages[pageIndex], 72);
+					if (printerSettings.PageOrientation == PdfPrintPageOrientation.Auto)
+						e.PageSettings.Landscape = size.Width > size.Height;
+					else
+						e.PageSettings.Landscape = printerSettings.PageOrientation == PdfPrintPageOrientation.Landscape;
+					PdfQueryPageSettingsEventHandler handler = QueryPageSettings;
+					if (handler != null)
+					{
+						PdfQueryPageSettingsEventArgs args = new PdfQueryPageSettingsEventArgs(e.PageSettings, size);
+						handler(this, args);
+						e.Cancel = args.Cancel;
+					}
+				};
+				printDocument.PrintPage += (sender, e) =>
+				{
+					PrintPage(document.Pages[pageIndex], printerSettings, e);
+					pageIndex++;
+					e.HasMorePages = pageIndex <= last;
+				};
+				if (first <= last)
+					printDocument.Print();
+			}
+		}
+
+		/// <summary>
+		/// The size of a page after its rotation, at a resolution (72 gives points, 100 hundredths of an inch).
+		/// </summary>
+		static SizeF GetPageSize(PdfPage page, float resolution)
+		{
+			return page.GetPageSizeInPixels(new Resolution(resolution, resolution));
+		}
+
+		static void PrintPage(PdfPage page, PdfPrinterSettings printerSettings, PrintPageEventArgs e)
+		{
+			// the graphics of a printed page measure in hundredths of an inch
+			SizeF size = GetPageSize(page, 100);
+			RectangleF area = e.Graphics.VisibleClipBounds;
+			// Mono's printing graphics report no clip: the whole page is the area then
+			if (area.Width <= 0 || area.Height <= 0)
+				area = e.PageBounds;
+			float zoom;
+			switch (printerSettings.ScaleMode)
+			{
+				case PdfPrintScaleMode.Fit:
+					zoom = Math.Min(area.Width / size.Width, area.Height / size.Height);
+					break;
+				case PdfPrintScaleMode.ActualSize:
+					zoom = 1;
+					break;
+				default:
+					zoom = printerSettings.Scale / 100f;
+					break;
+			}
+			SizeF destSize = new SizeF(size.Width * zoom, size.Height * zoom);
+			RectangleF destRect = new RectangleF(area.X + (area.Width - destSize.Width) / 2,
+				area.Y + (area.Height - destSize.Height) / 2, destSize.Width, destSize.Height);
+			// rendered at the printer's resolution, kept between 150 and 300 dpi
+			float dpi = Math.Min(Math.Max(e.Graphics.DpiX, 150), 300);
+			int width = Math.Max(1, (int)Math.Round(destSize.Width / 100f * dpi));
+			int height = Math.Max(1, (int)Math.Round(destSize.Height / 100f * dpi));
+			using (VintasoftImage image = page.Render(width, height))
+			using (Bitmap bitmap = image.GetAsBitmap())
+				e.Graphics.DrawImage(bitmap, destRect);
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+				CloseDocument();
+			base.Dispose(disposing);
+		}
+	}
+}
