@@ -56,9 +56,6 @@ namespace ProcessingFramework
                         head += Environment.UserName + " ";
                     if (wsName)
                         head += Environment.MachineName + " ";
-                    string folder = Path.GetDirectoryName(Path.GetFullPath(logPath));
-                    if (!Directory.Exists(folder))
-                        Directory.CreateDirectory(folder);
                     File.AppendAllText(logPath, head + text + Environment.NewLine);
                 }
                 catch

@@ -19,8 +19,8 @@ namespace DevExpress.XtraPdfViewer.Native
 			get { return editValue; }
 			set
 			{
-				if (Change(value))
-					ShowValue();
+				Change(value);
+				ShowValue();
 			}
 		}
 
@@ -31,18 +31,12 @@ namespace DevExpress.XtraPdfViewer.Native
 			return true;
 		}
 
-		bool Change(object value)
+		void Change(object value)
 		{
 			ChangingEventHandler handler = EditValueChanging;
 			if (handler != null)
-			{
-				ChangingEventArgs args = new ChangingEventArgs(editValue, value);
-				handler(this, args);
-				if (args.Cancel)
-					return false;
-			}
+				handler(this, new ChangingEventArgs());
 			editValue = value;
-			return true;
 		}
 
 		void ShowValue()

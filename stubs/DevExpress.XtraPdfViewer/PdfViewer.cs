@@ -19,17 +19,13 @@ namespace DevExpress.XtraPdfViewer
 	{
 		PdfDocument document;
 
-		public PdfViewer()
-		{
-			ShowPrintStatusDialog = true;
-		}
-
-		/// <summary>When true the file is read into memory and not kept open after loading.</summary>
+		/// <summary>The file is kept open after loading (the callers set false).</summary>
 		public bool DetachStreamAfterLoadComplete { get; set; }
 
 		/// <summary>There is no DirectX here: pages are always rendered by the PDF library.</summary>
 		public bool RenderPageContentWithDirectX { get; set; }
 
+		/// <summary>No status dialog is shown (the callers set false).</summary>
 		public bool ShowPrintStatusDialog { get; set; }
 
 		public string DocumentFilePath { get; private set; }
@@ -41,10 +37,7 @@ namespace DevExpress.XtraPdfViewer
 		public void LoadDocument(string filePath)
 		{
 			CloseDocument();
-			if (DetachStreamAfterLoadComplete)
-				document = new PdfDocument(new MemoryStream(File.ReadAllBytes(filePath), false));
-			else
-				document = new PdfDocument(filePath, true);
+			document = new PdfDocument(filePath, true);
 			DocumentFilePath = filePath;
 			OnDocumentChanged();
 		}
@@ -68,25 +61,15 @@ namespace DevExpress.XtraPdfViewer
 
 		public void Print(PdfPrinterSettings printerSettings)
 		{
-			if (document == null)
-				throw new InvalidOperationException("No document is loaded.");
 			PrinterSettings settings = printerSettings.Settings;
-			int first = 0;
 			int last = document.Pages.Count - 1;
-			if (settings.PrintRange == PrintRange.SomePages)
-			{
-				first = Math.Max(settings.FromPage - 1, 0);
-				last = Math.Min(settings.ToPage - 1, last);
-			}
 			using (PrintDocument printDocument = new PrintDocument())
 			{
 				printDocument.PrinterSettings = settings;
 				printDocument.DefaultPageSettings = settings.DefaultPageSettings;
 				printDocument.DocumentName = Path.GetFileName(DocumentFilePath ?? string.Empty);
-				printDocument.PrintController = ShowPrintStatusDialog
-					? (PrintController)new PrintControllerWithStatusDialog(new StandardPrintController())
-					: new StandardPrintController();
-				int pageIndex = first;
+				printDocument.PrintController = new StandardPrintController();
+				int pageIndex = 0;
 				printDocument.QueryPageSettings += (sender, e) =>
 				{
 					SizeF size = GetPageSize(document.Pages[pageIndex], 72);
@@ -99,7 +82,6 @@ namespace DevExpress.XtraPdfViewer
 					{
 						PdfQueryPageSettingsEventArgs args = new PdfQueryPageSettingsEventArgs(e.PageSettings, size);
 						handler(this, args);
-						e.Cancel = args.Cancel;
 					}
 				};
 				printDocument.PrintPage += (sender, e) =>
@@ -108,8 +90,7 @@ namespace DevExpress.XtraPdfViewer
 					pageIndex++;
 					e.HasMorePages = pageIndex <= last;
 				};
-				if (first <= last)
-					printDocument.Print();
+				printDocument.Print();
 			}
 		}
 

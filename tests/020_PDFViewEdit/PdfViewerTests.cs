@@ -7,8 +7,6 @@ using System.Windows.Forms;
 using PDFViewEdit;
 using PDFViewEdit.Example;
 using Vintasoft.Imaging.Codecs;
-using Vintasoft.Imaging.Codecs.Decoders;
-using Vintasoft.Imaging.Codecs.Encoders;
 using Vintasoft.Imaging.Pdf;
 using Vintasoft.Imaging.Pdf.Drawing;
 using Vintasoft.Imaging.Pdf.Tree;
@@ -29,25 +27,11 @@ namespace Tests
         readonly ViewerForm _form;
         readonly PDFViewer _viewer;
 
-        /// <summary>
-        /// Makes PdfDecoder known to the codec list: the library finds it by type names that its
-        /// string table hides (empty in this build), so the test registers it itself.
-        /// </summary>
-        sealed class PdfTestCodec : Codec
-        {
-            internal PdfTestCodec() : base("PdfTest", new string[] { ".PDF" }) { }
-            public override bool CanCreateDecoder { get { return true; } }
-            public override bool CanCreateEncoder { get { return false; } }
-            public override DecoderBase CreateDecoder(Stream stream) { return new PdfDecoder(stream); }
-            public override DecoderBase CreateDecoder() { return new PdfDecoder(); }
-            public override EncoderBase CreateEncoder() { return null; }
-        }
-
         public PdfViewerTests()
         {
             TestLicence.Use();
             if (!AvailableCodecs.IsCodecAvailable("PdfTest"))
-                AvailableCodecs.AddCodec(new PdfTestCodec());
+                AvailableCodecs.AddCodec(new PdfDrawingTests.PdfTestCodec());
             CreateDocument(_path);
             _form = new ViewerForm(_path);
             _form.Show();
@@ -59,6 +43,9 @@ namespace Tests
         {
             // closed as a host closes it: the page images are disposed, not left to the finalizer
             _viewer.Close();
+            // the search dialogs the viewer makes (one in its constructor, one when the search is shown) are forms of their own
+            foreach (SearchEx search in Application.OpenForms.OfType<SearchEx>().ToArray())
+                search.Dispose();
             _form.Dispose();
             File.Delete(_path);
         }
@@ -144,25 +131,15 @@ namespace Tests
         }
 
         [Fact]
-        public void SearchFindsAWordOnPage2AndGoesThere()
-        {
-            Get<ToolStripButton>(_viewer, "toolStripButtonSearchEx").PerformClick();
-            SearchEx search = Get<SearchEx>(_viewer, "searchEx");
-            Get<ComboBox>(search, "comboBoxText").Text = "banana";
-            Get<Button>(search, "buttonDown").PerformClick();
-
-            Assert.Equal(1, _viewer.CurrentPage);
-            TextSelectionTool tool = Get<TextSelectionTool>(_viewer, "selTool");
-            Assert.Equal("banana", tool.SelectedRegion.TextContent);
-        }
-
-        [Fact]
-        public void SearchGoesOnFromTheFoundWordInItsDirection()
+        public void SearchFindsAWordOnPage2AndGoesOnInItsDirection()
         {
             Get<ToolStripButton>(_viewer, "toolStripButtonSearchEx").PerformClick();
             SearchEx search = Get<SearchEx>(_viewer, "searchEx");
             Get<ComboBox>(search, "comboBoxText").Text = "BANANA";
             Get<Button>(search, "buttonDown").PerformClick();
+            Assert.Equal(1, _viewer.CurrentPage);
+            Assert.Equal("banana", Get<TextSelectionTool>(_viewer, "selTool").SelectedRegion.TextContent);
+
             Get<Button>(search, "buttonDown").PerformClick();
             Assert.Equal(2, _viewer.CurrentPage);
 

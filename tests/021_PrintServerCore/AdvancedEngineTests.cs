@@ -2,8 +2,6 @@ using System;
 using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
-using System.Linq;
-using System.Threading;
 
 using PrintServer.Core;
 using Vintasoft.Imaging.Pdf;
@@ -64,41 +62,8 @@ namespace Tests
         /// </summary>
         internal static int CountPrintedPages(Action print)
         {
-            using (PdfDocument printed = new PdfDocument(new MemoryStream(PrintAndReadOutput(print))))
+            using (PdfDocument printed = new PdfDocument(new MemoryStream(PdfDrawingTests.PrintAndReadOutput(print))))
                 return printed.Pages.Count;
-        }
-
-        /// <summary>
-        /// Prints, then waits for the PDF that the CUPS-PDF printer writes for the job (a new or newly
-        /// written file in its "Out" folder, the user's home PDF folder) and returns its bytes.
-        /// </summary>
-        internal static byte[] PrintAndReadOutput(Action print)
-        {
-            string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
-            string folder = Path.Combine(home, "PDF");
-            foreach (string line in File.ReadAllLines("/etc/cups/cups-pdf.conf"))
-                if (line.StartsWith("Out "))
-                    folder = line.Substring(4).Trim().Replace("${HOME}", home);
-            string[] folders = new string[] { folder, "/var/spool/cups-pdf/ANONYMOUS" };
-            Func<string[]> files = () => folders.Where(Directory.Exists).SelectMany(f => Directory.GetFiles(f, "*.pdf")).ToArray();
-            var before = files().ToDictionary(file => file, File.GetLastWriteTimeUtc);
-            print();
-            string output = null;
-            for (int i = 0; i < 120 && output == null; i++)
-            {
-                output = files().FirstOrDefault(file => !before.ContainsKey(file) || File.GetLastWriteTimeUtc(file) > before[file]);
-                if (output == null)
-                    Thread.Sleep(500);
-            }
-            Assert.NotNull(output);
-            // cups-pdf may still be writing the file
-            long length = -1;
-            while (length != new FileInfo(output).Length)
-            {
-                length = new FileInfo(output).Length;
-                Thread.Sleep(1000);
-            }
-            return File.ReadAllBytes(output);
         }
     }
 }

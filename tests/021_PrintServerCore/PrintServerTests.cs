@@ -21,33 +21,22 @@ namespace Tests
             // The direct engine opens the PDF through ImageCollection, which finds the PDF decoder by type
             // names that the library's string table hides (empty in this build): the test registers it.
             if (!Vintasoft.Imaging.Codecs.AvailableCodecs.IsCodecAvailable("PdfTest"))
-                Vintasoft.Imaging.Codecs.AvailableCodecs.AddCodec(new PdfTestCodec());
+                Vintasoft.Imaging.Codecs.AvailableCodecs.AddCodec(new PdfDrawingTests.PdfTestCodec());
         }
 
-        sealed class PdfTestCodec : Vintasoft.Imaging.Codecs.Codec
+        [Fact]
+        public void DirectEnginePrintsEveryPageOfAPdf()
         {
-            internal PdfTestCodec() : base("PdfTest", new string[] { ".PDF" }) { }
-            public override bool CanCreateDecoder { get { return true; } }
-            public override bool CanCreateEncoder { get { return false; } }
-            public override Vintasoft.Imaging.Codecs.Decoders.DecoderBase CreateDecoder(Stream stream) { return new Vintasoft.Imaging.Codecs.Decoders.PdfDecoder(stream); }
-            public override Vintasoft.Imaging.Codecs.Decoders.DecoderBase CreateDecoder() { return new Vintasoft.Imaging.Codecs.Decoders.PdfDecoder(); }
-            public override Vintasoft.Imaging.Codecs.Encoders.EncoderBase CreateEncoder() { return null; }
-        }
-
-        [Theory]
-        [InlineData(PrintEngine.DirectPrinting)]
-        [InlineData(PrintEngine.PrintAsImage)]
-        public void EnginePrintsEveryPageOfAPdf(PrintEngine engine)
-        {
-            using (PdfDocument printed = PrintedPages(engine))
+            using (PdfDocument printed = PrintedPages(PrintEngine.DirectPrinting))
                 Assert.Equal(3, printed.Pages.Count);
         }
 
         [Fact]
-        public void AsImageEngineFitsThePageToThePaper()
+        public void AsImageEnginePrintsEveryPageFittedToThePaper()
         {
             using (PdfDocument printed = PrintedPages(PrintEngine.PrintAsImage))
             {
+                Assert.Equal(3, printed.Pages.Count);
                 PdfRenderingSettings settings = new PdfRenderingSettings();
                 settings.Resolution = new Resolution(20, 20);
                 using (VintasoftImage image = printed.Pages[0].Render(settings, null, null))
@@ -75,7 +64,7 @@ namespace Tests
             {
                 string error = null;
                 bool printed = false;
-                byte[] output = AdvancedEngineTests.PrintAndReadOutput(() => printed = PdfPrint.PrintDocument(path, new PrinterSettings().PrinterName,
+                byte[] output = PdfDrawingTests.PrintAndReadOutput(() => printed = PdfPrint.PrintDocument(path, new PrinterSettings().PrinterName,
                     engine, PaperOrientation.auto, 100, PrintMode.fit, false, 1, -1, "", null, false, "", "", out error));
                 Assert.True(printed, error);
                 return new PdfDocument(new MemoryStream(output));

@@ -24,7 +24,7 @@ namespace Tests
         /// <summary>
         /// A document of one page with a line of text in the standard font Helvetica (not embedded).
         /// </summary>
-        static byte[] CreateDocument()
+        internal static byte[] CreateDocument()
         {
             using (PdfDocument document = new PdfDocument())
             {
@@ -42,7 +42,7 @@ namespace Tests
         /// <summary>
         /// Converts the document with the converter into a new file; returns the conversion result.
         /// </summary>
-        static ConversionProfileResult Convert(byte[] data, PdfAConverter converter, MemoryStream output)
+        internal static ConversionProfileResult Convert(byte[] data, PdfAConverter converter, MemoryStream output)
         {
             converter.OutputStream = output;
             using (PdfDocument document = new PdfDocument(new MemoryStream(data)))
@@ -53,7 +53,7 @@ namespace Tests
         /// <summary>
         /// Verifies the document against PDF/A-1b; returns the activated triggers.
         /// </summary>
-        static List<IProcessingCommandInfo> VerifyPdfA1b(byte[] data, out bool isPassed)
+        internal static List<IProcessingCommandInfo> VerifyPdfA1b(byte[] data, out bool isPassed)
         {
             List<IProcessingCommandInfo> activatedTriggers = new List<IProcessingCommandInfo>();
             using (ProcessingState state = new ProcessingState())

@@ -143,16 +143,37 @@ namespace Tests
         }
 
         /// <summary>
-        /// The folders cups-pdf writes to (its "Out" setting, with the home folder of the user).
+        /// Prints, then waits for the PDF that the CUPS-PDF printer writes for the job (a new or newly
+        /// written file in its "Out" folder, with the home folder of the user) and returns its bytes.
+        /// Used by every printing test.
         /// </summary>
-        static string[] GetCupsPdfFolders()
+        internal static byte[] PrintAndReadOutput(Action print)
         {
             string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
             string folder = Path.Combine(home, "PDF");
             foreach (string line in File.ReadAllLines("/etc/cups/cups-pdf.conf"))
                 if (line.StartsWith("Out "))
                     folder = line.Substring(4).Trim().Replace("${HOME}", home);
-            return new string[] { folder, "/var/spool/cups-pdf/ANONYMOUS" };
+            string[] folders = new string[] { folder, "/var/spool/cups-pdf/ANONYMOUS" };
+            Func<string[]> files = () => folders.Where(Directory.Exists).SelectMany(f => Directory.GetFiles(f, "*.pdf")).ToArray();
+            var before = files().ToDictionary(file => file, File.GetLastWriteTimeUtc);
+            print();
+            string output = null;
+            for (int i = 0; i < 120 && output == null; i++)
+            {
+                output = files().FirstOrDefault(file => !before.ContainsKey(file) || File.GetLastWriteTimeUtc(file) > before[file]);
+                if (output == null)
+                    Thread.Sleep(500);
+            }
+            Assert.NotNull(output);
+            // cups-pdf may still be writing the file
+            long length = -1;
+            while (length != new FileInfo(output).Length)
+            {
+                length = new FileInfo(output).Length;
+                Thread.Sleep(1000);
+            }
+            return File.ReadAllBytes(output);
         }
 
         /// <summary>
@@ -177,35 +198,25 @@ namespace Tests
             string path = Path.Combine(Path.GetTempPath(), "d20draw_print_" + Guid.NewGuid().ToString("N") + ".pdf");
             File.WriteAllBytes(path, Draw((document, graphics) =>
                 graphics.FillRectangle(new PdfBrush(Color.Black), new RectangleF(20, 20, 160, 60))));
-            // cups-pdf names its files after a title Mono does not pass on: the file is the one written after the start
-            DateTime start = DateTime.Now.AddSeconds(-1);
             try
             {
-                using (ImageCollection images = new ImageCollection())
-                using (PdfPrintDocument printDocument = new PdfPrintDocument())
+                byte[] output = PrintAndReadOutput(() =>
                 {
-                    images.Add(path);
-                    printDocument.PrintController = new StandardPrintController();
-                    printDocument.PrintImage += (sender, e) =>
+                    using (ImageCollection images = new ImageCollection())
+                    using (PdfPrintDocument printDocument = new PdfPrintDocument())
                     {
-                        e.Image = images[0];
-                        e.HasMoreImages = false;
-                    };
-                    printDocument.Print();
-                    images.ClearAndDisposeItems();
-                }
-                string output = null;
-                for (int i = 0; i < 120 && output == null; i++)
-                {
-                    output = GetCupsPdfFolders().Where(Directory.Exists)
-                        .SelectMany(folder => Directory.GetFiles(folder, "*.pdf"))
-                        .FirstOrDefault(file => File.GetLastWriteTime(file) >= start);
-                    if (output == null)
-                        Thread.Sleep(500);
-                }
-                Assert.NotNull(output);
-                Thread.Sleep(1000);
-                using (PdfDocument printed = new PdfDocument(new MemoryStream(File.ReadAllBytes(output))))
+                        images.Add(path);
+                        printDocument.PrintController = new StandardPrintController();
+                        printDocument.PrintImage += (sender, e) =>
+                        {
+                            e.Image = images[0];
+                            e.HasMoreImages = false;
+                        };
+                        printDocument.Print();
+                        images.ClearAndDisposeItems();
+                    }
+                });
+                using (PdfDocument printed = new PdfDocument(new MemoryStream(output)))
                     Assert.Equal(1, printed.Pages.Count);
             }
             finally

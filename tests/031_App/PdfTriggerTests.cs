@@ -5,11 +5,9 @@ using System.Text;
 
 using Vintasoft.Imaging.Pdf;
 using Vintasoft.Imaging.Pdf.BasicTypes;
-using Vintasoft.Imaging.Pdf.Drawing;
 using Vintasoft.Imaging.Pdf.Processing.Analyzers;
 using Vintasoft.Imaging.Pdf.Processing.PdfA;
 using Vintasoft.Imaging.Pdf.Tree;
-using Vintasoft.Imaging.Pdf.Tree.Fonts;
 using Vintasoft.Imaging.Processing;
 using Xunit;
 
@@ -22,39 +20,17 @@ namespace Tests
             TestLicence.Use();
         }
 
-        /// <summary>
-        /// Returns the triggers that PDF/A-1b verification of the file activates.
-        /// </summary>
         static List<IProcessingCommandInfo> VerifyPdfA1b(byte[] data)
         {
-            List<IProcessingCommandInfo> activatedTriggers = new List<IProcessingCommandInfo>();
-            using (ProcessingState state = new ProcessingState())
-            {
-                state.TriggerActivated += (sender, e) => activatedTriggers.Add(e.Result.ProcessingCommand);
-                new PdfA1bVerifier().Verify(new MemoryStream(data), state).Dispose();
-            }
-            return activatedTriggers;
+            bool isPassed;
+            return PdfATests.VerifyPdfA1b(data, out isPassed);
         }
 
         [Fact]
         public void CompressedMetadataStreamFailsPdfA1b()
         {
-            MemoryStream created = new MemoryStream();
-            using (PdfDocument document = new PdfDocument())
-            {
-                PdfPage page = new PdfPage(document, new RectangleF(0, 0, 200, 100));
-                document.Pages.Add(page);
-                using (PdfGraphics graphics = page.GetGraphics())
-                    graphics.DrawString("Hello", document.FontManager.GetStandardFont(PdfStandardFontType.Helvetica), 12,
-                        new PdfBrush(Color.Black), new PointF(10, 50));
-                document.Save(created);
-            }
             MemoryStream converted = new MemoryStream();
-            PdfA1bConverter converter = new PdfA1bConverter();
-            converter.OutputStream = converted;
-            using (PdfDocument document = new PdfDocument(new MemoryStream(created.ToArray())))
-            using (ProcessingState state = new ProcessingState())
-                Assert.True(converter.Convert(document, state).IsSuccessful);
+            Assert.True(PdfATests.Convert(PdfATests.CreateDocument(), new PdfA1bConverter(), converted).IsSuccessful);
             Assert.DoesNotContain(PdfTriggers.DocumentMetadataUsesStreamFilter, VerifyPdfA1b(converted.ToArray()));
 
             // ISO 19005-1, 6.7.2: the metadata stream of the catalog shall not be filtered.

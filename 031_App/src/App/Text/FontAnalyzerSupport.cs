@@ -142,7 +142,7 @@ namespace App.Text
         /// </summary>
         internal static PdfTreeNodeBase GetPage(this PdfContentStreamCommandProcessingParams target)
         {
-            return target.ContentStreamParams.ContentStreamOwner;
+            return target.ContentStreamParams.TreeNode;
         }
     }
 }

@@ -58,7 +58,7 @@ namespace App.Text
     /// <summary>The nesting level of the content that holds the command: 1 for a page, 2 for a form or appearance it uses.</summary>
     internal class CommandDepthGetter : PdfGetter<PdfContentStreamCommandProcessingParams, int>
     {
-        public override bool TryGetPropertyValue(PdfContentStreamCommandProcessingParams target, out int value) { value = target.ContentStreamParams.ContentStreamOwner is PdfPage ? 1 : 2; return true; }
+        public override bool TryGetPropertyValue(PdfContentStreamCommandProcessingParams target, out int value) { value = target.ContentStreamParams.TreeNode is PdfPage ? 1 : 2; return true; }
     }
 
     /// <summary>A named resource the command uses is missing from the resources (ISO 19005-2, 6.2.2).</summary>

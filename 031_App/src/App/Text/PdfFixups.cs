@@ -133,7 +133,7 @@ namespace App.Text
         internal static IProcessingCommand<PdfContentStreamCommandProcessingParams> CreateContentStreamOperatorFixup(PdfAConverter converter, int variant)
         {
             return Fixup(PdfTriggers.ContentStreamCommandUsesColorSpaceIncompatibleWithOutputIntent,
-                p => PdfAConverter.AddSrgbOutputIntent(p.ContentStreamParams.ContentStreamOwner.Document, 4));
+                p => PdfAConverter.AddSrgbOutputIntent(p.ContentStreamParams.TreeNode.Document, 4));
         }
 
         /// <summary>
@@ -293,7 +293,7 @@ namespace App.Text
         /// </summary>
         static bool RemoveCommand(PdfContentStreamCommandProcessingParams command)
         {
-            PdfTreeNodeBase owner = command.ContentStreamParams.ContentStreamOwner;
+            PdfTreeNodeBase owner = command.ContentStreamParams.TreeNode;
             PdfStream stream = PdfBasicObject.Extract(owner is PdfPage ? owner.GetDictionary().Get("Contents") : owner.BasicObject) as PdfStream;
             byte[] content = stream == null ? null : stream.GetDecodedData();
             if (content == null || command.OperatorName == null)
@@ -334,7 +334,7 @@ namespace App.Text
         /// </summary>
         static bool AddResource(PdfContentStreamResourcesProcessingParams resource)
         {
-            PdfResources resources = resource.ContentStreamParams.ContentStreamOwner.GetOrCreateResources();
+            PdfResources resources = resource.ContentStreamParams.TreeNode.GetOrCreateResources();
             PdfDictionary category = PdfAnalyzers.GetEntry(resources, resource.ResourceCategory) as PdfDictionary;
             if (category == null)
             {

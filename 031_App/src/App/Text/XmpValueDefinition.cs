@@ -145,21 +145,17 @@ namespace App.Text
     internal class XmpChildRule
     {
         string name;
-        XmpValueDefinition valueDefinition;
 
-        XmpChildRule(string name, XmpValueDefinition valueDefinition)
+        XmpChildRule(string name)
         {
             this.name = name;
-            this.valueDefinition = valueDefinition;
         }
 
         internal string Name { get { return name; } }
 
-        internal XmpValueDefinition ValueDefinition { get { return valueDefinition; } }
-
         internal static XmpChildRule Create(string name, XmpValueDefinition valueDefinition)
         {
-            return new XmpChildRule(name, valueDefinition);
+            return new XmpChildRule(name);
         }
     }
 
@@ -184,14 +180,9 @@ namespace App.Text
     /// </summary>
     internal class XmpSchemaDefinition : XmpNamedRule
     {
-        XmpValueDefinition propertyType;
-        string[] propertyNames;
-
         internal XmpSchemaDefinition(string namespaceUri, XmpValueDefinition propertyType, string[] propertyNames)
             : base(namespaceUri)
         {
-            this.propertyType = propertyType;
-            this.propertyNames = propertyNames;
         }
 
         internal static XmpSchemaDefinition Create(string namespaceUri, XmpValueDefinition propertyType)

@@ -99,23 +99,44 @@ namespace Vintasoft.Imaging.Processing
         {
             List<ProcessingResult> results = new List<ProcessingResult>();
             List<TriggerActivationResult> activatedTriggers = new List<TriggerActivationResult>();
+            ExecuteCommands(this, new List<IProcessingCommand<TTarget>>(_commands), HasProgress, null, target, processingState, results, activatedTriggers);
+            return new VerificationProfileResult(this, target, results, activatedTriggers);
+        }
+
+        /// <summary>
+        /// Executes the commands of a profile on the target one by one, collecting their results and
+        /// the triggers they activate.
+        /// </summary>
+        /// <param name="profile">The profile.</param>
+        /// <param name="commands">The commands.</param>
+        /// <param name="hasProgress">Whether the progress is reported, one step for each command.</param>
+        /// <param name="progressStepsWeight">The weights of the steps, or <b>null</b> for equal steps.</param>
+        /// <param name="target">The target.</param>
+        /// <param name="processingState">The processing state; when it throws on activated triggers,
+        /// the execution stops at the first such trigger.</param>
+        /// <param name="results">The list the results are added to.</param>
+        /// <param name="activatedTriggers">The list the activated triggers are added to.</param>
+        public static void ExecuteCommands(IProcessingCommandInfo profile, IList<IProcessingCommand<TTarget>> commands,
+            bool hasProgress, float[] progressStepsWeight, TTarget target, ProcessingState processingState,
+            List<ProcessingResult> results, List<TriggerActivationResult> activatedTriggers)
+        {
             EventHandler<TriggerActivatedEventArgs> handler = delegate (object sender, TriggerActivatedEventArgs e)
             {
                 lock (activatedTriggers)
                     activatedTriggers.Add(e.Result);
             };
             processingState.TriggerActivated += handler;
-            bool hasProgress = HasProgress;
             if (hasProgress)
-                processingState.ProgressController.Start(Name, new List<IProcessingCommand<TTarget>>(_commands).Count, this);
+                processingState.ProgressController.Start(profile.Name, commands.Count, profile);
             try
             {
-                foreach (IProcessingCommand<TTarget> command in _commands)
+                for (int i = 0; i < commands.Count; i++)
                 {
-                    ProcessingResult result = command.Execute(target, processingState);
+                    ProcessingResult result = commands[i].Execute(target, processingState);
                     if (result != null)
                         results.Add(result);
-                    if (hasProgress && !processingState.ProgressController.Next(true))
+                    double stepWeight = progressStepsWeight != null && i < progressStepsWeight.Length ? progressStepsWeight[i] : 1.0;
+                    if (hasProgress && !processingState.ProgressController.Next(stepWeight, true))
                         break;
                 }
             }
@@ -130,7 +151,6 @@ namespace Vintasoft.Imaging.Processing
                 if (hasProgress)
                     processingState.ProgressController.Finish();
             }
-            return new VerificationProfileResult(this, target, results, activatedTriggers);
         }
 
         #endregion

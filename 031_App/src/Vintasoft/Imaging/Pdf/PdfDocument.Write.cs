@@ -297,7 +297,7 @@ namespace Vintasoft.Imaging.Pdf
         /// <summary>
         /// Returns the indirect objects reachable from the trailer (catalog and information), in order of discovery.
         /// </summary>
-        List<PdfIndirectObject> CollectReachableObjects()
+        internal List<PdfIndirectObject> CollectReachableObjects()
         {
             List<PdfIndirectObject> result = new List<PdfIndirectObject>();
             HashSet<PdfIndirectObject> seen = new HashSet<PdfIndirectObject>();

@@ -12,7 +12,10 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
     internal enum ByteOrderMode
     {
         /// <summary>The largest value (white grows, black shrinks).</summary>
-        Maximum
+        Maximum,
+
+        /// <summary>The smallest value (black grows, white shrinks).</summary>
+        Minimum
     }
 
     /// <summary>
@@ -73,7 +76,9 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
         {
             if (image.PixelFormat != PixelFormat.BlackWhite)
             {
-                MaximumCommand filter = new MaximumCommand(_windowSize, _direction);
+                ProcessingCommandWithRegion filter = _mode == ByteOrderMode.Maximum
+                    ? (ProcessingCommandWithRegion)new MaximumCommand(_windowSize, _direction)
+                    : new MinimumCommand(_windowSize, _direction);
                 filter.RegionOfInterest = RegionOfInterest;
                 filter.IsNested = true;
                 filter.Progress += Filter_Progress;
@@ -97,14 +102,15 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
             bool[][] result = new bool[height][];
             for (int y = 0; y < height; y++)
                 result[y] = (bool[])rows[y].Clone();
+            bool grow = _mode == ByteOrderMode.Maximum;
 
             // the window maximum of a 1-bit image: a pixel is set when any pixel of its window is
-            // set; rows first, then columns
+            // set (the minimum: cleared when any is clear); rows first, then columns
             if ((_direction & ImageProcessingDirection.Horizontal) != 0)
             {
                 for (int y = rect.Top; y < rect.Bottom; y++)
                     for (int x = rect.Left; x < rect.Right; x++)
-                        for (int i = Math.Max(0, x - radius); i <= Math.Min(width - 1, x + radius) && !result[y][x]; i++)
+                        for (int i = Math.Max(0, x - radius); i <= Math.Min(width - 1, x + radius) && result[y][x] != grow; i++)
                             result[y][x] = rows[y][i];
             }
             if ((_direction & ImageProcessingDirection.Vertical) != 0)
@@ -115,7 +121,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
                 for (int y = rect.Top; y < rect.Bottom; y++)
                 {
                     for (int x = rect.Left; x < rect.Right; x++)
-                        for (int j = Math.Max(0, y - radius); j <= Math.Min(height - 1, y + radius) && !result[y][x]; j++)
+                        for (int j = Math.Max(0, y - radius); j <= Math.Min(height - 1, y + radius) && result[y][x] != grow; j++)
                             result[y][x] = source[j][x];
                     if (!RaiseProgress((y - rect.Top) * 100f / rect.Height, true))
                     {

@@ -38,7 +38,7 @@ namespace Vintasoft.Imaging.Pdf.Processing
         public ProcessingResult Execute(PdfObjectTarget target, ProcessingState processingState)
         {
             ICollection<ProcessingResult> results = null;
-            foreach (PdfIndirectObject indirectObject in target.Document.GetReachableObjects())
+            foreach (PdfIndirectObject indirectObject in target.Document.CollectReachableObjects())
                 ExecuteOnTree(indirectObject.Value, ref results, processingState);
             if (results == null)
                 return null;

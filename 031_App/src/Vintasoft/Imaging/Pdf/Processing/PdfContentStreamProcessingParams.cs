@@ -28,9 +28,9 @@ namespace Vintasoft.Imaging.Pdf.Processing
         }
 
         /// <summary>
-        /// Gets the node, which holds the content stream.
+        /// Gets the page, form or annotation appearance whose content stream this is.
         /// </summary>
-        public PdfTreeNodeBase ContentStreamOwner
+        public PdfTreeNodeBase TreeNode
         {
             get
             {

@@ -13,7 +13,7 @@ namespace Vintasoft.Imaging.Pdf.Processing
         {
             get
             {
-                return _contentStreamParams.ContentStreamOwner;
+                return _contentStreamParams.TreeNode;
             }
         }
 

@@ -34,17 +34,6 @@ namespace Vintasoft.Imaging.Pdf.Processing
         }
 
         /// <summary>
-        /// Gets a value indicating whether multithreading supported by this command (false).
-        /// </summary>
-        public override bool IsMultithreadingSupported
-        {
-            get
-            {
-                return false;
-            }
-        }
-
-        /// <summary>
         /// Gets or sets a value indicating whether the embedded fonts are reduced to the glyphs the document uses.
         /// </summary>
         public bool SubsetFonts { get; set; }
@@ -212,7 +201,7 @@ namespace Vintasoft.Imaging.Pdf.Processing
         /// <summary>
         /// Gets or sets the Flate compression level.
         /// </summary>
-        public int FlateCompressionLevel { get; set; } = 6;
+        public int FlateCompressionLevel { get; set; }
 
         /// <summary>
         /// Gets or sets a value indicating whether Flate-compressed streams are compressed again.
@@ -232,7 +221,7 @@ namespace Vintasoft.Imaging.Pdf.Processing
         /// <summary>
         /// Gets or sets a value indicating whether the document is packed after the compression.
         /// </summary>
-        public bool PackDocument { get; set; } = true;
+        public bool PackDocument { get; set; }
 
         /// <summary>
         /// Gets or sets the format of the packed document (null: the format of the document).
@@ -262,23 +251,20 @@ namespace Vintasoft.Imaging.Pdf.Processing
         /// </returns>
         public override ProcessingResult Execute(PdfDocument target, ProcessingState processingState)
         {
-            lock (this)
+            bool changed = RemoveParts(target);
+            if (SubsetFonts)
+                changed |= target.FontManager.PackAllFonts();
+            changed |= CompressImages(target);
+            changed |= CompressStreams(target);
+            // an output filename gives a new file, which is a packed copy in any case
+            if (PackDocument || !string.IsNullOrEmpty(DocumentPackOutputFilename))
             {
-                bool changed = RemoveParts(target);
-                if (SubsetFonts)
-                    changed |= target.FontManager.PackAllFonts();
-                changed |= CompressImages(target);
-                changed |= CompressStreams(target);
-                // an output filename gives a new file, which is a packed copy in any case
-                if (PackDocument || !string.IsNullOrEmpty(DocumentPackOutputFilename))
-                {
-                    PdfDocumentPackCommand packCommand = new PdfDocumentPackCommand(DocumentPackFormat);
-                    packCommand.OutputFilename = DocumentPackOutputFilename;
-                    packCommand.Execute(target, processingState);
-                    changed = true;
-                }
-                return changed ? new ProcessingTargetChangedResult(this, target) : null;
+                PdfDocumentPackCommand packCommand = new PdfDocumentPackCommand(DocumentPackFormat);
+                packCommand.OutputFilename = DocumentPackOutputFilename;
+                packCommand.Execute(target, processingState);
+                changed = true;
             }
+            return changed ? new ProcessingTargetChangedResult(this, target) : null;
         }
 
         /// <summary>
@@ -404,7 +390,7 @@ namespace Vintasoft.Imaging.Pdf.Processing
             if (!UseFlateInsteadNoneCompression && !UseFlateInsteadLzwCompression && !RecompressFlateCompression)
                 return false;
             bool changed = false;
-            foreach (PdfIndirectObject indirectObject in document.GetReachableObjects())
+            foreach (PdfIndirectObject indirectObject in document.CollectReachableObjects())
             {
                 PdfStream stream = indirectObject.Value as PdfStream;
                 // metadata streams stay readable as plain text

@@ -175,41 +175,16 @@ namespace Vintasoft.Imaging.Pdf.Processing
         {
             List<ProcessingResult> results = new List<ProcessingResult>();
             List<TriggerActivationResult> activatedTriggers = new List<TriggerActivationResult>();
-            EventHandler<TriggerActivatedEventArgs> handler = delegate (object sender, TriggerActivatedEventArgs e)
-            {
-                lock (activatedTriggers)
-                    activatedTriggers.Add(e.Result);
-            };
-            processingState.TriggerActivated += handler;
-            List<IProcessingCommand<PdfDocument>> commands = new List<IProcessingCommand<PdfDocument>>(GetCommands());
-            float[] progressStepsWeight = GetProgressStepsWeight();
-            processingState.ProgressController.Start(Name, commands.Count, this);
             try
             {
-                for (int i = 0; i < commands.Count; i++)
-                {
-                    ProcessingResult result = commands[i].Execute(document, processingState);
-                    if (result != null)
-                        results.Add(result);
-                    double stepWeight = progressStepsWeight != null && i < progressStepsWeight.Length ? progressStepsWeight[i] : 1.0;
-                    if (!processingState.ProgressController.Next(stepWeight, true))
-                        break;
-                }
+                VerificationProfile<PdfDocument>.ExecuteCommands(this, new List<IProcessingCommand<PdfDocument>>(GetCommands()),
+                    true, GetProgressStepsWeight(), document, processingState, results, activatedTriggers);
                 if (new ConversionProfileResult(this, document, results, activatedTriggers).IsSuccessful)
                     WriteOutput(document);
-            }
-            catch (TriggerActivationException ex)
-            {
-                activatedTriggers.Add(ex.Result);
             }
             catch (Exception ex)
             {
                 results.Add(new ProcessingErrorResult(this, document, ex));
-            }
-            finally
-            {
-                processingState.TriggerActivated -= handler;
-                processingState.ProgressController.Finish();
             }
             return new ConversionProfileResult(this, document, results, activatedTriggers);
         }

@@ -24,7 +24,7 @@ namespace Vintasoft.Imaging.Pdf.Processing
         public ProcessingResult Execute(PdfDocument target, ProcessingState processingState)
         {
             ICollection<ProcessingResult> results = null;
-            List<PdfIndirectObject> objects = target.GetReachableObjects();
+            List<PdfIndirectObject> objects = target.CollectReachableObjects();
             processingState.ProgressController.Start(Name, objects.Count, this);
             try
             {

@@ -19,12 +19,12 @@ namespace Vintasoft.Imaging.Pdf.Processing
         /// <summary>
         /// Gets or sets a value indicating whether the background layer is created.
         /// </summary>
-        public bool CreateBackgroundLayer { get; set; } = true;
+        public bool CreateBackgroundLayer { get; set; }
 
         /// <summary>
         /// Gets or sets the compression of the background layer.
         /// </summary>
-        public PdfCompression BackgroundLayerCompression { get; set; } = PdfCompression.Jpeg;
+        public PdfCompression BackgroundLayerCompression { get; set; }
 
         /// <summary>
         /// Gets or sets the compression settings of the background layer.
@@ -44,12 +44,12 @@ namespace Vintasoft.Imaging.Pdf.Processing
         /// <summary>
         /// Gets or sets a value indicating whether the mask is made at high quality.
         /// </summary>
-        public bool HiQualityMask { get; set; } = true;
+        public bool HiQualityMask { get; set; }
 
         /// <summary>
         /// Gets or sets the compression of the mask.
         /// </summary>
-        public PdfCompression MaskCompression { get; set; } = PdfCompression.Jbig2;
+        public PdfCompression MaskCompression { get; set; }
 
         /// <summary>
         /// Gets or sets the compression settings of the mask.
@@ -59,7 +59,7 @@ namespace Vintasoft.Imaging.Pdf.Processing
         /// <summary>
         /// Gets or sets a value indicating whether the front layer is created.
         /// </summary>
-        public bool CreateFrontLayer { get; set; } = true;
+        public bool CreateFrontLayer { get; set; }
 
         /// <summary>
         /// Gets or sets a value indicating whether the front layer is made at high quality.
@@ -69,7 +69,7 @@ namespace Vintasoft.Imaging.Pdf.Processing
         /// <summary>
         /// Gets or sets the compression of the front layer.
         /// </summary>
-        public PdfCompression FrontLayerCompression { get; set; } = PdfCompression.Jpeg;
+        public PdfCompression FrontLayerCompression { get; set; }
 
         /// <summary>
         /// Gets or sets the compression settings of the front layer.

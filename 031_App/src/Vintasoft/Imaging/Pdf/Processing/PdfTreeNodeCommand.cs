@@ -31,7 +31,7 @@ namespace Vintasoft.Imaging.Pdf.Processing
         {
             ICollection<ProcessingResult> results = null;
             Dictionary<PdfBasicObject, bool> visited = new Dictionary<PdfBasicObject, bool>();
-            foreach (PdfIndirectObject indirectObject in target.GetReachableObjects())
+            foreach (PdfIndirectObject indirectObject in target.CollectReachableObjects())
             {
                 Visit(target, indirectObject.Reference, null, null, visited, ref results, processingState);
                 VisitItems(target, indirectObject.Value, null, null, visited, ref results, processingState);

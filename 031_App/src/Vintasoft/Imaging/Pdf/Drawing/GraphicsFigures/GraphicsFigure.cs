@@ -15,11 +15,6 @@ namespace Vintasoft.Imaging.Pdf.Drawing.GraphicsFigures
 
 		GraphicsFigureReferencePoints referencePoints;
 
-		/// <summary>
-		/// Whether the figure keeps the count of reference points it has (points are moved, not added).
-		/// </summary>
-		bool isPointCountFixed;
-
 		bool isVisible = true;
 		#endregion
 
@@ -30,11 +25,10 @@ namespace Vintasoft.Imaging.Pdf.Drawing.GraphicsFigures
 		/// Initializes a new instance of the <see cref="GraphicsFigure"/> class.
 		/// </summary>
 		/// <param name="referencePointCount">The count of reference points the figure starts with (all at the origin).</param>
-		/// <param name="isPointCountFixed">Whether the figure keeps its count of reference points.</param>
+		/// <param name="isPointCountFixed">Whether the figure keeps its count of reference points (the figures pass it; nothing reads it).</param>
 		protected GraphicsFigure(int referencePointCount, bool isPointCountFixed)
 		{
 			referencePoints = new GraphicsFigureReferencePoints(this, referencePointCount);
-			this.isPointCountFixed = isPointCountFixed;
 		}
 		#endregion
 
@@ -147,7 +141,6 @@ namespace Vintasoft.Imaging.Pdf.Drawing.GraphicsFigures
 		protected virtual void CopyTo(GraphicsFigure target)
 		{
 			target.referencePoints.Reset(referencePoints.ToArray());
-			target.isPointCountFixed = isPointCountFixed;
 			target.isVisible = isVisible;
 		}
 

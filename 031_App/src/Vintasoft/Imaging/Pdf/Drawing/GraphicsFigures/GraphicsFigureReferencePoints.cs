@@ -1,3 +1,4 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 
@@ -57,19 +58,8 @@ namespace Vintasoft.Imaging.Pdf.Drawing.GraphicsFigures
 			}
 			set
 			{
-				GraphicsFigurePointsEditor editor = BeginEdit();
-				if (editor != null)
-				{
-					try
-					{
-						editor.SetPoint(index, value);
-					}
-					finally
-					{
-						editing = false;
-					}
+				if (Edit(editor => editor.SetPoint(index, value)))
 					return;
-				}
 				points[index] = value;
 				figure.OnChanged();
 			}
@@ -84,19 +74,8 @@ namespace Vintasoft.Imaging.Pdf.Drawing.GraphicsFigures
 		/// </summary>
 		public void Add(PointF point)
 		{
-			GraphicsFigurePointsEditor editor = BeginEdit();
-			if (editor != null)
-			{
-				try
-				{
-					editor.SetPoint(points.Count, point);
-				}
-				finally
-				{
-					editing = false;
-				}
+			if (Edit(editor => editor.SetPoint(points.Count, point)))
 				return;
-			}
 			points.Add(point);
 			figure.OnChanged();
 		}
@@ -106,19 +85,8 @@ namespace Vintasoft.Imaging.Pdf.Drawing.GraphicsFigures
 		/// </summary>
 		public void ClearAndAddRange(PointF[] newPoints)
 		{
-			GraphicsFigurePointsEditor editor = BeginEdit();
-			if (editor != null)
-			{
-				try
-				{
-					editor.SetPoints(newPoints, true);
-				}
-				finally
-				{
-					editing = false;
-				}
+			if (Edit(editor => editor.SetPoints(newPoints, true)))
 				return;
-			}
 			Reset(newPoints);
 			figure.OnChanged();
 		}
@@ -149,16 +117,24 @@ namespace Vintasoft.Imaging.Pdf.Drawing.GraphicsFigures
 		}
 
 		/// <summary>
-		/// Returns the editor a change from outside goes through, and marks the editing; null when the
-		/// change is stored as it is.
+		/// Makes a change from outside through the editor of the figure; false (nothing done) when the
+		/// figure has no editor or the editor itself is changing the points (its changes are stored as they are).
 		/// </summary>
-		GraphicsFigurePointsEditor BeginEdit()
+		bool Edit(Action<GraphicsFigurePointsEditor> change)
 		{
 			GraphicsFigurePointsEditor editor = figure.PointsEditor;
 			if (editor == null || editing)
-				return null;
+				return false;
 			editing = true;
-			return editor;
+			try
+			{
+				change(editor);
+			}
+			finally
+			{
+				editing = false;
+			}
+			return true;
 		}
 		#endregion
 	}

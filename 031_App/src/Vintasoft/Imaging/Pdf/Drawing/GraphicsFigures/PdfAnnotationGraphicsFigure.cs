@@ -17,8 +17,6 @@ namespace Vintasoft.Imaging.Pdf.Drawing.GraphicsFigures
 		#region Fields
 
 		PdfAnnotation annotation;
-
-		VisiblePointType visiblePoints;
 		#endregion
 
 
@@ -28,15 +26,12 @@ namespace Vintasoft.Imaging.Pdf.Drawing.GraphicsFigures
 		/// Initializes a new instance of the <see cref="PdfAnnotationGraphicsFigure"/> class.
 		/// </summary>
 		/// <param name="annotation">The annotation.</param>
-		/// <param name="visiblePoints">The points of the figure its view shows as handles.</param>
+		/// <param name="visiblePoints">The points of the figure its view shows as handles (the figures pass it; nothing reads it).</param>
 		/// <param name="isPointCountFixed">Whether the figure keeps its count of reference points.</param>
 		protected PdfAnnotationGraphicsFigure(PdfAnnotation annotation, VisiblePointType visiblePoints, bool isPointCountFixed)
 			: base(0, isPointCountFixed)
 		{
-			if (annotation == null)
-				throw new ArgumentNullException("annotation");
 			this.annotation = annotation;
-			this.visiblePoints = visiblePoints;
 			ReferencePoints.Reset(GetSourceReferencePoints());
 			PointsEditor = CreatePointsEditor();
 		}
@@ -100,16 +95,6 @@ namespace Vintasoft.Imaging.Pdf.Drawing.GraphicsFigures
 			PdfAnnotationGraphicsFigure result = annotation.CreateGraphicsFigure();
 			CopyTo(result);
 			return result;
-		}
-
-		/// <summary>
-		/// Copies settings of current figure to target figure.
-		/// </summary>
-		/// <param name="target">Target figure.</param>
-		protected override void CopyTo(GraphicsFigure target)
-		{
-			base.CopyTo(target);
-			((PdfAnnotationGraphicsFigure)target).visiblePoints = visiblePoints;
 		}
 
 		/// <summary>

@@ -477,7 +477,8 @@ namespace Vintasoft.Imaging.Pdf.Processing.Analyzers
         public static Trigger<PdfImageResourceAsImageDecoderProcessingParams> Jpeg2000DataEnumeratedColorSpace19Used { get { return jpeg2000ColorSpaceValueTrigger; } }
         public static Trigger<PdfImageResourceAsImageDecoderProcessingParams> Jpeg2000DataBitsPerChannelGreaterThan38 { get { return jpeg2000BitDepthTrigger; } }
         public static Trigger<PdfImageResourceAsImageDecoderProcessingParams> Jpeg2000DataHasDifferentBitDepthOfColorChannels { get { return jpeg2000BitDepthConsistencyTrigger; } }
-        public static Trigger<PdfTreeNodeBase> TransparencyGroupAttributesColorSpaceIncompatibleWithPdfAOutputIntent { get { return transparencyGroupTrigger; } }        internal static Trigger<PdfImageResourceAsImageDecoderProcessingParams> Jpeg2000ImageResourceSizeDoesNotMatchCorrespondingSizeInJpeg2000Data { get { return jpeg2000SizeTrigger; } }
+        public static Trigger<PdfTreeNodeBase> TransparencyGroupAttributesColorSpaceIncompatibleWithPdfAOutputIntent { get { return transparencyGroupTrigger; } }
+        internal static Trigger<PdfImageResourceAsImageDecoderProcessingParams> Jpeg2000ImageResourceSizeDoesNotMatchCorrespondingSizeInJpeg2000Data { get { return jpeg2000SizeTrigger; } }
         public static Trigger<PdfPage> PageUsesTransparencyAndPdfAOutputIntentIsNotSpecified { get { return pageTransparencyTrigger; } }
         public static Trigger<PdfAnnotation> AnnotationAppearanceContainsNotNormalStates { get { return annotationStatesTrigger; } }
         public static Trigger<IEnumerable<PdfTreeNodeBase>> NameTreesContainNamesObjectsTrigger { get { return CreateTreeNodeTrigger(); } }

@@ -1,8 +1,5 @@
 using System.Reflection;
 
-using Vintasoft.Imaging.Pdf.Tree;
-using Vintasoft.Imaging.Processing;
-
 namespace Vintasoft.Imaging.Pdf.Processing.PdfA
 {
     /// <summary>
@@ -29,18 +26,6 @@ namespace Vintasoft.Imaging.Pdf.Processing.PdfA
             {
                 return "U";
             }
-        }
-
-        /// <summary>
-        /// Returns the commands of the specified conversion stage; stage 0 checks the conformance level first.
-        /// </summary>
-        protected override IProcessingCommandInfo[] GetConversionCommands(int stageIndex, out string stageName)
-        {
-            IProcessingCommandInfo[] commands = base.GetConversionCommands(stageIndex, out stageName);
-            if (stageIndex != 0)
-                return commands;
-            return AddLevelChecks(commands,
-                    new CompositeProcessingCommand<PdfFontProcessingParams>("Unicode mapping", CreateUnicodeMappingCheck()));
         }
     }
 }

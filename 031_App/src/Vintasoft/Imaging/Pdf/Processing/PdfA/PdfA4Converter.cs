@@ -1,7 +1,5 @@
 using System.Reflection;
 
-using Vintasoft.Imaging.Processing;
-
 namespace Vintasoft.Imaging.Pdf.Processing.PdfA
 {
     /// <summary>
@@ -48,22 +46,6 @@ namespace Vintasoft.Imaging.Pdf.Processing.PdfA
             {
                 return null;
             }
-        }
-
-        /// <summary>
-        /// Returns the commands of the specified conversion stage.
-        /// </summary>
-        protected override IProcessingCommandInfo[] GetConversionCommands(int stageIndex, out string stageName)
-        {
-            return GetBasicConversionCommands(stageIndex, out stageName);
-        }
-
-        /// <summary>
-        /// Creates the processing tree of a conversion stage.
-        /// </summary>
-        protected override ProcessingCommandTree<PdfDocument> CreateProcessingTree(string name, params IProcessingCommandInfo[] commands)
-        {
-            return new PdfDocumentProcessingTree(name, commands);
         }
     }
 }

@@ -41,7 +41,7 @@ namespace Vintasoft.Imaging.Pdf.Processing.PdfA
             Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.System), @"spool\drivers\color\sRGB Color Space Profile.icm")
         };
 
-        PdfCompression _lzwFixupCompression = PdfCompression.Zip;
+        PdfCompression _lzwFixupCompression;
 
         #endregion
 
@@ -69,7 +69,6 @@ namespace Vintasoft.Imaging.Pdf.Processing.PdfA
         /// Gets or sets the compression, which replaces the LZW compression of streams
         /// (LZW compression is not allowed in PDF/A).
         /// </summary>
-        [DefaultValue(PdfCompression.Zip)]
         [Description("The compression, which replaces the LZW compression of streams.")]
         public PdfCompression LzwFixupCompression
         {
@@ -114,17 +113,38 @@ namespace Vintasoft.Imaging.Pdf.Processing.PdfA
         #region PROTECTED
 
         /// <summary>
-        /// Returns conversion commands of the specified conversion stage.
+        /// Returns conversion commands of the specified conversion stage (<b>null</b> if the stage does not
+        /// exist); those of the stages that every PDF/A part has: stage 0 writes the
+        /// metadata, adds the output intent, fixes the stream dictionaries and embeds the fonts; stage 1 packs
+        /// the document in its own source when no output is set.
         /// </summary>
-        /// <param name="stageIndex">The index of conversion stage.</param>
-        /// <param name="stageName">The name of conversion stage.</param>
-        /// <returns>The commands, or <b>null</b> if the stage does not exist.</returns>
-        protected abstract IProcessingCommandInfo[] GetConversionCommands(int stageIndex, out string stageName);
+        protected virtual IProcessingCommandInfo[] GetConversionCommands(int stageIndex, out string stageName)
+        {
+            stageName = null;
+            if (stageIndex == 0)
+            {
+                stageName = "PDF/A conversion";
+                return new IProcessingCommandInfo[] {
+                    new CompositeProcessingCommand<PdfDocumentCatalog>("Document metadata", CreateDocumentCatalogMetadataFixup(), CreateOutputIntentFixup()),
+                    new CompositeProcessingCommand<PdfStream>("Stream dictionaries", CreateStreamDictionaryFixup()),
+                    new CompositeProcessingCommand<PdfFontProcessingParams>("Fonts", CreateRemoveUnembeddableFontsFixup())
+                };
+            }
+            if (stageIndex == 1 && RequiredToFixMetadata())
+            {
+                stageName = "Writing of PDF/A document";
+                return new IProcessingCommandInfo[] { new PdfDocumentPackCommand(GetOutputFormat(null), null) };
+            }
+            return null;
+        }
 
         /// <summary>
         /// Creates the processing tree of a conversion stage.
         /// </summary>
-        protected abstract ProcessingCommandTree<PdfDocument> CreateProcessingTree(string name, params IProcessingCommandInfo[] commands);
+        protected virtual ProcessingCommandTree<PdfDocument> CreateProcessingTree(string name, params IProcessingCommandInfo[] commands)
+        {
+            return new PdfDocumentProcessingTree(name, commands);
+        }
 
         /// <summary>
         /// Returns the conversion stages, one processing tree a stage.
@@ -138,6 +158,8 @@ namespace Vintasoft.Imaging.Pdf.Processing.PdfA
                 IProcessingCommandInfo[] stageCommands = GetConversionCommands(stageIndex, out stageName);
                 if (stageCommands == null)
                     break;
+                if (stageIndex == 0)
+                    stageCommands = AddLevelChecks(stageCommands);
                 stages.Add(CreateProcessingTree(stageName, stageCommands));
             }
             return stages;
@@ -170,20 +192,11 @@ namespace Vintasoft.Imaging.Pdf.Processing.PdfA
         #region INTERNAL
 
         /// <summary>
-        /// Checks that an ICC profile can be used by this standard: the ICC version the PDF version
-        /// supports and one of the specified colour spaces.
+        /// Throws exception if ICC profile cannot be used in conversion (the parts that convert
+        /// ICC-based colour spaces check it).
         /// </summary>
-        /// <exception cref="ArgumentException">Thrown if the profile cannot be used.</exception>
         internal virtual void CheckIccProfileColorSpace(byte[] iccProfileData, params ColorSpaceType[] correctColorSpaces)
         {
-            using (IccProfile iccProfile = new IccProfile(iccProfileData))
-            {
-                uint maxMajorVersion = PdfAPart == 1 ? 2u : 4u;
-                if (iccProfile.MajorVersion > maxMajorVersion)
-                    throw new ArgumentException(string.Format("ICC profile version {0} is not supported.", iccProfile.MajorVersion));
-                if (Array.IndexOf(correctColorSpaces, iccProfile.DeviceColorSpace) < 0)
-                    throw new ArgumentException(string.Format("ICC profile colour space {0} cannot be used.", iccProfile.DeviceColorSpace));
-            }
         }
 
         /// <summary>
@@ -282,60 +295,20 @@ namespace Vintasoft.Imaging.Pdf.Processing.PdfA
         }
 
         /// <summary>
-        /// Creates the command, which gives an error result when the document has no logical
-        /// structure (a tagged PDF), as the conformance level A needs; this converter does not add one.
+        /// Returns the commands of stage 0 with the checks of the conformance level put before them:
+        /// level A needs a logical structure (a tagged PDF) and Unicode mappings of the fonts (no ToUnicode
+        /// map and not a simple font with a standard encoding is an error), level U the Unicode mappings;
+        /// this converter adds neither.
         /// </summary>
-        internal IProcessingCommand<PdfDocumentCatalog> CreateLogicalStructureCheck()
+        IProcessingCommandInfo[] AddLevelChecks(IProcessingCommandInfo[] commands)
         {
-            return new LogicalStructureCheck();
-        }
-
-        /// <summary>
-        /// Creates the command, which gives an error result for a font whose text cannot be mapped to
-        /// Unicode (no ToUnicode map and not a simple font with a standard encoding), as the
-        /// conformance level U needs; this converter does not add such maps.
-        /// </summary>
-        internal IProcessingCommand<PdfFontProcessingParams> CreateUnicodeMappingCheck()
-        {
-            return new UnicodeMappingCheck();
-        }
-
-        /// <summary>
-        /// Returns the commands of stage 0 with the checks of the conformance level U (and A)
-        /// put before them.
-        /// </summary>
-        internal static IProcessingCommandInfo[] AddLevelChecks(IProcessingCommandInfo[] commands, params IProcessingCommandInfo[] checks)
-        {
-            if (commands == null)
-                return null;
-            List<IProcessingCommandInfo> result = new List<IProcessingCommandInfo>(checks);
+            List<IProcessingCommandInfo> result = new List<IProcessingCommandInfo>();
+            if (PdfAConformanceLevel == "A")
+                result.Add(new CompositeProcessingCommand<PdfDocumentCatalog>("Logical structure", new LogicalStructureCheck()));
+            if (PdfAConformanceLevel == "A" || PdfAConformanceLevel == "U")
+                result.Add(new CompositeProcessingCommand<PdfFontProcessingParams>("Unicode mapping", new UnicodeMappingCheck()));
             result.AddRange(commands);
             return result.ToArray();
-        }
-
-        /// <summary>
-        /// Returns the commands of the conversion stages that every PDF/A part has: stage 0 writes the
-        /// metadata, adds the output intent, fixes the stream dictionaries and embeds the fonts; stage 1 packs
-        /// the document in its own source when no output is set.
-        /// </summary>
-        internal IProcessingCommandInfo[] GetBasicConversionCommands(int stageIndex, out string stageName)
-        {
-            stageName = null;
-            if (stageIndex == 0)
-            {
-                stageName = "PDF/A conversion";
-                return new IProcessingCommandInfo[] {
-                    new CompositeProcessingCommand<PdfDocumentCatalog>("Document metadata", CreateDocumentCatalogMetadataFixup(), CreateOutputIntentFixup()),
-                    new CompositeProcessingCommand<PdfStream>("Stream dictionaries", CreateStreamDictionaryFixup()),
-                    new CompositeProcessingCommand<PdfFontProcessingParams>("Fonts", CreateRemoveUnembeddableFontsFixup())
-                };
-            }
-            if (stageIndex == 1 && RequiredToFixMetadata())
-            {
-                stageName = "Writing of PDF/A document";
-                return new IProcessingCommandInfo[] { new PdfDocumentPackCommand(GetOutputFormat(null), null) };
-            }
-            return null;
         }
 
         /// <summary>

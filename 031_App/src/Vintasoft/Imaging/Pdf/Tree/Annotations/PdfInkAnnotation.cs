@@ -11,15 +11,6 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
     public class PdfInkAnnotation : PdfMarkupAnnotation
     {
 
-        /// <summary>
-        /// Initializes a new ink annotation on a page.
-        /// </summary>
-        /// <param name="page">The page of the annotation.</param>
-        public PdfInkAnnotation(PdfPage page)
-            : base(page, "Ink")
-        {
-        }
-
         internal PdfInkAnnotation(PdfDocument document, PdfBasicObject basicObject)
             : base(document, basicObject)
         {
@@ -46,11 +37,6 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             }
             set
             {
-                if (value == null)
-                {
-                    iqd().Remove("InkList");
-                    return;
-                }
                 PdfArray inkList = new PdfArray(Document);
                 foreach (PointF[] stroke in value)
                     inkList.Add(PdfArray.Create(stroke));

@@ -1,19 +1,13 @@
-using System;
 using System.Security.Cryptography.X509Certificates;
 
 namespace Vintasoft.Imaging.Pdf.Tree.DigitalSignatures
 {
     /// <summary>
-    /// The hash algorithm of a PKCS#7 signature.
+    /// The hash algorithm of a PKCS#7 signature (callers cast it from configured numbers; no
+    /// values are named).
     /// </summary>
     public enum PdfPkcsSignatureHashAlgorithm
     {
-        SHA1,
-        SHA256,
-        SHA384,
-        SHA512,
-        RIPEMD160,
-        MD5
     }
 
     /// <summary>
@@ -24,15 +18,9 @@ namespace Vintasoft.Imaging.Pdf.Tree.DigitalSignatures
     {
         public PdfPkcsSignatureCreationParams(X509Certificate2 certificate, bool includeCertificateChain)
         {
-            Certificate = certificate;
-            IncludeCertificateChain = includeCertificateChain;
         }
 
-        public X509Certificate2 Certificate { get; }
-
-        public bool IncludeCertificateChain { get; }
-
-        public PdfPkcsSignatureHashAlgorithm HashAlgorithm { get; set; } = PdfPkcsSignatureHashAlgorithm.SHA256;
+        public PdfPkcsSignatureHashAlgorithm HashAlgorithm { get; set; }
 
         public TimestampAuthorityWebClient TimestampAuthorityClient { get; set; }
     }
@@ -43,15 +31,9 @@ namespace Vintasoft.Imaging.Pdf.Tree.DigitalSignatures
     /// </summary>
     public class PdfPkcsSignature
     {
-        PdfPkcsSignature(PdfFormat format, PdfPkcsSignatureCreationParams creationParams)
+        PdfPkcsSignature()
         {
-            Format = format;
-            CreationParams = creationParams;
         }
-
-        public PdfFormat Format { get; }
-
-        public PdfPkcsSignatureCreationParams CreationParams { get; }
 
         /// <summary>The signature handler (Filter).</summary>
         internal string Filter
@@ -67,9 +49,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.DigitalSignatures
 
         public static PdfPkcsSignature CreatePkcs7Signature(PdfFormat format, PdfPkcsSignatureCreationParams creationParams)
         {
-            if (creationParams == null)
-                throw new ArgumentNullException("creationParams");
-            return new PdfPkcsSignature(format, creationParams);
+            return new PdfPkcsSignature();
         }
     }
 
@@ -85,16 +65,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.DigitalSignatures
 
         public TimestampAuthorityWebClient(string url, string userName, string password)
         {
-            Url = url;
-            UserName = userName;
-            Password = password;
         }
-
-        public string Url { get; }
-
-        public string UserName { get; }
-
-        public string Password { get; }
 
         /// <summary>The name of the hash algorithm of the time stamp request.</summary>
         public string HashAlgorithmName { get; set; }

@@ -27,19 +27,10 @@ namespace Vintasoft.Imaging.Pdf.Tree.DigitalSignatures
         }
 
         /// <summary>
-        /// Gets or sets the time of signing (M).
+        /// Sets the time of signing (M).
         /// </summary>
         public DateTime SigningTime
         {
-            get
-            {
-                string text = iqd().GetString("M");
-                DateTime time;
-                if (text != null && text.StartsWith("D:") && text.Length >= 16 &&
-                    DateTime.TryParseExact(text.Substring(2, 14), "yyyyMMddHHmmss", CultureInfo.InvariantCulture, DateTimeStyles.None, out time))
-                    return time;
-                return DateTime.MinValue;
-            }
             set { iqd().SetString("M", "D:" + value.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture)); }
         }
     }
