@@ -25,7 +25,7 @@ namespace App.Text
         /// </summary>
         internal static FontEncoding GetFontInfo(this SimpleFont font)
         {
-            PdfDictionary encoding = font.GetDictionary() == null ? null : PdfAnalyzers.GetEntry(font, "Encoding") as PdfDictionary;
+            PdfDictionary encoding = PdfAnalyzers.GetEntry(font, "Encoding") as PdfDictionary;
             return encoding == null ? null : FontEncoding.Read(encoding);
         }
 
@@ -97,7 +97,10 @@ namespace App.Text
             PdfStream set = FontDictionaryReader.Descriptor(font) == null ? null : PdfAnalyzers.GetEntry(FontDictionaryReader.Descriptor(font), "CIDSet") as PdfStream;
             byte[] data = program == null ? null : program.GetDecodedData();
             byte[] bits = set == null ? null : set.GetDecodedData();
-            int glyphCount = GetGlyphCount(data);
+            MaximumProfileTable maxp = data == null ? null : new GlyphSource(data).FindTable("maxp") as MaximumProfileTable;
+            if (maxp != null)
+                maxp.Read();
+            int glyphCount = maxp == null ? 0 : maxp.GetGlyphCount();
             if (glyphCount <= 0 || bits == null)
                 return false;
             int marked = 0;
@@ -106,26 +109,6 @@ namespace App.Text
                     if ((b & (0x80 >> i)) != 0)
                         marked++;
             return marked < glyphCount;
-        }
-
-        /// <summary>
-        /// Returns numGlyphs of the maxp table of a TrueType program (0 when not found).
-        /// </summary>
-        static int GetGlyphCount(byte[] data)
-        {
-            if (data == null || data.Length < 12)
-                return 0;
-            int tableCount = (data[4] << 8) | data[5];
-            for (int i = 0; i < tableCount && 12 + i * 16 + 16 <= data.Length; i++)
-            {
-                int record = 12 + i * 16;
-                if (data[record] == 'm' && data[record + 1] == 'a' && data[record + 2] == 'x' && data[record + 3] == 'p')
-                {
-                    int offset = (data[record + 8] << 24) | (data[record + 9] << 16) | (data[record + 10] << 8) | data[record + 11];
-                    return offset + 6 <= data.Length ? (data[offset + 4] << 8) | data[offset + 5] : 0;
-                }
-            }
-            return 0;
         }
     }
 }

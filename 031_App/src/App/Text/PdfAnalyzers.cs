@@ -134,7 +134,7 @@ namespace App.Text
         }
 
         /// <summary>
-        /// True when pdfaid:part of the metadata is not the specified part.
+        /// True when pdfaid:part of the metadata is missing or the specified part.
         /// </summary>
         internal static PredicateAnalyzer<PdfXmpMetadata> CreateXmpMetadataAnalyzer(int part)
         {
@@ -209,14 +209,12 @@ namespace App.Text
         internal static PdfBasicObject GetEntry(object target, string key)
         {
             PdfDictionary dictionary = GetDictionary(target);
-            if (dictionary == null || key == null || !dictionary.ContainsKey(key))
-                return null;
-            return PdfBasicObject.Extract(dictionary[key]);
+            return dictionary == null ? null : dictionary.Get(key);
         }
 
         internal static int GetInt(PdfDictionary dictionary, string key)
         {
-            PdfNumber number = dictionary == null ? null : GetEntry(dictionary, key) as PdfNumber;
+            PdfNumber number = GetEntry(dictionary, key) as PdfNumber;
             return number == null ? 0 : number.ValueAsInt;
         }
 
@@ -229,34 +227,17 @@ namespace App.Text
         /// <summary>
         /// Returns the filter names of a stream dictionary.
         /// </summary>
-        internal static List<string> GetFilterNames(PdfDictionary dictionary)
+        internal static string[] GetFilterNames(PdfDictionary dictionary)
         {
-            List<string> names = new List<string>();
-            PdfBasicObject filter = dictionary == null ? null : GetEntry(dictionary, "Filter");
-            if (filter is PdfName)
-                names.Add(((PdfName)filter).Value);
-            PdfArray filters = filter as PdfArray;
-            for (int i = 0; filters != null && i < filters.Count; i++)
-                if (PdfBasicObject.Extract(filters[i]) is PdfName)
-                    names.Add(((PdfName)PdfBasicObject.Extract(filters[i])).Value);
-            return names;
+            return dictionary == null ? new string[0] : PdfStreamFilters.GetFilterNames(dictionary);
         }
 
+        /// <summary>
+        /// Returns the filter name of the compressions the triggers ask about (LZW, JPEG 2000).
+        /// </summary>
         internal static string GetFilterName(PdfCompression compression)
         {
-            switch (compression)
-            {
-                case PdfCompression.Lzw: return "LZWDecode";
-                case PdfCompression.Jpeg2000: return "JPXDecode";
-                case PdfCompression.Jpeg: return "DCTDecode";
-                case PdfCompression.Zip: return "FlateDecode";
-                case PdfCompression.Jbig2: return "JBIG2Decode";
-                case PdfCompression.CcittFax: return "CCITTFaxDecode";
-                case PdfCompression.RunLength: return "RunLengthDecode";
-                case PdfCompression.Ascii85: return "ASCII85Decode";
-                case PdfCompression.AsciiHex: return "ASCIIHexDecode";
-                default: return compression.ToString();
-            }
+            return compression == PdfCompression.Lzw ? "LZWDecode" : "JPXDecode";
         }
 
         /// <summary>
@@ -264,14 +245,8 @@ namespace App.Text
         /// </summary>
         internal static PdfDictionary GetPdfAOutputIntent(PdfDocumentCatalog catalog)
         {
-            PdfArray intents = catalog == null ? null : GetEntry(catalog, "OutputIntents") as PdfArray;
-            for (int i = 0; intents != null && i < intents.Count; i++)
-            {
-                PdfDictionary intent = PdfBasicObject.Extract(intents[i]) as PdfDictionary;
-                if (intent != null && intent.GetName("S") == "GTS_PDFA1")
-                    return intent;
-            }
-            return null;
+            PdfResourceEntry intent = PdfResourceLookup.krx(catalog, "GTS_PDFA1");
+            return intent == null ? null : intent.GetDictionary();
         }
 
         /// <summary>
@@ -363,7 +338,7 @@ namespace App.Text
 
         internal static bool StartsWith(byte[] data, int offset, string text)
         {
-            if (data == null || offset < 0 || offset + text.Length > data.Length)
+            if (offset + text.Length > data.Length)
                 return false;
             for (int i = 0; i < text.Length; i++)
                 if (data[offset + i] != text[i])
@@ -375,7 +350,7 @@ namespace App.Text
         {
             if (data == null || text.Length == 0)
                 return -1;
-            for (int i = Math.Max(0, start); i + text.Length <= data.Length; i++)
+            for (int i = start; i + text.Length <= data.Length; i++)
                 if (StartsWith(data, i, text))
                     return i;
             return -1;
@@ -393,7 +368,7 @@ namespace App.Text
 
         internal static bool IsEol(byte[] data, int offset)
         {
-            return data != null && offset >= 0 && offset < data.Length && (data[offset] == '\r' || data[offset] == '\n');
+            return offset < data.Length && (data[offset] == '\r' || data[offset] == '\n');
         }
 
         internal static int SkipEol(byte[] data, int offset)

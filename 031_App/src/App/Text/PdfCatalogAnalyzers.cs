@@ -14,7 +14,7 @@ namespace App.Text
 {
     // Output intents, ICC profiles, page sizes and the collectors of the PDF triggers.
 
-    /// <summary>The width (or height) of the MediaBox and CropBox of a page, the larger of the two.</summary>
+    /// <summary>The width (or height) of the MediaBox of a page.</summary>
     internal class PageSizeGetter : PdfGetter<PdfPage, float>
     {
         bool width;

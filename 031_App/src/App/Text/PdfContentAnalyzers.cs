@@ -229,16 +229,7 @@ namespace App.Text
     /// <summary>Returns a decoder of the JPEG 2000 data of the image.</summary>
     internal class DecoderBaseGetter : PdfGetter<PdfImageResourceAsImageDecoderProcessingParams, DecoderBase>
     {
-        public override bool TryGetPropertyValue(PdfImageResourceAsImageDecoderProcessingParams target, out DecoderBase value)
-        {
-            value = null;
-            PdfStream stream = target.ImageResource == null ? null : target.ImageResource.GetDictionary() as PdfStream;
-            if (stream == null || stream.EncodedData == null)
-                return false;
-            try { value = AvailableDecoders.CreateDecoder(new System.IO.MemoryStream(stream.EncodedData)); }
-            catch (Exception) { value = null; }
-            return value != null;
-        }
+        public override bool TryGetPropertyValue(PdfImageResourceAsImageDecoderProcessingParams target, out DecoderBase value) { value = target.Decoder; return value != null; }
     }
 
     internal class PageMetadataGetter : PdfGetter<DecoderBase, PageMetadata>

@@ -45,7 +45,7 @@ namespace App.Text
         internal static readonly ConditionalCommand<PdfImageResource> ImageInterpolationUsedFixup = Fixup(PdfTriggers.ImageInterpolationUsed, i => Remove(i, "Interpolate"));
         internal static readonly ConditionalCommand<PdfImageResource> ImageRenderingIntentIsInvalidFixup = Fixup(PdfTriggers.ImageRenderingIntentIsInvalid, i => Remove(i, "Intent"));
         internal static readonly ConditionalCommand<PdfImageResource> InlineImageUsesJpeg2000CompressionFixup = Fixup(PdfTriggers.InlineImageUsesJpeg2000Compression, i => false);
-        internal static readonly ConditionalCommand<PdfImageResourceAsImageDecoderProcessingParams> Jpeg2000ImageResourceSizeDoesNotMatchCorrespondingSizeInJpeg2000DataFixup = Fixup(PdfTriggers.Jpeg2000ImageResourceSizeDoesNotMatchCorrespondingSizeInJpeg2000Data, SetImageSizeFromData);
+        internal static readonly ConditionalCommand<PdfImageResourceAsImageDecoderProcessingParams> Jpeg2000ImageResourceSizeDoesNotMatchCorrespondingSizeInJpeg2000DataFixup = ProcessingHelper.CreateFixup<PdfImageResourceAsImageDecoderProcessingParams>(PdfTriggers.Jpeg2000ImageResourceSizeDoesNotMatchCorrespondingSizeInJpeg2000Data, new PdfImageResourceSizeCommand());
         internal static readonly ConditionalCommand<PdfContentStreamResourcesProcessingParams> FormXObjectHasOpiPropertyFixup = Fixup(PdfTriggers.FormXObjectHasOpiProperty, p => Remove(p.Resource, "OPI"));
         internal static readonly ConditionalCommand<PdfContentStreamResourcesProcessingParams> FormXObjectHasSubtype2PropertyWithValuePSFixup = Fixup(PdfTriggers.FormXObjectHasSubtype2PropertyWithValuePS, p => Remove(p.Resource, "Subtype2"));
         internal static readonly ConditionalCommand<PdfContentStreamResourcesProcessingParams> FormXObjectHasPSPropertyFixup = Fixup(PdfTriggers.FormXObjectHasPSProperty, p => Remove(p.Resource, "PS"));
@@ -160,11 +160,8 @@ namespace App.Text
         {
             return Fixup(PdfTriggers.EmbeddedPdfDocumentDoesNotConformToPdfA1b, f =>
             {
-                byte[] data = f.Data;
-                if (data == null || converter == null || PdfAnalyzers.IndexOf(data, "%PDF-", 0) < 0)
-                    return false;
                 MemoryStream output = new MemoryStream();
-                using (PdfDocument embedded = new PdfDocument(new MemoryStream(data)))
+                using (PdfDocument embedded = new PdfDocument(new MemoryStream(f.Data)))
                 using (ProcessingState state = new ProcessingState())
                 {
                     converter.OutputStream = output;
@@ -256,7 +253,7 @@ namespace App.Text
         static bool KeepOnly(PdfDictionary dictionary, params string[] keys)
         {
             bool removed = false;
-            foreach (string key in dictionary == null ? new string[0] : dictionary.Keys)
+            foreach (string key in dictionary.Keys)
                 if (Array.IndexOf(keys, key) < 0)
                     removed |= dictionary.Remove(key);
             return removed;
@@ -274,7 +271,7 @@ namespace App.Text
         {
             PdfArray intents = PdfAnalyzers.GetEntry(catalog, "OutputIntents") as PdfArray;
             bool removed = false;
-            for (int i = 0; intents != null && i < intents.Count; i++)
+            for (int i = 0; i < intents.Count; i++)
                 removed |= Remove(intents[i], key);
             return removed;
         }
@@ -334,14 +331,7 @@ namespace App.Text
         /// </summary>
         static bool AddResource(PdfContentStreamResourcesProcessingParams resource)
         {
-            PdfResources resources = resource.ContentStreamParams.TreeNode.GetOrCreateResources();
-            PdfDictionary category = PdfAnalyzers.GetEntry(resources, resource.ResourceCategory) as PdfDictionary;
-            if (category == null)
-            {
-                category = new PdfDictionary(resources.Document);
-                resources.GetDictionary()[resource.ResourceCategory] = category;
-            }
-            category[resource.ResourceName] = resource.Resource.BasicObject;
+            resource.ContentStreamParams.TreeNode.GetOrCreateResources().GetCategory(resource.ResourceCategory, true)[resource.ResourceName] = resource.Resource.BasicObject;
             return true;
         }
 
@@ -350,23 +340,6 @@ namespace App.Text
             PdfResources resources = resource.ContentStreamParams.Resources;
             PdfDictionary category = resources == null ? null : PdfAnalyzers.GetEntry(resources, resource.ResourceCategory) as PdfDictionary;
             return category != null && category.Remove(resource.ResourceName);
-        }
-
-        /// <summary>
-        /// Writes the image size of the JPEG 2000 data into the image dictionary.
-        /// </summary>
-        static bool SetImageSizeFromData(PdfImageResourceAsImageDecoderProcessingParams image)
-        {
-            Vintasoft.Imaging.Codecs.Decoders.DecoderBase decoder;
-            if (!new DecoderBaseGetter().TryAnalyze(image, out decoder))
-                return false;
-            using (decoder)
-            {
-                Vintasoft.Imaging.Metadata.PageMetadata metadata = decoder.GetPageMetadata(0);
-                image.ImageResource.GetDictionary()["Width"] = new PdfIntegerNumber(metadata.ImageWidth);
-                image.ImageResource.GetDictionary()["Height"] = new PdfIntegerNumber(metadata.ImageHeight);
-            }
-            return true;
         }
 
         /// <summary>

@@ -173,7 +173,7 @@ namespace App.Text
     {
         string filterName;
         internal CompressionAnalyzer(PdfCompression compression) { filterName = PdfAnalyzers.GetFilterName(compression); }
-        protected override bool Analyze(T target) { return PdfAnalyzers.GetFilterNames(PdfAnalyzers.GetDictionary(target)).Contains(filterName); }
+        protected override bool Analyze(T target) { return Array.IndexOf(PdfAnalyzers.GetFilterNames(PdfAnalyzers.GetDictionary(target)), filterName) >= 0; }
     }
 
     internal class StreamFilterAnalyzer : CompressionAnalyzer<PdfStream>
@@ -198,7 +198,7 @@ namespace App.Text
     /// <summary>The metadata stream has a Filter entry (ISO 19005-1, 6.7.2).</summary>
     internal class FilteredResourceAnalyzer<T> : PdfPredicate<T>
     {
-        protected override bool Analyze(T target) { return PdfAnalyzers.GetFilterNames(PdfAnalyzers.GetDictionary(target)).Count > 0; }
+        protected override bool Analyze(T target) { return PdfAnalyzers.GetFilterNames(PdfAnalyzers.GetDictionary(target)).Length > 0; }
     }
 
     /// <summary>The Length entry of the stream is not the number of its encoded bytes.</summary>

@@ -28,8 +28,6 @@ namespace App.Text
 
         internal string Prefix { get { return prefix; } }
 
-        public override object Value { get { return text; } }
-
         internal string GetName() { return Name; }
 
         internal string GetText() { return text; }

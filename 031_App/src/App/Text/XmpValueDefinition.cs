@@ -25,8 +25,7 @@ namespace App.Text
             IXmpCondition condition = this as IXmpCondition;
             if (condition != null)
                 return condition.CheckCompliance(xmpTreeNode);
-            XmpWrapperRule wrapper = this as XmpWrapperRule;
-            return wrapper == null || wrapper.CheckCompliance(xmpTreeNode);
+            return ((XmpWrapperRule)this).CheckCompliance(xmpTreeNode);
         }
 
         /// <summary>
@@ -75,14 +74,9 @@ namespace App.Text
     /// </summary>
     internal class XmpValueRule : XmpValueDefinition, IXmpCondition
     {
-        string typeName;
-
         internal XmpValueRule(string typeName)
         {
-            this.typeName = typeName;
         }
-
-        internal string TypeName { get { return typeName; } }
 
         public virtual bool CheckCompliance(XmpPropertyDefinition xmpTreeNode)
         {
@@ -108,14 +102,9 @@ namespace App.Text
     /// </summary>
     internal class XmpNamedRule : XmpNodeRule
     {
-        string typeName;
-
         internal XmpNamedRule(string typeName)
         {
-            this.typeName = typeName;
         }
-
-        internal string TypeName { get { return typeName; } }
     }
 
     /// <summary>

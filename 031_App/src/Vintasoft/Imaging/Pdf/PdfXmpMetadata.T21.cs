@@ -49,16 +49,12 @@ namespace Vintasoft.Imaging.Pdf
                 xml = null;
                 return;
             }
+            XmpStructNode descriptions = new XmpStructNode(null, null, null);
             foreach (XmlElement description in xml.GetElementsByTagName("Description", XmpPropertyDefinition.RdfNamespace))
                 if (description.ParentNode != null && description.ParentNode.LocalName == "RDF")
-                    foreach (XmlAttribute attribute in description.Attributes)
-                        if (attribute.Prefix != "xmlns" && attribute.NamespaceURI != XmpPropertyDefinition.RdfNamespace && attribute.NamespaceURI.Length > 0)
-                            properties.Add(new XmpPropertyDefinition(attribute.NamespaceURI, attribute.Prefix, attribute.LocalName, attribute.Value));
-            foreach (XmlElement description in xml.GetElementsByTagName("Description", XmpPropertyDefinition.RdfNamespace))
-                if (description.ParentNode != null && description.ParentNode.LocalName == "RDF")
-                    foreach (XmlNode child in description.ChildNodes)
-                        if (child is XmlElement)
-                            properties.Add(XmpPropertyDefinition.Parse((XmlElement)child));
+                    XmpPropertyDefinition.AddFields(descriptions, description);
+            foreach (XmpPropertyDefinition property in descriptions)
+                properties.Add(property);
         }
 
         /// <summary>
@@ -98,9 +94,7 @@ namespace Vintasoft.Imaging.Pdf
         /// </summary>
         internal XmpVerifierOptions GetVerifierOptions()
         {
-            XmpVerifierOptions options = new XmpVerifierOptions();
-            foreach (string namespaceUri in XmpNamespaceConstants.PredefinedSchemas.Keys)
-                options.Schemas[namespaceUri] = new HashSet<string>();
+            XmpVerifierOptions options = PdfAnalyzers.CreateAll();
             XmpPropertyDefinition schemas = GetProperty(XmpNamespaceConstants.PdfAExtensionNamespace, "schemas");
             if (schemas != null)
                 foreach (XmpPropertyDefinition schema in schemas)

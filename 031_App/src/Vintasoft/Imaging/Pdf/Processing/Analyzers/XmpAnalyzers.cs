@@ -65,16 +65,9 @@ namespace Vintasoft.Imaging.Pdf.Processing.Analyzers
     }
 
     /// <summary>The value of a property of the PDF/A identification schema.</summary>
-    internal class XmpPropertyValueGetter : PdfGetter<PdfXmpMetadata, string>
+    internal class XmpPropertyValueGetter : XmpSimplePropertyGetter
     {
-        string name;
-        internal XmpPropertyValueGetter(string name) { this.name = name; }
-        public override bool TryGetPropertyValue(PdfXmpMetadata target, out string value)
-        {
-            XmpPropertyDefinition property = target.GetProperty(XmpNamespaceConstants.PdfAIdentificationNamespace, name);
-            value = property == null ? null : property.GetText();
-            return value != null;
-        }
+        internal XmpPropertyValueGetter(string name) : base(XmpNamespaceConstants.PdfAIdentificationNamespace, name) { }
     }
 
     /// <summary>True when pdfaid:part has the specified value.</summary>
@@ -189,20 +182,10 @@ namespace Vintasoft.Imaging.Pdf.Processing.Analyzers
         }
     }
 
-    /// <summary>Reads the items of an ordered array joined as the document information holds them (for example dc:creator).</summary>
-    internal class XmpSequenceItemGetter : PdfGetter<PdfXmpMetadata, string>
+    /// <summary>Reads the first entry of an ordered array (dc:creator holds the Author as its first and only entry, ISO 19005-1, 6.7.3).</summary>
+    internal class XmpSequenceItemGetter : XmpArrayItemGetter
     {
-        string namespaceUri, name;
-        internal XmpSequenceItemGetter(string namespaceUri, string name) { this.namespaceUri = namespaceUri; this.name = name; }
-        public override bool TryGetPropertyValue(PdfXmpMetadata target, out string value)
-        {
-            value = null;
-            XmpPropertyDefinition property = target.GetProperty(namespaceUri, name);
-            if (property != null)
-                foreach (XmpPropertyDefinition item in property)
-                    value = value == null ? item.GetText() : value + ", " + item.GetText();
-            return value != null;
-        }
+        internal XmpSequenceItemGetter(string namespaceUri, string name) : base(namespaceUri, name, null) { }
     }
 
     /// <summary>Reads a simple text property.</summary>
