@@ -54,7 +54,7 @@ namespace ProcessingFramework
                     TrackingType = TrackingType.TimerBased,
                     FolderPath = monitor.RootFolder,
                     Subfolders = monitor.Subfolders,
-                    Filter = monitor.Extensions == null ? "" : string.Join(",", monitor.Extensions),
+                    Filter = string.Join(",", monitor.Extensions),
                     Tag = monitor,
                     Queue = queue
                 };
@@ -84,15 +84,7 @@ namespace ProcessingFramework
             {
                 TimeSpan left = end - DateTime.Now;
                 if (!worker.Join(left > TimeSpan.Zero ? left : TimeSpan.Zero))
-                {
-                    try
-                    {
-                        worker.Abort();
-                    }
-                    catch
-                    {
-                    }
-                }
+                    worker.Abort();
             }
         }
 
@@ -108,7 +100,7 @@ namespace ProcessingFramework
         {
             while (!stopping)
             {
-                if (GetWorkers().Length >= Math.Max(MaxThreads, 1))
+                if (GetWorkers().Length >= MaxThreads)
                 {
                     Thread.Sleep(100);
                     continue;
@@ -166,9 +158,6 @@ namespace ProcessingFramework
             try
             {
                 ProcessingFunction(monitor, filePath);
-            }
-            catch
-            {
             }
             finally
             {

@@ -1,5 +1,5 @@
 // Stand-in for DTKBarReader.BarcodeReader of the DTK Barcode Reader SDK (and its enums, delegate and exception):
-// the members BarcodeOCR.Core calls. Images, multi-page TIFFs and PDF pages (rendered with Vintasoft.Imaging.Pdf)
+// the members BarcodeOCR.Core calls (enum members only where named). Images, multi-page TIFFs and PDF pages (rendered with Vintasoft.Imaging.Pdf)
 // are decoded with ZXing.Net. The enum values are this stand-in's own; an empty type mask leaves the choice of
 // symbologies to ZXing.Net.
 using System;
@@ -14,18 +14,18 @@ namespace DTKBarReader
     [Flags]
     public enum BarcodeTypeEnum
     {
-        None = 0, Code11 = 1, Code39 = 2, Code93 = 4, Code128 = 8, Codabar = 0x10, Interleaved2of5 = 0x20,
+        None = 0, Code39 = 2, Code93 = 4, Code128 = 8, Codabar = 0x10, Interleaved2of5 = 0x20,
         EAN13 = 0x40, EAN8 = 0x80, UPCA = 0x100, UPCE = 0x200, QRCode = 0x400, DataMatrix = 0x800, PDF417 = 0x1000, Aztec = 0x2000
     }
 
     [Flags]
-    public enum BarcodeOrientationEnum { LeftToRight = 1, RightToLeft = 2, TopToBottom = 4, BottomToTop = 8 }
+    public enum BarcodeOrientationEnum { LeftToRight = 1 }
 
-    public enum QuietZoneSizeEnum { Normal = 0, Small = 1, VerySmall = 2, Zero = 3 }
+    public enum QuietZoneSizeEnum { }
 
-    public enum ThresholdModeEnum { Automatic = 0, Fixed = 1, Multiple = 2 }
+    public enum ThresholdModeEnum { }
 
-    public enum PDFReadingTypeEnum { Render = 0, RenderText = 1 }
+    public enum PDFReadingTypeEnum { }
 
     public delegate void PageProcessingCompleted(int progress, int pageNumber);
 
@@ -36,8 +36,7 @@ namespace DTKBarReader
 
     public class ReaderLicenseManager
     {
-        private readonly List<string> keys = new List<string>();
-        public void AddLicenseKey(string key) { keys.Add(key); }
+        public void AddLicenseKey(string key) { }
     }
 
     public class BarcodeReader : IDisposable

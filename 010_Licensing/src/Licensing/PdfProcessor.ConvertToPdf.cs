@@ -26,19 +26,8 @@ namespace Licensing
         /// <returns>true when the PDF document was written</returns>
         internal bool ConvertToPdf(QueueData queueData, SplitCommandTableModel splitCommand, CustomBarcode[] barcodes, bool firstPage, bool writeInfoFile)
         {
-            try
+            return WriteSplitPdf(queueData, splitCommand, barcodes, firstPage, writeInfoFile, path =>
             {
-                SubfolderResolver.ResolveOutputSubfolder(queueData, barcodes, ref splitCommand);
-                if (!string.IsNullOrEmpty(splitCommand.OutputSubFolder) || !string.IsNullOrEmpty(splitCommand.FileNameWithExtension))
-                {
-                    splitCommand.FullOutputPath = ErrorFileNamer.ResolveOutputPath(queueData, splitCommand, firstPage).FullOutputPath;
-                }
-                if (!string.Equals(Path.GetExtension(splitCommand.FullOutputPath), ".pdf", StringComparison.OrdinalIgnoreCase))
-                {
-                    splitCommand.FullOutputPath = Path.ChangeExtension(splitCommand.FullOutputPath, ".pdf");
-                }
-                Directory.CreateDirectory(Path.GetDirectoryName(splitCommand.FullOutputPath));
-
                 using (ImageCollection source = new ImageCollection())
                 using (PdfDocument document = new PdfDocument())
                 {
@@ -55,10 +44,34 @@ namespace Licensing
                         using (PdfGraphics graphics = page.GetGraphics())
                             graphics.DrawImage(resource, new RectangleF(PointF.Empty, page.Size));
                     }
-                    document.Save(splitCommand.FullOutputPath);
+                    document.Save(path);
                     source.ClearAndDisposeItems();
                 }
-                Log.Info("Image converted to PDF: " + splitCommand);
+            });
+        }
+
+        /// <summary>
+        /// Writes one split row as a PDF document (written by <paramref name="write"/> to the path it
+        /// is given) at the row's output path, after the barcode rules had their say on subfolder and
+        /// file name; then the info file, the size record and the script.
+        /// </summary>
+        internal static bool WriteSplitPdf(QueueData queueData, SplitCommandTableModel splitCommand, CustomBarcode[] barcodes, bool firstPage, bool writeInfoFile, Action<string> write)
+        {
+            try
+            {
+                SubfolderResolver.ResolveOutputSubfolder(queueData, barcodes, ref splitCommand);
+                if (!string.IsNullOrEmpty(splitCommand.OutputSubFolder) || !string.IsNullOrEmpty(splitCommand.FileNameWithExtension))
+                {
+                    splitCommand.FullOutputPath = ErrorFileNamer.ResolveOutputPath(queueData, splitCommand, firstPage).FullOutputPath;
+                }
+                if (!string.Equals(Path.GetExtension(splitCommand.FullOutputPath), ".pdf", StringComparison.OrdinalIgnoreCase))
+                {
+                    splitCommand.FullOutputPath = Path.ChangeExtension(splitCommand.FullOutputPath, ".pdf");
+                }
+                Directory.CreateDirectory(Path.GetDirectoryName(splitCommand.FullOutputPath));
+
+                write(splitCommand.FullOutputPath);
+                Log.Info("PDF document written: " + splitCommand);
 
                 if (writeInfoFile)
                     BarcodeReportWriter.WriteReport(barcodes, splitCommand.FullOutputPath + ".xml", splitCommand, queueData);
@@ -71,7 +84,7 @@ namespace Licensing
             }
             catch (Exception exc)
             {
-                Log.Error("Cannot convert the image to PDF: " + exc.Message);
+                Log.Error("Cannot write the PDF document: " + exc.Message);
                 return false;
             }
         }

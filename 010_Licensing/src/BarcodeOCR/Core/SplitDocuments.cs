@@ -8,7 +8,6 @@ using BarcodeOCR.Contracts.Models;
 using BarcodeOCR.Contracts.Models.Renaming;
 using BarcodeOCR.Core.Collection;
 using Licensing;
-using NLog;
 using Vintasoft.Imaging.Pdf;
 
 namespace BarcodeOCR.Core
@@ -20,8 +19,6 @@ namespace BarcodeOCR.Core
     /// </summary>
     internal class SplitDocuments
     {
-        private static readonly Logger Log = LogManager.GetCurrentClassLogger();
-
         private static readonly PriorityQueue<QueueData> queue = new PriorityQueue<QueueData>();
         private static readonly List<ConfigurationWatcher> watchers = new List<ConfigurationWatcher>();
         private static readonly AutoResetEvent fileArrived = new AutoResetEvent(false);
@@ -65,7 +62,7 @@ namespace BarcodeOCR.Core
                 {
                     foreach (string folder in cfg.WatcherFolderPath)
                     {
-                        var watcher = new ConfigurationWatcher { Path = folder, Settings = cfg, IncludeSubdirectories = false };
+                        var watcher = new ConfigurationWatcher { Path = folder, Settings = cfg };
                         watcher.Created += OnFileCreated;
                         watcher.Renamed += OnFileCreated;
                         watcher.EnableRaisingEvents = true;
@@ -220,36 +217,20 @@ namespace BarcodeOCR.Core
         }
 
         /// <summary>
-        /// Writes the pages of one row as a PDF document, after the barcode rules had their say on
-        /// subfolder and file name.
+        /// Writes the pages of one row as a PDF document.
         /// </summary>
         private static bool SplitPdf(QueueData queueData, SplitCommandTableModel row, CustomBarcode[] barcodes, bool firstPage)
         {
-            try
+            return PdfProcessor.WriteSplitPdf(queueData, row, barcodes, firstPage, true, path =>
             {
-                SubfolderResolver.ResolveOutputSubfolder(queueData, barcodes, ref row);
-                if (!string.IsNullOrEmpty(row.OutputSubFolder) || !string.IsNullOrEmpty(row.FileNameWithExtension))
-                    row.FullOutputPath = ErrorFileNamer.ResolveOutputPath(queueData, row, firstPage).FullOutputPath;
-                Directory.CreateDirectory(Path.GetDirectoryName(row.FullOutputPath));
                 using (var source = new PdfDocument(queueData.FilePath, true))
                 using (var part = new PdfDocument())
                 {
                     foreach (int page in row.PageNumbers)
                         part.Pages.Add(source.Pages[page - 1]);
-                    part.Save(row.FullOutputPath);
+                    part.Save(path);
                 }
-                Log.Info("Written: " + row);
-                BarcodeReportWriter.WriteReport(barcodes, row.FullOutputPath + ".xml", row, queueData);
-                FileSizeFormatter.Record(queueData.ConfigData, row.IsErrorDocument, queueData.FilePath, row.FullOutputPath,
-                    row.PageNumbers.Min(), row.PageNumbers.Max(), ErrorFileNamer.GetErrorReasonName(row.ErrorReason), row.BarcodeText);
-                ScriptRunner.RunPowerShellScript(queueData, barcodes, row);
-                return true;
-            }
-            catch (Exception ex)
-            {
-                ConfigUpdater.LogError(queueData.ConfigData, ex.Message, "Cannot write " + row.FullOutputPath);
-                return false;
-            }
+            });
         }
 
         private static bool IsPdf(string file)

@@ -117,36 +117,29 @@ namespace Vintasoft.Imaging.Pdf.Processing
         /// </summary>
         public override ProcessingResult Execute(PdfEmbeddedFile target, ProcessingState processingState)
         {
-            try
+            byte[] data = target.Data;
+            using (MemoryStream source = new MemoryStream(data))
+            using (PdfDocument document = IsPdf(data) ? new PdfDocument(source) : CreateImageDocument(source))
+            using (MemoryStream output = new MemoryStream())
             {
-                byte[] data = target.Data;
-                using (MemoryStream source = new MemoryStream(data))
-                using (PdfDocument document = IsPdf(data) ? new PdfDocument(source) : CreateImageDocument(source))
-                using (MemoryStream output = new MemoryStream())
+                string oldOutputFilename = _converter.OutputFilename;
+                Stream oldOutputStream = _converter.OutputStream;
+                _converter.OutputStream = output;
+                ConversionProfileResult result;
+                try
                 {
-                    string oldOutputFilename = _converter.OutputFilename;
-                    Stream oldOutputStream = _converter.OutputStream;
-                    _converter.OutputStream = output;
-                    ConversionProfileResult result;
-                    try
-                    {
-                        result = _converter.Convert(document, processingState);
-                    }
-                    finally
-                    {
-                        _converter.OutputStream = oldOutputStream;
-                        _converter.OutputFilename = oldOutputFilename;
-                    }
-                    if (!result.IsSuccessful)
-                        return new ProcessingErrorResult(this, target, result.CreateConversionException());
-                    target.SetBytes(output.ToArray());
+                    result = _converter.Convert(document, processingState);
                 }
-                return new ProcessingTargetChangedResult(this, target);
+                finally
+                {
+                    _converter.OutputStream = oldOutputStream;
+                    _converter.OutputFilename = oldOutputFilename;
+                }
+                if (!result.IsSuccessful)
+                    return new ProcessingErrorResult(this, target, result.CreateConversionException());
+                target.SetBytes(output.ToArray());
             }
-            catch (Exception ex)
-            {
-                return new ProcessingErrorResult(this, target, ex);
-            }
+            return new ProcessingTargetChangedResult(this, target);
         }
 
         static bool IsPdf(byte[] data)

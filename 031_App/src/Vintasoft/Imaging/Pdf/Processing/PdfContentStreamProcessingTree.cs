@@ -109,7 +109,7 @@ namespace Vintasoft.Imaging.Pdf.Processing
                         name = operands[1] as ContentName;
                     if (category == null || name == null || !usedResources.Add(category + "/" + name.Value))
                         continue;
-                    if (category == "ColorSpace" && IsDeviceColorSpace(name.Value))
+                    if (category == "ColorSpace" && PdfAnalyzers.IsDeviceColorSpace(name.Value))
                         continue;
                     PdfContentStreamResourcesProcessingParams resourceParams = new PdfContentStreamResourcesProcessingParams(
                         target, category, name.Value, GetResource(target, category, name.Value));
@@ -198,11 +198,6 @@ namespace Vintasoft.Imaging.Pdf.Processing
                         return "Properties";
                 }
                 return null;
-            }
-
-            static bool IsDeviceColorSpace(string name)
-            {
-                return name == "DeviceGray" || name == "DeviceRGB" || name == "DeviceCMYK" || name == "Pattern";
             }
 
             /// <summary>

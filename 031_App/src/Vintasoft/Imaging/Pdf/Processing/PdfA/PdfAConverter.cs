@@ -224,9 +224,9 @@ namespace Vintasoft.Imaging.Pdf.Processing.PdfA
         /// <returns><b>False</b> if no sRGB ICC profile can be found; otherwise, <b>true</b>.</returns>
         internal static bool AddSrgbOutputIntent(PdfDocument document, uint maxIccMajorVersion)
         {
-            PdfDictionary catalog = document.Catalog.GetDictionary();
-            if (HasPdfAOutputIntent(catalog))
+            if (PdfAnalyzers.GetPdfAOutputIntentProfile(document.Catalog) != null)
                 return true;
+            PdfDictionary catalog = document.Catalog.GetDictionary();
             byte[] profile = FindSrgbIccProfile(maxIccMajorVersion);
             if (profile == null)
                 return false;
@@ -248,25 +248,6 @@ namespace Vintasoft.Imaging.Pdf.Processing.PdfA
             outputIntents.Add(document.MakeIndirect(outputIntent));
             return true;
         }
-
-        /// <summary>
-        /// Returns a value indicating whether the catalog has a PDF/A output intent with a profile.
-        /// </summary>
-        static bool HasPdfAOutputIntent(PdfDictionary catalog)
-        {
-            PdfArray outputIntents = catalog.GetArray("OutputIntents");
-            if (outputIntents == null)
-                return false;
-            for (int i = 0; i < outputIntents.Count; i++)
-            {
-                PdfDictionary outputIntent = outputIntents.GetDictionary(i);
-                if (outputIntent != null && outputIntent.GetName("S") == "GTS_PDFA1" &&
-                    PdfBasicObject.Extract(outputIntent["DestOutputProfile"]) is PdfStream)
-                    return true;
-            }
-            return false;
-        }
-
 
         /// <summary>
         /// Creates the command, which removes external content from stream dictionaries and
@@ -619,17 +600,11 @@ namespace Vintasoft.Imaging.Pdf.Processing.PdfA
             /// </summary>
             static bool UsesLzwWithGeneralFiltersOnly(PdfStream stream)
             {
-                List<string> filters = new List<string>();
-                PdfArray filterArray = stream.GetArray("Filter");
-                if (filterArray != null)
-                    for (int i = 0; i < filterArray.Count; i++)
-                        filters.Add(filterArray.GetName(i));
-                else if (stream.GetName("Filter") != null)
-                    filters.Add(stream.GetName("Filter"));
-                if (!filters.Contains("LZWDecode"))
+                string[] filters = PdfStreamFilters.GetFilterNames(stream);
+                if (Array.IndexOf(filters, "LZWDecode") < 0)
                     return false;
                 foreach (string filter in filters)
-                    if (Array.IndexOf(new string[] { "LZWDecode", "FlateDecode", "ASCIIHexDecode", "ASCII85Decode", "RunLengthDecode" }, filter) < 0)
+                    if (PdfStreamFilters.IsImageFilter(filter))
                         return false;
                 return true;
             }
