@@ -1,0 +1,187 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Windows.Forms;
+using Pdf2PrintServiceUI;
+using ProcessingFramework.Services;
+using Xunit;
+// 031 has a namespace App, which hides the server's class App.
+using ServerApp = PrintServer.Core.App;
+
+namespace Tests
+{
+    /// <summary>
+    /// 019: the control window of the print service. It keeps its settings in 021's App.Settings and starts and
+    /// stops the 018 service (mono-service) through ServiceStatusMon.
+    /// </summary>
+    public class Pdf2PrintServiceUITests : IDisposable
+    {
+        readonly string folder = Path.Combine(Path.GetTempPath(), "019_" + Guid.NewGuid().ToString("N"));
+        readonly string input, archive, error;
+
+        public Pdf2PrintServiceUITests()
+        {
+            input = Directory.CreateDirectory(Path.Combine(folder, "in")).FullName;
+            archive = Directory.CreateDirectory(Path.Combine(folder, "archive")).FullName;
+            error = Directory.CreateDirectory(Path.Combine(folder, "error")).FullName;
+            // as the program's Main does before it opens the window
+            ServerApp.Init();
+        }
+
+        public void Dispose()
+        {
+            Directory.Delete(folder, true);
+        }
+
+        static MainForm Open()
+        {
+            MainForm form = new MainForm();
+            form.Show();
+            Application.DoEvents();
+            return form;
+        }
+
+        static T Get<T>(Form form, string name) where T : Control
+        {
+            return (T)form.Controls.Find(name, true).Single();
+        }
+
+        /// <summary>Clicks a toolbar button once the window's idle pass has enabled it.</summary>
+        static void Click(Form form, string name)
+        {
+            ToolStripItem button = Get<ToolStrip>(form, "mailToolStrip").Items[name];
+            Stopwatch sw = Stopwatch.StartNew();
+            while (!button.Enabled && sw.ElapsedMilliseconds < 10000)
+                Application.DoEvents();
+            Assert.True(button.Enabled, name + " stays disabled");
+            button.PerformClick();
+        }
+
+        void FillFolders(MainForm form)
+        {
+            Get<ComboBox>(form, "cmbPrinters").SelectedItem = "PDF";
+            Get<TextBox>(form, "txtRootFolder").Text = input;
+            Get<TextBox>(form, "txtArchiveFolder").Text = archive;
+            Get<TextBox>(form, "txtErrorFolder").Text = error;
+        }
+
+        [Fact]
+        public void SavedSettingsAreShownWhenTheWindowOpensAgain()
+        {
+            using (MainForm form = Open())
+            {
+                FillFolders(form);
+                Get<ComboBox>(form, "cmbEngine").SelectedIndex = 1;
+                Get<RadioButton>(form, "radioButtonScale").Checked = true;
+                Get<NumericUpDown>(form, "numericUpDownScale").Value = 150;
+                Get<RadioButton>(form, "radioButtonLandscape").Checked = true;
+                Get<NumericUpDown>(form, "updCopies").Value = 3;
+                Get<CheckBox>(form, "chkGrayscalePrinting").Checked = true;
+                Get<TextBox>(form, "txtRange").Text = "2-3";
+                Get<ComboBox>(form, "cmbSuccessAction").SelectedIndex = 1;
+                Click(form, "btnSaveSettings");
+            }
+            // the settings come back from the file
+            ServerApp.Init();
+            using (MainForm form = Open())
+            {
+                Assert.Equal("PDF", Get<ComboBox>(form, "cmbPrinters").Text);
+                Assert.Equal(input, Get<TextBox>(form, "txtRootFolder").Text);
+                Assert.Equal(archive, Get<TextBox>(form, "txtArchiveFolder").Text);
+                Assert.Equal(error, Get<TextBox>(form, "txtErrorFolder").Text);
+                Assert.Equal(1, Get<ComboBox>(form, "cmbEngine").SelectedIndex);
+                Assert.True(Get<RadioButton>(form, "radioButtonScale").Checked);
+                Assert.Equal(150, Get<NumericUpDown>(form, "numericUpDownScale").Value);
+                Assert.True(Get<RadioButton>(form, "radioButtonLandscape").Checked);
+                Assert.Equal(3, Get<NumericUpDown>(form, "updCopies").Value);
+                Assert.True(Get<CheckBox>(form, "chkGrayscalePrinting").Checked);
+                Assert.Equal("2-3", Get<TextBox>(form, "txtRange").Text);
+                Assert.Equal(1, Get<ComboBox>(form, "cmbSuccessAction").SelectedIndex);
+            }
+        }
+
+        [Fact]
+        public void EditedPrintersListKeepsTheUsersOfTheNamesItKeeps()
+        {
+            ServerApp.Settings.Folders[0].Path = input;
+            string list = Path.Combine(input, "printers.pnames");
+            File.WriteAllLines(list, new[] { "PDF\tanna", "Other\tben" });
+            // the list dialog is modal: it is edited when the UI is idle
+            EventHandler edit = (s, e) =>
+            {
+                EditPrintersList dlg = Application.OpenForms.OfType<EditPrintersList>().FirstOrDefault();
+                if (dlg == null)
+                    return;
+                Get<ListBox>(dlg, "lstPrinters").SelectedItem = "Other";
+                Get<Button>(dlg, "btnRemove").PerformClick();
+                Get<TextBox>(dlg, "txtName").Text = "New";
+                Get<Button>(dlg, "btnAdd").PerformClick();
+                Get<Button>(dlg, "btnOK").PerformClick();
+            };
+            using (MainForm form = Open())
+            {
+                Get<CheckBox>(form, "checkBoxAuto").Checked = false;
+                Application.Idle += edit;
+                try
+                {
+                    Get<Button>(form, "buttonEditList").PerformClick();
+                }
+                finally
+                {
+                    Application.Idle -= edit;
+                }
+            }
+            Assert.Equal(new[] { "PDF\tanna", "New\t" + Environment.MachineName }, File.ReadAllLines(list));
+        }
+
+        [Fact]
+        public void StartAndStopButtonsStartAndStopTheService()
+        {
+            using (MainForm form = Open())
+            {
+                FillFolders(form);
+                Click(form, "btnStartService");
+                Assert.True(ServiceStatusMon.IsStarted);
+                Click(form, "btnStopService");
+                Assert.True(ServiceStatusMon.IsStopped);
+            }
+        }
+
+        [Fact]
+        public void AMissingInputFolderGivesTheInputFolderErrorAndSavesNothing()
+        {
+            string saved = ServerApp.Settings.Folders[0].Path;
+            string message = null;
+            // the error box is modal: it is read and closed when the UI is idle
+            EventHandler answer = (s, e) =>
+            {
+                foreach (Form box in Application.OpenForms.Cast<Form>().Where(f => f.GetType().DeclaringType == typeof(MessageBox)).ToList())
+                {
+                    message = (string)box.GetType().GetField("msgbox_text", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(box);
+                    box.Close();
+                }
+            };
+            using (MainForm form = Open())
+            {
+                FillFolders(form);
+                Get<TextBox>(form, "txtRootFolder").Text = Path.Combine(folder, "missing");
+                Application.Idle += answer;
+                try
+                {
+                    Click(form, "btnSaveSettings");
+                }
+                finally
+                {
+                    Application.Idle -= answer;
+                }
+            }
+            string inputErr = (string)typeof(MainForm).Assembly.GetType("Pdf2PrintServiceUI.Properties.Resources")
+                .GetProperty("inputErr", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
+            Assert.Equal(inputErr, message);
+            ServerApp.Init();
+            Assert.Equal(saved, ServerApp.Settings.Folders[0].Path);
+        }
+    }
+}
