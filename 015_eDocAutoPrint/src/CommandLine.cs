@@ -170,7 +170,7 @@ namespace eDocAutoPrint
                 Thread.CurrentThread.CurrentCulture = new CultureInfo("en-US");
                 Thread.CurrentThread.CurrentUICulture = new CultureInfo("en-US");
             }
-            else if (Thread.CurrentThread.CurrentUICulture.Name.Substring(0, 2).ToLower() == "de")
+            else if (Thread.CurrentThread.CurrentUICulture.TwoLetterISOLanguageName == "de")
             {
                 uiLang = "de";
             }
@@ -260,7 +260,7 @@ namespace eDocAutoPrint
 
                     try
                     {
-                        printer.Print(GetText(path, "PASSPHRASE_PLACEHOLDER"));
+                        printer.Print(GetText(path, "aofy54gbsu"));
                     }
 
                     catch (Exception ex)
@@ -286,7 +286,7 @@ namespace eDocAutoPrint
 
         internal static string GetText(string plainText, string passPhrase)
         {
-            byte[] InitVectorBytes = System.Text.Encoding.UTF8.GetBytes("IV_PLACEHOLDER16");
+            byte[] InitVectorBytes = System.Text.Encoding.UTF8.GetBytes("soct5s4flo92sbna");
             byte[] PlainTextBytes = System.Text.Encoding.UTF8.GetBytes(plainText);
             byte[] KeyBytes = new PasswordDeriveBytes(passPhrase, null).GetBytes(32);
             RijndaelManaged symmetricKey = new RijndaelManaged();
@@ -335,6 +335,9 @@ namespace eDocAutoPrint
         {
             string qPrinter = (prn ?? "").Replace("\\", "\\\\").Replace("'", "\\'");
             string query = string.Format("SELECT * from Win32_Printer WHERE Name LIKE '%{0}'", qPrinter);
+            // WMI is not there under Mono on Linux: the port names only printers of its own driver.
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+                return true;
             try
             {
                 ManagementObjectSearcher searcher = new ManagementObjectSearcher(query);
@@ -355,7 +358,7 @@ namespace eDocAutoPrint
             List<string> errorExceptions = new List<string>();
 
             Port ePort = null;
-            try { ePort = (Port)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("34023581-E0C5-4605-B27E-8DDD5602342B"))); }
+            try { ePort = PortFactory.Create(); }
             catch { ; }
 
             if(ePort == null)
@@ -431,7 +434,7 @@ namespace eDocAutoPrint
 				name = "AutoPrint";
             
             Port ePort = null;
-            try { ePort = (Port)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("34023581-E0C5-4605-B27E-8DDD5602342B"))); }
+            try { ePort = PortFactory.Create(); }
             catch { ; }
 
             if(ePort == null)
@@ -566,7 +569,7 @@ namespace eDocAutoPrint
             string sfolder = "";
             
             Port ePort = null;
-            try { ePort = (Port)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("34023581-E0C5-4605-B27E-8DDD5602342B"))); }
+            try { ePort = PortFactory.Create(); }
             catch { ; }
 
             if(ePort == null)
@@ -577,7 +580,7 @@ namespace eDocAutoPrint
             
             try
             {
-                ePort = (Port)Activator.CreateInstance(Type.GetTypeFromCLSID(new Guid("34023581-E0C5-4605-B27E-8DDD5602342B")));
+                ePort = PortFactory.Create();
                 if (ePort == null)
                     return "";
                 

@@ -14,7 +14,8 @@ namespace eDocAutoPrint
 
         public IntPtr Handle
         {
-            get { return GetForegroundWindow(); }
+            // user32 is not there under Mono on Linux: no owner window.
+            get { return Environment.OSVersion.Platform == PlatformID.Unix ? IntPtr.Zero : GetForegroundWindow(); }
         }
 
         public ForeWnd()

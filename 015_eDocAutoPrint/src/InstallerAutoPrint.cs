@@ -46,7 +46,7 @@ namespace eDocAutoPrint
 
             try
             {
-                ePort = (Port)Activator.CreateInstance(istype);
+                ePort = PortFactory.Create();
             }
             catch { }
 

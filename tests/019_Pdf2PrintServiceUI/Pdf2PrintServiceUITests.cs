@@ -21,6 +21,12 @@ namespace Tests
         readonly string folder = Path.Combine(Path.GetTempPath(), "019_" + Guid.NewGuid().ToString("N"));
         readonly string input, archive, error;
 
+        // the window saves the server's own settings file and its backup (read when the file is missing): both are put
+        // back after each test, as other parts' tests read them
+        static readonly string[] configs = new[] { "config.xml", "config_back.xml" }
+            .Select(name => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.CommonApplicationData), "PDF2Printer", name)).ToArray();
+        readonly byte[][] savedConfigs = configs.Select(path => File.Exists(path) ? File.ReadAllBytes(path) : null).ToArray();
+
         public Pdf2PrintServiceUITests()
         {
             input = Directory.CreateDirectory(Path.Combine(folder, "in")).FullName;
@@ -33,14 +39,32 @@ namespace Tests
         public void Dispose()
         {
             Directory.Delete(folder, true);
+            for (int i = 0; i < configs.Length; i++)
+            {
+                if (savedConfigs[i] != null)
+                    File.WriteAllBytes(configs[i], savedConfigs[i]);
+                else
+                    File.Delete(configs[i]);
+            }
         }
 
-        static MainForm Open()
+        /// <summary>Opens the window and runs the test on it. The tray icon is hidden before the window goes, as its OnClosed
+        /// does (closing asks the user first): Mono's finalizer of a visible tray icon crashes the process at exit.</summary>
+        static void InWindow(Action<MainForm> test)
         {
-            MainForm form = new MainForm();
-            form.Show();
-            Application.DoEvents();
-            return form;
+            using (MainForm form = new MainForm())
+            {
+                form.Show();
+                Application.DoEvents();
+                try
+                {
+                    test(form);
+                }
+                finally
+                {
+                    ((NotifyIcon)typeof(MainForm).GetField("nif", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).Visible = false;
+                }
+            }
         }
 
         static T Get<T>(Form form, string name) where T : Control
@@ -70,7 +94,7 @@ namespace Tests
         [Fact]
         public void SavedSettingsAreShownWhenTheWindowOpensAgain()
         {
-            using (MainForm form = Open())
+            InWindow(form =>
             {
                 FillFolders(form);
                 Get<ComboBox>(form, "cmbEngine").SelectedIndex = 1;
@@ -82,10 +106,10 @@ namespace Tests
                 Get<TextBox>(form, "txtRange").Text = "2-3";
                 Get<ComboBox>(form, "cmbSuccessAction").SelectedIndex = 1;
                 Click(form, "btnSaveSettings");
-            }
+            });
             // the settings come back from the file
             ServerApp.Init();
-            using (MainForm form = Open())
+            InWindow(form =>
             {
                 Assert.Equal("PDF", Get<ComboBox>(form, "cmbPrinters").Text);
                 Assert.Equal(input, Get<TextBox>(form, "txtRootFolder").Text);
@@ -99,7 +123,7 @@ namespace Tests
                 Assert.True(Get<CheckBox>(form, "chkGrayscalePrinting").Checked);
                 Assert.Equal("2-3", Get<TextBox>(form, "txtRange").Text);
                 Assert.Equal(1, Get<ComboBox>(form, "cmbSuccessAction").SelectedIndex);
-            }
+            });
         }
 
         [Fact]
@@ -120,7 +144,7 @@ namespace Tests
                 Get<Button>(dlg, "btnAdd").PerformClick();
                 Get<Button>(dlg, "btnOK").PerformClick();
             };
-            using (MainForm form = Open())
+            InWindow(form =>
             {
                 Get<CheckBox>(form, "checkBoxAuto").Checked = false;
                 Application.Idle += edit;
@@ -132,21 +156,21 @@ namespace Tests
                 {
                     Application.Idle -= edit;
                 }
-            }
+            });
             Assert.Equal(new[] { "PDF\tanna", "New\t" + Environment.MachineName }, File.ReadAllLines(list));
         }
 
         [Fact]
         public void StartAndStopButtonsStartAndStopTheService()
         {
-            using (MainForm form = Open())
+            InWindow(form =>
             {
                 FillFolders(form);
                 Click(form, "btnStartService");
                 Assert.True(ServiceStatusMon.IsStarted);
                 Click(form, "btnStopService");
                 Assert.True(ServiceStatusMon.IsStopped);
-            }
+            });
         }
 
         [Fact]
@@ -163,7 +187,7 @@ namespace Tests
                     box.Close();
                 }
             };
-            using (MainForm form = Open())
+            InWindow(form =>
             {
                 FillFolders(form);
                 Get<TextBox>(form, "txtRootFolder").Text = Path.Combine(folder, "missing");
@@ -176,7 +200,7 @@ namespace Tests
                 {
                     Application.Idle -= answer;
                 }
-            }
+            });
             string inputErr = (string)typeof(MainForm).Assembly.GetType("Pdf2PrintServiceUI.Properties.Resources")
                 .GetProperty("inputErr", BindingFlags.Static | BindingFlags.NonPublic).GetValue(null);
             Assert.Equal(inputErr, message);
