@@ -17,7 +17,7 @@ namespace Tests
     // builds its paths with backslashes, so the tests look for files under the same names.
     public class AutoPrintTests : IDisposable
     {
-        const string Settings = @"SOFTWARE\May Computer\eDocPrintPro\AutoPrint\";
+        static readonly string Settings = MyUtils.regPath + "\\";
         readonly string printer = "P" + Guid.NewGuid().ToString("N");
         readonly string root = Path.Combine(Path.GetTempPath(), "adp_" + Guid.NewGuid().ToString("N"));
         readonly List<string> messages = new List<string>();
