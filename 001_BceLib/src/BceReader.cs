@@ -51,9 +51,10 @@ namespace BceLib
 
                 using (var barcodeReader = new BarcodeReader())
                 {
+                    barcodeReader.Settings.ScanBarcodeTypes = BarcodeType.None;
                     foreach (string type in readSettings.SearchBcTypes)
                     {
-                        // Types are OR-ed into the existing flags; Enum.Parse throws on an unknown
+                        // Types are OR-ed into the cleared flags; Enum.Parse throws on an unknown
                         // or mis-cased name, aborting the whole read.
                         barcodeReader.Settings.ScanBarcodeTypes |= (BarcodeType)Enum.Parse(typeof(BarcodeType), type);
                     }
@@ -135,6 +136,7 @@ namespace BceLib
             {
                 using (var barcodeReader = new BarcodeReader())
                 {
+                    barcodeReader.Settings.ScanBarcodeTypes = BarcodeType.None;
                     foreach (string type in readSettings.SearchBcTypes)
                     {
                         barcodeReader.Settings.ScanBarcodeTypes |= (BarcodeType)Enum.Parse(typeof(BarcodeType), type);

@@ -242,7 +242,7 @@ namespace eDocPrintProCloneSettings
 		private static void ClearPluginRegistry(bool localMachine, string key, string printer)
 		{
 			// delete plugins
-			int i = key.LastIndexOf('\\');
+			int i = key.TrimEnd('\\').LastIndexOf('\\');
 			string sk = "";
 			if (!localMachine)
 				sk = key + "\\Plugins\\";
@@ -427,12 +427,12 @@ namespace eDocPrintProCloneSettings
 			if (!localMachine2)
 				key2 = key2.Replace("\\Def\\", "\\").Replace("\\Man\\", "\\");
 
-			// Plug-in data sits beside the store key, so the Def or Man level is swapped for the
-			// printer name before ClonePluginRegistry drops the last segment. For printer "P1",
+			// Plug-in data sits beside the store key, so the printer name is appended and the Def or
+			// Man level dropped before ClonePluginRegistry drops the last segment. For printer "P1",
 			// "SOFTWARE\GalviVel\eDocPrintPro\Def\" becomes "SOFTWARE\GalviVel\eDocPrintPro\P1",
 			// which is then read as Plugins\<plug-in>\P1 under eDocPrintPro.
 			if (!skip)
-				ClonePluginRegistry(localMachine1, key1.Replace("\\Def\\", "\\" + printer).Replace("\\Man\\", "\\" + printer), localMachine2, key2.Replace("\\Def\\", "\\" + printer).Replace("\\Man\\", "\\" + printer));
+				ClonePluginRegistry(localMachine1, (key1 + printer).Replace("\\Def\\", "\\").Replace("\\Man\\", "\\"), localMachine2, (key2 + printer).Replace("\\Def\\", "\\").Replace("\\Man\\", "\\"));
 
 			RegistryKey rk1;
 			if (localMachine1)
@@ -562,6 +562,8 @@ namespace eDocPrintProCloneSettings
 								CloneSettings(true, @"SOFTWARE\GalviVel\eDocPrintPro\Def\" + printer, @"SOFTWARE\GalviVel\eDocPrintPro\Man\" + printer, checkBoxSkip.Checked);
 							if (radioButtonCopyMandatoryToDefault.Checked)
 								CloneSettings(true, @"SOFTWARE\GalviVel\eDocPrintPro\Man\" + printer, @"SOFTWARE\GalviVel\eDocPrintPro\Def\" + printer, checkBoxSkip.Checked);
+							if (radioButtonCopyDefaultToUser.Checked)
+								CloneSettings(true, @"SOFTWARE\GalviVel\eDocPrintPro\Def\" + printer, @"Software\MAY Computer\eDocPrintPro\" + printer, checkBoxSkip.Checked, false);
 						}
 					}
 				}
@@ -571,15 +573,15 @@ namespace eDocPrintProCloneSettings
 
 
 		/// <summary>
-		/// Copies only the selected settings of selected pages, always into HKEY_LOCAL_MACHINE
-		/// whatever lm says about the source. A setting missing from the source leaves the target
+		/// Copies only the selected settings of selected pages, into HKEY_LOCAL_MACHINE unless lm2
+		/// is false. A setting missing from the source leaves the target
 		/// value unchanged. Any exception shows a message and ends this printer's remaining pages,
 		/// while the caller goes on with the next printer.
 		/// </summary>
-		internal static void CloneSettings(bool lm, string key1, string key2, bool skip)
+		internal static void CloneSettings(bool lm, string key1, string key2, bool skip, bool lm2 = true)
 		{
 			if (!skip)
-				ClonePluginRegistry(lm, key1, true, key2);
+				ClonePluginRegistry(lm, key1, lm2, key2);
 			try
 			{
 				foreach (eDocPage page in pages)
@@ -593,7 +595,7 @@ namespace eDocPrintProCloneSettings
 						regkey1 = Registry.CurrentUser.OpenSubKey(key1 + "\\" + page.Name);
 					// CreateSubKey makes the target page key even when the source page does not
 					// exist.
-					RegistryKey regkey2 = Registry.LocalMachine.CreateSubKey(key2 + "\\" + page.Name);
+					RegistryKey regkey2 = (lm2 ? Registry.LocalMachine : Registry.CurrentUser).CreateSubKey(key2 + "\\" + page.Name);
 					if (regkey1 != null && regkey2 != null)
 					{
 						foreach (eDocProp prop in page.GetProps())

@@ -464,12 +464,12 @@ namespace AppConfig
                 throw new Exception("Please override the ApplicationName property");
 
             string appdata = commonAppData ? CommonAppData.TrimEnd('\\') : AppData.TrimEnd('\\');
-            string directory = appdata + '\\' + ApplicationName;
+            string directory = Path.Combine(appdata, ApplicationName);
             if (!System.IO.Directory.Exists(directory))
             {
                 System.IO.Directory.CreateDirectory(directory);
             }
-            string filePath = directory + '\\' + filename;
+            string filePath = Path.Combine(directory, filename);
             Load(filePath);
         }
 
@@ -479,12 +479,12 @@ namespace AppConfig
                 throw new Exception("Please override the ApplicationName property");
 
             string appdata = commonAppData ? CommonAppData.TrimEnd('\\') : AppData.TrimEnd('\\');
-            string directory = appdata + '\\' + ApplicationName;
+            string directory = Path.Combine(appdata, ApplicationName);
             if (!System.IO.Directory.Exists(directory))
             {
                 System.IO.Directory.CreateDirectory(directory);
             }
-            string filePath = directory + '\\' + filename;
+            string filePath = Path.Combine(directory, filename);
             Save(filePath);
         }
 

@@ -9,6 +9,7 @@ using System.ServiceModel.Channels;
 using System.ServiceModel.Description;
 using System.ServiceModel.Web;
 using System.Text;
+using System.Text.RegularExpressions;
 using System.Xml;
 namespace BCE
 {
@@ -50,6 +51,9 @@ namespace BCE
         public System.IO.Stream ProcessFile(string readSettings)
         {
             LOG.Log("Api request for BC Reading");
+            // Mono's UriTemplate drops '=' from the value: the settings are read from the query as sent.
+            if (WebOperationContext.Current != null)
+                readSettings = Uri.UnescapeDataString(Regex.Match(WebOperationContext.Current.IncomingRequest.UriTemplateMatch.RequestUri.Query, "[?&]opts=([^&]*)").Groups[1].Value);
             ReadSettings rs = null;
             Console.WriteLine(b64.DecryptedString(readSettings));
             try { rs = (ReadSettings)JsonConvert.DeserializeObject(b64.DecryptedString(readSettings), typeof(ReadSettings)); } catch(Exception e) { Console.WriteLine(e); };

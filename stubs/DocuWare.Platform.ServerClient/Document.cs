@@ -54,6 +54,12 @@ namespace DocuWare.Platform.ServerClient
     public class DocumentIndexFieldKeywords
     {
         public List<string> Keyword { get; set; }
+
+        // The keywords as the service takes them on upload, joined by '#'.
+        public override string ToString()
+        {
+            return string.Join("#", Keyword);
+        }
     }
 
     public class DocumentsQueryResult

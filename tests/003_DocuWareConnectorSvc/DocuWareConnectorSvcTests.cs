@@ -110,6 +110,14 @@ namespace Tests.DocuWareConnectorSvc {
         }
 
         [Fact]
+        public void SearchGivesAListFieldItsKeywords() {
+            string id = Connect();
+            Upload(id, "Hooli", "invoice 4");
+            var doc = svc.Search(id, "Acme", "Invoices", "COMPANY=Hooli").Single();
+            Assert.Equal("red#blue", (string)doc.Felder.Single(f => f.FieldName == "TAGS").Value);
+        }
+
+        [Fact]
         public void DownloadWritesTheStoredFile() {
             string id = Connect();
             int docId = Upload(id, "Initech", "invoice 2");

@@ -156,5 +156,14 @@ namespace Tests
                 Assert.Single(reader.ReadBarcodes(page));
             }
         }
+
+        // 001's BceReader on a page with a QR and a Code 39 code.
+        [Fact]
+        public void BceReaderFindsOnlyTheRequestedTypes()
+        {
+            string png = BarcodeImages.SavePng(Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), "bcelib-" + System.Guid.NewGuid().ToString("N"))).FullName);
+            Assert.Equal(new[] { "QR" }, BceLib.BceReader.ReadBcFromDocument(new BceLib.ReadSettings { DocumentPath = png, SearchBcTypes = { "QR" }, ExpectedBarcodes = 2 }).Select(b => b.Type));
+            Assert.Empty(BceLib.BceReader.ReadBcFromDocument(new BceLib.ReadSettings { DocumentPath = png, SearchBcTypes = { "Code128" }, ExpectedBarcodes = 2 }));
+        }
     }
 }

@@ -28,6 +28,7 @@ namespace Tests.CloneSettings {
             File.Delete(portFile);
             Registry.CurrentUser.DeleteSubKeyTree(User + printer, false);
             Registry.CurrentUser.DeleteSubKeyTree(User + @"Plugins\" + plugin, false);
+            Registry.LocalMachine.DeleteSubKeyTree(@"SOFTWARE\GalviVel\eDocPrintPro\Plugins\" + plugin, false);
             Registry.LocalMachine.DeleteSubKeyTree(Def + printer, false);
             Registry.LocalMachine.DeleteSubKeyTree(Man + printer, false);
             using(var k = Registry.LocalMachine.CreateSubKey(@"SOFTWARE\GalviVel\eDocPrintPro"))
@@ -97,10 +98,9 @@ namespace Tests.CloneSettings {
                 Assert.Empty(k.GetValueNames());
         }
 
-        [Fact]
-        public void MainWindowListsThePortPrintersAndClearsWhatTheSettingsTreeSelects() {
-            Set(Registry.CurrentUser, User + printer + @"\PDF", "Compatibility", 4);
-            Set(Registry.CurrentUser, User + printer + @"\PDF", "Linearize", 1);
+        // Performs the window's checked choice with chosen settings (not raw) for the test's printer,
+        // choosing Pdf/Compatibility in the settings tree; returns the tree's pages.
+        string[] PerformWithPdfCompatibility(string choice) {
             string[] pages = null;
             using(var form = new MainForm()) {
                 form.Show();
@@ -108,7 +108,7 @@ namespace Tests.CloneSettings {
                 var printers = Field<ComboBox>(form, "comboBoxPrinters");
                 Assert.Equal(new[] { "All printers", printer }, printers.Items.Cast<object>().Select(o => o.ToString()));
                 printers.SelectedIndex = 1;
-                Field<RadioButton>(form, "radioButtonClearUser").Checked = true;
+                Field<RadioButton>(form, choice).Checked = true;
                 Field<CheckBox>(form, "checkBoxRaw").Checked = false;
                 // The tree and the confirmation are modal: they are answered when the UI is idle.
                 EventHandler answer = (s, e) => {
@@ -135,10 +135,43 @@ namespace Tests.CloneSettings {
                     Application.Idle -= answer;
                 }
             }
+            return pages;
+        }
+
+        [Fact]
+        public void MainWindowListsThePortPrintersAndClearsWhatTheSettingsTreeSelects() {
+            Set(Registry.CurrentUser, User + printer + @"\PDF", "Compatibility", 4);
+            Set(Registry.CurrentUser, User + printer + @"\PDF", "Linearize", 1);
+            string[] pages = PerformWithPdfCompatibility("radioButtonClearUser");
             Assert.Contains("Pdf", pages);
             Assert.Contains("Paper/Layout", pages);
             using(var k = Registry.CurrentUser.OpenSubKey(User + printer + @"\PDF"))
                 Assert.Equal(new[] { "Linearize" }, k.GetValueNames());
+        }
+
+        [Fact]
+        public void MainWindowCopiesChosenDefaultSettingsToTheUser() {
+            Set(Registry.LocalMachine, Def + printer + @"\PDF", "Compatibility", 5);
+            Set(Registry.LocalMachine, Def + printer + @"\PDF", "Linearize", 1);
+            PerformWithPdfCompatibility("radioButtonCopyDefaultToUser");
+            using(var k = Registry.CurrentUser.OpenSubKey(User + printer + @"\PDF"))
+                Assert.Equal(new[] { "Compatibility:5" }, k.GetValueNames().Select(n => n + ":" + k.GetValue(n)));
+        }
+
+        // Plug-in data lives in ...\eDocPrintPro\Plugins\<plug-in>\<printer> in either store.
+        [Fact]
+        public void PluginsCopyAndClearTheMachinePluginDataOfThePrinterOnly() {
+            string machine = @"SOFTWARE\GalviVel\eDocPrintPro\Plugins\" + plugin + @"\";
+            Set(Registry.CurrentUser, User + @"Plugins\" + plugin + @"\" + printer, "Path", "p.exe");
+            Set(Registry.CurrentUser, User + @"Plugins\" + plugin + @"\Other", "Path", "o.exe");
+            Run("/printer=\"" + printer + "\"", "/action=copy", "user", "def", "/plugins");
+            using(var k = Registry.LocalMachine.OpenSubKey(machine))
+                Assert.Equal(new[] { printer.ToLowerInvariant() }, k.GetSubKeyNames().Select(n => n.ToLowerInvariant()));
+            using(var k = Registry.LocalMachine.OpenSubKey(machine + printer))
+                Assert.Equal("p.exe", k.GetValue("Path"));
+            Run("/printer=\"" + printer + "\"", "/action=clear", "def", "/plugins");
+            using(var k = Registry.LocalMachine.OpenSubKey(machine + printer))
+                Assert.Empty(k.GetValueNames());
         }
     }
 }

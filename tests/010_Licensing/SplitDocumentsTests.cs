@@ -115,6 +115,26 @@ namespace Tests
         }
 
         /// <summary>
+        /// The PDF/A standard names are hidden texts (empty), so any other name takes the PDF/A-3b converter.
+        /// </summary>
+        [Fact]
+        public void SplitPartsAreConvertedToPdfAWhenTheRuleSaysSo()
+        {
+            ConfigurationData cfg = Folders(NewRoot());
+            cfg.ConvertOutputFileToPdfA = true;
+            cfg.PdfAStandard = "PDF/A-3b";
+            string file = Path.Combine(cfg.WatcherFolderPath[0], "scan.pdf");
+            Save(file, new PdfEncoder(true), Pages(true));
+
+            Assert.True(new SplitDocuments().SplitFile(Queued(file, cfg), ReadBarcodes(file), 2));
+
+            foreach (string part in new[] { "scan.pdf", Separator + ".pdf" })
+                using (var document = new PdfDocument(Path.Combine(cfg.DestinationFolderPath, part)))
+                    Assert.Equal(PdfDocumentConformance.PdfA_3b, document.GetDocumentConformance());
+            Assert.Empty(Directory.GetFiles(cfg.DestinationFolderPath, "*.tmp"));
+        }
+
+        /// <summary>
         /// The reading stage marks a TIFF as multi-page from a hidden value (ConfigNumbers 8665,
         /// empty: false), so the router sends each part through the PDF conversion; the TIFF
         /// splitter it would take otherwise loops forever on a hidden step (ConfigNumbers 9793).

@@ -21,6 +21,12 @@ namespace Tests
             }
         }
 
+        class AppDataSettings : Settings
+        {
+            public string Name = "appconfig_" + Guid.NewGuid().ToString("N");
+            protected override string ApplicationName { get { return Name; } }
+        }
+
         readonly string dir = Path.Combine(Path.GetTempPath(), "appconfig_" + Guid.NewGuid().ToString("N"));
         readonly string file;
 
@@ -97,6 +103,27 @@ namespace Tests
             s.General["Folder"].StringValue = "/other";  // a changed value is written as it is
             s.Save(file);
             Assert.Equal("/other", Load(file).General["Folder"].StringValue);
+        }
+
+        [Fact]
+        public void SavedToAppDataLoadsBackFromAppData()
+        {
+            var s = new AppDataSettings();
+            string folder = Path.Combine(ConfigFile.AppData, s.Name);
+            try
+            {
+                s.General["Copies"].IntValue = 4;
+                s.SaveToAppData();
+                Assert.True(File.Exists(Path.Combine(folder, s.Name + ".exe.xml")));
+                var t = new AppDataSettings { Name = s.Name };
+                t.LoadFromAppData();
+                Assert.Equal(4, t.General["Copies"].IntValue);
+            }
+            finally
+            {
+                if (Directory.Exists(folder))
+                    Directory.Delete(folder, true);
+            }
         }
     }
 }

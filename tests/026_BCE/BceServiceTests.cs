@@ -51,12 +51,7 @@ namespace Tests
 
         static List<Found> ProcessFile(ReadSettings settings)
         {
-            // Mono's UriTemplate drops a query value that holds '=', so the JSON is padded with
-            // spaces to a length that needs no Base64 padding.
-            string json = JsonConvert.SerializeObject(settings);
-            while (Encoding.UTF8.GetByteCount(json) % 3 != 0)
-                json += " ";
-            string opts = Convert.ToBase64String(Encoding.UTF8.GetBytes(json));
+            string opts = Convert.ToBase64String(Encoding.UTF8.GetBytes(JsonConvert.SerializeObject(settings)));
             return JsonConvert.DeserializeObject<List<Found>>(Get("/processFile?opts=" + Uri.EscapeDataString(opts)));
         }
 
@@ -117,6 +112,21 @@ namespace Tests
                 codes.Select(c => c.Type + ":" + Text(c)).OrderBy(s => s, StringComparer.Ordinal));
             Found qr = codes.Single(c => c.Type == "QR");
             Assert.True(BarcodeImages.QrBox.Contains(new System.Drawing.Rectangle(qr.PosX, qr.PosY, qr.Width, qr.Height)));
+        }
+
+        // Settings whose Base64 ends in "==" and in "=", sent raw and escaped.
+        [Fact]
+        public void ProcessFileTakesOptsThatEndInBase64Padding()
+        {
+            string json = JsonConvert.SerializeObject(Settings(BarcodeImages.SavePng(dir), "img"));
+            for (int rest = 1; rest <= 2; rest++)
+            {
+                while (Encoding.UTF8.GetByteCount(json) % 3 != rest)
+                    json += " ";
+                string opts = Convert.ToBase64String(Encoding.UTF8.GetBytes(json));
+                foreach (string sent in new[] { opts, Uri.EscapeDataString(opts) })
+                    Assert.Equal(2, JsonConvert.DeserializeObject<List<Found>>(Get("/processFile?opts=" + sent)).Count);
+            }
         }
 
         [Fact]

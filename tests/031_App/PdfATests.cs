@@ -65,6 +65,21 @@ namespace Tests
             return activatedTriggers;
         }
 
+        /// <summary>
+        /// Three checks compare with hidden texts (StringTable, empty in this build): the operator
+        /// names of the content stream check and the pdfaid property names "part" and "conformance";
+        /// they fire on any document. Returns the PDF/A-1b triggers the document activates beside them.
+        /// </summary>
+        static List<IProcessingCommandInfo> PdfA1bReasonsBesideHiddenTexts(byte[] data)
+        {
+            bool isPassed;
+            List<IProcessingCommandInfo> reasons = VerifyPdfA1b(data, out isPassed);
+            reasons.RemoveAll(trigger => trigger == PdfTriggers.ContentStreamOperatorIsNotDefinedInPdfReference ||
+                trigger == PdfTriggers.XmpMetadataPdfAIdentificationSchemaHasNoPartProperty ||
+                trigger == PdfTriggers.XmpMetadataPdfAIdentificationSchemaHasNoConformanceProperty);
+            return reasons;
+        }
+
         [Fact]
         public void DocumentFailsPdfA1bWithItsReasonsAndPassesAfterConversion()
         {
@@ -79,14 +94,7 @@ namespace Tests
             MemoryStream converted = new MemoryStream();
             Assert.True(Convert(data, new PdfA1bConverter(), converted).IsSuccessful);
 
-            // Three checks compare with hidden texts (StringTable, empty in this build): the operator
-            // names of the content stream check and the pdfaid property names "part" and "conformance";
-            // they fire on any document, so the converted one is checked to fail on them only.
-            reasons = VerifyPdfA1b(converted.ToArray(), out isPassed);
-            reasons.RemoveAll(trigger => trigger == PdfTriggers.ContentStreamOperatorIsNotDefinedInPdfReference ||
-                trigger == PdfTriggers.XmpMetadataPdfAIdentificationSchemaHasNoPartProperty ||
-                trigger == PdfTriggers.XmpMetadataPdfAIdentificationSchemaHasNoConformanceProperty);
-            Assert.Empty(reasons);
+            Assert.Empty(PdfA1bReasonsBesideHiddenTexts(converted.ToArray()));
             using (PdfDocument document = new PdfDocument(new MemoryStream(converted.ToArray())))
             {
                 Assert.Equal(PdfDocumentConformance.PdfA_1b, document.GetDocumentConformance());
@@ -143,6 +151,28 @@ namespace Tests
             Assert.True(Convert(data, new PdfA1bConverter(), converted).IsSuccessful);
 
             Assert.DoesNotContain("LZWDecode", Encoding.ASCII.GetString(converted.ToArray()));
+            using (PdfDocument document = new PdfDocument(new MemoryStream(converted.ToArray())))
+                Assert.Equal("Hi", document.Pages[0].TextRegion.TextContent);
+        }
+
+        /// <summary>
+        /// Times-Roman, not embedded and without /Encoding, as Ghostscript's pdfwrite leaves a standard font.
+        /// </summary>
+        [Fact]
+        public void UnembeddedTimesRomanIsEmbeddedSoThatThePdfA1bVerifierPassesIt()
+        {
+            string content = "BT /F1 12 Tf 10 50 Td (Hi) Tj ET";
+            byte[] data = PdfRenderTests.WritePdf(new string[] {
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 100] /Resources << /Font << /F1 5 0 R >> >> /Contents 4 0 R >>",
+                "<< /Length " + content.Length + " >>\nstream\n" + content + "\nendstream",
+                "<< /Type /Font /Subtype /Type1 /BaseFont /Times-Roman >>" });
+
+            MemoryStream converted = new MemoryStream();
+            Assert.True(Convert(data, new PdfA1bConverter(), converted).IsSuccessful);
+
+            Assert.Empty(PdfA1bReasonsBesideHiddenTexts(converted.ToArray()));
             using (PdfDocument document = new PdfDocument(new MemoryStream(converted.ToArray())))
                 Assert.Equal("Hi", document.Pages[0].TextRegion.TextContent);
         }

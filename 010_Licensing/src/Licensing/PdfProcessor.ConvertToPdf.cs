@@ -71,6 +71,18 @@ namespace Licensing
                 Directory.CreateDirectory(Path.GetDirectoryName(splitCommand.FullOutputPath));
 
                 write(splitCommand.FullOutputPath);
+                string temp = splitCommand.FullOutputPath + ".tmp";
+                if (queueData.ConfigData.CompressDocument)
+                {
+                    CompressPdfDocument(queueData, splitCommand.FullOutputPath, temp, queueData.ConfigData.NewQualityAfterCompression);
+                    File.Delete(splitCommand.FullOutputPath);
+                    File.Move(temp, splitCommand.FullOutputPath);
+                }
+                if (queueData.ConfigData.ConvertOutputFileToPdfA)
+                {
+                    ConvertToPdfA(splitCommand.FullOutputPath, temp, queueData);
+                    File.Delete(temp);
+                }
                 Log.Info("PDF document written: " + splitCommand);
 
                 if (writeInfoFile)

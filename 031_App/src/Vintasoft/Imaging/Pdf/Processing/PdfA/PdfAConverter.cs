@@ -127,7 +127,7 @@ namespace Vintasoft.Imaging.Pdf.Processing.PdfA
                 return new IProcessingCommandInfo[] {
                     new CompositeProcessingCommand<PdfDocumentCatalog>("Document metadata", CreateDocumentCatalogMetadataFixup(), CreateOutputIntentFixup()),
                     new CompositeProcessingCommand<PdfStream>("Stream dictionaries", CreateStreamDictionaryFixup()),
-                    new CompositeProcessingCommand<PdfFontProcessingParams>("Fonts", CreateRemoveUnembeddableFontsFixup())
+                    new CompositeProcessingCommand<PdfFontProcessingParams>("Fonts", CreateRemoveUnembeddableFontsFixup(), PdfFixups.NonSymbolicTrueTypeFontDoesNotUseMacRomanOrWinAnsiEncodingFixup)
                 };
             }
             if (stageIndex == 1 && RequiredToFixMetadata())
