@@ -189,5 +189,36 @@ namespace Tests
                 File.Delete(path);
             }
         }
+
+        // The saved page decodes to the scanned pixels (JPEG within its loss).
+        [Theory]
+        [InlineData(PixelType.BW, TiffCompression.CCITGroup4, 0)]
+        [InlineData(PixelType.RGB, TiffCompression.LZW, 0)]
+        [InlineData(PixelType.Gray, TiffCompression.JPEG, 32)]
+        public void SavedTiffPageReadsBackAsScanned(PixelType pixelType, TiffCompression compression, int tolerance)
+        {
+            using (DeviceManager manager = OpenManager())
+            {
+                bool completed;
+                AcquiredImage page = Scan(manager, pixelType, out completed)[0];
+                string path = Path.Combine(Path.GetTempPath(), "page012_" + compression + ".tif");
+                File.Delete(path);
+                TwainTiffEncoderSettings settings = new TwainTiffEncoderSettings();
+                settings.TiffCompression = compression;
+                page.Save(path, settings);
+                using (Bitmap scanned = page.GetAsBitmap())
+                using (Bitmap saved = new Bitmap(path))
+                {
+                    Assert.Equal(scanned.Size, saved.Size);
+                    for (int y = 0; y < scanned.Height; y++)
+                        for (int x = 0; x < scanned.Width; x++)
+                        {
+                            Color a = scanned.GetPixel(x, y), b = saved.GetPixel(x, y);
+                            Assert.InRange(Math.Max(Math.Abs(a.R - b.R), Math.Max(Math.Abs(a.G - b.G), Math.Abs(a.B - b.B))), 0, tolerance);
+                        }
+                }
+                File.Delete(path);
+            }
+        }
     }
 }

@@ -171,18 +171,19 @@ namespace BitStreams
             if (imageHeight == 0) 
                 throw new ArgumentException();
 
-            // The first palette entry decides polarity: if it is zero, a 0 bit is white; otherwise
-            // a 1 bit is white.
+            // The first palette entry decides polarity: if it is zero (black), a 0 bit is black.
+            // whitePixel then holds the bit value of black pixels and blackPixel that of white
+            // pixels, with which every row starts, so the code tables are indexed the same way.
             this.whitePixel = (byte) ((imageMask[0] == 0) ? 0 : 1);
             this.blackPixel = (byte) ((imageMask[0] == 0) ? 1 : 0);
   
 
             passMode = new TagValuePair[2][];
             addPassMode = new TagValuePair[2][];
-            passMode[blackPixel] = CodeTables.getInstance().PASS_MODE_CODES_BLACK;
-            passMode[whitePixel] = CodeTables.getInstance().PASS_MODE_CODES_WHITE;
-            addPassMode[blackPixel] = CodeTables.getInstance().ADDITIONAL_MAKEUP_CODES_BLACK;
-            addPassMode[whitePixel] = CodeTables.getInstance().ADDITIONAL_MAKEUP_CODES_WHITE;
+            passMode[whitePixel] = CodeTables.getInstance().PASS_MODE_CODES_BLACK;
+            passMode[blackPixel] = CodeTables.getInstance().PASS_MODE_CODES_WHITE;
+            addPassMode[whitePixel] = CodeTables.getInstance().ADDITIONAL_MAKEUP_CODES_BLACK;
+            addPassMode[blackPixel] = CodeTables.getInstance().ADDITIONAL_MAKEUP_CODES_WHITE;
 
             width = imageWidth;
             this.writer = new BitStreamWriter(writer);

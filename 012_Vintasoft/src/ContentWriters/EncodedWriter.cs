@@ -1,10 +1,11 @@
 using System.IO;
 using BitStreams;
+using Pdf.Encoding;
 
 namespace ContentWriters
 {
     /// <summary>
-    /// Writer that encodes data to hexadecimal text.
+    /// Writer that compresses data with LZW (TIFF compression 5).
     /// </summary>
     internal class EncodedWriter : ContentWriter
     {
@@ -32,8 +33,9 @@ namespace ContentWriters
         /// <param name="buffer">Input bytes buffer.</param>
         internal override void Write(byte[] buffer)
         {
-            // Each buffer is written as hexadecimal text straight to the output.
-            HexEncoder.Encode(buffer, output);
+            // Each buffer (a strip) is written as one LZW stream, from a clear code to the end code.
+            byte[] data = LzwDecoder.akb(buffer);
+            output.Write(data, 0, data.Length);
         }
 
         #endregion

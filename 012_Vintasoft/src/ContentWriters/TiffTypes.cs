@@ -4,6 +4,8 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.IO.Compression;
 using System.Runtime.InteropServices;
+using BitMiracle.LibJpeg;
+using Pdf.Encoding;
 using Vintasoft.Twain;
 using Vintasoft.Twain.ImageEncoders;
 
@@ -145,6 +147,23 @@ namespace ContentWriters
             if (bitsPerPixel != 8 && bitsPerPixel != 24 && bitsPerPixel != 32)
                 throw new ImageEncodingException("JPEG needs 8, 24 or 32 bits per pixel.");
             int stride = ((width * bitsPerPixel + 31) / 32) * 4;
+            if (bytesPerPixel == 1 && BitmapHelpers.IsGrayscalePalette(bitsPerPixel, palette))
+            {
+                // A gray page is written with one component, as the TIFF and PDF writers announce it
+                // (the JPEG codec of System.Drawing always writes three).
+                SampleRow[] rows = new SampleRow[height];
+                for (int y = 0; y < height; y++)
+                {
+                    byte[] gray = new byte[width];
+                    for (int x = 0; x < width; x++)
+                        gray[x] = palette == null ? data[y * stride + x] : palette[data[y * stride + x] * 4];
+                    rows[y] = new SampleRow(gray, width, 8, 1);
+                }
+                CompressionParameters parameters = new CompressionParameters();
+                parameters.Quality = quality;
+                new JpegImage(rows, Colorspace.Grayscale).WriteJpeg(output, parameters);
+                return;
+            }
             using (Bitmap bitmap = new Bitmap(width, height, PixelFormat.Format24bppRgb))
             {
                 if (xResolution > 0 && yResolution > 0)
@@ -191,28 +210,6 @@ namespace ContentWriters
                 parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)quality);
                 bitmap.Save(output, jpegCodec, parameters);
             }
-        }
-    }
-}
-
-namespace ContentWriters
-{
-    internal static class HexEncoder
-    {
-        const string Digits = "0123456789ABCDEF";
-
-        /// <summary>
-        /// Writes each byte as two hexadecimal digits.
-        /// </summary>
-        internal static void Encode(byte[] buffer, System.IO.Stream output)
-        {
-            byte[] text = new byte[buffer.Length * 2];
-            for (int i = 0; i < buffer.Length; i++)
-            {
-                text[i * 2] = (byte)Digits[buffer[i] >> 4];
-                text[i * 2 + 1] = (byte)Digits[buffer[i] & 15];
-            }
-            output.Write(text, 0, text.Length);
         }
     }
 }
