@@ -1,7 +1,10 @@
 using System;
+using System.CodeDom.Compiler;
+using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using Microsoft.CSharp;
 using Vintasoft.Imaging;
 using Vintasoft.Imaging.Codecs.Encoders;
 using Vintasoft.Imaging.Codecs.ImageFiles.Bmp;
@@ -311,6 +314,49 @@ namespace Tests
             transform.Transform8bitVector(new byte[] { 0, 0, 0, 0, 0, 255, 255, 0 }, 0, 2, bgr, 0);
             Assert.True(bgr[0] > 245 && bgr[1] > 245 && bgr[2] > 245);
             Assert.True(bgr[3] < 10 && bgr[4] < 10 && bgr[5] > 200);
+        }
+
+        [Fact]
+        public void BitmapMadeInMemoryGetsTheScreenResolution()
+        {
+            // under Mono such a bitmap reports 0 dpi
+            using (Bitmap bitmap = new Bitmap(6, 4))
+            {
+                using (Graphics g = Graphics.FromImage(bitmap))
+                    g.Clear(Color.Red);
+                using (VintasoftImage image = new VintasoftImage(bitmap))
+                using (Bitmap copy = image.GetAsBitmap())
+                {
+                    Assert.Equal(Resolution.ScreenResolution, image.Resolution);
+                    Assert.Equal(Color.Red.ToArgb(), copy.GetPixel(5, 3).ToArgb());
+                }
+            }
+        }
+
+        [Fact]
+        public void ProgramLeavingAnImageOfABitmapUndisposedExitsCleanly()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "undisposed_" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(folder);
+            try
+            {
+                string exe = Path.Combine(folder, "child.exe");
+                CompilerParameters parameters = new CompilerParameters(new[] { "System.dll", "System.Drawing.dll", typeof(VintasoftImage).Assembly.Location, typeof(TestLicence).Assembly.Location }, exe);
+                parameters.GenerateExecutable = true;
+                Assert.False(new CSharpCodeProvider().CompileAssemblyFromSource(parameters, "static class Child { static void Main() { Tests.TestLicence.Use();\n" +
+                    "new Vintasoft.Imaging.VintasoftImage(new System.Drawing.Bitmap(8, 8)); } }").Errors.HasErrors);
+                ProcessStartInfo info = new ProcessStartInfo("mono", "\"" + exe + "\"") { UseShellExecute = false };
+                info.EnvironmentVariables["MONO_PATH"] = Path.GetDirectoryName(typeof(TestLicence).Assembly.Location);
+                using (Process process = Process.Start(info))
+                {
+                    process.WaitForExit();
+                    Assert.Equal(0, process.ExitCode);
+                }
+            }
+            finally
+            {
+                Directory.Delete(folder, true);
+            }
         }
 
         [Fact]

@@ -131,6 +131,45 @@ namespace Tests
         }
 
         [Fact]
+        public void ChangePixelFormatToBlackWhite_GlobalTurnsTheDarkerColoursBlack()
+        {
+            // a column of black, one of blue, two of red, two of green: weighted luminosities 0, 29, 76, 149,
+            // so the median, the threshold, is red's
+            using (VintasoftImage image = MakeBgr24(6, 2, 0x00FF00))
+            {
+                Graphics g = image.OpenGraphics();
+                g.FillRectangle(Brushes.Black, 0, 0, 1, 2);
+                g.FillRectangle(Brushes.Blue, 1, 0, 1, 2);
+                g.FillRectangle(Brushes.Red, 2, 0, 2, 2);
+                image.CloseGraphics(true);
+                new ChangePixelFormatToBlackWhiteCommand().ExecuteInPlace(image);
+                int[] row = new int[6];
+                for (int x = 0; x < 6; x++)
+                    row[x] = PixelAt(image, x, 1);
+                Assert.Equal(new[] { 0, 0, 0xFFFFFF, 0xFFFFFF, 0xFFFFFF, 0xFFFFFF }, row);
+            }
+        }
+
+        [Fact]
+        public void IsImageBlankCommand_TellsWhiteFromWrittenOn()
+        {
+            using (VintasoftImage white = MakeBgr24(10, 10, 0xFFFFFF))
+            using (VintasoftImage written = MakeBgr24(10, 10, 0xFFFFFF))
+            {
+                Graphics g = written.OpenGraphics();
+                g.FillRectangle(Brushes.Black, 2, 2, 5, 2);
+                written.CloseGraphics(true);
+                IsImageBlankCommand command = new IsImageBlankCommand();
+                command.ExecuteInPlace(white);
+                Assert.True(command.Result.IsImageBlank);
+                Assert.Equal(0f, command.Result.NoiseLevel);
+                command.ExecuteInPlace(written);
+                Assert.False(command.Result.IsImageBlank);
+                Assert.Equal(0.1f, command.Result.NoiseLevel);
+            }
+        }
+
+        [Fact]
         public void ChangePixelFormatCommand_ToIndexed8KeepsTwoColours()
         {
             using (VintasoftImage image = MakeSplit(8, 4, 0xFF0000, 0x0000FF))

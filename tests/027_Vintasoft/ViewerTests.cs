@@ -1,6 +1,10 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Printing;
+using System.IO;
+using System.Linq;
+using System.Threading;
 using System.Windows.Forms;
 using Vintasoft.Imaging;
 using Vintasoft.Imaging.ImageProcessing.Color;
@@ -321,6 +325,59 @@ namespace Tests
             Assert.Equal(0x0000FF, controller.Pages[1].GetPixel(controller.Pages[1].Width / 2, controller.Pages[1].Height / 2).ToArgb() & 0xFFFFFF);
             foreach (VintasoftImage image in images)
                 image.Dispose();
+        }
+
+        [Fact]
+        public void ImagePrintDocument_ImageLandsAtTheMarginOfTheCupsPdfSheet()
+        {
+            // 400 x 250 pixels at 96 dpi: 300 x 187.5 points at the 1 inch (72 point) margin
+            const int colour = 0x2080C0;
+            using (VintasoftImage image = MakeBgr24(400, 250, colour))
+            {
+                image.Resolution = new Resolution(96, 96);
+                using (Bitmap page = PrintedSheet(() =>
+                {
+                    ImagePrintDocument document = new ImagePrintDocument();
+                    document.PrintController = new StandardPrintController();
+                    document.PrintImage += (sender, e) => e.Image = image;
+                    document.Print();
+                }, colour))
+                {
+                    Assert.Equal(colour, page.GetPixel(76, 76).ToArgb() & 0xFFFFFF);
+                    Assert.Equal(colour, page.GetPixel(366, 254).ToArgb() & 0xFFFFFF);
+                    Assert.Equal(0xFFFFFF, page.GetPixel(68, 150).ToArgb() & 0xFFFFFF);
+                    Assert.Equal(0xFFFFFF, page.GetPixel(150, 68).ToArgb() & 0xFFFFFF);
+                    Assert.Equal(0xFFFFFF, page.GetPixel(376, 150).ToArgb() & 0xFFFFFF);
+                    Assert.Equal(0xFFFFFF, page.GetPixel(150, 264).ToArgb() & 0xFFFFFF);
+                }
+            }
+        }
+
+        /// <summary>
+        /// Prints, then returns the first page (72 dpi) of the new sheet in the cups-pdf "Out" folder that shows
+        /// the colour: other jobs may print at the same time.
+        /// </summary>
+        static Bitmap PrintedSheet(Action print, int rgb)
+        {
+            string home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile);
+            string folder = File.ReadAllLines("/etc/cups/cups-pdf.conf").Where(line => line.StartsWith("Out ")).Select(line => line.Substring(4).Trim().Replace("${HOME}", home)).DefaultIfEmpty(Path.Combine(home, "PDF")).First();
+            Directory.CreateDirectory(folder);
+            HashSet<string> seen = new HashSet<string>(Directory.GetFiles(folder, "*.pdf"));
+            print();
+            for (int i = 0; i < 120; i++, Thread.Sleep(500))
+                foreach (string file in Directory.GetFiles(folder, "*.pdf").Where(seen.Add))
+                {
+                    // cups-pdf may still be writing the file
+                    for (long length = -1; length != new FileInfo(file).Length; Thread.Sleep(1000))
+                        length = new FileInfo(file).Length;
+                    Bitmap page = PdfRenderTests.RenderFirstPage(File.ReadAllBytes(file), 72);
+                    for (int y = 0; y < page.Height; y += 2)
+                        for (int x = 0; x < page.Width; x += 2)
+                            if ((page.GetPixel(x, y).ToArgb() & 0xFFFFFF) == rgb)
+                                return page;
+                    page.Dispose();
+                }
+            throw new TimeoutException("no sheet of the job");
         }
 
         /// <summary>

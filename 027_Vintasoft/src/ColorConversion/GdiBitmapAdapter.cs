@@ -71,7 +71,7 @@ namespace ColorConversion
         /// <param name="image">The <see cref="T:System.Drawing.Image">System.Drawing.Image</see> instance.</param>
         /// <param name="disposeImage"><b>True</b> if <paramref name="image"/> should be disposed with this object; otherwise, <b>false</b>.</param>
         internal GdiBitmapAdapter(System.Drawing.Image image, bool disposeImage)
-            : base(Helpers.EnsureNotNull(image, StringTable.kvf()).Width, image.Height, 0, new Vintasoft.Imaging.Resolution(image.HorizontalResolution, image.VerticalResolution), Vintasoft.Imaging.VintasoftImage.ConvertPixelFormat(image.PixelFormat), new Vintasoft.Imaging.Palette(image.Palette), false)
+            : base(Helpers.EnsureNotNull(image, StringTable.kvf()).Width, image.Height, 0, GetResolution(image), Vintasoft.Imaging.VintasoftImage.ConvertPixelFormat(image.PixelFormat), new Vintasoft.Imaging.Palette(image.Palette), false)
         {
             // The GDI+ samples have to be converted once, on the first lock, before library code
             // reads them.
@@ -102,7 +102,7 @@ namespace ColorConversion
         /// </summary>
         /// <param name="image">The <see cref="T:System.Drawing.Image">System.Drawing.Image</see> instance.</param>
         internal GdiBitmapAdapter(System.Drawing.Image image)
-            : base(Helpers.EnsureNotNull(image, StringTable.kvf()).Width, image.Height, 0, new Vintasoft.Imaging.Resolution(image.HorizontalResolution, image.VerticalResolution), Vintasoft.Imaging.VintasoftImage.ConvertPixelFormat(image.PixelFormat), new Vintasoft.Imaging.Palette(image.Palette), false)
+            : base(Helpers.EnsureNotNull(image, StringTable.kvf()).Width, image.Height, 0, GetResolution(image), Vintasoft.Imaging.VintasoftImage.ConvertPixelFormat(image.PixelFormat), new Vintasoft.Imaging.Palette(image.Palette), false)
         {
             // Same as the two-argument constructor, except that ownership is always taken.
             _canCalcPixels = false;
@@ -120,6 +120,16 @@ namespace ColorConversion
             // Ownership is always taken, so Dispose never converts the pixels back and always
             // disposes the bitmap; FromImageFrames depends on this for its cloned frames.
             _disposeData = true;
+        }
+
+        /// <summary>
+        /// Returns the resolution of a GDI+ image; one that reports none (a bitmap made in memory
+        /// under Mono has 0 dpi) gets the screen resolution.
+        /// </summary>
+        static Vintasoft.Imaging.Resolution GetResolution(System.Drawing.Image image)
+        {
+            Vintasoft.Imaging.Resolution resolution = new Vintasoft.Imaging.Resolution(image.HorizontalResolution, image.VerticalResolution);
+            return resolution.IsEmpty() ? Vintasoft.Imaging.Resolution.ScreenResolution : resolution;
         }
 
         #endregion
@@ -248,7 +258,9 @@ namespace ColorConversion
 
                 // The base type is disposed before the GDI+ bitmap is unlocked or disposed.
                 base.Dispose(disposing);
-                if (_imageData != null)
+                // On the finalizer path the GDI+ bitmap may already be finalized, and libgdiplus
+                // throws for it, so it is touched only when disposing.
+                if (disposing && _imageData != null)
                 {
                     // A bitmap that has already been disposed elsewhere reports Undefined, so its
                     // lock is abandoned rather than calling UnlockBits on it.
@@ -264,7 +276,7 @@ namespace ColorConversion
                             UnlockBitmap();
                     }
                 }
-                if (_imageData != null)
+                if (disposing && _imageData != null)
                 {
                     // A caller-owned bitmap is unlocked but left undisposed.
                     if (_disposeData)

@@ -498,7 +498,8 @@ namespace Vintasoft.Imaging.ImageProcessing
                     getThresholdCommand.IsNested = true;
                     getThresholdCommand.Execute(image);
                     ThresholdCommand globalCommand = new ThresholdCommand(getThresholdCommand.Threshold, true);
-                    globalCommand.LuminanceMode = _luminanceComputationMode;
+                    // the threshold comes from a weighted luminosity histogram, so it is read under that measure
+                    globalCommand.LuminanceMode = LuminanceComputationMode.Standard;
                     binarizeCommand = globalCommand;
                     break;
 
