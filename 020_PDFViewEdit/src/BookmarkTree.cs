@@ -49,13 +49,16 @@ namespace PDFViewEdit
 		}
 
 		/// <summary>
-		/// Reads the clicked node's bookmark, but does not yet act on it or use the viewer.
+		/// Shows the page of the clicked node's bookmark in the viewer.
 		/// </summary>
 		private void treeView1_NodeMouseClick(object sender, TreeNodeMouseClickEventArgs e)
 		{
 			if (e.Node != null)
 			{
 				Vintasoft.Imaging.Pdf.Tree.PdfBookmark bmk = e.Node.Tag as Vintasoft.Imaging.Pdf.Tree.PdfBookmark;
+				Vintasoft.Imaging.Pdf.Tree.PdfPage page = bmk == null || bmk.Destination == null ? null : bmk.Destination.Page;
+				if (page != null && viewer != null)
+					viewer.FocusedIndex = page.Document.Pages.IndexOf(page);
 			}
 		}
 

@@ -915,6 +915,7 @@ namespace PDFViewEdit
 
            private void ExtractBookmarks()
            {
+               bookmarkTree1.SetViewer(imageViewer1);
                bookmarkTree1.LoadFromDocument(pdf);
            }
            #endregion

@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -93,6 +94,34 @@ namespace Tests
             Assert.Equal(new Size(320, 240), image.Size);
             // the camera's frame is bottom-up with green growing downwards: the image must be upright
             Assert.True(image.GetPixel(10, 0).G < image.GetPixel(10, 239).G);
+        }
+
+        [Fact]
+        public void NextFrameAskedForInCaptureCompletedIsALaterFrame()
+        {
+            DirectShowCamera camera = OpenCamera();
+            camera.DesiredFormat = camera.SupportedFormats.First(f => f.Width == 160);
+            ImageCaptureSource source = new ImageCaptureSource(camera);
+            List<Bitmap> images = new List<Bitmap>();
+            ManualResetEvent captured = new ManualResetEvent(false);
+            source.CaptureCompleted += (sender, e) =>
+            {
+                images.Add(e.GetImage());
+                if (images.Count < 2)
+                    source.CaptureAsync();
+                else
+                    captured.Set();
+            };
+
+            source.Start();
+            source.CaptureAsync();
+            bool completed = captured.WaitOne(10000);
+            source.Stop();
+
+            Assert.True(completed);
+            // the camera's frames change from one to the next
+            Func<Bitmap, int[]> row = image => Enumerable.Range(0, 160).Select(x => image.GetPixel(x, 60).ToArgb()).ToArray();
+            Assert.NotEqual(row(images[0]), row(images[1]));
         }
 
         [Fact]

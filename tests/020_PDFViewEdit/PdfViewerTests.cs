@@ -7,6 +7,7 @@ using System.Windows.Forms;
 using PDFViewEdit;
 using PDFViewEdit.Example;
 using Vintasoft.Imaging.Codecs;
+using Vintasoft.Imaging.Codecs.Decoders;
 using Vintasoft.Imaging.Pdf;
 using Vintasoft.Imaging.Pdf.Drawing;
 using Vintasoft.Imaging.Pdf.Tree;
@@ -30,8 +31,9 @@ namespace Tests
         public PdfViewerTests()
         {
             TestLicence.Use();
-            if (!AvailableCodecs.IsCodecAvailable("PdfTest"))
-                AvailableCodecs.AddCodec(new PdfDrawingTests.PdfTestCodec());
+            // the example registers 031's PDF codec itself: one left by other tests is taken out
+            for (Codec codec; (codec = AvailableCodecs.GetCodecByExtension(".pdf")) != null; )
+                AvailableCodecs.RemoveCodec(codec);
             CreateDocument(_path);
             _form = new ViewerForm(_path);
             _form.Show();
@@ -100,6 +102,51 @@ namespace Tests
             TreeView tree = Get<TreeView>(Get<BookmarkTree>(_viewer, "bookmarkTree1"), "treeView1");
             Assert.Equal(new[] { "Chapter 1", "Chapter 2" }, tree.Nodes.Cast<TreeNode>().Select(n => n.Text).ToArray());
             Assert.Equal("Section 1.1", tree.Nodes[0].Nodes[0].Text);
+        }
+
+        [Fact]
+        public void TheExampleRegistersThePdfCodecAndShowsThePages()
+        {
+            Assert.IsType<PdfCodec>(AvailableCodecs.GetCodecByExtension(".pdf"));
+            ImageViewer imageViewer = Get<ImageViewer>(_viewer, "imageViewer1");
+            Assert.Equal(3, imageViewer.Images.Count);
+            // the first page's text is drawn: dark pixels on the white page
+            using (Bitmap page = imageViewer.Images[0].GetAsBitmap())
+                Assert.Contains(Enumerable.Range(0, page.Width * page.Height),
+                    i => page.GetPixel(i % page.Width, i / page.Width).GetBrightness() < 0.5f);
+        }
+
+        [Fact]
+        public void ClickingABookmarkShowsItsPage()
+        {
+            TreeView tree = Get<TreeView>(Get<BookmarkTree>(_viewer, "bookmarkTree1"), "treeView1");
+            MethodInfo click = typeof(TreeView).GetMethod("OnNodeMouseClick", BindingFlags.NonPublic | BindingFlags.Instance);
+
+            click.Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(tree.Nodes[1], MouseButtons.Left, 1, 5, 5) });
+            Assert.Equal(2, _viewer.CurrentPage);
+
+            click.Invoke(tree, new object[] { new TreeNodeMouseClickEventArgs(tree.Nodes[0].Nodes[0], MouseButtons.Left, 1, 5, 5) });
+            Assert.Equal(1, _viewer.CurrentPage);
+        }
+
+        [Fact]
+        public void ToolbarButtonsAndTheSearchDialogShowTheirTexts()
+        {
+            foreach (ToolStripItem item in Get<ToolStrip>(_viewer, "toolStripViewer").Items)
+                if (item is ToolStripButton || item is ToolStripSplitButton)
+                {
+                    Assert.Equal(ToolStripItemDisplayStyle.Text, item.DisplayStyle);
+                    Assert.NotEqual("", item.Text);
+                    Assert.NotEqual("", item.ToolTipText);
+                }
+            Assert.Equal("Fit width", Get<ToolStripButton>(_viewer, "toolStripButtonFitWidth").Text);
+
+            Get<ToolStripButton>(_viewer, "toolStripButtonSearchEx").PerformClick();
+            SearchEx search = Get<SearchEx>(_viewer, "searchEx");
+            Assert.Equal("Search", search.Text);
+            Button stop = Get<Button>(search, "buttonStop");
+            Assert.Equal("Stop", stop.Text);
+            Assert.InRange(stop.Bottom, 0, search.ClientSize.Height);
         }
 
         [Fact]

@@ -20,8 +20,8 @@ namespace Tests
             TestLicence.Use();
             // The direct engine opens the PDF through ImageCollection, which finds the PDF decoder by type
             // names that the library's string table hides (empty in this build): the test registers it.
-            if (!Vintasoft.Imaging.Codecs.AvailableCodecs.IsCodecAvailable("PdfTest"))
-                Vintasoft.Imaging.Codecs.AvailableCodecs.AddCodec(new PdfDrawingTests.PdfTestCodec());
+            if (!Vintasoft.Imaging.Codecs.AvailableCodecs.IsCodecAvailable("Pdf"))
+                Vintasoft.Imaging.Codecs.AvailableCodecs.AddCodec(new Vintasoft.Imaging.Codecs.Decoders.PdfCodec());
         }
 
         [Fact]

@@ -140,8 +140,8 @@ namespace Tests
         [Fact]
         public void AnnotatedPdfPagePrintedShowsTheAnnotationOnThePage()
         {
-            if (!Vintasoft.Imaging.Codecs.AvailableCodecs.IsCodecAvailable("PdfTest"))
-                Vintasoft.Imaging.Codecs.AvailableCodecs.AddCodec(new PdfDrawingTests.PdfTestCodec());
+            if (!Vintasoft.Imaging.Codecs.AvailableCodecs.IsCodecAvailable("Pdf"))
+                Vintasoft.Imaging.Codecs.AvailableCodecs.AddCodec(new Vintasoft.Imaging.Codecs.Decoders.PdfCodec());
             string path = Path.Combine(Path.GetTempPath(), "n28_print_" + Guid.NewGuid().ToString("N") + ".pdf");
             // a blue page, twice as wide as high
             File.WriteAllBytes(path, CreateDocument(page =>

@@ -155,6 +155,34 @@ namespace Tests
         }
 
         [Fact]
+        public void EllipseAnnotation_IsBurnedAndHitAsAnEllipse()
+        {
+            ImageCollection images = new ImageCollection();
+            images.Add(MakeWhite(100, 100, 96));
+            using (AnnotationDataController dataController = new AnnotationDataController(images))
+            using (AnnotationViewController viewController = new AnnotationViewController(dataController))
+            {
+                EllipseAnnotationData data = new EllipseAnnotationData();
+                data.Border = false;
+                data.FillBrush = new AnnotationSolidBrush(Color.Red);
+                data.Location = new PointF(50, 50);
+                data.Size = new SizeF(60, 40);
+                dataController.GetAnnotations(0).Add(data);
+
+                using (VintasoftImage burned = viewController.GetImageWithAnnotations(0))
+                {
+                    Assert.Equal(0xFF0000, PixelAt(burned, 50, 50));
+                    Assert.Equal(0xFF0000, PixelAt(burned, 24, 50));
+                    Assert.Equal(0xFFFFFF, PixelAt(burned, 23, 33));
+                }
+                AnnotationView view = viewController.GetAnnotationsView(0)[0];
+                Assert.True(view.IsPointOnObject(25, 50));
+                Assert.False(view.IsPointOnObject(23, 33));
+            }
+            images.ClearAndDisposeItems();
+        }
+
+        [Fact]
         public void AnnotatedImagePrintDocument_PrintsTheAnnotationOverTheImage()
         {
             // a grey image with a red square 4/96 inch from its top-left corner and 4/96 inch wide

@@ -176,25 +176,11 @@ namespace Tests
             return File.ReadAllBytes(output);
         }
 
-        /// <summary>
-        /// Makes PdfDecoder known to the codec list: the library finds it by type names that its
-        /// string table hides (empty in this build), so the test registers it itself.
-        /// </summary>
-        internal sealed class PdfTestCodec : Vintasoft.Imaging.Codecs.Codec
-        {
-            internal PdfTestCodec() : base("PdfTest", new string[] { ".PDF" }) { }
-            public override bool CanCreateDecoder { get { return true; } }
-            public override bool CanCreateEncoder { get { return false; } }
-            public override Vintasoft.Imaging.Codecs.Decoders.DecoderBase CreateDecoder(Stream stream) { return new Vintasoft.Imaging.Codecs.Decoders.PdfDecoder(stream); }
-            public override Vintasoft.Imaging.Codecs.Decoders.DecoderBase CreateDecoder() { return new Vintasoft.Imaging.Codecs.Decoders.PdfDecoder(); }
-            public override Vintasoft.Imaging.Codecs.Encoders.EncoderBase CreateEncoder() { return null; }
-        }
-
         [Fact]
         public void OnePagePdfPrintedToTheDefaultPrinterGivesAPdfOfOnePage()
         {
-            if (!Vintasoft.Imaging.Codecs.AvailableCodecs.IsCodecAvailable("PdfTest"))
-                Vintasoft.Imaging.Codecs.AvailableCodecs.AddCodec(new PdfTestCodec());
+            if (!Vintasoft.Imaging.Codecs.AvailableCodecs.IsCodecAvailable("Pdf"))
+                Vintasoft.Imaging.Codecs.AvailableCodecs.AddCodec(new Vintasoft.Imaging.Codecs.Decoders.PdfCodec());
             string path = Path.Combine(Path.GetTempPath(), "d20draw_print_" + Guid.NewGuid().ToString("N") + ".pdf");
             File.WriteAllBytes(path, Draw((document, graphics) =>
                 graphics.FillRectangle(new PdfBrush(Color.Black), new RectangleF(20, 20, 160, 60))));

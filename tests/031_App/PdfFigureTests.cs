@@ -23,8 +23,8 @@ namespace Tests
         public PdfFigureTests()
         {
             TestLicence.Use();
-            if (!Vintasoft.Imaging.Codecs.AvailableCodecs.IsCodecAvailable("PdfTest"))
-                Vintasoft.Imaging.Codecs.AvailableCodecs.AddCodec(new PdfDrawingTests.PdfTestCodec());
+            if (!Vintasoft.Imaging.Codecs.AvailableCodecs.IsCodecAvailable("Pdf"))
+                Vintasoft.Imaging.Codecs.AvailableCodecs.AddCodec(new Vintasoft.Imaging.Codecs.Decoders.PdfCodec());
         }
 
         /// <summary>

@@ -1,5 +1,7 @@
 using System;
 using System.Windows.Forms;
+using Vintasoft.Imaging.Codecs;
+using Vintasoft.Imaging.Codecs.Decoders;
 
 namespace PDFViewEdit.Example
 {
@@ -36,6 +38,9 @@ namespace PDFViewEdit.Example
         protected override void OnLoad(EventArgs e)
         {
             base.OnLoad(e);
+            // the codec registry does not find 031's PDF codec by itself (its names are hidden texts)
+            if (AvailableCodecs.GetCodecByExtension(".pdf") == null)
+                AvailableCodecs.AddCodec(new PdfCodec());
             if (path != null)
                 viewer.LoadPdf(path);
         }

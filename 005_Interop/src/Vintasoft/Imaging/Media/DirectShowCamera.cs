@@ -942,7 +942,7 @@ namespace Vintasoft.Imaging.Media
 
                 // Every request pending at this moment is completed with the same frame; later
                 // requests wait for the next sample.
-                while (CaptureQueue.Count > 0)
+                for (int pending = CaptureQueue.Count; pending > 0; pending--)
                 {
                     // get image capture source
                     ImageCaptureSource imageCaptureSource = CaptureQueue.Dequeue();

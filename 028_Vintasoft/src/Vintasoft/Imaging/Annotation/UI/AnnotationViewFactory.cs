@@ -24,6 +24,7 @@ namespace Vintasoft.Imaging.Annotation.UI
         static AnnotationViewFactory()
         {
             _viewTypes.Add(typeof(RectangleAnnotationData), typeof(RectangleAnnotationView));
+            _viewTypes.Add(typeof(EllipseAnnotationData), typeof(EllipseAnnotationView));
             _viewTypes.Add(typeof(ArrowAnnotationData), typeof(ArrowAnnotationView));
             _viewTypes.Add(typeof(TextAnnotationData), typeof(TextAnnotationView));
             _viewTypes.Add(typeof(LinesAnnotationData), typeof(LinesAnnotationView));

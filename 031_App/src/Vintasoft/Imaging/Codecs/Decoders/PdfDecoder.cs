@@ -486,4 +486,42 @@ namespace Vintasoft.Imaging.Codecs.Decoders
 		#endregion
 
 	}
+
+	/// <summary>
+	/// Codec of PDF documents, to be registered with AvailableCodecs by the caller
+	/// (<c>AvailableCodecs.AddCodec(new PdfCodec())</c>): 027 finds the codecs of other assemblies
+	/// by names that are hidden texts.
+	/// </summary>
+	public sealed class PdfCodec : Codec
+	{
+		public PdfCodec()
+			: base("Pdf", new string[] { ".PDF" })
+		{
+		}
+
+		public override bool CanCreateDecoder
+		{
+			get { return true; }
+		}
+
+		public override bool CanCreateEncoder
+		{
+			get { return true; }
+		}
+
+		public override DecoderBase CreateDecoder(Stream stream)
+		{
+			return new PdfDecoder(stream);
+		}
+
+		public override DecoderBase CreateDecoder()
+		{
+			return new PdfDecoder();
+		}
+
+		public override Encoders.EncoderBase CreateEncoder()
+		{
+			return new Encoders.PdfEncoder();
+		}
+	}
 }
