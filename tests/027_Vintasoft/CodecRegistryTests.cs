@@ -124,5 +124,33 @@ namespace Tests
                 }
             }
         }
+
+        // issue 38: an icon saved by System.Drawing (Icon.Save), half transparent, decodes through the registry.
+        [Fact]
+        public void IconOfSystemDrawingDecodes()
+        {
+            MemoryStream stream = new MemoryStream();
+            using (System.Drawing.Bitmap bitmap = new System.Drawing.Bitmap(16, 16, System.Drawing.Imaging.PixelFormat.Format32bppArgb))
+            {
+                using (System.Drawing.Graphics g = System.Drawing.Graphics.FromImage(bitmap))
+                {
+                    g.Clear(System.Drawing.Color.FromArgb(0x20, 0x40, 0x60));
+                    g.CompositingMode = System.Drawing.Drawing2D.CompositingMode.SourceCopy;
+                    g.FillRectangle(System.Drawing.Brushes.Transparent, 0, 0, 8, 16);
+                }
+                using (System.Drawing.Icon icon = System.Drawing.Icon.FromHandle(bitmap.GetHicon()))
+                    icon.Save(stream);
+            }
+            stream.Position = 0;
+            using (VintasoftImage image = new VintasoftImage(stream))
+            {
+                PixelManipulator pm = image.OpenPixelManipulator();
+                pm.LockPixels(new System.Drawing.Rectangle(0, 0, 16, 16), BitmapLockMode.Read);
+                Assert.Equal(0, pm.GetPixelArgbColor(3, 3) >> 24);
+                Assert.Equal(unchecked((int)0xFF204060), pm.GetPixelArgbColor(12, 3));
+                pm.UnlockPixels();
+                image.ClosePixelManipulator(false);
+            }
+        }
 }
 }

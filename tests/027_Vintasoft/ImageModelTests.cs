@@ -314,6 +314,25 @@ namespace Tests
         }
 
         [Fact]
+        public void GhostscriptCmykProfileGivesItsLabColours()
+        {
+            // default_cmyk.icc of libgs-common, whose A2B0 is lut16: white, cyan and 20/80/80/0 give the L*a*b* that
+            // LittleCMS gives (transicc, relative colorimetric)
+            IccProfile profile = new IccProfile(File.ReadAllBytes("/usr/share/color/icc/ghostscript/default_cmyk.icc"));
+            ColorTransform transform = profile.GetDeviceToPcsTransform();
+            double[][] cmyk = { new double[] { 0, 0, 0, 0 }, new double[] { 1, 0, 0, 0 }, new double[] { 0.2, 0.8, 0.8, 0 } };
+            double[][] expected = { new double[] { 100, 0, 0 }, new double[] { 63.61, -41.39, -48.34 }, new double[] { 54.34, 42.93, 30.58 } };
+            for (int i = 0; i < cmyk.Length; i++)
+            {
+                double[] lab = new double[3];
+                transform.Transform(cmyk[i], lab);
+                double[] got = { lab[0] * 100, lab[1] * 255 - 128, lab[2] * 255 - 128 };
+                for (int c = 0; c < 3; c++)
+                    Assert.InRange(got[c] - expected[i][c], -0.3, 0.3);
+            }
+        }
+
+        [Fact]
         public void A4PaperIs595By842PdfUserUnits()
         {
             // the size a PDF page gets when its media box is missing

@@ -204,5 +204,90 @@ namespace Tests
                 Assert.Null(helper.VintasoftXmpAnnotations);
             }
         }
+
+        // issue 38: a 500-row TIFF of System.Drawing, loaded and saved by TiffEncoder, is read back by System.Drawing (libtiff).
+        [Fact]
+        public void TiffOfSystemDrawingIsSavedAgainWithItsPixels()
+        {
+            MemoryStream source = new MemoryStream();
+            using (Bitmap bitmap = new Bitmap(40, 500, System.Drawing.Imaging.PixelFormat.Format24bppRgb))
+            {
+                using (Graphics g = Graphics.FromImage(bitmap))
+                    g.Clear(Color.FromArgb(0x33, 0x66, 0xCC));
+                bitmap.Save(source, System.Drawing.Imaging.ImageFormat.Tiff);
+            }
+            source.Position = 0;
+            MemoryStream saved = new MemoryStream();
+            using (VintasoftImage image = new VintasoftImage(source))
+                image.Save(saved, new TiffEncoder());
+            saved.Position = 0;
+            using (Bitmap bitmap = new Bitmap(saved))
+                Assert.Equal(0x3366CC, bitmap.GetPixel(5, 450).ToArgb() & 0xFFFFFF);
+        }
+
+        // issue 38: libtiff's ppm2tiff -c g3:2d and -c g4, joined by tiffcp: 40 x 12 pages, white with a black box
+        // (5..24, 3..8) and a black line (x 33, from y 2). Both pages are read; Group 4 written here is read by System.Drawing (libtiff).
+        const string LibtiffFaxPages =
+            "SUkqADAAAAAAGUgAoAMSXAAjgaOADwNE1wAL4APA0TXAAvgA8DRNcACHgAxJcAC4DAAAAQMAAQAAACgAAAABAQMAAQAAAAwAAAAC" +
+            "AQMAAQAAAAEAAAADAQMAAQAAAAMAAAAGAQMAAQAAAAAAAAARAQQAAQAAAAgAAAASAQMAAQAAAAEAAAAVAQMAAQAAAAEAAAAWAQMA" +
+            "AQAAAAwAAAAXAQQAAQAAACgAAAAcAQMAAQAAAAEAAAAkAQQAAQAAAAEAAADUAAAAyJKcDR////4/8AEAEAALAAABAwABAAAAKAAA" +
+            "AAEBAwABAAAADAAAAAIBAwABAAAAAQAAAAMBAwABAAAABAAAAAYBAwABAAAAAAAAABEBBAABAAAAxgAAABIBAwABAAAAAQAAABUB" +
+            "AwABAAAAAQAAABYBAwABAAAADAAAABcBBAABAAAADQAAABwBAwABAAAAAQAAAAAAAAA=";
+
+        [Fact]
+        public void CcittPagesOfLibtiffAreReadAndGroup4IsWritten()
+        {
+            int[][] points = { new[] { 10, 5, 0 }, new[] { 24, 8, 0 }, new[] { 33, 11, 0 }, new[] { 2, 2, 0xFFFFFF }, new[] { 25, 8, 0xFFFFFF }, new[] { 33, 1, 0xFFFFFF } };
+            MemoryStream written = new MemoryStream();
+            using (TiffFile file = new TiffFile(new MemoryStream(System.Convert.FromBase64String(LibtiffFaxPages))))
+            {
+                Assert.Equal(TiffCompression.CcittGroup3, file.Pages[0].Compression);
+                Assert.Equal(TiffCompression.CcittGroup4, file.Pages[1].Compression);
+                for (int page = 0; page < 2; page++)
+                    using (VintasoftImage image = file.Pages[page].GetImage())
+                        foreach (int[] p in points)
+                            Assert.Equal(p[2], PixelAt(image, p[0], p[1]));
+                using (VintasoftImage image = file.Pages[1].GetImage())
+                using (VintasoftImage blackWhite = new Vintasoft.Imaging.ImageProcessing.ChangePixelFormatCommand(PixelFormat.BlackWhite).Execute(image))
+                    blackWhite.Save(written, new TiffEncoder { Settings = new TiffEncoderSettings { Compression = TiffCompression.CcittGroup4 } });
+            }
+            written.Position = 0;
+            using (Bitmap bitmap = new Bitmap(written))
+                foreach (int[] p in points)
+                    Assert.Equal(p[2], bitmap.GetPixel(p[0], p[1]).ToArgb() & 0xFFFFFF);
+        }
+
+        // issue 38: libtiff's tiffcp -c jpeg (YCbCr, the tables once in JPEGTables), 16 x 32 in two strips: rows 0..15
+        // C81E1E | 1E3CC8, rows 16..31 1EC83C | E0E0E0 (left | right of x 8).
+        const string LibtiffJpegStrips =
+            "SUkqAIQAAAD/2P/AABEIABAAEAMBIgACEQEDEQH/2gAMAwEAAhEDEQA/AOQqjV6qNepwr/y+/wC3f/bj2uLf+XP/AG9/7af/2f/Y" +
+            "/8AAEQgAEAAQAwEiAAIRAQMRAf/aAAwDAQACEQMRAD8Alr1uvJK9brzcu+18v1Pnsh/5efL9T//ZDQAAAQMAAQAAABAAAAABAQMA" +
+            "AQAAACAAAAACAQMAAwAAACYBAAADAQMAAQAAAAcAAAAGAQMAAQAAAAYAAAARAQQAAgAAACwBAAASAQMAAQAAAAEAAAAVAQMAAQAA" +
+            "AAMAAAAWAQMAAQAAABAAAAAXAQMAAgAAAEEAOwAcAQMAAQAAAAEAAABbAQcAPgIAAGQBAAAUAgUABgAAADQBAAAAAAAACAAIAAgA" +
+            "CAAAAEkAAAAAAAAAAQAAAP8AAAABAAAAgAAAAAEAAAD/AAAAAQAAAIAAAAABAAAA/wAAAAEAAAD/2P/bAEMACAYGBwYFCAcHBwkJ" +
+            "CAoMFA0MCwsMGRITDxQdGh8eHRocHCAkLicgIiwjHBwoNyksMDE0NDQfJzk9ODI8LjM0Mv/bAEMBCQkJDAsMGA0NGDIhHCEyMjIy" +
+            "MjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMjIyMv/EAB8AAAEFAQEBAQEBAAAAAAAAAAABAgMEBQYH" +
+            "CAkKC//EALUQAAIBAwMCBAMFBQQEAAABfQECAwAEEQUSITFBBhNRYQcicRQygZGhCCNCscEVUtHwJDNicoIJChYXGBkaJSYnKCkq" +
+            "NDU2Nzg5OkNERUZHSElKU1RVVldYWVpjZGVmZ2hpanN0dXZ3eHl6g4SFhoeIiYqSk5SVlpeYmZqio6Slpqeoqaqys7S1tre4ubrC" +
+            "w8TFxsfIycrS09TV1tfY2drh4uPk5ebn6Onq8fLz9PX29/j5+v/EAB8BAAMBAQEBAQEBAQEAAAAAAAABAgMEBQYHCAkKC//EALUR" +
+            "AAIBAgQEAwQHBQQEAAECdwABAgMRBAUhMQYSQVEHYXETIjKBCBRCkaGxwQkjM1LwFWJy0QoWJDThJfEXGBkaJicoKSo1Njc4OTpD" +
+            "REVGR0hJSlNUVVZXWFlaY2RlZmdoaWpzdHV2d3h5eoKDhIWGh4iJipKTlJWWl5iZmqKjpKWmp6ipqrKztLW2t7i5usLDxMXGx8jJ" +
+            "ytLT1NXW19jZ2uLj5OXm5+jp6vLz9PX29/j5+v/Z";
+
+        [Fact]
+        public void JpegStripsWithSharedTablesAreRead()
+        {
+            using (TiffFile file = new TiffFile(new MemoryStream(System.Convert.FromBase64String(LibtiffJpegStrips))))
+            using (VintasoftImage image = file.Pages[0].GetImage())
+            {
+                int[][] points = { new[] { 2, 3, 0xC81E1E }, new[] { 13, 12, 0x1E3CC8 }, new[] { 3, 20, 0x1EC83C }, new[] { 12, 29, 0xE0E0E0 } };
+                foreach (int[] p in points)
+                {
+                    int c = PixelAt(image, p[0], p[1]);
+                    for (int shift = 0; shift < 24; shift += 8)
+                        Assert.InRange(((c >> shift) & 0xFF) - ((p[2] >> shift) & 0xFF), -6, 6);
+                }
+            }
+        }
     }
 }

@@ -3,8 +3,8 @@ using Vintasoft.Imaging.ColorManagement;
 namespace ColorConversion
 {
 	/// <summary>
-	/// Needs four components in ccb. Caches each one's shifts. Only the constructor is present in
-	/// this class.
+	/// Needs four components in ccb. Caches each one's shifts. Converts YCCK stored inverted, as
+	/// Adobe writes it.
 	/// </summary>
 	internal class CmykSamplingConverter : BlockColorConverterBase
 	{
@@ -46,6 +46,43 @@ namespace ColorConversion
 			this.xShift3 = this.ccb[3].btv();
 			this.yShift3 = this.ccb[3].btw();
 			this.rowShift3 = this.ccb[3].btp();
+		}
+
+		/// <summary>
+		/// YCbCr to RGB (ITU-T T.871) gives the C, M and Y inks, and K is stored turned over; the
+		/// inks go through the base's ccg routine (or the transform) as in CmykInvertingConverter.
+		/// </summary>
+		internal override void Convert(int blockIndex, int rowOffset, int scale, int[][] samples, byte[] output, ColorTransform transform)
+		{
+			byte[] inks = new byte[4];
+			int[] v = new int[4];
+			int left = blockIndex % this.cch().btq() * ccc / scale;
+			int top = blockIndex / this.ccg().btq() * ccd / scale - rowOffset;
+			int position = left * 3;
+			for (int i = 0; i < ccd && i < (cbz - top) * scale; i += scale)
+			{
+				int j;
+				for (j = 0; j < ccc && j < (cby - left) * scale; j += scale)
+				{
+					for (int c = 0; c < 4; c++)
+						v[c] = samples[c][(i >> this.ccb[c].btw() << this.ccb[c].btp()) + (j >> this.ccb[c].btv())] >> 8;
+					inks[0] = Ink(v[0] + 1.402 * (v[2] - 128));
+					inks[1] = Ink(v[0] - 0.344136 * (v[1] - 128) - 0.714136 * (v[2] - 128));
+					inks[2] = Ink(v[0] + 1.772 * (v[1] - 128));
+					inks[3] = Ink(255 - v[3]);
+					if (transform != null)
+						transform.Transform8bitVector(inks, 0, 1, output, position);
+					else
+						BlockColorConverterBase.ccg(inks[0], inks[1], inks[2], inks[3], out output[position + 2], out output[position + 1], out output[position]);
+					position += 3;
+				}
+				position += cca - j / scale * 3;
+			}
+		}
+
+		static byte Ink(double value)
+		{
+			return (byte)(value < 0 ? 0 : (value > 255 ? 255 : System.Math.Round(value)));
 		}
 	}
 }

@@ -213,9 +213,30 @@ namespace ColorConversion
         {
             LutAtoBBlock lut = dfv() as LutAtoBBlock;
             if (lut == null)
-                throw new NotSupportedException();
-            lut.GetChannelData(sourceSpace, pcsSpace, out curvesA, out clut, out curvesM, out matrix, out offset, out curvesB, out numOfGridPoints);
+            {
+                GetLutStages(dfv(), sourceSpace, pcsSpace, out curvesA, out clut, out numOfGridPoints, out curvesB);
+                curvesM = null;
+                matrix = default(Matrix3x3);
+                offset = default(XyzVector);
+            }
+            else
+                lut.GetChannelData(sourceSpace, pcsSpace, out curvesA, out clut, out curvesM, out matrix, out offset, out curvesB, out numOfGridPoints);
             numOfInputs = numOfGridPoints != null && numOfGridPoints.Length > 0 ? numOfGridPoints[0] : 0;
+        }
+
+        /// <summary>
+        /// Gets the stages of a lut16 or lut8 tag: input tables, CLUT and output tables (the
+        /// matrix of these tags serves XYZ input only and is left out).
+        /// </summary>
+        internal static void GetLutStages(TypedImageBlock value, ColorSpaceType inputSpace, ColorSpaceType outputSpace,
+            out double[][] inputCurves, out double[][] clut, out int[] numOfGridPoints, out double[][] outputCurves)
+        {
+            if (value is Lut16Block)
+                ((Lut16Block)value).GetStages(inputSpace, outputSpace, out inputCurves, out clut, out numOfGridPoints, out outputCurves);
+            else if (value is Lut8Block)
+                ((Lut8Block)value).GetStages(out inputCurves, out clut, out numOfGridPoints, out outputCurves);
+            else
+                throw new NotSupportedException();
         }
     }
 
@@ -230,8 +251,14 @@ namespace ColorConversion
         {
             LutAtoBBlock lut = dfv() as LutAtoBBlock;
             if (lut == null)
-                throw new NotSupportedException();
-            lut.GetChannelData(pcsSpace, destSpace, out curvesA, out clut, out curvesM, out matrix, out offset, out curvesB, out numOfGridPoints);
+            {
+                ReservedTagBlock.GetLutStages(dfv(), pcsSpace, destSpace, out curvesA, out clut, out numOfGridPoints, out curvesB);
+                curvesM = null;
+                matrix = default(Matrix3x3);
+                offset = default(XyzVector);
+            }
+            else
+                lut.GetChannelData(pcsSpace, destSpace, out curvesA, out clut, out curvesM, out matrix, out offset, out curvesB, out numOfGridPoints);
             numOfInputs = numOfGridPoints != null && numOfGridPoints.Length > 0 ? numOfGridPoints[0] : 0;
         }
     }

@@ -1,4 +1,5 @@
 using System;
+using Vintasoft.Imaging.ColorManagement;
 
 namespace ColorConversion
 {
@@ -87,6 +88,53 @@ namespace ColorConversion
             }
             Source.Position = position;
             dey();
+        }
+
+        /// <summary>
+        /// Gets the input tables, the CLUT (an array of values 0..1 for each output channel) with
+        /// its grid points for each input, and the output tables; an identity table gives null.
+        /// PCS values are given as lutAtoB tags give them: lut16 holds XYZ 1.0 at 0x8000 and Lab
+        /// in the legacy encoding, L 100 at 0xFF00.
+        /// </summary>
+        internal void GetStages(ColorSpaceType inputSpace, ColorSpaceType outputSpace,
+            out Double[][] inputCurves, out Double[][] clut, out Int32[] clutGridPoints, out Double[][] outputCurves)
+        {
+            if (!IsParsed())
+                Parse();
+            inputCurves = new Double[inputChannels][];
+            for (Int32 channel = 0; channel < inputChannels; channel++)
+                inputCurves[channel] = CurveTables.ExpandCurve16(inputTables[channel]);
+            clutGridPoints = new Int32[inputChannels];
+            for (Int32 channel = 0; channel < inputChannels; channel++)
+                clutGridPoints[channel] = gridPoints;
+            clut = new Double[outputChannels][];
+            for (Int32 channel = 0; channel < outputChannels; channel++)
+                clut[channel] = new Double[clutSize / outputChannels];
+            for (Int32 i = 0; i < clutSize; i++)
+                clut[i % outputChannels][i / outputChannels] = FixedPointConverter.dfo(clutData[2 * i], clutData[2 * i + 1]) / 65535.0;
+            outputCurves = new Double[outputChannels][];
+            for (Int32 channel = 0; channel < outputChannels; channel++)
+                outputCurves[channel] = CurveTables.ExpandCurve16(outputTables[channel]);
+            Double inputScale = GetPcsScale(inputSpace);
+            Double outputScale = GetPcsScale(outputSpace);
+            for (Int32 channel = 0; channel < inputChannels && inputScale != 1; channel++)
+            {
+                inputCurves[channel] = inputCurves[channel] ?? CurveTables.CreateIdentityCurve();
+                ColorConstants.ctw(inputCurves[channel], inputScale);
+            }
+            for (Int32 channel = 0; channel < outputChannels && outputScale != 1; channel++)
+            {
+                outputCurves[channel] = outputCurves[channel] ?? CurveTables.CreateIdentityCurve();
+                for (Int32 i = 0; i < outputCurves[channel].Length; i++)
+                    outputCurves[channel][i] *= outputScale;
+            }
+        }
+
+        static Double GetPcsScale(ColorSpaceType space)
+        {
+            if (space == ColorSpaceType.PCSXYZ)
+                return 65535.0 / 32768.0;
+            return space == ColorSpaceType.PCSLab ? 65535.0 / 65280.0 : 1;
         }
     }
 }

@@ -82,5 +82,29 @@ namespace ColorConversion
             Source.Position = position;
             dey();
         }
+
+        /// <summary>
+        /// Gets the input tables, the CLUT (an array of values 0..1 for each output channel) with
+        /// its grid points for each input, and the output tables; an identity table gives null.
+        /// </summary>
+        internal void GetStages(out Double[][] inputCurves, out Double[][] clut, out Int32[] clutGridPoints, out Double[][] outputCurves)
+        {
+            if (!IsParsed())
+                Parse();
+            inputCurves = new Double[inputChannels][];
+            for (Int32 channel = 0; channel < inputChannels; channel++)
+                inputCurves[channel] = CurveTables.ExpandCurve8(inputTables[channel]);
+            clutGridPoints = new Int32[inputChannels];
+            for (Int32 channel = 0; channel < inputChannels; channel++)
+                clutGridPoints[channel] = gridPoints;
+            clut = new Double[outputChannels][];
+            for (Int32 channel = 0; channel < outputChannels; channel++)
+                clut[channel] = new Double[clutSize / outputChannels];
+            for (Int32 i = 0; i < clutSize; i++)
+                clut[i % outputChannels][i / outputChannels] = clutValues[i] / 255.0;
+            outputCurves = new Double[outputChannels][];
+            for (Int32 channel = 0; channel < outputChannels; channel++)
+                outputCurves[channel] = CurveTables.ExpandCurve8(outputTables[channel]);
+        }
     }
 }

@@ -54,12 +54,28 @@ namespace ColorConversion
             OutputPixelFormat = outputPixelFormat;
 
             sourceManipulator = sourceImage.GetPixelManipulator();
-            sourceManipulator.LockPixelsForSerialAccess(sourceRect, BitmapLockMode.Read, sourcePixelFormat);
-
-            outputManipulator = outputImage.GetPixelManipulator();
-            outputManipulator.LockPixelsForSerialAccess(outputRect, BitmapLockMode.Write, outputPixelFormat);
+            // In place, one manipulator reads each row and writes it back: reading does not move on.
+            if (outputImage == sourceImage)
+            {
+                sourceManipulator.LockPixelsForSerialAccess(sourceRect, BitmapLockMode.ReadWrite, sourcePixelFormat);
+                outputManipulator = sourceManipulator;
+            }
+            else
+            {
+                sourceManipulator.LockPixelsForSerialAccess(sourceRect, BitmapLockMode.Read, sourcePixelFormat);
+                outputManipulator = outputImage.GetPixelManipulator();
+                outputManipulator.LockPixelsForSerialAccess(outputRect, BitmapLockMode.Write, outputPixelFormat);
+            }
 
             if (readFirstRow)
+                ReadSourceRow();
+        }
+
+        void ReadSourceRow()
+        {
+            if (outputManipulator == sourceManipulator)
+                sourceManipulator.ReadRow();
+            else
                 sourceManipulator.ReadRowAndMoveToNext();
         }
 
@@ -92,7 +108,7 @@ namespace ColorConversion
         /// </summary>
         protected byte[] ReadNextSourceRow()
         {
-            sourceManipulator.ReadRowAndMoveToNext();
+            ReadSourceRow();
             return sourceManipulator.SerialBuffer;
         }
 
@@ -130,7 +146,7 @@ namespace ColorConversion
             rowIndex++;
             if (rowIndex >= rowCount)
                 return false;
-            sourceManipulator.ReadRowAndMoveToNext();
+            ReadSourceRow();
             return true;
         }
 

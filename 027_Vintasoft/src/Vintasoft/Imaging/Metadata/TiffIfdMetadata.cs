@@ -184,11 +184,12 @@ namespace Vintasoft.Imaging.Metadata
         public override bool CopyTo(MetadataNode node)
         {
             // Tag values are copied, but child directories are recreated empty. Returning false
-            // stops the generic copier, which then fills those directories itself.
+            // stops the generic copier, which then fills those directories itself. The read-only
+            // tags describe the destination's own image data, so they are not copied.
             TiffIfdMetadata ifd = (TiffIfdMetadata)node;
             foreach (MetadataNode child in Children)
             {
-                if (child.CanCopy)
+                if (child.CanCopy && !child.IsReadOnly)
                 {
                     if (child is TiffTagMetadata)
                     {

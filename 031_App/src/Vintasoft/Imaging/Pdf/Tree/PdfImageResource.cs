@@ -241,7 +241,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
                             encodedByteAlign = GetBoolean(parameters, "EncodedByteAlign");
                         }
                         int height = Height > 0 ? Height : rows;
-                        byte[] samples = CcittFaxCodec.Decode(data, k, columns, height, blackIs1, encodedByteAlign);
+                        byte[] samples = ColorConversion.CcittFaxCodec.Decode(data, k, columns, height, blackIs1, encodedByteAlign);
                         return DecodeSamples(stream, samples, columns, height);
                     }
             }

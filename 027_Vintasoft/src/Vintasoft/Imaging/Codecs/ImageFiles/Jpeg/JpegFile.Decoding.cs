@@ -12,7 +12,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
         /// Decodes the whole image through the codec's own decoder (ScanDecoder2): Huffman-coded
         /// sequential (SOF0, SOF1) and progressive (SOF2) DCT frames of 8-bit samples with one
         /// (grayscale) or three (YCbCr or RGB) components whose quantization tables are at
-        /// destinations 0 and 1; four (CMYK) components go through JpegDecoderFactory. Gives null for any other frame, which is then decoded through GDI+.
+        /// destinations 0 and 1; four (CMYK or YCCK) components go through JpegDecoderFactory. Gives null for any other frame, which is then decoded through GDI+.
         /// </summary>
         VintasoftImage DecodeImage()
         {
@@ -23,7 +23,8 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
             if (_frame.precision != 8)
                 return null;
             JpegColorSpace colorSpace = GetFileColorSpace();
-            if (colorSpace != JpegColorSpace.Grayscale && colorSpace != JpegColorSpace.YCbCr && colorSpace != JpegColorSpace.RGB && colorSpace != JpegColorSpace.CMYK)
+            if (colorSpace != JpegColorSpace.Grayscale && colorSpace != JpegColorSpace.YCbCr && colorSpace != JpegColorSpace.RGB &&
+                colorSpace != JpegColorSpace.CMYK && colorSpace != JpegColorSpace.YCbCrK)
                 return null;
             int componentCount = _frame.componentIds.Length;
             foreach (byte id in _frame.quantizationTableIds)
@@ -107,7 +108,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
                         planes[i].Length / strides[i] / 8, planes[i], strides[i]);
                 }
             }
-            if (colorSpace == JpegColorSpace.CMYK)
+            if (colorSpace == JpegColorSpace.CMYK || colorSpace == JpegColorSpace.YCbCrK)
                 return ConvertImage(planes, strides, mcusPerLine, mcuRows);
             return ToImage(colorSpace, planes, strides, maxH, maxV);
         }

@@ -29,11 +29,13 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
         TiffCompression _compression = TiffCompression.None;
         int _photometric;
         int _predictor;
+        int _t4Options;
         int _rowsPerStrip;
         int _tileWidth;
         int _tileHeight;
         int _planar = 1;
         ushort[] _colorMap;
+        byte[] _jpegTables;
         TiffRational _xResolution;
         TiffRational _yResolution;
         BlockInfo[] _strips;
@@ -77,6 +79,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
             _compression = TiffFile.ConvertCompression(GetInt(tags, TiffTagId.Compression, 1));
             _photometric = GetInt(tags, TiffTagId.PhotometricInterpretation, 1);
             _predictor = GetInt(tags, TiffTagId.Predictor, 0);
+            _t4Options = GetInt(tags, TiffTagId.T4Options, 0);
             _planar = GetInt(tags, TiffTagId.PlanarConfiguration, 1);
             _rowsPerStrip = Math.Min(GetInt(tags, TiffTagId.RowsPerStrip, _height), _height);
             if (_rowsPerStrip <= 0)
@@ -89,6 +92,9 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                 for (int i = 0; i < values.Length; i++)
                     _colorMap[i] = (ushort)values[i];
             }
+            tag = tags.Find(TiffTagId.JPEGTables);
+            if (tag != null)
+                _jpegTables = tag.Data as byte[];
             tag = tags.Find(TiffTagId.XResolution);
             if (tag != null)
                 _xResolution = tag.Data as TiffRational;
@@ -135,7 +141,8 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
             if (_compression == TiffCompression.Unknown)
                 _compression = TiffCompression.Zip;
             if (_compression != TiffCompression.None && _compression != TiffCompression.Packbits &&
-                _compression != TiffCompression.Lzw && _compression != TiffCompression.Zip && _compression != TiffCompression.Jpeg)
+                _compression != TiffCompression.Lzw && _compression != TiffCompression.Zip && _compression != TiffCompression.Jpeg &&
+                _compression != TiffCompression.CcittGroup4)
                 throw new TiffEncoderException(string.Format("{0}", _compression));
             TiffRational.ConvertResolutionToTiffRationals(image.Resolution, out _xResolution, out _yResolution);
 
@@ -204,6 +211,13 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
             // default YCbCrSubsampling (2, 2) of photometric YCbCr.
             if (_compression == TiffCompression.Jpeg && _photometric == 2)
                 _photometric = 6;
+            // Group 4 codes bilevel data, stored WhiteIsZero without a colour map.
+            if (_compression == TiffCompression.CcittGroup4)
+            {
+                if (bitsPerSample != 1)
+                    throw new TiffEncoderException(string.Format("{0}", pixelFormat));
+                _photometric = 0;
+            }
             if (_photometric == 3)
             {
                 int[] colors = image.Palette.GetAsArray();
@@ -218,6 +232,10 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
             }
 
             byte[] pixels = ReadImageRows(image);
+            // WhiteIsZero: the bits of an image whose first colour is the dark one are turned over.
+            if (_compression == TiffCompression.CcittGroup4 && (image.Palette.GetAsArray()[0] & 0xFF) < (image.Palette.GetAsArray()[1] & 0xFF))
+                for (int i = 0; i < pixels.Length; i++)
+                    pixels[i] = (byte)~pixels[i];
             if (converted != null)
                 converted.Dispose();
             int rowLength = GetRowLength(_width);
@@ -760,7 +778,21 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                     }
                     break;
                 case TiffCompression.Jpeg:
+                    // Tables given once in JPEGTables (SOI, tables, EOI) go between the block's SOI and its frame.
+                    if (_jpegTables != null && _jpegTables.Length > 4)
+                    {
+                        byte[] joined = new byte[_jpegTables.Length + data.Length - 4];
+                        Array.Copy(_jpegTables, joined, _jpegTables.Length - 2);
+                        Array.Copy(data, 2, joined, _jpegTables.Length - 2, data.Length - 2);
+                        data = joined;
+                    }
                     result = DecodeJpeg(data, rowLength, rows);
+                    break;
+                case TiffCompression.CcittGroup3:
+                case TiffCompression.CcittGroup4:
+                    // Fax white runs give 0 bits; the photometric interpretation tells their colour.
+                    result = CcittFaxCodec.Decode(data, _compression == TiffCompression.CcittGroup4 ? -1 : _t4Options & 1,
+                        _tileWidth > 0 ? _tileWidth : _width, rows, true, false);
                     break;
                 default:
                     throw new TiffFileException(string.Format("{0}", _compression));
@@ -794,6 +826,8 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                     return stream.ToArray();
                 case TiffCompression.Jpeg:
                     return EncodeJpeg(data, rowLength, rows);
+                case TiffCompression.CcittGroup4:
+                    return EncodeCcitt(data, rowLength, rows);
                 default:
                     return data;
             }
@@ -822,6 +856,25 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                 MemoryStream stream = new MemoryStream();
                 using (JpegEncoder encoder = new JpegEncoder(_jpegSettings))
                     block.Save(stream, encoder);
+                return stream.ToArray();
+            }
+        }
+
+        /// <summary>
+        /// Encodes a block of 1-bit rows (0 bits white) as CCITT Group 4 data.
+        /// </summary>
+        byte[] EncodeCcitt(byte[] data, int rowLength, int rows)
+        {
+            using (VintasoftImage block = new VintasoftImage(_tileWidth > 0 ? _tileWidth : _width, rows, PixelFormat.BlackWhite))
+            {
+                PixelManipulator pm = block.GetPixelManipulator();
+                pm.LockPixels(new System.Drawing.Rectangle(0, 0, block.Width, rows), BitmapLockMode.Write);
+                for (int y = 0; y < rows; y++)
+                    pm.WriteRowData(y, data, y * rowLength, rowLength);
+                pm.UnlockPixels();
+                block.ClosePixelManipulator(true);
+                MemoryStream stream = new MemoryStream();
+                new CcittEncoder().Encode(block, stream, false);
                 return stream.ToArray();
             }
         }

@@ -2,17 +2,16 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 
-using ColorConversion;
-
-namespace App.Text
+namespace ColorConversion
 {
     /// <summary>
     /// The CCITTFaxDecode filter of PDF (PDF 32000-1, 7.4.6): decodes ITU-T T.4 (one- and
     /// two-dimensional) and T.6 (Group 4) data (Group 4 data is written by 027's CcittEncoder).
     /// Lines are handled as lists of changing elements (positions where the colour changes;
-    /// the colour left of the line is white).
+    /// the colour left of the line is white). Public: the TIFF strip reader and
+    /// Vintasoft.Imaging.Pdf's image filter call it.
     /// </summary>
-    internal static class CcittFaxCodec
+    public static class CcittFaxCodec
     {
 
         #region Code tables (ITU-T T.4 mode codes; the run-length codes are 027's FaxCodeTables)
@@ -78,7 +77,7 @@ namespace App.Text
         /// <param name="rows">Height of the image; 0 - unknown (decoded until the data ends).</param>
         /// <param name="blackIs1">true - black pixels are 1 bits, false - 0 bits.</param>
         /// <param name="encodedByteAlign">true - each line (or, for K &gt; 0, each EOL) begins at a byte boundary.</param>
-        internal static byte[] Decode(byte[] data, int k, int columns, int rows, bool blackIs1, bool encodedByteAlign)
+        public static byte[] Decode(byte[] data, int k, int columns, int rows, bool blackIs1, bool encodedByteAlign)
         {
             if (columns <= 0)
                 throw new ArgumentOutOfRangeException("columns");
