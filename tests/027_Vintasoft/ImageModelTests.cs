@@ -360,22 +360,20 @@ namespace Tests
         }
 
         [Fact]
-        public void GhostscriptCmykProfileGivesItsLabColours()
+        public void GhostscriptCmykProfileGivesItsSrgbColours()
         {
-            // default_cmyk.icc of libgs-common, whose A2B0 is lut16: white, cyan and 20/80/80/0 give the L*a*b* that
-            // LittleCMS gives (transicc, relative colorimetric)
-            IccProfile profile = new IccProfile(File.ReadAllBytes("/usr/share/color/icc/ghostscript/default_cmyk.icc"));
-            ColorTransform transform = profile.GetDeviceToPcsTransform();
-            double[][] cmyk = { new double[] { 0, 0, 0, 0 }, new double[] { 1, 0, 0, 0 }, new double[] { 0.2, 0.8, 0.8, 0 } };
-            double[][] expected = { new double[] { 100, 0, 0 }, new double[] { 63.61, -41.39, -48.34 }, new double[] { 54.34, 42.93, 30.58 } };
-            for (int i = 0; i < cmyk.Length; i++)
-            {
-                double[] lab = new double[3];
-                transform.Transform(cmyk[i], lab);
-                double[] got = { lab[0] * 100, lab[1] * 255 - 128, lab[2] * 255 - 128 };
-                for (int c = 0; c < 3; c++)
-                    Assert.InRange(got[c] - expected[i][c], -0.3, 0.3);
-            }
+            // default_cmyk.icc of libgs-common, whose A2B1 is lut16: white, cyan, black ink and 20/80/80/0 give the
+            // sRGB that LittleCMS gives (transicc -t1 -o *sRGB, no black point compensation)
+            ColorManagementDecodeSettings settings = new ColorManagementDecodeSettings();
+            settings.RenderingIntent = RenderingIntent.MediaRelativeColorimetric;
+            settings.UseBlackPointCompensation = false;
+            settings.InputCmykProfile = new IccProfile(File.ReadAllBytes("/usr/share/color/icc/ghostscript/default_cmyk.icc"));
+            ColorTransform transform = settings.GetColorTransform(ColorSpaceFormats.Cmyk, ColorSpaceFormats.Bgr);
+            byte[] bgr = new byte[12];
+            transform.Transform8bitVector(new byte[] { 0, 0, 0, 0, 255, 0, 0, 0, 0, 0, 0, 255, 51, 204, 204, 0 }, 0, 4, bgr, 0);
+            byte[] expected = { 255, 255, 255, 240, 176, 0, 53, 53, 55, 80, 96, 204 };
+            for (int i = 0; i < bgr.Length; i++)
+                Assert.InRange(bgr[i] - expected[i], -2, 2);
         }
 
         [Fact]

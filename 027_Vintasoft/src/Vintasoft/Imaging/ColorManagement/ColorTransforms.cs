@@ -31,10 +31,10 @@ namespace Vintasoft.Imaging.ColorManagement
             get { return new AltPcsToDeviceCompositeTransform(); }
         }
 
-        /// <summary>PCS XYZ (D50) to BGR, with the approximate gamma curve.</summary>
+        /// <summary>PCS XYZ (D50) to BGR, with the sRGB curve of RgbToBgrTransform.</summary>
         public static ColorTransform PcsXyzToBgrD50Fast
         {
-            get { return SimpleCompositeColorTransform.Create(new PcsToRgbCompositeTransform(), new RgbToBgrTransform()); }
+            get { return new PcsToDeviceCompositeTransform(); }
         }
 
         /// <summary>PCS Lab to PCS XYZ (D50).</summary>
