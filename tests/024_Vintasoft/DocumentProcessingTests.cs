@@ -227,10 +227,11 @@ namespace Tests
             Assert.Equal(ImageOrthogonalOrientation.Rotated90, GetTextOrientation(true));
         }
 
-        // A page of several lines of large text, upright or turned by 90 degrees.
+        // A page of several lines of large text, upright or turned by 90 degrees, as scanned at 300 dpi.
         static Bitmap MakeTextPage(bool turned)
         {
             Bitmap bmp = new Bitmap(600, 400);
+            bmp.SetResolution(300, 300);
             using (Graphics g = Graphics.FromImage(bmp))
             using (Font font = new Font(FontFamily.GenericSansSerif, 28))
             {
