@@ -363,7 +363,7 @@ namespace eDocAutoPrint
 
             if(ePort == null)
             {
-                MessageBox.Show(new ForeWnd(), Properties.Resources.invalidDriver, Properties.Resources.messageBoxTitle);
+                MessageBox.Show(ForeWnd.MessageOwner, Properties.Resources.invalidDriver, Properties.Resources.messageBoxTitle);
                 return;
             }
 
@@ -372,7 +372,7 @@ namespace eDocAutoPrint
             // count of printers == 0
             if (cPrns == 0)
             {
-                MessageBox.Show(new ForeWnd(), Properties.Resources.missingEDoc, Properties.Resources.messageBoxTitle);
+                MessageBox.Show(ForeWnd.MessageOwner, Properties.Resources.missingEDoc, Properties.Resources.messageBoxTitle);
                 return;
             }
 
@@ -419,12 +419,12 @@ namespace eDocAutoPrint
             if (hasErrors)
             {
                 if (errorExceptions.Count > 0)
-                    MessageBox.Show(new ForeWnd(), errorExceptions[0], Properties.Resources.messageBoxTitle);
+                    MessageBox.Show(ForeWnd.MessageOwner, errorExceptions[0], Properties.Resources.messageBoxTitle);
             }
             else
             {
                 if (silentPlugin != 1 && uiLevel > 2)
-                MessageBox.Show(new ForeWnd(), Properties.Resources.NonSilentPluginMsg, Properties.Resources.pluginTitle);
+                MessageBox.Show(ForeWnd.MessageOwner, Properties.Resources.NonSilentPluginMsg, Properties.Resources.pluginTitle);
             }
         }
 
@@ -439,7 +439,7 @@ namespace eDocAutoPrint
 
             if(ePort == null)
             {
-                MessageBox.Show(new ForeWnd(), Properties.Resources.invalidDriver, Properties.Resources.messageBoxTitle);
+                MessageBox.Show(ForeWnd.MessageOwner, Properties.Resources.invalidDriver, Properties.Resources.messageBoxTitle);
                 return;
             }
             
@@ -574,7 +574,7 @@ namespace eDocAutoPrint
 
             if(ePort == null)
             {
-                MessageBox.Show(new ForeWnd(), Properties.Resources.invalidDriver, Properties.Resources.messageBoxTitle);
+                MessageBox.Show(ForeWnd.MessageOwner, Properties.Resources.invalidDriver, Properties.Resources.messageBoxTitle);
                 return "";
             }
             

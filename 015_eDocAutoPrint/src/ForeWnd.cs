@@ -21,5 +21,13 @@ namespace eDocAutoPrint
         public ForeWnd()
         {
         }
+
+        /// <summary>
+        /// The owner of a message box: none under Mono on Linux, whose message box wants a window of this process.
+        /// </summary>
+        internal static IWin32Window MessageOwner
+        {
+            get { return Environment.OSVersion.Platform == PlatformID.Unix ? null : new ForeWnd(); }
+        }
     }
 }

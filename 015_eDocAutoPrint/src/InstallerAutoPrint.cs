@@ -53,7 +53,7 @@ namespace eDocAutoPrint
 
             if (ePort == null)
             {
-                MessageBox.Show( new ForeWnd(), "Invalid eDocPort driver!", Resources.messageBoxTitle);
+                MessageBox.Show( ForeWnd.MessageOwner, "Invalid eDocPort driver!", Resources.messageBoxTitle);
                 return;
             }
 

@@ -21,6 +21,7 @@ namespace Pdf2PrintServiceUI
     public class MainForm : System.Windows.Forms.Form
     {
         private bool loaded = false;
+        private int trayState = -1;
         private System.ComponentModel.IContainer components;
         private System.Windows.Forms.ToolStrip mailToolStrip;
         private System.Windows.Forms.ToolStripButton btnStartService;
@@ -276,6 +277,12 @@ namespace Pdf2PrintServiceUI
                 // Save is only offered while the watcher sees edits since the last baseline set by
                 // Nochanges.
                 btnSaveSettings.Enabled = wcc.AreChanges();
+                // The tray's icon and text change only with the state: a new icon on every pass keeps Mono's
+                // message loop busy, and the other windows are then never painted.
+                int state = (btnStartService.Enabled ? 1 : 0) + (btnStopService.Enabled ? 2 : 0);
+                if (state == trayState)
+                    return;
+                trayState = state;
                 Icon icon = nif.Icon;
                 try
                 {

@@ -740,6 +740,8 @@ namespace PrintServer.Core
 
 										PrinterSettings printSettings = new PrinterSettings();
 										printSettings.PrinterName = printerName;
+										// the sheet's orientation is taken from the document's own default page settings
+										printDocument.PrinterSettings = printSettings;
 
 										try
 										{
@@ -751,12 +753,12 @@ namespace PrintServer.Core
 
 										if (orientation == PaperOrientation.portrait)
 										{
-											printSettings.DefaultPageSettings.Landscape = false;
+											printDocument.DefaultPageSettings.Landscape = false;
 										}
 
 										if (orientation == PaperOrientation.landscape)
 										{
-											printSettings.DefaultPageSettings.Landscape = true;
+											printDocument.DefaultPageSettings.Landscape = true;
 										}
 
                                         if (grayscale)
@@ -777,7 +779,6 @@ namespace PrintServer.Core
                                         int left = (int)printDocument.DefaultPageSettings.HardMarginX;
                                         int top = (int)printDocument.DefaultPageSettings.HardMarginY;
 
-                                        printDocument.PrinterSettings = printSettings;
 										printDocument.DefaultPageSettings.Margins = new Margins(left, left, top, top);
 
 										// event handlers

@@ -67,16 +67,15 @@ namespace DevExpress.XtraPdfViewer
 			{
 				printDocument.PrinterSettings = settings;
 				printDocument.DefaultPageSettings = settings.DefaultPageSettings;
+				// the print system takes the sheet's orientation from the document's default page settings
+				printDocument.DefaultPageSettings.Landscape = IsLandscape(document.Pages[0], printerSettings.PageOrientation);
 				printDocument.DocumentName = Path.GetFileName(DocumentFilePath ?? string.Empty);
 				printDocument.PrintController = new StandardPrintController();
 				int pageIndex = 0;
 				printDocument.QueryPageSettings += (sender, e) =>
 				{
 					SizeF size = GetPageSize(document.Pages[pageIndex], 72);
-					if (printerSettings.PageOrientation == PdfPrintPageOrientation.Auto)
-						e.PageSettings.Landscape = size.Width > size.Height;
-					else
-						e.PageSettings.Landscape = printerSettings.PageOrientation == PdfPrintPageOrientation.Landscape;
+					e.PageSettings.Landscape = IsLandscape(document.Pages[pageIndex], printerSettings.PageOrientation);
 					PdfQueryPageSettingsEventHandler handler = QueryPageSettings;
 					if (handler != null)
 					{
@@ -94,6 +93,12 @@ namespace DevExpress.XtraPdfViewer
 			}
 		}
 
+		static bool IsLandscape(PdfPage page, PdfPrintPageOrientation orientation)
+		{
+			SizeF size = GetPageSize(page, 72);
+			return orientation == PdfPrintPageOrientation.Auto ? size.Width > size.Height : orientation == PdfPrintPageOrientation.Landscape;
+		}
+
 		/// <summary>
 		/// The size of a page after its rotation, at a resolution (72 gives points, 100 hundredths of an inch).
 		/// </summary>
@@ -107,9 +112,9 @@ namespace DevExpress.XtraPdfViewer
 			// the graphics of a printed page measure in hundredths of an inch
 			SizeF size = GetPageSize(page, 100);
 			RectangleF area = e.Graphics.VisibleClipBounds;
-			// Mono's printing graphics report no clip: the whole page is the area then
+			// Mono's printing graphics report no clip: the whole page is the area then (Mono does not turn its bounds for landscape)
 			if (area.Width <= 0 || area.Height <= 0)
-				area = e.PageBounds;
+				area = e.PageSettings.Landscape ? new RectangleF(0, 0, e.PageBounds.Height, e.PageBounds.Width) : e.PageBounds;
 			float zoom;
 			switch (printerSettings.ScaleMode)
 			{

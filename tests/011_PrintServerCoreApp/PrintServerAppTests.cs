@@ -3,6 +3,7 @@ using System.Diagnostics;
 using System.Drawing.Printing;
 using System.IO;
 
+using Vintasoft.Imaging.Pdf;
 using Xunit;
 
 namespace Tests
@@ -39,6 +40,28 @@ namespace Tests
                     new PrinterSettings().PrinterName + "\" /mode=0 /engine=1 /pagerange=2-3", out processId));
                 Assert.Equal(0, exitCode);
                 Assert.Equal(2, pages);
+            }
+            finally
+            {
+                File.Delete(path);
+            }
+        }
+
+        [Fact]
+        public void LandscapeOrientationGivesALandscapeSheetWithEnginesOneAndTwo()
+        {
+            string path = AdvancedEngineTests.WritePdf(1);
+            try
+            {
+                foreach (string engine in new string[] { "1", "2" })
+                {
+                    int processId, exitCode = -1;
+                    byte[] output = PdfDrawingTests.PrintAndReadOutput(() => exitCode = Run("/filepath=\"" + path + "\" /printer=\"" +
+                        new PrinterSettings().PrinterName + "\" /engine=" + engine + " /orientation=2", out processId));
+                    Assert.Equal(0, exitCode);
+                    using (PdfDocument printed = new PdfDocument(new MemoryStream(output)))
+                        Assert.True(printed.Pages[0].Size.Width > printed.Pages[0].Size.Height, "engine " + engine);
+                }
             }
             finally
             {

@@ -128,6 +128,14 @@ namespace Tests
         }
 
         [Fact]
+        public void InstallWithoutThePortSettingsFileShowsTheProgramsMessage()
+        {
+            File.Delete(PortFile);
+            Run(null, "/INSTALL", "/LANG=en");
+            Assert.Equal(new[] { Resource("missingEDoc") }, messages);
+        }
+
+        [Fact]
         public void ConfigOpensAndSavesANewProfile()
         {
             bool adding = false, added = false;

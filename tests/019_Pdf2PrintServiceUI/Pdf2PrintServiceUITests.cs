@@ -62,9 +62,14 @@ namespace Tests
                 }
                 finally
                 {
-                    ((NotifyIcon)typeof(MainForm).GetField("nif", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).Visible = false;
+                    HideTray(form);
                 }
             }
+        }
+
+        static void HideTray(MainForm form)
+        {
+            ((NotifyIcon)typeof(MainForm).GetField("nif", BindingFlags.Instance | BindingFlags.NonPublic).GetValue(form)).Visible = false;
         }
 
         static T Get<T>(Form form, string name) where T : Control
@@ -158,6 +163,53 @@ namespace Tests
                 }
             });
             Assert.Equal(new[] { "PDF\tanna", "New\t" + Environment.MachineName }, File.ReadAllLines(list));
+        }
+
+        [Fact]
+        public void TheAboutBoxGetsPainted()
+        {
+            bool asked = false;
+            int paints = 0;
+            Stopwatch sw = new Stopwatch();
+            MainForm main = null;
+            // the about box is modal: when the UI is idle, a second after it opened, it is asked to paint again; it is
+            // closed once it has, or after 5 s (the tray icon hidden first: a message loop kept busy never closes it)
+            EventHandler watch = (s, e) =>
+            {
+                AboutBoxForm about = Application.OpenForms.OfType<AboutBoxForm>().FirstOrDefault();
+                if (about == null)
+                    return;
+                if (!sw.IsRunning)
+                {
+                    sw.Start();
+                    about.Paint += (o, a) => paints++;
+                }
+                else if (!asked && sw.ElapsedMilliseconds > 1000)
+                {
+                    asked = true;
+                    paints = 0;
+                    about.Invalidate();
+                }
+                else if (asked && paints > 0 || sw.ElapsedMilliseconds > 5000)
+                {
+                    HideTray(main);
+                    about.Close();
+                }
+            };
+            InWindow(form =>
+            {
+                main = form;
+                Application.Idle += watch;
+                try
+                {
+                    Get<ToolStrip>(form, "mailToolStrip").Items["btnInfo"].PerformClick();
+                }
+                finally
+                {
+                    Application.Idle -= watch;
+                }
+            });
+            Assert.True(paints > 0);
         }
 
         [Fact]

@@ -1,7 +1,10 @@
 using System;
+using System.Drawing;
 using System.Drawing.Printing;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Windows.Forms;
 
 using Microsoft.Win32;
 using qPrint;
@@ -56,6 +59,42 @@ namespace Tests
                 File.Delete(path);
                 if (Directory.Exists(folder))
                     Directory.Delete(folder, true);
+            }
+        }
+
+        [Fact]
+        public void PrintToTwoServerPrintersGivesEachItsFileAndControlLine()
+        {
+            string path = AdvancedEngineTests.WritePdf(1);
+            string folder = Path.Combine(Path.GetTempPath(), "d22_server_" + Guid.NewGuid().ToString("N"));
+            try
+            {
+                Assert.Equal("", Print("qprint_two", new string[] { "server", "yes", "folder", folder, "server-printers", "PDF;Other" }, path));
+                string[][] lines = File.ReadAllLines(Path.Combine(folder, "qprint_two", Path.GetFileNameWithoutExtension(path) + ".pcf"))
+                    .Select(line => line.Split('\t')).ToArray();
+                Assert.Equal(new string[] { "PDF", "Other" }, lines.Select(line => line[1]));
+                Assert.NotEqual(lines[0][0], lines[1][0]);
+                foreach (string[] line in lines)
+                    Assert.Equal(File.ReadAllBytes(path), File.ReadAllBytes(line[0]));
+            }
+            finally
+            {
+                File.Delete(path);
+                if (Directory.Exists(folder))
+                    Directory.Delete(folder, true);
+            }
+        }
+
+        // The settings panel that 015's profile window shows: every control placed apart, each label, check box and button with its text.
+        [Fact]
+        public void SettingsPanelGivesEachControlItsPlaceAndText()
+        {
+            using (Config config = new Config())
+            {
+                Control[] controls = config.Controls.Cast<Control>().SelectMany(c => c.Controls.Cast<Control>().Prepend(c)).ToArray();
+                Assert.Equal(11, controls.Length);
+                Assert.Equal(controls.Length, controls.Select(c => c.Parent == config ? c.Location : c.Location + (Size)c.Parent.Location).Distinct().Count());
+                Assert.All(controls.Where(c => c is Label || c is ButtonBase), c => Assert.NotEqual("", c.Text));
             }
         }
 

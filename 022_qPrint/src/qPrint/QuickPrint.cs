@@ -47,16 +47,18 @@ namespace qPrint
 			if (server && serverPrinters.Length > 0) 
 			{
 				string[] pl = serverPrinters.Split(new char[] {';'});
-				foreach(string pr in pl) 
+				string newDir = Path.Combine(folder, subkey);
+				Directory.CreateDirectory(newDir);
+				string newFile = Path.Combine(newDir, Path.GetFileName(filePath));
+				string[] lines = new string[pl.Length];
+				for (int i = 0; i < pl.Length; i++) 
 				{
-					string newDir = Path.Combine(folder, subkey);
-					Directory.CreateDirectory(newDir);
-
-					string newFile = Path.Combine(newDir, Path.GetFileName(filePath));
-					File.Copy(filePath, newFile);
-
-					File.WriteAllText(Path.ChangeExtension(newFile, ".pcf"), newFile + "\t" + pr);
+					// a copy for each printer: the hot folder moves or deletes a file once it has printed it
+					string copy = i == 0 ? newFile : Path.Combine(newDir, i + "_" + Path.GetFileName(filePath));
+					File.Copy(filePath, copy);
+					lines[i] = copy + "\t" + pl[i];
 				}
+				File.WriteAllText(Path.ChangeExtension(newFile, ".pcf"), string.Join(Environment.NewLine, lines));
 			}
 			if (local)
 			{
