@@ -42,27 +42,7 @@ namespace Tests
         }
 
         [Fact]
-        public void PrintToAFolderCopiesTheFileAndWritesItsControlFile()
-        {
-            string path = AdvancedEngineTests.WritePdf(1);
-            string folder = Path.Combine(Path.GetTempPath(), "d22_server_" + Guid.NewGuid().ToString("N"));
-            try
-            {
-                string result = Print("qprint_folder", new string[] { "server", "yes", "folder", folder, "server-printers", "Office" }, path);
-                Assert.Equal("", result);
-                string copy = Path.Combine(folder, "qprint_folder", Path.GetFileName(path));
-                Assert.Equal(File.ReadAllBytes(path), File.ReadAllBytes(copy));
-                Assert.Equal(copy + "\tOffice", File.ReadAllText(Path.ChangeExtension(copy, ".pcf")));
-            }
-            finally
-            {
-                File.Delete(path);
-                if (Directory.Exists(folder))
-                    Directory.Delete(folder, true);
-            }
-        }
-
-        [Fact]
+        // Each server printer gets its own copy in the hot folder (the first under the file's name) and its .pcf line.
         public void PrintToTwoServerPrintersGivesEachItsFileAndControlLine()
         {
             string path = AdvancedEngineTests.WritePdf(1);
@@ -73,6 +53,7 @@ namespace Tests
                 string[][] lines = File.ReadAllLines(Path.Combine(folder, "qprint_two", Path.GetFileNameWithoutExtension(path) + ".pcf"))
                     .Select(line => line.Split('\t')).ToArray();
                 Assert.Equal(new string[] { "PDF", "Other" }, lines.Select(line => line[1]));
+                Assert.Equal(Path.Combine(folder, "qprint_two", Path.GetFileName(path)), lines[0][0]);
                 Assert.NotEqual(lines[0][0], lines[1][0]);
                 foreach (string[] line in lines)
                     Assert.Equal(File.ReadAllBytes(path), File.ReadAllBytes(line[0]));
