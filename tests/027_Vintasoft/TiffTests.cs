@@ -274,20 +274,36 @@ namespace Tests
             "REVGR0hJSlNUVVZXWFlaY2RlZmdoaWpzdHV2d3h5eoKDhIWGh4iJipKTlJWWl5iZmqKjpKWmp6ipqrKztLW2t7i5usLDxMXGx8jJ" +
             "ytLT1NXW19jZ2uLj5OXm5+jp6vLz9PX29/j5+v/Z";
 
+
+        // issue 46: ImageMagick's convert -compress JPEG -define tiff:rows-per-strip=16 of the same picture: RGB photometric,
+        // the JPEG components named R, G, B.
+        const string ImageMagickRgbJpegStrips =
+            "SUkqAIwAAAD/2P/AABEIABAAEANSEQBHEQBCEQD/2gAMA1IARwBCAAA/APsCvz6r8+q/DqvUK/cWv3Fry+vw6r8Oq9Qr9xa//9n/2P" +
+            "/AABEIABAAEANSEQBHEQBCEQD/2gAMA1IARwBCAAA/APz6r7Ar5Kr+gWvQK/bWv5+q8/r8Sq/oFr0Cv21r/9kQAAABAwABAAAAEAAA" +
+            "AAEBAwABAAAAIAAAAAIBAwADAAAAUgEAAAMBAwABAAAABwAAAAYBAwABAAAAAgAAAAoBAwABAAAAAQAAABEBBAACAAAAWAEAABIBAw" +
+            "ABAAAAAQAAABUBAwABAAAAAwAAABYBAwABAAAAEAAAABcBAwACAAAAQgBCABwBAwABAAAAAQAAACkBAwACAAAAAAABAD4BBQACAAAA" +
+            "sgIAAD8BBQAGAAAAggIAAFsBBwAhAQAAYAEAAAAAAAAIAAgACAAIAAAASgAAAP/Y/9sAQwADAgIDAgIDAwMDBAMDBAUIBQUEBAUKBw" +
+            "cGCAwKDAwLCgsLDQ4SEA0OEQ4LCxAWEBETFBUVFQwPFxgWFBgSFBUU/8QAHwAAAQUBAQEBAQEAAAAAAAAAAAECAwQFBgcICQoL/8QA" +
+            "tRAAAgEDAwIEAwUFBAQAAAF9AQIDAAQRBRIhMUEGE1FhByJxFDKBkaEII0KxwRVS0fAkM2JyggkKFhcYGRolJicoKSo0NTY3ODk6Q0" +
+            "RFRkdISUpTVFVWV1hZWmNkZWZnaGlqc3R1dnd4eXqDhIWGh4iJipKTlJWWl5iZmqKjpKWmp6ipqrKztLW2t7i5usLDxMXGx8jJytLT" +
+            "1NXW19jZ2uHi4+Tl5ufo6erx8vP09fb3+Pn6/9kAhetRAAAAgADD9agAAAAAAs3MTAAAAAABzcxMAAAAgADNzEwAAAAAAo/C9QAAAA" +
+            "AQNxqgAAAAAAIrhwoAAAAgAA==";
+
         [Fact]
         public void JpegStripsWithSharedTablesAreRead()
         {
-            using (TiffFile file = new TiffFile(new MemoryStream(System.Convert.FromBase64String(LibtiffJpegStrips))))
-            using (VintasoftImage image = file.Pages[0].GetImage())
-            {
-                int[][] points = { new[] { 2, 3, 0xC81E1E }, new[] { 13, 12, 0x1E3CC8 }, new[] { 3, 20, 0x1EC83C }, new[] { 12, 29, 0xE0E0E0 } };
-                foreach (int[] p in points)
+            foreach (string tiff in new[] { LibtiffJpegStrips, ImageMagickRgbJpegStrips })
+                using (TiffFile file = new TiffFile(new MemoryStream(System.Convert.FromBase64String(tiff))))
+                using (VintasoftImage image = file.Pages[0].GetImage())
                 {
-                    int c = PixelAt(image, p[0], p[1]);
-                    for (int shift = 0; shift < 24; shift += 8)
-                        Assert.InRange(((c >> shift) & 0xFF) - ((p[2] >> shift) & 0xFF), -6, 6);
+                    int[][] points = { new[] { 2, 3, 0xC81E1E }, new[] { 13, 12, 0x1E3CC8 }, new[] { 3, 20, 0x1EC83C }, new[] { 12, 29, 0xE0E0E0 } };
+                    foreach (int[] p in points)
+                    {
+                        int c = PixelAt(image, p[0], p[1]);
+                        for (int shift = 0; shift < 24; shift += 8)
+                            Assert.InRange(((c >> shift) & 0xFF) - ((p[2] >> shift) & 0xFF), -6, 6);
+                    }
                 }
-            }
         }
     }
 }

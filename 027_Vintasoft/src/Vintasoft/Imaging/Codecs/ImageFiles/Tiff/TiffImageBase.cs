@@ -1182,7 +1182,8 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
         {
             PixelFormat pixelFormat = GetPixelFormat();
             int rowLength = GetRowLength(_width);
-            if (_photometric == 2)
+            // A JPEG block is decoded into BGR rows already.
+            if (_photometric == 2 && _compression != TiffCompression.Jpeg)
                 SwapRedBlue(pixels, rowLength, rows);
             if (_bitsPerSample[0] == 16 && _source is TiffFileSource && ((TiffFileSource)_source).IsBigEndian())
             {
