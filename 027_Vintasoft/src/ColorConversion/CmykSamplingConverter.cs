@@ -66,10 +66,10 @@ namespace ColorConversion
 				{
 					for (int c = 0; c < 4; c++)
 						v[c] = samples[c][(i >> this.ccb[c].btw() << this.ccb[c].btp()) + (j >> this.ccb[c].btv())] >> 8;
-					inks[0] = Ink(v[0] + 1.402 * (v[2] - 128));
-					inks[1] = Ink(v[0] - 0.344136 * (v[1] - 128) - 0.714136 * (v[2] - 128));
-					inks[2] = Ink(v[0] + 1.772 * (v[1] - 128));
-					inks[3] = Ink(255 - v[3]);
+					inks[0] = ColorConstants.ClampToByte(v[0] + 1.402 * (v[2] - 128));
+					inks[1] = ColorConstants.ClampToByte(v[0] - 0.344136 * (v[1] - 128) - 0.714136 * (v[2] - 128));
+					inks[2] = ColorConstants.ClampToByte(v[0] + 1.772 * (v[1] - 128));
+					inks[3] = ColorConstants.ClampToByte(255 - v[3]);
 					if (transform != null)
 						transform.Transform8bitVector(inks, 0, 1, output, position);
 					else
@@ -78,11 +78,6 @@ namespace ColorConversion
 				}
 				position += cca - j / scale * 3;
 			}
-		}
-
-		static byte Ink(double value)
-		{
-			return (byte)(value < 0 ? 0 : (value > 255 ? 255 : System.Math.Round(value)));
 		}
 	}
 }
