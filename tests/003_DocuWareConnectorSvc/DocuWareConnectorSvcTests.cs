@@ -135,6 +135,13 @@ namespace Tests.DocuWareConnectorSvc {
         }
 
         [Fact]
+        public void DeletingAMissingDocumentGivesAFault() {
+            string id = Connect();
+            Assert.ThrowsAny<FaultException>(() => svc.DeleteDocument(id, "Acme", "Invoices", 999999));
+            Assert.ThrowsAny<FaultException>(() => svc.DeleteDocument(id, "Acme", "Orders", 1));
+        }
+
+        [Fact]
         public void UnknownConnectionOrOrganizationIsRefused() {
             Assert.Equal("not connected", Assert.ThrowsAny<FaultException>(() => svc.Search("nope", "Acme", "Invoices", "COMPANY=x")).Message);
             Assert.Equal("Organisation \"Other\" not found", Assert.ThrowsAny<FaultException>(() => svc.GetCabinets(Connect(), "Other")).Message);

@@ -281,7 +281,11 @@ namespace DocuWareConnectorSvc.DWC
             }
             if (fc != null)
             {
-                _ = Connection.DeleteFromDocumentDeleteForStringAsync(documentId, fc.Id);
+                Connection.DeleteFromDocumentDeleteForStringAsync(documentId, fc.Id).GetAwaiter().GetResult();
+            }
+            else
+            {
+                throw new ConnectionFaildException("cabinet " + cabinet + " not found");
             }
 
         }
