@@ -16,6 +16,7 @@ namespace DocuWareConnectorSvc.SVC
     {
         private static ServiceHost VALBERABaseService;
         private static Dictionary<string, DWConnection> Connections = new Dictionary<string, DWConnection>();
+        private static readonly object ConnectionsLock = new object();
 
         public static void HostService(int port, bool enableMetaData)
 
@@ -74,16 +75,19 @@ namespace DocuWareConnectorSvc.SVC
         {
             String id = IDCreator.createID(server, username);
 
-            if (!Connections.ContainsKey(id))
+            lock (ConnectionsLock)
             {
-                Logger.Log("Creating new Connection");
-                DWConnection connection = new DWConnection(server, username, passwd);
-                Connections.Add(id, connection);
-                connection.ChangedState += dwc_ChangedState;
-            }
-            else
-            {
-                Logger.Log("Using old Connection");
+                if (!Connections.ContainsKey(id))
+                {
+                    Logger.Log("Creating new Connection");
+                    DWConnection connection = new DWConnection(server, username, passwd);
+                    Connections.Add(id, connection);
+                    connection.ChangedState += dwc_ChangedState;
+                }
+                else
+                {
+                    Logger.Log("Using old Connection");
+                }
             }
 
             return id;
@@ -124,12 +128,15 @@ namespace DocuWareConnectorSvc.SVC
 
         public void Disconnect(String ConnectionID)
         {
-            if (Connections.ContainsKey(ConnectionID))
+            lock (ConnectionsLock)
             {
-                Connections[ConnectionID].Disconnect();
-                Connections[ConnectionID].ChangedState -= dwc_ChangedState;
-                Connections.Remove(ConnectionID);
+                if (Connections.ContainsKey(ConnectionID))
+                {
+                    Connections[ConnectionID].Disconnect();
+                    Connections[ConnectionID].ChangedState -= dwc_ChangedState;
+                    Connections.Remove(ConnectionID);
 
+                }
             }
         }
 
