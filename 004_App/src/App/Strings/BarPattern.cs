@@ -366,7 +366,7 @@ namespace App.Strings
 					{
 						alignCount += cqueAlign.GetCount(j);
 					}
-					extraModules += GeometryHelper.RoundToInt((alignCount / modlst.Count) * (((cqueAlignAfterLeft.IsSparse() + cqueAlignAfterLeft.MaxIndex()) / 2.0) / moduleSize));
+					extraModules += GeometryHelper.RoundToInt((alignCount / modlst.Count) * (((cqueAlign.IsSparse() + cqueAlign.MaxIndex()) / 2.0) / moduleSize));
 				}
 				// Oversized runs count only when there is at least one per scan line; totalSizes /
 				// modlst.Count also truncates.
