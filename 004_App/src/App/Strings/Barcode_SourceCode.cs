@@ -587,8 +587,8 @@ namespace App.Strings
             oddSum += buffer[start + length] / CODEWORD_LENGTH;
 
             // The tens digits get weight 3 and the units digits weight 1, and the result is kept
-            // to 0..9. Tens sum 7 and units sum 5 give (21 + 5) % 10 = 6.
-            return (oddSum * 3 + evenSum) % CODEWORD_LENGTH;
+            // to 0..9. Tens sum 7 and units sum 5 give 10 - (21 + 5) % 10 = 4.
+            return (CODEWORD_LENGTH - (oddSum * 3 + evenSum) % CODEWORD_LENGTH) % CODEWORD_LENGTH;
         }
 
         #endregion
@@ -829,7 +829,7 @@ namespace App.Strings
         /// </summary>
         private bool CheckStopRatio(int[] segmentLengths, int barsStart, int barsEnd)
         {
-            if (lx() == Vintasoft.Barcode.BarcodeType.Standard2of5)
+            if (lx().ScanBarcodeTypes == Vintasoft.Barcode.BarcodeType.Standard2of5)
                 return true;
 
             // The compared elements are the third-to-last and the last element of the range. A
