@@ -85,12 +85,12 @@ namespace App.Strings
 					{
 						if (doubled)
 						{
-							width = workWidth;
-							height = workHeight;
-							stride = width;
-							// Doubling works on the gray values already held in the array, so it
-							// expects them to be loaded for the undoubled bounds.
+							// The gray values are read for the undoubled bounds and then doubled; the
+							// histogram is built later from the doubled values.
+							source.GetPixels(ref grayValues, out width, out height, out stride,
+								false, out counts, out modeLevel);
 							grayValues = UpscaleGray(grayValues, stride, width, height);
+							counts = null;
 						}
 						else
 						{
@@ -124,7 +124,7 @@ namespace App.Strings
 						{
 							if (counts == null)
 							{
-								GeometryHelper.BuildHistogramMode(grayValues, pixelCount, out modeLevel, out counts);
+								GeometryHelper.BuildHistogramMode(grayValues, workWidth * workHeight, out modeLevel, out counts);
 							}
 							histogram = counts;
 
