@@ -41,6 +41,10 @@ namespace App.Strings
                 loadedImage.Dispose();
                 img.Dispose();
             }
+
+            this.width = this.bitmap.Width;
+            this.height = this.bitmap.Height;
+            this.bpp = Image.GetPixelFormatSize(this.bitmap.PixelFormat);
         }
 
         internal BitmapBuffer(int w, int h, BitmapPixelFormat pf):this(w, h, pf, null)
