@@ -365,8 +365,12 @@ namespace App.Strings
                 if (result == null || (result != null && result.Confidence < 100.0))
                 {
                     IsReversedScan = true;
-                    result = (BarcodeInfo1D)base.DecodeRegion(context, region);
+                    BarcodeInfo1D reversed = (BarcodeInfo1D)base.DecodeRegion(context, region);
                     IsReversedScan = false;
+                    if (reversed != null)
+                    {
+                        result = reversed;
+                    }
                 }
                 if (context.Cursor != null)
                 {
