@@ -200,6 +200,7 @@ namespace App.Strings {
                             // gives 13, then remainder 8 gives month 01 and day 08, so the text is
                             // "130108".
                             date = ReadNumber(binaryData, ref position, 16);
+                            bool hasDate = date != 38400;
                             string dateText = "";
                             dateText += (date / 384).ToString().PadLeft(2, '0');
                             date %= 384;
@@ -249,7 +250,7 @@ namespace App.Strings {
                                     break;
                             }
 
-                            compressedText += weightAi + weightDigit + weightText + dateAi + dateText;
+                            compressedText += weightAi + weightDigit + weightText + (hasDate ? dateAi + dateText : "");
                             break;
                     }
                     break;
