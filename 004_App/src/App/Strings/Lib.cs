@@ -188,18 +188,18 @@ namespace App.Strings {
             }
             else if ((this.GetCompression() & global::Vintasoft.Barcode.PdfCompression.CcittFax) != 0) {
                 int width = this.ReadWidth();
-                if (this.GetDecodeParams().Colors > 1) {
+                if (this.GetDecodeParams() != null && this.GetDecodeParams().Colors > 1) {
                     width = this.GetDecodeParams().Colors;
                 }
 
                 bitmap = new BitmapBuffer(width, this.ReadHeight(), BitmapPixelFormat.Format1bppIndexed);
                 ImageRowWriter writer = new BitmapRowWriter(bitmap, width / 8 + (width % 8 == 0 ? 0 : 1));
                 CcittDecoder decoder = null;
-                if (this.GetDecodeParams().Columns < 0) {
+                if (this.GetDecodeParams() != null && this.GetDecodeParams().Columns < 0) {
                     decoder = new CcittGroup4Decoder(data, data.Length, this.GetDecodeParams().EndOfLine, width, this.ReadHeight(), writer);
                 }
-                else if (this.GetDecodeParams().Columns == 0) {
-                    decoder = new CcittGroup3Decoder(data, data.Length, false, this.GetDecodeParams().EndOfLine, this.ReadWidth(), this.ReadHeight(), writer);
+                else if (this.GetDecodeParams() == null || this.GetDecodeParams().Columns == 0) {
+                    decoder = new CcittGroup3Decoder(data, data.Length, false, this.GetDecodeParams() != null && this.GetDecodeParams().EndOfLine, this.ReadWidth(), this.ReadHeight(), writer);
                 }
                 else {
                     decoder = new CcittGroup3Decoder(data, data.Length, true, this.GetDecodeParams().EndOfLine, this.ReadWidth(), this.ReadHeight(), writer);
@@ -215,7 +215,7 @@ namespace App.Strings {
                 if (decoder != null) {
                     byte[] palette = this.GetPaletteBytes();
                     if (palette == null) {
-                        if (this.GetDecodeParams().BlackIs1) {
+                        if (this.GetDecodeParams() != null && this.GetDecodeParams().BlackIs1) {
                             palette = new byte[] { 255, 255, 255, 0, 0, 0 };
                         }
                         else {
