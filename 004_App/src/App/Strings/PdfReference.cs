@@ -71,7 +71,7 @@ namespace App.Strings
 
 		public override int GetHashCode()
 		{
-			return base.GetHashCode();
+			return unchecked(this.objectNumber * 31 + this.generation);
 		}
 
 		internal PdfReference Clone()
