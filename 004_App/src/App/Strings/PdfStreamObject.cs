@@ -140,8 +140,8 @@ namespace App.Strings
 
         internal DecodeParams(int column, int rows)
         {
-            Rows = column;
-            Colors = rows;
+            Columns = column;
+            Rows = rows;
         }
 
         /// <summary>
