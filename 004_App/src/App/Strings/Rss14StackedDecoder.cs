@@ -160,7 +160,7 @@ namespace App.Strings
 							}
 
 
-							backwardData = CheckDigits.bbh(start + 1,
+							backwardData = CheckDigits.bbh(start + 2,
 								row, 8, 15, 8);
 
 							if (backwardData != null)
