@@ -91,11 +91,11 @@ namespace App.Strings
             {
                 return this._scanX;
             }
-            // The setter writes _scanY while the getter reads _scanX, and setting the value marks
+            // The setter and the getter both use _scanX, and setting the value marks
             // the position as changed.
             set
             {
-                this._scanY = value;
+                this._scanX = value;
                 this._positionChanged = true;
             }
         }
