@@ -62,11 +62,11 @@ namespace App.Strings
             IsReversed = startX > endX;
             if (vertical)
             {
-                Direction = IsReversed ? Vintasoft.Barcode.ScanDirection.BottomToTop : Vintasoft.Barcode.ScanDirection.RightToLeft;
+                Direction = IsReversed ? Vintasoft.Barcode.ScanDirection.BottomToTop : Vintasoft.Barcode.ScanDirection.TopToBottom;
             }
             else
             {
-                Direction = IsReversed ? Vintasoft.Barcode.ScanDirection.LeftToRight : Vintasoft.Barcode.ScanDirection.TopToBottom;
+                Direction = IsReversed ? Vintasoft.Barcode.ScanDirection.RightToLeft : Vintasoft.Barcode.ScanDirection.LeftToRight;
             }           
             Cursor = cursor;
         }
@@ -94,6 +94,8 @@ namespace App.Strings
             Profile = r.Profile;
             Size = r.Size;
             Span = r.Span;
+            MidX = r.MidX;
+            MidY = r.MidY;
             IsReversed = r.IsReversed;
             Direction = r.Direction;
             Cursor = r.Cursor;
