@@ -373,6 +373,27 @@ namespace App.Strings
             return charStrings[c];
         }
 
+        private void SkipLineEnds()
+        {
+            while (true)
+            {
+                if (bufferPosition >= bufferLength)
+                {
+                    FillBuffer();
+                    if (bufferLength == 0)
+                    {
+                        return;
+                    }
+                }
+                byte b = buffer[bufferPosition];
+                if (b != CarriageReturn && b != LineFeed)
+                {
+                    return;
+                }
+                bufferPosition++;
+            }
+        }
+
         internal override string GetTerminator()
         {
             return terminator;
@@ -397,6 +418,7 @@ namespace App.Strings
             long lineOffset = 0L;
             if (terminator != null)
             {
+                SkipLineEnds();
                 lineOffset = GetStreamOffset();
             }
             string lineEnd;
@@ -473,7 +495,9 @@ namespace App.Strings
                                 {
                                     tokens.Add(CharToString(line[tokenStart]));
                                 }
+                                tokenLength = 0;
                             }
+                            tokenStart = index;
                             // A parenthesised string is read as one token only while no terminator
                             // is set.
                             if (terminator == null)
@@ -635,6 +659,7 @@ namespace App.Strings
             else
             {
                 tokens.Clear();
+                tokenIndex = 0;
             }
         }
     }
