@@ -517,9 +517,9 @@ namespace App.Strings {
 				if(range == 3) {
 					left = GetCount(center - 1);
 					right = GetCount(center + 1);
-					// The first count test compares the bin position, not its count, against the
+					// The first count test compares the centre bin's count against the
 					// neighbours' counts.
-					if(center * 10 < left && center * 10 < right && GeometryHelper.AbsInt(left - right) < (left + right) / 10) {
+					if(bestCount * 10 < left && bestCount * 10 < right && GeometryHelper.AbsInt(left - right) < (left + right) / 10) {
 						return center - 1;
 					}
 				}
