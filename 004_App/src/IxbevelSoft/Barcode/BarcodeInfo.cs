@@ -164,7 +164,7 @@ namespace IxbevelSoft.Barcode
 					default:
 						{
 							xCorner = RightBottomX; 
-							yCorner = GetBottomY(StopRight); 
+							yCorner = GetBottomY(RightBottomX); 
 							break;
 						}
 				}
