@@ -218,9 +218,8 @@ namespace Vintasoft.Barcode
 
                     default:
                         x = this.WidthXPoint;
-                        // This branch passes minimumYPoint where the other corners pass the value
-                        // used for x.
-                        y = this.GetIndexSymbolYPoint(this.minimumYPoint);
+                        // This branch passes the value used for x, as the other corners do.
+                        y = this.GetIndexSymbolYPoint(this.WidthXPoint);
                         break;
                 }
                 return new Point(x, y);
@@ -446,10 +445,14 @@ namespace Vintasoft.Barcode
         /// <returns>A new object which is a copy of the current object.</returns>
         public object Clone()
         {
-            // Clone does not copy the rotation point, the rotate type or zoom, so a clone reports
-            // unrotated corners.
+            // Clone copies the rotation point, the rotate type and zoom, so a clone reports
+            // the same corners.
             BarcodeInfo clone = new BarcodeInfo(this.Value, minimumXPoint, maximumXPoint,
                 maximumYPoint, minimumYPoint, minimumSymbolIndex, maximumSymbolIndex, this.Type);
+            clone.rotationPointX = this.rotationPointX;
+            clone.rotationPointY = this.rotationPointY;
+            clone.rotateFlipType = this.rotateFlipType;
+            clone.zoom = this.zoom;
 
             return clone;
         }
