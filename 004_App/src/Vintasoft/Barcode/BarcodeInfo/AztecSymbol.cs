@@ -259,11 +259,12 @@ namespace Vintasoft.Barcode.BarcodeInfo
 						{
 							AztecSymbol.compactSymbols[i] = new AztecSymbol(AztecSymbolType.Compact, i + 1);
 						}
-						AztecSymbol.fullRangeSymbols = new AztecSymbol[32];
-						for (int i = 0; i < AztecSymbol.fullRangeSymbols.Length; i++)
+						AztecSymbol[] array = new AztecSymbol[32];
+						for (int i = 0; i < array.Length; i++)
 						{
-							AztecSymbol.fullRangeSymbols[i] = new AztecSymbol(AztecSymbolType.FullRange, i + 1);
+							array[i] = new AztecSymbol(AztecSymbolType.FullRange, i + 1);
 						}
+						System.Threading.Volatile.Write(ref AztecSymbol.fullRangeSymbols, array);
 					}
 				}
 			}
