@@ -50,10 +50,11 @@ namespace Vintasoft.Barcode.BarcodeInfo
 
 		public void AppendBinaryData(int eciAssignmentNumber, byte[] data)
 		{
-			// Binary data always gets its own ECI marker and does not change the current text
-			// encoding.
+			// Binary data always gets its own ECI marker; the current text encoding is cleared so
+			// the next text emits its own marker again.
 			this.items.Add(NonDataFlags.CreateECICharacter(eciAssignmentNumber));
 			this.AppendBinaryItem(data);
+			this.currentEncoding = null;
 		}
 
 		public ValueItemBase[] ToValueItems()
