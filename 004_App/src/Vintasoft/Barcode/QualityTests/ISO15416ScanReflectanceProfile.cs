@@ -940,7 +940,7 @@ namespace Vintasoft.Barcode.QualityTests
                 }
                 else
                 {
-                    c3X = Math.Max(minWidthMaxSpaces[i + 1], minWidthMinSpaces[i + 1]);
+                    c3X = Math.Min(minWidthMaxSpaces[i + 1], minWidthMinSpaces[i + 1]);
                     c3 = (spaceWidthSums[i + 1] + barWidthSums[i + 1]) / 2;
                     c2X = (c1X + c3) / 2;
                 }
