@@ -203,13 +203,13 @@ namespace Vintasoft.Barcode.QualityTests
             }
 
             // Convert overall symbol grade value to overall symbol grade.
-            if (_overallSymbolGradeValue > 3.5)
+            if (_overallSymbolGradeValue >= 3.5)
                 _overallSymbolGrade = ISO15416QualityGrade.A;
-            else if (_overallSymbolGradeValue > 2.5)
+            else if (_overallSymbolGradeValue >= 2.5)
                 _overallSymbolGrade = ISO15416QualityGrade.B;
-            else if (_overallSymbolGradeValue > 1.5)
+            else if (_overallSymbolGradeValue >= 1.5)
                 _overallSymbolGrade = ISO15416QualityGrade.C;
-            else if (_overallSymbolGradeValue > 0.5)
+            else if (_overallSymbolGradeValue >= 0.5)
                 _overallSymbolGrade = ISO15416QualityGrade.D;
             else
                 _overallSymbolGrade = ISO15416QualityGrade.F;
