@@ -865,6 +865,9 @@ namespace Vintasoft.Barcode
                 else if (elementName == BlobTextReader.ReadTextAt14254Length44())
                     _barcodeCharacteristics = (BarcodeCharacteristics)Enum.Parse(typeof(BarcodeCharacteristics), elementValue, false);
             }
+
+            // Consume the closing element so the outer reader continues after it
+            reader.ReadEndElement();
         }
 
         /// <summary>
