@@ -263,8 +263,7 @@ namespace Vintasoft.Barcode
         {
             get
             {
-                // The rectangle is cached on the first call and never reset, so it reflects the
-                // corners as they were at that moment.
+                // The rectangle is cached on the first call and reset by Recalculate.
                 if (rectangle.IsEmpty)
                 {
                     int[] x = new int[4] { 
@@ -538,8 +537,7 @@ namespace Vintasoft.Barcode
         {
             get
             {
-                // The value -1 means not yet computed. Recalculate does not reset it, so it stays
-                // cached after the corners change.
+                // The value -1 means not yet computed. Recalculate resets it.
                 if (shapeFactor1 == -1)
                 {
                     double angle1 = GeometryHelper.AngleAtVertex(GetCorner0(), GetCorner3(), GetCorner1());
@@ -614,8 +612,8 @@ namespace Vintasoft.Barcode
         {
             get
             {
-                // Any value that is not positive triggers a recompute. This field is never reset
-                // after the corners move.
+                // Any value that is not positive triggers a recompute. Recalculate resets this
+                // field.
                 if (averageDiagonal <= 0)
                 {
                     averageDiagonal = (GeometryHelper.Distance(GetLeftTop(), GetRightBottom()) +
@@ -968,6 +966,10 @@ namespace Vintasoft.Barcode
             CalculateSides();
             ResetAngle();
             area = -1;
+            rectangle = Rectangle.Empty;
+            shapeFactor1 = -1;
+            shapeFactor2 = -1;
+            averageDiagonal = -1;
             // Unlike the side lengths, minSize has no +1, so it is 0 for a zone with a degenerate
             // side. It uses only the left and right sides.
             minSize = Math.Min(GeometryHelper.Distance(GetLeftTop(), GetLeftBottom()), GeometryHelper.Distance(GetRightBottom(), GetRightTop()));
