@@ -1,5 +1,7 @@
+using System;
 using System.Collections.Generic;
 using System.Drawing;
+using Vintasoft.Imaging;
 using Vintasoft.Imaging.Ocr;
 using Vintasoft.Imaging.Ocr.Results;
 using Xunit;
@@ -60,6 +62,31 @@ namespace Tests
             Assert.Equal("CD", ((OcrWord)Assert.Single(low)).Text);
             OcrObject[] inArea = page.GetObjects(OcrObjectType.Word, new Rectangle(0, 60, 200, 40));
             Assert.Equal("EF", ((OcrWord)Assert.Single(inArea)).Text);
+        }
+
+        // an engine that takes the image and then fails to recognize it
+        class FailingEngine : OcrEngine
+        {
+            public VintasoftImage Image;
+            public int Shutdowns;
+            public override OcrLanguage[] SupportedLanguages { get { return new OcrLanguage[0]; } }
+            public override TimeSpan RecognizeTime { get { return TimeSpan.Zero; } }
+            public override bool Init(OcrEngineSettings settings) { return true; }
+            public override void SetImage(VintasoftImage image) { Image = image; }
+            public override void ClearImage() { Image = null; }
+            public override OcrPage Recognize() { throw new InvalidOperationException(); }
+            public override void Shutdown() { Shutdowns++; }
+        }
+
+        [Fact]
+        public void FailedRecognitionClearsAndShutsTheEngineDown()
+        {
+            FailingEngine engine = new FailingEngine();
+            OcrEngineManager manager = new OcrEngineManager(engine, new OcrEngineSettings(OcrLanguage.English));
+            using (VintasoftImage image = new VintasoftImage(40, 30, Vintasoft.Imaging.PixelFormat.BlackWhite))
+                Assert.Throws<InvalidOperationException>(() => manager.Recognize(image, (IEnumerable<RecognitionRegion>)null));
+            Assert.Null(engine.Image);
+            Assert.Equal(1, engine.Shutdowns);
         }
     }
 }

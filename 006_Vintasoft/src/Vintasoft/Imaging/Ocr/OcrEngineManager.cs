@@ -135,6 +135,7 @@ namespace Vintasoft.Imaging.Ocr
             _image = image;
 
             bool createdBinaryImage = false;
+            bool engineInitialized = false;
             _cancel = false;
             _maxProgress = 0;
 
@@ -204,6 +205,7 @@ namespace Vintasoft.Imaging.Ocr
 
                 // create the object for editing the results of recognition
                 OcrResultsEditor resultsEditor = new OcrResultsEditor(recognitionResults);
+                engineInitialized = true;
 
 
                 // With no regions the whole image is one progress slice and the engine is always
@@ -253,8 +255,9 @@ namespace Vintasoft.Imaging.Ocr
                 }
 
                 // Shuts the engine down and resets the current language so the next call
-                // initializes it again; skipped if an exception was thrown.
+                // initializes it again; on an exception the finally block does this instead.
                 ClearFields();
+                engineInitialized = false;
 
                 // validate results
                 resultsEditor.ValidateResults();
@@ -268,8 +271,19 @@ namespace Vintasoft.Imaging.Ocr
                 _image = null;
                 // unsubscribe from progress event
                 _ocrEngine.Progress -= _ocrEngine_Progress ;
-                // Disposed only after the engine was cleared and shut down above, which did not
-                // happen if an exception was thrown.
+                // A failure here (e.g. no image was set) must not hide the exception in flight.
+                if (engineInitialized)
+                {
+                    try
+                    {
+                        ClearFields();
+                    }
+                    catch
+                    {
+                        _currentLanguage = OcrLanguage.None;
+                    }
+                }
+                // Disposed only after the engine was cleared and shut down.
                 if (createdBinaryImage)
                     image.Dispose();
 
