@@ -384,11 +384,11 @@ namespace Vintasoft.Imaging.Ocr.Tesseract
             if (_tempMemory != IntPtr.Zero)
             {
                 Marshal.FreeHGlobal(_tempMemory);
-                // _image is reset only together with the unmanaged buffer. Both must be cleared
+                // _image is reset even when no unmanaged buffer was allocated. Both must be cleared
                 // before a new SetImage is allowed.
                 _tempMemory = IntPtr.Zero;
-                _image = null;
             }
+            _image = null;
         }
 
         /// <summary>
@@ -717,8 +717,8 @@ namespace Vintasoft.Imaging.Ocr.Tesseract
         /// </returns>
         public bool SetVariable(string name, double value)
         {
-            // The double is formatted with the current culture before being sent as text.
-            return _handle.SetVariable(name, value.ToString());
+            // The double is formatted with the invariant culture before being sent as text.
+            return _handle.SetVariable(name, value.ToString(System.Globalization.CultureInfo.InvariantCulture));
         }
 
         /// <summary>
