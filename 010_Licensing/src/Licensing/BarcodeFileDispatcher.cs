@@ -22,6 +22,7 @@ namespace Licensing
             {
                 PipeNotifier.SendNotification(Path.GetFileName(queueData.FilePath), ConfigNumbers.Get(9513), ConfigNumbers.Get(9517), StringTable.Get(60167) + barcodes.Length);
                 var list = new System.Collections.Generic.List<CustomBarcode>();
+                bool anyCopyFailed = false;
                 if (queueData.ConfigData.ProcessEachValidBarcode)
                 {
                     list.AddRange(barcodes);
@@ -56,6 +57,7 @@ namespace Licensing
                         Log.Error(StringTable.Get(60260) + exception.Message);
                         Log.Trace(StringTable.Get(60260) + exception);
                         failed = ConfigNumbers.Get(9545) != 0;
+                        anyCopyFailed = true;
                     }
                     if (!failed)
                     {
@@ -64,8 +66,11 @@ namespace Licensing
                     }
                 }
                 Log.Info(StringTable.Get(60321));
-                // The source is deleted after the loop even if some or all copies failed.
-                File.Delete(queueData.FilePath);
+                // The source is deleted after the loop only when every copy succeeded.
+                if (!anyCopyFailed)
+                {
+                    File.Delete(queueData.FilePath);
+                }
                 PipeNotifier.SendNotification("", ConfigNumbers.Get(9561), ConfigNumbers.Get(9565), "");
             }
             else
