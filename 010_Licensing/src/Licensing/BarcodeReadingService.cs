@@ -297,7 +297,7 @@ namespace Licensing
                     reader.PDFReadingType = (PDFReadingTypeEnum)ConfigNumbers.GetInt(8265);
                 }
 
-                if (KeyValueStore.GetString("degree_of_parallelism").ToLower() == "auto")
+                if ((KeyValueStore.GetString("degree_of_parallelism") ?? String.Empty).ToLower() == "auto")
                 {
                     // A null setting converts to 0, which selects a fixed lookup value. Any other
                     // value is multiplied by a lookup factor. For example, "30" gives 30 times
@@ -382,7 +382,7 @@ namespace Licensing
 
                 Localizer.LogDebug("Page: " + page.ToString() + " - Bildgröße: " + image.Height.ToString() + " Breite: " + image.Width.ToString());
 
-                if (KeyValueStore.GetString("degree_of_parallelism").ToLower() == "auto")
+                if ((KeyValueStore.GetString("degree_of_parallelism") ?? String.Empty).ToLower() == "auto")
                 {
                     var recognitionTimeout = Convert.ToInt32(KeyValueStore.GetString("timeout"));
                     if (recognitionTimeout == 0)
@@ -707,7 +707,7 @@ namespace Licensing
                             var pageImage = Image.FromStream(stream);
 
                             Localizer.LogDebug("Calculate Barcodes");
-                            Barcode[] pageBarcodes = ReadBarcodesFromImage(ref pageImage, pageIndex, queueData);
+                            Barcode[] pageBarcodes = ReadBarcodesFromImage(ref pageImage, pageIndex, queueData) ?? new Barcode[0];
 
                             Localizer.LogDebug("Get Barcode Result: " + pageBarcodes.Length);
 
@@ -787,7 +787,7 @@ namespace Licensing
                 if ((queueData.ConfigData.UseAlternativeRecognition ? 1 : 0) == ConfigNumbers.GetInt(8705))
                 {
                     Log.Trace("Use alternative recognition");
-                    var alternativeBarcodes = ReadBarcodesAlternative(queueData.FilePath, queueData, processor.splitSinglePages);
+                    var alternativeBarcodes = ReadBarcodesAlternative(queueData.FilePath, queueData, processor.splitSinglePages) ?? new Barcode[0];
                     foreach (var barcode in alternativeBarcodes)
                     {
                         PageBarcode pageBarcode = new PageBarcode
@@ -897,7 +897,7 @@ namespace Licensing
                                 // and disposed in finally.
                                 reader.ScanPage = pageNumber;
 
-                                if (KeyValueStore.GetString("degree_of_parallelism").ToLower() == "auto")
+                                if ((KeyValueStore.GetString("degree_of_parallelism") ?? String.Empty).ToLower() == "auto")
                                 {
                                     var recognitionTimeout = Convert.ToInt32(KeyValueStore.GetString("timeout"));
                                     if (recognitionTimeout == 0)
@@ -965,7 +965,7 @@ namespace Licensing
         /// </summary>
         private void ReadSinglePage(ref QueueData queueData, ConcurrentBag<PageBarcode> barcodeResults)
         {
-            var barcodes = ReadBarcodesFromFile(queueData.FilePath, ConfigNumbers.GetInt(8885), queueData);
+            var barcodes = ReadBarcodesFromFile(queueData.FilePath, ConfigNumbers.GetInt(8885), queueData) ?? new Barcode[0];
 
             var pageSize = PageLayout.GetPageSize(queueData.FilePath, ConfigNumbers.GetInt(8889));
 
@@ -1340,11 +1340,9 @@ namespace Licensing
 
                 // The rendered page is converted to a System.Drawing image through JPEG encoding,
                 // which is lossy, so the reader sees a recompressed page.
-                using (var memory = new MemoryStream())
-                {
-                    renderedImage.Save(memory, new JpegEncoder());
-                    pageImage = Image.FromStream(memory);
-                }
+                var memory = new MemoryStream();
+                renderedImage.Save(memory, new JpegEncoder());
+                pageImage = Image.FromStream(memory);
 
                 // The size is taken before ReadBarcodesFromImage, which disposes the image.
                 PageSizeInformations pageSize = new PageSizeInformations
@@ -1362,7 +1360,7 @@ namespace Licensing
                     queueData.PageSizeInformations.Add(pageSize);
                 }
 
-                barcodes = owner.ReadBarcodesFromImage(ref pageImage, pageNumber, queueData);
+                barcodes = owner.ReadBarcodesFromImage(ref pageImage, pageNumber, queueData) ?? new Barcode[0];
 
                 // Workers share owner.pageCounter, so the increment must be atomic. The returned
                 // value, not a re-read of the field, is what the notification reports.
@@ -1374,6 +1372,7 @@ namespace Licensing
                 PipeNotifier.SendNotification(Path.GetFileName(queueData.FilePath), ConfigNumbers.GetInt(12444), ConfigNumbers.GetInt(12448), processedPages + "/" + totalPageCount);
 
                 pageImage.Dispose();
+                memory.Dispose();
                 foreach (var barcode in barcodes)
                 {
                     PageBarcode pageBarcode = new PageBarcode
@@ -1492,7 +1491,7 @@ namespace Licensing
                     // the timeouts calculated below.
                     int recognitionTimeout = ConfigNumbers.GetInt(12484);
 
-                    if (KeyValueStore.GetString("degree_of_parallelism").ToLower() == "auto")
+                    if ((KeyValueStore.GetString("degree_of_parallelism") ?? String.Empty).ToLower() == "auto")
                     {
                         recognitionTimeout = Convert.ToInt32(KeyValueStore.GetString("timeout"));
                         if (recognitionTimeout == 0)
