@@ -102,7 +102,7 @@ namespace Licensing
                 using (var bit = new Bitmap(img))
                 {
                     var bmpData = bit.LockBits(new Rectangle(0, 0, bit.Width, bit.Height), ImageLockMode.ReadOnly,
-                        bit.PixelFormat);
+                        System.Drawing.Imaging.PixelFormat.Format24bppRgb);
                     var stride = bmpData.Stride;
                     var scan0 = (byte*) bmpData.Scan0;
 
@@ -210,7 +210,10 @@ namespace Licensing
                 // A JPEG round trip turns the rendered image into a System.Drawing image. The
                 // compression is lossy.
                 image.Save(ms, new JpegEncoder());
-                retImage = Image.FromStream(ms);
+                using (var streamImage = Image.FromStream(ms))
+                {
+                    retImage = new Bitmap(streamImage);
+                }
             }
 
             pdfDoc.Dispose();
@@ -244,7 +247,10 @@ namespace Licensing
             using (MemoryStream ms = new MemoryStream())
             {
                 image.Save(ms, new JpegEncoder());
-                retImage = Image.FromStream(ms);
+                using (var streamImage = Image.FromStream(ms))
+                {
+                    retImage = new Bitmap(streamImage);
+                }
             }
 
 
