@@ -60,7 +60,7 @@ namespace Licensing
             infoTarget.ArchiveEvery = FileArchivePeriod.Day;
             infoTarget.CreateDirs = true;
             infoTarget.MaxArchiveFiles = LogFilesCount;
-            infoTarget.ArchiveFileName = CommonLogsFolder + "\\culture.invariant.info_${{shortdate}}_{{#}}.arch";
+            infoTarget.ArchiveFileName = string.Format("{0}\\culture.invariant.info_${{shortdate}}_{{#}}.arch", CommonLogsFolder);
             infoTarget.ArchiveNumbering = ArchiveNumberingMode.Sequence;
 
             FileTarget warnTarget = new FileTarget();
@@ -69,7 +69,7 @@ namespace Licensing
             warnTarget.ArchiveEvery = FileArchivePeriod.Day;
             warnTarget.CreateDirs = true;
             warnTarget.MaxArchiveFiles = LogFilesCount;
-            warnTarget.ArchiveFileName = CommonLogsFolder + "\\culture.invariant.error_${{shortdate}}_{{#}}.arch";
+            warnTarget.ArchiveFileName = string.Format("{0}\\culture.invariant.error_${{shortdate}}_{{#}}.arch", CommonLogsFolder);
             warnTarget.ArchiveNumbering = ArchiveNumberingMode.Sequence;
 
             FileTarget traceTarget = new FileTarget();
@@ -78,7 +78,7 @@ namespace Licensing
             traceTarget.ArchiveEvery = FileArchivePeriod.Day;
             traceTarget.CreateDirs = true;
             traceTarget.MaxArchiveFiles = LogFilesCount;
-            traceTarget.ArchiveFileName = CommonLogsFolder + "\\culture.invariant.debug_${{shortdate}}_{{#}}.arch";
+            traceTarget.ArchiveFileName = string.Format("{0}\\culture.invariant.debug_${{shortdate}}_{{#}}.arch", CommonLogsFolder);
             traceTarget.ArchiveNumbering = ArchiveNumberingMode.Sequence;
 
             FileTarget errorTarget = new FileTarget();
@@ -87,7 +87,7 @@ namespace Licensing
             errorTarget.ArchiveEvery = FileArchivePeriod.Day;
             errorTarget.CreateDirs = true;
             errorTarget.MaxArchiveFiles = LogFilesCount;
-            errorTarget.ArchiveFileName = CommonLogsFolder + "\\culture.invariant.debug_${{shortdate}}_{{#}}.arch";
+            errorTarget.ArchiveFileName = string.Format("{0}\\culture.invariant.debug_${{shortdate}}_{{#}}.arch", CommonLogsFolder);
             errorTarget.ArchiveNumbering = ArchiveNumberingMode.Sequence;
 
             CsvLayout callSiteLayout = new CsvLayout();
