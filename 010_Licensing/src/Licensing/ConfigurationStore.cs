@@ -12,6 +12,7 @@ namespace Licensing
     {
         internal string configFilePath = string.Concat(Environment.GetFolderPath((Environment.SpecialFolder)ConfigNumbers.GetNumber(11980)), StringTable.GetString(90579));
         private static List<ConfigurationData> configDataList;
+        private Exception loadError;
         internal static string configFolderPath = string.Concat(Environment.GetFolderPath((Environment.SpecialFolder)ConfigNumbers.GetNumber(11984)), StringTable.GetString(14204));
 
         internal static List<ConfigurationData> ConfigDataList
@@ -83,6 +84,10 @@ namespace Licensing
         {
             ValidateConfiguration(configuration);
             List<ConfigurationData> list = LoadConfigurations();
+            if (loadError != null)
+            {
+                throw new ApplicationException(loadError.Message, loadError);
+            }
             // Any identifier the caller set is replaced, so identifiers always come from this
             // store. Names are not checked for duplicates.
             configuration.ConfigurationGuid = Guid.NewGuid();
@@ -157,6 +162,7 @@ namespace Licensing
         internal List<ConfigurationData> LoadConfigurations()
         {
             XmlReader xmlReader = null;
+            loadError = null;
             List<ConfigurationData> result;
             try
             {
@@ -184,8 +190,9 @@ namespace Licensing
                         select data).ToList<ConfigurationData>();
                 result = list;
             }
-            catch (Exception)
+            catch (Exception ex)
             {
+                loadError = ex;
                 ConfigUpdater.LogInfo(StringTable.GetString(90160));
                 result = new List<ConfigurationData>();
             }
