@@ -177,6 +177,21 @@ namespace Tests
             Assert.Empty(Directory.GetFiles(cfg.DestinationFolderPath));
         }
 
+        /// <summary>A file without barcodes is copied to the error folder as it is, so it keeps its extension.</summary>
+        [Fact]
+        public void UpperCaseTiffWithoutBarcodesGoesToErrorFolderWhenImagesAreConverted()
+        {
+            ConfigurationData cfg = Folders(NewRoot());
+            cfg.ConvertImagesToPdf = true;
+            string file = Path.Combine(cfg.WatcherFolderPath[0], "SCAN.TIF");
+            File.WriteAllBytes(file, new byte[] { 1, 2, 3 });
+
+            Assert.False(new SplitDocuments().SplitFile(Queued(file, cfg), new CustomBarcode[0], 1));
+
+            Assert.Equal(new[] { "ERRORBARCODEOCRUNKNOWN.TIF" }, Directory.GetFiles(cfg.ErrorFolderPath).Select(Path.GetFileName).ToArray());
+            Assert.False(File.Exists(file));
+        }
+
         [Fact]
         public void SkippedSeparatorPageIsLeftOutOfItsDocument()
         {

@@ -197,7 +197,7 @@ namespace Licensing
             outputFilename = GetOutputFileName(queue, outputFilename, splitRow, true);
 
             //Handle extensions
-            if (queue.ConfigData.ConvertImagesToPdf && (Path.GetExtension(queue.FilePath).Contains(".tif") || Path.GetExtension(queue.FilePath).ToLower().Contains(".jpg")))
+            if (splitRow != null && queue.ConfigData.ConvertImagesToPdf && (Path.GetExtension(queue.FilePath).ToLower().Contains(".tif") || Path.GetExtension(queue.FilePath).ToLower().Contains(".jpg")))
             {
                 // In this branch splitRow must not be null. Its FullOutputPath is read before the
                 // caller overwrites it, and it supplies the converted extension.
@@ -234,7 +234,7 @@ namespace Licensing
                 }
                 else if (queue.ConfigData.ErrorDuplicatesID)
                 {
-                    return GetIncrementorFileName(queue.FilePath, outputFilename);
+                    return GetIncrementorFileName(outputFilename, outputFilename);
                 }
             }
 
@@ -403,7 +403,7 @@ namespace Licensing
             {
                 //Note: For PDF to JPG conversions the original extension will get converted so we'll need to 
                 //fix that here.
-                if (queue.ConfigData.ConvertImagesToPdf && (Path.GetExtension(queue.FilePath).Contains(".tif") || Path.GetExtension(queue.FilePath).ToLower().Contains(".jpg")))
+                if (queue.ConfigData.ConvertImagesToPdf && (Path.GetExtension(queue.FilePath).ToLower().Contains(".tif") || Path.GetExtension(queue.FilePath).ToLower().Contains(".jpg")))
                 {
                     destinationPath = Path.Combine(queue.ConfigData.DestinationFolderPath, outputFileName + Path.GetExtension(splitRow.FullOutputPath));
                 }
@@ -418,7 +418,7 @@ namespace Licensing
                 destinationPath = Path.Combine(queue.ConfigData.DestinationFolderPath, splitRow.OutputSubFolder);
 
                 //see comment above
-                if (queue.ConfigData.ConvertImagesToPdf && (Path.GetExtension(queue.FilePath).Contains(".tif") || Path.GetExtension(queue.FilePath).ToLower().Contains(".jpg")))
+                if (queue.ConfigData.ConvertImagesToPdf && (Path.GetExtension(queue.FilePath).ToLower().Contains(".tif") || Path.GetExtension(queue.FilePath).ToLower().Contains(".jpg")))
                 {
                     destinationPath = Path.Combine(destinationPath, outputFileName + Path.GetExtension(splitRow.FullOutputPath));
                 }
@@ -453,7 +453,7 @@ namespace Licensing
                 {
                     //changes the name but leaves the file alone,the service will copy this
                     //file to the new location
-                    splitRow.FullOutputPath = GetIncrementorFileName(queue.FilePath, destinationPath);
+                    splitRow.FullOutputPath = GetIncrementorFileName(destinationPath, destinationPath);
                     return splitRow;
                 }
                 else if (queue.ConfigData.MoveDuplicatesFromTargetToError)
