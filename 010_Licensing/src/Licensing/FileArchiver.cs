@@ -26,7 +26,7 @@ namespace Licensing
 		internal static bool ReadFileEntry(string baseDirectory, GZipStream stream)
 		{
 			byte[] array = new byte[4];
-			if (stream.Read(array, 0, 4) < 4)
+			if (!FileArchiver.ReadExact(stream, array, 4))
 			{
 				return false;
 			}
@@ -35,13 +35,19 @@ namespace Licensing
 			StringBuilder stringBuilder = new StringBuilder();
 			for (int i = 0; i < num; i++)
 			{
-				stream.Read(array, 0, 2);
+				if (!FileArchiver.ReadExact(stream, array, 2))
+				{
+					return false;
+				}
 				char value = BitConverter.ToChar(array, 0);
 				stringBuilder.Append(value);
 			}
 			string @string = stringBuilder.ToString();
 			array = new byte[4];
-			stream.Read(array, 0, 4);
+			if (!FileArchiver.ReadExact(stream, array, 4))
+			{
+				return false;
+			}
 			int num2 = BitConverter.ToInt32(array, 0);
 			array = new byte[num2];
 			int offset = 0;
@@ -54,7 +60,12 @@ namespace Licensing
 				}
 				offset += read;
 			}
-			string text = Path.Combine(baseDirectory, @string);
+			string text = Path.GetFullPath(Path.Combine(baseDirectory, @string));
+			string fullBase = Path.GetFullPath(baseDirectory).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
+			if (!text.StartsWith(fullBase, StringComparison.OrdinalIgnoreCase))
+			{
+				return true;
+			}
 			string directoryName = Path.GetDirectoryName(text);
 			if (!Directory.Exists(directoryName))
 			{
@@ -63,6 +74,21 @@ namespace Licensing
 			using (FileStream fileStream = new FileStream(text, FileMode.Create, FileAccess.Write, FileShare.None))
 			{
 				fileStream.Write(array, 0, num2);
+			}
+			return true;
+		}
+
+		private static bool ReadExact(Stream stream, byte[] buffer, int count)
+		{
+			int offset = 0;
+			while (offset < count)
+			{
+				int read = stream.Read(buffer, offset, count - offset);
+				if (read <= 0)
+				{
+					return false;
+				}
+				offset += read;
 			}
 			return true;
 		}
