@@ -133,9 +133,9 @@ namespace Licensing
                 string baseDirectory = AppDomain.CurrentDomain.BaseDirectory;
                 // Copies only when the target is absent, so an existing profile file is never
                 // overwritten.
-                if (!File.Exists(documentsPath + @"\BarcodeOCR" + configFileName + StringTable.Get(59548)))
+                if (!File.Exists(documentsPath + @"\BarcodeOCR\" + configFileName + StringTable.Get(59548)))
                 {
-                    File.Copy(baseDirectory + @"default\" + configFileName + StringTable.Get(59548), documentsPath + @"\BarcodeOCR" + configFileName + StringTable.Get(59548));
+                    File.Copy(baseDirectory + @"default\" + configFileName + StringTable.Get(59548), documentsPath + @"\BarcodeOCR\" + configFileName + StringTable.Get(59548));
                 }
             }
             catch (Exception)
