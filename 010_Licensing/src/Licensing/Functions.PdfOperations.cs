@@ -557,7 +557,7 @@ namespace Licensing
             }
             if (queueData.ConfigData.CompressionChangeBw)
             {
-                float largerThan = queueData.ConfigData.CompressionChangeGreyLargerThan;
+                float largerThan = queueData.ConfigData.CompressionChangeBwLargerThan;
                 float changeTo = queueData.ConfigData.CompressionChangeBwTo;
                 compressor.BitonalImagesCompressionResolution = new Resolution(changeTo, changeTo);
                 compressor.BitonalImagesCompressionMinResolution = new Resolution(largerThan, largerThan);
@@ -983,7 +983,7 @@ namespace Licensing
                         // calculate font size for text
                         var fontSize = g.MeasureFontSize(text, font, appRect.Width, appRect.Height);
                         // draw text
-                        g.DrawString(text, font, fontSize, new PdfBrush(Color.Transparent), appRect, (PdfContentAlignment)ConfigNumbers.GetInt(11120), ConfigNumbers.GetInt(11124) != 0);
+                        g.DrawString(text, font, fontSize, new PdfBrush(Color.Black), appRect, (PdfContentAlignment)ConfigNumbers.GetInt(11120), ConfigNumbers.GetInt(11124) != 0);
                     }
 
                     document.InteractiveForm.Fields.Add(signatureField);
