@@ -12,11 +12,13 @@ namespace Licensing
   static class KeyValueStore
   {
     internal static Dictionary<string, string> Values;
+    static bool loadFailed;
     static string filePath = Localizer.DataFolderPath + StringTable.GetString(12787);
     internal static void Load()
     {
       try
       {
+        loadFailed = false;
         if (File.Exists(filePath))
         {
           using (StreamReader reader = File.OpenText(filePath))
@@ -43,6 +45,7 @@ namespace Licensing
         // An unreadable or malformed file leaves an empty store in memory; the file itself is not
         // rewritten here.
         Values = new Dictionary<string, string>();
+        loadFailed = true;
       }
       if (Values == null)
       {
@@ -53,6 +56,11 @@ namespace Licensing
     {
 
       // Overwrites the whole file; an exception from opening or writing propagates to the caller.
+      // Nothing is written while the file could not be read, so its contents are kept.
+      if (loadFailed)
+      {
+        return;
+      }
       using (StreamWriter writer = File.CreateText(filePath))
       {
         JsonSerializer serializer = new JsonSerializer();
@@ -63,7 +71,7 @@ namespace Licensing
 
     internal static void Set(string key, string value)
     {
-      if (Values == null)
+      if (Values == null || loadFailed)
       {
         Load();
       }
@@ -108,7 +116,7 @@ namespace Licensing
 
     internal static void Remove(string key)
     {
-      if (Values == null)
+      if (Values == null || loadFailed)
       {
         Load();
       }
