@@ -61,6 +61,7 @@ namespace Licensing
 						if (attempt >= ConfigNumbers.GetValue(2816))
 						{
 							LogDebug(StringTable.GetString(13187) + System.IO.Path.GetFileNameWithoutExtension(queueData.FilePath) + StringTable.GetString(13240) + ConfigNumbers.GetValue(2840) + StringTable.GetString(13291));
+							break;
 						}
 						LogDebug(StringTable.GetString(13310) + attempt + StringTable.GetString(13504));
 						attempt += ConfigNumbers.GetValue(2848);
