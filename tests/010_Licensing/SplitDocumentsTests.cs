@@ -206,6 +206,18 @@ namespace Tests
             Assert.Equal(Path.Combine(cfg.DestinationFolderPath, Separator + ".pdf"), table[1].FullOutputPath);
         }
 
+        /// <summary>Layout 0 cuts a 400x400 page into 100x100 cells; area 4 is the second cell of the second row.</summary>
+        [Fact]
+        public void BarcodeInAllowedAreaIsFoundInItsCell()
+        {
+            var layout = new PageLayout(400, 400) { Layout = 0, AllowedAreas = new System.Collections.Generic.List<int> { 4 } };
+            var barcode = new GenericBarcode { Left = 110, Top = 110, Right = 190, Bottom = 190 };
+            layout.SetBarcode(barcode);
+            layout.BuildAreas();
+
+            Assert.Equal(4, layout.FindAreaPosition(barcode, 80));
+        }
+
         /// <summary>
         /// The activation window cannot be built: its fonts take their size from a hidden value
         /// (ConfigNumbers 1044 and others, empty: 0), which GDI+ rejects. The test runs what its

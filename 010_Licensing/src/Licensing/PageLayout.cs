@@ -120,7 +120,7 @@ namespace Licensing
                 // The JPEG round trip turns the rendered page into a System.Drawing image, and the
                 // JPEG encoding is lossy.
                 result.Save(memoryStream, new JpegEncoder());
-                bitmap = Image.FromStream(memoryStream);
+                using (var decoded = Image.FromStream(memoryStream)) bitmap = new Bitmap(decoded);
             }
 
             return bitmap;
@@ -153,7 +153,7 @@ namespace Licensing
                 {
                     result.Save(memoryStream, new JpegEncoder());
 
-                    bitmap = Image.FromStream(memoryStream);
+                    using (var decoded = Image.FromStream(memoryStream)) bitmap = new Bitmap(decoded);
                 }
                 return bitmap;
             }
@@ -231,8 +231,8 @@ namespace Licensing
         public static ScanRegion CreateArea(int TotalHeight, int TotalWidth, int position, double segmentWidth, double segmentHeight)
         {
             // X is segmentWidth * (TotalWidth - 1) and Y is segmentHeight * (TotalHeight - 1).
-            // BuildAreas passes column b as TotalWidth and row a + 1 as TotalHeight, so 500x700
-            // segments with a = 1 and b = 2 give a 500x700 cell at (500, 700).
+            // BuildAreas passes column b + 1 as TotalWidth and row a + 1 as TotalHeight, so 500x700
+            // segments with a = 1 and b = 2 give a 500x700 cell at (1000, 700).
             return new ScanRegion { Position = position, Rectangle = new Rectangle(Convert.ToInt32(segmentWidth * (TotalWidth - 1)), Convert.ToInt32(segmentHeight * (TotalHeight - 1)), Convert.ToInt32(segmentWidth), Convert.ToInt32(segmentHeight)) };
         }
 
@@ -359,7 +359,7 @@ namespace Licensing
                     int position = b + a * sum;
                     if (AllowedAreas.Contains(position))
                     {
-                        ScanRegion r = CreateArea(a + 1, b, position, ditanceX, distanceY);
+                        ScanRegion r = CreateArea(a + 1, b + 1, position, ditanceX, distanceY);
                         RectangleAreas.Add(r);
                     }
                 }
