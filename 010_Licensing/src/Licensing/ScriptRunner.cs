@@ -533,7 +533,7 @@ namespace Licensing
                             StringTable.Get(18444));
                         Localizer.LogDebug(
                             StringTable.Get(66331) +
-                            queueData.RecognizedTextOnPages.Count +
+                            queueData.RecognizedTextOnPages?.Count +
                             StringTable.Get(18444));
                         var page = new Page
                         {
