@@ -131,6 +131,8 @@ namespace WatcherService.Common.UI
 		private void InitialImageLoader_RunWorkerCompleted(object sender,
 			RunWorkerCompletedEventArgs e)
 		{
+			if (e.Error != null)
+				return;
 			// Square pages make the control as tall as it is wide. Other pages use the fixed 338,
 			// which matches the designer size. The grid is rebuilt after the resize so it lays out
 			// to the new height.
@@ -153,11 +155,12 @@ namespace WatcherService.Common.UI
 
 		private void InitialImageLoader_DoWork(object sender, DoWorkEventArgs e)
 		{
-			// The argument is "path:page", split at every ':'. A path that contains ':' breaks the
-			// split, for example a drive letter such as C:\a.pdf:3. In that case items[0] is only
-			// the drive letter, and items[1] is not the page.
+			// The argument is "path:page", split at the last ':'. A path that contains ':', for
+			// example a drive letter such as C:\a.pdf:3, stays whole in items[0], and items[1] is
+			// the page.
 			var str = e.Argument.ToString();
-			var items = str.Split(':');
+			var sep = str.LastIndexOf(':');
+			var items = new[] { str.Substring(0, sep), str.Substring(sep + 1) };
 			var pageCount = Convert.ToInt32(items[1]);
 			int pageTotal;
 			bool isSquare;
