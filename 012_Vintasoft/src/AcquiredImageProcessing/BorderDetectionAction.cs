@@ -198,7 +198,7 @@ namespace AcquiredImageProcessing {
 					}
 					bits <<= 1;
 					column++;
-					if (column == limit) {
+					if (column >= limit) {
 						return -1;
 					}
 				}
@@ -216,6 +216,9 @@ namespace AcquiredImageProcessing {
 			int bits = data[rowOffset + byteCount - 1];
 			bits >>= 8 - lastByteBitCount;
 			for (int i = 0; i < lastByteBitCount; i++) {
+				if (width - i - 1 <= limit) {
+					return -1;
+				}
 				if ((bits & 1) != borderBit) {
 					return width - i - 1;
 				}
