@@ -309,10 +309,8 @@ namespace AcquiredImageProcessing
                 {
                     val = imageData[source_index + xx];
                     // The last byte of a row holds only excess valid pixels in its high bits. For
-                    // example, with a width of 13, excess is 5, and a shift of 3 lines the unused
-                    // tail up with the most significant bit so the MSB-first loop reads pixel 8
-                    // first.
-                    val <<= 8 - excess;
+                    // example, with a width of 13, excess is 5, and the most significant bit already
+                    // holds pixel 8, so the MSB-first loop reads pixel 8 first.
 
                     for (i = 0; i < excess; ++i)
                     {
@@ -1734,7 +1732,7 @@ namespace AcquiredImageProcessing
             // Blobs that reach the cap, or that touch a black blob, are kept as content whatever
             // their size. If the thresholds are not increasing, the first branch that matches
             // decides the class.
-            if (m_Count == 4000 || m_ispeck)
+            if (m_Count == 2000 || m_ispeck)
                 color = DESPECKLE_BLACK;			// convert blob back to black
             else if (m_Count < s_Size)
                 color = DESPECKLE_DARK;				// convert blob to dark
