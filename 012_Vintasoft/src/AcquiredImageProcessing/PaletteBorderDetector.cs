@@ -2,10 +2,10 @@ namespace AcquiredImageProcessing {
 	// Detects border colors of the 16 color image.
 	internal class PaletteBorderDetector : BorderColorDetector {
 		internal override bool ScanLines(Vintasoft.Twain.ImageInfo imageInfo, byte[] palette, byte[] imageData, int offset) {
-			// The first row is read one byte per column; each byte is sampled twice, using its low
+			// The first row is read one byte per two columns; each byte is sampled twice, using its low
 			// and high nibbles in alternating order.
 			bool lowNibble = true;
-			for (int i = 0; i < width; i++) {
+			for (int i = 0; i < (width + 1) / 2; i++) {
 				byte index = imageData[i];
 				index = (lowNibble ? ((byte)(index & 15)) : ((byte)(index >> 4)));
 				int paletteOffset = index << 2;
@@ -13,7 +13,7 @@ namespace AcquiredImageProcessing {
 					return false;
 				}
 				index = imageData[i];
-				index = ((!lowNibble) ? ((byte)(index >> 4)) : ((byte)(index & 15)));
+				index = (lowNibble ? ((byte)(index >> 4)) : ((byte)(index & 15)));
 				paletteOffset = index << 2;
 				if (!AddSampleColor(palette[paletteOffset], palette[paletteOffset + 1], palette[paletteOffset + 2], index)) {
 					return false;
