@@ -395,7 +395,7 @@ namespace AcquiredImageProcessing {
                 // With an odd count left, one pixel goes into the high nibble of the last byte,
                 // and its low nibble is kept.
                 if ((num10 % 2) != 0) {
-                    byte valToSet = (byte)(buffer[num8] & 240);
+                    byte valToSet = (byte)(((dstX % 2) == 0) ? (buffer[num8] & 240) : num12);
                     dstBuffer[num9] &= 15;
                     dstBuffer[num9] |= valToSet;
                 }
