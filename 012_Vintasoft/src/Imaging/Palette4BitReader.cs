@@ -34,14 +34,14 @@ namespace Imaging
 			{
 				index = 0;
 				level = 0;
-				// Only entries 0 and 1 are filled (levels 0 and 15); entries 2 to 15 stay zero.
-				while (index < 2)
+				// All 16 entries are filled with an even grey ramp from 0 to 255.
+				while (index < 16)
 				{
 					reds[index] = (byte)level;
 					greens[index] = (byte)level;
 					blues[index] = (byte)level;
 					index++;
-					level += 15;
+					level += 17;
 				}
 				return;
 			}
