@@ -56,7 +56,7 @@ namespace Imaging
 		}
 
 		/// <summary>
-		/// This path puts byte 2 into red and byte 0 into blue, which is the reverse of
+		/// This path puts byte 0 into red and byte 2 into blue, which is the same as
 		/// ReadFourPixels.
 		/// </summary>
 		internal override void ReadEightPixels(byte[] redValues, byte[] greenValues, byte[] blueValues)
@@ -64,9 +64,9 @@ namespace Imaging
 			int i = 0;
 			while (i < 8)
 			{
-				redValues[i] = pixels[position + 2];
+				redValues[i] = pixels[position];
 				greenValues[i] = pixels[position + 1];
-				blueValues[i] = pixels[position];
+				blueValues[i] = pixels[position + 2];
 				i++;
 				position += 4;
 			}
@@ -135,11 +135,11 @@ namespace Imaging
 			int i = 0;
 			while (i < 8)
 			{
-				// This path puts bytes 4-5 into red and bytes 0-1 into blue, which is the reverse
-				// of ReadFourPixels.
-				redValues[i] = (byte)(255f * (float)(pixels[position + 5] << 8 | pixels[position + 4]) / 65535f);
+				// This path puts bytes 0-1 into red and bytes 4-5 into blue, which is the same
+				// as ReadFourPixels.
+				redValues[i] = (byte)(255f * (float)(pixels[position + 1] << 8 | pixels[position]) / 65535f);
 				greenValues[i] = (byte)(255f * (float)(pixels[position + 3] << 8 | pixels[position + 2]) / 65535f);
-				blueValues[i] = (byte)(255f * (float)(pixels[position + 1] << 8 | pixels[position]) / 65535f);
+				blueValues[i] = (byte)(255f * (float)(pixels[position + 5] << 8 | pixels[position + 4]) / 65535f);
 				i++;
 				position += 6;
 			}
