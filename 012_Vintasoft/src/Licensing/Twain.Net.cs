@@ -129,9 +129,9 @@ namespace Licensing
                         }
                         return 0;
                     }
-                // Int8 always yields 0 here, whatever the stored value is.
+                // Int8 widens from the stored signed byte value.
                 case TwainValueType.Int8:
-                    return 0;
+                    return (int)currentValue.GetAsSByte();
                 case TwainValueType.Int16:
                     return (int)currentValue.GetAsInt16();
                 case TwainValueType.UInt16:
