@@ -38,8 +38,8 @@ namespace Pdf.Document {
         }
         
         /// <summary>
-        /// Compressed entries report 0 whatever number they were created with. As a result, two
-        /// compressed entries with the same generation compare equal.
+        /// Compressed entries report 0, the generation of the object stream that holds them
+        /// (PdfFileReader.ReadEntry opens that stream with it).
         /// </summary>
         [System.Runtime.CompilerServices.SpecialName()]
         internal int get_ObjectNumber() {
@@ -69,11 +69,10 @@ namespace Pdf.Document {
         }
         
         /// <summary>
-        /// The hash comes from object identity while Equals compares fields. Equal entries can
-        /// therefore hash differently, which breaks lookups in hash-based collections.
+        /// The hash comes from the object number and generation, the same fields Equals compares.
         /// </summary>
         public override int GetHashCode() {
-            return base.GetHashCode();
+            return ((this.get_ObjectNumber() * 31) ^ this.get_Generation());
         }
     }
 }
