@@ -473,7 +473,7 @@ namespace Pdf.Encoding
 						{
 							cut = length - 1;
 						}
-						text = text.Substring(0, cut - 1);
+						text = text.Substring(0, cut);
 						text = text.Insert(cut, PdfText.DateTemplate.Substring(cut));
 					}
 				}
@@ -504,8 +504,8 @@ namespace Pdf.Encoding
 		}
 
 		/// <summary>
-		/// Looks for an 8-byte language escape: 0, 27, four language bytes, 0, 27. The reads at i+1
-		/// and i+7 are not bounds-checked against the array.
+		/// Looks for an 8-byte language escape: 0, 27, four language bytes, 0, 27. Only positions
+		/// where all eight bytes lie inside the array are checked.
 		/// </summary>
 		private static bool FindLanguageEscape(byte[] bytes, int start, int count, out byte[] language, out int escapeStart, out int escapeEnd)
 		{
@@ -516,7 +516,7 @@ namespace Pdf.Encoding
 				{
 					end = bytes.Length;
 				}
-				for (int i = start; i < end; i++)
+				for (int i = start; i < end && i + 7 < bytes.Length; i++)
 				{
 					if (bytes[i] == 0 && bytes[i + 1] == 27 && bytes[i + 6] == 0 && bytes[i + 7] == 27)
 					{
