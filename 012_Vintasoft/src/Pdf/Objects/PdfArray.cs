@@ -32,8 +32,7 @@ namespace Pdf.Objects
         }
 
         /// <summary>
-        /// Items stay null until GetItems creates the list. GetCount, Insert and ToArray use the
-        /// field directly and fail until it exists.
+        /// Items stay null until GetItems creates the list.
         /// </summary>
         internal PdfArray(PdfDocument document)
             : base(document)
@@ -62,7 +61,7 @@ namespace Pdf.Objects
         [System.Runtime.CompilerServices.SpecialName]
         internal int GetCount()
         {
-            return items.Count;
+            return this.GetItems().Count;
         }
 
         #endregion
@@ -103,17 +102,18 @@ namespace Pdf.Objects
         }
 
         /// <summary>
-        /// Unlike Add2 and SetItemAt, the inserted node's parent is not set.
+        /// Like Add2 and SetItemAt, the inserted node's parent is set to this array.
         /// </summary>
         internal void Insert(int index, PdfNode node)
         {
-            this.items.Insert(index, node);
+            this.GetItems().Insert(index, node);
+            node.SetParent(this);
             this.NotifyChanged();
         }
 
         internal PdfNode[] ToArray()
         {
-            return this.items.ToArray();
+            return this.GetItems().ToArray();
         }
 
         internal void Clear2()
@@ -159,7 +159,7 @@ namespace Pdf.Objects
         internal override void Write(PdfSource source)
         {
             source.WriteBytes(openBytes);
-            if (this.items.Count > 0)
+            if (this.GetItems().Count > 0)
             {
                 this.items[0].Write(source);
                 for (int i = 1; i < this.items.Count; i++)
