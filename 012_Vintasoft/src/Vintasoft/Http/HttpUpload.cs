@@ -824,9 +824,12 @@ namespace Vintasoft.Http
         {
             lock( this )
             {
-                // If form is already in the initial state, there is none of pre-clearance is required.
+                // If form is already in the initial state, only the previous error needs clearing.
                 if (CurrentHttpTransactionState == StatusCode.None)
+                {
+                    _transactionException = null;
                     return;
+                }
 
                 // Completed state, means that all read buffers are already destroyed and
                 // cleared when object goes in Completed state.
