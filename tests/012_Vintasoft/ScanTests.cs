@@ -190,6 +190,38 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void PageSavedIntoFolderThatDoesNotExistYet()
+        {
+            using (DeviceManager manager = OpenManager())
+            {
+                bool completed;
+                AcquiredImage page = Scan(manager, PixelType.RGB, out completed)[0];
+                string folder = Path.Combine(Path.GetTempPath(), "scan012_" + Guid.NewGuid().ToString("N"));
+                page.Save(Path.Combine(folder, "page.bmp"));
+                Assert.True(File.Exists(Path.Combine(folder, "page.bmp")));
+                Directory.Delete(folder, true);
+            }
+        }
+
+        // A smaller page saved over a larger file leaves none of the old bytes behind.
+        [Fact]
+        public void SmallerPageSavedOverLargerFile()
+        {
+            using (DeviceManager manager = OpenManager())
+            {
+                bool completed;
+                AcquiredImage page = Scan(manager, PixelType.RGB, out completed)[0];
+                string path = Path.Combine(Path.GetTempPath(), "scan012_over.bmp");
+                page.Save(path);
+                Assert.True(page.Crop(0, 0, 50, 40));
+                page.Save(path);
+                using (MemoryStream encoded = page.GetAsStream(new TwainBmpEncoderSettings()))
+                    Assert.Equal(encoded.Length, new FileInfo(path).Length);
+                File.Delete(path);
+            }
+        }
+
         // The saved page decodes to the scanned pixels (JPEG within its loss).
         [Theory]
         [InlineData(PixelType.BW, TiffCompression.CCITGroup4, 0)]

@@ -354,13 +354,15 @@ namespace Vintasoft.Twain
 
             // This has to run before the FileStream opens below, because it may delete an existing
             // single-page target.
-            PrepareImageFileSave(filename, encoderSettings);
-
             SaveToDirectory(filename);
+
+            PrepareImageFileSave(filename, encoderSettings);
 
             FileStream imageFile = new FileStream(filename, FileMode.OpenOrCreate, FileAccess.ReadWrite);
             try
             {
+                if (!(encoderSettings is TwainPdfEncoderSettings) && !(encoderSettings is TwainTiffEncoderSettings))
+                    imageFile.SetLength(0);
                 imageProcessor.Encode(imageFile, encoderSettings);
             }
             finally
@@ -929,7 +931,8 @@ namespace Vintasoft.Twain
                 // is checked under the lock.
                 if (isDisposed == false)
                 {
-                    imageProcessor.Dispose();
+                    if (imageProcessor != null)
+                        imageProcessor.Dispose();
 
                     imageInfo = null;
                     imageProcessor = null;
