@@ -3710,7 +3710,7 @@ namespace Vintasoft.Twain
 			// is unreadable, a flatbed is assumed.
 			DeviceCapability deviceCapability = this.Capabilities.Find(DeviceCapabilityId.FeederEnabled);
 			if (deviceCapability == null)
-				return false;
+				return true;
 
 			TwainValueContainerBase containerValue = null;
 
