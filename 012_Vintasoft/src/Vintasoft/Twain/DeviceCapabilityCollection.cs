@@ -433,7 +433,8 @@ namespace Vintasoft.Twain
                                                 // An id that this device does not report gives null
                                                 // here, and the entry is skipped without error.
                                                 DeviceCapability capability = Find((ushort)capId);
-                                                strValue = textReader.ReadString();
+                                                string rawValue = textReader.ReadString();
+                                                strValue = rawValue;
                                                 // Whitespace is trimmed, and every '.' is turned
                                                 // into ','. The Fixed32 and Frame branches turn ','
                                                 // back into '.' before parsing.
@@ -467,9 +468,9 @@ namespace Vintasoft.Twain
                                                                         // Each branch writes to the device only when the
                                                                         // saved value differs from the current one, to avoid
                                                                         // needless set calls.
-                                                                        if (container.ToString() != strValue)
+                                                                        if (container.ToString() != rawValue)
                                                                         {
-                                                                            capability.SetValue(strValue);
+                                                                            capability.SetValue(rawValue);
                                                                         }
                                                                         break;
                                                                     }
