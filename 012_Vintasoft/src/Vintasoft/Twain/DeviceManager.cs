@@ -1534,7 +1534,7 @@ namespace Vintasoft.Twain
             // The system folder, for example C:\Windows\System32; "System" marks where the Windows
             // folder ends.
             string dsmPath = Environment.SystemDirectory;
-            int sysPos = dsmPath.LastIndexOf("System");
+            int sysPos = dsmPath.LastIndexOf("System", StringComparison.OrdinalIgnoreCase);
             // If "System" is not found or starts the path, no default path exists and an empty
             // string is returned.
             if (sysPos > 0)
