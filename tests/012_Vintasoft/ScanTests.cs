@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.Drawing;
 using System.Drawing.Imaging;
+using System.Globalization;
 using System.IO;
+using System.Threading;
 using System.Windows.Forms;
 using Vintasoft.Twain;
 using Vintasoft.Twain.ImageEncoders;
@@ -219,6 +221,36 @@ namespace Tests
                 using (MemoryStream encoded = page.GetAsStream(new TwainBmpEncoderSettings()))
                     Assert.Equal(encoded.Length, new FileInfo(path).Length);
                 File.Delete(path);
+            }
+        }
+
+        // Under a culture whose upper case of i is a dotted capital I, a .tif name still chooses
+        // TIFF, and a single-page save still replaces the old file.
+        [Fact]
+        public void SinglePageTiffSavedUnderTurkishCultureReplacesFile()
+        {
+            CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+            try
+            {
+                Thread.CurrentThread.CurrentCulture = new CultureInfo("tr-TR");
+                using (DeviceManager manager = OpenManager())
+                {
+                    bool completed;
+                    AcquiredImage page = Scan(manager, PixelType.BW, out completed)[0];
+                    string path = Path.Combine(Path.GetTempPath(), "scan012_tr.tif");
+                    File.Delete(path);
+                    page.Save(path);
+                    TwainTiffEncoderSettings settings = new TwainTiffEncoderSettings();
+                    settings.TiffMultiPage = false;
+                    page.Save(path, settings);
+                    using (Image image = Image.FromFile(path))
+                        Assert.Equal(1, image.GetFrameCount(FrameDimension.Page));
+                    File.Delete(path);
+                }
+            }
+            finally
+            {
+                Thread.CurrentThread.CurrentCulture = culture;
             }
         }
 

@@ -15,7 +15,7 @@ namespace Vintasoft.Twain.ImageEncoders
 		{
 			// The extension comparison is case-insensitive, so "scan.Jpg" and "SCAN.JPG" both
 			// choose the JPEG settings.
-			string imageExtension = Path.GetExtension(imageFileName).ToUpper();
+			string imageExtension = Path.GetExtension(imageFileName).ToUpperInvariant();
 
 			switch (imageExtension)
 			{
