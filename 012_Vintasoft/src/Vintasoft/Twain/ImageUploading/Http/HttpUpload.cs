@@ -1437,9 +1437,8 @@ namespace Vintasoft.Twain.ImageUploading.Http
 				httpRequest.GetResponse().StatusCode,
 				httpRequest.GetResponse().StatusDescription);
 
-			// ResponseString holds the final URI after any redirects, not the server's status
-			// description.
-			responseString = httpRequest.GetResponse().ResponseUri.ToString();
+			// ResponseString holds the server's status description.
+			responseString = httpRequest.GetResponse().StatusDescription;
 		}
 		#endregion
 
