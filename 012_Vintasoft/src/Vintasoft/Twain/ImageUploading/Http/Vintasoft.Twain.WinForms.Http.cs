@@ -652,8 +652,12 @@ namespace Streams
         {
             int position = offset;
             this.ReadHeader(buffer, ref position, end);
+            int streamStart = position;
             this.ReadStream(buffer, ref position, end);
-            this.ReadFooter(buffer, ref position, end);
+            if (position == streamStart)
+            {
+                this.ReadFooter(buffer, ref position, end);
+            }
             return position - offset;
         }
 
@@ -686,7 +690,7 @@ namespace Streams
 
         /// <summary>
         /// Reads at most once per call, so a short read from the stream ends this call early. The
-        /// footer is written only after the stream has nothing more to give or there is space left.
+        /// footer is written only after the stream has nothing more to give.
         /// </summary>
         private void ReadStream(byte[] buffer, ref int position, int end)
         {
