@@ -884,7 +884,7 @@ namespace Vintasoft.Twain
                     retVal = (char)(valueOffset >> 24);
                     break;
                 case (int)EmumUnitType.TwUnitUint8:
-                    retVal = (byte)(valueOffset >> 24);
+                    retVal = (byte)valueOffset;
                     break;
                 case (int)EmumUnitType.TwUnitInt16:
                 case (int)EmumUnitType.TwUnitCapabilityAssist:
