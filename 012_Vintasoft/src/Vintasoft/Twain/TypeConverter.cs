@@ -83,12 +83,12 @@ namespace Vintasoft.Twain
             if (type == typeof(Fix32))
             {
                 Fix32 fix32 = (Fix32)value;
-                // With Frac 0 the whole part is returned; otherwise Whole is divided by Frac and
-                // truncated, e.g. Whole 7 and Frac 2 give 3.
+                // With Frac 0 the whole part is returned; otherwise the value is converted to float
+                // and truncated, e.g. 7.5 gives 7.
                 if (fix32.Frac == 0)
                     return (int)fix32.Whole;
                 else
-                    return (int)((float)fix32.Whole / (float)fix32.Frac);
+                    return (int)fix32.ToFloat();
             }
             // The cast truncates toward zero: 2.9 gives 2 and -2.9 gives -2.
             if (type == typeof(float))
@@ -287,6 +287,8 @@ namespace Vintasoft.Twain
                 while (minValue <= (sbyte)max)
                 {
                     list.Add(minValue);
+                    if (stepValue <= 0 || (sbyte)max - minValue < stepValue)
+                        break;
                     minValue = (sbyte)(minValue + stepValue);
                 }
             }
@@ -297,6 +299,8 @@ namespace Vintasoft.Twain
                 while (minValue <= (byte)max)
                 {
                     list.Add(minValue);
+                    if (stepValue == 0 || (byte)max - minValue < stepValue)
+                        break;
                     minValue = (byte)(minValue + stepValue);
                 }
             }
@@ -307,6 +311,8 @@ namespace Vintasoft.Twain
                 while (minValue <= (short)max)
                 {
                     list.Add(minValue);
+                    if (stepValue <= 0 || (short)max - minValue < stepValue)
+                        break;
                     minValue = (short)(minValue + stepValue);
                 }
             }
@@ -317,6 +323,8 @@ namespace Vintasoft.Twain
                 while (minValue <= (ushort)max)
                 {
                     list.Add(minValue);
+                    if (stepValue == 0 || (ushort)max - minValue < stepValue)
+                        break;
                     minValue = (ushort)(minValue + stepValue);
                 }
             }
@@ -327,6 +335,8 @@ namespace Vintasoft.Twain
                 while (minValue <= (int)max)
                 {
                     list.Add(minValue);
+                    if (stepValue <= 0 || (long)(int)max - minValue < stepValue)
+                        break;
                     minValue = (int)(minValue + stepValue);
                 }
             }
@@ -337,6 +347,8 @@ namespace Vintasoft.Twain
                 while (minValue <= (uint)max)
                 {
                     list.Add(minValue);
+                    if (stepValue == 0 || (uint)max - minValue < stepValue)
+                        break;
                     minValue = (uint)(minValue + stepValue);
                 }
             }
@@ -348,6 +360,8 @@ namespace Vintasoft.Twain
                 while (minValue <= maxValue)
                 {
                     list.Add(minValue);
+                    if (stepValue <= 0)
+                        break;
                     minValue = minValue + stepValue;
                 }
                 // After the loop minValue minus stepValue is the last value added; if that is not
@@ -365,6 +379,8 @@ namespace Vintasoft.Twain
                 {
                     // add value to list
                     list.Add(minValue);
+                    if (stepValue <= 0)
+                        break;
                     minValue = minValue + stepValue;
                 }
                 // Same end rule as for float; the elements added are floats, not Fix32 values.
