@@ -34,8 +34,7 @@ namespace AppConfig
 
         /// <summary>
         /// Sections found in the loaded element are re-read from it; sections absent from the file
-        /// are rebuilt in the current document with their default properties so they survive the
-        /// swap of documents.
+        /// are copied into it with their current properties so they survive the swap of documents.
         /// </summary>
         void ReadFromXml(XmlElement e)
         {
@@ -51,19 +50,12 @@ namespace AppConfig
                     los.Add(s);
                 }
             }
-            // Missing sections are removed from both collections before AddSection, since
-            // AddSection adds to the name map and would throw on a duplicate name.
+            // A missing section keeps its object, which derived classes hold, and moves with its
+            // attributes and current values into the loaded element's document.
             while (los.Count > 0)
             {
                 ConfigSection s = los[0];
-                _Sections.Remove(s);
-                _SectionMap.Remove(s.Name);
-                // The new section element is appended to _XmlDoc.DocumentElement, so Load must
-                // already have replaced _XmlDoc with the loaded document for the element to end up
-                // in it.
-                ConfigSection ss = AddSection(s.Name);
-                foreach (ConfigProperty p in s)
-                    ss.AddProperty(p.Name, p.Type, p.Value);
+                s.ReadFromXml((XmlElement)e.AppendChild(e.OwnerDocument.ImportNode(s.XmlElement, true)));
                 los.RemoveAt(0);
             }
         }
@@ -334,10 +326,10 @@ namespace AppConfig
                     }
                     catch
                     { }
-                    // ReadFromXml runs against the loaded document before _XmlDoc is replaced;
-                    // sections it rebuilds are appended through _XmlDoc.
-                    ReadFromXml(doc.DocumentElement);
+                    // _XmlDoc is replaced before ReadFromXml runs, so sections it rebuilds are
+                    // appended to the loaded document.
                     _XmlDoc = doc;
+                    ReadFromXml(doc.DocumentElement);
                 }
                 else if (File.Exists(backfile))
                 {
@@ -350,8 +342,8 @@ namespace AppConfig
                     }
                     catch
                     { }
-                    ReadFromXml(doc.DocumentElement);
                     _XmlDoc = doc;
+                    ReadFromXml(doc.DocumentElement);
                 }
                 // A file without a MachineName attribute takes this machine's name.
                 if (MachineName == "") MachineName = Environment.MachineName;
@@ -406,8 +398,8 @@ namespace AppConfig
             try
             {
                 if (MachineName == "") MachineName = Environment.MachineName;
-                // Placeholders are restored in the live document, so after a save the in-memory
-                // values hold unexpanded text until the next Load.
+                // Placeholders are restored in the live document for writing; they are expanded
+                // again once the save attempt is over.
                 RecursiveUnsolve(_XmlDoc.DocumentElement);
                 string newfile = Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileNameWithoutExtension(filePath) + "_tmp" + Path.GetExtension(filePath));
                 string backfile = Path.Combine(Path.GetDirectoryName(filePath), Path.GetFileNameWithoutExtension(filePath) + "_back" + Path.GetExtension(filePath));
@@ -426,6 +418,12 @@ namespace AppConfig
             catch
             {
             }
+            try
+            {
+                RecursiveSolveVars(_XmlDoc.DocumentElement);
+            }
+            catch
+            { }
             try
             {
                 if (Saved != null)

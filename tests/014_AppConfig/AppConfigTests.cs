@@ -106,6 +106,16 @@ namespace Tests
         }
 
         [Fact]
+        public void SectionMissingFromTheFileIsSavedWithItsValues()
+        {
+            File.WriteAllText(file, "<Config></Config>");
+            var s = Load(file);
+            s.General["Copies"].IntValue = 3;
+            s.Save(file);
+            Assert.Equal(3, Load(file).General["Copies"].IntValue);
+        }
+
+        [Fact]
         public void SavedToAppDataLoadsBackFromAppData()
         {
             var s = new AppDataSettings();
