@@ -139,7 +139,8 @@ namespace eDocAutoPrint
             string xmlPath = MyUtils.profilesFolder + "\\" + this.printParams.currentProfile.Trim(MyUtils.invalidProfileChars) + ".xml";
 
             XmlDocument xd = new XmlDocument();
-            xd.LoadXml("<eDocAutoPrint Profile='" + this.printParams.currentProfile.Trim(MyUtils.invalidProfileChars) + "'> </eDocAutoPrint>");
+            xd.AppendChild(xd.CreateElement("eDocAutoPrint"));
+            xd.DocumentElement.SetAttribute("Profile", this.printParams.currentProfile.Trim(MyUtils.invalidProfileChars));
             XmlElement doc = xd.DocumentElement;
 
             // Each save replaces the file with a root element holding only the Profile attribute.
@@ -189,10 +190,9 @@ namespace eDocAutoPrint
                 this.cbProfiles.SelectedIndex = this.cbProfiles.Items.Add(dg.ProfileName);  
                 // Repeated because FillProfileParams above loaded config1 under the previous name.
                 this.config1.LoadSettings(Properties.Resources.pluginTitle + "_" + this.printParams.currentProfile);
+                // Writes the file and settings of the new profile.
+                this.SaveXml();
             }
-            // Runs whether or not the dialog was accepted; on cancel it rewrites the file of the
-            // profile that is still current.
-            this.SaveXml();
         }
 
         private void PrintSettings_Load(object sender, EventArgs e)
@@ -340,7 +340,8 @@ namespace eDocAutoPrint
                 // name, replacing the deleted key.
                 this.printParams.currentProfile = dg.ProfileName;
                 // move old file
-                System.IO.File.Move(xmlOrigPath, MyUtils.GetProfileXmlPath(dg.ProfileName, false));
+                if (xmlOrigPath != "")
+                    System.IO.File.Move(xmlOrigPath, MyUtils.GetProfileXmlPath(dg.ProfileName, false));
 
                 this.config1.SaveSettings(Properties.Resources.pluginTitle + "_" + this.printParams.currentProfile);
 
@@ -390,6 +391,7 @@ namespace eDocAutoPrint
                     }
                 }
                 // The list entry is removed even when no file existed.
+                this.isDirty = false;
                 this.cbProfiles.Items.RemoveAt(this.cbProfiles.SelectedIndex);
                 if ( this.cbProfiles.Items.Count > 0)
                 {   

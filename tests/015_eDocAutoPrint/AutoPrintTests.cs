@@ -35,7 +35,7 @@ namespace Tests
             Environment.SetEnvironmentVariable("EDOCPORT_SETTINGS", null);
             Directory.Delete(root, true);
             Registry.CurrentUser.DeleteSubKeyTree(Settings + printer, false);
-            foreach (string profile in new[] { "<Default>", "Office" })
+            foreach (string profile in new[] { "<Default>", "Office", "Bob's" })
                 Registry.CurrentUser.DeleteSubKeyTree(@"Software\Sample Computer\eDocAutoPrint_" + profile, false);
         }
 
@@ -135,8 +135,10 @@ namespace Tests
             Assert.Equal(new[] { Resource("missingEDoc") }, messages);
         }
 
-        [Fact]
-        public void ConfigOpensAndSavesANewProfile()
+        [Theory]
+        [InlineData("Office")]
+        [InlineData("Bob's")]    // a name that is not XML-safe
+        public void ConfigOpensAndSavesANewProfile(string profile)
         {
             bool adding = false, added = false;
             Run(form =>
@@ -144,7 +146,7 @@ namespace Tests
                 SaveProfile name = form as SaveProfile;
                 if (name != null)
                 {
-                    Field<TextBox>(name, "textBoxName").Text = "Office";
+                    Field<TextBox>(name, "textBoxName").Text = profile;
                     Field<Button>(name, "buttonOK").PerformClick();
                 }
                 else if (form is PluginSettings && !adding)
@@ -158,10 +160,10 @@ namespace Tests
                     Field<Button>(form, "btOK").PerformClick();
             }, "/CONFIG", "/PRINTER=" + printer, "/LANG=en");
             Assert.Empty(messages);
-            Assert.True(File.Exists(root + "/esf\\AutoPrint\\" + printer + "\\Office.xml"));
+            Assert.True(File.Exists(root + "/esf\\AutoPrint\\" + printer + "\\" + profile + ".xml"));
             using (RegistryKey key = Registry.CurrentUser.OpenSubKey(Settings + printer))
-                Assert.Equal("Office", key.GetValue("current-profile"));
-            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\Sample Computer\" + Resource("pluginTitle") + "_Office"))
+                Assert.Equal(profile, key.GetValue("current-profile"));
+            using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\Sample Computer\" + Resource("pluginTitle") + "_" + profile))
                 Assert.Equal("no", key.GetValue("local"));
         }
 
