@@ -400,15 +400,28 @@ namespace ImageProcessingTestApp
                         }
 
                         // force extension to newly bitmap, otherwise output fails!!
-                        string inFile = Path.ChangeExtension(Path.GetTempFileName(), Path.GetExtension(file));
-                        // Processing works on a temporary copy, so the source can also be the
-                        // output when overwriting.
-                        File.Copy(file, inFile, true);
+                        string tmpFile = Path.GetTempFileName();
+                        string inFile = Path.ChangeExtension(tmpFile, Path.GetExtension(file));
+                        try
+                        {
+                            // Processing works on a temporary copy, so the source can also be the
+                            // output when overwriting.
+                            File.Copy(file, inFile, true);
 
-                        // process the file
-                        int[] pagesProcessed;
-                        float[] skewAngles;
-                        pdfi.ProcessFile(inFile, outFile, out pagesProcessed, out skewAngles, bToPDF);
+                            // process the file
+                            int[] pagesProcessed;
+                            float[] skewAngles;
+                            pdfi.ProcessFile(inFile, outFile, out pagesProcessed, out skewAngles, bToPDF);
+                        }
+                        finally
+                        {
+                            try
+                            {
+                                File.Delete(tmpFile);
+                                File.Delete(inFile);
+                            }
+                            catch { }
+                        }
 
                         // The log shows the output path on success and the input path on failure.
                         txtLog.AppendText(Properties.Resources.strSuccess + ": " + outFile + "\r\n");
