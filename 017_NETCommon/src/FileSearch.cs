@@ -73,10 +73,14 @@ namespace NETCommon
                 if (value == null)
                     throw new ArgumentNullException("value");
                 extensions.Clear();
-                // Entries are lower cased and empty pieces dropped, so "TXT;;.log" becomes "txt"
-                // and ".log". A leading dot is kept here, but IsExtMatch strips it from the file's
-                // extension, so ".log" never matches.
-                extensions.AddRange(value.ToLower().Split(new char[] { ';', ',' },StringSplitOptions.RemoveEmptyEntries));
+                // Entries are lower cased, leading dots removed and empty pieces dropped, so
+                // "TXT;;.log" becomes "txt" and "log", the same dot-free form IsExtMatch compares.
+                foreach (string e in value.ToLower().Split(new char[] { ';', ',' },StringSplitOptions.RemoveEmptyEntries))
+                {
+                    string t = e.TrimStart(new char[] { '.' });
+                    if (t.Length > 0)
+                        extensions.Add(t);
+                }
             }
         }
         #endregion

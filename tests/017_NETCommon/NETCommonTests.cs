@@ -98,6 +98,19 @@ namespace Tests
             Assert.Equal("a.pdf", Path.GetFileName(queue.Dequeue().FilePath));
         }
 
+        [Fact]
+        public void FullReadTakesExtensionsWrittenWithADot()
+        {
+            File.WriteAllText(Path.Combine(dir, "a.pdf"), "x");
+            File.WriteAllText(Path.Combine(dir, "b.txt"), "x");
+            var queue = new FSFileQueue { CheckFileInQueue = true };
+            var folder = new FSFolder { FolderPath = dir, Filter = ".pdf", Queue = queue };
+            folder.ReadAllFiles();
+            for (int i = 0; i < 100 && folder.IsReadingFiles; i++) Thread.Sleep(50);
+            Assert.Equal(1, queue.Count);
+            Assert.Equal("a.pdf", Path.GetFileName(queue.Dequeue().FilePath));
+        }
+
         // Runs a dialog on its own UI thread; act is called once the dialog is shown.
         static void OnDialog<T>(Action show, Action<T> act) where T : Form
         {
