@@ -84,7 +84,7 @@ namespace NETCommon {
 			SID = Marshal.AllocHGlobal(sidLength);
 			bool success = LookupAccountName(null, accountName, SID, ref sidLength, referencedDomainName, ref referencedDomainNameLength, ref PolicyAccessRights);
 			if(!success) {
-				lastError = GetLastError();
+				lastError = Marshal.GetLastWin32Error();
 				errorMessage = "An error occurred while Looking up the Account Name, Error Code: " + lastError;
 			}
 			else {
