@@ -112,9 +112,8 @@ namespace NETCommon
             {
                 foreach (string s in lowerCheckList)
                 {
-                    // A plain prefix test, so a server name that merely begins with a local name
-                    // or address is also treated as local.
-                    if (path.StartsWith("\\\\" + s))
+                    // The server name must match a local name or address in full to be treated as local.
+                    if (path.StartsWith("\\\\" + s) && (path.Length == s.Length + 2 || path[s.Length + 2] == '\\'))
                         return false;
                 }
 
