@@ -109,15 +109,18 @@ namespace NETCommon
                     if (ff > ll)
                         throw new InvalidOperationException();
 
-                    for ( int j= ff; j<= ll; j++)
+                    if (ff < min || (max != -1 && ll > max))
+                        throw new InvalidOperationException();
+
+                    for ( long j= ff; j<= ll; j++)
                     {
-                        if (!fnal.Contains(j))
-                            fnal.Add(j);
+                        if (!fnal.Contains((int)j))
+                            fnal.Add((int)j);
                     }
                 }
             }
 
-            // Bounds are checked only after every part has been expanded. One value outside
+            // Ranges are bounds-checked before expansion; single numbers are checked here. One value outside
             // Min..Max fails the whole input.
             foreach (int l in fnal)
             {
