@@ -38,9 +38,8 @@ namespace NETCommon
             }
             set
             {
-                // This lookup is case sensitive while the set below ignores case, so a name in the
-                // wrong case gives a null pInfo and a NullReferenceException.
-                PropertyInfo pInfo = type.GetProperty(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                // This lookup ignores case, as does the set below.
+                PropertyInfo pInfo = type.GetProperty(name, BindingFlags.IgnoreCase | BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
                 object passedIn = value;
                 
                 //Format the value to it's respective type
