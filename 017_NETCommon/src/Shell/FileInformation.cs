@@ -14,7 +14,7 @@ namespace NETCommon.Shell
 		/// The layout must match the shell structure, and the buffer sizes 260 and 80 are fixed by
 		/// it.
 		/// </summary>
-		[StructLayout(LayoutKind.Sequential, CharSet=CharSet.Auto)]
+		[StructLayout(LayoutKind.Sequential, CharSet=CharSet.Ansi)]
 		internal struct SHFILEINFO
 		{
 			public IntPtr hIcon;
