@@ -177,8 +177,8 @@ namespace Pdf2PrintServiceUI
                 txtErrorFolder.Text = App.Settings.ErrorFolder;
                 checkBoxLog.Checked = App.Settings.WriteLog;
                 cmbEngine.SelectedIndex = App.Settings.PrintEngine;
-                updTimeout.Value = App.Settings.Timeout;
-                updMaxDPI.Value = App.Settings.MaxDPI;
+                updTimeout.Value = Math.Min(updTimeout.Maximum, Math.Max(updTimeout.Minimum, App.Settings.Timeout));
+                updMaxDPI.Value = Math.Min(updMaxDPI.Maximum, Math.Max(updMaxDPI.Minimum, App.Settings.MaxDPI));
                 // NumericUpDown throws if Value is outside Minimum..Maximum, which is 1..250 here.
                 // A stored value such as 0 or 500 falls back to 1.
                 if (App.Settings.NrCopies >= 1 && App.Settings.NrCopies <= 250)
@@ -208,7 +208,7 @@ namespace Pdf2PrintServiceUI
                         radioButtonFit.Checked = true;
                         break;
                 }
-                numericUpDownScale.Value = App.Settings.Scale;
+                numericUpDownScale.Value = Math.Min(numericUpDownScale.Maximum, Math.Max(numericUpDownScale.Minimum, App.Settings.Scale));
                 int orientation = App.Settings.Orientation;
                 switch(orientation)
                 {

@@ -132,6 +132,18 @@ namespace Tests
         }
 
         [Fact]
+        public void ATimeoutOutsideItsRangeStillShowsTheOtherSettings()
+        {
+            ServerApp.Settings.Timeout = 5000;
+            ServerApp.Settings.PageRange = "2-3";
+            InWindow(form =>
+            {
+                Assert.Equal(1800, Get<NumericUpDown>(form, "updTimeout").Value);
+                Assert.Equal("2-3", Get<TextBox>(form, "txtRange").Text);
+            });
+        }
+
+        [Fact]
         public void EditedPrintersListKeepsTheUsersOfTheNamesItKeeps()
         {
             ServerApp.Settings.Folders[0].Path = input;
