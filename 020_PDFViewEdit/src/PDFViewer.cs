@@ -844,6 +844,7 @@ namespace PDFViewEdit
                    {
                        pdf.Dispose();
                    }
+                   pdf = null;
                }
                // ClearAndDisposeItems disposes the page images as they are removed.
                // Application.DoEvents lets the cleared thumbnail list repaint before the rest of
@@ -2265,6 +2266,8 @@ namespace PDFViewEdit
 
                    toolStripButtonSearchEx.Checked = false;
                    suspendEvent = false;
+                   toolStripButtonText.Enabled = toolStripButtonSearchEx.Enabled;
+                   toolStripButtonMagnifier.Enabled = toolStripButtonSearchEx.Enabled;
                }
            }
 
@@ -2340,6 +2343,8 @@ namespace PDFViewEdit
            /// </summary>
            private VintasoftImage thumbnails1_GetImage(int index, Size size)
            {
+               if (pdf == null)
+                   return null;
                SizeF size1 = pdf.Pages[index].Size;
 
                if( size1.Width >  size1.Height)
@@ -2353,7 +2358,8 @@ namespace PDFViewEdit
                
 
                FirePreviewSettingsChanged();
-               InitGraphicsObject();
+               if (imageViewer1.VisualTool != selTool && imageViewer1.VisualTool != magTool)
+                   InitGraphicsObject();
            }
 
            private void thumbnails1_IndexChanged(int index)

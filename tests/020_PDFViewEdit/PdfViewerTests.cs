@@ -163,6 +163,14 @@ namespace Tests
         }
 
         [Fact]
+        public void TheTextToolStaysWhenThePageChanges()
+        {
+            Get<ToolStripButton>(_viewer, "toolStripButtonText").PerformClick();
+            Get<Button>(_viewer, "buttonViewNext").PerformClick();
+            Assert.Same(Get<TextSelectionTool>(_viewer, "selTool"), Get<ImageViewer>(_viewer, "imageViewer1").VisualTool);
+        }
+
+        [Fact]
         public void FitWidthChangesTheZoom()
         {
             _viewer.ZoomFactor = 25;
