@@ -80,6 +80,26 @@ namespace Tests
         }
 
         [Fact]
+        public void SettingsWithADriveRootAsFolderAreSaved()
+        {
+            string root = Path.GetPathRoot(Path.GetTempPath());
+            using (Config config = new Config())
+            {
+                ((TextBox)config.Controls.Find("txtFolderPath", true).Single()).Text = root;
+                try
+                {
+                    config.SaveSettings("qprint_root");
+                    using (RegistryKey key = Registry.CurrentUser.OpenSubKey(@"Software\Sample Computer\qprint_root"))
+                        Assert.Equal(root, key.GetValue("folder"));
+                }
+                finally
+                {
+                    Registry.CurrentUser.DeleteSubKeyTree(@"Software\Sample Computer\qprint_root", false);
+                }
+            }
+        }
+
+        [Fact]
         public void PrintToALocalPrinterPrintsTheDocument()
         {
             string path = AdvancedEngineTests.WritePdf(2);

@@ -73,6 +73,7 @@ namespace qPrint
 				foreach (char c in invalidChars) file = file.Replace(c, '_');
 			invalidChars = System.IO.Path.GetInvalidPathChars();
 			string dir = System.IO.Path.GetDirectoryName(path);
+			if (dir == null) return path;
 			if (file.LastIndexOfAny(invalidChars) >= 0)
 				foreach (char c in invalidChars) dir = dir.Replace(c, '_');
 			path = dir.TrimEnd(new char[] { '\\' }) + @"\" + file;
