@@ -152,9 +152,10 @@ namespace App
         /// </returns>
         public override object Clone()
         {
-            // Filters and MatchThreshold are not copied, so the clone has an empty filter list and
-            // fails to process until Filters is set.
+            // Filters are copied into a new list, and MatchThreshold is copied too.
             TextBlockDetectCommand cmd = new TextBlockDetectCommand();
+            cmd.Filters = new List<ComponentFilter>(this.filters);
+            cmd.MatchThreshold = this.matchThreshold;
             cmd.RegionOfInterest = this.RegionOfInterest;
             cmd.IsNested = this.IsNested;
             cmd.Results = this.Results;
@@ -402,13 +403,14 @@ namespace App
 
                 // A run cannot be longer than a line, so the maximum is limited to the width here
                 // and to the height for the vertical pass.
-                if (maxLength > width)
-                    maxLength = width;
+                int hMaxLength = maxLength;
+                if (hMaxLength > width)
+                    hMaxLength = width;
 
                 double ratio = 0.02;
                 // Returns null when cancelled; the caller checks isChanged before using the
                 // result.
-                CollectionHorisontal(false, filters, wr, horizontalStep, minLength, maxLength, ratio, foundAreas, basePercent, totalPercent, canceled1, out isChanged);
+                CollectionHorisontal(false, filters, wr, horizontalStep, minLength, hMaxLength, ratio, foundAreas, basePercent, totalPercent, canceled1, out isChanged);
                 if (isChanged)
                     return null;
             }
