@@ -400,9 +400,8 @@ namespace App
 			double maxRatio,
 			out int runCount)
 		{
-			// The buffers are created once, sized by the width when first used, and reused on
-			// later calls.
-			if (_runStarts == null)
+			// The buffers are sized by the width and reused on later calls while large enough.
+			if (_runStarts == null || _runStarts.Length < _width)
 			{
 				_runStarts = new int[_width];
 				_runEnds = new int[_width];
@@ -537,11 +536,11 @@ namespace App
 			switch (direction)
 			{
 				case Direction.Right:
-					dx = -1;
+					dx = 1;
 					break;
 
 				case Direction.Left:
-					dx = 1;
+					dx = -1;
 					break;
 
 				case Direction.Up:
