@@ -121,13 +121,13 @@ namespace App
             {
                 AffineMatrix mA = GraphicsUtils.ConvertToAffineMatrix(m);
                 // The inverted matrix maps one device unit back to world units. The distances from
-                // the mapped origin give the world size of one pixel: width is measured along Y,
-                // height along X.
+                // the mapped origin give the world size of one pixel: width is measured along X,
+                // height along Y.
                 mA.Invert();
                 PointF o = PointFAffineTransform.TransformPoint(mA, new PointF(0, 0));
                 PointF p1 = PointFAffineTransform.TransformPoint(mA, new PointF(0, 1));
                 PointF p2 = PointFAffineTransform.TransformPoint(mA, new PointF(1, 0));
-                return new SizeF(GetDistance(o, p1), GetDistance(o, p2));
+                return new SizeF(GetDistance(o, p2), GetDistance(o, p1));
             }
         }
 
@@ -537,7 +537,7 @@ namespace App
             // Subtracting the angle of (x, y) measured from +X gives the rotation relative to that
             // vector. The vector is expected to be a unit vector, as GetAngleBetweenVectors
             // requires.
-            angle -= GetAngleBetweenVectors(x, y, 1, 0);
+            angle -= GetAngleBetweenVectors(1, 0, x, y);
             cos = Math.Cos(angle);
             sin = Math.Sin(angle);
         }
