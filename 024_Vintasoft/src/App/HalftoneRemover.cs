@@ -186,8 +186,10 @@ namespace App
 		/// </summary>
 		public override object Clone()
 		{
-            // The copy gets the target color plus the region, nesting and result settings.
+            // The copy gets the target color, segments and level plus the region, nesting and result settings.
             HalftoneRemover copy = new HalftoneRemover(GetTargetColor());
+            copy.SetSegments(GetSegments());
+            copy.SetLevel(_level);
 
             copy.RegionOfInterest = RegionOfInterest;
             copy.IsNested = IsNested;
