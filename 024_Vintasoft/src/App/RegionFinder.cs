@@ -1031,7 +1031,7 @@ namespace App
 
             for (int pointsNum = 0; pointsNum < pointsCount; pointsNum++)
             {
-                int currentIndex = ((firstNormalAngleIndex + pointsNum) % pointsCount);
+                int currentIndex = (((firstNormalAngleIndex + pointsNum) % pointsCount) + pointsCount) % pointsCount;
 
                 int nextIndex = (currentIndex == (pointsCount - 1)) ? 0 : (currentIndex + 1);
 
