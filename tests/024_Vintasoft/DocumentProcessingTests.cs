@@ -100,6 +100,22 @@ namespace Tests
         }
 
         [Fact]
+        public void ColourReplacement_LeavesThePageUsableAfterACancelledRun()
+        {
+            using (VintasoftImage page = MakeWhitePage(40, 200, g => g.FillRectangle(Brushes.Red, 0, 0, 20, 200)))
+            {
+                AdvancedReplaceColorCommand cancelled = new AdvancedReplaceColorCommand(new[] { new ColorReplaceSphere(255, 0, 0, 100, 0, 255, 0, 0) });
+                cancelled.Progress += (s, e) => e.Cancel = e.Progress > 10;
+                cancelled.ExecuteInPlace(page);
+
+                new AdvancedReplaceColorCommand(new[] { new ColorReplaceSphere(255, 0, 0, 100, 0, 255, 0, 0) }).ExecuteInPlace(page);
+
+                using (Bitmap bmp = page.GetAsBitmap())
+                    Assert.Equal(Color.FromArgb(0, 255, 0).ToArgb(), bmp.GetPixel(10, 190).ToArgb());
+            }
+        }
+
+        [Fact]
         public void Smoothing_RemovesASmallBumpFromAContour()
         {
             VintasoftImage colour = MakeWhitePage(60, 60, g =>
@@ -416,5 +432,6 @@ namespace Tests
                 Assert.True(picture.Y > 300 && picture.X < 120 && picture.X + picture.Width > 380);
             }
         }
+
     }
 }

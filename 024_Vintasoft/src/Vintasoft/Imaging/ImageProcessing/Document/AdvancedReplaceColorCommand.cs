@@ -362,10 +362,14 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
 				if ((int)(y * progressStep) != currentProgress)
 				{
 					currentProgress = (int)(y * progressStep);
-					// If cancelled, the method returns without unlocking the pixels or closing the
-					// manipulator; rows already written stay changed.
+					// If cancelled, the method unlocks the pixels, closes the manipulator and
+					// returns; rows already written stay changed.
 					if (!RaiseProgress(currentProgress, true))
+					{
+						pixelManipulator.UnlockPixels();
+						image.ClosePixelManipulator(true);
 						return;
+					}
 				}
 
 				pixelManipulator.ReadRowDataUnsafe(y, rowData, 0, rowData.Length);
@@ -460,7 +464,14 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
 				{
                     currentProgress = (int)(y * progressStep);
                     if (!RaiseProgress(currentProgress, true))
+					{
+						pixelManipulator.UnlockPixels();
+						image.ClosePixelManipulator(true);
+
+						pixelManipulatorForMask.UnlockPixels();
+						maskImage.ClosePixelManipulator(false);
 						return;
+					}
 				}
 
 				pixelManipulatorForMask.ReadRowDataUnsafe(y, rowDataForMask, 0, rowDataForMask.Length);
