@@ -216,8 +216,9 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
 		/// <returns>A copy of this object.</returns>
 		public override object Clone()
 		{
-			// The clone is built from the type and both intervals.
+			// The clone is built from the type, the border color and both intervals.
 			DeskewCommand command = new DeskewCommand(this.BorderColorType, ScanIntervalX, ScanIntervalY);
+			command.borderColor = borderColor;
 
             command.IsNested = IsNested;
             command.Results = this.Results;
