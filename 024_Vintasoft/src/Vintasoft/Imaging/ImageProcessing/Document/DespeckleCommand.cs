@@ -383,6 +383,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
         public override object Clone()
         {
             DespeckleCommand command = new DespeckleCommand(Level1, Level2, Radius);
+            command.AutoConfigureLevels = AutoConfigureLevels;
             command.RegionOfInterest = RegionOfInterest;
             command.IsNested = IsNested;
 
