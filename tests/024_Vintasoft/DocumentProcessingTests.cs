@@ -334,6 +334,29 @@ namespace Tests
         }
 
         [Fact]
+        public void HolePunchRemoval_RemovesARowOfSameSizedHolesBesideALoneWiderOne()
+        {
+            using (VintasoftImage page = MakeWhitePage(300, 1000, g =>
+            {
+                for (int i = 0; i < 6; i++)
+                    g.FillEllipse(Brushes.Black, 10, 40 + i * 120, 26, 26);
+                g.FillEllipse(Brushes.Black, 8, 900, 40, 40);
+                for (int y = 40; y < 960; y += 20)
+                    g.FillRectangle(Brushes.Black, 100, y, 160, 6);
+            }))
+            {
+                Assert.True(new HolePunchRemovalCommand().ExecuteInPlace(page));
+
+                using (Bitmap bmp = page.GetAsBitmap())
+                {
+                    for (int i = 0; i < 6; i++)
+                        Assert.Equal(255, bmp.GetPixel(23, 53 + i * 120).R);
+                    Assert.Equal(0, bmp.GetPixel(150, 42).R);
+                }
+            }
+        }
+
+        [Fact]
         public void HolePunchRemoval_LeavesAHoleOutsideTheChosenMargin()
         {
             using (VintasoftImage page = MakePunchedPage())

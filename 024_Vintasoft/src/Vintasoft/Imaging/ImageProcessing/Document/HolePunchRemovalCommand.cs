@@ -717,7 +717,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
                 else if (tupleCount[findedDiffHolesTwo] > 5)
                 {
                     // if there more than one hole punches with same sizes, need to omit individual hole punch CR000014204
-                    neededWidth = findWidth;
+                    neededWidth = findWidthThree;
                 }
                 else
                 {
