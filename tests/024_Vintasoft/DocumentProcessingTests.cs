@@ -389,6 +389,41 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void LineFilling_PaintsALineOverOnATwoColourPalettePage()
+        {
+            // 1 bit per pixel, index 0 dark blue, index 1 light yellow: neither a black-white palette nor its inverse
+            using (Bitmap bmp = new Bitmap(300, 200, System.Drawing.Imaging.PixelFormat.Format1bppIndexed))
+            {
+                System.Drawing.Imaging.ColorPalette palette = bmp.Palette;
+                palette.Entries[0] = Color.FromArgb(0, 0, 128);
+                palette.Entries[1] = Color.FromArgb(255, 255, 224);
+                bmp.Palette = palette;
+                System.Drawing.Imaging.BitmapData data = bmp.LockBits(new Rectangle(0, 0, 300, 200),
+                    System.Drawing.Imaging.ImageLockMode.WriteOnly, bmp.PixelFormat);
+                byte[] bits = new byte[data.Stride * 200];
+                for (int i = 0; i < bits.Length; i++)
+                    bits[i] = 0xFF;
+                for (int y = 100; y < 103; y++)
+                    for (int x = 20; x < 280; x++)
+                        bits[y * data.Stride + x / 8] &= (byte)~(0x80 >> (x % 8));
+                System.Runtime.InteropServices.Marshal.Copy(bits, 0, data.Scan0, bits.Length);
+                bmp.UnlockBits(data);
+
+                LineInfo line = new LineInfo();
+                line.Points.Add(new[] { new Point(18, 98), new Point(282, 98), new Point(282, 105), new Point(18, 105) });
+                LineFillingCommand command = new LineFillingCommand();
+                command.Lines = new[] { line };
+                using (VintasoftImage page = new VintasoftImage(bmp))
+                {
+                    Assert.Equal(PixelFormat.Indexed1, page.PixelFormat);
+                    Assert.True(command.ExecuteInPlace(page));
+                    using (Bitmap result = page.GetAsBitmap())
+                        Assert.Equal(255, result.GetPixel(150, 101).R);
+                }
+            }
+        }
+
         static int CountDarkPixels(VintasoftImage image, Rectangle area)
         {
             int n = 0;

@@ -240,6 +240,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
 				
 				switch (image.PixelFormat)
 				{
+					case PixelFormat.Indexed1:
 					case PixelFormat.BlackWhite:
 					case PixelFormat.Indexed4:
 					case PixelFormat.Indexed8:
