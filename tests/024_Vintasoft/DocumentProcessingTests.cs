@@ -491,5 +491,20 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void DocumentSegmentation_KeepsTheRegionsFoundWhenALaterRunIsCancelled()
+        {
+            DocumentSegmentationCommand command = new DocumentSegmentationCommand();
+            using (VintasoftImage page = MakeWhitePage(600, 600, g => g.FillEllipse(Brushes.Black, 100, 320, 300, 240)))
+            {
+                command.ExecuteInPlace(page);
+                int found = command.Regions.Count;
+                Assert.True(found > 0);
+
+                command.Progress += (s, e) => e.Cancel = e.Progress > 60;
+                Assert.False(command.ExecuteInPlace(page));
+                Assert.Equal(found, command.Regions.Count);
+            }
+        }
     }
 }

@@ -291,6 +291,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
 
             cancelled = false;
             bool regionsCancelled;
+            System.Collections.Generic.List<ImageRegion> newRegions;
             switch (image.PixelFormat)
             {
                 case PixelFormat.Indexed1:
@@ -298,7 +299,10 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
                     MaskExtractor.FillMaskFromImage(image, width, height, bits);
 
                     // create the list of page regions
-                    regions = CreateRegions(bits, width, height, 0, 100, out regionsCancelled);
+                    newRegions = CreateRegions(bits, width, height, 0, 100, out regionsCancelled);
+                    if (regionsCancelled)
+                        return false;
+                    regions = newRegions;
                     break;
 
                 case PixelFormat.BlackWhite:
@@ -330,7 +334,10 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
                         }
 
                         // create the list of page regions
-                        regions = CreateRegions(bits, width, height, 50, 100, out regionsCancelled);
+                        newRegions = CreateRegions(bits, width, height, 50, 100, out regionsCancelled);
+                        if (regionsCancelled)
+                            return false;
+                        regions = newRegions;
                         break;
                     }
             }
@@ -366,7 +373,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
             // create a list of regions containing page objects
             System.Collections.Generic.List<LabeledRegion> imageRegions = CreateRegions(rootRegion,
                 pixels, width, startProgress, endProgress, out cancelled);
-            // A cancelled run yields an empty list, so the Regions property is cleared.
+            // A cancelled run yields an empty list.
             if (cancelled)
                 return new System.Collections.Generic.List<ImageRegion>();
 
