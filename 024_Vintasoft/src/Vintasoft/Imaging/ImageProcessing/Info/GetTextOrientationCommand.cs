@@ -263,7 +263,8 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
             base.CopyTo(command);
 
             GetTextOrientationCommand progrCmd = (GetTextOrientationCommand)command;
-            // Binarization is not copied, so a clone uses a new global black-white command.
+            // Binarization is copied as a clone of this command's binarization command.
+            progrCmd.binarization = (ProcessingCommandBase)binarization.Clone();
             progrCmd.MinConfidence = MinConfidence;
             progrCmd.StripWidth = StripWidth;
         }
@@ -308,15 +309,22 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
 
                 // configure binarization command
                 binarization.IsNested = true;
-                // A handler is added on every run and never removed, so repeated executions keep
-                // adding subscribers to the same binarization command.
-                binarization.Progress += ActionProgressHandlers.CreateProgressEventHandler<ImageProcessingProgressEventArgs>(progressController);
+                // A handler is added for this run and removed after the conversion.
+                var binarizationProgress = ActionProgressHandlers.CreateProgressEventHandler<ImageProcessingProgressEventArgs>(progressController);
+                binarization.Progress += binarizationProgress;
 
-                // convert image using the binarization algorithm
-                using (VintasoftImage binarizedImage = binarization.Execute(image))
+                try
                 {
-                    // create images pixel map
-                    ImageConverter.CreatePixelMap(binarizedImage, width, height, map);
+                    // convert image using the binarization algorithm
+                    using (VintasoftImage binarizedImage = binarization.Execute(image))
+                    {
+                        // create images pixel map
+                        ImageConverter.CreatePixelMap(binarizedImage, width, height, map);
+                    }
+                }
+                finally
+                {
+                    binarization.Progress -= binarizationProgress;
                 }
             }
             else
