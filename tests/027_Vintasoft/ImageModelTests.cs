@@ -110,6 +110,40 @@ namespace Tests
         }
 
         [Fact]
+        public void BmpWithLargerInfoHeaderIsSavedWhole()
+        {
+            byte[] file;
+            using (MemoryStream stream = new MemoryStream())
+            using (BinaryWriter writer = new BinaryWriter(stream))
+            {
+                // a 2x1 8-bit BMP with a 108-byte (version 4) info header and two palette colours
+                writer.Write((byte)'B'); writer.Write((byte)'M');
+                writer.Write(14 + 108 + 8 + 4); writer.Write(0); writer.Write(14 + 108 + 8);
+                writer.Write(108); writer.Write(2); writer.Write(1); writer.Write((short)1); writer.Write((short)8);
+                writer.Write(0); writer.Write(4); writer.Write(3780); writer.Write(3780); writer.Write(2); writer.Write(0);
+                writer.Write(new byte[108 - 40]);
+                writer.Write(0x102030); writer.Write(0xFFFFFF);
+                writer.Write(new byte[] { 0, 1, 0, 0 });
+                file = stream.ToArray();
+            }
+            byte[] saved;
+            using (BmpFile bmp = new BmpFile(new MemoryStream(file)))
+            using (MemoryStream stream = new MemoryStream())
+            {
+                bmp.Save(stream);
+                saved = stream.ToArray();
+            }
+            Assert.Equal(file.Length, saved.Length);
+            Assert.Equal(108, BitConverter.ToInt32(saved, 14));
+            using (BmpFile bmp = new BmpFile(new MemoryStream(saved)))
+            using (VintasoftImage image = bmp.Page.GetImage())
+            {
+                Assert.Equal(0x102030, PixelAt(image, 0, 0));
+                Assert.Equal(0xFFFFFF, PixelAt(image, 1, 0));
+            }
+        }
+
+        [Fact]
         public void RunLengthEncodedBmpKeepsItsPixels()
         {
             byte[] saved;

@@ -368,7 +368,7 @@ namespace ColorConversion
 
 		protected override void Write(ImageFileSource source)
 		{
-			source.WriteUInt32((uint)40);
+			source.WriteUInt32(this.headerSize);
 			source.WriteInt32(this.width);
 			source.WriteInt32(this.height);
 			source.WriteUInt16((ushort)1);
@@ -391,7 +391,7 @@ namespace ColorConversion
 			if (((!base.IsVirtual && (((ulong)this.headerSize) > 40uL))))
 			{
 				base.Source.Position = base.Offset + 40L;
-				byte[] buffer = base.Source.ReadBytes(40 - ((int)((ulong)this.headerSize)));
+				byte[] buffer = base.Source.ReadBytes(((int)((ulong)this.headerSize)) - 40);
 				source.WriteBytes(buffer);
 			}
 			switch (this.bitCount)
