@@ -645,9 +645,18 @@ namespace ColorConversion
                     int a2 = 0;
                     while (it1 < length)
                     {
-                        r2 = BlendingMath.hxm(input[it1], result[it2]);
-                        g2 = BlendingMath.hxm(input[it1 + 1], result[it2 + 1]);
-                        b2 = BlendingMath.hxm(input[it1 + 2], result[it2 + 2]);
+                        if (blendingMode == BlendingMode.Overlay)
+                        {
+                            r2 = BlendingMath.hxm(result[it2], input[it1]);
+                            g2 = BlendingMath.hxm(result[it2 + 1], input[it1 + 1]);
+                            b2 = BlendingMath.hxm(result[it2 + 2], input[it1 + 2]);
+                        }
+                        else
+                        {
+                            r2 = BlendingMath.hxm(input[it1], result[it2]);
+                            g2 = BlendingMath.hxm(input[it1 + 1], result[it2 + 1]);
+                            b2 = BlendingMath.hxm(input[it1 + 2], result[it2 + 2]);
+                        }
 
                         a2 = result[it2 + 3];
 
