@@ -114,7 +114,7 @@ namespace ColorConversion
         /// <returns>Another instance of command.</returns>
         public override object Clone()
         {
-            Convert8BitPaletteCommand command = new Convert8BitPaletteCommand();
+            Convert8BitPaletteCommand command = new Convert8BitPaletteCommand(quantizationMethod);
 
             CopyTo(command);
 
@@ -239,6 +239,7 @@ namespace ColorConversion
                 // image has gray pixel format, where 8 or 16 bits per pixel
                 case PixelFormat.Gray8:
                 case PixelFormat.Gray16:
+                default:
                     {
                         ConvertToBgr24Command command = new ConvertToBgr24Command();
                         command.IsNested = true;
