@@ -392,7 +392,7 @@ namespace ColorConversion
 
 			// An Indexed4 stride holds two pixels per byte. Doubling it gives room for the
 			// unpacked one-byte-per-pixel row.
-			int srcStride = isIndexed4 ? srcM.Stride * 2 : srcM.Stride;
+			int srcStride = isIndexed4 ? Math.Abs(srcM.Stride) * 2 : Math.Abs(srcM.Stride);
 			byte[] srcRow = new byte[srcStride];
 
 			PixelManipulator destM = outImage.GetPixelManipulator();
