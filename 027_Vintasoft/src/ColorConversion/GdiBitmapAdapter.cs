@@ -210,6 +210,7 @@ namespace ColorConversion
                     {
                         // calculated pixels
                         CalcPixels(PixelFormat, Width, Height, Stride, _lockedData.Scan0, _lockedData.Scan0);
+                        _canCalcPixels = true;
                     }
                 }
 
