@@ -176,10 +176,10 @@ namespace ColorConversion
                 m.Invert();
                 // obtain basic points
                 PointF p0 = PointFAffineTransform.TransformPoint(m, new PointF(0, 0));
-                // The unit Y step is stored as the width and the unit X step as the height. Under
+                // The unit X step is stored as the width and the unit Y step as the height. Under
                 // rotation or unequal scale the two can differ.
-                PointF p1 = PointFAffineTransform.TransformPoint(m, new PointF(0, 1));
-                PointF p2 = PointFAffineTransform.TransformPoint(m, new PointF(1, 0));
+                PointF p1 = PointFAffineTransform.TransformPoint(m, new PointF(1, 0));
+                PointF p2 = PointFAffineTransform.TransformPoint(m, new PointF(0, 1));
                 // measure the distance to OY
                 float width = GetDistance(p0, p1);
                 // measure the distance to OX
