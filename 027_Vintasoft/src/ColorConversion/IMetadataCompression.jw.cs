@@ -52,7 +52,7 @@ namespace ColorConversion
             MaxCodes = new int[ 4 ];
 
             for (int i = 0; i < 3; i++)
-                MaxCodes[ i ] = 2 << ( MinCodeSize + i ) - 1;
+                MaxCodes[ i ] = ( 1 << ( MinCodeSize + i ) ) - 1;
 
             // The 12-bit limit is set directly to 4095.
             MaxCodes[ 3 ] = 4095;
