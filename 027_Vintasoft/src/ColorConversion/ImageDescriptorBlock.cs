@@ -5,12 +5,12 @@ using Vintasoft.Imaging.Codecs.ImageFiles.Dib;
 namespace ColorConversion
 {
     /// <summary>
-    /// Image descriptor block. It is read just after its one-byte introducer, so only 6 bytes of
+    /// Image descriptor block. It is read just after its one-byte introducer, so only 7 bytes of
     /// fields are counted here. When the local-palette flag is set, a colour table follows.
     /// </summary>
     internal class ImageDescriptorBlock : ImageFileBlockBase
     {
-        private const int DescriptorLength = 6;
+        private const int DescriptorLength = 7;
         private const int LocalPaletteFlag = 0x80;
         internal const byte MaxSizeCode = (byte)0x7;
         internal const int SizeShift = 4;
@@ -74,6 +74,7 @@ namespace ColorConversion
             // null clears both. Either way interlacing is switched off.
             set { 
                 colorTable = value;
+                palette = null;
                 if (colorTable == null) {
                     colorCount = 0;
                     hasLocalPalette = false;
@@ -100,8 +101,8 @@ namespace ColorConversion
                 if (value == null) {
                     throw new System.ArgumentNullException();
                 }
-                palette = value;
                 ColorTable = new ColorTable(value);
+                palette = value;
             }
         }
         
@@ -185,7 +186,7 @@ namespace ColorConversion
         }
 
         /// <summary>
-        /// The length is 6 plus the colour table length, when one exists.
+        /// The length is 7 plus the colour table length, when one exists.
         /// </summary>
         private void UpdateLength()
         {
