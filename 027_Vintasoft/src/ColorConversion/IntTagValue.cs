@@ -33,7 +33,7 @@ namespace ColorConversion
 				else if (this.dataCount == 2L && this.offsetSize == 8)
 				{
 					this.fitsInline = true;
-					this.dataOffset = values[0] + values[1];
+					this.dataOffset = (long)(uint)values[0] | ((long)values[1] << 32);
 				}
 			}
 			base.SetSource(source);
