@@ -21,13 +21,13 @@ namespace ColorConversion
 
         public override void Transform(double[] sourceColorChannels, double[] destColorChannels)
         {
-            // In this single-color path the fourth channel is passed without clamping, unlike in
+            // In this single-color path all four channels are clamped, as in
             // TransformVector.
             LutInterpolator.Interpolate(
                     ColorConstants.Clamp(sourceColorChannels[0]),
                     ColorConstants.Clamp(sourceColorChannels[1]),
                     ColorConstants.Clamp(sourceColorChannels[2]),
-                    sourceColorChannels[3],
+                    ColorConstants.Clamp(sourceColorChannels[3]),
                     _cube,
                     _cubeDimension,
                     out destColorChannels[0], out destColorChannels[1], out destColorChannels[2]);
