@@ -53,8 +53,8 @@ namespace ColorConversion
 			{
 				this.resolution = new Resolution((float)num, (float)num2);
 			}
-			this.thumbnailWidth = ((int)base.Source.ReadByte() << 8 | (int)base.Source.ReadByte());
-			this.thumbnailHeight = ((int)base.Source.ReadByte() << 8 | (int)base.Source.ReadByte());
+			this.thumbnailWidth = (int)base.Source.ReadByte();
+			this.thumbnailHeight = (int)base.Source.ReadByte();
 			this.thumbnailOffset = base.Source.Position;
 		}
 
