@@ -217,6 +217,12 @@ namespace ColorConversion
 					for (int y = 0; y < thumbnailHeight; y++)
 					{
 						Array.Copy(data, srcPos, imageData, 0, rowLength);
+						for (int x = 0; x < rowLength; x += 3)
+						{
+							byte t = imageData[x];
+							imageData[x] = imageData[x + 2];
+							imageData[x + 2] = t;
+						}
 						manipulator.WriteRowAndMoveToNext();
 						srcPos += rowLength;
 					}
@@ -268,6 +274,8 @@ namespace ColorConversion
 				image = command.Execute(image);
 			}
 
+			if (image.Width > 255 || image.Height > 255)
+				throw new ArgumentOutOfRangeException("image");
 			thumbnailWidth = image.Width;
 			thumbnailHeight = image.Height;
 
@@ -296,7 +304,7 @@ namespace ColorConversion
 			if (image.Palette.ColorCount > 0)
 			{
 				int[] colors = image.Palette.GetAsArray();
-				for (int i = 0; i < 256; i++)
+				for (int i = 0; i < 256 && i < colors.Length; i++)
 				{
 					int num = colors[i];
 					data[i * 3 + 2] = (byte)(num >> 16 & 255);
@@ -315,6 +323,15 @@ namespace ColorConversion
 			{
 				manipulator.ReadRowAndMoveToNext();
 				Array.Copy(imageData, 0, data, dataPosition, rowLength);
+				if (image.PixelFormat == PixelFormat.Bgr24)
+				{
+					for (int x = 0; x < rowLength; x += 3)
+					{
+						byte t = data[dataPosition + x];
+						data[dataPosition + x] = data[dataPosition + x + 2];
+						data[dataPosition + x + 2] = t;
+					}
+				}
 				dataPosition += rowLength;
 			}
 			manipulator.UnlockPixels();
