@@ -763,7 +763,7 @@ namespace ColorConversion
                     thirdRow = row >> thirdVerticalShift << thirdComponent.HorizontalShift;
                     for (int column = 0; column < mcuWidth; column++)
                     {
-                        index = (pixels[offset] << 8) + pixels[offset];
+                        index = (pixels[offset] << 8) + pixels[offset + 1];
                         firstBlock[firstRow + (column >> firstHorizontalShift)] += firstPalette[index] / firstDivisor;
                         secondBlock[secondRow + (column >> secondHorizontalShift)] += secondPalette[index] / secondDivisor;
                         thirdBlock[thirdRow + (column >> thirdHorizontalShift)] += thirdPalette[index] / thirdDivisor;
@@ -788,7 +788,7 @@ namespace ColorConversion
                 int lastIndex = 0;
                 for (int column = 0; column < columns; column++)
                 {
-                    index = (pixels[offset] << 8) + pixels[offset];
+                    index = (pixels[offset] << 8) + pixels[offset + 1];
                     firstBlock[firstRow + (column >> firstHorizontalShift)] += firstPalette[index] / firstDivisor;
                     secondBlock[secondRow + (column >> secondHorizontalShift)] += secondPalette[index] / secondDivisor;
                     thirdBlock[thirdRow + (column >> thirdHorizontalShift)] += thirdPalette[index] / thirdDivisor;
@@ -824,7 +824,7 @@ namespace ColorConversion
                     int lastIndex = 0;
                     for (int column = 0; column < columns; column++)
                     {
-                        index = (pixels[offset] << 8) + pixels[offset];
+                        index = (pixels[offset] << 8) + pixels[offset + 1];
                         firstBlock[firstRow + (column >> firstHorizontalShift)] += firstPalette[index] / firstDivisor;
                         secondBlock[secondRow + (column >> secondHorizontalShift)] += secondPalette[index] / secondDivisor;
                         thirdBlock[thirdRow + (column >> thirdHorizontalShift)] += thirdPalette[index] / thirdDivisor;
