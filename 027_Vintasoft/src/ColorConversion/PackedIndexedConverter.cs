@@ -29,8 +29,8 @@ namespace ColorConversion
 
 		internal override void ConvertRow(int stride, byte[] source, int sourceOffset, int sourceLength, byte[] destination, int destinationOffset, int destinationLength)
 		{
-			// Only rows with a vertical factor of 1 are converted; other factors write nothing.
-			if (this.verticalSampling == 1)
+			// Rows are converted for every vertical factor accepted by the constructor.
+			if (this.verticalSampling > 0)
 			{
 				// A block holds h*v luma samples followed by the two chroma samples; with h=2 and
 				// v=1 that is 4 bytes.
@@ -53,14 +53,14 @@ namespace ColorConversion
 							byte blue;
 							this.ctm((int)luma, (int)chroma1, (int)chroma2, out red, out green, out blue);
 							// Output is three-byte BGR, with row j written at j*stride.
-							destination[destinationIndex + j * stride] = blue;
-							destination[destinationIndex + j * stride + 1] = green;
-							destination[destinationIndex + j * stride + 2] = red;
-							destinationIndex += 3;
+							destination[destinationIndex + j * stride + k * 3] = blue;
+							destination[destinationIndex + j * stride + k * 3 + 1] = green;
+							destination[destinationIndex + j * stride + k * 3 + 2] = red;
 						}
 					}
-					// The source step is h+2, which equals the block size only while v is 1.
-					sourceIndex += this.horizontalSampling + 1 + 1;
+					destinationIndex += this.horizontalSampling * 3;
+					// The source step is the block size, h*v+2.
+					sourceIndex += this.horizontalSampling * this.verticalSampling + 1 + 1;
 				}
 			}
 		}
