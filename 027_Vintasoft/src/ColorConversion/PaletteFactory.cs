@@ -252,7 +252,7 @@ namespace ColorConversion
             for (int i = 0; i < len; i++)
             {
                 // Each pass picks the group with the most pixels; groups already used were set to
-                // zero, so after all groups are used a pass picks group 0 again.
+                // zero, so a zero maximum means every group is used and the search length shrinks.
                 int max = numberOfPixels[0];
                 int index = 0;
                 for (int j = 1; j < colorsInRepo; j++)
@@ -262,6 +262,11 @@ namespace ColorConversion
                         max = numberOfPixels[j];
                         index = j;
                     }
+                }
+                if (max == 0)
+                {
+                    len = i;
+                    break;
                 }
                 long r = 0;
                 long g2 = 0;
@@ -600,7 +605,7 @@ namespace ColorConversion
             manipulator.LockPixels(rect, Vintasoft.Imaging.BitmapLockMode.Read);
             // Indexed4 rows are unpacked to one byte per pixel, so the buffer needs two bytes per
             // stored byte.
-            int bufferLength = isIndexed4 ? (manipulator.Stride * 2) : manipulator.Stride;
+            int bufferLength = isIndexed4 ? (Math.Abs(manipulator.Stride) * 2) : Math.Abs(manipulator.Stride);
             byte[] buffer = new byte[bufferLength];
             int[] paletteArray = image.Palette.GetAsArray();
             int oldColorCount = image.Palette.ColorCount;
