@@ -246,7 +246,7 @@ namespace ColorConversion
 
             // Indexed4 rows are read back as one byte per pixel, so the buffer needs twice the
             // packed stride.
-            int rowLength = isIndexed4 ? sourceManipulator.Stride * 2 : sourceManipulator.Stride;
+            int rowLength = isIndexed4 ? Math.Abs(sourceManipulator.Stride) * 2 : Math.Abs(sourceManipulator.Stride);
 
             byte[] sourceRow = new byte[rowLength];
 
