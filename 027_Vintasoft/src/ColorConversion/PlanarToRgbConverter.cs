@@ -62,15 +62,15 @@ namespace ColorConversion
 					rgb = new byte[ 3 ];
 				//calculate start position of source and destination buffers
 				x = scanline % this.GetRowTiling().GetTileCount() * tileWidth / resolution;
-				y = scanline / this.GetColumnTiling().GetTileCount() * tileLength / resolution - offsetY;
-				// The remaining output size is multiplied by 8 because the loops step through
-				// source samples 8 at a time, keeping edge tiles inside the image.
-				int endX = ( imageWidth - x ) * 8;
-				int endY = ( imageLength - y ) * 8;
+				y = scanline / this.GetRowTiling().GetTileCount() * tileLength / resolution - offsetY;
+				// The remaining output size is multiplied by the resolution because the loops step through
+				// source samples that many at a time, keeping edge tiles inside the image.
+				int endX = ( imageWidth - x ) * resolution;
+				int endY = ( imageLength - y ) * resolution;
 				//destination buffer
 				int dest = x * 3;
 
-				for ( int l = 0; l < tileLength && l < endY; l += 8 )
+				for ( int l = 0; l < tileLength && l < endY; l += resolution )
 				{
 					//source line indexes
 					int redLine = ( ( l >> parameterForRasterTypeConvertion2 ) << parameterForRasterTypeConvertion3 );
@@ -78,7 +78,7 @@ namespace ColorConversion
 					int blueLine = ( ( l >> parameterForRasterTypeConvertion2 ) << parameterForRasterTypeConvertion3 );
 
 					int k;
-					for ( k = 0; k < tileWidth && k < endX; k += 8 )
+					for ( k = 0; k < tileWidth && k < endX; k += resolution )
 					{
 						//get pixel
 						int red = redArray[redLine + ( k >> parameterForRasterTypeConvertion1 )] >> 8;
@@ -118,14 +118,14 @@ namespace ColorConversion
 						dest += 3;
 					}
 					//next line
-					dest += lineLength - ( k / 8 ) * 3;
+					dest += lineLength - ( k / resolution ) * 3;
 				}
 			}
 			else
 			{
 				//calculate start position of source and destination buffers
 				x = scanline % this.GetRowTiling().GetTileCount() * tileWidth;
-				y = scanline / this.GetColumnTiling().GetTileCount() * tileLength - offsetY;
+				y = scanline / this.GetRowTiling().GetTileCount() * tileLength - offsetY;
 				int endX = imageWidth - x;
 				int endY = imageLength - y;
 				// loopCount limits each line to the remaining image width, so edge tiles do not
