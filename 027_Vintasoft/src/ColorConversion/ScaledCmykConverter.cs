@@ -107,7 +107,7 @@ namespace ColorConversion
 			//destination buffer
 			int dest;
 			//calculate start position of source and destination buffers
-			int cLine = scanline / this.GetColumnTiling().GetTileCount() * tileLength / resolution - offsetY;
+			int cLine = scanline / this.GetRowTiling().GetTileCount() * tileLength / resolution - offsetY;
 
 			if ( resolution != 1 )
 			{
@@ -115,19 +115,19 @@ namespace ColorConversion
 				// output column; for example tile 3 with a width of 64 at scale 8 starts at column
 				// 24.
 				int cSLine = (scanline % this.GetRowTiling().GetTileCount() * tileWidth / resolution);
-				// The remaining output width and height are multiplied by 8 because the loops
-				// below step through source samples 8 at a time, which keeps partial tiles at the
+				// The remaining output width and height are multiplied by the scale because the loops
+				// below step through source samples that many at a time, which keeps partial tiles at the
 				// right and bottom edges from being written past the image.
-				int endX = (imageWidth - cSLine) * 8;
-				int endY = (imageLength - cLine) * 8;
+				int endX = (imageWidth - cSLine) * resolution;
+				int endY = (imageLength - cLine) * resolution;
 				dest = cSLine * 3;
 
 				if ( colorTransform != null )
 					rgb = new byte[ 4 ];
 
-				// Only every eighth source line and column is read, so each output pixel is a
+				// Only one source line and column per scale step is read, so each output pixel is a
 				// sample taken from the source rather than an average of the block.
-				for ( int l = 0; l < tileLength && l < endY; l += 8 )
+				for ( int l = 0; l < tileLength && l < endY; l += resolution )
 				{
 					int cc = ( ( l >> parameterForRasterTypeConvertion2Cyan ) << bthCyan );
 					int cm = ( ( l >> parameterForRasterTypeConvertion2Magenta ) << bthMagenta );
@@ -135,7 +135,7 @@ namespace ColorConversion
 					int ck = ( ( l >> parameterForRasterTypeConvertion2Black ) << bthBlack );
 
 					int k;
-					for ( k = 0; k < tileWidth && k < endX; k += 8 )
+					for ( k = 0; k < tileWidth && k < endX; k += resolution )
 					{
 						// The sample is shifted down by 8 to an 8-bit value, then mapped through
 						// the channel's separation limits; for example, a lower limit of 0 and a
@@ -185,9 +185,9 @@ namespace ColorConversion
 
 						dest += 3;
 					}
-					// k/8 is the number of pixels written on this line, so adding the line length
+					// k/resolution is the number of pixels written on this line, so adding the line length
 					// minus their bytes moves dest to the same column on the next output line.
-					dest += lineLength - ( k / 8 ) * 3;//next line
+					dest += lineLength - ( k / resolution ) * 3;//next line
 				}
 			}
 			else
