@@ -29,7 +29,7 @@ namespace ColorConversion
             }
             else
             {
-                this.isFullScan = ((scan.bul() == frame.buz().coi()) && (scan.SpectralStart() == 0)) && (scan.buo() == 0x3f);
+                this.isFullScan = ((scan.bul() == frame.buz().coi()) && (scan.SpectralStart == 0)) && (scan.buo() == 0x3f);
             }
             this.components = new ComponentList();
             this.codecState = codecState;
