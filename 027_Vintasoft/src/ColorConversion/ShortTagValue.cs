@@ -150,8 +150,8 @@ namespace ColorConversion
 		}
 
 		/// <summary>
-		/// Same red/green/blue layout as the unsigned colormap; the signed shift keeps the sign
-		/// bit, so values at 0x8000 and above set extra bits.
+		/// Same red/green/blue layout as the unsigned colormap; components are taken as unsigned
+		/// 16-bit values.
 		/// </summary>
 		internal override Vintasoft.Imaging.Palette ToPalette()
 		{
@@ -171,11 +171,11 @@ namespace ColorConversion
 			}
 			for (int j = 0; j < num; j++)
 			{
-				array2[j] |= (int)(array[num2++] >> 8 << 8);
+				array2[j] |= (int)((ushort)array[num2++] >> 8 << 8);
 			}
 			for (int k = 0; k < num; k++)
 			{
-				array2[k] |= (int)(array[num2++] >> 8);
+				array2[k] |= (int)((ushort)array[num2++] >> 8);
 			}
 			return new Vintasoft.Imaging.Palette(array2);
 		}
@@ -216,11 +216,11 @@ namespace ColorConversion
 			}
 			else if (bigEndian)
 			{
-				result = (uint)(array[1] + (array[0] << 16));
+				result = (uint)((ushort)array[1] + (array[0] << 16));
 			}
 			else
 			{
-				result = (uint)(array[0] + (array[1] << 16));
+				result = (uint)((ushort)array[0] + (array[1] << 16));
 			}
 			return result;
 		}
@@ -266,31 +266,31 @@ namespace ColorConversion
 				case 1:
 					if (bigEndian)
 					{
-						result = ((long)array[1] << 32) + ((long)array[0] << 48);
+						result = ((long)(ushort)array[1] << 32) + ((long)array[0] << 48);
 					}
 					else
 					{
-						result = array[0] + ((long)array[1] << 16);
+						result = (ushort)array[0] + ((long)array[1] << 16);
 					}
 					break;
 				case 2:
 					if (bigEndian)
 					{
-						result = ((long)array[2] << 16) + ((long)array[1] << 32) + ((long)array[0] << 48);
+						result = ((long)(ushort)array[2] << 16) + ((long)(ushort)array[1] << 32) + ((long)array[0] << 48);
 					}
 					else
 					{
-						result = array[0] + ((long)array[1] << 16) + ((long)array[2] << 32);
+						result = (ushort)array[0] + ((long)(ushort)array[1] << 16) + ((long)array[2] << 32);
 					}
 					break;
 				case 3:
 					if (bigEndian)
 					{
-						result = (long)array[3] + (((long)((long)array[2]) << 16)) + (((long)((long)array[1]) << 32)) + (((long)((long)array[0]) << 48));
+						result = (long)(ushort)array[3] + (((long)((ushort)array[2]) << 16)) + (((long)((ushort)array[1]) << 32)) + (((long)((long)array[0]) << 48));
 					}
 					else
 					{
-						result = array[0] + ((long)array[1] << 16) + ((long)array[2] << 32) + ((long)array[3] << 48);
+						result = (ushort)array[0] + ((long)(ushort)array[1] << 16) + ((long)(ushort)array[2] << 32) + ((long)array[3] << 48);
 					}
 					break;
 				default:
