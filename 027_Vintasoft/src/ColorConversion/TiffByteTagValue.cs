@@ -162,6 +162,8 @@ namespace ColorConversion
 
 			uint result = 0;
 			byte[] values = _values;
+			if (values == null)
+				values = LoadValue<byte[]>(ref _values, false);
 			if (values != null)
 			{
 				if (isBigEndian)
