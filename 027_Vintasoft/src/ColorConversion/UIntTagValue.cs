@@ -33,9 +33,8 @@ namespace ColorConversion
 				else if (this.dataCount == 2L && this.offsetSize == 8)
 				{
 					this.fitsInline = true;
-					// Two values are packed by adding them rather than placing each in its own
-					// half.
-					this.dataOffset = values[0] + values[1];
+					// Two values are packed with each placed in its own half.
+					this.dataOffset = (long)(((ulong)values[1] << 32) | (ulong)values[0]);
 				}
 			}
 			base.SetSource(source);
