@@ -46,12 +46,12 @@ namespace ColorConversion
 				else if (this.dataCount == 3L && this.offsetSize == 8)
 				{
 					this.fitsInline = true;
-					this.dataOffset = values[0] + (values[1] << 16) + values[2];
+					this.dataOffset = (long)((ulong)values[0] + ((ulong)values[1] << 16) + ((ulong)values[2] << 32));
 				}
 				else if (this.dataCount == 4L && this.offsetSize == 8)
 				{
 					this.fitsInline = true;
-					this.dataOffset = values[0] + (values[1] << 16) + values[2] + (values[3] << 16);
+					this.dataOffset = (long)((ulong)values[0] + ((ulong)values[1] << 16) + ((ulong)values[2] << 32) + ((ulong)values[3] << 48));
 				}
 			}
 			base.SetSource(source);
