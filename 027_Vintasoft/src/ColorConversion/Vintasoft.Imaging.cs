@@ -23,7 +23,7 @@ namespace ColorConversion
             _transform = transform;
             // This builds a composite that reorders the four CMYK channels with order {3,2,1,0} to
             // {0,1,2,3} and then applies the transform. The optimizer result is stored in
-            // _optimizedTransform, but the conversion below calls _transform.
+            // _optimizedTransform, and the conversion below calls it.
             _optimizedTransform = Vintasoft.Imaging.ColorManagement.ColorTransformsOptimizer.GetOptimizedTransform(
                 Vintasoft.Imaging.ColorManagement.SimpleCompositeColorTransform.Create(new Vintasoft.Imaging.ColorManagement.ColorTransform[]
                 {
@@ -43,14 +43,14 @@ namespace ColorConversion
             // When the transform can write into the same kind of buffer it reads from, it writes
             // straight into dest. Otherwise it fills a scratch buffer of destLength bytes first,
             // then copies that buffer into dest at destOffset.
-            if (_transform.CanUseSameBufferForSourceAndDestChannels)
+            if (_optimizedTransform.CanUseSameBufferForSourceAndDestChannels)
             {
-                _transform.Transform8bitVector(source, sourceOffset, pixelCount, dest, destOffset);
+                _optimizedTransform.Transform8bitVector(source, sourceOffset, pixelCount, dest, destOffset);
             }
             else
             {
                 byte[] buffer = new byte[destLength];
-                _transform.Transform8bitVector(source, sourceOffset, pixelCount, buffer, 0);
+                _optimizedTransform.Transform8bitVector(source, sourceOffset, pixelCount, buffer, 0);
                 System.Array.Copy(buffer, 0, dest, destOffset, destLength);
             }
         }
@@ -459,13 +459,13 @@ namespace ColorConversion
                      s < sourceOffset + sourceLength && d < destOffset + destLength;
                      s += 24, d += 6)
                 {
-                    value = (source[s] | source[s + 1] << 8 | source[s + 2] << 16 | source[s + 3] << 24 | source[s + 4] | source[s + 5] << 8 | source[s + 6] << 16 | source[s + 7] << 24) >> 16;
+                    value = source[s + 6] | source[s + 7] << 8;
                     dest[d + 4] = (byte)value;
                     dest[d + 5] = (byte)(value >> 8);
-                    value = (source[s + 8] | source[s + 9] << 8 | source[s + 10] << 16 | source[s + 11] << 24 | source[s + 12] | source[s + 13] << 8 | source[s + 14] << 16 | source[s + 15] << 24) >> 16;
+                    value = source[s + 14] | source[s + 15] << 8;
                     dest[d + 2] = (byte)value;
                     dest[d + 3] = (byte)(value >> 8);
-                    value = (source[s + 16] | source[s + 17] << 8 | source[s + 18] << 16 | source[s + 19] << 24 | source[s + 20] | source[s + 21] << 8 | source[s + 22] << 16 | source[s + 23] << 24) >> 16;
+                    value = source[s + 22] | source[s + 23] << 8;
                     dest[d] = (byte)value;
                     dest[d + 1] = (byte)(value >> 8);
                 }
