@@ -63,6 +63,7 @@ namespace ColorConversion {
                             displayProcessor = queues[currentIndex];
 
                             if (displayProcessor.kdt()) {
+                                queues.RemoveAt(currentIndex);
                                 displayProcessor = null;
                                 continue;
                             }
@@ -72,6 +73,10 @@ namespace ColorConversion {
                     }
                     finally {
                         if (lockWasTaken) Monitor.Exit(syncRoot2);
+                    }
+
+                    if (displayProcessor == null) {
+                        break;
                     }
 
                     if (displayProcessor.kej()) {
