@@ -107,7 +107,10 @@ namespace Vintasoft.Imaging.Codecs.Decoders
                 lock (this)
                 {
                     if (_file == null)
+                    {
+                        _stream.Position = _startStreamPosition;
                         _file = new JpegFile(_stream);
+                    }
                 }
             }
             return _file;
@@ -479,6 +482,9 @@ namespace Vintasoft.Imaging.Codecs.Decoders
             if (!CanReadImageRegion(pageIndex))
                 throw new InvalidOperationException(StringResources.IImageRectRasterGridDecoderNotSupported);
 
+            lock (GetOrCreateJpegFile())
+            {
+
             switch (GetOrCreateJpegFile().GetFileCompressionType())
             {
                 case JpegOperationMode.SequentialBaseline:
@@ -505,6 +511,7 @@ namespace Vintasoft.Imaging.Codecs.Decoders
                 default:
                     // Other modes ignore the indices and scale and decode the whole image.
                     return GetOrCreateJpegFile().Page.GetImage(decodingSettings, imageLoadingProgress);
+            }
             }
         }
 
