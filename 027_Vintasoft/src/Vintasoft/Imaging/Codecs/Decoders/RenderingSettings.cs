@@ -247,9 +247,8 @@ namespace Vintasoft.Imaging.Codecs.Decoders
         /// <returns>A hash code for the current <see cref="T:System.Object"/>.</returns>
         public override int GetHashCode()
         {
-            // Reference-based hash while Equals is value-based, so equal settings can hash
-            // differently; avoid using them as dictionary keys.
-            return base.GetHashCode();
+            // Value-based hash that matches Equals.
+            return _resolution.GetHashCode() ^ ((int)_interpolationMode << 8) ^ ((int)_smoothingMode << 16);
         }
 
         /// <summary>
