@@ -258,7 +258,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
         {
             // A logical screen dimension left at zero means use the largest page dimension, for
             // example pages of 100x50 and 80x120 give 100x120; a nonzero dimension always wins.
-            if ((this.settings.LogicalScreenWidth == 0) || (this.settings.LogicalScreenHeight == 0))
+            if (((this.settings.LogicalScreenWidth == 0) || (this.settings.LogicalScreenHeight == 0)) && (images.Count > 0))
             {
                 logicalScreenWidth = images[0].Width;
                 logicalScreenHeight = images[0].Height;
