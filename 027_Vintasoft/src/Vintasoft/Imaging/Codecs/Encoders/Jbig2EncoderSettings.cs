@@ -257,9 +257,9 @@ namespace Vintasoft.Imaging.Codecs.Encoders
         /// </returns>
         public override object Clone()
         {
-            // The binarization command is not copied; the clone keeps the new command created by
-            // its own constructor.
+            // The binarization command is shared with the clone.
             Jbig2EncoderSettings settings = new Jbig2EncoderSettings();
+            settings._binarizationCommand = _binarizationCommand;
             settings._inaccuracy = _inaccuracy;
             settings._lossy = _lossy;
             settings._symbolDictionarySize = _symbolDictionarySize;
