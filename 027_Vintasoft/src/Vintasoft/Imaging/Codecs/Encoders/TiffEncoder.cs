@@ -59,6 +59,11 @@ namespace Vintasoft.Imaging.Codecs.Encoders
         /// </summary>
         TiffEncoderSettings _settings = new TiffEncoderSettings();
 
+        /// <summary>
+        /// Indicates that the last in-place update was canceled.
+        /// </summary>
+        bool _isUpdateCanceled;
+
         #endregion
 
 
@@ -301,7 +306,10 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                     if (actions.Length == 0)
                         return false;
 
+                    _isUpdateCanceled = false;
                     _updateTiffFile(images, imageArray, metadata, stream, actions, progressController);
+                    if (_isUpdateCanceled)
+                        return false;
 
                     // After an in-place update the images are re-pointed to this stream, so they
                     // now read from the edited file.
@@ -508,8 +516,12 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                                     {
                                         lock (tiffFile)
                                         {
-                                            _saveImageToExistingTiffFile(tiffFile, true, pageIndex, image, metadata,
-                                                ProgressControllerStepsConverter.CreateProgressController(progressController, images));
+                                            if (!_saveImageToExistingTiffFile(tiffFile, true, pageIndex, image, metadata,
+                                                ProgressControllerStepsConverter.CreateProgressController(progressController, images)))
+                                            {
+                                                _isUpdateCanceled = true;
+                                                return;
+                                            }
                                         }
                                     }
                                     finally
@@ -691,7 +703,10 @@ namespace Vintasoft.Imaging.Codecs.Encoders
             if (progressController != null)
             {
                 if (!progressController.NextStage(image, 0.1, false))
+                {
+                    file.Pages.RemoveAt(pageIndex);
                     return false;
+                }
             }
 
             if (isDeleteSource)
