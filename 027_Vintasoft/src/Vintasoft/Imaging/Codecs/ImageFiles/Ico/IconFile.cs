@@ -94,7 +94,9 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Ico
             pages = new IconPageCollection();
             try
             {
-                Parse();
+                // A new, empty file has no header to parse, so only existing data is parsed.
+                if (!Source.IsNewFile)
+                    Parse();
             }
             catch
             {
