@@ -145,6 +145,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Ico
             width = image.Width;
             height = image.Height;
             resolution = image.Resolution;
+            iconCompression = compression == IconCompression.Bmp ? IconCompression.Bmp : IconCompression.Png;
 
             if (compression == IconCompression.Bmp)
             {
@@ -233,6 +234,8 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Ico
             palette = srcPage.palette == null ? null : srcPage.palette.Clone();
 
             resolution = srcPage.resolution;
+            hasResolution = srcPage.hasResolution;
+            saveResolution = srcPage.saveResolution;
             hasMaskImage = srcPage.hasMaskImage;
 
             iconCompression = srcPage.iconCompression;
@@ -243,8 +246,8 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Ico
             // if icon page is virtual
             if (srcPage.IsVirtual == true)
             {
-                pageBuffer = new byte[imageSize];
-                Array.Copy(srcPage.pageBuffer, pageBuffer, imageSize);
+                pageBuffer = new byte[srcPage.pageBuffer.Length];
+                Array.Copy(srcPage.pageBuffer, pageBuffer, pageBuffer.Length);
             }
             else
             {
@@ -1043,10 +1046,12 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Ico
                             // with a 40-byte header leaves 960 bytes.
                             byte[] tempbytes = new byte[pageBuffer.Length - headerLen];
 
-                            // The remainder is read from ms at its current position, so reading
-                            // the page header must leave the position at the end of the header.
+                            // The remainder is read from ms starting at the end of the header, and
+                            // is written right after the rewritten header.
+                            ms.Position = headerLen;
                             ms.Read(tempbytes, 0, tempbytes.Length);
-                            newStream.Position = newStream.Length;
+                            newStream.SetLength(headerLen);
+                            newStream.Position = headerLen;
                             newStream.Write(tempbytes, 0, tempbytes.Length);
 
                             pageBuffer = newStream.ToArray();
