@@ -110,7 +110,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles
         public int CompareTo(object obj)
         {
             ImageFileBlock block = (ImageFileBlock) obj;
-            return (int) (this.offset - block.Offset);
+            return this.offset.CompareTo(block.Offset);
         }
 
         protected abstract void Parse();
