@@ -332,7 +332,15 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Png
 			ImageFileSource source = new BigEndianImageSource(filename, FileMode.Create, FileAccess.ReadWrite);
 			source.SwitchToThisSource = true;
 
-			DoSaveChanges(source, true, progressController);
+			try
+			{
+				DoSaveChanges(source, true, progressController);
+			}
+			finally
+			{
+				if (m_source != source)
+					source.Dispose();
+			}
 		}
 
 		/// <summary>
