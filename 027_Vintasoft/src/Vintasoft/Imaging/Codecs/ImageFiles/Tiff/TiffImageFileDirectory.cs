@@ -797,7 +797,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                         {
                             // With no length tag, a single strip's value is used as the size of
                             // the JPEG stream.
-                            TiffTag tileOffsetsTag = Tags.Find(TiffTagId.StripOffsets); // strip offsets
+                            TiffTag tileOffsetsTag = Tags.Find(TiffTagId.StripByteCounts); // strip byte counts
                             if (tileOffsetsTag != null && tileOffsetsTag.Count == 1)
                             {
                                 return tileOffsetsTag.GetBlockValue().GetLongValue();
