@@ -34,8 +34,8 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
 			int decimalDigits = 0;
 			float scaledValue = value;
 			// Scales by ten until the value is whole, e.g. 1.25 becomes 125/100; float rounding
-			// can make this take many steps and overflow the numerator or denominator.
-			while (Math.Truncate((double)scaledValue) != scaledValue)
+			// can make this take many steps, so it stops before the numerator or denominator overflows.
+			while (decimalDigits < 9 && Math.Abs(scaledValue) < 1E+08f && Math.Truncate((double)scaledValue) != scaledValue)
 			{
 				decimalDigits++;
 				scaledValue *= 10f;
