@@ -74,9 +74,10 @@ namespace Vintasoft.Imaging.ColorManagement
         /// </summary>
         public ColorManagementDecodeSettings(ColorManagementDecodeSettings settings)
         {
-            // The transform set is copied, but profiles are shared by reference. The output CMYK
-            // profile and the thread-safe flag are not copied, so the copy gets their defaults.
+            // The transform set is copied, but profiles are shared by reference.
             _colorTransforms = new ColorTransformSet(settings._colorTransforms);
+            _outputCmykProfile = settings._outputCmykProfile;
+            _constructThreadSafeColorTransforms = settings._constructThreadSafeColorTransforms;
             _inputCmykProfile = settings._inputCmykProfile;
             _inputRgbProfile = settings._inputRgbProfile;
             _inputGrayscaleProfile = settings._inputGrayscaleProfile;
@@ -183,7 +184,7 @@ namespace Vintasoft.Imaging.ColorManagement
                 _renderingIntent = value;
 
                 // Every installed profile's transform depends on the intent, so each is rebuilt
-                // with the new one. The output CMYK profile is not rebuilt here.
+                // with the new one.
                 if (InputCmykProfile != null)
                     SetColorTransform(ColorSpaceTransforms, InputCmykProfile, (RenderingIntent)_renderingIntent);
                 if (InputRgbProfile != null)
@@ -195,6 +196,8 @@ namespace Vintasoft.Imaging.ColorManagement
                     SetDestColorTransform(ColorSpaceTransforms, OutputRgbProfile, (RenderingIntent)_renderingIntent);
                 if (OutputGrayscaleProfile != null)
                     SetDestColorTransform(ColorSpaceTransforms, OutputGrayscaleProfile, (RenderingIntent)_renderingIntent);
+                if (OutputCmykProfile != null)
+                    SetDestColorTransform(ColorSpaceTransforms, OutputCmykProfile, (RenderingIntent)_renderingIntent);
             }
         }
 
