@@ -162,7 +162,7 @@ namespace Vintasoft.Imaging.ColorManagement
         /// </returns>
         public override int GetHashCode()
         {
-            return base.GetHashCode();
+            return colorSpaceType.GetHashCode();
         }
         #endregion
 
