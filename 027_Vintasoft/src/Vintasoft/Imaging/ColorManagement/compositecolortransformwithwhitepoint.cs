@@ -96,7 +96,7 @@ namespace Vintasoft.Imaging.ColorManagement
         /// <param name="transforms">Chain of color transformations.</param>
         /// <returns>Created composite color transformation.</returns>
         /// <include file='IncludeColorManagement.xml' path='ColorManagement/CompositeColorTransformWithWhitePoint/Create/*' />
-        public CompositeColorTransformWithWhitePoint Create(string description, XyzColor sourceWhitePoint, XyzColor destWhitePoint, params ColorTransform[] transforms)
+        public static CompositeColorTransformWithWhitePoint Create(string description, XyzColor sourceWhitePoint, XyzColor destWhitePoint, params ColorTransform[] transforms)
         {
             if (transforms == null)
                 throw new ArgumentNullException("transforms");
