@@ -279,10 +279,11 @@ namespace Vintasoft.Imaging.Decoders
             {
                 // Setting Position needs a seekable stream; on a non-seekable one it throws
                 // NotSupportedException.
-                imageSourceStream.Position = 0;
+                if (imageSourceType == ImageSourceType.Stream)
+                    imageSourceStream.Position = 0;
                 // The bitmap is disposed as soon as the header values are copied, so only those
                 // values outlive this block.
-                using (Bitmap bitmap = new Bitmap(imageSourceStream))
+                using (Bitmap bitmap = imageSourceType == ImageSourceType.File ? new Bitmap(imageSourceFilename) : new Bitmap(imageSourceStream))
                 {
                     this.imageWidth = bitmap.Width;
                     this.imageHeight = bitmap.Height;
@@ -291,7 +292,8 @@ namespace Vintasoft.Imaging.Decoders
                     this.imageVerticalResolution = bitmap.VerticalResolution;
                 }
                 // Rewinding again lets a later Image call decode from the start of the stream.
-                imageSourceStream.Position = 0;
+                if (imageSourceType == ImageSourceType.Stream)
+                    imageSourceStream.Position = 0;
             }
         }
 
