@@ -1310,6 +1310,13 @@ namespace Vintasoft.Imaging
                     fileMode = FileMode.Create;
             }
             
+            if (saveThread != null && (
+                    saveThread.ThreadState != System.Threading.ThreadState.Unstarted &&
+                    saveThread.ThreadState != System.Threading.ThreadState.Stopped))
+            {
+                throw new ThreadStateException("Cannot run SaveThread in current state.");
+            }
+
             // streamToSave is set before the thread starts, so a second save from the calling
             // thread is refused until the thread clears it.
             streamToSave = SharedFileStreams.CreateFileStreamForSaving(filename, fileMode,
