@@ -218,11 +218,10 @@ namespace Vintasoft.Imaging.ImageProcessing.Color
             else
             {
                 PixelFormat outputFormat = image.PixelFormat == PixelFormat.Bgra64 ? PixelFormat.Bgra64 : PixelFormat.Bgra32;
-                // With a region of interest, pixels outside the region must survive, so the whole
-                // image is converted first. Without one, a blank image of the same size and
-                // resolution is created. Pixels the clipped region does not cover keep that blank
-                // content.
-                if (RegionOfInterest != null)
+                // With a region of interest, or a mask smaller than the image, pixels outside the
+                // processed region must survive, so the whole image is converted first. Otherwise,
+                // a blank image of the same size and resolution is created.
+                if (RegionOfInterest != null || region.Width < image.Width || region.Height < image.Height)
                 {
                     ChangePixelFormatCommand changePixelFormatCommand = new ChangePixelFormatCommand(outputFormat);
                     changePixelFormatCommand.IsNested = true;
