@@ -263,7 +263,7 @@ namespace Vintasoft.Imaging.ImageProcessing
             {
                 commands[i] = (ProcessingCommandBase)Commands[i].Clone();
             }
-            clonnedCommand._commands = commands;
+            clonnedCommand.Commands = commands;
         }
 
         /// <summary>
