@@ -136,9 +136,9 @@ namespace Vintasoft.Imaging.ImageProcessing
             // get bounding box of the crop rectangle
             Rectangle cropRect = RegionOfInterest.GetBoundingBox();
 
-            // Only the far edges are checked; a rectangle that starts inside the image but extends
-            // beyond it is clipped below instead of rejected.
-            if (cropRect.X >= image.Width || cropRect.Y >= image.Height)
+            // A negative origin is rejected, as the RegionOfInterest setter does; a rectangle that
+            // starts inside the image but extends beyond it is clipped below instead of rejected.
+            if (cropRect.X >= image.Width || cropRect.Y >= image.Height || cropRect.X < 0 || cropRect.Y < 0)
             {
                 throw new ImageProcessingException(string.Format(
                     System.Globalization.CultureInfo.InvariantCulture,
