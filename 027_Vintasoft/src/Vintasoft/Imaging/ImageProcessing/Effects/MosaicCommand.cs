@@ -427,10 +427,10 @@ namespace Vintasoft.Imaging.ImageProcessing.Effects
             int stride = pixelStride * 2;
             int bufferStride = imageRectangle.Width * stride;
 
-            int blue = 0;
-            int green = 0;
-            int red = 0;
-            int alpha = 0;
+            long blue = 0;
+            long green = 0;
+            long red = 0;
+            long alpha = 0;
 
             int count;
 
@@ -492,8 +492,8 @@ namespace Vintasoft.Imaging.ImageProcessing.Effects
                         }
                     }
 
-                    // Per-channel sums are in int. A tile of more than about 32,768 pixels with
-                    // all channels at full value would overflow it.
+                    // Per-channel sums are in long, so large tiles with all channels at full value
+                    // do not overflow them.
                     count = tileHeight * tileWidth;
 
                     // Each average is below 65536 and fits a ushort. It is written back as a low
