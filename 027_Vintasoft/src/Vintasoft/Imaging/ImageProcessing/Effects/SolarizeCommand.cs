@@ -138,7 +138,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Effects
             }
             pixelManipulator.UnlockPixels();
             image.ClosePixelManipulator(true);
-            return true;
+            return !IsCanceled;
         }
 
         /// <summary>
