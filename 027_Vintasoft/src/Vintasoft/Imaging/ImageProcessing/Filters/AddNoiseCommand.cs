@@ -447,8 +447,8 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
                 // The octave count is the rounded mean, with a minimum of 3. A mean of 40 gives 40
                 // octaves, and a mean of 1 gives 3.
                 _n = (int)Math.Max(3, Math.Round(_mean));
-                // _alpha4 lies in [-2, 0]. A mean of 40 gives -0.8.
-                _alpha4 = -_mean / 50;
+                // _alpha4 lies in [1, 3]. A mean of 40 gives 1.8.
+                _alpha4 = 1 + _mean / 50;
             }
         }
 
