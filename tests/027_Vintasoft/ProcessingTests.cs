@@ -84,6 +84,24 @@ namespace Tests
         }
 
         [Fact]
+        public void MaximumCommand_VerticalOnImageNarrowerThanTheWindow()
+        {
+            using (VintasoftImage image = MakeBgr24(3, 12, 0x000000))
+            {
+                PixelManipulator pm = image.OpenPixelManipulator();
+                pm.LockPixels(new Rectangle(0, 0, 3, 12), BitmapLockMode.ReadWrite);
+                pm.SetPixelArgbColor(1, 6, 0xFFFFFF);
+                pm.UnlockPixels();
+                image.ClosePixelManipulator(true);
+
+                new MaximumCommand(5, ImageProcessingDirection.Vertical).ExecuteInPlace(image);
+
+                for (int y = 0; y < 12; y++)
+                    Assert.Equal(y >= 4 && y <= 8 ? 0xFFFFFF : 0, PixelAt(image, 1, y));
+            }
+        }
+
+        [Fact]
         public void ResizeCommand_BilinearKeepsFlatColourAndSize()
         {
             using (VintasoftImage image = MakeBgr24(4, 4, 0x336699))

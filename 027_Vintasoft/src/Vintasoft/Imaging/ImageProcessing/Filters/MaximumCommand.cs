@@ -343,10 +343,10 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
         /// <param name="processingRect">The image area which should be processed.</param>
         private void ApplyMaximumForGrayImageInPlace(PixelManipulator pixelManipulator, Rectangle lockedRect, Rectangle processingRect)
         {
-            // The ring buffer holds windowSize rows, limited by the locked width as written here.
+            // The ring buffer holds windowSize rows, limited by the locked height.
             int bufferRowCount = windowSize;
-            if (windowSize > lockedRect.Width)
-                bufferRowCount = lockedRect.Width;
+            if (windowSize > lockedRect.Height)
+                bufferRowCount = lockedRect.Height;
             // startX/startY translate the processing area into coordinates relative to the locked
             // area, which may begin up to half a window earlier.
             int startX = Math.Max(0, processingRect.X - lockedRect.X);
@@ -479,8 +479,8 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
         private void ApplyMaximumForBgrImageInPlace(PixelManipulator pixelManipulator, Rectangle lockedRect, Rectangle processingRect, int bytesPerPixel)
         {
             int bufferRowCount = windowSize;
-            if (windowSize > lockedRect.Width)
-                bufferRowCount = lockedRect.Width;
+            if (windowSize > lockedRect.Height)
+                bufferRowCount = lockedRect.Height;
             int startX = Math.Max(0, processingRect.X - lockedRect.X);
             int endX = processingRect.Width + startX;
             int startY = Math.Max(0, processingRect.Y - lockedRect.Y);
