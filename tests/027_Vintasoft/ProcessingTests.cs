@@ -102,6 +102,18 @@ namespace Tests
         }
 
         [Fact]
+        public void GetColorCountCommand_WithInaccuracyAndNoLimitCountsTheColours()
+        {
+            using (VintasoftImage image = MakeSplit(4, 2, 0xFF0000, 0x0000FF))
+            {
+                GetColorCountCommand command = new GetColorCountCommand();
+                command.MaxInaccuracy = 10;
+                command.ExecuteInPlace(image);
+                Assert.Equal(2, command.ColorCount);
+            }
+        }
+
+        [Fact]
         public void ResizeCommand_BilinearKeepsFlatColourAndSize()
         {
             using (VintasoftImage image = MakeBgr24(4, 4, 0x336699))

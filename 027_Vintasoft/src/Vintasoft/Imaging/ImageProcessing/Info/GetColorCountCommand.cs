@@ -906,8 +906,8 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
                             {
                                 // Returns 0 when adding a new group would exceed maxColorCount.
                                 // Here maxColorCount comes straight from MaxColorCount, so 0 means
-                                // no new group may be added.
-                                if (colorCount == maxColorCount)
+                                // no limit on the number of groups.
+                                if (maxColorCount != 0 && colorCount == maxColorCount)
                                     return 0;
 
                                 colorList.Add(grayColor);
@@ -1034,9 +1034,9 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
             // Groups RGB colors by squared distance, keeping at most maxColorCount
             // representatives. There is no progress reporting and no cancel check here.
             byte[] pixels = new byte[widthbytes];
-            // Holds the representatives. Its size is the limit, and the limit check below runs
-            // before each store.
-            int[] processedColors = new int[maxColorCount];
+            // Holds the representatives. A nonzero limit is checked below before each store;
+            // 0 means no limit.
+            List<int> processedColors = new List<int>();
             int colorCount = 0;
 
             for (int y = 0; y < height; y++)
@@ -1074,11 +1074,11 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
                     }
                     if (!notSimilarColor)
                     {
-                        if (colorCount == maxColorCount)
+                        if (maxColorCount != 0 && colorCount == maxColorCount)
                             return 0;
 
                         // Packs the first byte into the low 8 bits, matching the unpacking above.
-                        processedColors[colorCount] = (b << 16) + (g << 8) + r;
+                        processedColors.Add((b << 16) + (g << 8) + r);
                         colorCount++;
                     }
                 }
