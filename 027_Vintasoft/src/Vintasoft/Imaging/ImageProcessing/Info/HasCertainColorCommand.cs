@@ -25,6 +25,10 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
         /// </summary>
         ColorBase _color = new Rgb24Color(255, 255, 255);
         bool _considerAlphaChannel = true;
+        /// <summary>
+        /// The width, in pixels, of the image being processed.
+        /// </summary>
+        int _width;
 
         #endregion
 
@@ -209,6 +213,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
         {
             int width = image.Width;
             int height = image.Height;
+            _width = width;
 
             PixelManipulator pixelManipulator = image.GetPixelManipulator();
             // The whole image is locked for reading; the finally block below must unlock it and
@@ -637,9 +642,11 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
             {
                 pixelManipulator.ReadRowDataUnsafe(y, rowBytes, 0, rowWidthInBytes);
                 int x = 0;
-                // Every bit of the row is scanned, including padding bits past the last pixel, and
-                // those can produce a match.
-                while (x < rowWidthInBytes)
+                int pixelIndex = 0;
+                bitShift = 7;
+                // Only the bits of real pixels are scanned; padding bits past the last pixel are
+                // skipped.
+                while (x < rowWidthInBytes && pixelIndex++ < _width)
                 {
                     pixelValue = (rowBytes[x] & (1 << bitShift)) >> bitShift;
                     // The byte index advances only after bit 0 has been read, so each byte yields
@@ -689,7 +696,9 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
             {
                 pixelManipulator.ReadRowDataUnsafe(y, rowBytes, 0, rowWidthInBytes);
                 int x = 0;
-                while (x < rowWidthInBytes)
+                int pixelIndex = 0;
+                firstHalf = true;
+                while (x < rowWidthInBytes && pixelIndex++ < _width)
                 {
                     if (firstHalf)
                         pixelValue = (rowBytes[x] & 0xF0) >> 4;
@@ -697,7 +706,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
                     {
                         pixelValue = (rowBytes[x] & 0x0F);
                         // The index advances only after the low nibble has been read. Padding
-                        // nibbles at the end of the row are scanned as well.
+                        // nibbles at the end of the row are skipped.
                         x++;
                     }
                     firstHalf = !firstHalf;
