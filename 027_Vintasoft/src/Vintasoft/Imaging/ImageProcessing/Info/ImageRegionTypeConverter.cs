@@ -149,7 +149,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
                     int count = 0;
                     // The enum is written through the int converter so that it comes out as its
                     // number, matching ConvertFrom.
-                    items[count++] = intConverter.ConvertToString(context, culture, region.Type);
+                    items[count++] = intConverter.ConvertToString(context, culture, (int)region.Type);
                     items[count++] = intConverter.ConvertToString(context, culture, region.X);
                     items[count++] = intConverter.ConvertToString(context, culture, region.Y);
                     items[count++] = intConverter.ConvertToString(context, culture, region.Width);
