@@ -530,9 +530,9 @@ namespace Vintasoft.Imaging.ImageProcessing
         {
             int rgnWidth = regionRect.Width;
             int rgnHeight = regionRect.Height;
-            // Packed row length for 1bpp data. Example: width 10 gives round(1.25 + 0.5) = 2
+            // Packed row length for 1bpp data. Example: width 10 gives ceiling(1.25) = 2
             // bytes.
-            int maskStride = (int)Math.Round(rgnWidth / 8.0 + 0.5);
+            int maskStride = (int)Math.Ceiling(rgnWidth / 8.0);
             // Row length of the 1-bit mask: one bit per pixel, rounded up. Example: width 10 gives
             // 2 bytes.
             int imageStride = (int)Math.Ceiling(rgnWidth / 8.0);
@@ -577,7 +577,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                 {
                     // The mask bit at maskByte is compared with zeroMask; the overlay bit is taken
                     // only when they differ.
-                    if ((mask[k] & maskByte) != zeroMask)
+                    if ((((mask[k] & maskByte) != 0) ? 1 : 0) != zeroMask)
                     {
                         // A single bit is copied by clearing or setting the same bit position in
                         // the input byte, which keeps the other seven pixels in that byte
@@ -618,9 +618,9 @@ namespace Vintasoft.Imaging.ImageProcessing
         {
             int rgnWidth = regionRect.Width;
             int rgnHeight = regionRect.Height;
-            // Row length for 4bpp data: two pixels per byte. Example: width 5 gives round(2.5 +
-            // 0.5) = 3 bytes.
-            int maskStride = (int)Math.Round(rgnWidth / 2.0 + 0.5);
+            // Row length for 4bpp data: two pixels per byte. Example: width 5 gives
+            // ceiling(2.5) = 3 bytes.
+            int maskStride = (int)Math.Ceiling(rgnWidth / 2.0);
             int imageStride = (int)Math.Ceiling(rgnWidth / 8.0);
             byte[] image = new byte[maskStride];
             byte[] overlayImage = new byte[maskStride];
@@ -659,7 +659,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                 int maskByteIm2 = 128;
                 for (int x = 0; x < rgnWidth; x++)
                 {
-                    if ((mask[maskByteIm] & maskByteIm2) != zeroMask)
+                    if ((((mask[maskByteIm] & maskByteIm2) != 0) ? 1 : 0) != zeroMask)
                     {
                         // Clears the target nibble, then ORs in the overlay's nibble at the same
                         // position, replacing one 4-bit index without touching its neighbor.
@@ -736,7 +736,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                 {
                     // Tests the mask bit for pixel x; read moves to the next mask byte after eight
                     // pixels.
-                    if ((overlayImage[read] & maskByteIm) != zeroMask)
+                    if ((((overlayImage[read] & maskByteIm) != 0) ? 1 : 0) != zeroMask)
                     {
                         // One byte is one pixel here, so the overlay's palette index is copied
                         // unchanged; it matches the input's palette because of the earlier
@@ -802,7 +802,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                 int maskByteIm = 128;
                 for (int x = 0; x < rgnWidth; x++)
                 {
-                    if ((overlayImage[read] & maskByteIm) != zeroMask)
+                    if ((((overlayImage[read] & maskByteIm) != 0) ? 1 : 0) != zeroMask)
                     {
                         image[write] = mask[write];
                     }
@@ -866,7 +866,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                 int maskByteIm = 128;
                 for (int x = 0; x < rgnWidth; x++)
                 {
-                    if ((mask[read] & maskByteIm) != zeroMask)
+                    if ((((mask[read] & maskByteIm) != 0) ? 1 : 0) != zeroMask)
                     {
                         // Both bytes of the 16-bit sample are copied, so the value is moved whole
                         // with no byte-order handling.
@@ -941,7 +941,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                 int maskByteIm = 128;
                 for (int x = 0; x < rgnWidth; x++)
                 {
-                    if ((overlayImage[read] & maskByteIm) != zeroMask)
+                    if ((((overlayImage[read] & maskByteIm) != 0) ? 1 : 0) != zeroMask)
                     {
                         // Copies the three color bytes; the fourth byte is copied only for Bgra32,
                         // so Bgr32 keeps the input's padding byte.
@@ -1018,7 +1018,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                 int maskByteIm = 128;
                 for (int x = 0; x < rgnWidth; x++)
                 {
-                    if ((overlayImage[read] & maskByteIm) != zeroMask)
+                    if ((((overlayImage[read] & maskByteIm) != 0) ? 1 : 0) != zeroMask)
                     {
                         // Copies all 16-bit color channels byte by byte; bytes 6 and 7 carry the
                         // alpha of Bgra64.
@@ -1063,7 +1063,7 @@ namespace Vintasoft.Imaging.ImageProcessing
             int rgnWidth = regionRect.Width;
             int rgnHeight = regionRect.Height;
             // Same packed 1bpp row length as in BlackWhite. Example: width 10 gives 2 bytes.
-            int imageStride = (int)Math.Round(rgnWidth / 8.0 + 0.5);
+            int imageStride = (int)Math.Ceiling(rgnWidth / 8.0);
             // Mask row bytes: maskBpp bytes per pixel. Only the first byte of each pixel is read.
             int maskStride = rgnWidth * maskBpp;
             byte[] image = new byte[imageStride];
@@ -1134,7 +1134,7 @@ namespace Vintasoft.Imaging.ImageProcessing
         {
             int rgnWidth = regionRect.Width;
             int rgnHeight = regionRect.Height;
-            int imageStride = (int)Math.Round(rgnWidth / 2.0 + 0.5);
+            int imageStride = (int)Math.Ceiling(rgnWidth / 2.0);
             int maskStride = rgnWidth * maskBpp;
             byte[] image = new byte[imageStride];
             byte[] overlayImage = new byte[imageStride];
