@@ -360,12 +360,12 @@ namespace Vintasoft.Imaging.ImageProcessing
                             int widthOverlap = overlap * 2;
                             if (x == roi.X)
                                 widthOverlap = overlap;
-                            int width = Math.Min(srcImage.Width, commonRect.Width + widthOverlap);
+                            int width = Math.Min(srcImage.Width - x, commonRect.Width + widthOverlap);
 
                             int heightOverlap = overlap * 2;
                             if (y == roi.Y)
                                 heightOverlap = overlap;
-                            int height = Math.Min(srcImage.Height, commonRect.Height + heightOverlap);
+                            int height = Math.Min(srcImage.Height - y, commonRect.Height + heightOverlap);
 
                             commandRegionsInOriginalImage[i] = new Rectangle(x, y, width, height);
                         }
