@@ -262,6 +262,10 @@ namespace Vintasoft.Imaging.ImageProcessing
 			if (_path == null || _command == null)
 				return false;
 
+			progress = 0;
+			localProgress = 0;
+			stopped = false;
+
 			RectangleF pathBounds;
 			// Bounds are taken after the transform because the mask is drawn later with the same
 			// transform, and both must place the path in the same image area.
@@ -294,6 +298,7 @@ namespace Vintasoft.Imaging.ImageProcessing
 				_command.Progress += new EventHandler<ImageProcessingProgressEventArgs>(_internalProgress);
 				if (!_command.ExecuteInPlace(target))
 				{
+					_command.Progress -= new EventHandler<ImageProcessingProgressEventArgs>(_internalProgress);
 					_command.IsNested = false;
 					return false;
 				}
