@@ -84,6 +84,19 @@ namespace Tests
         }
 
         [Fact]
+        public void ResizeCanvasCommand_RightAndUpShiftKeepsTheLeftColumns()
+        {
+            using (VintasoftImage image = MakeSplit(4, 4, 0xFF0000, 0x0000FF))
+            {
+                new ResizeCanvasCommand(8, 8, new Point(2, -1), Color.White).ExecuteInPlace(image);
+                // the red left half starts at x = 2, the rows below the first one move up by one
+                Assert.Equal(0xFF0000, PixelAt(image, 2, 0));
+                Assert.Equal(0x0000FF, PixelAt(image, 5, 2));
+                Assert.Equal(0xFFFFFF, PixelAt(image, 6, 0));
+            }
+        }
+
+        [Fact]
         public void MaximumCommand_VerticalOnImageNarrowerThanTheWindow()
         {
             using (VintasoftImage image = MakeBgr24(3, 12, 0x000000))

@@ -325,8 +325,8 @@ namespace Vintasoft.Imaging.ImageProcessing
 			if (imagePos.X < 0 || imagePos.Y < 0)
 			{
 				// position
-				int x = imagePos.X;
-				int y = imagePos.Y;
+				int x = 0;
+				int y = 0;
 				// size
 				int width = sourceImage.Width;
 				int height = sourceImage.Height;
