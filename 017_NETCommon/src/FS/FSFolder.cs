@@ -170,7 +170,7 @@ namespace NETCommon.FS
             extensions.Clear();
             foreach (string ext in exts)
             {
-                extensions.Add(ext.Trim().ToUpper());
+                extensions.Add(ext.Trim().TrimStart('.').ToUpper());
             }
         }
 
