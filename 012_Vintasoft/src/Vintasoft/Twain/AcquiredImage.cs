@@ -1073,7 +1073,7 @@ namespace Vintasoft.Twain
                 fs.Close();
             }
 
-            string ext = Path.GetExtension(filename).ToUpper();
+            string ext = Path.GetExtension(filename).ToUpperInvariant();
             if (ext == TwainRes.PdfExtension)
             {
                 // The cast throws InvalidCastException when a .pdf name is paired with settings of
