@@ -287,6 +287,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ColorBlendCommand_OverlayAndHardLightSwapTheLayers()
+        {
+            using (VintasoftImage overlay = MakeBgr24(2, 2, 0xC8C8C8))
+            using (VintasoftImage hardLight = MakeBgr24(2, 2, 0xC8C8C8))
+            {
+                new ColorBlendCommand(BlendingMode.Overlay, Color.FromArgb(100, 100, 100)).ExecuteInPlace(overlay);
+                new ColorBlendCommand(BlendingMode.HardLight, Color.FromArgb(100, 100, 100)).ExecuteInPlace(hardLight);
+                // overlay screens by the light image: 100 + 145 - 100 * 145 / 255
+                Assert.Equal(0xBDBDBD, PixelAt(overlay, 1, 1));
+                // hard light multiplies by the dark colour: 200 * 200 / 255
+                Assert.Equal(0x9C9C9C, PixelAt(hardLight, 1, 1));
+            }
+        }
+
+        [Fact]
         public void RotateCommand_TurnsBgr48Image()
         {
             using (VintasoftImage image = new VintasoftImage(4, 2, PixelFormat.Bgr48))

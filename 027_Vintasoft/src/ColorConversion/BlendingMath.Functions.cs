@@ -101,7 +101,7 @@ namespace ColorConversion
                     case BlendingMode.Normal: l3 = l2; break;
                     case BlendingMode.Multiply: l3 = MultiplyInt(l1, l2); break;
                     case BlendingMode.Screen: l3 = ScreenInt(l1, l2); break;
-                    case BlendingMode.Overlay:
+                    case BlendingMode.Overlay: l3 = hxm(l2, l1); break;
                     case BlendingMode.HardLight: l3 = hxm(l1, l2); break;
                     case BlendingMode.Darken:
                     case BlendingMode.Min: l3 = MinInt(l1, l2); break;
