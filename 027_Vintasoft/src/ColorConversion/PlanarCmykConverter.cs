@@ -61,19 +61,19 @@ namespace ColorConversion
 					rgb = new byte[ 4 ];
 				//calculate start position of source and destination buffers
 				x = scanline % this.GetRowTiling().GetTileCount() * tileWidth / resolution;
-				y = scanline / this.GetColumnTiling().GetTileCount() * tileLength / resolution - offsetY;
-				int endX = ( imageWidth - x ) * 8;
-				int endY = ( imageLength - y ) * 8;
+				y = scanline / this.GetRowTiling().GetTileCount() * tileLength / resolution - offsetY;
+				int endX = ( imageWidth - x ) * resolution;
+				int endY = ( imageLength - y ) * resolution;
 				//destination buffer
 				int dest = x * 3;
 
-				for ( int l = 0; l < tileLength && l < endY; l += 8 )
+				for ( int l = 0; l < tileLength && l < endY; l += resolution )
 				{
 					// One index serves all four channels because they share the same layout.
 					int ll = ( ( l >> parameterForRasterTypeConvertion2 ) << parameterForRasterTypeConvertion3 );
 
 					int k;
-					for ( k = 0; k < tileWidth && k < endX; k += 8 )
+					for ( k = 0; k < tileWidth && k < endX; k += resolution )
 					{
 						int index = ll + ( k >> parameterForRasterTypeConvertion1 );
 						//get pixel
@@ -155,14 +155,14 @@ namespace ColorConversion
 						dest += 3;
 					}
 					//next line
-					dest += lineLength - ( k / 8 ) * 3;
+					dest += lineLength - ( k / resolution ) * 3;
 				}
 			}
 			else
 			{
 				//calculate start position of source and destination buffers
 				x = scanline % this.GetRowTiling().GetTileCount() * tileWidth;
-				y = scanline / this.GetColumnTiling().GetTileCount() * tileLength - offsetY;
+				y = scanline / this.GetRowTiling().GetTileCount() * tileLength - offsetY;
 				int endX = imageWidth - x;
 				int endY = imageLength - y;
 				int loopCount = System.Math.Min( endX, tileWidth );
