@@ -94,7 +94,7 @@ namespace ColorConversion
 			byte[] pixel = new byte[count];
 			int pixelSize = transform == null ? count : transform.DestColorFormat.ColorChannelCount;
 			int left = blockIndex % this.cch().btq() * ccc / scale;
-			int top = blockIndex / this.ccg().btq() * ccd / scale - rowOffset;
+			int top = blockIndex / this.cch().btq() * ccd / scale - rowOffset;
 			int limitX = (cby - left) * scale;
 			int limitY = (cbz - top) * scale;
 			int position = left * pixelSize;
