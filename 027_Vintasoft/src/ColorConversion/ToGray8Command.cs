@@ -224,7 +224,7 @@ namespace ColorConversion
 
             // A 4-bit row is read with one byte per pixel, so the buffer needs twice the stride: a
             // 10-byte stride gives a 20-byte buffer.
-            int manipulatorRowSize = (is4bit) ? manipulator.Stride * 2 : manipulator.Stride;
+            int manipulatorRowSize = (is4bit) ? Math.Abs(manipulator.Stride) * 2 : Math.Abs(manipulator.Stride);
             byte[] row = new byte[manipulatorRowSize];
 
 
