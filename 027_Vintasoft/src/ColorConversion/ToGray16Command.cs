@@ -128,7 +128,7 @@ namespace ColorConversion
             manipulator.LockBitmapPixels(wholeRect, BitmapLockMode.Read, pixelFormat);
 
             // A 4-bit row is read with one byte per pixel, which needs twice the stride.
-            int manipulatorRowSize = (is4bit) ? manipulator.Stride * 2 : manipulator.Stride;
+            int manipulatorRowSize = (is4bit) ? Math.Abs(manipulator.Stride) * 2 : Math.Abs(manipulator.Stride);
             byte[] row = new byte[manipulatorRowSize];
 
 
