@@ -343,7 +343,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
 
             // For 4-bit images the row is read as one byte per pixel, two pixels per stride byte,
             // so the buffer needs twice the stride.
-            int stride = isImage4bpp ? pixelManipulator.Stride * 2 : pixelManipulator.Stride;
+            int stride = isImage4bpp ? Math.Abs(pixelManipulator.Stride) * 2 : Math.Abs(pixelManipulator.Stride);
 
             // create scan line array
             byte[] scanline = new byte[stride];
