@@ -400,10 +400,10 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
         {
             // current window size
             int windSize = _windowSize;
-            // The window is clamped to the locked width, so a narrow area still gets a valid
+            // The window is clamped to the locked height, so a short area still gets a valid
             // window.
-            if (_windowSize > safeAreaOfInterest.Width)
-                windSize = safeAreaOfInterest.Width;
+            if (_windowSize > safeAreaOfInterest.Height)
+                windSize = safeAreaOfInterest.Height;
 
             // starting horizontal image point
             int startX = Math.Max(0, rect.X - safeAreaOfInterest.X);
@@ -584,8 +584,8 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
         {
             // current window size
             int windSize = _windowSize;
-            if (_windowSize > safeRectOfInterest.Width)
-                windSize = safeRectOfInterest.Width;
+            if (_windowSize > safeRectOfInterest.Height)
+                windSize = safeRectOfInterest.Height;
 
             // starting horixontal image point
             int startX = Math.Max(0, rectangleOfRequiredData.X - safeRectOfInterest.X);
