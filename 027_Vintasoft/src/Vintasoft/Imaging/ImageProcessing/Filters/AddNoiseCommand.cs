@@ -611,7 +611,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
         void BinaryAddNoise(PixelManipulator pManipulator, Size size)
         {
             // number of bytes in the row     
-            int lineBytesCount = (int)Math.Round(size.Width / 8.0 + 0.5);
+            int lineBytesCount = (int)Math.Ceiling(size.Width / 8.0);
 
             byte[] row = new byte[lineBytesCount];
             // A pixel is changed when a draw from rnd exceeds 1 minus the percentage. At 30
@@ -713,7 +713,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
         void Indexed4AddNoise(PixelManipulator pManipulator, Size size)
         {
             // number of bytes in the row      
-            int lineBytesCount = (int)Math.Round(size.Width / 2.0 + 0.5);
+            int lineBytesCount = (int)Math.Ceiling(size.Width / 2.0);
 
             byte[] row = new byte[lineBytesCount];
             double currentPercentage = 1 - (_noisePercentage / 100);
