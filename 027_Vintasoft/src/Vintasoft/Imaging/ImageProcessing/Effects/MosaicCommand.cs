@@ -270,7 +270,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Effects
             pixelManipulator.UnlockPixels();
             image.ClosePixelManipulator(true);
 			
-            return true;
+            return !IsCanceled;
         }
 
         #endregion
