@@ -332,7 +332,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
             }
             pixelManipulator.UnlockPixels();
             image.ClosePixelManipulator(true);
-            return true;
+            return !IsCanceled;
         }
 
         /// <summary>
