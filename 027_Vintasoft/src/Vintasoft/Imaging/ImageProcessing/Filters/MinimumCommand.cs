@@ -387,7 +387,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
 
             // refresh image
             image.ClosePixelManipulator(true);
-            return true;
+            return !IsCanceled;
         }
 
         /// <summary>
