@@ -446,7 +446,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
             dest.UnlockPixels();
 
             image.ClosePixelManipulator(true);
-            return true;
+            return !IsCanceled;
         }
 
         /// <summary>
