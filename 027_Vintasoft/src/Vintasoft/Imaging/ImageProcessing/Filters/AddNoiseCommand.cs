@@ -600,7 +600,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
             // progress, so rows already written are kept.
             image.ClosePixelManipulator(true);
 
-            return true;
+            return !IsCanceled;
         }
 
         #region Simple noises
