@@ -350,7 +350,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Transforms
                 changeFormatCommand.ExecuteInPlace(clone);
             }
             image.SetImage(clone);
-            return true;
+            return !IsCanceled;
         }
 
         /// <summary>
