@@ -514,7 +514,7 @@ namespace Vintasoft.Imaging.ImageProcessing
             }
             else
                 maskImage.ClosePixelManipulator(false);
-            return true;
+            return !canceled;
         }
 
         /// <summary>
