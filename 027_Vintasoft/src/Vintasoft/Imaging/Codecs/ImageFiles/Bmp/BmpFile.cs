@@ -322,7 +322,12 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Bmp {
         public override void SaveChanges(string filename, IProgressController progressController) {
             var source = new ImageFileSource(
                 filename, FileMode.Create, FileAccess.ReadWrite) { SwitchToThisSource = true };
-            SaveToSource(source, true, progressController);
+            try {
+                SaveToSource(source, true, progressController);
+            } catch {
+                source.Dispose();
+                throw;
+            }
         }
 
         /// <summary>
