@@ -127,7 +127,15 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Dib
             ImageFileSource source = new ImageFileSource(filename, FileMode.Create, FileAccess.ReadWrite) {
                 SwitchToThisSource = true
             };
-            this.SaveToAnotherStream(source, true, progressController);
+            try
+            {
+                this.SaveToAnotherStream(source, true, progressController);
+            }
+            catch
+            {
+                source.Dispose();
+                throw;
+            }
         }
 
         public override void SaveChanges(IProgressController progressController)
