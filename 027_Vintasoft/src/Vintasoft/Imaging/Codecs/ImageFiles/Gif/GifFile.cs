@@ -630,7 +630,15 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Gif
         {
             ImageFileSource source = new ImageFileSource(filename, FileMode.Create, FileAccess.ReadWrite);
             source.SwitchToThisSource = true;
-            Save(source, true, progressController);
+            try
+            {
+                Save(source, true, progressController);
+            }
+            catch
+            {
+                source.Dispose();
+                throw;
+            }
         }
 
         /// <summary>
