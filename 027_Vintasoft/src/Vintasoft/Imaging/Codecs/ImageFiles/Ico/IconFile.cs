@@ -207,7 +207,15 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Ico
         {
             ImageFileSource newSource = new ImageFileSource(filename, FileMode.Create, FileAccess.ReadWrite);
             newSource.SwitchToThisSource = true;
-            Save(newSource, true);
+            try
+            {
+                Save(newSource, true);
+            }
+            catch
+            {
+                newSource.Dispose();
+                throw;
+            }
         }
 
         /// <summary>
