@@ -179,7 +179,15 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Pcx
         {
             ImageFileSource newSource = new ImageFileSource(filename, FileMode.Create, FileAccess.Write);
             newSource.SwitchToThisSource = true;
-            SaveChangesImpl(newSource, progressController);
+            try
+            {
+                SaveChangesImpl(newSource, progressController);
+            }
+            catch
+            {
+                newSource.Dispose();
+                throw;
+            }
         }
 
         /// <summary>
