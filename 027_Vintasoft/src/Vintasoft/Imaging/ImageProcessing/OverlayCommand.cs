@@ -291,9 +291,9 @@ namespace Vintasoft.Imaging.ImageProcessing
                             // execute command
                             overlayMaskedCommand.ExecuteInPlace(image);
                         }
-                        // This path bypasses the general blend below; its result is reported as
-                        // success even if the user cancelled.
-                        return true;
+                        // This path bypasses the general blend below; a cancel during it is
+                        // reported as no success.
+                        return !isCanceled;
                     }
                 }
             }
