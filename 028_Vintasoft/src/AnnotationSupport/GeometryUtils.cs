@@ -300,8 +300,8 @@ namespace AnnotationSupport
                 affineMatrix.Invert();
 
                 PointF pt0 = PointFAffineTransform.TransformPoint(affineMatrix, new PointF(0, 0));
-                PointF pt1 = PointFAffineTransform.TransformPoint(affineMatrix, new PointF(0, 1));
-                PointF pt2 = PointFAffineTransform.TransformPoint(affineMatrix, new PointF(1, 0));
+                PointF pt1 = PointFAffineTransform.TransformPoint(affineMatrix, new PointF(1, 0));
+                PointF pt2 = PointFAffineTransform.TransformPoint(affineMatrix, new PointF(0, 1));
 
                 return new SizeF(Distance(pt0, pt1), Distance(pt0, pt2));
             }
