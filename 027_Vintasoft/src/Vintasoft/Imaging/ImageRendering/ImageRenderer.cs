@@ -1027,14 +1027,14 @@ namespace Vintasoft.Imaging.ImageRendering
                 }
             }
 
+            ReleaseCachedImage(cachedImage);
+
             if (resultImage == null)
                 return null;
 
             // if rendering must be stopped
             if (!renderingTask.ReportImageReady(resultImage))
                 return resultImage;
-
-            ReleaseCachedImage(cachedImage);
 
             return resultImage;
         }
@@ -1828,6 +1828,8 @@ namespace Vintasoft.Imaging.ImageRendering
                 // renders the region at one eighth of the page resolution.
                 ImageRenderingTask stepTask = ImageRenderingTask.CreateImageRegion(renderingRect, 1f / progressiveScales[i]);
                 VintasoftImage stepImage = ExecuteRendering(stepTask);
+                if (stepImage == null)
+                    return;
                 try
                 {
                     Graphics graphics = destImage.OpenGraphics();
