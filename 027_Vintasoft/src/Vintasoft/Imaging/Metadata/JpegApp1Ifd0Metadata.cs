@@ -111,9 +111,14 @@ namespace Vintasoft.Imaging.Metadata
             {
                 TiffIfdMetadata metadata = e.SourceImageMetadata.MetadataTree.FindChildNode<JpegApp1Ifd0Metadata>();
                 // Falls back to any TIFF directory when the source is not a JPEG. If none is
-                // found, metadata stays null and the loop below throws.
+                // found, nothing is copied.
                 if (metadata == null)
                     metadata = e.SourceImageMetadata.MetadataTree.FindChildNode<TiffIfdMetadata>();
+                if (metadata == null)
+                {
+                    base.OnSaving(e);
+                    return;
+                }
 
                 foreach (MetadataNode node in metadata)
                 {
