@@ -320,6 +320,7 @@ namespace Vintasoft.Imaging.Metadata
 			if (Children.Contains(applicationSegmentMetadata))
 				throw new ArgumentException(StringResources.AlreadyAddedToMetadata);
 			_file.AddSegment(applicationSegmentMetadata.ApplicationSegment);
+			Children.Add(applicationSegmentMetadata);
 		}
 
 		/// <summary>
