@@ -112,10 +112,10 @@ namespace Vintasoft.Imaging.Metadata
                 }
                 else
                 {
-                    // A null value removes the node. The removal goes through this node's Parent,
-                    // not this node itself.
+                    // A null value removes the node. The removal goes through the annotations
+                    // node's own parent, which owns it.
                     if (notationNode.VintasoftBinaryAnnotations != null)
-                        _metadataNode.Parent.RemoveChild(notationNode.VintasoftBinaryAnnotations);
+                        notationNode.VintasoftBinaryAnnotations.Parent.RemoveChild(notationNode.VintasoftBinaryAnnotations);
                 }
             }
         }
@@ -149,7 +149,7 @@ namespace Vintasoft.Imaging.Metadata
                 else
                 {
                     if (notationNode.VintasoftXmpAnnotations != null)
-                        _metadataNode.Parent.RemoveChild(notationNode.VintasoftXmpAnnotations);
+                        notationNode.VintasoftXmpAnnotations.Parent.RemoveChild(notationNode.VintasoftXmpAnnotations);
                 }
             }
         }
@@ -183,7 +183,7 @@ namespace Vintasoft.Imaging.Metadata
                 else
                 {
                     if (notationNode.WangAnnotations != null)
-                        _metadataNode.Parent.RemoveChild(notationNode.WangAnnotations);
+                        notationNode.WangAnnotations.Parent.RemoveChild(notationNode.WangAnnotations);
                 }
             }
         }
