@@ -151,22 +151,27 @@ namespace Vintasoft.Imaging.Metadata
 
             // A thumbnail is filled in at save time only when this node has none. An existing one
             // is never replaced here.
-            if (ThumbnailImage == null)
+            if (!HasThumbnailImage(this))
             {
                 ThumbnailMetadata thumbnail = e.SourceImageMetadata.MetadataTree.FindChildNode<ThumbnailMetadata>();
                 // Nothing is done unless a size was requested or the source already has a
                 // thumbnail image.
-                if (!_size.IsEmpty || (thumbnail != null && thumbnail.ThumbnailImage != null))
+                if (!_size.IsEmpty || (thumbnail != null && HasThumbnailImage(thumbnail)))
                 {
                     // The thumbnail is regenerated when the source image changed or the source has
                     // no thumbnail. Otherwise the source thumbnail is copied.
-                    if (e.SourceImageMetadata.Image.IsChanged || thumbnail == null || thumbnail.ThumbnailImage == null)
+                    if (e.SourceImageMetadata.Image.IsChanged || thumbnail == null || !HasThumbnailImage(thumbnail))
                     {
                         Size size = _size;
                         // If no size is set, thumbnail is non-null here, because of the condition
                         // above. Its dimensions are reused.
                         if (size.IsEmpty)
-                            size = new Size(thumbnail.ThumbnailImage.Width, thumbnail.ThumbnailImage.Height);
+                        {
+                            using (VintasoftImage sourceThumbnail = thumbnail.ThumbnailImage)
+                            {
+                                size = new Size(sourceThumbnail.Width, sourceThumbnail.Height);
+                            }
+                        }
                         // The setter clones the new thumbnail, so the temporary one can be
                         // disposed at the end of the using block.
                         using (VintasoftImage newThumbnail = e.SourceImageMetadata.Image.GetThumbnail(size))
@@ -197,7 +202,7 @@ namespace Vintasoft.Imaging.Metadata
             ThumbnailMetadata thumbnail = (ThumbnailMetadata)node;
             // The getter clones on each call, so the copy taken in the using block is disposed
             // once the destination has cloned it.
-            if (ThumbnailImage != null)
+            if (HasThumbnailImage(this))
             {
                 using (VintasoftImage thumb = ThumbnailImage)
                 {
@@ -208,6 +213,19 @@ namespace Vintasoft.Imaging.Metadata
                 thumbnail.ThumbnailImage = null;
             // Returning true lets the copy go on into following nodes.
             return true;
+        }
+
+        /// <summary>
+        /// Determines whether the specified node has a thumbnail image.
+        /// </summary>
+        /// <param name="node">The node to check.</param>
+        /// <returns><b>True</b> if the node has a thumbnail image; otherwise, <b>false</b>.</returns>
+        private static bool HasThumbnailImage(ThumbnailMetadata node)
+        {
+            using (VintasoftImage image = node.ThumbnailImage)
+            {
+                return image != null;
+            }
         }
 
         #endregion
