@@ -131,11 +131,11 @@ namespace Vintasoft.Imaging.Metadata
             TiffTagIfdArrayMetadata destination = (TiffTagIfdArrayMetadata)node;
             if (node == this)
                 return true;
-            TiffImageFileDirectory[] destinationIfdArray = (TiffImageFileDirectory[])destination.Value;
-            // The destination ends with the same number of IFDs, but all of them empty. Returning
-            // false stops the generic copier from recursing.
+            TiffImageFileDirectory[] sourceIfdArray = (TiffImageFileDirectory[])Value;
+            // The destination gets as many empty IFDs as the source has. Returning
+            // false lets the generic copier copy the contents of each IFD.
             destination.Value = new TiffImageFileDirectory[0];
-            for (int i = 0; i < destinationIfdArray.Length; i++)
+            for (int i = 0; i < sourceIfdArray.Length; i++)
             {
                 destination.AddNewIFD();
             }
