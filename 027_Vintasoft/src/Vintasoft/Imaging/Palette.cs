@@ -464,8 +464,8 @@ namespace Vintasoft.Imaging
             int color2Brightness = ColorBase.GetBrightness(_entries[1]);
 
             // The darker entry becomes black and the other becomes white, so pixel indexes keep
-            // their light or dark meaning. Ties go to black at index 0. This method does not raise
-            // Changed and does not reset the cached unique count.
+            // their light or dark meaning. Ties go to black at index 0. This method raises
+            // Changed, which also resets the cached unique count.
             if (color1Brightness <= color2Brightness)
             {
                 _entries[0] = _black;
@@ -476,6 +476,7 @@ namespace Vintasoft.Imaging
                 _entries[0] = _white;
                 _entries[1] = _black;
             }
+            OnPaletteChanged(EventArgs.Empty);
         }
 
         /// <summary>
