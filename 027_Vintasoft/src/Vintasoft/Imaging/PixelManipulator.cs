@@ -178,12 +178,12 @@ namespace Vintasoft.Imaging
             LockBitmapPixels(rect, lockMode, pixelFormat);
             if (reverseReadWrite)
             {
-                // Reverse mode starts at the last row and steps back by one stride per row. It
-                // stops once the position drops below scan0. Example: stride 100, height 3 gives a
+                // Reverse mode starts at the last row and steps back by one stride per row. For a
+                // positive stride it stops once the position drops below scan0. Example: stride 100, height 3 gives a
                 // start of scan0+200, then scan0+100, then scan0.
                 serialPosition += stride * (lockData.GetHeight() - 1);
                 serialStep = -stride;
-                serialEnd = scan0;
+                serialEnd = stride > 0 ? scan0 : scan0 - stride;
             }
             else
             {
@@ -573,7 +573,7 @@ namespace Vintasoft.Imaging
         /// Locks the rectangle and caches scan0, stride and row width for every later read and
         /// write. Unless the mode includes NonExclusiveWrite, the bitmap monitor is entered first
         /// and held until UnlockPixels, so two exclusive locks on one bitmap serialize across
-        /// threads. If LockBits throws, the monitor stays held.
+        /// threads. If LockBits throws, the monitor is released before the exception propagates.
         /// </summary>
         internal void LockBitmapPixels(System.Drawing.Rectangle rect, BitmapLockMode lockMode, PixelFormat pixelFormat)
         {
@@ -581,7 +581,16 @@ namespace Vintasoft.Imaging
             // its bits still counts as exclusive and takes the monitor.
             if ((lockMode & BitmapLockMode.NonExclusiveWrite) != BitmapLockMode.NonExclusiveWrite)
                 System.Threading.Monitor.Enter(bitmap);
-            lockData = bitmap.LockBits(rect.X, rect.Y, rect.Width, rect.Height, lockMode, pixelFormat);
+            try
+            {
+                lockData = bitmap.LockBits(rect.X, rect.Y, rect.Width, rect.Height, lockMode, pixelFormat);
+            }
+            catch
+            {
+                if ((lockMode & BitmapLockMode.NonExclusiveWrite) != BitmapLockMode.NonExclusiveWrite)
+                    System.Threading.Monitor.Exit(bitmap);
+                throw;
+            }
             SetLockRectangle(rect);
             scan0 = lockData.GetScan0().ToInt64();
             stride = lockData.GetStride();
