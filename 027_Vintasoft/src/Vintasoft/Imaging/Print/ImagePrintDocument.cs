@@ -240,6 +240,8 @@ namespace Vintasoft.Imaging.Print
 			// Reset per print job so that tiling restarts and the page count covers only this job.
 			firstPage = true;
 			printedPageCount = 0;
+			allSourceRects.Clear();
+			indexForMosaic = 0;
 		}
 
 		/// <summary>
@@ -507,6 +509,7 @@ namespace Vintasoft.Imaging.Print
 
 						float cellXPos = leftMarginInInches;
 						float cellYPos = topMarginInInches;
+						bool cellsEnded = false;
 
 						// initialize all cells
 						for (int row = 0; row < mosaicRowCount; row++)
@@ -518,7 +521,10 @@ namespace Vintasoft.Imaging.Print
 								// stops at the first cell for which no image is supplied or
 								// printing is cancelled.
 								if (!isPageInitialized(e, printerResolutionX, printerResolutionY)) // e.HasMorePages => false
+								{
+									cellsEnded = true;
 									break;
+								}
 
 								RectangleF srcRectF = new RectangleF(
 									cellXPos + (col * widthPerCell) + deltaX,
@@ -555,13 +561,16 @@ namespace Vintasoft.Imaging.Print
 
 								e.Graphics.Flush();
 
+								// release the image of this cell
+								EndPrintImage(image);
+
                                 // HasMorePages was set from the host's HasMoreImages. When no more
                                 // images are reported, the remaining cells of the page stay empty.
                                 if (!e.HasMorePages)
                                     break;
                             }
 
-							if (!e.HasMorePages)
+							if (cellsEnded || !e.HasMorePages)
 								break;
 
 						}
