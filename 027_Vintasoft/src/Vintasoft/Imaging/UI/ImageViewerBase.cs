@@ -1349,6 +1349,8 @@ namespace Vintasoft.Imaging.UI
             // Handlers are removed first so the shared collection no longer calls into this
             // disposing control.
             RemoveImageEventHandlers();
+            if (masterViewer != null)
+                UnsubscribeFromMasterViewerEvents();
             DeelInEvents();
 
             if (taskQueue != null)
