@@ -311,6 +311,7 @@ namespace Vintasoft.Imaging.UI {
         void UnsubscribeImages() {
             if (subscribedImages != null) {
                 subscribedImages.ImageCollectionChanged -= new EventHandler<ImageCollectionChangeEventArgs>(Images_ImageCollectionChanged);
+                subscribedImages = null;
             }
         }
         void SubscribeImages() {
