@@ -99,9 +99,11 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
                 matrix.TranslatePrepend(-_initRect.X, -_initRect.Y);
                 // The box's top-left corner stays fixed. With a width of 1 and a drag of dx = 40,
                 // the scale is 41, so the width grows to 41. Dragging left or up past the corner
-                // gives a negative scale and mirrors the shape. A width or height of zero makes
-                // the division infinite.
-                matrix.Scale(1 + dx / _initRect.Width, 1 + dy / _initRect.Height);
+                // gives a negative scale and mirrors the shape. A width or height of zero leaves
+                // that axis unscaled.
+                double scaleX = _initRect.Width != 0 ? 1 + dx / _initRect.Width : 1;
+                double scaleY = _initRect.Height != 0 ? 1 + dy / _initRect.Height : 1;
+                matrix.Scale(scaleX, scaleY);
                 matrix.Translate(_initRect.X, _initRect.Y);
                 PointFAffineTransform.TransformPoints(matrix, points);
                 
