@@ -259,7 +259,7 @@ namespace Vintasoft.Imaging.Utils
                     {
                         m11 = (float)matrix.M11;
                         m22 = (float)matrix.M22;
-                        for (int i = offset; i < count; ++i)
+                        for (int i = offset; i < offset + count; ++i)
                         {
                             points[i].X *= m11;
                             points[i].Y *= m22;
@@ -270,7 +270,7 @@ namespace Vintasoft.Imaging.Utils
                     {
                         offsetX = (float)matrix.OffsetX;
                         offsetY = (float)matrix.OffsetY;
-                        for (int i = offset; i < count; ++i)
+                        for (int i = offset; i < offset + count; ++i)
                         {
                             points[i].X += offsetX;
                             points[i].Y += offsetY;
@@ -283,7 +283,7 @@ namespace Vintasoft.Imaging.Utils
                         m22 = (float)matrix.M22;
                         offsetX = (float)matrix.OffsetX;
                         offsetY = (float)matrix.OffsetY;
-                        for (int i = offset; i < count; ++i)
+                        for (int i = offset; i < offset + count; ++i)
                         {
                             points[i].X = points[i].X * m11 + offsetX;
                             points[i].Y = points[i].Y * m22 + offsetY;
@@ -298,7 +298,7 @@ namespace Vintasoft.Imaging.Utils
                         m22 = (float)matrix.M22;
                         offsetX = (float)matrix.OffsetX;
                         offsetY = (float)matrix.OffsetY;
-                        for (int i = offset; i < count; ++i)
+                        for (int i = offset; i < offset + count; ++i)
                         {
                             // Original coordinates are copied first, because the new Y needs the
                             // old X.
@@ -389,7 +389,7 @@ namespace Vintasoft.Imaging.Utils
                     {
                         m11 = (float)matrix.M11;
                         m22 = (float)matrix.M22;
-                        for (int i = offset; i < count; ++i)
+                        for (int i = offset; i < offset + count; ++i)
                         {
                             vectors[i].X *= m11;
                             vectors[i].Y *= m22;
@@ -402,7 +402,7 @@ namespace Vintasoft.Imaging.Utils
                         m12 = (float)matrix.M12;
                         m21 = (float)matrix.M21;
                         m22 = (float)matrix.M22;
-                        for (int i = offset; i < count; ++i)
+                        for (int i = offset; i < offset + count; ++i)
                         {
                             // Original components are copied first, because the new Y needs the
                             // old X.
