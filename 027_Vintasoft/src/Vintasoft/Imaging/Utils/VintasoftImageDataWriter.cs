@@ -33,10 +33,10 @@ namespace Vintasoft.Imaging.Utils
             this.image = image;
             imageManipulator = this.image.GetPixelManipulator();
             // The writer's LineBuffer is handed to the lock, so callers fill that buffer and
-            // WriteLine copies it into the image. The lock always covers the whole image, so lines
-            // beyond LineLength or below the last written row stay untouched.
+            // WriteLine copies it into the image. The lock covers the pixels that LineLength bytes hold
+            // in every row, so pixels beyond them or below the last written row stay untouched.
             imageManipulator.LockPixelsForSerialAccess(new Rectangle(
-                0, 0, image.Width, image.Height), BitmapLockMode.Write, image.PixelFormat,
+                0, 0, System.Math.Min(image.Width, lineLength * 8 / image.BitsPerPixel), image.Height), BitmapLockMode.Write, image.PixelFormat,
                 LineBuffer, false);
         }
 
