@@ -168,6 +168,7 @@ namespace Vintasoft.Imaging
                 oldTree.Changed -= _metadataTree_Changed;
 
                 _metadataTree = value;
+                _metadataTreeHelper = null;
 
                 _metadataTree.Changed += _metadataTree_Changed;
 
