@@ -109,6 +109,11 @@ namespace AnnotationSupport
                     point = EvaluateBezier(start, cp1, cp2, end, nextT);
                     distance = GetPointsDistance(previousPoint, point);
                 }
+                if (nextT > 1)
+                {
+                    nextT = 1;
+                    point = end;
+                }
 
                 vertexes.Add(point);
                 parameters.Add(nextT);
