@@ -1125,7 +1125,7 @@ namespace AnnotationSupport
 
         internal static double GetMaximum(double val1, double val2)
         {
-            if (val1 < val2)
+            if (val1 > val2)
             {
                 return val1;
             }
@@ -1134,7 +1134,7 @@ namespace AnnotationSupport
 
         internal static float GetMaximumSingle(float val1, float val2)
         {
-            if (val1 < val2)
+            if (val1 > val2)
             {
                 return val1;
             }
