@@ -258,7 +258,9 @@ namespace AnnotationSupport
                     // Points go every step along each segment, starting at the segment start. A
                     // segment 45 long with step 20 gives points at 0, 20 and 40. The remaining 5
                     // units are covered by the next segment's start point.
-                    int stepCount = (int)Math.Floor(segmentLength / step);
+                    int stepCount = (int)Math.Ceiling(segmentLength / step) - 1;
+                    if (!isClosed && i == points.Length - 1)
+                        stepCount = (int)Math.Floor(segmentLength / step);
                     for (int j = 0; j < stepCount; j++)
                         stepPoints.Add(GeometryUtils.MoveTowardsByDistance(startPoint, startPoint, endPoint, step * (j + 1)));
                 }
