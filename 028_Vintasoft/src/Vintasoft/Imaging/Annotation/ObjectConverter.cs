@@ -73,7 +73,14 @@ namespace Vintasoft.Imaging.Annotation
                 // Reading InterpolationColors from a GDI+ gradient that has a blend and no preset
                 // colors can throw, so the order of the Blend and InterpolationColors reads
                 // matters for such brushes.
-                gradientBrush.InterpolationColors = b.InterpolationColors;
+                try
+                {
+                    gradientBrush.InterpolationColors = b.InterpolationColors;
+                }
+                catch (ArgumentException)
+                {
+                    // The brush has no preset colors, so InterpolationColors is left unset.
+                }
                 gradientBrush.WrapMode = b.WrapMode;
                 return gradientBrush;
             }
