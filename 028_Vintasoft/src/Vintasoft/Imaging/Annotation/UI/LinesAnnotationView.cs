@@ -257,7 +257,7 @@ namespace Vintasoft.Imaging.Annotation.UI
                         // center. This stops rotating about C from also shifting the whole box.
                         if (!C.IsEmpty)
                         {
-                            var R = GeometryUtils.RotatePoint(PointF.Empty, C, Rotation);
+                            var R = GeometryUtils.RotatePoint(PointF.Empty, C, rotation);
                             location.X -= R.X;
                             location.Y -= R.Y;
                         }
