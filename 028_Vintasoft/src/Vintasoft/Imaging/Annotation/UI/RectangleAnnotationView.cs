@@ -344,8 +344,8 @@ namespace Vintasoft.Imaging.Annotation.UI
             HorizontalMirrored = x0 > x1;
             // set VerticalMirrored property
             VerticalMirrored = y0 > y1;
-            // StateChanged is raised here only while the data is initializing.
-            if (Data.IsInitializing)
+            // StateChanged is raised here only while the data is not initializing.
+            if (!Data.IsInitializing)
                 // raise the StateChanged event
                 OnStateChanged();
         }
