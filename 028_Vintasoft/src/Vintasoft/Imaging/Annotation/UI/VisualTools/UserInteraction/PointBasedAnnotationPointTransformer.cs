@@ -188,15 +188,15 @@ namespace Vintasoft.Imaging.Annotation.UI.VisualTools.UserInteraction
             }
             set
             {
-                // Null clears the selection. A non-null array is added to the current selection
-                // without clearing it first, and each value indexes the handle list, not the point
-                // list.
+                // Null clears the selection. A non-null array replaces the current selection, and
+                // each value indexes the handle list, not the point list.
                 if (value == null)
                 {
                     selectedInteractionPoints.Clear();
                 }
                 else
                 {
+                    selectedInteractionPoints.Clear();
                     for (int i = 0; i < value.Length; i++)
                         selectedInteractionPoints.Add(interactionPoints[value[i]]);
                 }
