@@ -225,6 +225,8 @@ namespace Vintasoft.Imaging.Annotation.UI.VisualTools.UserInteraction
                     throw new ArgumentNullException();
                 }
                 interactiveObjectBoundingBoxSelection = value;
+                // Index 11 is the slot the constructor filled with the bounding box selection.
+                InteractionAreaList[11] = value;
             }
         }
 
@@ -556,11 +558,10 @@ namespace Vintasoft.Imaging.Annotation.UI.VisualTools.UserInteraction
 
                     if (args.Area == rotationCenterPoint)
                     {
-                        // Dragging the rotation center changes only its offset, so the object
-                        // points are not captured; Cancel still passes
-                        // rectanglePointsBeforeScaling, which holds the points of an earlier
-                        // interaction or null after Reset.
+                        // Dragging the rotation center changes only its offset; the current object
+                        // points are captured so Cancel writes back the present shape.
                         startRotationCenterPoint = rotationCenterPointOffset;
+                        rectanglePointsBeforeScaling = GetObjectPoints();
                     }
                     else
                     {
