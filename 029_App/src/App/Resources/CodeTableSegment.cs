@@ -67,11 +67,11 @@ namespace App.Resources
 				if (codelength > maxLen) maxLen = codelength;
 			}
 
-			if (!lenCount.ContainsKey(0)) lenCount.Add(0, 0);
+			lenCount[0] = 0;
 
 			uint i_start = 0;
 
-			var firstcodes = new int[symcodes.Count];
+			var firstcodes = new int[maxLen + 1];
 
 			for (var curlen = 1; curlen <= maxLen; curlen++)
 			{
