@@ -773,7 +773,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jbig2
         internal void AppendEncodedPage(VintasoftImage image, ChangePixelFormatToBlackWhiteCommand blackWhiteConverter, IProgressController progressController)
         {
             // calculate initial insertion index of segments
-            _segmentInsertIndex = _encodeContext.GetSymbolDictionary().Count;
+            _segmentInsertIndex = _encodeContext.GetSegments().Count;
 
             // encode image and add generated segments to image file
             TryEncodePage(image, this.Count + 1, blackWhiteConverter, progressController);
@@ -1074,8 +1074,8 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jbig2
             // number of the segment, to which the text region refers
             int dictionarySegmentNumber = symbolHeader.GetSegmentNumber();
             symbolHeader.SetSegmentType(RecordTag.SymbolDictionary);
-            // A small page association field is used even when the page number exceeds 255.
-            symbolHeader.SetLargePageAssociation(false);
+            // A large page association is used only for a page-bound dictionary on page numbers above 255.
+            symbolHeader.SetLargePageAssociation(!_owner.UpdateGlobalSegments && _pageNumber > 255);
             symbolHeader.SetRetainFlag(false);
             // The referred count is 1 only when an earlier dictionary segment exists, and must
             // match the list built below.
@@ -1133,7 +1133,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jbig2
                 // one.
                 dictionarySegmentNumber = refinementHeader.GetSegmentNumber();
                 refinementHeader.SetSegmentType(RecordTag.SymbolDictionary);
-                refinementHeader.SetLargePageAssociation(false);
+                refinementHeader.SetLargePageAssociation(!_owner.UpdateGlobalSegments && _pageNumber > 255);
                 refinementHeader.SetRetainFlag(false);
                 // The refinement segment always refers to exactly one segment, the dictionary
                 // written just before it.
