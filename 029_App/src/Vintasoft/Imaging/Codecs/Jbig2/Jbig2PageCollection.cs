@@ -1110,7 +1110,7 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
             header.SegmentNumber = _serializationData.CurrentPageSegmentNumber;
             int symbolDictionarySegmentNumber = header.SegmentNumber;
             header.Type = SegmentType.SymbolDictionary;
-            header.PageAssociationSizeFlag = false;
+            header.PageAssociationSizeFlag = !_jbig2File.UseGlobalSymbolDictionary && _encodedPageCount > 255;
             header.DeferredNonRetainFlag = false;
             // A page's dictionary refers to the previous dictionary segment when one exists in
             // this batch, so symbols are chained across pages instead of repeated.
@@ -1155,7 +1155,7 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
                 // dictionary when one is written.
                 symbolDictionarySegmentNumber = refinementHeader.SegmentNumber;
                 refinementHeader.Type = SegmentType.SymbolDictionary;
-                refinementHeader.PageAssociationSizeFlag = false;
+                refinementHeader.PageAssociationSizeFlag = !_jbig2File.UseGlobalSymbolDictionary && _encodedPageCount > 255;
                 refinementHeader.DeferredNonRetainFlag = false;
                 refinementHeader.ReferredSegmentCount = 1u;
                 refinementHeader.RetentionFlags = new byte[1] { 1 };
@@ -1168,11 +1168,9 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
 
                 if (_serializationData.EncodingMode == EncodingMode.Insert)
                 {
-                    // In insert mode InsertionIndex is advanced twice for the refinement segment,
-                    // so the next segment is placed one slot further on than after the other
-                    // segment kinds.
+                    // In insert mode InsertionIndex is advanced once for the refinement segment,
+                    // as for the other segment kinds.
                     _serializationData.DocumentInfo.Insert(_serializationData.InsertionIndex++, refinementSegment);
-                    _serializationData.InsertionIndex++;
                 }
                 else
                 {
