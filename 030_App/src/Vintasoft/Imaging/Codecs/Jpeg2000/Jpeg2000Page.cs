@@ -178,8 +178,8 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 			if (newPixelFormat != PixelFormat.Undefined)
 			{
 				ChangePixelFormatCommand command = new ChangePixelFormatCommand(newPixelFormat);
-				// Execute returns a new image. This copy is disposed after the pixels are read
-				// (see newPixelFormat check below); the caller's image is left alone.
+				// Execute returns a new image. This copy is disposed once it is no longer
+				// needed; the caller's image is left alone.
 				image = command.Execute(image);
 			}
 
@@ -394,7 +394,11 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 						new Point((Width - bitmap.Width) / 2, textOffset));
 					// Execute returns a new labeled image instead of changing the image that was
 					// passed in, so the caller's image is not modified.
-					image = command.Execute(image);
+					VintasoftImage overlayImage = command.Execute(image);
+					if (newPixelFormat != PixelFormat.Undefined)
+						image.Dispose();
+					image = overlayImage;
+					newPixelFormat = image.PixelFormat;
 				}
 
 				#endregion
@@ -537,8 +541,8 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 			// The manipulator must be closed before the converted copy is disposed below.
 			image.ClosePixelManipulator(false);
 
-			// Only the temporary converted image is disposed here; the caller's image is never
-			// disposed.
+			// Only the temporary converted or labeled image is disposed here; the caller's image
+			// is never disposed.
 			if (newPixelFormat != PixelFormat.Undefined)
 				image.Dispose();
 
@@ -2126,12 +2130,9 @@ namespace Vintasoft.Imaging.Codecs.Jpeg2000
 				// This throws if no codestream box was found.
 				_componentCount = _codestreamBox.SizeBox.ComponentCount;
 
-				// C# binds && tighter than ||, so this reads as (header present and colour
-				// specification present) or a single component. Any single-component codestream is
-				// treated as paletted even with no header.
-				_hasPalette = _jp2HeaderBox != null &&
-					_jp2HeaderBox.ColorspecificationBox != null ||
-					_componentCount == 1;
+				// Any single-component codestream is treated as paletted even with no header;
+				// multi-component codestreams are not.
+				_hasPalette = _componentCount == 1;
 			}
 			else
 				throw new Jpeg2000FileException(ExceptionMessages.FILE_FORMAT_NOT_SUPPORTED);
