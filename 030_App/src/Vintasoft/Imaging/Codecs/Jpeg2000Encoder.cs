@@ -159,11 +159,13 @@ namespace Vintasoft.Imaging.Codecs
             if (b || b2)
             {
                 image.RaiseSavingFinished(EventArgs.Empty);
+                UnlockImageAfterSaving(image);
+                image.ClearCache();
                 return;
             }
 
-            // This stays false when Jpeg2000StreamException is swallowed below. In that case the
-            // source is not switched, but the finally block and the saved event still run.
+            // This stays false when Jpeg2000StreamException is thrown below. In that case the
+            // source is not switched, the finally block runs and the saved event is not raised.
             bool bFileSaved = false;
             try
             {
@@ -207,6 +209,7 @@ namespace Vintasoft.Imaging.Codecs
                 }
                 catch (Jpeg2000StreamException)
                 {
+                    throw;
                 }
             }
             finally
