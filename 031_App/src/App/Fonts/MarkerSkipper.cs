@@ -43,6 +43,8 @@ namespace App.Fonts
                         kuq().kuc(kuq().kub() - 8);
                         return;
                     }
+
+                    kuq().kuc(kuq().kub() - 7);
                 }
             }
         }
