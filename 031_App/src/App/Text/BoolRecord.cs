@@ -29,9 +29,9 @@ namespace App.Text
         {
             jbi();
 
-            // At least five characters must remain, the length of the longer literal, before the
+            // At least four characters must remain, the length of the shorter literal, before the
             // first letter is read.
-            if (jbe().izq() + 4 >= jbf())
+            if (jbe().izq() + 3 >= jbf())
             {
                 throw new NamedItem(StringTable.ρ());
             }
@@ -54,6 +54,10 @@ namespace App.Text
             {
                 // increase position to end of false lexeme
                 ContentStreamSource falseSource = jbe();
+                if (falseSource.izq() + 3 >= jbf())
+                {
+                    throw new NamedItem(StringTable.ρ());
+                }
                 // Four more characters finish a five-letter literal.
                 falseSource.izr(falseSource.izq() + 4);
             }
