@@ -166,6 +166,10 @@ namespace App.Text
 				}
 				return result;
 			}
+			if (glyphNames == null)
+			{
+				throw new NamedGroup(StringTable.DecodeText360());
+			}
 			foreach (KeyValuePair<uint, string> entry in glyphNames)
 			{
 				uint code = 0u;
