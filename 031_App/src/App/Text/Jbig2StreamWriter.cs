@@ -167,8 +167,8 @@ namespace App.Text
                                 string name = codeToName[(uint)code];
                                 writer.Append(string.Format(StringTable.EncodingEntryFormat(), code, name));
                             }
-                            writer.Append(StringTable.EncodingFooter());
                         }
+                        writer.Append(StringTable.EncodingFooter());
                         int limit = _encoding.Limit;
                         writer.Write(data, limit, _headerOffset + _headerLength - limit);
                     }
@@ -204,6 +204,7 @@ namespace App.Text
                     writer.Append(charStringData);
                     writer.Append(StringTable.CharStringEntryEnd());
                 }
+                writer.Append(StringTable.CharStringsFooter());
                 writer.Write(data, (int)_charStringIndex.GetEndPosition(), _binaryOffset + _binaryLength - (int)_charStringIndex.GetEndPosition());
                 binaryLength = (int)writer.GetLength() - headerLength;
 
