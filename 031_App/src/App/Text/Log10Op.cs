@@ -3,7 +3,7 @@ namespace App.Text
 	internal class Log10Op : OperationBase
 	{
 		internal Log10Op()
-			: base(OpCode.Abs) {
+			: base(OpCode.Log10) {
 		}
 
 		internal override void Apply(OperandStack<float> stack) {

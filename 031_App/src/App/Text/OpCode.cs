@@ -28,6 +28,7 @@ namespace App.Text
 		Less,
 		LessOrEqual,
 		Log,
+		Log10,
 		Modulo,
 		Multiply,
 		Negate,
