@@ -52,7 +52,7 @@ namespace App.Text
 			byteToChar.Add(0x13, '\u0013');
 			byteToChar.Add(0x14, '\u0014');
 			byteToChar.Add(0x15, '\u0015');
-			byteToChar.Add(0x16, '\u0017');
+			byteToChar.Add(0x16, '\u0016');
 			byteToChar.Add(0x17, '\u0017');
 			// Bytes 0x18–0x1F hold spacing accents instead of control characters, so those control
 			// codes have no encoding here.
