@@ -418,11 +418,12 @@ namespace App.Text
         internal void BuildPath()
         {
             GlyphPathBase shape = this.ReadShape(this.Stream(), null, 0, this);
-            this.path = new GraphicsPath();
+            GraphicsPath builtPath = new GraphicsPath();
             if (shape != null)
             {
-                shape.AddToPath(this.path);
+                shape.AddToPath(builtPath);
             }
+            this.path = builtPath;
         }
 
         internal GlyphPathBase LoadShape()
@@ -460,7 +461,7 @@ namespace App.Text
             float num2 = (float)((num & 1) + (value & 16383) / 16384.0);
             if ((num & 2) != 0)
             {
-                return -num2;
+                return num2 - 2f;
             }
             return num2;
         }
