@@ -74,6 +74,10 @@ namespace App.Text
 					for (; code <= end; code++)
 					{
 						ushort value = oyb().izr();
+						if (value != 0)
+						{
+							value = (ushort)(value + deltas[m]);
+						}
 						oye()[code] = value;
 					}
 					continue;
