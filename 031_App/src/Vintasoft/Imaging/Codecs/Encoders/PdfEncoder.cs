@@ -943,6 +943,10 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                     {
                         // encode image and get new PDF page
                         page = EncodeImage(document, image, progressController);
+
+                        if (page == null)
+                            return null;
+
                         // add new PDF page
                         document.Pages.Add(page);
                     }
@@ -1263,10 +1267,12 @@ namespace Vintasoft.Imaging.Codecs.Encoders
             for (int i = 0; i < images.Count; i++)
             {
                 image = images[i];
-                // Returning here skips the final close and the Finish call. The source document
-                // stays open in the controller.
+                // Returning here skips the Finish call, and the source document is closed first.
                 if (progressController != null && !progressController.NextStage(image, true))
+                {
+                    PdfDocumentController.CloseDocument(sourceDocument);
                     return;
+                }
 
                 PageMetadata pageMetadata = GetPageMetadata(stream, image);
 
@@ -1297,6 +1303,11 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                             documentHasToBeSaved = true;
                             pageIsEncoded = true;
                             destPage = EncodeImage(sourceDocument, image, ProgressControllerStepsConverter.CreateProgressController(progressController, image));
+                            if (destPage == null)
+                            {
+                                PdfDocumentController.CloseDocument(sourceDocument);
+                                return;
+                            }
                         }
                         else
                         {
@@ -1318,6 +1329,11 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                             documentHasToBeSaved = true;
                             pageIsEncoded = true;
                             destPage = EncodeImage(sourceDocument, image, ProgressControllerStepsConverter.CreateProgressController(progressController, image));
+                            if (destPage == null)
+                            {
+                                PdfDocumentController.CloseDocument(sourceDocument);
+                                return;
+                            }
                         }
                         else
                         {
