@@ -468,6 +468,8 @@ namespace Vintasoft.Imaging.Pdf.JavaScriptApi
         public static PdfJsEvent CreateFieldValidateEventObject(PdfJsField target, string change, string changeEx, object value)
         {
             // Gives null for a null target because the shared helper returns null.
+            if (target == null)
+                return null;
             PdfJsEvent result = CreatePdfJsEventObject(target, "Validate");
             result.Accepted = true;
             result.change = change;
@@ -487,6 +489,8 @@ namespace Vintasoft.Imaging.Pdf.JavaScriptApi
         /// </returns>
         public static PdfJsEvent CreateFieldCalculateEventObject(PdfJsField target)
         {
+            if (target == null)
+                return null;
             PdfJsEvent result = CreatePdfJsEventObject(target, "Calculate");
             result.Accepted = true;
             return result;
