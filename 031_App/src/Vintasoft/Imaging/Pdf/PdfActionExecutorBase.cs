@@ -45,11 +45,13 @@ namespace Vintasoft.Imaging.Pdf
             // Runs the action tree depth-first in document order using an explicit stack, with no
             // recursion.
             Stack<PdfAction> actions = new Stack<PdfAction>();
+            HashSet<PdfAction> executedActions = new HashSet<PdfAction>();
             actions.Push(action);
 
             while (actions.Count > 0)
             {
                 action = actions.Pop();
+                executedActions.Add(action);
                 ExecuteAction(action, args);
 
                 if (action.NextActions != null)
@@ -58,9 +60,9 @@ namespace Vintasoft.Imaging.Pdf
                     for (int i = action.NextActions.Count - 1; i >= 0; i--)
                     {
                         PdfAction nextAction = action.NextActions[i];
-                        // Skips actions that are already waiting on the stack. An action that was
-                        // already executed and popped can still be pushed again.
-                        if (!actions.Contains(nextAction))
+                        // Skips actions that are already waiting on the stack or were already
+                        // executed.
+                        if (!actions.Contains(nextAction) && !executedActions.Contains(nextAction))
                             actions.Push(nextAction);
                     }
                 }
