@@ -719,6 +719,8 @@ namespace Vintasoft.Imaging.Pdf
             }
 
 
+            if (nodes == null)
+                nodes = document.Pages.ToArray();
             Dictionary<PdfTreeNodeBase, List<PdfResource>> resourceSet = TreeNodeResourceMapper.GetNodeResources(nodes);
 
 
