@@ -200,16 +200,16 @@ namespace Vintasoft.Imaging.Pdf.Processing
             // concurrently with shared settings.
             lock (this)
             {
+                var progressHandler = ActionProgressHandlers.CreateProgressEventHandler<ImageFileProgressEventArgs>(processingState.ProgressController);
                 processingState.ProgressController.Start("Applying of the new PDF document settings", 1, this);
                 try
                 {
                     if (processingState.ProgressController.Next(true) == false)
                         return null;
 
-                    // Forwards the document's pack progress to the controller. The handler is not
-                    // detached afterwards, so each Execute adds another subscription to the
-                    // target's Progress event.
-                    target.Progress += ActionProgressHandlers.CreateProgressEventHandler<ImageFileProgressEventArgs>(processingState.ProgressController);
+                    // Forwards the document's pack progress to the controller. The handler is
+                    // detached when execution finishes.
+                    target.Progress += progressHandler;
                     PdfFormat format = Format;
                     // Falls back to the document's own format when none was given.
                     if (format == null)
@@ -242,6 +242,7 @@ namespace Vintasoft.Imaging.Pdf.Processing
                 }
                 finally
                 {
+                    target.Progress -= progressHandler;
                     processingState.ProgressController.Finish();
                 }
             }
