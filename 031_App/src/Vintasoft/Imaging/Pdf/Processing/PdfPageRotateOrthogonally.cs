@@ -106,8 +106,8 @@ namespace Vintasoft.Imaging.Pdf.Processing
             else
                 result = Execute(page, processingState);
 
-            // Reloads the image after any change so it reflects the new rotation.
-            if (result is ProcessingTargetChangedResult)
+            // Reloads the image after a PDF page change so it reflects the new rotation.
+            if (page != null && result is ProcessingTargetChangedResult)
                 target.Reload(true);
 
             return result;
