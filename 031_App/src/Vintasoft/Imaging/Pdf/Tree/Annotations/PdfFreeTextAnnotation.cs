@@ -352,7 +352,12 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
                 return ((PdfTreeNodeBase)this).iqd().jqe(StringTable.ReadSegment_3588_4());
             }
             // When the entry is a stream, the text is decoded from the cached resource's bytes.
-            return new PdfString(GetAppearanceResource().GetBytes()).ValueAsTextString;
+            PdfResource resource = GetAppearanceResource();
+            if (resource == null)
+            {
+                return null;
+            }
+            return new PdfString(resource.GetBytes()).ValueAsTextString;
         }
 
         internal void SetRichTextValue(string value)
