@@ -67,13 +67,13 @@ namespace Vintasoft.Imaging.Pdf.Tree
             }
             set
             {
-                // Slot order is Left, Bottom, Right, Top (0 to 3), so a RectangleF's Bottom and
-                // Top are copied as they stand, and the getter's min/max then absorbs any Y-axis
-                // flip.
+                // Slot order is Left, Bottom, Right, Top (0 to 3); a RectangleF's Top is its
+                // smaller Y, which is the lower edge in page space, so it is stored as Bottom and
+                // its Bottom as Top, and the getter's min/max then absorbs any Y-axis flip.
                 this.Left = value.Left;
                 this.Right = value.Right;
-                this.Bottom = value.Bottom;
-                this.Top = value.Top;
+                this.Bottom = value.Top;
+                this.Top = value.Bottom;
             }
         }
 
