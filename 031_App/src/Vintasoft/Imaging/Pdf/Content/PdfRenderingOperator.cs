@@ -10,6 +10,11 @@ namespace Vintasoft.Imaging.Pdf.Content
     internal class PdfRenderingOperator
     {
         /// <summary>
+        /// The operator that saves the graphics state ("q").
+        /// </summary>
+        internal static readonly PdfRenderingOperator q = new PdfRenderingOperator(Encoding.ASCII.GetBytes("q"));
+
+        /// <summary>
         /// The operator that restores the graphics state ("Q").
         /// </summary>
         internal static readonly PdfRenderingOperator Q = new PdfRenderingOperator(Encoding.ASCII.GetBytes("Q"));

@@ -208,7 +208,8 @@ namespace Vintasoft.Imaging.Pdf.UI
                 }
 
                 // clear part of the content stream from drawing of the annotation
-                pdfCanvas.Operators.Insert(0, PdfRenderingOperator.Q);
+                pdfCanvas.Operators.Insert(0, PdfRenderingOperator.q);
+                pdfCanvas.Operators.Add(PdfRenderingOperator.Q);
 
                 // create PDF graphics state
                 using (PdfGraphicsState graphicsState = new PdfGraphicsState(page.Document))
