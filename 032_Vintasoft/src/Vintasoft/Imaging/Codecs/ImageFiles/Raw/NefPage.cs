@@ -694,6 +694,11 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Raw
                     sourceBitsPerSample = Convert.ToInt32(bitsPerSample.Data);
                 }
 
+                // model of the camera, needed for color space detection
+                TiffTag earlyModelTag = mainExifTags.Find(TiffTagId.Model);
+                if (earlyModelTag != null)
+                    this.model = SupportedCameras.GetNormalizedModel(earlyModelTag.Data.ToString());
+
                 // Get color space
                 TiffTag colorSpace;
                 if (model == StringTable.DecodeRgbModelName())
