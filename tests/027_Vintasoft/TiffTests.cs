@@ -205,6 +205,19 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void BinaryAnnotationsAreRemovedFromThePageDirectory()
+        {
+            using (TiffFile file = new TiffFile())
+            {
+                file.Pages.Add(MakeImage(PixelFormat.Bgr24, 0x112233));
+                MetadataTreeHelper helper = new MetadataTreeHelper(new TiffPageMetadata(file.Pages[0]));
+                helper.VintasoftBinaryAnnotations = new byte[] { 1, 2, 3 };
+                helper.VintasoftBinaryAnnotations = null;
+                Assert.Null(helper.VintasoftBinaryAnnotations);
+            }
+        }
+
         // issue 38: a 500-row TIFF of System.Drawing, loaded and saved by TiffEncoder, is read back by System.Drawing (libtiff).
         [Fact]
         public void TiffOfSystemDrawingIsSavedAgainWithItsPixels()
