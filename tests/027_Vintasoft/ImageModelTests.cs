@@ -4,6 +4,7 @@ using System.Diagnostics;
 using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
+using System.Threading;
 using Microsoft.CSharp;
 using Vintasoft.Imaging;
 using Vintasoft.Imaging.Codecs.Encoders;
@@ -260,6 +261,21 @@ namespace Tests
                 pm.LockPixels(new Rectangle(0, 0, 3, 2), BitmapLockMode.ReadWrite);
                 Assert.Throws<ArgumentOutOfRangeException>(() => pm.SetPixelArgbColor(3, 0, 0));
                 pm.UnlockPixels();
+                image.ClosePixelManipulator(false);
+            }
+        }
+
+        [Fact]
+        public void FailedLockLeavesTheImageFreeForAnotherThread()
+        {
+            using (VintasoftImage image = new VintasoftImage(3, 2, Vintasoft.Imaging.PixelFormat.Bgr24))
+            {
+                PixelManipulator pm = image.OpenPixelManipulator();
+                Assert.Throws<ArgumentOutOfRangeException>(() => pm.LockPixels(new Rectangle(0, 0, 4, 2), BitmapLockMode.ReadWrite));
+                Thread other = new Thread(() => { pm.LockPixels(new Rectangle(0, 0, 3, 2), BitmapLockMode.ReadWrite); pm.UnlockPixels(); });
+                other.IsBackground = true;
+                other.Start();
+                Assert.True(other.Join(5000));
                 image.ClosePixelManipulator(false);
             }
         }
