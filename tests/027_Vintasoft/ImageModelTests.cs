@@ -13,6 +13,7 @@ using Vintasoft.Imaging.Codecs.ImageFiles.Pcx;
 using Vintasoft.Imaging.Codecs.ImageFiles.Png;
 using Vintasoft.Imaging.ColorManagement;
 using Vintasoft.Imaging.ColorManagement.Icc;
+using Vintasoft.Imaging.Utils;
 using Xunit;
 using static Tests.TestImages;
 
@@ -277,6 +278,23 @@ namespace Tests
                 other.Start();
                 Assert.True(other.Join(5000));
                 image.ClosePixelManipulator(false);
+            }
+        }
+
+        [Fact]
+        public void DataWriterWritesALineNarrowerThanTheImageToItsUpperLeft()
+        {
+            using (VintasoftImage image = MakeBgr24(3, 2, 0x000000))
+            {
+                using (VintasoftImageDataWriter writer = new VintasoftImageDataWriter(image, 6))
+                {
+                    for (int i = 0; i < 6; i++)
+                        writer.LineBuffer[i] = 0xFF;
+                    writer.WriteLine();
+                }
+                Assert.Equal(0xFFFFFF, PixelAt(image, 1, 0));
+                Assert.Equal(0x000000, PixelAt(image, 2, 0));
+                Assert.Equal(0x000000, PixelAt(image, 0, 1));
             }
         }
 
