@@ -328,6 +328,29 @@ namespace Tests
         }
 
         [Fact]
+        public void ImagePrintDocument_MosaicReleasesTheImageOfEveryCell()
+        {
+            VintasoftImage[] images = { MakeBgr24(40, 30, 0xFF0000), MakeBgr24(40, 30, 0x0000FF) };
+            int next = 0;
+            List<VintasoftImage> printed = new List<VintasoftImage>();
+            ImagePrintDocument document = new ImagePrintDocument();
+            document.PrintScaleMode = PrintScaleMode.Mosaic;
+            document.MosaicColumnCount = 2;
+            document.PrintImage += (sender, e) =>
+            {
+                e.Image = images[next++];
+                e.HasMoreImages = next < images.Length;
+            };
+            document.ImagePrinted += (sender, e) => printed.Add(e.Image);
+            document.PrintController = new BitmapPrintController();
+            document.Print();
+
+            Assert.Equal(images, printed);
+            foreach (VintasoftImage image in images)
+                image.Dispose();
+        }
+
+        [Fact]
         public void ImagePrintDocument_ImageLandsAtTheMarginOfTheCupsPdfSheet()
         {
             // 400 x 250 pixels at 96 dpi: 300 x 187.5 points at the 1 inch (72 point) margin
