@@ -198,6 +198,18 @@ namespace Tests
         }
 
         [Fact]
+        public void LinearGradientBrushWithoutPresetColorsIsConverted()
+        {
+            using (System.Drawing.Drawing2D.LinearGradientBrush brush = new System.Drawing.Drawing2D.LinearGradientBrush(
+                new Rectangle(0, 0, 10, 10), Color.Red, Color.Blue, System.Drawing.Drawing2D.LinearGradientMode.Horizontal))
+            {
+                AnnotationLinearGradientBrush converted = Assert.IsType<AnnotationLinearGradientBrush>(ObjectConverter.CreateAnnotationBrush(brush));
+                Assert.Equal(Color.Red.ToArgb(), converted.LinearColors[0].ToArgb());
+                Assert.Equal(Color.Blue.ToArgb(), converted.LinearColors[1].ToArgb());
+            }
+        }
+
+        [Fact]
         public void CancelledPropertyChangeKeepsOldValue()
         {
             RectangleAnnotationData rect = MakeRectangle();
