@@ -8,6 +8,7 @@ using Vintasoft.Imaging.Annotation;
 using Vintasoft.Imaging.Annotation.Print;
 using Vintasoft.Imaging.Annotation.UI;
 using Vintasoft.Imaging.Annotation.UI.Undo;
+using Vintasoft.Imaging.Annotation.UI.VisualTools.UserInteraction;
 using Vintasoft.Imaging.UI;
 using Vintasoft.Imaging.UI.VisualTools.UserInteraction;
 using Vintasoft.Imaging.Undo;
@@ -127,6 +128,23 @@ namespace Tests
                 view.Dispose();
                 viewer.Images.ClearAndDisposeItems();
             }
+        }
+
+        [Fact]
+        public void LinesRectangularTransformer_CancelledRotationCentreDragKeepsThePoints()
+        {
+            LinesAnnotationData data = new LinesAnnotationData();
+            data.Points.Add(new PointF(10, 10));
+            data.Points.Add(new PointF(60, 40));
+            LinesAnnotationView view = new LinesAnnotationView(data);
+            PointBasedAnnotationRectangularTransformer transformer = view.RectangularTransformer;
+
+            PointF start = new PointF(35, 25);
+            transformer.OnInteraction(new InteractionEventArgs(transformer.RotationCenterPoint, InteractionAreaAction.Begin, start, start));
+            transformer.OnInteraction(new InteractionEventArgs(transformer.RotationCenterPoint, InteractionAreaAction.Cancel, start, start));
+
+            Assert.Equal(new PointF[] { new PointF(10, 10), new PointF(60, 40) }, data.GetLinePointsInContentSpace());
+            view.Dispose();
         }
 
         [Fact]
