@@ -254,6 +254,32 @@ namespace Tests
         }
 
         [Fact]
+        public void CloudLine_CornerAtAWholeNumberOfPatternsIsDrawnAsArcs()
+        {
+            ImageCollection images = new ImageCollection();
+            images.Add(MakeWhite(100, 100, 96));
+            using (AnnotationDataController dataController = new AnnotationDataController(images))
+            using (AnnotationViewController viewController = new AnnotationViewController(dataController))
+            {
+                // the first segment is two patterns long, so its end is also the second segment's start
+                LinesAnnotationData data = new LinesAnnotationData();
+                data.Points.AddRange(new PointF[] { new PointF(10, 10), new PointF(50, 10), new PointF(50, 55) });
+                data.LineStyle = AnnotationLineStyle.Cloud;
+                data.LineStylePatternSize = 20;
+                data.Outline = new AnnotationPen(Color.Red, 1);
+                dataController.GetAnnotations(0).Add(data);
+
+                using (VintasoftImage burned = viewController.GetImageWithAnnotations(0))
+                {
+                    // a scallop of the arc after the corner, and no straight stroke cutting the corner
+                    Assert.NotEqual(0xFFFFFF, PixelAt(burned, 59, 2));
+                    Assert.Equal(0xFFFFFF, PixelAt(burned, 48, 12));
+                }
+            }
+            images.ClearAndDisposeItems();
+        }
+
+        [Fact]
         public void AnnotationViewCollectionUndoAction_UndoRemovesAnAddedAnnotation()
         {
             AnnotationDataCollection dataCollection = new AnnotationDataCollection();
