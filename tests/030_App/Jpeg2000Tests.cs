@@ -159,6 +159,29 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void RgbJp2WithPaletteBoxIsNotPaletted()
+        {
+            byte[] data;
+            using (VintasoftImage image = MakeImage(Noise))
+            using (MemoryStream stream = Encode(image, Jpeg2000CompressionType.Lossless, Jpeg2000FileFormat.Jp2File))
+                data = stream.ToArray();
+            // a palette box (2 entries, 3 columns of 8 bits) added at the start of the jp2h box,
+            // which begins after the signature (12 bytes) and file type (20 bytes) boxes
+            byte[] pclr = { 0, 0, 0, 20, 0x70, 0x63, 0x6C, 0x72, 0, 2, 3, 7, 7, 7, 1, 2, 3, 4, 5, 6 };
+            MemoryStream file = new MemoryStream();
+            file.Write(data, 0, 40);
+            file.Write(pclr, 0, pclr.Length);
+            file.Write(data, 40, data.Length - 40);
+            byte[] withPalette = file.ToArray();
+            withPalette[35] += (byte)pclr.Length;
+            using (Jpeg2000File read = new Jpeg2000File(new MemoryStream(withPalette)))
+            {
+                Assert.False(read.Page.HasPalette);
+                Assert.Equal(24, read.Page.BitsPerPixel);
+            }
+        }
+
         static VintasoftImage MakePalettedImage()
         {
             VintasoftImage image = new VintasoftImage(W, H, Vintasoft.Imaging.PixelFormat.Indexed8);
