@@ -114,6 +114,41 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// Counts the actions it executes; throws past 10, so a sequence that does not end fails.
+        /// </summary>
+        class CountingActionExecutor : PdfActionExecutorBase
+        {
+            public int Count;
+
+            public override bool ExecuteAction(PdfAction action, PdfTriggerEventArgs args)
+            {
+                if (++Count > 10)
+                    throw new InvalidOperationException("the sequence does not end");
+                return true;
+            }
+        }
+
+        [Fact]
+        public void ActionWhoseNextEntryRefersToItselfRunsOnce()
+        {
+            string[] objects = new string[]
+            {
+                "<< /Type /Catalog /Pages 2 0 R >>",
+                "<< /Type /Pages /Kids [3 0 R] /Count 1 >>",
+                "<< /Type /Page /Parent 2 0 R /MediaBox [0 0 200 100] /Annots [4 0 R] >>",
+                "<< /Type /Annot /Subtype /Link /Rect [10 10 50 30] /A << /S /URI /URI (http://localhost/a) /Next 5 0 R >> >>",
+                "<< /S /URI /URI (http://localhost/b) /Next 5 0 R >>",
+            };
+            using (PdfDocument document = new PdfDocument(new MemoryStream(PdfRenderTests.WritePdf(objects))))
+            {
+                PdfLinkAnnotation link = (PdfLinkAnnotation)document.Pages[0].Annotations[0];
+                CountingActionExecutor executor = new CountingActionExecutor();
+                executor.ExecuteActionSequence(link.Action, new PdfTriggerEventArgs(link, null));
+                Assert.Equal(2, executor.Count);
+            }
+        }
+
         [Fact]
         public void AppearanceOfAnnotationWithoutFittingGeneratorIsRefused()
         {
