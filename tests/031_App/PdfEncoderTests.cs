@@ -247,6 +247,38 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// A progress controller whose user cancels at the first step of a stage.
+        /// </summary>
+        class CancelAtFirstStep : IProgressController
+        {
+            public bool IsCanceled { get; private set; }
+            public void Start(int count) { }
+            public bool NextStage(object source, double weight, bool canCancel) { return !IsCanceled; }
+            public bool NextStage(object source, bool canCancel) { return !IsCanceled; }
+            public void StartSteps(int count) { }
+            public bool NextStep(object source, bool canCancel) { IsCanceled = canCancel; return !canCancel; }
+            public void FinishSteps(object source) { }
+            public void Finish(object source) { }
+        }
+
+        [Fact]
+        public void CancelWhileEncodingTilesStopsTheSaveWithoutError()
+        {
+            using (VintasoftImage image = LoadFromJpeg(40, 40, 72))
+            {
+                ImageCollection collection = new ImageCollection();
+                collection.Add(image);
+                using (PdfEncoder encoder = new PdfEncoder(true))
+                {
+                    encoder.Settings.ImageTileWidth = 20;
+                    encoder.Settings.ImageTileHeight = 20;
+                    encoder.SaveImages(collection, new MemoryStream(), new CancelAtFirstStep());
+                }
+                collection.Clear();
+            }
+        }
+
         [Fact]
         public void AutoCompressionUsesCcittForBlackWhiteAndZipForColor()
         {
