@@ -1,8 +1,10 @@
+using System.Collections.Generic;
 using System.Drawing;
 using System.IO;
 using System.Text;
 
 using Vintasoft.Imaging.Pdf;
+using Vintasoft.Imaging.Pdf.Content.TextExtraction;
 using Vintasoft.Imaging.Pdf.Drawing;
 using Vintasoft.Imaging.Pdf.Tree;
 using Vintasoft.Imaging.Pdf.Tree.Fonts;
@@ -294,6 +296,17 @@ namespace Tests
             }
             Assert.Equal("CFF", GetText(data));
             Assert.True(CountDarkPixels(data) > 200);
+        }
+
+        [Fact]
+        public void SymbolReplacementWithoutNodesIsAcceptedForTheWholeDocument()
+        {
+            byte[] data = CreateDocument("<< /Type /Font /Subtype /Type1 /BaseFont /Helvetica >>", "BT /F1 12 Tf 10 50 Td (AB) Tj ET");
+            using (PdfDocument document = new PdfDocument(new MemoryStream(data)))
+            {
+                document.FontManager.ReplaceTextSymbols(new Dictionary<PdfTextSymbol, PdfTextSymbol[]>(), (PdfTreeNodeBase[])null);
+                Assert.Equal("AB", document.Pages[0].TextRegion.TextContent);
+            }
         }
 
         [Fact]
