@@ -149,6 +149,21 @@ namespace Tests
         }
 
         [Fact]
+        public void ImageOfAnImageFileIsRotatedByThePageCommand()
+        {
+            MemoryStream file = new MemoryStream();
+            using (VintasoftImage source = MakePhoto(40, 20))
+                source.Save(file, new Vintasoft.Imaging.Codecs.Encoders.JpegEncoder());
+            file.Position = 0;
+            using (VintasoftImage image = new VintasoftImage(file))
+            {
+                new PdfPageRotateOrthogonally(90).Execute(image, new Vintasoft.Imaging.Processing.ProcessingState());
+                Assert.Equal(20, image.Width);
+                Assert.Equal(40, image.Height);
+            }
+        }
+
+        [Fact]
         public void UnusedPageResourceIsRemovedAndUsedOneStays()
         {
             using (VintasoftImage image = MakePhoto(20, 10))
