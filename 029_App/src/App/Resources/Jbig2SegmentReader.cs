@@ -32,7 +32,7 @@ namespace App.Resources
                     headers.Add(header);
                     dataLength += header.GetDataLength();
                     // the headers end at the end-of-file segment, or where the data of the headers read fill the rest
-                    if (header.GetSegmentType() == RecordTag.Slot18 /* end of file */ || position + dataLength >= source.Length)
+                    if (header.GetSegmentType() == RecordTag.EndOfFile || position + dataLength >= source.Length)
                         break;
                 }
             }
@@ -84,7 +84,7 @@ namespace App.Resources
                 case RecordTag.ImmediateLosslessTextRegion:
                     segment = new TextRegionSegment(source, offset, header);
                     break;
-                case RecordTag.Slot05: // pattern dictionary
+                case RecordTag.PatternDictionary:
                     segment = new PatternDictionarySegment(source, offset, header);
                     break;
                 case RecordTag.IntermediateHalftoneRegion:
@@ -97,7 +97,7 @@ namespace App.Resources
                 case RecordTag.ImmediateLosslessGenericRefinementRegion:
                     segment = new RefinementRegionSegment(source, offset, header);
                     break;
-                case RecordTag.Slot20: // tables
+                case RecordTag.Tables:
                     segment = new CodeTableSegment(source, offset, header);
                     break;
                 default:

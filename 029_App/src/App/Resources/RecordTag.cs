@@ -25,7 +25,7 @@ namespace App.Resources
         /// <summary>
         /// Pattern Dictionary
         /// </summary>
-        Slot05 = 16,
+        PatternDictionary = 16,
         /// <summary>
         /// Intermediate Halftone Region
         /// </summary>
@@ -77,18 +77,18 @@ namespace App.Resources
         /// <summary>
         /// End of File
         /// </summary>
-        Slot18 = 51,
+        EndOfFile = 51,
         /// <summary>
         /// Profiles
         /// </summary>
-        Slot19 = 52,
+        Profiles = 52,
         /// <summary>
         /// Tables
         /// </summary>
-        Slot20 = 53,
+        Tables = 53,
         /// <summary>
         /// Extension
         /// </summary>
-        Slot21 = 62,
+        Extension = 62,
     }
 }
