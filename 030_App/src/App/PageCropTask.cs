@@ -24,7 +24,7 @@ namespace App
         /// <summary>
         /// Nothing is encoded when ex().en() is true.
         /// </summary>
-        internal override void __n4e07408562bedb8b60ce05c1()
+        internal override void Execute()
         {
             if (ex().en())
             {
