@@ -2,7 +2,7 @@ namespace AnnotationSupport
 {
     /// <summary>
     /// The table of the library's own hidden texts (names, keys, messages). The texts are not in
-    /// the first commit (gaps/README.md rule 1): every member returns an empty string.
+    /// the first commit: every member returns an empty string.
     /// </summary>
     internal static partial class StringTable
     {

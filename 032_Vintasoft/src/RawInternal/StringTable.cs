@@ -2,7 +2,7 @@ namespace RawInternal
 {
     /// <summary>
     /// Table of the hidden texts of the assembly. The texts are not decoded here:
-    /// every member returns an empty string (see gaps/README.md, rule 1).
+    /// every member returns an empty string.
     /// </summary>
     internal static class StringTable
     {

@@ -2,7 +2,7 @@ namespace Vintasoft.Imaging.Annotation
 {
     /// <summary>
     /// The table of the annotation library's own texts (messages); the texts are not in the first
-    /// commit (gaps/README.md rule 1), so every entry is an empty string.
+    /// commit, so every entry is an empty string.
     /// </summary>
     internal static class AnnotationResources
     {

@@ -5,7 +5,7 @@ namespace Vintasoft.Imaging.Annotation
 
         /// <summary>
         /// Returns the library's own text of <paramref name="key"/>; the texts are not in the first
-        /// commit (gaps/README.md rule 1), so every key gives an empty string.
+        /// commit, so every key gives an empty string.
         /// </summary>
         internal static string GetString(string key)
         {
