@@ -1,7 +1,7 @@
 namespace App.Resources
 {
     /// <summary>
-    /// An int-backed two-value flag. The default of zero is FlagZero.
+    /// An int-backed two-value flag. The default of zero is Sequential.
     /// </summary>
     enum FlagCode : int
     {

@@ -1,7 +1,7 @@
 namespace App.Resources
 {
     /// <summary>
-    /// Three int phases, from 0 to 2. The default value is PhaseZero.
+    /// Three int phases, from 0 to 2. The default value is Add.
     /// </summary>
     enum PhaseCode : int
     {

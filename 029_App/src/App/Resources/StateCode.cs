@@ -1,7 +1,7 @@
 namespace App.Resources
 {
     /// <summary>
-    /// Two int states, 0 and 1. The default value is StateZero.
+    /// Two int states, 0 and 1. The default value is ThreeLine13Pixels.
     /// </summary>
     enum StateCode : int
     {
