@@ -84,7 +84,7 @@ namespace Tests
         }
 
         // The WANG block names come from the hidden string table (empty here), so only marks
-        // that carry no named block of their own (rectangles) come back; see the issue note.
+        // that carry no named block of their own (rectangles) come back.
         [Fact]
         public void WangRoundTripThroughATiffPageKeepsRectangles()
         {
