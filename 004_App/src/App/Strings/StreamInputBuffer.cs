@@ -2,7 +2,7 @@ using System.IO;
 
 namespace App.Strings
 {
-	internal class InputBuffer2
+	internal class StreamInputBuffer
 	{
 		private int bufferPosition;
 
@@ -16,7 +16,7 @@ namespace App.Strings
 
 		private Stream stream;
 
-		internal InputBuffer2(Stream stream, int bufferSize)
+		internal StreamInputBuffer(Stream stream, int bufferSize)
 		{
 			this.stream = stream;
 			// Sizes below 1024 are raised, e.g. 100 becomes 1024.
