@@ -42,7 +42,7 @@ namespace App.Strings
 		/// <summary>
 		/// Uses the document passed at construction, which is null for none of these constructors.
 		/// </summary>
-		internal PdfStreamObject2 Resolve()
+		internal PdfIndirectObject Resolve()
 		{
 			return this._document.ejl(this);
 		}

@@ -1,6 +1,6 @@
 namespace App.Strings
 {
-	internal partial class PdfStreamObject2 : PdfDirectObject
+	internal partial class PdfIndirectObject : PdfDirectObject
 	{
 		private int objectNumber;
 
@@ -19,18 +19,18 @@ namespace App.Strings
 
 		private long streamLength = -1L;
 
-		internal PdfStreamObject2(PdfDocument document) : base(document)
+		internal PdfIndirectObject(PdfDocument document) : base(document)
 		{
 			this.Kind = PdfObjectType.Object;
 		}
 
-		internal PdfStreamObject2(PdfDocument document, bool usesLength) : base(document)
+		internal PdfIndirectObject(PdfDocument document, bool usesLength) : base(document)
 		{
 			this.Kind = PdfObjectType.Object;
 			this.usesLength = usesLength;
 		}
 
-		internal PdfStreamObject2(PdfDocument document, int objectNumber, int generation) : base(document)
+		internal PdfIndirectObject(PdfDocument document, int objectNumber, int generation) : base(document)
 		{
 			this.Kind = PdfObjectType.Object;
 			this.objectNumber = objectNumber;
