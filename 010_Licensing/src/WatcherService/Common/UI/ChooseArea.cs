@@ -172,13 +172,13 @@ namespace WatcherService.Common.UI
 				// A square page is scaled to Width x Width. Otherwise it uses the control's
 				// current size.
 				resizedBitmap = bitm.GetThumbnailImage(Width,
-					Width, cbk,
+					Width, ThumbnailCallback,
 					new IntPtr());
 			}
 			else
 			{
 				resizedBitmap = bitm.GetThumbnailImage(Width,
-					Height, cbk,
+					Height, ThumbnailCallback,
 					new IntPtr());
 			}
 			
@@ -467,7 +467,7 @@ namespace WatcherService.Common.UI
 		/// <summary>
 		/// Abort callback that GetThumbnailImage requires. It always returns false.
 		/// </summary>
-		private bool cbk()
+		private bool ThumbnailCallback()
 		{
 			return false;
 		}
