@@ -192,7 +192,7 @@ namespace Licensing
             mrcSettings.CreateBackgroundLayer = ConfigNumbers.GetInt(10592) != 0;
             mrcSettings.BackgroundLayerCompression = (PdfCompression)ConfigNumbers.GetInt(10596);
             mrcSettings.BackgroundLayerCompressionSettings.JpegQuality = ConfigNumbers.GetInt(10600);
-            // In this profile image segmentation is left unset, while SetMrcSettings2 turns
+            // In this profile image segmentation is left unset, while ApplyMrcSettingsWithSegmentation turns
             // segmentation on.
             mrcSettings.ImageSegmentation = null;
             mrcSettings.CreateImagesLayer = ConfigNumbers.GetInt(10604) != 0;
@@ -205,7 +205,7 @@ namespace Licensing
             mrcSettings.FrontLayerCompressionSettings.Jpeg2000Settings.CompressionRatio = ConfigNumbers.GetDouble(10632);
             mrcSettings.FrontLayerCompressionSettings.Jpeg2000Settings.CompressionType = (Jpeg2000CompressionType)ConfigNumbers.GetInt(10640);
         }
-        private static void SetMrcSettings2(PdfMrcCompressionSettings mrcSettings)
+        private static void ApplyMrcSettingsWithSegmentation(PdfMrcCompressionSettings mrcSettings)
         {
             mrcSettings.CreateBackgroundLayer = ConfigNumbers.GetInt(10644) != 0;
             mrcSettings.BackgroundLayerCompression = (PdfCompression)ConfigNumbers.GetInt(10648);
