@@ -8,7 +8,7 @@ namespace App.Strings
 
 		private byte[] buffer;
 
-		protected int _lineРЎount;
+		protected int _lineCount;
 
 		internal abstract void Flush();
 
@@ -35,7 +35,7 @@ namespace App.Strings
 
 		internal int WrittenCount()
 		{
-			return _lineРЎount;
+			return _lineCount;
 		}
 
 		internal virtual void ReleaseResources()
