@@ -94,7 +94,7 @@ namespace Pdf2PrintServiceUI
         private System.Windows.Forms.CheckBox chkGrayscalePrinting;
         private System.Windows.Forms.Label label11;
         private System.Windows.Forms.TextBox txtRange;
-        private WatchControlChange wcc = new WatchControlChange();
+        private WatchControlChange changeWatcher = new WatchControlChange();
 
         #region constructor
         public MainForm()
@@ -147,11 +147,11 @@ namespace Pdf2PrintServiceUI
             // count as changes. Controls nested in other containers are not added.
             foreach (Control c in this.Controls)
             {
-                wcc.AddControl(c);
+                changeWatcher.AddControl(c);
             }
             foreach (Control c in panel1.Controls)
             {
-                wcc.AddControl(c);
+                changeWatcher.AddControl(c);
             }
         }
         #endregion
@@ -262,7 +262,7 @@ namespace Pdf2PrintServiceUI
             }
             // This resets the change baseline after all loaded values are in place, so loading
             // does not count as an edit. It runs even if loading threw part way.
-            wcc.Nochanges();
+            changeWatcher.Nochanges();
             loaded = true;
         }
         private void Application_Idle(object sender, EventArgs e)
@@ -276,7 +276,7 @@ namespace Pdf2PrintServiceUI
                 btnStopService.Enabled = ServiceStatusMon.IsStarted && !ServiceStatusMon.IsStopped;
                 // Save is only offered while the watcher sees edits since the last baseline set by
                 // Nochanges.
-                btnSaveSettings.Enabled = wcc.AreChanges();
+                btnSaveSettings.Enabled = changeWatcher.AreChanges();
                 // The tray's icon and text change only with the state: a new icon on every pass keeps Mono's
                 // message loop busy, and the other windows are then never painted.
                 int state = (btnStartService.Enabled ? 1 : 0) + (btnStopService.Enabled ? 2 : 0);
@@ -419,7 +419,7 @@ namespace Pdf2PrintServiceUI
             App.Settings.NrCopies = (int)updCopies.Value;
             App.Settings.GrayscalePrinting = chkGrayscalePrinting.Checked;
             App.SaveSettings();
-            wcc.Nochanges();
+            changeWatcher.Nochanges();
             return true;
         }
 
@@ -472,7 +472,7 @@ namespace Pdf2PrintServiceUI
             }
             else
             {
-                if (wcc.AreChanges())
+                if (changeWatcher.AreChanges())
                 {
                     if (AppMessageBox.AskYesNo(Resources.msgSave) == System.Windows.Forms.DialogResult.Yes)
                     {
