@@ -31,7 +31,7 @@ namespace Tests
             try
             {
                 QuickPrint quickPrint = new QuickPrint(subkey);
-                MethodInfo encrypt = typeof(QuickPrint).GetMethod("GetText1", BindingFlags.Instance | BindingFlags.NonPublic);
+                MethodInfo encrypt = typeof(QuickPrint).GetMethod("EncryptText", BindingFlags.Instance | BindingFlags.NonPublic);
                 string encrypted = (string)encrypt.Invoke(quickPrint, new object[] { filePath, "aofy54gbsu" });
                 return quickPrint.Print(encrypted);
             }

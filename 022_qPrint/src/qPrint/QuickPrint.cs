@@ -43,7 +43,7 @@ namespace qPrint
 
 		public string Print(string filePath)
 		{
-			filePath = GetText2(filePath, "aofy54gbsu");
+			filePath = DecryptText(filePath, "aofy54gbsu");
 			if (server && serverPrinters.Length > 0) 
 			{
 				string[] pl = serverPrinters.Split(new char[] {';'});
@@ -85,7 +85,7 @@ namespace qPrint
 		}
 
 
-		private string GetText1(string plainText, string passPhrase)
+		private string EncryptText(string plainText, string passPhrase)
 		{
 			byte[] keyBytes = Encoding.UTF8.GetBytes("soct5s4flo92sbna");
 			byte[] plainTextBytes = Encoding.UTF8.GetBytes(plainText);
@@ -100,7 +100,7 @@ namespace qPrint
 			cryptoStream.Close();
 			return Convert.ToBase64String(arr);
 		}
-		private string GetText2(string cipherText, string passPhrase)
+		private string DecryptText(string cipherText, string passPhrase)
 		{
 			byte[] keyBytes = Encoding.ASCII.GetBytes("soct5s4flo92sbna");
 			byte[] bytes1 = Convert.FromBase64String(cipherText);
