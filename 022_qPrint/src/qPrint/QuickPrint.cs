@@ -110,7 +110,7 @@ namespace qPrint
 				Mode = CipherMode.CBC
 			}.CreateDecryptor(bytes2, keyBytes);
 			MemoryStream memoryStream = new MemoryStream(bytes1);
-			CryptoStream cryptoStream = new CryptoStream((Stream)memoryStream, cryptoTransform, CryptoStreamMode.Read);
+			CryptoStream cryptoStream = new CryptoStream(memoryStream, cryptoTransform, CryptoStreamMode.Read);
 			byte[] buffer = new byte[bytes1.Length];
 			int count = cryptoStream.Read(buffer, 0, buffer.Length);
 			memoryStream.Close();
