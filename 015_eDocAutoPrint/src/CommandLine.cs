@@ -260,7 +260,7 @@ namespace eDocAutoPrint
 
                     try
                     {
-                        printer.Print(GetText(path, "aofy54gbsu"));
+                        printer.Print(EncryptText(path, "aofy54gbsu"));
                     }
 
                     catch (Exception ex)
@@ -284,7 +284,7 @@ namespace eDocAutoPrint
             MessageBox.Show(e.Exception.Message);
         }
 
-        internal static string GetText(string plainText, string passPhrase)
+        internal static string EncryptText(string plainText, string passPhrase)
         {
             byte[] InitVectorBytes = System.Text.Encoding.UTF8.GetBytes("soct5s4flo92sbna");
             byte[] PlainTextBytes = System.Text.Encoding.UTF8.GetBytes(plainText);

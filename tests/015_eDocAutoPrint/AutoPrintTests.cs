@@ -186,7 +186,7 @@ namespace Tests
                 {
                     string result = null;
                     Assert.Equal(pages, AdvancedEngineTests.CountPrintedPages(() =>
-                        result = new QuickPrint(subkey).Print((string)Internal("eDocAutoPrint.Program", "GetText", path, "aofy54gbsu"))));
+                        result = new QuickPrint(subkey).Print((string)Internal("eDocAutoPrint.Program", "EncryptText", path, "aofy54gbsu"))));
                     Assert.Equal("", result);
                 }
                 finally
