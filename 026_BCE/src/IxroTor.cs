@@ -1,5 +1,4 @@
 using BceLib;
-using b64 = BceLib.Base64Text;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
@@ -55,8 +54,8 @@ namespace BCE
             if (WebOperationContext.Current != null)
                 readSettings = Uri.UnescapeDataString(Regex.Match(WebOperationContext.Current.IncomingRequest.UriTemplateMatch.RequestUri.Query, "[?&]opts=([^&]*)").Groups[1].Value);
             ReadSettings rs = null;
-            Console.WriteLine(b64.DecryptedString(readSettings));
-            try { rs = (ReadSettings)JsonConvert.DeserializeObject(b64.DecryptedString(readSettings), typeof(ReadSettings)); } catch(Exception e) { Console.WriteLine(e); };
+            Console.WriteLine(Base64Text.DecryptedString(readSettings));
+            try { rs = (ReadSettings)JsonConvert.DeserializeObject(Base64Text.DecryptedString(readSettings), typeof(ReadSettings)); } catch(Exception e) { Console.WriteLine(e); };
             LOG.Log("Ds:" + rs.SearchBcDirections.Count + " Ts:" + rs.SearchBcTypes.Count + " DT:" + rs.DocumentType);
             List<BarCode> bcs = new List<BarCode>();            
             try
@@ -81,7 +80,7 @@ namespace BCE
         
         public string apiFormat(object o)
         {
-            return b64.EncryptedString(JsonConvert.SerializeObject(o));
+            return Base64Text.EncryptedString(JsonConvert.SerializeObject(o));
         }
 
     }
@@ -98,7 +97,7 @@ namespace BCE
                 {
                     File.WriteAllText("rs.json", JsonConvert.SerializeObject(new ReadSettings(), Newtonsoft.Json.Formatting.Indented));
                 }
-                api.ProcessFile(b64.EncryptedString(File.ReadAllText("rs.json")));
+                api.ProcessFile(Base64Text.EncryptedString(File.ReadAllText("rs.json")));
                 return;
             }
             StartApiServer();
