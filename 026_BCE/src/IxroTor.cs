@@ -108,8 +108,8 @@ namespace BCE
             Uri[] baseAdresses = { new Uri("http://localhost:" + ApiPort) };
             ServiceHost selfHost = new ServiceHost(typeof(Api), baseAdresses);
             WebHttpBinding w = new WebHttpBinding();
-            w.MaxReceivedMessageSize = 2147483647;
-            w.MaxBufferPoolSize = 2147483647;
+            w.MaxReceivedMessageSize = int.MaxValue;
+            w.MaxBufferPoolSize = int.MaxValue;
             w.TransferMode = TransferMode.Streamed;
             w.ReaderQuotas = new XmlDictionaryReaderQuotas { MaxDepth = int.MaxValue, MaxStringContentLength = int.MaxValue, MaxArrayLength = int.MaxValue, MaxBytesPerRead = int.MaxValue, MaxNameTableCharCount = int.MaxValue };
             w.MaxBufferSize = int.MaxValue;
