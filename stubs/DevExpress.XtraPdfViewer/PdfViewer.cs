@@ -78,10 +78,7 @@ namespace DevExpress.XtraPdfViewer
 					e.PageSettings.Landscape = IsLandscape(document.Pages[pageIndex], printerSettings.PageOrientation);
 					PdfQueryPageSettingsEventHandler handler = QueryPageSettings;
 					if (handler != null)
-					{
-						PdfQueryPageSettingsEventArgs args = new PdfQueryPageSettingsEventArgs(e.PageSettings, size);
-						handler(this, args);
-					}
+						handler(this, new PdfQueryPageSettingsEventArgs(e.PageSettings, size));
 				};
 				printDocument.PrintPage += (sender, e) =>
 				{
