@@ -311,7 +311,7 @@ namespace TwainDsm
                     return Success;
                 case ICapXResolution:
                 case ICapYResolution:
-                    SetOneValue(capability, TwtyFix32, (uint)(int)Resolution);
+                    SetOneValue(capability, TwtyFix32, (uint)Resolution);
                     return Success;
                 case ICapBitDepth:
                     SetOneValue(capability, TwtyUInt16, BitsPerPixel() == 24 ? 8u : (uint)BitsPerPixel());
