@@ -10,7 +10,7 @@ namespace Pdf2PrintService
         static void Main()
         {
             // This call blocks until the service control manager stops the service.
-            ServiceBase.Run(new Service1());
+            ServiceBase.Run(new PrintService());
         }
     }
 }

@@ -119,7 +119,7 @@ namespace Tests
         /// <summary>
         /// Runs the service's OnStop, as the service control manager (or mono-service on SIGTERM) does.
         /// </summary>
-        sealed class StoppableService : Service1
+        sealed class StoppableService : PrintService
         {
             public void CallOnStop()
             {

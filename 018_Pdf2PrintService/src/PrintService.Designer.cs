@@ -1,6 +1,6 @@
 namespace Pdf2PrintService
 {
-    partial class Service1
+    partial class PrintService
     {
         /// <summary> 
         /// Variable nécessaire au concepteur.

@@ -6,9 +6,9 @@ using ProcessingFramework;
 
 namespace Pdf2PrintService
 {
-    public partial class Service1 : ServiceBase
+    public partial class PrintService : ServiceBase
     {
-        public Service1()
+        public PrintService()
         {
             InitializeComponent();
         }
