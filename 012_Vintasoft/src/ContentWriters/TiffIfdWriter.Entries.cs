@@ -6,7 +6,7 @@ namespace ContentWriters
         /// Writes one 12-byte directory entry. A single Short is stored in the first two bytes of
         /// the value field; any other value is a 32-bit value or the offset of the values.
         /// </summary>
-        internal void asj(TiffTag tag, TiffFieldType type, uint count, uint value)
+        internal void WriteEntry(TiffTag tag, TiffFieldType type, uint count, uint value)
         {
             _stream.WriteUShort((ushort)tag);
             _stream.WriteUShort((ushort)type);

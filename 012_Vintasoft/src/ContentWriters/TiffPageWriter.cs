@@ -252,7 +252,7 @@ namespace ContentWriters
             TiffIfdWriter ifdWriter = new TiffIfdWriter(_stream);
             WriteTags(ifdWriter, width, height, bitsPerSampleCount, stripCountValue, bitsPerSampleValue, compressionCode, photometric, ref stripByteCountPosition, stripByteCountsValue, stripOffsetsValue, (uint)rowsPerStrip, samplesPerPixel, xResolutionOffset, yResolutionOffset, softwareOffset);
             if (hasColorMap)
-                ifdWriter.asj(TiffTag.ColorMap, TiffFieldType.Short, (uint)(paletteSize * 3), dataOffset);
+                ifdWriter.WriteEntry(TiffTag.ColorMap, TiffFieldType.Short, (uint)(paletteSize * 3), dataOffset);
             // Next IFD pointer of the new page is 0, marking it the last.
             _stream.WriteUInt(0);
 
@@ -620,25 +620,25 @@ namespace ContentWriters
         /// </summary>
         private void WriteTags(TiffIfdWriter ifdWriter, int width, int height, uint bitsPerSampleCount, ushort stripCount, uint bitsPerSampleValue, uint compressionCode, uint photometric, ref uint stripByteCountPosition, uint stripByteCountsValue, uint stripOffsetsValue, uint rowsPerStrip, uint samplesPerPixel, uint xResolutionOffset, uint yResolutionOffset, uint softwareOffset)
         {
-            ifdWriter.asj(TiffTag.NewSubfile, TiffFieldType.Long, 1, 0);
-            ifdWriter.asj(TiffTag.ImageWidth, TiffFieldType.Short, 1, (uint)width);
-            ifdWriter.asj(TiffTag.ImageLength, TiffFieldType.Short, 1, (uint)height);
-            ifdWriter.asj(TiffTag.BitsPerSample, TiffFieldType.Short, bitsPerSampleCount, bitsPerSampleValue);
-            ifdWriter.asj(TiffTag.Compression, TiffFieldType.Short, 1, compressionCode);
-            ifdWriter.asj(TiffTag.PhotometricInterpretation, TiffFieldType.Short, 1, photometric);
-            ifdWriter.asj(TiffTag.StripOffsets, TiffFieldType.Long, stripCount, stripOffsetsValue);
-            ifdWriter.asj(TiffTag.Orientation, TiffFieldType.Short, 1, 1);
-            ifdWriter.asj(TiffTag.SamplesPerPixel, TiffFieldType.Short, 1, samplesPerPixel);
-            ifdWriter.asj(TiffTag.RowsPerStrip, TiffFieldType.Long, 1, rowsPerStrip);
-            ifdWriter.asj(TiffTag.StripByteCounts, TiffFieldType.Long, stripCount, stripByteCountsValue);
+            ifdWriter.WriteEntry(TiffTag.NewSubfile, TiffFieldType.Long, 1, 0);
+            ifdWriter.WriteEntry(TiffTag.ImageWidth, TiffFieldType.Short, 1, (uint)width);
+            ifdWriter.WriteEntry(TiffTag.ImageLength, TiffFieldType.Short, 1, (uint)height);
+            ifdWriter.WriteEntry(TiffTag.BitsPerSample, TiffFieldType.Short, bitsPerSampleCount, bitsPerSampleValue);
+            ifdWriter.WriteEntry(TiffTag.Compression, TiffFieldType.Short, 1, compressionCode);
+            ifdWriter.WriteEntry(TiffTag.PhotometricInterpretation, TiffFieldType.Short, 1, photometric);
+            ifdWriter.WriteEntry(TiffTag.StripOffsets, TiffFieldType.Long, stripCount, stripOffsetsValue);
+            ifdWriter.WriteEntry(TiffTag.Orientation, TiffFieldType.Short, 1, 1);
+            ifdWriter.WriteEntry(TiffTag.SamplesPerPixel, TiffFieldType.Short, 1, samplesPerPixel);
+            ifdWriter.WriteEntry(TiffTag.RowsPerStrip, TiffFieldType.Long, 1, rowsPerStrip);
+            ifdWriter.WriteEntry(TiffTag.StripByteCounts, TiffFieldType.Long, stripCount, stripByteCountsValue);
             // Points at the value field of StripByteCounts just written, to be patched after the
             // data.
             stripByteCountPosition = _stream.GetPosition() - 4u;
-            ifdWriter.asj(TiffTag.XResolution, TiffFieldType.Rational, 1, xResolutionOffset);
-            ifdWriter.asj(TiffTag.YResolution, TiffFieldType.Rational, 1, yResolutionOffset);
-            ifdWriter.asj(TiffTag.PlanarConfiguration, TiffFieldType.Short, 1, 1);
-            ifdWriter.asj(TiffTag.ResolutionUnit, TiffFieldType.Short, 1, 2);
-            ifdWriter.asj(TiffTag.Software, TiffFieldType.Ascii, (uint)(_softwareName.Length + 1), softwareOffset);
+            ifdWriter.WriteEntry(TiffTag.XResolution, TiffFieldType.Rational, 1, xResolutionOffset);
+            ifdWriter.WriteEntry(TiffTag.YResolution, TiffFieldType.Rational, 1, yResolutionOffset);
+            ifdWriter.WriteEntry(TiffTag.PlanarConfiguration, TiffFieldType.Short, 1, 1);
+            ifdWriter.WriteEntry(TiffTag.ResolutionUnit, TiffFieldType.Short, 1, 2);
+            ifdWriter.WriteEntry(TiffTag.Software, TiffFieldType.Ascii, (uint)(_softwareName.Length + 1), softwareOffset);
         }
 
         /// <summary>
