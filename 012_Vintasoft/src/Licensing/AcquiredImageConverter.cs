@@ -282,16 +282,16 @@ namespace Licensing
 							{
 								if (pdfSettings.PdfACompatible)
 								{
-									pdfDocument.tl(PdfConformanceSettings.Default());
+									pdfDocument.CreateNew(PdfConformanceSettings.Default());
 								}
 								else
 								{
-									pdfDocument.tl();
+									pdfDocument.CreateNew();
 								}
 							}
 							else
 							{
-								pdfDocument.ts(stream);
+								pdfDocument.Open(stream);
 							}
 							ImageFilter2 filter;
 							JpegOptions jpegOptions;
@@ -307,17 +307,17 @@ namespace Licensing
 								compression = TwainImageCompression.None;
 							}
 							ImageXObject pdfImage = new ImageXObject(pdfDocument, this.imageInfo.Width, this.imageInfo.Height, this.imageInfo.BitCount, this.imageInfo.GetDataLength(), this.imageInfo.Resolution.Horizontal, this.imageInfo.Resolution.Vertical, imagePalette, imageData, compression, filter, jpegOptions);
-							pdfDocument.tf().agg().Add(pdfImage);
+							pdfDocument.GetPageTreeRoot().agg().Add(pdfImage);
 							AcquiredImageConverter.SetPdfDocumentInfo(pdfDocument, pdfSettings.PdfDocumentInfo);
 							if (isNewDocument)
 							{
-								pdfDocument.tq(stream);
+								pdfDocument.SaveTo(stream);
 							}
 							else
 							{
-								pdfDocument.tp();
+								pdfDocument.SaveIncrementalUpdate();
 							}
-							pdfDocument.tr();
+							pdfDocument.Close();
 						}
 					}
 				}
@@ -713,35 +713,35 @@ namespace Licensing
 		{
 			if (!string.IsNullOrEmpty(info.Author))
 			{
-				document.tg().agv().aix(info.Author);
+				document.GetTrailer().agv().aix(info.Author);
 			}
 			if (!string.IsNullOrEmpty(info.Creator))
 			{
-				document.tg().agv().ajd(info.Creator);
+				document.GetTrailer().agv().ajd(info.Creator);
 			}
 			if (!string.IsNullOrEmpty(info.Keywords))
 			{
-				document.tg().agv().ajb(info.Keywords);
+				document.GetTrailer().agv().ajb(info.Keywords);
 			}
 			if (!string.IsNullOrEmpty(info.Producer))
 			{
-				document.tg().agv().ajf(info.Producer);
+				document.GetTrailer().agv().ajf(info.Producer);
 			}
 			if (!string.IsNullOrEmpty(info.Subject))
 			{
-				document.tg().agv().aiz(info.Subject);
+				document.GetTrailer().agv().aiz(info.Subject);
 			}
 			if (!string.IsNullOrEmpty(info.Title))
 			{
-				document.tg().agv().aiv(info.Title);
+				document.GetTrailer().agv().aiv(info.Title);
 			}
 			if (info.CreationDate != DateTime.MinValue)
 			{
-				document.tg().agv().ajh(info.CreationDate);
+				document.GetTrailer().agv().ajh(info.CreationDate);
 			}
 			if (info.ModificationDate != DateTime.MinValue)
 			{
-				document.tg().agv().ajj(info.ModificationDate);
+				document.GetTrailer().agv().ajj(info.ModificationDate);
 			}
 		}
 	}

@@ -22,16 +22,16 @@ namespace Pdf.Document
         /// <summary>
         /// Starts a new, empty document.
         /// </summary>
-        internal void tl()
+        internal void CreateNew()
         {
-            tl(new PdfConformanceSettings());
+            CreateNew(new PdfConformanceSettings());
         }
 
         /// <summary>
         /// Starts a new, empty document with the given conformance: a trailer, a page tree root
         /// and a catalog that points to it.
         /// </summary>
-        internal void tl(PdfConformanceSettings settings)
+        internal void CreateNew(PdfConformanceSettings settings)
         {
             conformanceSettings = settings;
             xrefTable = PdfXrefTable.CreateEmpty(this);
@@ -45,9 +45,9 @@ namespace Pdf.Document
 
         /// <summary>
         /// Opens the document in the stream, so that pages can be added to it by an incremental
-        /// update (tp).
+        /// update (SaveIncrementalUpdate).
         /// </summary>
-        internal void ts(Stream stream)
+        internal void Open(Stream stream)
         {
             this.stream = stream;
             conformanceSettings = new PdfConformanceSettings();
@@ -79,7 +79,7 @@ namespace Pdf.Document
         /// <summary>
         /// Gets the page tree root, to which new pages are added.
         /// </summary>
-        internal ImageDictionary tf()
+        internal ImageDictionary GetPageTreeRoot()
         {
             return root;
         }
@@ -98,7 +98,7 @@ namespace Pdf.Document
         /// <summary>
         /// Gets the trailer.
         /// </summary>
-        internal DocumentHandler tg()
+        internal DocumentHandler GetTrailer()
         {
             return handler;
         }
@@ -109,7 +109,7 @@ namespace Pdf.Document
             return handler;
         }
 
-        internal PdfConformanceSettings te()
+        internal PdfConformanceSettings GetConformanceSettings()
         {
             return conformanceSettings;
         }
@@ -122,12 +122,12 @@ namespace Pdf.Document
         /// <summary>
         /// Gets whether written objects may clear their changed flag.
         /// </summary>
-        internal bool th()
+        internal bool CanClearDirtyFlag()
         {
             return optionEnabled;
         }
 
-        internal PdfFileReader tk()
+        internal PdfFileReader GetFileReader()
         {
             return fileReader;
         }
@@ -136,16 +136,16 @@ namespace Pdf.Document
 
         #region Objects
 
-        internal PdfIndirectObject tt(PdfReference reference)
+        internal PdfIndirectObject GetObject(PdfReference reference)
         {
-            return tt(reference.ObjectNumber(), reference.GenerationNumber());
+            return GetObject(reference.ObjectNumber(), reference.GenerationNumber());
         }
 
         /// <summary>
         /// Gets the indirect object with the number and generation; objects of a loaded file
         /// are read on first use.
         /// </summary>
-        internal PdfIndirectObject tt(int objectNumber, int generation)
+        internal PdfIndirectObject GetObject(int objectNumber, int generation)
         {
             XrefEntry entry = xrefTable.GetEntry(objectNumber, generation);
             PdfIndirectObject value;
@@ -181,7 +181,7 @@ namespace Pdf.Document
         /// <summary>
         /// Writes the whole document to the stream.
         /// </summary>
-        internal void tq(Stream output)
+        internal void SaveTo(Stream output)
         {
             this.stream = output;
             Save(output, false);
@@ -190,7 +190,7 @@ namespace Pdf.Document
         /// <summary>
         /// Appends the changed and new objects to the stream the document was opened from.
         /// </summary>
-        internal void tp()
+        internal void SaveIncrementalUpdate()
         {
             stream.Seek(0, SeekOrigin.End);
             Save(stream, true);
@@ -283,7 +283,7 @@ namespace Pdf.Document
         /// <summary>
         /// Closes the document; the stream stays open for its owner.
         /// </summary>
-        internal void tr()
+        internal void Close()
         {
             if (!disposed)
             {

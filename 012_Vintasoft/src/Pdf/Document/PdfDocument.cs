@@ -76,7 +76,7 @@ namespace Pdf.Document
 
 		public void Dispose()
 		{
-			this.tr();
+			this.Close();
 		}
 
 		#endregion

@@ -48,7 +48,7 @@ namespace Pdf.Objects
         /// </summary>
         internal PdfIndirectObject Resolve()
         {
-            return owner.tt(this);
+            return owner.GetObject(this);
         }
 
         internal int ObjectNumber()
@@ -414,7 +414,7 @@ namespace Pdf.Objects
             int length = DataLength();
 
             // File data is read again on every call; it is not cached.
-            PdfSource reader = GetOwner().tk().Reader();
+            PdfSource reader = GetOwner().GetFileReader().Reader();
 
             reader.SetPosition(m_pos);
             return reader.ReadBytes(length);
@@ -433,7 +433,7 @@ namespace Pdf.Objects
         /// </summary>
         internal override void Write(PdfSource writer)
         {
-            if (owner.te().Compress())
+            if (owner.GetConformanceSettings().Compress())
             {
                 CheckBinaryFilters();
             }
@@ -1307,7 +1307,7 @@ namespace Pdf.Parsing
                     }
                     break;
                 case PdfXrefEntryState.Compressed:
-                    PdfStream streamObj = (PdfStream)docMgr.tt(entry.get_Offset32(), entry.get_ObjectNumber()).xu();
+                    PdfStream streamObj = (PdfStream)docMgr.GetObject(entry.get_Offset32(), entry.get_ObjectNumber()).xu();
                     return streamObj.GetObjectFromStream(entry.get_Generation());
             }
 

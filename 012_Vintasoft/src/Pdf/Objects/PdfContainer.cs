@@ -37,7 +37,7 @@ namespace Pdf.Objects
 		}
 
         /// <summary>
-        /// With an owner, clearing the flag only takes effect when owner.th() is true; setting it
+        /// With an owner, clearing the flag only takes effect when owner.CanClearDirtyFlag() is true; setting it
         /// always takes effect. Without an owner the value is stored as given.
         /// </summary>
         [System.Runtime.CompilerServices.SpecialName]
@@ -45,7 +45,7 @@ namespace Pdf.Objects
 		{
 			if (owner != null)
 			{
-				if (owner.th())
+				if (owner.CanClearDirtyFlag())
 				{
 					isDirty = dirty;
 					return;
