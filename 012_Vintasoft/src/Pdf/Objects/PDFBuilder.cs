@@ -459,7 +459,7 @@ namespace Pdf.Objects
             if (reader.ReadToken() == PdfConstants.StreamStartKeyword)
             {
                 m_pos = reader.GetLength();
-                m_entry = Dictionary().vn(PdfConstants.LengthKey);
+                m_entry = Dictionary().GetStoredValue(PdfConstants.LengthKey);
                 m_length = LengthEntry().GetValue();
                 reader.SetPosition(m_pos + m_length);
                 return true;
@@ -527,7 +527,7 @@ namespace Pdf.Objects
             }
             else
             {
-                Dictionary().vd(PdfConstants.LengthKey, entry);
+                Dictionary().AddValue(PdfConstants.LengthKey, entry);
             }
         }
 
@@ -539,7 +539,7 @@ namespace Pdf.Objects
         {
             if (m_filterKind == ImageFilter2.Undefined)
             {
-                PdfNode entry = Dictionary().vn(PdfConstants.FilterKey);
+                PdfNode entry = Dictionary().GetStoredValue(PdfConstants.FilterKey);
                 if (entry != null)
                 {
                     if (entry is PdfName)
@@ -575,15 +575,15 @@ namespace Pdf.Objects
             {
                 m_filterKind = type;
 
-                if (Dictionary().vn(PdfConstants.FilterKey) != null)
+                if (Dictionary().GetStoredValue(PdfConstants.FilterKey) != null)
                 {
-                    Dictionary().vp(PdfConstants.FilterKey);
+                    Dictionary().RemoveEntry(PdfConstants.FilterKey);
                 }
 
                 PdfNode entry = FilterHelper.CreateFilterObject(m_filterKind);
                 if (entry != null)
                 {
-                    Dictionary().ve(PdfConstants.FilterKey, entry);
+                    Dictionary().SetEntry(PdfConstants.FilterKey, entry);
                 }
             }
         }
@@ -595,7 +595,7 @@ namespace Pdf.Objects
         {
             if (m_predictorParams == null)
             {
-                m_predictorParams = PdfFilterParameters.FromDictionary(Dictionary().vc(PdfConstants.DecodeParmsDictKey) as PdfDictionary);
+                m_predictorParams = PdfFilterParameters.FromDictionary(Dictionary().ResolveValue(PdfConstants.DecodeParmsDictKey) as PdfDictionary);
             }
 
             return m_predictorParams;
@@ -607,9 +607,9 @@ namespace Pdf.Objects
 
             // Any old entry is removed first. When all values are defaults, the helper returns
             // null and no entry is written.
-            if (Dictionary().vo(PdfConstants.DecodeParmsDictKey))
+            if (Dictionary().HasKey(PdfConstants.DecodeParmsDictKey))
             {
-                Dictionary().vp(PdfConstants.DecodeParmsDictKey);
+                Dictionary().RemoveEntry(PdfConstants.DecodeParmsDictKey);
             }
 
             if (m_predictorParams != null)
@@ -617,7 +617,7 @@ namespace Pdf.Objects
                 PdfDictionary entry = PdfFilterParameters.ToDictionary(m_predictorParams);
                 if (entry != null)
                 {
-                    Dictionary().ve(PdfConstants.DecodeParmsDictKey, entry);
+                    Dictionary().SetEntry(PdfConstants.DecodeParmsDictKey, entry);
                 }
             }
         }
@@ -742,7 +742,7 @@ namespace Pdf.Objects
         {
             if (m_dictOffset == -1)
             {
-                m_dictOffset = Dictionary().vm(PdfConstants.LengthRefKey);
+                m_dictOffset = Dictionary().GetInteger(PdfConstants.LengthRefKey);
             }
 
             return m_dictOffset;
@@ -1129,43 +1129,43 @@ namespace Pdf.Encoding
             PdfFilterParameters retVal = new PdfFilterParameters();
             if (entry != null)
             {
-                PdfNode param = entry.vc(PdfConstants.BlackIs1Key);
+                PdfNode param = entry.ResolveValue(PdfConstants.BlackIs1Key);
                 if (param != null)
                 {
                     retVal.blackIs1 = ((PdfBoolean)param).GetValue();
                 }
 
-                param = entry.vc(PdfConstants.KKey);
+                param = entry.ResolveValue(PdfConstants.KKey);
                 if (param != null)
                 {
                     retVal.kFactor = ((PdfInteger)param).GetValue();
                 }
 
-                param = entry.vc(PdfConstants.PredictorParamKey);
+                param = entry.ResolveValue(PdfConstants.PredictorParamKey);
                 if (param != null)
                 {
                     retVal.predictor = ((PdfInteger)param).GetValue();
                 }
 
-                param = entry.vc(PdfConstants.ColorsParamKey);
+                param = entry.ResolveValue(PdfConstants.ColorsParamKey);
                 if (param != null)
                 {
                     retVal.colors = ((PdfInteger)param).GetValue();
                 }
 
-                param = entry.vc(PdfConstants.RowsKey);
+                param = entry.ResolveValue(PdfConstants.RowsKey);
                 if (param != null)
                 {
                     retVal.rows = ((PdfInteger)param).GetValue();
                 }
 
-                param = entry.vc(PdfConstants.ColumnsParamKey);
+                param = entry.ResolveValue(PdfConstants.ColumnsParamKey);
                 if (param != null)
                 {
                     retVal.columns = ((PdfInteger)param).GetValue();
                 }
 
-                param = entry.vc(PdfConstants.BitsPerComponentParamKey);
+                param = entry.ResolveValue(PdfConstants.BitsPerComponentParamKey);
                 if (param != null)
                 {
                     retVal.bitsPerComponent = ((PdfInteger)param).GetValue();
@@ -1186,41 +1186,41 @@ namespace Pdf.Encoding
 
             if (predictorParams.blackIs1 != reference.blackIs1)
             {
-                entry.ve(PdfConstants.BlackIs1Key, new PdfBoolean(predictorParams.blackIs1));
+                entry.SetEntry(PdfConstants.BlackIs1Key, new PdfBoolean(predictorParams.blackIs1));
             }
 
             if (predictorParams.colors != reference.colors)
             {
-                entry.ve(PdfConstants.ColorsParamKey, new PdfInteger(predictorParams.colors));
+                entry.SetEntry(PdfConstants.ColorsParamKey, new PdfInteger(predictorParams.colors));
             }
 
             if (predictorParams.rows != reference.rows)
             {
-                entry.ve(PdfConstants.RowsKey, new PdfInteger(predictorParams.rows));
+                entry.SetEntry(PdfConstants.RowsKey, new PdfInteger(predictorParams.rows));
             }
 
             if (predictorParams.kFactor != reference.kFactor)
             {
-                entry.ve(PdfConstants.KKey, new PdfInteger(predictorParams.kFactor));
+                entry.SetEntry(PdfConstants.KKey, new PdfInteger(predictorParams.kFactor));
             }
 
             if (predictorParams.predictor != reference.predictor)
             {
-                entry.ve(PdfConstants.PredictorParamKey, new PdfInteger(predictorParams.predictor));
+                entry.SetEntry(PdfConstants.PredictorParamKey, new PdfInteger(predictorParams.predictor));
             }
 
             if (predictorParams.columns != reference.columns)
             {
-                entry.ve(PdfConstants.ColumnsParamKey, new PdfInteger(predictorParams.columns));
+                entry.SetEntry(PdfConstants.ColumnsParamKey, new PdfInteger(predictorParams.columns));
             }
 
             if (predictorParams.bitsPerComponent != reference.bitsPerComponent)
             {
-                entry.ve(PdfConstants.BitsPerComponentParamKey, new PdfInteger(predictorParams.bitsPerComponent));
+                entry.SetEntry(PdfConstants.BitsPerComponentParamKey, new PdfInteger(predictorParams.bitsPerComponent));
             }
 
 
-            if (entry.vf() > 0)
+            if (entry.GetEntryCount() > 0)
             {
                 return entry;
             }

@@ -18,23 +18,23 @@ namespace Pdf.Objects
         /// <summary>
         /// Gets the value of the key; a reference is followed to the object it points to.
         /// </summary>
-        internal PdfNode vc(string key)
+        internal PdfNode ResolveValue(string key)
         {
-            return Resolve(vn(key));
+            return Resolve(GetStoredValue(key));
         }
 
         /// <summary>
         /// Adds the value under the key.
         /// </summary>
-        internal void vd(string key, PdfNode value)
+        internal void AddValue(string key, PdfNode value)
         {
-            ve(key, value);
+            SetEntry(key, value);
         }
 
         /// <summary>
         /// Sets the value of the key, replacing an earlier one.
         /// </summary>
-        internal void ve(string key, PdfNode value)
+        internal void SetEntry(string key, PdfNode value)
         {
             if (value != null)
             {
@@ -47,7 +47,7 @@ namespace Pdf.Objects
         /// <summary>
         /// Gets the number of entries.
         /// </summary>
-        internal int vf()
+        internal int GetEntryCount()
         {
             return GetEntries().Count;
         }
@@ -55,28 +55,28 @@ namespace Pdf.Objects
         /// <summary>
         /// Gets the integer value of the key, or -1 when the key holds no integer.
         /// </summary>
-        internal int vm(string key)
+        internal int GetInteger(string key)
         {
-            PdfInteger value = vc(key) as PdfInteger;
+            PdfInteger value = ResolveValue(key) as PdfInteger;
             return value != null ? value.GetValue() : -1;
         }
 
         /// <summary>
         /// Gets the value of the key as stored, or null.
         /// </summary>
-        internal PdfNode vn(string key)
+        internal PdfNode GetStoredValue(string key)
         {
             PdfNode value;
             GetEntries().TryGetValue(key, out value);
             return value;
         }
 
-        internal bool vo(string key)
+        internal bool HasKey(string key)
         {
             return GetEntries().ContainsKey(key);
         }
 
-        internal void vp(string key)
+        internal void RemoveEntry(string key)
         {
             if (GetEntries().Remove(key))
             {
@@ -86,47 +86,47 @@ namespace Pdf.Objects
 
         internal void Add(string key, PdfNode value)
         {
-            ve(key, value);
+            SetEntry(key, value);
         }
 
         internal bool ContainsKey(string key)
         {
-            return vo(key);
+            return HasKey(key);
         }
 
         internal void Remove(string key)
         {
-            vp(key);
+            RemoveEntry(key);
         }
 
         internal PdfNode GetValue(string key)
         {
-            return vn(key);
+            return GetStoredValue(key);
         }
 
         internal PdfNode GetItem(string key)
         {
-            return vn(key);
+            return GetStoredValue(key);
         }
 
         internal void SetValue(string key, PdfNode value)
         {
-            ve(key, value);
+            SetEntry(key, value);
         }
 
         internal void SetItem(string key, PdfNode value)
         {
-            ve(key, value);
+            SetEntry(key, value);
         }
 
         internal PdfNode GetResolved(string key)
         {
-            return vc(key);
+            return ResolveValue(key);
         }
 
         internal PdfNode GetResolvedValue(string key)
         {
-            return vc(key);
+            return ResolveValue(key);
         }
 
         /// <summary>
@@ -134,18 +134,18 @@ namespace Pdf.Objects
         /// </summary>
         internal string GetName(string key)
         {
-            PdfName name = vc(key) as PdfName;
+            PdfName name = ResolveValue(key) as PdfName;
             return name != null ? name.GetValue() : null;
         }
 
         internal void SetName(string key, string value)
         {
-            ve(key, new PdfName(value));
+            SetEntry(key, new PdfName(value));
         }
 
         internal void SetInteger(string key, int value)
         {
-            ve(key, new PdfInteger(value));
+            SetEntry(key, new PdfInteger(value));
         }
 
         private static PdfNode Resolve(PdfNode value)
