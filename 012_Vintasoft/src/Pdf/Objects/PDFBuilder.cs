@@ -1590,7 +1590,7 @@ namespace Pdf.Encoding
             foreach (PdfNode filterRef in filterRefs)
             {
                 n = (PdfName)filterRef;
-                string name = n.we();
+                string name = n.GetName();
                 if (name == EncodedStringTable.DecodeAt8276Len28())
                 {
                     res |= ImageFilter2.CCITTFax;

@@ -8,7 +8,7 @@ namespace Pdf.Objects
         /// <summary>
         /// Gets the name without its prefix.
         /// </summary>
-        internal string we()
+        internal string GetName()
         {
             return name;
         }

@@ -34,7 +34,7 @@ namespace Pdf.Objects
         {
             // The prefix is the one the dictionary's ToString places before keys; the cached
             // escaped name is preferred when present.
-            return EncodedStringTable.ш() + (this.escapedName == null ? PdfText.EscapeName(this.we()) : this.escapedName);
+            return EncodedStringTable.ш() + (this.escapedName == null ? PdfText.EscapeName(this.GetName()) : this.escapedName);
         }
         #endregion
     }
