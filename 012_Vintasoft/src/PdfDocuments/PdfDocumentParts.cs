@@ -136,7 +136,7 @@ namespace PdfDocuments
         string GetText(string key)
         {
             PdfString value = GetObjectDictionary().GetResolved(key) as PdfString;
-            return value != null ? value.wa() : null;
+            return value != null ? value.GetText() : null;
         }
 
         void SetText(string key, string value)

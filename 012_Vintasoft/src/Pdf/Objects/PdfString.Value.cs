@@ -8,7 +8,7 @@ namespace Pdf.Objects
         /// <summary>
         /// Gets whether the string is kept in hex form.
         /// </summary>
-        internal bool vx()
+        internal bool IsHex()
         {
             return isHex;
         }
@@ -16,7 +16,7 @@ namespace Pdf.Objects
         /// <summary>
         /// Gets the hex digits of the string.
         /// </summary>
-        internal string vz()
+        internal string GetHexText()
         {
             if (hexText == null && bytes != null)
             {
@@ -28,7 +28,7 @@ namespace Pdf.Objects
         /// <summary>
         /// Gets the text of the string; byte data is read one char per byte.
         /// </summary>
-        internal string wa()
+        internal string GetText()
         {
             if (text == null && bytes != null)
             {

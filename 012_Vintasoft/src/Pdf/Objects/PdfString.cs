@@ -58,12 +58,12 @@ namespace Pdf.Objects
 
         public override string ToString()
         {
-            if (this.vx())
+            if (this.IsHex())
             {
-                return EncodedStringTable.DecodeAt676Len2() + this.vz() + EncodedStringTable.DecodeAt688Len2();
+                return EncodedStringTable.DecodeAt676Len2() + this.GetHexText() + EncodedStringTable.DecodeAt688Len2();
             }
             // Uses the cached escaped text when one exists; otherwise escapes the current text.
-            return EncodedStringTable.Џ() + (this.escapedText == null ? PdfText.EscapeString(this.wa()) : this.escapedText) + EncodedStringTable.В();
+            return EncodedStringTable.Џ() + (this.escapedText == null ? PdfText.EscapeString(this.GetText()) : this.escapedText) + EncodedStringTable.В();
         }
 
         #endregion
