@@ -351,7 +351,7 @@ namespace ContentWriters
                     if (sourceCompression != TwainImageCompression.Jpeg)
                     {
                         JpegTiffEncoder jpegEncoder = new JpegTiffEncoder(jpegQuality, JpegColorSpace.Auto);
-                        jpegEncoder.nd(width, height, (int)bitsPerPixel, encoderParameter, (float)xResolution, (float)yResolution, palette, imageData, _stream.GetStream());
+                        jpegEncoder.Encode(width, height, (int)bitsPerPixel, encoderParameter, (float)xResolution, (float)yResolution, palette, imageData, _stream.GetStream());
                     }
                     else
                     {

@@ -141,7 +141,7 @@ namespace ContentWriters
             this.colorSpace = colorSpace;
         }
 
-        internal void nd(int width, int height, int bitsPerPixel, int dataLength, float xResolution, float yResolution, byte[] palette, byte[] data, Stream output)
+        internal void Encode(int width, int height, int bitsPerPixel, int dataLength, float xResolution, float yResolution, byte[] palette, byte[] data, Stream output)
         {
             int bytesPerPixel = bitsPerPixel / 8;
             if (bitsPerPixel != 8 && bitsPerPixel != 24 && bitsPerPixel != 32)

@@ -234,7 +234,7 @@ namespace Licensing
 							}
 							TwainJpegEncoderSettings jpegSettings = (TwainJpegEncoderSettings)settings;
 							JpegTiffEncoder jpegEncoder = new JpegTiffEncoder(jpegSettings.JpegQuality, jpegSettings.JpegColorSpace);
-							jpegEncoder.nd(this.imageInfo.Width, this.imageInfo.Height, this.imageInfo.BitCount, this.imageInfo.GetDataLength(), this.imageInfo.Resolution.Horizontal, this.imageInfo.Resolution.Vertical, imagePalette, imageData, stream);
+							jpegEncoder.Encode(this.imageInfo.Width, this.imageInfo.Height, this.imageInfo.BitCount, this.imageInfo.GetDataLength(), this.imageInfo.Resolution.Horizontal, this.imageInfo.Resolution.Vertical, imagePalette, imageData, stream);
 						}
 					}
 					else if (settings is TwainTiffEncoderSettings)

@@ -238,7 +238,7 @@ namespace Pdf.Encoding
         {
             using (MemoryStream output = new MemoryStream())
             {
-                new JpegTiffEncoder(options.Quality(), JpegColorSpace.Auto).nd(width, height, bitsPerPixel, dataLength, resolutionX, resolutionY, palette, imageData, output);
+                new JpegTiffEncoder(options.Quality(), JpegColorSpace.Auto).Encode(width, height, bitsPerPixel, dataLength, resolutionX, resolutionY, palette, imageData, output);
                 return output.ToArray();
             }
         }
