@@ -30,7 +30,7 @@ namespace Pdf.Document
         /// <summary>
         /// Gets the minor version from version text such as "1.4", or -1.
         /// </summary>
-        internal static int ajw(string text)
+        internal static int GetMinorVersion(string text)
         {
             int minor;
             if (text != null && text.Length >= 3 && text[0] == '1' && text[1] == '.' &&
@@ -41,7 +41,7 @@ namespace Pdf.Document
             return -1;
         }
 
-        internal static string ajx(int minor)
+        internal static string GetVersionText(int minor)
         {
             return "1." + minor.ToString(CultureInfo.InvariantCulture);
         }

@@ -1333,7 +1333,7 @@ namespace Pdf.Parsing
                 return false;
             }
 
-            headerVersion = PdfVersions.ajw(str.Substring(5));
+            headerVersion = PdfVersions.GetMinorVersion(str.Substring(5));
 
             // The next eight bytes are checked for any byte of 128 or more, which marks the file
             // as binary.
@@ -1502,7 +1502,7 @@ namespace Pdf.Document
 
         internal string VersionName()
         {
-            return PdfVersions.ajx(version);
+            return PdfVersions.GetVersionText(version);
         }
 
         internal bool EmbedFonts()
