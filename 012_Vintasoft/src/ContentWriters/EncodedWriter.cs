@@ -34,7 +34,7 @@ namespace ContentWriters
         internal override void Write(byte[] buffer)
         {
             // Each buffer (a strip) is written as one LZW stream, from a clear code to the end code.
-            byte[] data = LzwDecoder.akb(buffer);
+            byte[] data = LzwDecoder.Encode(buffer);
             output.Write(data, 0, data.Length);
         }
 

@@ -33,7 +33,7 @@ namespace Pdf.Encoding
     /// </summary>
     internal static class FlateDecoder
     {
-        internal static byte[] aka(byte[] data, JpegOptions context)
+        internal static byte[] Encode(byte[] data, JpegOptions context)
         {
             using (MemoryStream output = new MemoryStream())
             {
@@ -53,7 +53,7 @@ namespace Pdf.Encoding
         const int ClearCode = 256;
         const int EndCode = 257;
 
-        internal static byte[] akb(byte[] data)
+        internal static byte[] Encode(byte[] data)
         {
             MemoryStream output = new MemoryStream();
             int bitBuffer = 0;
@@ -132,7 +132,7 @@ namespace Pdf.Encoding
         /// <summary>
         /// Gets the number of bytes in one unpadded row.
         /// </summary>
-        internal static int alx(int width, int bitsPerPixel)
+        internal static int GetRowLength(int width, int bitsPerPixel)
         {
             return GetPdfStride(width, bitsPerPixel);
         }

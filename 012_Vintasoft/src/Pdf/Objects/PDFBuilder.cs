@@ -1236,7 +1236,7 @@ namespace Pdf.Encoding
         {
             PdfFilterParameters predictorParams = new PdfFilterParameters();
             predictorParams.predictor = 12;
-            predictorParams.colors = BitmapHelpers.alx(colors, bpc);
+            predictorParams.colors = BitmapHelpers.GetRowLength(colors, bpc);
             return predictorParams;
         }
     }
@@ -1674,10 +1674,10 @@ namespace Pdf.Encoding
             switch (kind)
             {
                 case ImageFilter2.ZIP:
-                    return FlateDecoder.aka(data, context);
+                    return FlateDecoder.Encode(data, context);
 
                 case ImageFilter2.LZW:
-                    return LzwDecoder.akb(data);
+                    return LzwDecoder.Encode(data);
 
                 default:
                     throw new System.NotSupportedException(kind.ToString());
