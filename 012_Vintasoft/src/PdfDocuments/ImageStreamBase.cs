@@ -77,12 +77,12 @@ namespace PdfDocuments
 
         internal virtual ImageFilter2 GetFilter()
         {
-            return GetStreamObject().xw().Filters();
+            return GetStreamObject().GetStream().Filters();
         }
 
         internal virtual void SetFilter(ImageFilter2 filter)
         {
-            GetStreamObject().xw().SetFilters(filter);
+            GetStreamObject().GetStream().SetFilters(filter);
         }
 
         internal virtual ObjectKind GetObjectKind()
@@ -95,7 +95,7 @@ namespace PdfDocuments
         /// </summary>
         internal virtual void WriteEncoded(byte[] data, ImageFilter2 filter, JpegOptions jpegOptions)
         {
-            GetStreamObject().xw().SetFilteredData(data, filter, jpegOptions);
+            GetStreamObject().GetStream().SetFilteredData(data, filter, jpegOptions);
         }
 
         internal void WriteEncoded(byte[] data, ImageFilter2 filter)

@@ -191,7 +191,7 @@ namespace Pdf.Objects
                 }
                 else if (m_val is PdfStream)
                 {
-                    m_dict = xw().Dictionary();
+                    m_dict = GetStream().Dictionary();
                 }
             }
             return m_dict;
@@ -792,9 +792,9 @@ namespace Pdf.Objects
                 // position in the decoded stream.
                 reader.SetPosition(DataOffset() + offsetTable[objNum]);
                 PdfIndirectObject obj = new PdfIndirectObject(owner);
-                obj.xs(objNum);
+                obj.SetObjectNumber(objNum);
 
-                if (obj.xz(reader))
+                if (obj.ReadHeaderAndValue(reader))
                     return obj;
             }
 
@@ -1307,7 +1307,7 @@ namespace Pdf.Parsing
                     }
                     break;
                 case PdfXrefEntryState.Compressed:
-                    PdfStream streamObj = (PdfStream)docMgr.GetObject(entry.get_Offset32(), entry.get_ObjectNumber()).xu();
+                    PdfStream streamObj = (PdfStream)docMgr.GetObject(entry.get_Offset32(), entry.get_ObjectNumber()).GetObjectValue();
                     return streamObj.GetObjectFromStream(entry.get_Generation());
             }
 

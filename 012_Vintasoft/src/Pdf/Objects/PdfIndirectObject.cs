@@ -10,7 +10,7 @@ namespace Pdf.Objects
         /// Sets the object number of an object kept inside an object stream, which has no
         /// "N G obj" header of its own.
         /// </summary>
-        internal void xs(int objNum)
+        internal void SetObjectNumber(int objNum)
         {
             m_objNum = objNum;
             m_lookForStart = false;
@@ -25,7 +25,7 @@ namespace Pdf.Objects
         /// Reads the header (unless the object sits in an object stream), then the value; a
         /// dictionary followed by the stream keyword becomes a stream.
         /// </summary>
-        internal bool xz(PdfSource reader)
+        internal bool ReadHeaderAndValue(PdfSource reader)
         {
             if (m_lookForStart)
             {
@@ -57,7 +57,7 @@ namespace Pdf.Objects
 
         internal override bool Read(PdfSource source)
         {
-            return xz(source);
+            return ReadHeaderAndValue(source);
         }
 
         /// <summary>
@@ -91,7 +91,7 @@ namespace Pdf.Objects
         /// <summary>
         /// Gets the value of the object.
         /// </summary>
-        internal PdfNode xu()
+        internal PdfNode GetObjectValue()
         {
             return m_val;
         }
@@ -112,7 +112,7 @@ namespace Pdf.Objects
         /// <summary>
         /// Gets the stream the object holds, or null.
         /// </summary>
-        internal PdfStream xw()
+        internal PdfStream GetStream()
         {
             return m_stream;
         }
