@@ -242,9 +242,9 @@ namespace Pdf.Document
             entries.Keys.CopyTo(numbers, 0);
             foreach (int[] group in PdfXrefTable.GroupConsecutiveNumbers(numbers))
             {
-                writer.WriteBytes(PdfNumberParser.ye(group[0]));
+                writer.WriteBytes(PdfNumberParser.ToBytes(group[0]));
                 writer.WriteSpace();
-                writer.WriteBytes(PdfNumberParser.ye(group[1]));
+                writer.WriteBytes(PdfNumberParser.ToBytes(group[1]));
                 writer.WriteNewline();
                 for (int number = group[0]; number < group[0] + group[1]; number++)
                 {

@@ -106,7 +106,7 @@ namespace Pdf.Encoding
 		private static bool TryParseOctal(string text, out ushort value)
 		{
 			int number;
-			if (!PdfNumberParser.yg(text, out number))
+			if (!PdfNumberParser.TryParseInt(text, out number))
 			{
 				value = 0;
 				return false;

@@ -73,7 +73,7 @@ namespace Pdf.Objects
             // formatted text.
             if (m_genNum == 0)
             {
-                writer.WriteBytes(PdfNumberParser.ye(m_objNumber));
+                writer.WriteBytes(PdfNumberParser.ToBytes(m_objNumber));
                 writer.WriteBytes(REF);
             }
             else
@@ -99,8 +99,8 @@ namespace Pdf.Objects
             // parsed. Because of short-circuit evaluation, the numbers may be left unassigned on
             // failure.
             return rStr == EncodedStringTable.DecodeAt620Len2() &&
-                PdfNumberParser.yg(objStr, out m_objNumber) &&
-                PdfNumberParser.yg(genStr, out m_genNum);
+                PdfNumberParser.TryParseInt(objStr, out m_objNumber) &&
+                PdfNumberParser.TryParseInt(genStr, out m_genNum);
         }
 
         public override string ToString()
@@ -761,8 +761,8 @@ namespace Pdf.Objects
 
                 int objN, offset;
 
-                while (PdfNumberParser.yg(reader.ReadToken(), out objN) &&
-                       PdfNumberParser.yg(reader.ReadToken(), out offset))
+                while (PdfNumberParser.TryParseInt(reader.ReadToken(), out objN) &&
+                       PdfNumberParser.TryParseInt(reader.ReadToken(), out offset))
                 {
                     // Add throws if the header lists the same object number twice.
                     m_offsetTable.Add(objN, offset);
@@ -963,15 +963,15 @@ namespace Pdf.Document
 
                     // A subsection header is a start number followed by a count. A count of zero
                     // skips straight to the next header.
-                    num = PdfNumberParser.yf(val);
-                    rblock = PdfNumberParser.yf(streamReader.ReadToken());
+                    num = PdfNumberParser.ParseInt(val);
+                    rblock = PdfNumberParser.ParseInt(streamReader.ReadToken());
                     if (rblock == 0)
                         continue;                   
                 }
 
                 // An entry is three tokens: offset, generation and state. Only the in-use token
                 // marks it in use, and anything else is treated as free.
-                XrefEntry entry = new XrefEntry(PdfNumberParser.yh(streamReader.ReadToken()), num++, PdfNumberParser.yf(streamReader.ReadToken()),
+                XrefEntry entry = new XrefEntry(PdfNumberParser.ParseLong(streamReader.ReadToken()), num++, PdfNumberParser.ParseInt(streamReader.ReadToken()),
                     (streamReader.ReadToken() == EncodedStringTable.DecodeAt18Len2()) ? PdfXrefEntryState.InUse : PdfXrefEntryState.Free);
                 index.AddEntry(entry);
                 rblock--;

@@ -29,8 +29,8 @@ namespace Pdf.Objects
         {
             if (m_lookForStart)
             {
-                if (!PdfNumberParser.yg(reader.ReadToken(), out m_objNum) ||
-                    !PdfNumberParser.yg(reader.ReadToken(), out m_genNum) ||
+                if (!PdfNumberParser.TryParseInt(reader.ReadToken(), out m_objNum) ||
+                    !PdfNumberParser.TryParseInt(reader.ReadToken(), out m_genNum) ||
                     reader.ReadToken() != PdfConstants.ObjKeyword)
                 {
                     return false;
@@ -65,7 +65,7 @@ namespace Pdf.Objects
         /// </summary>
         internal override void Write(PdfSource writer)
         {
-            writer.WriteBytes(PdfNumberParser.ye(m_objNum));
+            writer.WriteBytes(PdfNumberParser.ToBytes(m_objNum));
             if (m_genNum == 0)
             {
                 writer.WriteBytes(OBJ_START);
@@ -73,7 +73,7 @@ namespace Pdf.Objects
             else
             {
                 writer.WriteSpace();
-                writer.WriteBytes(PdfNumberParser.ye(m_genNum));
+                writer.WriteBytes(PdfNumberParser.ToBytes(m_genNum));
                 writer.WriteSpace();
                 writer.WriteText(PdfConstants.ObjKeyword);
             }

@@ -55,12 +55,12 @@ namespace Pdf.Objects
         {
             // On parse failure the return value is false; value then holds whatever the parser
             // wrote to it.
-            return PdfNumberParser.yg(source.ReadToken(), out value);
+            return PdfNumberParser.TryParseInt(source.ReadToken(), out value);
         }
 
         internal override void Write(PdfSource source)
         {
-            source.WriteBytes(PdfNumberParser.ye(value));
+            source.WriteBytes(PdfNumberParser.ToBytes(value));
         }
 
         public override string ToString()

@@ -10,7 +10,7 @@ namespace PdfParsing
         /// <summary>
         /// Gets the ASCII digits of the number.
         /// </summary>
-        internal static byte[] ye(int value)
+        internal static byte[] ToBytes(int value)
         {
             return System.Text.Encoding.ASCII.GetBytes(value.ToString(CultureInfo.InvariantCulture));
         }
@@ -18,17 +18,17 @@ namespace PdfParsing
         /// <summary>
         /// Parses an integer token; throws when the token is no integer.
         /// </summary>
-        internal static int yf(string token)
+        internal static int ParseInt(string token)
         {
             return int.Parse(token, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture);
         }
 
-        internal static bool yg(string token, out int value)
+        internal static bool TryParseInt(string token, out int value)
         {
             return int.TryParse(token, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out value);
         }
 
-        internal static long yh(string token)
+        internal static long ParseLong(string token)
         {
             return long.Parse(token, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture);
         }
