@@ -307,7 +307,7 @@ namespace Licensing
 								compression = TwainImageCompression.None;
 							}
 							ImageXObject pdfImage = new ImageXObject(pdfDocument, this.imageInfo.Width, this.imageInfo.Height, this.imageInfo.BitCount, this.imageInfo.GetDataLength(), this.imageInfo.Resolution.Horizontal, this.imageInfo.Resolution.Vertical, imagePalette, imageData, compression, filter, jpegOptions);
-							pdfDocument.GetPageTreeRoot().agg().Add(pdfImage);
+							pdfDocument.GetPageTreeRoot().GetAddedPages().Add(pdfImage);
 							AcquiredImageConverter.SetPdfDocumentInfo(pdfDocument, pdfSettings.PdfDocumentInfo);
 							if (isNewDocument)
 							{

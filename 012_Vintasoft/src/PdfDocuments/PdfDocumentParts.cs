@@ -42,7 +42,7 @@ namespace PdfDocuments
         /// <summary>
         /// Gets the pages to add to this node.
         /// </summary>
-        internal List<ImageXObject> agg()
+        internal List<ImageXObject> GetAddedPages()
         {
             return pages;
         }
