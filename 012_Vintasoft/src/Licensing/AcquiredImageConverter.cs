@@ -713,35 +713,35 @@ namespace Licensing
 		{
 			if (!string.IsNullOrEmpty(info.Author))
 			{
-				document.GetTrailer().agv().aix(info.Author);
+				document.GetTrailer().agv().SetAuthor(info.Author);
 			}
 			if (!string.IsNullOrEmpty(info.Creator))
 			{
-				document.GetTrailer().agv().ajd(info.Creator);
+				document.GetTrailer().agv().SetCreator(info.Creator);
 			}
 			if (!string.IsNullOrEmpty(info.Keywords))
 			{
-				document.GetTrailer().agv().ajb(info.Keywords);
+				document.GetTrailer().agv().SetKeywords(info.Keywords);
 			}
 			if (!string.IsNullOrEmpty(info.Producer))
 			{
-				document.GetTrailer().agv().ajf(info.Producer);
+				document.GetTrailer().agv().SetProducer(info.Producer);
 			}
 			if (!string.IsNullOrEmpty(info.Subject))
 			{
-				document.GetTrailer().agv().aiz(info.Subject);
+				document.GetTrailer().agv().SetSubject(info.Subject);
 			}
 			if (!string.IsNullOrEmpty(info.Title))
 			{
-				document.GetTrailer().agv().aiv(info.Title);
+				document.GetTrailer().agv().SetTitle(info.Title);
 			}
 			if (info.CreationDate != DateTime.MinValue)
 			{
-				document.GetTrailer().agv().ajh(info.CreationDate);
+				document.GetTrailer().agv().SetCreationDate(info.CreationDate);
 			}
 			if (info.ModificationDate != DateTime.MinValue)
 			{
-				document.GetTrailer().agv().ajj(info.ModificationDate);
+				document.GetTrailer().agv().SetModificationDate(info.ModificationDate);
 			}
 		}
 	}

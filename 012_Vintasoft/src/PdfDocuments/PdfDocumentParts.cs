@@ -157,42 +157,42 @@ namespace PdfDocuments
         [System.Runtime.CompilerServices.SpecialName()]
         internal string get_Title() { return GetText("Title"); }
 
-        internal void aiv(string value) { SetText("Title", value); }
+        internal void SetTitle(string value) { SetText("Title", value); }
 
         [System.Runtime.CompilerServices.SpecialName()]
         internal string get_Author() { return GetText("Author"); }
 
-        internal void aix(string value) { SetText("Author", value); }
+        internal void SetAuthor(string value) { SetText("Author", value); }
 
         [System.Runtime.CompilerServices.SpecialName()]
         internal string get_Subject() { return GetText("Subject"); }
 
-        internal void aiz(string value) { SetText("Subject", value); }
+        internal void SetSubject(string value) { SetText("Subject", value); }
 
         [System.Runtime.CompilerServices.SpecialName()]
         internal string get_Keywords() { return GetText("Keywords"); }
 
-        internal void ajb(string value) { SetText("Keywords", value); }
+        internal void SetKeywords(string value) { SetText("Keywords", value); }
 
         [System.Runtime.CompilerServices.SpecialName()]
         internal string get_Creator() { return GetText("Creator"); }
 
-        internal void ajd(string value) { SetText("Creator", value); }
+        internal void SetCreator(string value) { SetText("Creator", value); }
 
         [System.Runtime.CompilerServices.SpecialName()]
         internal string get_Producer() { return GetText("Producer"); }
 
-        internal void ajf(string value) { SetText("Producer", value); }
+        internal void SetProducer(string value) { SetText("Producer", value); }
 
         [System.Runtime.CompilerServices.SpecialName()]
         internal DateTime get_CreationDate() { return GetDate("CreationDate"); }
 
-        internal void ajh(DateTime value) { SetDate("CreationDate", value); }
+        internal void SetCreationDate(DateTime value) { SetDate("CreationDate", value); }
 
         [System.Runtime.CompilerServices.SpecialName()]
         internal DateTime get_ModificationDate() { return GetDate("ModDate"); }
 
-        internal void ajj(DateTime value) { SetDate("ModDate", value); }
+        internal void SetModificationDate(DateTime value) { SetDate("ModDate", value); }
     }
 
     /// <summary>
