@@ -713,35 +713,35 @@ namespace Licensing
 		{
 			if (!string.IsNullOrEmpty(info.Author))
 			{
-				document.GetTrailer().agv().SetAuthor(info.Author);
+				document.GetTrailer().GetInformation().SetAuthor(info.Author);
 			}
 			if (!string.IsNullOrEmpty(info.Creator))
 			{
-				document.GetTrailer().agv().SetCreator(info.Creator);
+				document.GetTrailer().GetInformation().SetCreator(info.Creator);
 			}
 			if (!string.IsNullOrEmpty(info.Keywords))
 			{
-				document.GetTrailer().agv().SetKeywords(info.Keywords);
+				document.GetTrailer().GetInformation().SetKeywords(info.Keywords);
 			}
 			if (!string.IsNullOrEmpty(info.Producer))
 			{
-				document.GetTrailer().agv().SetProducer(info.Producer);
+				document.GetTrailer().GetInformation().SetProducer(info.Producer);
 			}
 			if (!string.IsNullOrEmpty(info.Subject))
 			{
-				document.GetTrailer().agv().SetSubject(info.Subject);
+				document.GetTrailer().GetInformation().SetSubject(info.Subject);
 			}
 			if (!string.IsNullOrEmpty(info.Title))
 			{
-				document.GetTrailer().agv().SetTitle(info.Title);
+				document.GetTrailer().GetInformation().SetTitle(info.Title);
 			}
 			if (info.CreationDate != DateTime.MinValue)
 			{
-				document.GetTrailer().agv().SetCreationDate(info.CreationDate);
+				document.GetTrailer().GetInformation().SetCreationDate(info.CreationDate);
 			}
 			if (info.ModificationDate != DateTime.MinValue)
 			{
-				document.GetTrailer().agv().SetModificationDate(info.ModificationDate);
+				document.GetTrailer().GetInformation().SetModificationDate(info.ModificationDate);
 			}
 		}
 	}

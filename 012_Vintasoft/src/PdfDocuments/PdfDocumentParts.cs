@@ -285,7 +285,7 @@ namespace PdfDocuments
         /// Gets the document information; a new document gets a new information dictionary,
         /// referred to from the trailer.
         /// </summary>
-        internal DocumentInformation agv()
+        internal DocumentInformation GetInformation()
         {
             if (information == null)
             {
@@ -306,13 +306,13 @@ namespace PdfDocuments
         [System.Runtime.CompilerServices.SpecialName()]
         internal DocumentInformation get_Info()
         {
-            return agv();
+            return GetInformation();
         }
 
         /// <summary>
         /// Gets the offset of the previous cross-reference section, or 0.
         /// </summary>
-        internal long agw()
+        internal long GetPreviousXrefOffset()
         {
             PdfInteger value = GetObjectDictionary().GetResolved(PdfConstants.PrevKey) as PdfInteger;
             return value != null ? value.GetValue() : 0;
@@ -321,7 +321,7 @@ namespace PdfDocuments
         /// <summary>
         /// Gets the offset of the cross-reference stream, or 0.
         /// </summary>
-        internal long agy()
+        internal long GetXrefStreamOffset()
         {
             PdfInteger value = GetObjectDictionary().GetResolved(PdfConstants.XRefStmKey) as PdfInteger;
             return value != null ? value.GetValue() : 0;
@@ -330,7 +330,7 @@ namespace PdfDocuments
         /// <summary>
         /// Reads the trailer keyword and the trailer dictionary; null when they are not there.
         /// </summary>
-        internal static DocumentHandler aha(PdfDocument document, PdfSource reader)
+        internal static DocumentHandler ReadTrailer(PdfDocument document, PdfSource reader)
         {
             if (reader.ReadToken() != PdfConstants.TrailerKeyword)
                 return null;

@@ -1416,24 +1416,24 @@ namespace Pdf.Parsing
                 PdfXrefTable.ReadEntries(reader, prevIndex);
             }
 
-            trailer = DocumentHandler.aha(docMgr, reader);
+            trailer = DocumentHandler.ReadTrailer(docMgr, reader);
 
             if (trailer == null)
                 return;
 
             // Older sections from Prev are merged into the same table. Their trailers are not
             // used.
-            if (trailer.agw() > 0)
+            if (trailer.GetPreviousXrefOffset() > 0)
             {
                 DocumentHandler dump;
-                ReadXrefChain(docMgr, trailer.agw(), ref prevIndex, out dump, visited);
+                ReadXrefChain(docMgr, trailer.GetPreviousXrefOffset(), ref prevIndex, out dump, visited);
             }
 
             // A linked xref stream is read the same way and then sets the flag.
-            if (trailer.agy() > 0)
+            if (trailer.GetXrefStreamOffset() > 0)
             {
                 DocumentHandler ch_2;
-                ReadXrefChain(docMgr, trailer.agy(), ref prevIndex, out ch_2, visited);
+                ReadXrefChain(docMgr, trailer.GetXrefStreamOffset(), ref prevIndex, out ch_2, visited);
 
                 xrefStream = true;
             }
