@@ -323,7 +323,7 @@ namespace Licensing
 				}
 				catch (Exception ex)
 				{
-					TwainEnvironment.axs(string.Format(EncodedStringTable.DecodeAt15204Len38(), ex.Message));
+					TwainEnvironment.TraceDeviceError(string.Format(EncodedStringTable.DecodeAt15204Len38(), ex.Message));
 					throw new ImagingException(ex.Message);
 				}
 				imagePalette = null;

@@ -15,9 +15,9 @@ namespace Licensing
             if (deviceCapability == null)
             {
                 // The message text is formatted with the identifier and passed to
-                // TwainEnvironment.axo before the throw.
+                // TwainEnvironment.TraceMissingCapability before the throw.
                 string text = string.Format(EncodedStringTable.LoadText400(), id);
-                TwainEnvironment.axo(text);
+                TwainEnvironment.TraceMissingCapability(text);
                 throw new TwainDeviceCapabilityException(text);
             }
             return deviceCapability;
@@ -76,7 +76,7 @@ namespace Licensing
 
         /// <summary>
         /// Narrows the value to a signed 16-bit number. Value types outside the four integer types
-        /// below are passed to TwainEnvironment.axu and then raise InvalidOperationException.
+        /// below are passed to TwainEnvironment.TraceUnsupportedValueType and then raise InvalidOperationException.
         /// </summary>
         internal static short GetCapabilityAsInt16(Device device, DeviceCapabilityId id)
         {
@@ -101,7 +101,7 @@ namespace Licensing
                 case TwainValueType.UInt32:
                     return (short)value.GetAsUInt32();
             }
-            TwainEnvironment.axu(EncodedStringTable.LoadText399() + valueType.ToString());
+            TwainEnvironment.TraceUnsupportedValueType(EncodedStringTable.LoadText399() + valueType.ToString());
             throw new InvalidOperationException();
         }
 
@@ -143,9 +143,9 @@ namespace Licensing
                 case TwainValueType.UInt32:
                     return (int)currentValue.GetAsUInt32();
             }
-            // Unhandled value types are passed to TwainEnvironment.axu before the exception is
+            // Unhandled value types are passed to TwainEnvironment.TraceUnsupportedValueType before the exception is
             // thrown, so the type name is included in that text.
-            TwainEnvironment.axu(EncodedStringTable.LoadText398() + valueType.ToString());
+            TwainEnvironment.TraceUnsupportedValueType(EncodedStringTable.LoadText398() + valueType.ToString());
             throw new InvalidOperationException();
         }
 

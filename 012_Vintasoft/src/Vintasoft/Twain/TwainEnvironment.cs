@@ -132,17 +132,17 @@ namespace Vintasoft.Twain
         }
 
         // errors traced before a throw of the caller
-        internal static void axo(string message)
+        internal static void TraceMissingCapability(string message)
         {
             TraceMessage(DebugLevel.Error, message, DebugSource.TwainDeviceCapability);
         }
 
-        internal static void axs(string message)
+        internal static void TraceDeviceError(string message)
         {
             TraceMessage(DebugLevel.Error, message, DebugSource.TwainDevice);
         }
 
-        internal static void axu(string message)
+        internal static void TraceUnsupportedValueType(string message)
         {
             TraceMessage(DebugLevel.Error, message, DebugSource.TwainDeviceCapability);
         }
