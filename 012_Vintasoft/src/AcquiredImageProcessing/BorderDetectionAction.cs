@@ -260,12 +260,12 @@ namespace AcquiredImageProcessing {
 			bool topFound = false;
 			int rowOffset = 0;
 			for (int i = 0; i < SourceHeight; i++) {
-				// LineReader is created per row; chm steps forward from the row start and chn
+				// LineReader is created per row; ReadNext steps forward from the row start and ReadPrevious
 				// steps backward when built with the last argument true.
 				LineReader lineReader = new LineReader(SourceWidth, data, rowOffset, false);
 				int j;
 				for (j = 0; j < left; j++) {
-					if (lineReader.chm() != borderValue) {
+					if (lineReader.ReadNext() != borderValue) {
 						left = j;
 						if (topFound) {
 							break;
@@ -277,7 +277,7 @@ namespace AcquiredImageProcessing {
 				}
 				lineReader = new LineReader(SourceWidth, data, rowOffset, true);
 				for (j = SourceWidth - 1; j >= right; j--) {
-					if (lineReader.chn() != borderValue) {
+					if (lineReader.ReadPrevious() != borderValue) {
 						right = j;
 						break;
 					}
@@ -300,7 +300,7 @@ namespace AcquiredImageProcessing {
 			for (int i = SourceHeight - 1; i >= 0; i--) {
 				LineReader lineReader = new LineReader(SourceWidth, data, rowOffset, false);
 				for (int j = 0; j < SourceWidth; j++) {
-					if (lineReader.chm() != borderValue) {
+					if (lineReader.ReadNext() != borderValue) {
 						bottom = i;
 						bottomFound = true;
 						break;

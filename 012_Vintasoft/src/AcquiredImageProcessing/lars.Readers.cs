@@ -63,7 +63,7 @@ namespace AcquiredImageProcessing {
     }
 
     /// <summary>
-    /// Reads the 4-bit pixels of one row: chm forward from the first pixel, chn backward from the last.
+    /// Reads the 4-bit pixels of one row: ReadNext forward from the first pixel, ReadPrevious backward from the last.
     /// </summary>
     internal class LineReader {
         private byte[] data;
@@ -81,11 +81,11 @@ namespace AcquiredImageProcessing {
             return (pixel & 1) == 0 ? (byte)(value >> 4) : (byte)(value & 15);
         }
 
-        internal byte chm() {
+        internal byte ReadNext() {
             return Read(position++);
         }
 
-        internal byte chn() {
+        internal byte ReadPrevious() {
             return Read(position--);
         }
     }
