@@ -76,7 +76,7 @@ namespace PdfDocuments
             foreach (ImageXObject page in pages)
             {
                 page.GetObjectDictionary().SetItem("Parent", GetReference().Clone());
-                kids.Add2(page.GetReference().Clone());
+                kids.Add(page.GetReference().Clone());
                 total++;
             }
             dictionary.SetInteger("Count", total);

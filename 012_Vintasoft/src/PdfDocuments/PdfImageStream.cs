@@ -126,10 +126,10 @@ namespace PdfDocuments
                         // The array starts with a highest index of 0 and an empty palette; the
                         // Palette setter fills both in afterwards.
                         PdfArray array = new PdfArray();
-                        array.Add2(new PdfName(PdfConstants.DescriptorKey));
-                        array.Add2(new PdfName(name));
-                        array.Add2(new PdfInteger(0));
-                        array.Add2(new PdfString(""));
+                        array.Add(new PdfName(PdfConstants.DescriptorKey));
+                        array.Add(new PdfName(name));
+                        array.Add(new PdfInteger(0));
+                        array.Add(new PdfString(""));
                         GetObjectDictionary().SetItem(PdfConstants.OutputCondKey, array);
                         return;
                     }

@@ -608,10 +608,10 @@ namespace Pdf.Encoding
 				return null;
 			}
 			PdfArray array = new PdfArray();
-			array.Add2(new PdfReal(rectangle.Left));
-			array.Add2(new PdfReal(rectangle.Top));
-			array.Add2(new PdfReal(rectangle.Right));
-			array.Add2(new PdfReal(rectangle.Bottom));
+			array.Add(new PdfReal(rectangle.Left));
+			array.Add(new PdfReal(rectangle.Top));
+			array.Add(new PdfReal(rectangle.Right));
+			array.Add(new PdfReal(rectangle.Bottom));
 			return array;
 		}
 

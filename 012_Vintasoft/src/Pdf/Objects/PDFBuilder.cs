@@ -1658,7 +1658,7 @@ namespace Pdf.Encoding
                 PdfArray array = new PdfArray();
                 for (int i = 0; i < pars.Count; i++)
                 {
-                    array.Add2(new PdfName(pars[i]));
+                    array.Add(new PdfName(pars[i]));
                 }
 
                 return array;

@@ -68,20 +68,20 @@ namespace Pdf.Objects
 
         #region Methods
 
-        internal void Add2(PdfNode node)
+        internal void Add(PdfNode node)
         {
             this.GetItems().Add(node);
             node.SetParent(this);
             this.NotifyChanged();
         }
 
-        internal void Remove2(PdfNode node)
+        internal void Remove(PdfNode node)
         {
             this.GetItems().Remove(node);
             this.NotifyChanged();
         }
 
-        internal void RemoveAt2(int index)
+        internal void RemoveAt(int index)
         {
             this.GetItems().RemoveAt(index);
             this.NotifyChanged();
@@ -102,7 +102,7 @@ namespace Pdf.Objects
         }
 
         /// <summary>
-        /// Like Add2 and SetItemAt, the inserted node's parent is set to this array.
+        /// Like Add and SetItemAt, the inserted node's parent is set to this array.
         /// </summary>
         internal void Insert(int index, PdfNode node)
         {
@@ -116,7 +116,7 @@ namespace Pdf.Objects
             return this.GetItems().ToArray();
         }
 
-        internal void Clear2()
+        internal void Clear()
         {
             this.GetItems().Clear();
             this.NotifyChanged();
