@@ -25,10 +25,10 @@ namespace Vintasoft.Twain
         private Resolution _resolution;
         private TwainImageCompression _compression;
         /// <summary>
-        /// Returned by GetDataLength, so it holds the data length despite its name; no setter
+        /// Returned by GetDataLength; no setter
         /// changes it after construction.
         /// </summary>
-        private int _height2;
+        private int _dataLength;
 
         /// <summary>
         /// Both cached byte counts depend on width and bit count, so every setter of either must
@@ -53,8 +53,8 @@ namespace Vintasoft.Twain
         /// <param name="samplesPerPixel">The number of channels in the image.</param>
         /// <param name="resolution">The resolution of image.</param>
         /// <param name="compression">The compression factor of image.</param>
-        /// <param name="height2">The length of the image data.</param>
-        internal ImageInfo(int width, int height, PixelType pixelType, int bitCount, int samplesPerPixel, Resolution resolution, TwainImageCompression compression, int height2)
+        /// <param name="dataLength">The length of the image data.</param>
+        internal ImageInfo(int width, int height, PixelType pixelType, int bitCount, int samplesPerPixel, Resolution resolution, TwainImageCompression compression, int dataLength)
         {
             _width = width;
             _height = height;
@@ -63,7 +63,7 @@ namespace Vintasoft.Twain
             _samplesPerPixel = samplesPerPixel;
             _resolution = resolution;
             _compression = compression;
-            _height2 = height2;
+            _dataLength = dataLength;
 
             // Derived once here from width and bitCount; SetWidth and SetBitCount repeat this pair
             // of calls.
@@ -164,7 +164,7 @@ namespace Vintasoft.Twain
         /// </summary>
         internal int GetDataLength()
         {
-            return _height2;
+            return _dataLength;
         }
 
         /// <summary>
