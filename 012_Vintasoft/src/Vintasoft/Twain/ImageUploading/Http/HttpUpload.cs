@@ -1253,7 +1253,7 @@ namespace Vintasoft.Twain.ImageUploading.Http
 
 			// The read starts before the debug trace, so the trace shows whatever the buffer holds
 			// at that moment, and the callback may already be filling it.
-			httpRequest.GetResponseStream2().BeginRead(httpRequest.GetBuffer(), 0, httpRequest.GetBuffer().Length,
+			httpRequest.GetResponseStream().BeginRead(httpRequest.GetBuffer(), 0, httpRequest.GetBuffer().Length,
 				new AsyncCallback(ResponseWriteCompletedCallback), httpRequest);
 
 			if (TwainEnvironment.IsDebuggingEnabled && TwainEnvironment.DebugLevel == DebugLevel.Debug)
@@ -1279,7 +1279,7 @@ namespace Vintasoft.Twain.ImageUploading.Http
 			{
 				CheckForAbort();
 
-				int availReceiveBytes = httpRequest.GetResponseStream2().EndRead(asyncResult);
+				int availReceiveBytes = httpRequest.GetResponseStream().EndRead(asyncResult);
 				httpRequest.SetBytesRead(httpRequest.GetBytesRead() + availReceiveBytes);
 
 				// A read of 0 marks the end of the response body. Until then every chunk is added
@@ -1289,12 +1289,12 @@ namespace Vintasoft.Twain.ImageUploading.Http
 					httpRequest.GetResponseBuffer().Write(httpRequest.GetBuffer(), 0, availReceiveBytes);
 					httpRequest.SetBytesWritten(httpRequest.GetBytesWritten() + availReceiveBytes);
 
-					httpRequest.GetResponseStream2().BeginRead(httpRequest.GetBuffer(), 0,
+					httpRequest.GetResponseStream().BeginRead(httpRequest.GetBuffer(), 0,
 						httpRequest.GetBuffer().Length, new AsyncCallback(ResponseWriteCompletedCallback), httpRequest);
 				}
 				else
 				{
-					httpRequest.GetResponseStream2().Close();
+					httpRequest.GetResponseStream().Close();
 					FinishReceiveResponse(httpRequest);
 				}
 			}
@@ -1314,7 +1314,7 @@ namespace Vintasoft.Twain.ImageUploading.Http
 		{
 			// The stream is closed a second time here. The response is stored before the response
 			// is closed because StoreResponse reads its properties.
-			httpRequest.GetResponseStream2().Close();
+			httpRequest.GetResponseStream().Close();
 
 			StoreResponse(httpRequest);
 			httpRequest.GetResponse().Close();
@@ -1601,7 +1601,7 @@ namespace Vintasoft.Twain.ImageUploading.Http
 			/// <summary>
 			/// Gets the response stream.
 			/// </summary>
-			internal Stream GetResponseStream2()
+			internal Stream GetResponseStream()
 			{
 				return responseStream;
 			}
