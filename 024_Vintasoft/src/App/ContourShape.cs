@@ -11,19 +11,19 @@ namespace App
 	internal class ContourShape : PolygonShape
 	{
 		/// <summary>
-		/// ignoreTop and ignoreBottom receive completion flags, where true means that end was
+		/// topComplete and bottomComplete receive completion flags, where true means that end was
 		/// traced completely; percentage is not stored.
 		/// </summary>
-		internal ContourShape(Point[] points, Point[] points1, Point[] points2,
-			bool ignoreTop, bool ignoreBottom, double percentage,
-			int fl, int len2) : base(points)
+		internal ContourShape(Point[] points, Point[] topPoints, Point[] bottomPoints,
+			bool topComplete, bool bottomComplete, double percentage,
+			int thickness, int squaredLength) : base(points)
 		{
-			this.sj = points1;
-			this.sk = points2;
-			this.sl = ignoreTop;
-			this.sm = ignoreBottom;
-			this.sh = fl;
-			this.si = len2;
+			this.topPoints = topPoints;
+			this.bottomPoints = bottomPoints;
+			this.topComplete = topComplete;
+			this.bottomComplete = bottomComplete;
+			this.thickness = thickness;
+			this.squaredLength = squaredLength;
 		}
 		/// <summary>
 		/// Gets average width of the object.
@@ -32,7 +32,7 @@ namespace App
 		{
 			get
 			{
-				return sh;
+				return thickness;
 			}
 		}
 		/// <summary>
@@ -42,7 +42,7 @@ namespace App
 		{
 			get
 			{
-				return sj;
+				return topPoints;
 			}
 		}
 		/// <summary>
@@ -52,7 +52,7 @@ namespace App
 		{
 			get
 			{
-				return sk;
+				return bottomPoints;
 			}
 		}
 		/// <summary>
@@ -69,13 +69,13 @@ namespace App
 			// The split line points are moved along with the polygon, so both stay in the same
 			// coordinates.
 			base.Offset2(x, y);
-			for (int i = 0; i < sj.Length; i++)
+			for (int i = 0; i < topPoints.Length; i++)
 			{
-				sj[i].Offset(x, y);
+				topPoints[i].Offset(x, y);
 			}
-			for (int i = 0; i < sk.Length; i++)
+			for (int i = 0; i < bottomPoints.Length; i++)
 			{
-				sk[i].Offset(x, y);
+				bottomPoints[i].Offset(x, y);
 			}
 		}
 		/// <summary>
@@ -88,16 +88,16 @@ namespace App
 			// restores it.
 			base.Normalize();
 			// swap coordinates of the top split-line points
-			for (int i = 0; i < sj.Length; i++)
+			for (int i = 0; i < topPoints.Length; i++)
 			{
-				Point point = sj[i];
-				sj[i] = new Point(point.Y, point.X);
+				Point point = topPoints[i];
+				topPoints[i] = new Point(point.Y, point.X);
 			}
 			// swap coordinates of the bottom split-line points
-			for (int i = 0; i < sk.Length; i++)
+			for (int i = 0; i < bottomPoints.Length; i++)
 			{
-				Point point = sk[i];
-				sk[i] = new Point(point.Y, point.X);
+				Point point = bottomPoints[i];
+				bottomPoints[i] = new Point(point.Y, point.X);
 			}
 		}
 		/// <summary>
@@ -108,7 +108,7 @@ namespace App
 		/// </returns>
 		internal PointF OutlineCentroid()
 		{
-			return CalcCenter(sj);
+			return CalcCenter(topPoints);
 		}
 		/// <summary>
 		/// Returns center of <see cref="Holes"/> points.
@@ -118,7 +118,7 @@ namespace App
 		/// </returns>
 		internal PointF HolesCentroid()
 		{
-			return CalcCenter(sk);
+			return CalcCenter(bottomPoints);
 		}
 		/// <summary>
 		/// Throws on an empty array; sums use long, so large point counts cannot overflow int.
@@ -141,11 +141,11 @@ namespace App
 				(float)sumX / (float)points.Length,
 				(float)sumY / (float)points.Length);
 		}
-		private int sh;
-		private int si;
-		private Point[] sj;
-		private Point[] sk;
-		private bool sl;
-		private bool sm;
+		private int thickness;
+		private int squaredLength;
+		private Point[] topPoints;
+		private Point[] bottomPoints;
+		private bool topComplete;
+		private bool bottomComplete;
 	}
 }
