@@ -790,16 +790,16 @@ namespace App
             for (int i = 0; i < count2; i++)
             {
                 IntegerTriple component = components[i];
-                int size = component.lx();
+                int size = component.GetSize();
 
                 // This first pass runs before the proximity test. Components below the minimum are
                 // cleared, and those at or above maxSize are recoloured BORDER_PIXEL_PROCESSED.
                 // The second pass needs that recolouring to exist, because it looks for these
                 // anchors.
                 if (size < minBorderSize(minSize, size))
-                    FillArea(component.ly(), component.lz(), width, height, FONT_PIXEL, INVERTED_PIXEL);
+                    FillArea(component.GetColumn(), component.GetRow(), width, height, FONT_PIXEL, INVERTED_PIXEL);
                 else if (size >= maxSize)
-                    FillArea(component.ly(), component.lz(), width, height, FONT_PIXEL, BORDER_PIXEL_PROCESSED);
+                    FillArea(component.GetColumn(), component.GetRow(), width, height, FONT_PIXEL, BORDER_PIXEL_PROCESSED);
 
                 if (progressEvent != null)
                 {
@@ -830,13 +830,13 @@ namespace App
             for (int i = 0; i < count2; i++)
             {
                 IntegerTriple component = components[i];
-                int size = component.lx();
+                int size = component.GetSize();
 
                 // Mid-sized components are kept only when one of their pixels has a processed
                 // border pixel within searchSize. Otherwise all of their pixels are cleared.
                 if (size >= minSize && size < maxSize)
                 {
-                    int componentPosition = component.lz() * width + component.ly();
+                    int componentPosition = component.GetRow() * width + component.GetColumn();
                     // The collect pass recolours the component to TEMP_PIXEL, so a later
                     // component's fill cannot pick these pixels up again. Components that are kept
                     // therefore stay TEMP_PIXEL, not FONT_PIXEL.
@@ -1034,8 +1034,8 @@ namespace App
                 for (int i = 0; i < count; i++)
                 {
                     IntegerTriple component = components[i];
-                    int x = component.ly();
-                    int y = component.lz();
+                    int x = component.GetColumn();
+                    int y = component.GetRow();
                     // Only components whose first pixel lies outside the content bounds are
                     // tested. A component starting inside is kept even if it spreads outward.
                     if (x < imageBounds.Left || x > imageBounds.Right || y < imageBounds.Top || y > imageBounds.Bottom)
@@ -2211,7 +2211,7 @@ namespace App
                 for (int j = 0; j < width; j++)
                 {
                     // Every 8-connected FOREGROUND_PIXEL blob is recorded once, at its first pixel
-                    // in row-major order. For a component, lx is its size, ly its column and lz
+                    // in row-major order. For a component, GetSize is its size, GetColumn its column and GetRow
                     // its row. MarkComponent leaves the whole blob as FONT_PIXEL, so the scan
                     // skips its later pixels.
                     if (pixels[targetIndex] == FOREGROUND_PIXEL)
@@ -2252,8 +2252,8 @@ namespace App
             int maxSize = 0;
             for (int i = 0; i < count; i++)
             {
-                if (components[i].lx() > maxSize)
-                    maxSize = components[i].lx();
+                if (components[i].GetSize() > maxSize)
+                    maxSize = components[i].GetSize();
             }
 
             // Counts are indexed directly by size, so the array length is the largest size plus
@@ -2261,7 +2261,7 @@ namespace App
             int length = maxSize + 1;
             int[] sizeCounts = new int[length];
             for (int i = 0; i < count; i++)
-                sizeCounts[components[i].lx()]++;
+                sizeCounts[components[i].GetSize()]++;
 
             // stats keeps whole counts as doubles, so the histogram code can scale them without
             // casts.

@@ -19,17 +19,17 @@ namespace App
 
 			this.third = third;
 		}
-		internal int lx()
+		internal int GetSize()
 		{
 			return third;
 		}
 
-		internal int ly()
+		internal int GetColumn()
 		{
 			return first;
 		}
 
-		internal int lz()
+		internal int GetRow()
 		{
 			return second;
 		}
