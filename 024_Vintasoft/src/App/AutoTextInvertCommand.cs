@@ -310,7 +310,7 @@ namespace App
                 int recX = safeRegionOfInterest.X;
                 int recY = safeRegionOfInterest.Y;
                 for (int i = 0; i < foundRegions.Count; i++)
-                    foundRegions[i].Offset2(recX, recY);
+                    foundRegions[i].Offset(recX, recY);
             }
 
             // Always returns false, because this command only detects blocks and never changes
@@ -635,7 +635,7 @@ namespace App
         /// <summary>
         /// Moves this instance by the specified offset.
         /// </summary>
-        internal virtual void Offset2(int dx, int dy)
+        internal virtual void Offset(int dx, int dy)
         {
         }
 

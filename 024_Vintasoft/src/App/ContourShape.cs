@@ -64,11 +64,11 @@ namespace App
 		/// <param name="y">
 		/// Vertical offset.
 		/// </param>
-		internal override void Offset2(int x, int y)
+		internal override void Offset(int x, int y)
 		{
 			// The split line points are moved along with the polygon, so both stay in the same
 			// coordinates.
-			base.Offset2(x, y);
+			base.Offset(x, y);
 			for (int i = 0; i < topPoints.Length; i++)
 			{
 				topPoints[i].Offset(x, y);

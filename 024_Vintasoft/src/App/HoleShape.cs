@@ -84,7 +84,7 @@ namespace App
         /// the rectangle horizontally.</param>
         /// <param name="y">Number of pixels by which to offset the
         /// rectangle vertically.</param>
-        internal override void Offset2(int x, int y)
+        internal override void Offset(int x, int y)
         {
             // An empty rectangle means no area was set, so offsetting is refused.
             if (circleRect == Rectangle.Empty)

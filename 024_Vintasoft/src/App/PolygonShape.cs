@@ -53,7 +53,7 @@ namespace App
 		/// Point is a struct, so it is changed in place through the array element. Copying the
 		/// Point into a local first would lose the offset.
 		/// </summary>
-		internal override void Offset2(int dx, int dy)
+		internal override void Offset(int dx, int dy)
 		{
 			for (int polygonIndex = 0; polygonIndex < polygons.Count; polygonIndex++)
 			{
