@@ -1432,8 +1432,8 @@ namespace Pdf.Parsing
             // A linked xref stream is read the same way and then sets the flag.
             if (trailer.GetXrefStreamOffset() > 0)
             {
-                DocumentHandler ch_2;
-                ReadXrefChain(docMgr, trailer.GetXrefStreamOffset(), ref prevIndex, out ch_2, visited);
+                DocumentHandler streamTrailer;
+                ReadXrefChain(docMgr, trailer.GetXrefStreamOffset(), ref prevIndex, out streamTrailer, visited);
 
                 xrefStream = true;
             }
