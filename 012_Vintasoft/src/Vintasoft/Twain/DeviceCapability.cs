@@ -956,7 +956,7 @@ namespace Vintasoft.Twain
             TwainValueContainerBase value = null;
 
             object val = null;
-            object val1 = null;            
+            object defaultVal = null;            
 
             Array valArray = Array.CreateInstance(typeof(object), 0);
 
@@ -1085,13 +1085,13 @@ namespace Vintasoft.Twain
                             // get possible values of capability
                             valArray = ReadArray((TwainValueType)twEnumeration.ItemType, pValue, numberOfItems);
                             // The driver's indices are not trusted. An index at or past
-                            // NumberOfItems leaves val or val1 null instead of throwing, but the
+                            // NumberOfItems leaves val or defaultVal null instead of throwing, but the
                             // raw indices are still handed to the container below.
                             if(twEnumeration.CurrentIndex < twEnumeration.NumberOfItems)
                                 val = valArray.GetValue(twEnumeration.CurrentIndex);
                             if (twEnumeration.DefaultIndex < twEnumeration.NumberOfItems)
-                                val1 = valArray.GetValue(twEnumeration.DefaultIndex);
-                            LogGetValue(String.Format(EncodedStringTable.LoadText390(), valueType, val, val1));
+                                defaultVal = valArray.GetValue(twEnumeration.DefaultIndex);
+                            LogGetValue(String.Format(EncodedStringTable.LoadText390(), valueType, val, defaultVal));
                             // free memory
                             NativeMemory.GlobalUnlock(capability.hContainer);
 
