@@ -3212,13 +3212,13 @@ namespace App
 
             for (i = 0; i < length; i++)
             {
-                int num2 = (int)Math.Round(histogram[i] * 5);
+                int scaledCount = (int)Math.Round(histogram[i] * 5);
                 float x1 = margin + lineWidth * i + lineWidth / 2;
                 float y1 = height - margin;
                 float x2 = x1;
                 // Bars are scaled into the height minus two margins. For example, max 200, margin
                 // 10 and count 20 give a bar of 100 * 180 / 200 = 90 pixels.
-                float y2 = y1 - num2 * (textHeight / (float)max);
+                float y2 = y1 - scaledCount * (textHeight / (float)max);
                 if (y2 != y1)
                 {
                     Pen p;
