@@ -213,8 +213,8 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
 			int width = roi.Width;
 			int height = roi.Height;
 
-			int array3_count = 3 * width;
-			byte[] array3 = new byte[array3_count];
+			int threeRowsLength = 3 * width;
+			byte[] threeRows = new byte[threeRowsLength];
 
 			// Rows are read from the byte that holds the region's first pixel to the byte that
 			// holds its last; for left 5 and width 10 that is bytes 0 to 1, so 2 bytes.
@@ -229,10 +229,10 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
 			pixelManipulator.ReadRowDataUnsafe(top, left_byte_index, rowData0, 0, byte_count);
 			// The first image row goes to slot 1 and the second to slot 2; each loop pass shifts
 			// them up and reads the next row into slot 2.
-			expandRowData(rowData0, array3, 1, left, width);
+			expandRowData(rowData0, threeRows, 1, left, width);
 
 			pixelManipulator.ReadRowDataUnsafe(top + 1, left_byte_index, rowData0, 0, byte_count);
-			expandRowData(rowData0, array3, 2, left, width);
+			expandRowData(rowData0, threeRows, 2, left, width);
 
 			ScaleModel cancelProgress = new ScaleModel(height - 2);
 			for (int y = 1; y < height - 1; y++)
@@ -244,16 +244,16 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
 					return false;
 
 				// move scan lines up by one
-				Array.Copy(array3, width, array3, 0, width);
+				Array.Copy(threeRows, width, threeRows, 0, width);
 				// Slot 2 is copied to slot 1 before it is overwritten, so the row being edited
 				// sees any change already made to the row above it.
-				Array.Copy(array3, width * 2, array3, width, width);
+				Array.Copy(threeRows, width * 2, threeRows, width, width);
 
 				// set values for the third scanline in 2d array
 				pixelManipulator.ReadRowDataUnsafe(top + y + 1, left_byte_index, rowData1, 0, byte_count);
 				// rowData0 still holds the raw bits of the middle row at this point; the buffers
 				// are swapped at the end of each pass to keep that so.
-				expandRowData(rowData1, array3, 2, left, width);
+				expandRowData(rowData1, threeRows, 2, left, width);
 
 				byte p1, p2, p3, p4, p5, p6, p7, p8, d;
 				int index1, index2, index3;
@@ -261,8 +261,8 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
 				index2 = width + 1;
 				// p1, p2 and p3 slide along the middle row as the west, centre and east pixels;
 				// index2 points at the centre.
-				p2 = array3[index2 - 1];
-				p3 = array3[index2];
+				p2 = threeRows[index2 - 1];
+				p3 = threeRows[index2];
 
 				bool isRowChanged = false;
 				// start of point iteration loop for smoothing
@@ -270,7 +270,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
 				{
 					p1 = p2;
 					p2 = p3;
-					p3 = array3[index2 + 1];
+					p3 = threeRows[index2 + 1];
 
 					// if the pixels on either side (E/W) are the same
 					if (p1 == p3)
@@ -288,26 +288,26 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
 							// p5 = 2d[y+1,x-1]
 							// p8 = 2d[y+1,x]
 							// d = 2d[y+1,x+1]
-							p7 = array3[index1 - 1];
-							p4 = array3[index1];
+							p7 = threeRows[index1 - 1];
+							p4 = threeRows[index1];
 
 							// if the neighbouring pixels above are the same
 							if (p7 == p4)
 							{
-								p6 = array3[index1 + 1];
+								p6 = threeRows[index1 + 1];
 								if (p4 == p6)
 								{
 									// the neighbouring pixels below must differ from the pixels above
-									p5 = array3[index3 - 1];
+									p5 = threeRows[index3 - 1];
 									if (p5 != p7)
 									{
-										p8 = array3[index3];
+										p8 = threeRows[index3];
 										if (p8 == p5)
 										{
-											d = array3[index3 + 1];
+											d = threeRows[index3 + 1];
 											if (p8 == d)
 											{
-												array3[index2] = p1;
+												threeRows[index2] = p1;
 												// p2 is updated too, so the next pixel compares
 												// against the new value.
 												p2 = p1;
@@ -325,26 +325,26 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
 						// East and west differ: the centre takes the north colour when west,
 						// north-west and south-west agree, east, north-east and south-east agree,
 						// and north equals south.
-						p7 = array3[index2 - width - 1];
+						p7 = threeRows[index2 - width - 1];
 						// the NW pixel must be the same as the W pixel
 						if (p7 == p1)
 						{
-							p5 = array3[index2 + width - 1];
+							p5 = threeRows[index2 + width - 1];
 							if (p5 == p7)
 							{
-								p6 = array3[index2 - width + 1];
+								p6 = threeRows[index2 - width + 1];
 								if (p6 == p3)
 								{
-									d = array3[index2 + width + 1];
+									d = threeRows[index2 + width + 1];
 									if (d == p3) // check for AND NE/SE/E are the same at p3
 									{
-										p4 = array3[index2 - width];
+										p4 = threeRows[index2 - width];
 										if (p2 != p4)
 										{
-											p8 = array3[index2 + width];
+											p8 = threeRows[index2 + width];
 											if (p8 == p4)
 											{
-												array3[index2] = p4;
+												threeRows[index2] = p4;
 												p2 = p4;
 												isRowChanged = true;
 											}
@@ -363,7 +363,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
 				{
 					// Only the changed pixels of the edited row are written; bits outside the
 					// region in the edge bytes are kept from rowData0.
-					contractRowData(rowData0, array3, 1, left, width);
+					contractRowData(rowData0, threeRows, 1, left, width);
 
 					pixelManipulator.WriteRowDataUnsafe(top + y, left_byte_index, rowData0, 0, byte_count);
 
@@ -394,8 +394,8 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
 			int height = roi.Height;
 
 			int windowHeight = Math.Min(parameter + 2, height);
-			int array3_count = windowHeight * width;
-			byte[] rows = new byte[array3_count];
+			int threeRowsLength = windowHeight * width;
+			byte[] rows = new byte[threeRowsLength];
 
 			int left_byte_index = left / 8;
 			int right_byte_index = (left + width - 1) / 8;
