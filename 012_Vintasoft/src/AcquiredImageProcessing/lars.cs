@@ -21,14 +21,14 @@ namespace AcquiredImageProcessing {
             // The same column in the last row. Both offsets then step one byte per pixel.
             int offset2 = stride * (height - 1) + offset1;
             for (int i = cropMargin; i < width - cropMargin * 2; i++) {
-                int num4 = mask[offset1];
-                int num5 = num4 * 4;
-                if (!AddSampleColor(pix[num5], pix[num5 + 1], pix[num5 + 2], num4))
+                int paletteIndex = mask[offset1];
+                int colorOffset = paletteIndex * 4;
+                if (!AddSampleColor(pix[colorOffset], pix[colorOffset + 1], pix[colorOffset + 2], paletteIndex))
                     return false;
 
-                num4 = mask[offset2];
-                num5 = num4 * 4;
-                if (!AddSampleColor(pix[num5], pix[num5 + 1], pix[num5 + 2], num4))
+                paletteIndex = mask[offset2];
+                colorOffset = paletteIndex * 4;
+                if (!AddSampleColor(pix[colorOffset], pix[colorOffset + 1], pix[colorOffset + 2], paletteIndex))
                     return false;
 
                 offset1++;
@@ -39,14 +39,14 @@ namespace AcquiredImageProcessing {
             // offsets stay inside the first row.
             offset2 = width - 1 - cropMargin * 2;
             for (int i = cropMargin; i < height - cropMargin * 2; i++) {
-                int num4 = mask[offset1];
-                int num5 = num4 << 2;
-                if (!AddSampleColor(pix[num5], pix[num5 + 1], pix[num5 + 2], num4))
+                int paletteIndex = mask[offset1];
+                int colorOffset = paletteIndex << 2;
+                if (!AddSampleColor(pix[colorOffset], pix[colorOffset + 1], pix[colorOffset + 2], paletteIndex))
                     return false;
 
-                num4 = mask[offset2];
-                num5 = num4 * 4;
-                if (!AddSampleColor(pix[num5], pix[num5 + 1], pix[num5 + 2], num4))
+                paletteIndex = mask[offset2];
+                colorOffset = paletteIndex * 4;
+                if (!AddSampleColor(pix[colorOffset], pix[colorOffset + 1], pix[colorOffset + 2], paletteIndex))
                     return false;
 
                 offset1 += stride;
