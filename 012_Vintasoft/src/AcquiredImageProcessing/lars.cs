@@ -123,34 +123,34 @@ namespace AcquiredImageProcessing {
             foregroundColor = 1;
             int width = image.Width;
             int height = image.Height;
-            bool[] numArray = BitReader.GetRowBits(pix, image.GetStride(), 0);
-            bool[] flagArray2 = BitReader.GetRowBits(pix, image.GetStride(), height - 1);
-            int num3 = 0;
+            bool[] topRow = BitReader.GetRowBits(pix, image.GetStride(), 0);
+            bool[] bottomRow = BitReader.GetRowBits(pix, image.GetStride(), height - 1);
+            int setPixelCount = 0;
             for (int i = 0; i < width; i++) {
-                if (numArray[i])
-                    num3++;
-                if (flagArray2[i])
-                    num3++;
+                if (topRow[i])
+                    setPixelCount++;
+                if (bottomRow[i])
+                    setPixelCount++;
             }
-            bool[] flagArray3 = BitReader.GetColumnBits(image, pix, 0);
-            bool[] flagArray4 = BitReader.GetColumnBits(image, pix, width - 1);
+            bool[] leftColumn = BitReader.GetColumnBits(image, pix, 0);
+            bool[] rightColumn = BitReader.GetColumnBits(image, pix, width - 1);
             // The columns skip the first and last rows, so each corner pixel is counted once, by
             // the row pass.
             for (int j = 1; j < height - 1; j++) {
-                if (flagArray3[j])
-                    num3++;
-                if (flagArray4[j])
-                    num3++;
+                if (leftColumn[j])
+                    setPixelCount++;
+                if (rightColumn[j])
+                    setPixelCount++;
             }
             // Number of border pixels. For 100 by 50 that is 200 + 96 = 296, so 30 set pixels pass
             // the 10 percent test.
-            int num5 = (width * 2) + ((height - 2) * 2);
+            int borderPixelCount = (width * 2) + ((height - 2) * 2);
             // With palette[0] at 255 a set bit means black, so the count is inverted to count the
             // other value.
             if (palette[0] == 255)
-                num3 = num5 - num3;
+                setPixelCount = borderPixelCount - setPixelCount;
 
-            if (num5 * 0.1 <= ((float)num3)) {
+            if (borderPixelCount * 0.1 <= ((float)setPixelCount)) {
                 threshold = ulong.MaxValue;
                 if (palette[0] == 0) {
                     foregroundColor = 1;
