@@ -239,15 +239,15 @@ namespace AcquiredImageProcessing {
         }
 
         private bool Copy1Bit(ImageInfo image, byte[] source, int srcX, int srcY, int width, int height, byte[] dstBuffer, int dstX, int dstY) {
-            int num4 = image.GetStride();
-            byte[] buffer = new byte[num4];
-            int num5 = AcquiredImageProcessorBase.GetStride(this.dstLineSize, 1);
+            int sourceStride = image.GetStride();
+            byte[] buffer = new byte[sourceStride];
+            int destinationStride = AcquiredImageProcessorBase.GetStride(this.dstLineSize, 1);
             // Progress rises by 100 / height per row. For height = 50 that is 2 percent per row.
             // With height 0 no row runs, so the infinite step is never added.
-            float num6 = 100f / ((float)height);
+            float progressStep = 100f / ((float)height);
             float percentProgress = 0f;
-            int sourceIndex = num4 * srcY;
-            int destinationIndex = (num5 * dstY) + (dstX >> 3);
+            int sourceIndex = sourceStride * srcY;
+            int destinationIndex = (destinationStride * dstY) + (dstX >> 3);
             // Free bits in the first, partly filled destination byte. This becomes 0 when dstX is
             // byte aligned, so the head step is skipped.
             int dstBitsCount = 8 - (dstX % 8);
@@ -256,8 +256,8 @@ namespace AcquiredImageProcessing {
             }
             // Head, middle and tail split of each row. For example, dstX = 3 and width = 20 give 5
             // head bits, (20 - 5) >> 3 = 1 whole byte and 20 - 5 - 8 = 7 tail bits.
-            int num12 = (width - dstBitsCount) >> 3;
-            int num13 = (width - dstBitsCount) - (num12 * 8);
+            int wholeByteCount = (width - dstBitsCount) >> 3;
+            int tailBitCount = (width - dstBitsCount) - (wholeByteCount * 8);
 
             // The top (8 - dstBitsCount) bits are set, which covers the destination pixels before
             // dstX. For dstBitsCount = 5 this is 0xE0, so the AND below keeps those leading
@@ -268,50 +268,50 @@ namespace AcquiredImageProcessing {
                 firstByteMask = (byte)(firstByteMask | 0x80);
             }
 
-            // The top num13 bits are set, which selects the tail pixels taken from the source. For
-            // num13 = 7 this is 0xFE.
-            byte num16 = 0;
-            for (int k = 0; k < num13; k++) {
-                num16 = (byte)(num16 >> 1);
-                num16 = (byte)(num16 | 0x80);
+            // The top tailBitCount bits are set, which selects the tail pixels taken from the
+            // source. For tailBitCount = 7 this is 0xFE.
+            byte tailMask = 0;
+            for (int k = 0; k < tailBitCount; k++) {
+                tailMask = (byte)(tailMask >> 1);
+                tailMask = (byte)(tailMask | 0x80);
             }
-            // The low (8 - num13) bits are set, which keeps the destination pixels after the
-            // copied tail. For num13 = 7 this is 0x01.
-            byte num17 = 0;
-            for (int m = 0; m < (8 - num13); m++) {
-                num17 = (byte)(num17 << 1);
-                num17 = (byte)(num17 | 1);
+            // The low (8 - tailBitCount) bits are set, which keeps the destination pixels after the
+            // copied tail. For tailBitCount = 7 this is 0x01.
+            byte keepMask = 0;
+            for (int m = 0; m < (8 - tailBitCount); m++) {
+                keepMask = (byte)(keepMask << 1);
+                keepMask = (byte)(keepMask | 1);
             }
             // Each source row is copied into a scratch buffer of one stride, so the reader never
             // reads past that row.
             for (int i = 0; i < height; i++) {
-                Array.Copy(source, sourceIndex, buffer, 0, num4);
-                BitReader reader = new BitReader(buffer, num4);
-                int num8 = srcX;
+                Array.Copy(source, sourceIndex, buffer, 0, sourceStride);
+                BitReader reader = new BitReader(buffer, sourceStride);
+                int bitsToSkip = srcX;
                 // The reader is advanced to srcX in steps of at most 31 bits.
-                while (num8 > 0x1f) {
+                while (bitsToSkip > 0x1f) {
                     reader.Skip(0x1f);
-                    num8 -= 0x1f;
+                    bitsToSkip -= 0x1f;
                 }
-                if (num8 > 0) {
-                    reader.Skip(num8);
+                if (bitsToSkip > 0) {
+                    reader.Skip(bitsToSkip);
                 }
                 int index = destinationIndex;
                 uint bits;
                 if (dstBitsCount != 0) {
                     bits = reader.PeekBits();
-                    byte num10 = (byte)((bits >> 0x18) & 0xff);
+                    byte headByte = (byte)((bits >> 0x18) & 0xff);
                     // A zero destination byte takes the source bits by OR. A non-zero byte is
                     // ANDed instead, so a copied pixel stays set only where both source and
                     // destination bits are 1. The masked bits outside the copied range are kept as
                     // they were.
                     if (dstBuffer[destinationIndex] == 0) {
-                        num10 = (byte)(num10 >> (8 - dstBitsCount));
-                        dstBuffer[destinationIndex] = (byte)(dstBuffer[destinationIndex] | num10);
+                        headByte = (byte)(headByte >> (8 - dstBitsCount));
+                        dstBuffer[destinationIndex] = (byte)(dstBuffer[destinationIndex] | headByte);
                     } else {
-                        num10 = (byte)(num10 >> (8 - dstBitsCount));
-                        num10 = (byte)(num10 | firstByteMask);
-                        dstBuffer[destinationIndex] = (byte)(dstBuffer[destinationIndex] & num10);
+                        headByte = (byte)(headByte >> (8 - dstBitsCount));
+                        headByte = (byte)(headByte | firstByteMask);
+                        dstBuffer[destinationIndex] = (byte)(dstBuffer[destinationIndex] & headByte);
                     }
 
                     // Only the head bits were consumed, so the whole-byte loop below starts at the
@@ -319,28 +319,28 @@ namespace AcquiredImageProcessing {
                     reader.Skip(dstBitsCount);
                     index++;
                 }
-                if (num12 != 0) {
-                    for (int num11 = 0; num11 < num12; num11++) {
+                if (wholeByteCount != 0) {
+                    for (int byteNumber = 0; byteNumber < wholeByteCount; byteNumber++) {
                         bits = reader.PeekBits();
                         dstBuffer[index++] = (byte)((bits >> 0x18) & 0xff);
                         reader.Advance(8);
                     }
                 }
-                if (num13 != 0) {
+                if (tailBitCount != 0) {
                     bits = reader.PeekBits();
-                    byte num18 = (byte)((bits >> 0x18) & 0xff);
+                    byte tailByte = (byte)((bits >> 0x18) & 0xff);
                     if (dstBuffer[index] == 0) {
-                        num18 = (byte)(num18 & num16);
-                        dstBuffer[index] = (byte)(dstBuffer[index] | num18);
+                        tailByte = (byte)(tailByte & tailMask);
+                        dstBuffer[index] = (byte)(dstBuffer[index] | tailByte);
                     } else {
-                        num18 = (byte)(num18 | num17);
-                        dstBuffer[index] = (byte)(dstBuffer[index] & num18);
+                        tailByte = (byte)(tailByte | keepMask);
+                        dstBuffer[index] = (byte)(dstBuffer[index] & tailByte);
                     }
 
                 }
-                sourceIndex += num4;
-                destinationIndex += num5;
-                percentProgress += num6;
+                sourceIndex += sourceStride;
+                destinationIndex += destinationStride;
+                percentProgress += progressStep;
                 // A false result from the progress callback stops the copy and returns false. Rows
                 // already written stay in dstBuffer.
                 if (!this.ReportProgress(percentProgress, true)) {
@@ -352,55 +352,55 @@ namespace AcquiredImageProcessing {
         }
 
         private bool Copy4Bit(ImageInfo image, byte[] buffer, int srcX, int srcY, int width, int height, byte[] dstBuffer, int dstX, int dstY) {
-            int num4 = image.GetStride();
-            int num5 = AcquiredImageProcessorBase.GetStride(this.dstLineSize, 4);
-            float num6 = 100f / ((float)height);
-            float num7 = 0f;
+            int sourceStride = image.GetStride();
+            int destinationStride = AcquiredImageProcessorBase.GetStride(this.dstLineSize, 4);
+            float progressStep = 100f / ((float)height);
+            float percentProgress = 0f;
             // Two pixels per byte, so the source starts at byte srcX / 2, and each row reads from
             // the high nibble of that byte.
-            int num8 = (num4 * srcY) + (srcX >> 1);
-            int num9 = (num5 * dstY) + (dstX >> 1);
-            int num10;
-            int num12 = 0;
+            int sourceIndex = (sourceStride * srcY) + (srcX >> 1);
+            int destinationIndex = (destinationStride * dstY) + (dstX >> 1);
+            int pixelsLeft;
+            int pendingByte = 0;
             int nextByte = 0;
             for (int row = 0; row < height; row++) {
-                num8 = (num4 * (srcY + row)) + (srcX >> 1);
-                num9 = (num5 * (dstY + row)) + (dstX >> 1);
-                num10 = width;
+                sourceIndex = (sourceStride * (srcY + row)) + (srcX >> 1);
+                destinationIndex = (destinationStride * (dstY + row)) + (dstX >> 1);
+                pixelsLeft = width;
                 // An even dstX starts on a byte boundary, so whole bytes are copied and each holds
                 // two pixels.
                 if ((dstX % 2) == 0) {
-                    for (int num11 = 0; num11 < (num10 >> 1); num11++) {
-                        dstBuffer[num9++] = buffer[num8++];
+                    for (int byteNumber = 0; byteNumber < (pixelsLeft >> 1); byteNumber++) {
+                        dstBuffer[destinationIndex++] = buffer[sourceIndex++];
                     }
                 } else {
                     // An odd dstX puts the first source pixel into the low nibble of the
                     // destination byte. The high nibble, a pixel to its left, is kept.
-                    num12 = buffer[num8++];
-                    byte valToSet = (byte)((num12 & 240) >> 4);
-                    dstBuffer[num9] &= 240;
-                    dstBuffer[num9++] |= valToSet;
-                    num10--;
+                    pendingByte = buffer[sourceIndex++];
+                    byte valToSet = (byte)((pendingByte & 240) >> 4);
+                    dstBuffer[destinationIndex] &= 240;
+                    dstBuffer[destinationIndex++] |= valToSet;
+                    pixelsLeft--;
 
                     // From here each destination byte is the low nibble of one source byte joined
                     // to the high nibble of the next.
-                    num12 = (num12 & 15) << 4;
-                    for (int i = 0; i < (num10 >> 1); i++) {
-                        nextByte = buffer[num8++];
-                        num12 |= nextByte >> 4;
-                        dstBuffer[num9++] = (byte)num12;
-                        num12 = (nextByte & 15) << 4;
+                    pendingByte = (pendingByte & 15) << 4;
+                    for (int i = 0; i < (pixelsLeft >> 1); i++) {
+                        nextByte = buffer[sourceIndex++];
+                        pendingByte |= nextByte >> 4;
+                        dstBuffer[destinationIndex++] = (byte)pendingByte;
+                        pendingByte = (nextByte & 15) << 4;
                     }
                 }
                 // With an odd count left, one pixel goes into the high nibble of the last byte,
                 // and its low nibble is kept.
-                if ((num10 % 2) != 0) {
-                    byte valToSet = (byte)(((dstX % 2) == 0) ? (buffer[num8] & 240) : num12);
-                    dstBuffer[num9] &= 15;
-                    dstBuffer[num9] |= valToSet;
+                if ((pixelsLeft % 2) != 0) {
+                    byte valToSet = (byte)(((dstX % 2) == 0) ? (buffer[sourceIndex] & 240) : pendingByte);
+                    dstBuffer[destinationIndex] &= 15;
+                    dstBuffer[destinationIndex] |= valToSet;
                 }
-                num7 += num6;
-                if (!this.ReportProgress(num7, true)) {
+                percentProgress += progressStep;
+                if (!this.ReportProgress(percentProgress, true)) {
                     return false;
 
                 }
@@ -409,19 +409,19 @@ namespace AcquiredImageProcessing {
         }
 
         private bool Copy8Bit(ImageInfo image, byte[] buffer, int srcX, int srcY, int width, int height, byte[] dstBuffer, int dstX, int dstY) {
-            int num2 = image.BitCount;
-            int num5 = image.GetStride();
-            int num6 = AcquiredImageProcessorBase.GetStride(this.dstLineSize, num2);
-            float num7 = 100f / ((float)height);
+            int bitCount = image.BitCount;
+            int sourceStride = image.GetStride();
+            int destinationStride = AcquiredImageProcessorBase.GetStride(this.dstLineSize, bitCount);
+            float progressStep = 100f / ((float)height);
             float percentProgress = 0f;
             // One byte per pixel, so the offsets are plain byte counts.
-            int sourceIndex = (num5 * srcY) + srcX;
-            int destinationIndex = (num6 * dstY) + dstX;
+            int sourceIndex = (sourceStride * srcY) + srcX;
+            int destinationIndex = (destinationStride * dstY) + dstX;
             for (int i = 0; i < height; i++) {
                 Array.Copy(buffer, sourceIndex, dstBuffer, destinationIndex, width);
-                sourceIndex += num5;
-                destinationIndex += num6;
-                percentProgress += num7;
+                sourceIndex += sourceStride;
+                destinationIndex += destinationStride;
+                percentProgress += progressStep;
                 if (!this.ReportProgress(percentProgress, true)) {
                     return false;
                 }
@@ -432,20 +432,20 @@ namespace AcquiredImageProcessing {
 
         private bool CopyMultiByte(ImageInfo image, byte[] buffer, int srcX, int srcY, int width, int height, byte[] dstBuffer, int dstX, int dstY) {
             // Bytes per pixel, from 2 to 6. For 24 bits, width 10 copies 30 bytes per row.
-            int num = image.BitCount >> 3;
+            int bytesPerPixel = image.BitCount >> 3;
             int bitCount = image.BitCount;
-            int num5 = image.GetStride();
-            int num6 = AcquiredImageProcessorBase.GetStride(this.dstLineSize, bitCount);
-            float num7 = 100f / ((float)height);
+            int sourceStride = image.GetStride();
+            int destinationStride = AcquiredImageProcessorBase.GetStride(this.dstLineSize, bitCount);
+            float progressStep = 100f / ((float)height);
             float percentProgress = 0f;
-            int sourceIndex = (num5 * srcY) + (srcX * num);
-            int destinationIndex = (num6 * dstY) + (dstX * num);
-            int length = width * num;
+            int sourceIndex = (sourceStride * srcY) + (srcX * bytesPerPixel);
+            int destinationIndex = (destinationStride * dstY) + (dstX * bytesPerPixel);
+            int length = width * bytesPerPixel;
             for (int i = 0; i < height; i++) {
                 Array.Copy(buffer, sourceIndex, dstBuffer, destinationIndex, length);
-                sourceIndex += num5;
-                destinationIndex += num6;
-                percentProgress += num7;
+                sourceIndex += sourceStride;
+                destinationIndex += destinationStride;
+                percentProgress += progressStep;
                 // This calls the stored callback directly. The other copy methods go through
                 // ReportProgress instead.
                 if (!this.progressCallback(percentProgress, true)) {
