@@ -469,13 +469,13 @@ namespace AcquiredImageProcessing {
         static BitReader() {
             bitMasks = new int[32];
             int index = 0;
-            int num2 = 0;
+            int maskIndex = 0;
             // bitMasks lists the bits of a 32-bit value most significant first within each byte,
             // starting from the low byte. Entry 0 is 1 << 7 and entry 8 is 1 << 15.
             for (index = 0; index < 4; index++) {
                 for (int i = 7; i >= 0; i--) {
-                    bitMasks[num2] = 1 << ((index * 8) + i);
-                    num2++;
+                    bitMasks[maskIndex] = 1 << ((index * 8) + i);
+                    maskIndex++;
                 }
             }
 
@@ -483,11 +483,11 @@ namespace AcquiredImageProcessing {
             // bit. Entry 0 is 0x80.
             byteBitMasks = new int[8];
             index = 7;
-            num2 = 0;
+            maskIndex = 0;
             while (index >= 0) {
-                byteBitMasks[num2] = 1 << index;
+                byteBitMasks[maskIndex] = 1 << index;
                 index--;
-                num2++;
+                maskIndex++;
             }
         }
 
