@@ -522,10 +522,10 @@ namespace AcquiredImageProcessing {
             if ((((Math.Abs((int)(red - this.red)) < 8) && (Math.Abs((int)(green - this.green)) < 8)) && (Math.Abs((int)(blue - this.blue)) < 8))) {
                 return true;
             }
-            int num = ColorHelper.GetComponentLevel(red);
-            int num2 = ColorHelper.GetComponentLevel(green);
-            int num3 = ColorHelper.GetComponentLevel(blue);
-            return ((((num == this.redLevel) && (num2 == this.greenLevel)) && (num3 == this.blueLevel)));
+            int inputRedLevel = ColorHelper.GetComponentLevel(red);
+            int inputGreenLevel = ColorHelper.GetComponentLevel(green);
+            int inputBlueLevel = ColorHelper.GetComponentLevel(blue);
+            return ((((inputRedLevel == this.redLevel) && (inputGreenLevel == this.greenLevel)) && (inputBlueLevel == this.blueLevel)));
         }
     }
 }
