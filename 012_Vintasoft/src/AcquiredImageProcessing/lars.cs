@@ -519,7 +519,7 @@ namespace AcquiredImageProcessing {
         /// if all three components fall on the same levels as the reference.
         /// </summary>
         internal bool MatchesReference(byte red, byte green, byte blue) {
-            if ((((Math.Abs((int)(red - this.red)) < 8) && (Math.Abs((int)(green - this.green)) < 8)) && (Math.Abs((int)(blue - this.blue)) < 8))) {
+            if ((((Math.Abs(red - this.red) < Tolerance) && (Math.Abs(green - this.green) < Tolerance)) && (Math.Abs(blue - this.blue) < Tolerance))) {
                 return true;
             }
             int inputRedLevel = ColorHelper.GetComponentLevel(red);
