@@ -97,8 +97,8 @@ namespace AcquiredImageProcessing
 
             // Copies the full source image into resultData; oldWidth and oldHeight are passed to
             // BitDepthProcessor as well.
-            BitDepthProcessor dtf = new BitDepthProcessor(GetAction(), 0, 0, imageInfo.Width, imageInfo.Height, resultData, newWidth, newHeight, oldWidth, oldHeight, new ProgressCallback(this.ReportProgress));
-            if (!dtf.Process(imageInfo, currData, ref newData))
+            BitDepthProcessor copier = new BitDepthProcessor(GetAction(), 0, 0, imageInfo.Width, imageInfo.Height, resultData, newWidth, newHeight, oldWidth, oldHeight, new ProgressCallback(this.ReportProgress));
+            if (!copier.Process(imageInfo, currData, ref newData))
             {
                 OnProcessed();
                 return false;

@@ -51,8 +51,8 @@ namespace AcquiredImageProcessing
             int strideWidth = GetStride(cropRectangle.Width, imageInfo.BitCount);
 
             byte[] resultData = new byte[strideWidth * cropRectangle.Height];
-            BitDepthProcessor dtf = new BitDepthProcessor(GetAction(), cropRectangle.Left, cropRectangle.Top, cropRectangle.Width, cropRectangle.Height, resultData, cropRectangle.Width, cropRectangle.Height, 0, 0, new ProgressCallback(this.ReportProgress));
-            if (!dtf.Process(imageInfo, currData, ref newData))
+            BitDepthProcessor copier = new BitDepthProcessor(GetAction(), cropRectangle.Left, cropRectangle.Top, cropRectangle.Width, cropRectangle.Height, resultData, cropRectangle.Width, cropRectangle.Height, 0, 0, new ProgressCallback(this.ReportProgress));
+            if (!copier.Process(imageInfo, currData, ref newData))
             {
                 OnProcessed();
                 return false;
