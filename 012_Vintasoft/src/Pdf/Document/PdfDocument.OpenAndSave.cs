@@ -124,7 +124,7 @@ namespace Pdf.Document
         /// </summary>
         internal bool CanClearDirtyFlag()
         {
-            return optionEnabled;
+            return canClearDirtyFlag;
         }
 
         internal PdfFileReader GetFileReader()

@@ -29,7 +29,7 @@ namespace Pdf.Document
 
 		private PdfDocuments.DocumentHandler handler;
 
-		private bool optionEnabled = true;
+		private bool canClearDirtyFlag = true;
 
         private bool loaded;
 
