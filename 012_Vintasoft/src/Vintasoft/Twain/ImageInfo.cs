@@ -25,8 +25,7 @@ namespace Vintasoft.Twain
         private Resolution _resolution;
         private TwainImageCompression _compression;
         /// <summary>
-        /// Returned by GetDataLength; no setter
-        /// changes it after construction.
+        /// Returned by GetDataLength; no setter changes it after construction.
         /// </summary>
         private int _dataLength;
 
