@@ -352,7 +352,7 @@ namespace Vintasoft.Imaging.Codecs
                     AddCodecIfSupported(new GifCodec());
                     AddCodecIfSupported(new PngCodec());
                     AddCodecIfSupported(new JpegCodec());
-                    AddCodecIfSupported(new FormatCodec06());
+                    AddCodecIfSupported(new JpegLsCodec());
                     AddCodecIfSupported(new BmpCodec());
                     AddCodecIfSupported(new PcxCodec());
                     AddCodecIfSupported(new ExtendedCodecThree());

@@ -58,7 +58,7 @@ namespace Vintasoft.Imaging.Codecs.Decoders
         {
             get
             {
-                // the codec gives no name (FormatCodec06 passes string.Empty)
+                // the codec gives no name (JpegLsCodec passes string.Empty)
                 return string.Empty;
             }
         }

@@ -10,12 +10,12 @@ namespace ColorConversion
     /// <summary>
     /// Represents the codec of JPEG-LS images. It creates a <see cref="JpegLsDecoder"/>; it has no encoder.
     /// </summary>
-    sealed class FormatCodec06 : Codec
+    sealed class JpegLsCodec : Codec
     {
         /// <summary>
-        /// Initializes a new instance of the <see cref="FormatCodec06"/> class.
+        /// Initializes a new instance of the <see cref="JpegLsCodec"/> class.
         /// </summary>
-        internal FormatCodec06()
+        internal JpegLsCodec()
             : base(string.Empty, new string[0])
         {
         }
