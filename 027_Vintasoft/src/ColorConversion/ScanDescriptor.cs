@@ -35,7 +35,7 @@ namespace ColorConversion
             this.codecState = codecState;
             for (byte i = 0; i < scan.bul(); i++)
             {
-                ComponentSpec2 spec = scan.bum()[i];
+                ScanComponentSelector spec = scan.bum()[i];
                 int componentId = spec.GetCode();
                 // Cloned so that binding tables for this scan leaves the frame's components
                 // unchanged.

@@ -5,7 +5,7 @@ namespace ColorConversion {
 		/// <summary>
 		/// Sets the component selectors of a scan to be written: component id, DC and AC table ids.
 		/// </summary>
-		internal void SetComponents(List<ComponentSpec2> value) {
+		internal void SetComponents(List<ScanComponentSelector> value) {
 			this.components = value;
 			this.numberOfComponents = (byte)value.Count;
 		}

@@ -61,7 +61,7 @@ namespace ColorConversion {
 			}
 		}
 
-		internal System.Collections.Generic.List<ComponentSpec2> GetComponents() {
+		internal System.Collections.Generic.List<ScanComponentSelector> GetComponents() {
 			return this.components;
 		}
 
@@ -70,10 +70,10 @@ namespace ColorConversion {
 
 			// Fields are read in stream order. Write emits them in the same order.
 			this.numberOfComponents = this.source.ReadByte();
-			this.components = new System.Collections.Generic.List<ComponentSpec2>((int)this.numberOfComponents);
+			this.components = new System.Collections.Generic.List<ScanComponentSelector>((int)this.numberOfComponents);
 
 			for (int i = 0; i < this.numberOfComponents; i++) {
-				this.components.Add(new ComponentSpec2(this.source.ReadByte(), this.source.ReadByte()));
+				this.components.Add(new ScanComponentSelector(this.source.ReadByte(), this.source.ReadByte()));
 			}
 
 			this.spectralStart = this.source.ReadByte();
@@ -94,7 +94,7 @@ namespace ColorConversion {
 				return false;
 			}
 
-			foreach (ComponentSpec2 element in this.components) {
+			foreach (ScanComponentSelector element in this.components) {
 				if (element.GetHorizontalFactor() > 3 || element.GetVerticalFactor() > 3) {
 					return false;
 				}
@@ -122,7 +122,7 @@ namespace ColorConversion {
 
 			target.WriteByte(this.numberOfComponents);
 
-			foreach (ComponentSpec2 element in this.components) {
+			foreach (ScanComponentSelector element in this.components) {
 				target.WriteByte(element.GetCode());
 				// Packs the two factors into nibbles, so 2 and 1 give 0x21.
 				byte factors = (byte)((element.GetHorizontalFactor() << 4) | element.GetVerticalFactor());
@@ -137,7 +137,7 @@ namespace ColorConversion {
 
 
 		private byte numberOfComponents;
-		private System.Collections.Generic.List<ComponentSpec2> components;
+		private System.Collections.Generic.List<ScanComponentSelector> components;
 		private byte spectralStart;
 		private byte spectralEnd;
 		private byte approximationHigh;

@@ -122,7 +122,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
             bool needsAcTable = !progressive || scan.SpectralStart > 0;
             short[][] scanCoefficients = progressive ? new short[scan.GetComponents().Count][] : null;
             int[] blocksPerLine = new int[scan.GetComponents().Count];
-            List<ComponentSpec2> selectors = scan.GetComponents();
+            List<ScanComponentSelector> selectors = scan.GetComponents();
             FrameComponent2[] components = new FrameComponent2[selectors.Count];
             byte[][] scanPlanes = new byte[selectors.Count][];
             int[] scanStrides = new int[selectors.Count];

@@ -119,7 +119,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
                 frame.horizontalFactors = new byte[componentCount];
                 frame.verticalFactors = new byte[componentCount];
                 frame.quantizationTableIds = new byte[componentCount];
-                List<ComponentSpec2> selectors = new List<ComponentSpec2>();
+                List<ScanComponentSelector> selectors = new List<ScanComponentSelector>();
                 for (int i = 0; i < componentCount; i++)
                 {
                     byte factor = (byte)(i == 0 && !gray && !settings.IsSubsamplingDisabled ? 2 : 1);
@@ -127,7 +127,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
                     frame.horizontalFactors[i] = factor;
                     frame.verticalFactors[i] = factor;
                     frame.quantizationTableIds[i] = (byte)(i == 0 ? 0 : 1);
-                    selectors.Add(new ComponentSpec2(i + 1, i == 0 ? 0 : 1, i == 0 ? 0 : 1));
+                    selectors.Add(new ScanComponentSelector(i + 1, i == 0 ? 0 : 1, i == 0 ? 0 : 1));
                 }
 
                 HuffmanTableSegment huffmanSegment = new HuffmanTableSegment();

@@ -2,20 +2,20 @@ using System;
 
 namespace ColorConversion
 {
-	internal class ComponentSpec2
+	internal class ScanComponentSelector
 	{
 		/// <summary>
 		/// The packed byte holds the horizontal factor in the high nibble and the vertical in the
 		/// low; 0x21 gives horizontal 2, vertical 1.
 		/// </summary>
-		internal ComponentSpec2(byte code, byte samplingFactors) : this((int)code, samplingFactors >> 4, (int)(samplingFactors & 15))
+		internal ScanComponentSelector(byte code, byte samplingFactors) : this((int)code, samplingFactors >> 4, (int)(samplingFactors & 15))
 		{
 		}
 
 		/// <summary>
 		/// Factors are limited to 0..3 here, and the code must fit in one byte.
 		/// </summary>
-		internal ComponentSpec2(int code, int horizontalFactor, int verticalFactor)
+		internal ScanComponentSelector(int code, int horizontalFactor, int verticalFactor)
 		{
 			if (code < 0 || code > 255)
 			{
