@@ -27,9 +27,9 @@ namespace ColorConversion
 		/// <summary>Image components; samples[i] of Convert holds the MCU samples of ccb[i].</summary>
 		protected readonly ComponentList ccb;
 
-		private readonly FrameComponent2 widestComponent;
+		private readonly JpegComponentInfo widestComponent;
 
-		private readonly FrameComponent2 tallestComponent;
+		private readonly JpegComponentInfo tallestComponent;
 
 		internal BlockColorConverterBase(int width, int height, int stride, ComponentList components)
 		{
@@ -39,7 +39,7 @@ namespace ColorConversion
 			this.ccb = components;
 			this.widestComponent = components[0];
 			this.tallestComponent = components[0];
-			foreach (FrameComponent2 component in components)
+			foreach (JpegComponentInfo component in components)
 			{
 				if (component.HorizontalSampling > this.widestComponent.HorizontalSampling)
 				{
@@ -50,7 +50,7 @@ namespace ColorConversion
 					this.tallestComponent = component;
 				}
 			}
-			foreach (FrameComponent2 component in components)
+			foreach (JpegComponentInfo component in components)
 			{
 				component.SetMaxSampling(this.widestComponent.HorizontalSampling, this.tallestComponent.VerticalSampling);
 			}
@@ -59,13 +59,13 @@ namespace ColorConversion
 		}
 
 		/// <summary>The component with the largest horizontal sampling; its btq() is the MCU count of a line.</summary>
-		internal FrameComponent2 cch()
+		internal JpegComponentInfo cch()
 		{
 			return this.widestComponent;
 		}
 
 		/// <summary>The component with the largest vertical sampling.</summary>
-		internal FrameComponent2 ccg()
+		internal JpegComponentInfo ccg()
 		{
 			return this.tallestComponent;
 		}
@@ -105,7 +105,7 @@ namespace ColorConversion
 				{
 					for (int c = 0; c < count; c++)
 					{
-						FrameComponent2 component = this.ccb[c];
+						JpegComponentInfo component = this.ccb[c];
 						int value = samples[c][(i >> component.btw() << component.btp()) + (j >> component.btv())] >> 8;
 						pixel[c] = (byte)(value < 0 ? 0 : (value > 255 ? 255 : value));
 					}

@@ -48,7 +48,7 @@ namespace ColorConversion
         /// to the component's previous one, then the AC coefficients as runs of zeros ended by a
         /// nonzero value (ZRL for sixteen zeros, EOB when only zeros remain).
         /// </summary>
-        internal override void DecodeMcu(FrameComponent2 component, int mcuIndex, int[] coefficients)
+        internal override void DecodeMcu(JpegComponentInfo component, int mcuIndex, int[] coefficients)
         {
             int difference = coefficients[0] - component.DcPredictor;
             component.DcPredictor = coefficients[0];

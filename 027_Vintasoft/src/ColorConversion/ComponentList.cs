@@ -9,11 +9,11 @@ namespace ColorConversion
     /// Component list that records the components with the largest horizontal and vertical
     /// sampling. Insert and Remove throw, but Add and the indexer work.
     /// </summary>
-    internal class ComponentList : IList<FrameComponent2>, ICollection<FrameComponent2>, IEnumerable<FrameComponent2>, IEnumerable
+    internal class ComponentList : IList<JpegComponentInfo>, ICollection<JpegComponentInfo>, IEnumerable<JpegComponentInfo>, IEnumerable
     {
-        private FrameComponent2 maxHorizontalComponent;
-        private FrameComponent2 maxVerticalComponent;
-        private List<FrameComponent2> items = new List<FrameComponent2>();
+        private JpegComponentInfo maxHorizontalComponent;
+        private JpegComponentInfo maxVerticalComponent;
+        private List<JpegComponentInfo> items = new List<JpegComponentInfo>();
 
         internal ComponentList()
         {
@@ -71,7 +71,7 @@ namespace ColorConversion
         {
             this.maxVerticalComponent = this.items[0];
             this.maxHorizontalComponent = this.items[0];
-            foreach (FrameComponent2 component in this.items)
+            foreach (JpegComponentInfo component in this.items)
             {
                 if (component.VerticalSampling > this.maxVerticalComponent.VerticalSampling)
                 {
@@ -86,7 +86,7 @@ namespace ColorConversion
             double maxVertical = frame.GetMaxVerticalFactor();
             double width = frame.width;
             double height = frame.height;
-            foreach (FrameComponent2 item in this.items)
+            foreach (JpegComponentInfo item in this.items)
             {
                 // Example: width 100 gives ceil(100 / 8) = 13 blocks. With sampling 1 against a
                 // maximum of 2 that is ceil(6.5) = 7.
@@ -95,10 +95,10 @@ namespace ColorConversion
             }
         }
 
-        public int IndexOf(FrameComponent2 item) => 
+        public int IndexOf(JpegComponentInfo item) => 
             this.items.IndexOf(item);
 
-        public void Insert(int index, FrameComponent2 item)
+        public void Insert(int index, JpegComponentInfo item)
         {
             throw new System.NotSupportedException();
         }
@@ -108,7 +108,7 @@ namespace ColorConversion
             throw new System.NotSupportedException();
         }
 
-        public FrameComponent2 this[int index]
+        public JpegComponentInfo this[int index]
         {
             get => 
                 this.items[index];
@@ -116,7 +116,7 @@ namespace ColorConversion
                 this.items[index] = value;
         }
 
-        public void Add(FrameComponent2 item)
+        public void Add(JpegComponentInfo item)
         {
             this.items.Add(item);
         }
@@ -126,10 +126,10 @@ namespace ColorConversion
             this.items.Clear();
         }
 
-        public bool Contains(FrameComponent2 item) => 
+        public bool Contains(JpegComponentInfo item) => 
             this.items.Contains(item);
 
-        public void CopyTo(FrameComponent2[] array, int arrayIndex)
+        public void CopyTo(JpegComponentInfo[] array, int arrayIndex)
         {
             throw new System.NotSupportedException();
         }
@@ -140,12 +140,12 @@ namespace ColorConversion
         public bool IsReadOnly =>
             true;
 
-        public bool Remove(FrameComponent2 item)
+        public bool Remove(JpegComponentInfo item)
         {
             throw new System.NotSupportedException();
         }
 
-        public IEnumerator<FrameComponent2> GetEnumerator() => 
+        public IEnumerator<JpegComponentInfo> GetEnumerator() => 
             this.items.GetEnumerator();
 
         IEnumerator IEnumerable.GetEnumerator() => 

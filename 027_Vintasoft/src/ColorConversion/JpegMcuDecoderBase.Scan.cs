@@ -61,7 +61,7 @@ namespace ColorConversion
                     reader(mcuIndex, pixels);
                     for (int i = 0; i < componentCount; i++)
                     {
-                        FrameComponent2 component = components[i];
+                        JpegComponentInfo component = components[i];
                         double[] samples = i == 0 ? firstBlock : (i == 1 ? secondBlock : (i == 2 ? thirdBlock : fourthBlock));
                         for (int blockRow = 0; blockRow < component.VerticalSampling; blockRow++)
                         {
@@ -154,7 +154,7 @@ namespace ColorConversion
         /// A component sampled at half the MCU's rate folds two pixel columns (rows) into one
         /// sample: shift 1; the divisor is the number of pixels that fall on one sample.
         /// </summary>
-        private void SetSubsampling(FrameComponent2 component, out byte horizontalShift, out byte verticalShift, out byte divisor)
+        private void SetSubsampling(JpegComponentInfo component, out byte horizontalShift, out byte verticalShift, out byte divisor)
         {
             horizontalShift = (byte)(verticalRefComponent.HorizontalSampling / component.HorizontalSampling - 1);
             verticalShift = (byte)(horizontalRefComponent.VerticalSampling / component.VerticalSampling - 1);

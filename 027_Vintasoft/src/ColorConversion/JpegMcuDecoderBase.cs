@@ -22,13 +22,13 @@ namespace ColorConversion
         /// <summary>
         /// Component whose BlocksPerLine divides the MCU index to give the MCU's row.
         /// </summary>
-        internal FrameComponent2 verticalRefComponent;
+        internal JpegComponentInfo verticalRefComponent;
 
         /// <summary>
         /// Component whose BlocksPerLine takes the remainder of the MCU index to give the MCU's
         /// column.
         /// </summary>
-        internal FrameComponent2 horizontalRefComponent;
+        internal JpegComponentInfo horizontalRefComponent;
 
         internal int[] componentIndices;
 
@@ -38,13 +38,13 @@ namespace ColorConversion
         /// The per-slot component, block, shift, divisor and palette fields are used together by
         /// the palette and four-component readers.
         /// </summary>
-        private FrameComponent2 firstComponent;
+        private JpegComponentInfo firstComponent;
 
-        private FrameComponent2 secondComponent;
+        private JpegComponentInfo secondComponent;
 
-        private FrameComponent2 thirdComponent;
+        private JpegComponentInfo thirdComponent;
 
-        private FrameComponent2 fourthComponent;
+        private JpegComponentInfo fourthComponent;
 
         /// <summary>
         /// Sample buffers that the readers fill. Several readers add into them with +=, so each MCU
@@ -172,7 +172,7 @@ namespace ColorConversion
         /// <summary>
         /// Processes the coefficients of an MCU block of the specified component.
         /// </summary>
-        internal abstract void DecodeMcu(FrameComponent2 component, int mcuIndex, int[] coefficients);
+        internal abstract void DecodeMcu(JpegComponentInfo component, int mcuIndex, int[] coefficients);
 
         /// <summary>
         /// Finds the components with the largest sampling factors and the MCU size.
@@ -183,7 +183,7 @@ namespace ColorConversion
             // the reference for both directions.
             horizontalRefComponent = mcuBlocks[0];
             verticalRefComponent = mcuBlocks[0];
-            foreach (FrameComponent2 component in mcuBlocks)
+            foreach (JpegComponentInfo component in mcuBlocks)
             {
                 if (component.VerticalSampling > horizontalRefComponent.VerticalSampling)
                     horizontalRefComponent = component;

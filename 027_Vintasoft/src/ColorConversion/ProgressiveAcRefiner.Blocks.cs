@@ -7,7 +7,7 @@ namespace ColorConversion
         /// starting at offset) by one bit at bitPosition, reading from reader; the end-of-band run
         /// carries on from the block before.
         /// </summary>
-        internal void RefineBlock(BitReader reader, HuffmanTable table, short[] coefficients, FrameComponent2 component, int offset, int spectralStart, int spectralEnd, int bitPosition)
+        internal void RefineBlock(BitReader reader, HuffmanTable table, short[] coefficients, JpegComponentInfo component, int offset, int spectralStart, int spectralEnd, int bitPosition)
         {
             this.bitReader = reader;
             this.RefineAcCoefficients(table, coefficients, component, offset, spectralStart, spectralEnd, bitPosition);

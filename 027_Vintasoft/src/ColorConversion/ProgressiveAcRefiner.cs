@@ -16,7 +16,7 @@ namespace ColorConversion
         {
         }
 
-        private void RefineAcCoefficients(HuffmanTable table, short[] coefficients, FrameComponent2 component, int offset, int spectralStart, int spectralEnd, int bitPosition)
+        private void RefineAcCoefficients(HuffmanTable table, short[] coefficients, JpegComponentInfo component, int offset, int spectralStart, int spectralEnd, int bitPosition)
         {
             // positiveBit and negativeBit are plus or minus one at the current bit position, added
             // to refine magnitudes without changing sign.

@@ -49,12 +49,12 @@ namespace ColorConversion
 			get { return cca; }
 		}
 
-		internal FrameComponent2 GetRowTiling()
+		internal JpegComponentInfo GetRowTiling()
 		{
 			return cch();
 		}
 
-		internal FrameComponent2 GetColumnTiling()
+		internal JpegComponentInfo GetColumnTiling()
 		{
 			return ccg();
 		}

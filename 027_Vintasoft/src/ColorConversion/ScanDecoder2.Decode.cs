@@ -10,7 +10,7 @@ namespace ColorConversion
         /// dequantizes it with the component's table and gives its samples through the inverse DCT
         /// (each sample as 32768 + 256 * (value - 128)).
         /// </summary>
-        internal void DecodeBlock(FrameComponent2 jpeg_block, int component, int[] samples)
+        internal void DecodeBlock(JpegComponentInfo jpeg_block, int component, int[] samples)
         {
             if (jpeg_block.DcTable.GetCodeLengths() == null)
             {
@@ -71,7 +71,7 @@ namespace ColorConversion
         /// (A.2.3); a scan of one component runs block by block over blocksWide x blocksHigh.
         /// A restart interval above 0 resets the DC predictions after that many MCUs (F.2.2.1).
         /// </summary>
-        internal void DecodeScan(FrameComponent2[] components, byte[][] planes, int[] strides,
+        internal void DecodeScan(JpegComponentInfo[] components, byte[][] planes, int[] strides,
             int mcusPerLine, int mcuRows, int blocksWide, int blocksHigh, int restartInterval)
         {
             DcPredictions = new int[components.Length];
@@ -87,7 +87,7 @@ namespace ColorConversion
                 }
                 for (int c = 0; c < components.Length; c++)
                 {
-                    FrameComponent2 component = components[c];
+                    JpegComponentInfo component = components[c];
                     int h = interleaved ? component.HorizontalSampling : 1;
                     int v = interleaved ? component.VerticalSampling : 1;
                     int perLine = interleaved ? mcusPerLine : blocksWide;

@@ -12,7 +12,7 @@ namespace ColorConversion
         /// scan covers one component. approximationHigh 0 marks a first scan, otherwise the scan
         /// refines by one bit at approximationLow.
         /// </summary>
-        internal void DecodeProgressiveScan(FrameComponent2[] components, short[][] coefficients, int[] blocksPerLine,
+        internal void DecodeProgressiveScan(JpegComponentInfo[] components, short[][] coefficients, int[] blocksPerLine,
             int mcusPerLine, int mcuRows, int blocksWide, int blocksHigh,
             int spectralStart, int spectralEnd, int approximationHigh, int approximationLow, int restartInterval)
         {
@@ -32,7 +32,7 @@ namespace ColorConversion
                 }
                 for (int c = 0; c < components.Length; c++)
                 {
-                    FrameComponent2 component = components[c];
+                    JpegComponentInfo component = components[c];
                     int h = interleaved ? component.HorizontalSampling : 1;
                     int v = interleaved ? component.VerticalSampling : 1;
                     int perLine = interleaved ? mcusPerLine : blocksWide;
@@ -110,7 +110,7 @@ namespace ColorConversion
         /// Dequantizes the stored blocks of a component and writes their samples to its plane
         /// through the inverse DCT.
         /// </summary>
-        internal void StoreCoefficients(FrameComponent2 component, short[] store, int blocksPerLine, int blockRows, byte[] plane, int stride)
+        internal void StoreCoefficients(JpegComponentInfo component, short[] store, int blocksPerLine, int blockRows, byte[] plane, int stride)
         {
             int[] coefficients = new int[64];
             int[] samples = new int[64];

@@ -46,7 +46,7 @@ namespace ColorConversion
         /// Decodes one block only to move the bit reader past it; the DC prediction still has to be
         /// updated so later blocks of this component decode correctly.
         /// </summary>
-        private void SkipBlock(FrameComponent2 jpeg_block, int component)
+        private void SkipBlock(JpegComponentInfo jpeg_block, int component)
         {
             // The Huffman lookup is built on first use and then reused.
             if (jpeg_block.DcTable.GetCodeLengths() == null)

@@ -39,7 +39,7 @@ namespace ColorConversion
                 int componentId = spec.GetCode();
                 // Cloned so that binding tables for this scan leaves the frame's components
                 // unchanged.
-                FrameComponent2 component = (FrameComponent2) this.frame.buz().brv(componentId).Clone();
+                JpegComponentInfo component = (JpegComponentInfo) this.frame.buz().brv(componentId).Clone();
                 this.components.Add(component);
                 if (codecState == null)
                 {

@@ -104,7 +104,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
                         throw new JpegFileException();
                     ComponentSpec spec = new ComponentSpec(_frame.componentIds[i], _frame.horizontalFactors[i], _frame.verticalFactors[i],
                         (ushort)_frame.width, (ushort)_frame.height, _frame.quantizationTableIds[i], 0, 0);
-                    decoder.StoreCoefficients(new FrameComponent2(spec, quantization, i), coefficients[i], strides[i] / 8,
+                    decoder.StoreCoefficients(new JpegComponentInfo(spec, quantization, i), coefficients[i], strides[i] / 8,
                         planes[i].Length / strides[i] / 8, planes[i], strides[i]);
                 }
             }
@@ -123,7 +123,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
             short[][] scanCoefficients = progressive ? new short[scan.GetComponents().Count][] : null;
             int[] blocksPerLine = new int[scan.GetComponents().Count];
             List<ScanComponentSelector> selectors = scan.GetComponents();
-            FrameComponent2[] components = new FrameComponent2[selectors.Count];
+            JpegComponentInfo[] components = new JpegComponentInfo[selectors.Count];
             byte[][] scanPlanes = new byte[selectors.Count][];
             int[] scanStrides = new int[selectors.Count];
             int blocksWide = 0, blocksHigh = 0;
@@ -143,7 +143,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
                 HuffmanTable acTable = GetTable(huffmanTables, acId, false);
                 if (quantization == null || (needsDcTable && dcTable == null) || (needsAcTable && acTable == null))
                     throw new JpegFileException();
-                components[i] = new FrameComponent2(spec, quantization, index, dcTable, acTable);
+                components[i] = new JpegComponentInfo(spec, quantization, index, dcTable, acTable);
                 scanPlanes[i] = planes[index];
                 scanStrides[i] = strides[index];
                 blocksPerLine[i] = strides[index] / 8;

@@ -228,8 +228,8 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
                 ComponentSpec spec = new ComponentSpec(frame.componentIds[i], frame.horizontalFactors[i], frame.verticalFactors[i],
                     (ushort)frame.width, (ushort)frame.height, tableId, tableId, tableId);
                 QuantizationTable quantization = tableId == 0 ? quantizationTables.QuantTable : quantizationTables.ChromaQuantTable;
-                components.Add(huffmanTables == null ? new FrameComponent2(spec, quantization, i)
-                    : new FrameComponent2(spec, quantization, i, GetTable(huffmanTables, tableId, true), GetTable(huffmanTables, tableId, false)));
+                components.Add(huffmanTables == null ? new JpegComponentInfo(spec, quantization, i)
+                    : new JpegComponentInfo(spec, quantization, i, GetTable(huffmanTables, tableId, true), GetTable(huffmanTables, tableId, false)));
             }
             return components;
         }

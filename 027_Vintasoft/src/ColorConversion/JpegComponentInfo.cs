@@ -5,8 +5,8 @@ namespace ColorConversion {
 	/// Describes one colour component of a frame. It holds the sampling factors, the derived block
 	/// geometry, the table ids and the decoding state (DC predictor, MCU index).
 	/// </summary>
-	internal partial class FrameComponent2:ICloneable {
-		internal FrameComponent2(ComponentSpec spec, QuantizationTable owner, int index) {
+	internal partial class JpegComponentInfo:ICloneable {
+		internal JpegComponentInfo(ComponentSpec spec, QuantizationTable owner, int index) {
 			this.dcTableIndex = -1;
 			this.acTableIndex = -1;
 			this.componentId = spec.GetComponentId();
@@ -55,9 +55,9 @@ namespace ColorConversion {
 		}
 
 		/// <summary>
-		/// Initializes a new instance of the <see cref="FrameComponent2" /> class.
+		/// Initializes a new instance of the <see cref="JpegComponentInfo" /> class.
 		/// </summary>
-		internal FrameComponent2(ComponentSpec spec, QuantizationTable owner, int index, HuffmanTable dcTable, HuffmanTable acTable)
+		internal JpegComponentInfo(ComponentSpec spec, QuantizationTable owner, int index, HuffmanTable dcTable, HuffmanTable acTable)
 			: this(spec, owner, index) {
 			this.DcTable = dcTable;
 			this.AcTable = acTable;
@@ -71,7 +71,7 @@ namespace ColorConversion {
 		int dcTableIndex = -1;
 		int acTableIndex = -1;
 
-		private FrameComponent2() { }
+		private JpegComponentInfo() { }
 
 
 		internal byte ComponentId {
@@ -282,7 +282,7 @@ namespace ColorConversion {
 			// The private constructor skips all derived calculations, so every field the copy
 			// needs must be copied explicitly below. The copy gets no DC, AC or quantization
 			// tables, and its table indices stay at -1.
-			FrameComponent2 copy = new FrameComponent2();
+			JpegComponentInfo copy = new JpegComponentInfo();
 
 			copy.index = this.index;
 			copy.pixelsPerBlock = this.pixelsPerBlock;

@@ -3,7 +3,7 @@ namespace ColorConversion {
 	/// The component's place in an MCU as the colour converters read it (BlockColorConverterBase):
 	/// a sample plane of BlockWidth x BlockHeight per MCU, row after row.
 	/// </summary>
-	internal partial class FrameComponent2 {
+	internal partial class JpegComponentInfo {
 		private int columnShift;
 		private int rowShift;
 
