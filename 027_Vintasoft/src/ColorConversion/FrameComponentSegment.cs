@@ -9,7 +9,7 @@ namespace ColorConversion
 	{
 		#region Fields
 
-		List<ScanComponent2> components;
+		List<ConditioningTableSpec> components;
 
 		#endregion
 
@@ -41,14 +41,14 @@ namespace ColorConversion
 			base.ReadHeader();
 
 			int count = (length - 2) / 2;
-			components = new List<ScanComponent2>(count);
+			components = new List<ConditioningTableSpec>(count);
 			for (int i = 0; i < count; i++)
 			{
-				ScanComponent2 component = new ScanComponent2();
+				ConditioningTableSpec component = new ConditioningTableSpec();
 				components.Add(component);
 
 				byte value = source.ReadByte();
-				component.TableClass = (ScanComponent2.TableClass2)(byte)(value >> 4);
+				component.TableClass = (ConditioningTableSpec.TableClass2)(byte)(value >> 4);
 				component.TableId = (byte)(value & 0x0F);
 				component.TableIndex = source.ReadByte();
 			}
@@ -59,7 +59,7 @@ namespace ColorConversion
 			if (length != GetLength())
 				return false;
 
-			foreach (ScanComponent2 component in components)
+			foreach (ConditioningTableSpec component in components)
 			{
 				if (((byte)(component.TableClass)) > 1 || component.TableId > 3)
 					return false;

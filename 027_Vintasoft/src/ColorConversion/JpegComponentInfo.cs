@@ -247,7 +247,7 @@ namespace ColorConversion {
 			}
 		}
 
-		internal ScanComponent2 QuantTable {
+		internal ConditioningTableSpec QuantTable {
 			get {
 				return this.quantTable;
 			}
@@ -256,7 +256,7 @@ namespace ColorConversion {
 			}
 		}
 
-		internal ScanComponent2 SecondaryQuantTable {
+		internal ConditioningTableSpec SecondaryQuantTable {
 			get {
 				return this.secondaryQuantTable;
 			}
@@ -342,8 +342,8 @@ namespace ColorConversion {
 		private QuantizationTable owner;
 		private HuffmanTable dcTable;
 		private HuffmanTable acTable;
-		private ScanComponent2 quantTable;
-		private ScanComponent2 secondaryQuantTable;
+		private ConditioningTableSpec quantTable;
+		private ConditioningTableSpec secondaryQuantTable;
 		private int pixelsPerBlock;
 	}
 }

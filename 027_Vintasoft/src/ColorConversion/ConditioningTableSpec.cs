@@ -1,6 +1,6 @@
 namespace ColorConversion
 {
-    internal class ScanComponent2
+    internal class ConditioningTableSpec
     {
         private byte _tableClass;
         private byte _tableId;
