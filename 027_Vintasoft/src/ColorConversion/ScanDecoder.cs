@@ -95,7 +95,7 @@ namespace ColorConversion
 
 		internal bool DecodeRowsToPixels(PixelManipulator pixelManipulator, DecodeOptions options, int x, int y, int firstRow, int lastRow, int startRow, ColorTransform colorTransform, ResamplingContext resampling, JpegSubsamplingInterpolationMode interpolationMode)
 		{
-			ScanDecoder2 decoder = new ScanDecoder2(this.scan.brh().Count, options, this.scan.brh().buz().__n82f42b3dec9296a1ac1c44f7());
+			HuffmanBlockDecoder decoder = new HuffmanBlockDecoder(this.scan.brh().Count, options, this.scan.brh().buz().__n82f42b3dec9296a1ac1c44f7());
 			try
 			{
 				// When decoding starts past the segment's first row, the rows before it are

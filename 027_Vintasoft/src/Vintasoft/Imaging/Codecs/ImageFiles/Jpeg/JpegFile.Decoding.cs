@@ -9,7 +9,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
     public partial class JpegFile
     {
         /// <summary>
-        /// Decodes the whole image through the codec's own decoder (ScanDecoder2): Huffman-coded
+        /// Decodes the whole image through the codec's own decoder (HuffmanBlockDecoder): Huffman-coded
         /// sequential (SOF0, SOF1) and progressive (SOF2) DCT frames of 8-bit samples with one
         /// (grayscale) or three (YCbCr or RGB) components whose quantization tables are at
         /// destinations 0 and 1; four (CMYK or YCCK) components go through JpegDecoderFactory. Gives null for any other frame, which is then decoded through GDI+.
@@ -96,7 +96,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
             }
             if (progressive)
             {
-                ScanDecoder2 decoder = new ScanDecoder2(1, DecodeOptions.None, _frame.precision);
+                HuffmanBlockDecoder decoder = new HuffmanBlockDecoder(1, DecodeOptions.None, _frame.precision);
                 for (int i = 0; i < componentCount; i++)
                 {
                     QuantizationTable quantization = _frame.quantizationTableIds[i] == 0 ? quantizationTables.QuantTable : quantizationTables.ChromaQuantTable;
@@ -158,7 +158,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
 
             long dataStart = _source.Position;
             int dataLength = GetEntropyCodedDataLength();
-            ScanDecoder2 decoder = new ScanDecoder2(selectors.Count, DecodeOptions.None, _frame.precision);
+            HuffmanBlockDecoder decoder = new HuffmanBlockDecoder(selectors.Count, DecodeOptions.None, _frame.precision);
             decoder.Source = _source;
             decoder.HuffmanTables = new ColorConversion.BitReader(_source, dataStart, dataLength);
             if (progressive)

@@ -3,7 +3,7 @@ using Vintasoft.Imaging.Codecs.ImageFiles.Jpeg;
 
 namespace ColorConversion
 {
-    internal partial class ScanDecoder2
+    internal partial class HuffmanBlockDecoder
     {
         /// <summary>
         /// Decodes one scan of a progressive Huffman frame (ITU-T T.81, G.1.2) into the coefficient

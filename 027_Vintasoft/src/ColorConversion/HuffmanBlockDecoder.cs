@@ -2,7 +2,7 @@ using Vintasoft.Imaging.Codecs.ImageFiles;
 
 namespace ColorConversion
 {
-    internal partial class ScanDecoder2
+    internal partial class HuffmanBlockDecoder
     {
         internal BitReader HuffmanTables;
         internal ImageFileSource Source;
@@ -16,7 +16,7 @@ namespace ColorConversion
 
         int _blockIndex;
 
-        internal ScanDecoder2(int count, DecodeOptions type, int bits)
+        internal HuffmanBlockDecoder(int count, DecodeOptions type, int bits)
         {
             _options = type;
             // Each of the count blocks holds 64 values, one per coefficient of an 8x8 block.

@@ -3,7 +3,7 @@ using Vintasoft.Imaging.Codecs.ImageFiles.Jpeg;
 
 namespace ColorConversion
 {
-    internal partial class ScanDecoder2
+    internal partial class HuffmanBlockDecoder
     {
         /// <summary>
         /// Decodes one 8x8 block of a sequential Huffman scan (ITU-T T.81, F.2.2.1 and F.2.2.2),
