@@ -31,7 +31,7 @@ namespace Vintasoft.Imaging.Processing.Analyzers
         /// <param name="name">Result collector name.</param>
         /// <param name="collectPredicate">Collection using only target for witch <paramref name="collectPredicate"/> is true.</param>
         public TargetCollector(string name, PredicateAnalyzer<TTarget> collectPredicate)
-            : base(name, new ConditionalCommand2<TTarget, TTarget>(collectPredicate,
+            : base(name, new ConditionalAnalyzer<TTarget, TTarget>(collectPredicate,
             new IdentityAnalyzer<TTarget>()))
         {
         }

@@ -6,7 +6,7 @@ namespace Vintasoft.Imaging.Processing.Analyzers
     /// </summary>
     /// <typeparam name="TTarget">Type of analyzed target.</typeparam>
     /// <typeparam name="TValue">Type of analysis value.</typeparam>
-    public class ConditionalCommand2<TTarget, TValue> : Analyzer<TTarget, TValue>
+    public class ConditionalAnalyzer<TTarget, TValue> : Analyzer<TTarget, TValue>
     {
 
         #region Fields
@@ -28,11 +28,11 @@ namespace Vintasoft.Imaging.Processing.Analyzers
         #region Constructors
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="ConditionalCommand2&lt;TTarget, TValue&gt;"/> class.
+        /// Initializes a new instance of the <see cref="ConditionalAnalyzer&lt;TTarget, TValue&gt;"/> class.
         /// </summary>
         /// <param name="condition">The condition.</param>
         /// <param name="analyzer">The analyzer that gives the value when the condition is true.</param>
-        public ConditionalCommand2(PredicateAnalyzer<TTarget> condition, Analyzer<TTarget, TValue> analyzer)
+        public ConditionalAnalyzer(PredicateAnalyzer<TTarget> condition, Analyzer<TTarget, TValue> analyzer)
             : base(string.Format(global::ColorConversion.StringTable.ldj(), condition, analyzer))
         {
             _condition = condition;
