@@ -15,7 +15,7 @@ namespace Tests
 {
     public partial class ImageModelTests
     {
-        // issue 6 job: a BMP made by the test, loaded through the codec registry (new VintasoftImage(stream)),
+        // A BMP made by the test, loaded through the codec registry (new VintasoftImage(stream)),
         // pixel changed, saved with the code's BmpEncoder, loaded back.
         [Fact]
         public void BmpThroughRegistryLoadChangeSaveLoad()
@@ -38,7 +38,7 @@ namespace Tests
                 Assert.Equal(0x102030, PixelAt(image, 2, 1));
         }
 
-        // issue 6 job: the same for PNG (PngEncoder / PngDecoder chosen by the registry from the signature).
+        // The same for PNG (PngEncoder / PngDecoder chosen by the registry from the signature).
         // Fails on hidden texts only: ChunkReader keys its chunk table by the hidden chunk type names.
         // error path: bytes no codec recognizes give the decoder error of the registry.
         [Fact]
@@ -50,11 +50,11 @@ namespace Tests
             Assert.ThrowsAny<Exception>(() => new VintasoftImage(new MemoryStream(junk)));
         }
 
-        // issue 7 job (GIF): two pages saved by the code's GifEncoder through ImageCollection, read back.
+        // GIF: two pages saved by the code's GifEncoder through ImageCollection, read back.
         // Fails on hidden texts only: the encoder always writes the loop-count application extension,
         // whose identifier (StringTable.lku) is hidden, so BuildSubBlocks cannot copy its 8 bytes.
     
-        // issue 7 job (GIF file model, no registry): an image saved through GifFile (LZW encoder of
+        // GIF file model, no registry: an image saved through GifFile (LZW encoder of
         // ImageDescriptor) and read back through GifFile (LZW decoder) keeps its colours.
         [Fact]
         public void GifFileRoundTripKeepsColours()
@@ -78,7 +78,7 @@ namespace Tests
             }
         }
 
-        // issue 7 job (PCX decoder of the registry): a PCX written by PcxFile is read by PcxDecoder.
+        // PCX decoder of the registry: a PCX written by PcxFile is read by PcxDecoder.
         [Fact]
         public void PcxDecoderReadsPcxFile()
         {
@@ -98,7 +98,7 @@ namespace Tests
             }
         }
 
-        // issue 7 job (ICO): a 32-bit page added to an IconFile, saved and read back keeps its size and colour.
+        // ICO: a 32-bit page added to an IconFile, saved and read back keeps its size and colour.
         [Fact]
         public void IconFileRoundTrip()
         {
@@ -125,7 +125,7 @@ namespace Tests
             }
         }
 
-        // issue 38: an icon saved by System.Drawing (Icon.Save), half transparent, decodes through the registry.
+        // An icon saved by System.Drawing (Icon.Save), half transparent, decodes through the registry.
         [Fact]
         public void IconOfSystemDrawingDecodes()
         {

@@ -218,7 +218,7 @@ namespace Tests
             }
         }
 
-        // issue 38: a 500-row TIFF of System.Drawing, loaded and saved by TiffEncoder, is read back by System.Drawing (libtiff).
+        // A 500-row TIFF of System.Drawing, loaded and saved by TiffEncoder, is read back by System.Drawing (libtiff).
         [Fact]
         public void TiffOfSystemDrawingIsSavedAgainWithItsPixels()
         {
@@ -238,7 +238,7 @@ namespace Tests
                 Assert.Equal(0x3366CC, bitmap.GetPixel(5, 450).ToArgb() & 0xFFFFFF);
         }
 
-        // issue 38: libtiff's ppm2tiff -c g3:2d and -c g4, joined by tiffcp: 40 x 12 pages, white with a black box
+        // libtiff's ppm2tiff -c g3:2d and -c g4, joined by tiffcp: 40 x 12 pages, white with a black box
         // (5..24, 3..8) and a black line (x 33, from y 2). Both pages are read; Group 4 written here is read by System.Drawing (libtiff).
         const string LibtiffFaxPages =
             "SUkqADAAAAAAGUgAoAMSXAAjgaOADwNE1wAL4APA0TXAAvgA8DRNcACHgAxJcAC4DAAAAQMAAQAAACgAAAABAQMAAQAAAAwAAAAC" +
@@ -270,7 +270,7 @@ namespace Tests
                     Assert.Equal(p[2], bitmap.GetPixel(p[0], p[1]).ToArgb() & 0xFFFFFF);
         }
 
-        // issue 38: libtiff's tiffcp -c jpeg (YCbCr, the tables once in JPEGTables), 16 x 32 in two strips: rows 0..15
+        // libtiff's tiffcp -c jpeg (YCbCr, the tables once in JPEGTables), 16 x 32 in two strips: rows 0..15
         // C81E1E | 1E3CC8, rows 16..31 1EC83C | E0E0E0 (left | right of x 8).
         const string LibtiffJpegStrips =
             "SUkqAIQAAAD/2P/AABEIABAAEAMBIgACEQEDEQH/2gAMAwEAAhEDEQA/AOQqjV6qNepwr/y+/wC3f/bj2uLf+XP/AG9/7af/2f/Y" +
@@ -288,7 +288,7 @@ namespace Tests
             "ytLT1NXW19jZ2uLj5OXm5+jp6vLz9PX29/j5+v/Z";
 
 
-        // issue 46: ImageMagick's convert -compress JPEG -define tiff:rows-per-strip=16 of the same picture: RGB photometric,
+        // ImageMagick's convert -compress JPEG -define tiff:rows-per-strip=16 of the same picture: RGB photometric,
         // the JPEG components named R, G, B.
         const string ImageMagickRgbJpegStrips =
             "SUkqAIwAAAD/2P/AABEIABAAEANSEQBHEQBCEQD/2gAMA1IARwBCAAA/APsCvz6r8+q/DqvUK/cWv3Fry+vw6r8Oq9Qr9xa//9n/2P" +
