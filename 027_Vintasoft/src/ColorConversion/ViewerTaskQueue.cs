@@ -15,14 +15,14 @@ namespace ColorConversion {
         /// <summary>
         /// Returns whether tasks go through the worker thread.
         /// </summary>
-        bool kdr() {
+        bool RunsOnWorker() {
             return this.workerThread != null;
         }
 
         /// <summary>
         /// Returns whether the queue is disposed.
         /// </summary>
-        internal bool kdt() {
+        internal bool IsDisposed() {
             return this.isDisposed;
         }
 
@@ -37,14 +37,14 @@ namespace ColorConversion {
         /// <summary>
         /// Queues a progress task; it does not wake the queue (see Enqueue).
         /// </summary>
-        void kdq(ViewerTask task) {
+        void EnqueueProgressTask(ViewerTask task) {
             this.Enqueue(task);
         }
 
         /// <summary>
         /// Merges the repaint tasks of the queue into the first one.
         /// </summary>
-        ViewerTask kdq(Queue<ViewerTask> queue, RepaintTask first) {
+        ViewerTask MergeRepaintTasks(Queue<ViewerTask> queue, RepaintTask first) {
             while (queue.Count > 0) {
                 first.MergeRegion(((RepaintTask)queue.Dequeue()).GetInvalidateRect());
             }
@@ -54,14 +54,14 @@ namespace ColorConversion {
         /// <summary>
         /// Runs the task at once on the calling thread.
         /// </summary>
-        void mnb(ViewerTask task) {
+        void RunTaskNow(ViewerTask task) {
             this.RunTask(task);
         }
 
         /// <summary>
         /// Runs the next task of the queue; returns false when there is none.
         /// </summary>
-        internal bool kej() {
+        internal bool RunNextTask() {
             ViewerTask task = this.CollapsePendingTasks(null);
             if (task == null) {
                 lock (this.syncObject) {

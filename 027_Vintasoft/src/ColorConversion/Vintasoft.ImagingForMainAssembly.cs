@@ -62,7 +62,7 @@ namespace ColorConversion {
                             }
                             displayProcessor = queues[currentIndex];
 
-                            if (displayProcessor.kdt()) {
+                            if (displayProcessor.IsDisposed()) {
                                 queues.RemoveAt(currentIndex);
                                 displayProcessor = null;
                                 continue;
@@ -79,7 +79,7 @@ namespace ColorConversion {
                         break;
                     }
 
-                    if (displayProcessor.kej()) {
+                    if (displayProcessor.RunNextTask()) {
                         return true;
                     }
 
@@ -122,7 +122,7 @@ namespace ColorConversion {
             int countDown = 0;
 
             while (countDown < queues.Count) {
-                if (queues[countDown].kdt()) {
+                if (queues[countDown].IsDisposed()) {
                     queues.RemoveAt(countDown);
                 } else {
                     countDown++;

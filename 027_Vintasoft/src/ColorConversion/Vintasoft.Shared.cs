@@ -86,21 +86,21 @@ namespace ColorConversion {
         }
 
         internal void RequestFullRepaint() {
-            if (this.kdr()) {
+            if (this.RunsOnWorker()) {
                 this.Enqueue(new RepaintTask());
                 return;
             }
 
-            this.mnb(new RepaintTask());
+            this.RunTaskNow(new RepaintTask());
         }
 
         internal void RequestRepaint(Rectangle clipRectangle) {
-            if (this.kdr()) {
+            if (this.RunsOnWorker()) {
                 this.Enqueue(new RepaintTask(clipRectangle));
                 return;
             }
 
-            this.mnb(new RepaintTask(clipRectangle));
+            this.RunTaskNow(new RepaintTask(clipRectangle));
         }
 
         internal void FinishLoading(bool abort) {
@@ -150,7 +150,7 @@ namespace ColorConversion {
         }
 
         internal void EnqueueImageProgress(VintasoftImage image, ProgressEventArgs e) {
-            this.kdq(new ImageProgressTask(image, e));
+            this.EnqueueProgressTask(new ImageProgressTask(image, e));
         }
 
         internal void StartWorker() {
@@ -168,8 +168,8 @@ namespace ColorConversion {
                 try {
                     Monitor.Enter(syncRoot = this.syncObject, ref lockWasTaken2);
                     this.tasks.Enqueue(task);
-                    if (!this.kdr() && task.hgz() != ColorComponent.Progress) {
-                        this.kej();
+                    if (!this.RunsOnWorker() && task.hgz() != ColorComponent.Progress) {
+                        this.RunNextTask();
                     }
                 }
                 finally {
@@ -252,7 +252,7 @@ namespace ColorConversion {
                         continue;
                     }
 
-                    if (!this.kej()) {
+                    if (!this.RunNextTask()) {
                         if (this.isDisposed) {
                             break;
                         }
@@ -300,7 +300,7 @@ namespace ColorConversion {
                 }
 
                 if (reloadQueue != null) {
-                    RepaintTask mergedTask = (RepaintTask)this.kdq(reloadQueue, (RepaintTask)reloadQueue.Dequeue());
+                    RepaintTask mergedTask = (RepaintTask)this.MergeRepaintTasks(reloadQueue, (RepaintTask)reloadQueue.Dequeue());
                     reloadQueue.Clear();
                     reloadQueue.Enqueue(mergedTask);
 
