@@ -5,7 +5,7 @@ namespace ColorConversion {
         /// <summary>
         /// Registers the task queue of a viewer.
         /// </summary>
-        internal static void kfa(ViewerTaskQueue queue) {
+        internal static void Register(ViewerTaskQueue queue) {
             bool lockWasTaken2 = false;
             object syncRoot = default;
             try {

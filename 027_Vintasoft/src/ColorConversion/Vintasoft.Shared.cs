@@ -47,7 +47,7 @@ namespace ColorConversion {
 
             this.tasks = new Queue<ViewerTask>();
             this.pendingTasks = new Queue<ViewerTask>();
-            ViewerTaskRegistry.kfa(this);
+            ViewerTaskRegistry.Register(this);
             #endregion
         }
 
