@@ -7,11 +7,11 @@ namespace ColorConversion {
     internal static class ThreadAffinity {
         static Thread ownerThread;
 
-        internal static Thread kcv() {
+        internal static Thread GetOwnerThread() {
             return ownerThread;
         }
 
-        internal static void kcx() {
+        internal static void ClearOwnerThread() {
             ownerThread = null;
         }
     }

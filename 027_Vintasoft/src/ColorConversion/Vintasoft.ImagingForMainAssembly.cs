@@ -109,8 +109,8 @@ namespace ColorConversion {
                     }
                 }
 
-                if (Thread.CurrentThread == ThreadAffinity.kcv()) {
-                    ThreadAffinity.kcx();
+                if (Thread.CurrentThread == ThreadAffinity.GetOwnerThread()) {
+                    ThreadAffinity.ClearOwnerThread();
                 }
             }
             finally {
