@@ -14,7 +14,7 @@ namespace ColorConversion
         /// <summary>
         /// Registers a library thread; a name is given to a thread that has none yet.
         /// </summary>
-        internal static void hfp(Thread thread, string name)
+        internal static void RegisterThread(Thread thread, string name)
         {
             if (thread == null)
                 return;
@@ -30,7 +30,7 @@ namespace ColorConversion
         /// <summary>
         /// Removes a library thread from the list.
         /// </summary>
-        internal static void mmh(Thread thread)
+        internal static void UnregisterThread(Thread thread)
         {
             if (thread == null)
                 return;

@@ -11,7 +11,7 @@ namespace Vintasoft.Imaging
         /// </summary>
         internal static void RegisterThread(Thread thread)
         {
-            ThreadHelpers.hfp(thread, null);
+            ThreadHelpers.RegisterThread(thread, null);
         }
 
         /// <summary>
@@ -19,7 +19,7 @@ namespace Vintasoft.Imaging
         /// </summary>
         internal static void UnregisterThread(Thread thread)
         {
-            ThreadHelpers.mmh(thread);
+            ThreadHelpers.UnregisterThread(thread);
         }
     }
 }

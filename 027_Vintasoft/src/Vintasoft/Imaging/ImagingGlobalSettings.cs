@@ -318,12 +318,12 @@ namespace Vintasoft.Imaging
 
         private static void InvokeThreadHelper(System.Threading.Thread thread, string name)
         {
-            ColorConversion.ThreadHelpers.hfp(thread, name);
+            ColorConversion.ThreadHelpers.RegisterThread(thread, name);
         }
 
         private static void InvokeThreadHelper(System.Threading.Thread thread)
         {
-            ColorConversion.ThreadHelpers.mmh(thread);
+            ColorConversion.ThreadHelpers.UnregisterThread(thread);
         }
     }
 }
