@@ -155,7 +155,7 @@ namespace ColorConversion {
 
         internal void StartWorker() {
             if (this.workerThread == null) {
-                this.workerThread = WorkerThreadPool.dsg(new ThreadStart(this.WorkerLoop));
+                this.workerThread = WorkerThreadPool.StartBackgroundThread(new ThreadStart(this.WorkerLoop));
 
                 this.workerThread.Name = this.viewer.GetType().ToString();
             }

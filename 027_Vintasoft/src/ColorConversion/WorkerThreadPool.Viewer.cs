@@ -9,7 +9,7 @@ namespace ColorConversion
 		/// <summary>
 		/// Starts the method on a new registered background thread and returns the thread.
 		/// </summary>
-		internal static Thread dsg(ThreadStart start)
+		internal static Thread StartBackgroundThread(ThreadStart start)
 		{
 			Thread thread = new Thread(start);
 			thread.IsBackground = true;
