@@ -168,7 +168,7 @@ namespace ColorConversion {
                 try {
                     Monitor.Enter(syncRoot = this.syncObject, ref lockWasTaken2);
                     this.tasks.Enqueue(task);
-                    if (!this.RunsOnWorker() && task.hgz() != ColorComponent.Progress) {
+                    if (!this.RunsOnWorker() && task.GetKind() != ColorComponent.Progress) {
                         this.RunNextTask();
                     }
                 }
@@ -283,7 +283,7 @@ namespace ColorConversion {
                 int countDown = 0;
                 Queue<ViewerTask> reloadQueue = null;
                 for (; countDown < queueSize; countDown++) {
-                    var taskType = this.tasks.Peek().hgz();
+                    var taskType = this.tasks.Peek().GetKind();
 
                     if (taskType == ColorComponent.Progress) {
                         task = this.tasks.Dequeue();

@@ -17,7 +17,7 @@ namespace Vintasoft.Imaging.UI
         /// <summary>
         /// Returns the kind of the task.
         /// </summary>
-        internal ColorComponent hgz()
+        internal ColorComponent GetKind()
         {
             return _kind;
         }
