@@ -5,17 +5,17 @@ namespace ColorConversion
 {
     internal partial class ColorTriple
     {
-        internal double gbh()
+        internal double GetFirst()
         {
             return first;
         }
 
-        internal double gbi()
+        internal double GetSecond()
         {
             return second;
         }
 
-        internal double gbj()
+        internal double GetThird()
         {
             return third;
         }
@@ -58,9 +58,9 @@ namespace ColorConversion
             CultureInfo culture = CultureInfo.InvariantCulture;
             string format = StringTable.lha();
             object[] values = new object[3];
-            values[0] = gbh();
-            values[1] = gbi();
-            values[2] = gbj();
+            values[0] = GetFirst();
+            values[1] = GetSecond();
+            values[2] = GetThird();
             return String.Format(culture, format, values);
         }
     }
