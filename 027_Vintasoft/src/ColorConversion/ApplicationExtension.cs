@@ -143,7 +143,7 @@ namespace ColorConversion
 
             // The first sub-block holds the identifier (first 8 bytes) and then the authentication
             // code (next 3 bytes).
-            _applicationIdentifier = BitUtil.eud(buf, 0, index);
+            _applicationIdentifier = BitUtil.GetAsciiString(buf, 0, index);
 
             _authenticationCode = new byte[AuthenticationCodeLength];
             System.Array.Copy(buf, index,
@@ -170,7 +170,7 @@ namespace ColorConversion
             const int index = 11;
 
             byte[] data = new byte[index];
-            byte[] buttonIdentifierBuffer = BitUtil.eud( _applicationIdentifier );
+            byte[] buttonIdentifierBuffer = BitUtil.GetAsciiBytes( _applicationIdentifier );
 
             // Exactly 8 identifier bytes are copied; a shorter encoded identifier makes this copy
             // throw.

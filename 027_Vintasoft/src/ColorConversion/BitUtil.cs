@@ -24,7 +24,7 @@ namespace ColorConversion
         /// <summary>
         /// Returns the number of bits needed to hold the value.
         /// </summary>
-        internal static int eud(uint value)
+        internal static int GetBitLength(uint value)
         {
             return GetBitCount(value);
         }
@@ -32,7 +32,7 @@ namespace ColorConversion
         /// <summary>
         /// Returns the ASCII bytes of the text.
         /// </summary>
-        internal static byte[] eud(string text)
+        internal static byte[] GetAsciiBytes(string text)
         {
             return Encoding.ASCII.GetBytes(text);
         }
@@ -40,7 +40,7 @@ namespace ColorConversion
         /// <summary>
         /// Returns the ASCII text of the bytes.
         /// </summary>
-        internal static string eud(byte[] data)
+        internal static string GetAsciiString(byte[] data)
         {
             return Encoding.ASCII.GetString(data);
         }
@@ -48,7 +48,7 @@ namespace ColorConversion
         /// <summary>
         /// Returns the ASCII text of a range of the bytes.
         /// </summary>
-        internal static string eud(byte[] data, int offset, int count)
+        internal static string GetAsciiString(byte[] data, int offset, int count)
         {
             return Encoding.ASCII.GetString(data, offset, count);
         }

@@ -39,7 +39,7 @@ namespace ColorConversion
             _colors = palette.GetAsArray();
             // The entry count is rounded to a power of two: 5 colors gives 8 entries, and extra
             // slots are zero-filled by Resize.
-            _entryCount = (uint)1 << BitUtil.eud( (uint)palette.ColorCount - 1) ;
+            _entryCount = (uint)1 << BitUtil.GetBitLength( (uint)palette.ColorCount - 1) ;
             
             if ((uint)_colors.Length != _entryCount)
                 System.Array.Resize( ref _colors, (int)_entryCount );

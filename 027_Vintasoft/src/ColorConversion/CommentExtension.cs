@@ -31,7 +31,7 @@ namespace ColorConversion
         /// comment text.
         /// </summary>
         /// <param name="text">Text of comment extension.</param>
-        internal CommentExtension(string text) : base(BitUtil.eud(text))
+        internal CommentExtension(string text) : base(BitUtil.GetAsciiBytes(text))
         {
         }
     
@@ -47,7 +47,7 @@ namespace ColorConversion
                 // Text is decoded lazily on first access and cached; later changes to SubBlocks do
                 // not refresh it.
                 if (_comment == null)
-                    _comment = BitUtil.eud(SubBlocks.GetAllData());
+                    _comment = BitUtil.GetAsciiString(SubBlocks.GetAllData());
         
                 return _comment;
             }

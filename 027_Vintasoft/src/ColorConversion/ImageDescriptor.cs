@@ -223,7 +223,7 @@ namespace ColorConversion
 				packed |= SortFlag;
 
 			if (_hasLocalColorTable)
-				packed |= (byte) ((BitUtil.eud( _colorCount - 1 ) - 1) & 0x07);
+				packed |= (byte) ((BitUtil.GetBitLength( _colorCount - 1 ) - 1) & 0x07);
 
 			source.WriteByte( packed );
 
