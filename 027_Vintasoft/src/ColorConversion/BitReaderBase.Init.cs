@@ -6,7 +6,7 @@ namespace ColorConversion
         /// Starts reading at the first byte: the first four bytes go to the bit buffer,
         /// most significant bit first.
         /// </summary>
-        private void csq(byte[] data, int length)
+        private void LoadData(byte[] data, int length)
         {
             // every caller hands its data with the length to read from index 0; the reader fetches
             // up to 4 bytes ahead of the current bit, so it reads from a copy with a zero tail

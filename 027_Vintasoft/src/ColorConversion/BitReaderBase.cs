@@ -7,7 +7,7 @@ namespace ColorConversion
 	{
 		internal BitReaderBase(byte[] data, int offset)
 		{
-			this.csq(data, offset);
+			this.LoadData(data, offset);
 		}
 
 		[SpecialName]
