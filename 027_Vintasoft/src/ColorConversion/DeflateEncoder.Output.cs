@@ -12,7 +12,7 @@ namespace ColorConversion
         /// <summary>
         /// Sets the strategy of the engine.
         /// </summary>
-        private void djv(ScanPhase strategy)
+        private void SetStrategy(ScanPhase strategy)
         {
             engine.Strategy = (DeflateStrategy)strategy;
         }

@@ -83,7 +83,7 @@ namespace ColorConversion
             pending = new vk();
             engine = new vl(pending);
             this.noHeader = noHeader;
-            djv(ScanPhase.Default);
+            SetStrategy(ScanPhase.Default);
             SetLevel(level);
             Reset();
         }
