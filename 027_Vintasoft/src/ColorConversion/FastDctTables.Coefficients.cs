@@ -8,7 +8,7 @@ namespace ColorConversion
         /// The 8x8 basis matrix, entry [k * 8 + x] = Scale / 2 * C(k) * cos((2x + 1)k pi / 16) with
         /// C(0) = 1 / sqrt(2), else 1 (ITU-T T.81, A.3.3), built as JpegInverseDct builds its own.
         /// </summary>
-        private static int[] bqp()
+        private static int[] CreateBasisMatrix()
         {
             int[] result = new int[64];
             for (int k = 0; k < 8; k++)

@@ -75,7 +75,7 @@ namespace ColorConversion
         /// </summary>
         static FastDctTables()
         {
-            coefficients = bqp();
+            coefficients = CreateBasisMatrix();
             transposedCoefficients = BuildTransposedTable();
             int[] table = coefficients;
             coef00 = table[0];
