@@ -43,7 +43,7 @@ namespace ColorConversion
         /// <summary>
         /// Returns the pixel format of the planes and bits per pixel (palette type 2 marks grayscale).
         /// </summary>
-        private PixelFormat mim()
+        private PixelFormat ComputePixelFormat()
         {
             int totalBits = this.bitsPerPixel * this.planes;
             if (this.planes == 3 && this.bitsPerPixel == 8)

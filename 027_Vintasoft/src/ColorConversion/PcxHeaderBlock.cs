@@ -100,7 +100,7 @@ namespace ColorConversion
 		{
 			if (this.pixelFormat == PixelFormat.Undefined)
 			{
-				this.pixelFormat = this.mim();
+				this.pixelFormat = this.ComputePixelFormat();
 			}
 			return this.pixelFormat;
 		}
