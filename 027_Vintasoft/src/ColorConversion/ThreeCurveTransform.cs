@@ -7,7 +7,7 @@ namespace ColorConversion
         /// <summary>
         /// A reversal of the channel order followed by these curves.
         /// </summary>
-        internal CurveTripleTransform dee()
+        internal CurveTripleTransform WithReversedChannels()
         {
             return new CurveTripleTransform(SourceColorFormat.ColorSpace, _thirdCurve, _secondCurve, _firstCurve);
         }

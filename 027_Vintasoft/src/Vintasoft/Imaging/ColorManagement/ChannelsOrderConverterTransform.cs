@@ -472,9 +472,9 @@ namespace Vintasoft.Imaging.ColorManagement
 				return tr;
 
 			// A full reversal such as [2,1,0] followed by a ThreeCurveTransform is merged by
-			// delegating to dee on that curve transform.
+			// delegating to WithReversedChannels on that curve transform.
 			if (transform is ThreeCurveTransform && IsReverseOrder())
-				return (transform as ThreeCurveTransform).dee();
+				return (transform as ThreeCurveTransform).WithReversedChannels();
 
 			return null;
 		}
