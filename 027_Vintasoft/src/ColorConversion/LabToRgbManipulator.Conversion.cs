@@ -8,7 +8,7 @@ namespace ColorConversion
 		/// CIE L*a*b* (L as 0..255 for 0..100, a and b as -128..127) to CIE XYZ (0..100) relative
 		/// to the source white point.
 		/// </summary>
-		private static void cvb(uint luminosity, int a, int b, out double x, out double y, out double z)
+		private static void LabToXyz(uint luminosity, int a, int b, out double x, out double y, out double z)
 		{
 			double fy = (luminosity * 100.0 / 255.0 + 16.0) / 116.0;
 			double fx = fy + a / 500.0;
@@ -30,7 +30,7 @@ namespace ColorConversion
 		/// CIE XYZ (0..100, D50) to RGB (0..255): the linear sRGB values (Bradford-adapted D50
 		/// matrix) go through the gamma tables.
 		/// </summary>
-		private void cvb(double x, double y, double z, out uint red, out uint green, out uint blue)
+		private void XyzToRgb(double x, double y, double z, out uint red, out uint green, out uint blue)
 		{
 			x /= msf_f;
 			y /= msg_f;
@@ -38,9 +38,9 @@ namespace ColorConversion
 			double r = 3.1338561 * x - 1.6168667 * y - 0.4906146 * z;
 			double g = -0.9787684 * x + 1.9161415 * y + 0.0334540 * z;
 			double b = 0.0719453 * x - 0.2289914 * y + 1.4052427 * z;
-			red = Math.Min(msi_i, (uint)Math.Round(msu[GetTableIndex(r / msl_f)]));
-			green = Math.Min(msj_i, (uint)Math.Round(msv[GetTableIndex(g / msm_f)]));
-			blue = Math.Min(msk_i, (uint)Math.Round(msw[GetTableIndex(b / msn_f)]));
+			red = Math.Min(msi_i, (uint)Math.Round(redGammaTable[GetTableIndex(r / msl_f)]));
+			green = Math.Min(msj_i, (uint)Math.Round(greenGammaTable[GetTableIndex(g / msm_f)]));
+			blue = Math.Min(msk_i, (uint)Math.Round(blueGammaTable[GetTableIndex(b / msn_f)]));
 		}
 
 		private static int GetTableIndex(double value)

@@ -53,11 +53,11 @@ namespace ColorConversion
 
 		#region Fields
 
-		private double[] msu;
+		private double[] redGammaTable;
 
-		private double[] msv;
+		private double[] greenGammaTable;
 
-		private double[] msw;
+		private double[] blueGammaTable;
 
 		#endregion
 
@@ -70,27 +70,27 @@ namespace ColorConversion
 			// Each table entry is 255 * (i/1500)^(1/2.4). For example, i = 1500 gives 255 and i =
 			// 0 gives 0. The three tables are built identically.
 			double gammaValue = 1.0 / (double)2.4;
-			this.msu = new double[1501];
+			this.redGammaTable = new double[1501];
 
 			for (int i = 0; i <= 1500; ++i)
 			{
-				this.msu[i] = (double)byte.MaxValue * Math.Pow((double)i / (double)1500, gammaValue);
+				this.redGammaTable[i] = (double)byte.MaxValue * Math.Pow((double)i / (double)1500, gammaValue);
 			}
 
 			gammaValue = 1.0 / (double)2.4;
-			this.msv = new double[1501];
+			this.greenGammaTable = new double[1501];
 
 			for (int i = 0; i <= 1500; ++i)
 			{
-				this.msv[i] = (double)byte.MaxValue * Math.Pow((double)i / (double)1500, gammaValue);
+				this.greenGammaTable[i] = (double)byte.MaxValue * Math.Pow((double)i / (double)1500, gammaValue);
 			}
 
 			gammaValue = 1.0 / (double)2.4;
-			this.msw = new double[1501];
+			this.blueGammaTable = new double[1501];
 
 			for (int i = 0; i <= 1500; ++i)
 			{
-				this.msw[i] = (double)byte.MaxValue * Math.Pow((double)i / (double)1500, gammaValue);
+				this.blueGammaTable[i] = (double)byte.MaxValue * Math.Pow((double)i / (double)1500, gammaValue);
 			}
 		}
 
@@ -115,12 +115,12 @@ namespace ColorConversion
 				double l;
 				double m;
 				double n;
-				cvb(r, g, b, out l, out m, out n);
+				LabToXyz(r, g, b, out l, out m, out n);
 
 				uint luminocity;
 				uint a;
 				uint bb;
-				cvb(l, m, n, out luminocity, out a, out bb);
+				XyzToRgb(l, m, n, out luminocity, out a, out bb);
 
 				// The output is written in reverse order: the third result goes first and the
 				// first result goes last.
