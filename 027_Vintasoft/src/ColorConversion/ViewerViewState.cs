@@ -6,7 +6,7 @@ namespace ColorConversion
 {
     /// <summary>
     /// The view state of an image viewer that shows one image at a time: where the image is scrolled to.
-    /// Changes made between <see cref="BeginInit"/> and <see cref="hnl"/> are kept in the state and reach the
+    /// Changes made between <see cref="BeginInit"/> and <see cref="EndInit"/> are kept in the state and reach the
     /// viewer when the initialization ends with apply set.
     /// </summary>
     internal class ViewerViewState
@@ -32,7 +32,7 @@ namespace ColorConversion
         /// <summary>
         /// Returns the scroll part of the state.
         /// </summary>
-        internal ViewerScrollState hlq()
+        internal ViewerScrollState GetScrollState()
         {
             return scroll;
         }
@@ -40,13 +40,13 @@ namespace ColorConversion
         /// <summary>
         /// Ends a change of the state; with <paramref name="apply"/> the kept scroll position is given to the viewer.
         /// </summary>
-        internal void hnl(bool apply)
+        internal void EndInit(bool apply)
         {
             if (initCount > 0)
                 initCount--;
             if (initCount != 0)
                 return;
-            PointF position = scroll.hph();
+            PointF position = scroll.GetPosition();
             scroll.Reset();
             if (apply)
                 viewer.SetAutoScrollPositionAndInvalidate(position);
@@ -70,7 +70,7 @@ namespace ColorConversion
         /// <summary>
         /// Returns the scroll position.
         /// </summary>
-        internal PointF hph()
+        internal PointF GetPosition()
         {
             return isSet ? position : viewer.AutoScrollPositionEx;
         }
@@ -78,7 +78,7 @@ namespace ColorConversion
         /// <summary>
         /// Sets the scroll position.
         /// </summary>
-        internal void hpk(PointF value)
+        internal void SetPosition(PointF value)
         {
             position = value;
             isSet = true;

@@ -104,7 +104,7 @@ namespace Vintasoft.Imaging.UI.VisualTools {
                 if (this.ImageViewer.IsMultipageDisplayMode) {
                     scrollPosition = this.ImageViewer.AutoScrollPositionEx;
                 } else {
-                    scrollPosition = this.ImageViewer.gvs().hlq().hph();
+                    scrollPosition = this.ImageViewer.gvs().GetScrollState().GetPosition();
                 }
                 this.ImageViewer.Cursor = this.ActionCursor;
 
@@ -153,8 +153,8 @@ namespace Vintasoft.Imaging.UI.VisualTools {
                 if (!this.ImageViewer.IsMultipageDisplayMode) {
                     global::ColorConversion.ViewerViewState scroll = this.ImageViewer.gvs();
                     scroll.BeginInit();
-                    scroll.hlq().hpk(newScrollPosition);
-                    scroll.hnl(false);
+                    scroll.GetScrollState().SetPosition(newScrollPosition);
+                    scroll.EndInit(false);
                 }
 
                 this.ImageViewer.SetAutoScrollPositionAndInvalidate(Point.Round(newScrollPosition));
