@@ -117,7 +117,7 @@ namespace Vintasoft.Imaging.UI
         /// <summary>
         /// Returns the view state of the viewer.
         /// </summary>
-        internal ViewerViewState gvs()
+        internal ViewerViewState GetViewState()
         {
             if (viewState == null)
                 viewState = new ViewerViewState(this);

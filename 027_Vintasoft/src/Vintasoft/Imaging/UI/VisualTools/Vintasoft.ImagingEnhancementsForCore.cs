@@ -104,7 +104,7 @@ namespace Vintasoft.Imaging.UI.VisualTools {
                 if (this.ImageViewer.IsMultipageDisplayMode) {
                     scrollPosition = this.ImageViewer.AutoScrollPositionEx;
                 } else {
-                    scrollPosition = this.ImageViewer.gvs().GetScrollState().GetPosition();
+                    scrollPosition = this.ImageViewer.GetViewState().GetScrollState().GetPosition();
                 }
                 this.ImageViewer.Cursor = this.ActionCursor;
 
@@ -151,7 +151,7 @@ namespace Vintasoft.Imaging.UI.VisualTools {
 
                 // if multipage view mode is not active
                 if (!this.ImageViewer.IsMultipageDisplayMode) {
-                    global::ColorConversion.ViewerViewState scroll = this.ImageViewer.gvs();
+                    global::ColorConversion.ViewerViewState scroll = this.ImageViewer.GetViewState();
                     scroll.BeginInit();
                     scroll.GetScrollState().SetPosition(newScrollPosition);
                     scroll.EndInit(false);
