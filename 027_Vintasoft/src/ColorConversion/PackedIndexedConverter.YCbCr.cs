@@ -10,7 +10,7 @@ namespace ColorConversion
 		/// R = Cr * (2 - 2 * LumaRed) + Y, B = Cb * (2 - 2 * LumaBlue) + Y,
 		/// G = (Y - LumaBlue * B - LumaRed * R) / LumaGreen.
 		/// </summary>
-		private void ctm(float[] coefficients, float[] referenceValues)
+		private void BuildTables(float[] coefficients, float[] referenceValues)
 		{
 			double lumaRed = coefficients[0];
 			double lumaGreen = coefficients[1];
@@ -23,23 +23,23 @@ namespace ColorConversion
 				double crToRed = cr * (2 - 2 * lumaRed);
 				double cbToBlue = cb * (2 - 2 * lumaBlue);
 				// luma of a sample
-				this.cte[i] = (int)Math.Round(y * 65536);
-				this.ctf[i] = (int)Math.Round(crToRed * 65536);
-				this.ctg[i] = (int)Math.Round(cbToBlue * 65536);
-				this.cth[i] = (int)Math.Round(-lumaRed * crToRed / lumaGreen * 65536);
-				this.cti[i] = (int)Math.Round(-lumaBlue * cbToBlue / lumaGreen * 65536);
+				this.lumaTable[i] = (int)Math.Round(y * 65536);
+				this.crToRedTable[i] = (int)Math.Round(crToRed * 65536);
+				this.cbToBlueTable[i] = (int)Math.Round(cbToBlue * 65536);
+				this.crToGreenTable[i] = (int)Math.Round(-lumaRed * crToRed / lumaGreen * 65536);
+				this.cbToGreenTable[i] = (int)Math.Round(-lumaBlue * cbToBlue / lumaGreen * 65536);
 			}
 		}
 
 		/// <summary>
 		/// Converts one Y, Cb, Cr sample to RGB through the tables.
 		/// </summary>
-		private void ctm(int luma, int chroma1, int chroma2, out byte red, out byte green, out byte blue)
+		private void YCbCrToRgb(int luma, int chroma1, int chroma2, out byte red, out byte green, out byte blue)
 		{
-			int y = this.cte[luma];
-			red = Clamp(y + this.ctf[chroma2]);
-			green = Clamp(y + this.cth[chroma2] + this.cti[chroma1]);
-			blue = Clamp(y + this.ctg[chroma1]);
+			int y = this.lumaTable[luma];
+			red = Clamp(y + this.crToRedTable[chroma2]);
+			green = Clamp(y + this.crToGreenTable[chroma2] + this.cbToGreenTable[chroma1]);
+			blue = Clamp(y + this.cbToBlueTable[chroma1]);
 		}
 
 		private static byte Clamp(int fixedPointValue)

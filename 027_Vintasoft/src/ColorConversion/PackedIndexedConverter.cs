@@ -7,7 +7,7 @@ namespace ColorConversion
 	{
 		internal PackedIndexedConverter(PixelManipulator pixelManipulator, float[] coefficients, int[] subsampling, int chromaCount, float[] referenceValues) : base(pixelManipulator)
 		{
-			this.ctm(coefficients, referenceValues);
+			this.BuildTables(coefficients, referenceValues);
 			this.horizontalSampling = subsampling[0];
 			// Sampling factors must each be 1, 2 or 4, and there must be exactly two chroma
 			// samples.
@@ -51,7 +51,7 @@ namespace ColorConversion
 							byte red;
 							byte green;
 							byte blue;
-							this.ctm((int)luma, (int)chroma1, (int)chroma2, out red, out green, out blue);
+							this.YCbCrToRgb((int)luma, (int)chroma1, (int)chroma2, out red, out green, out blue);
 							// Output is three-byte BGR, with row j written at j*stride.
 							destination[destinationIndex + j * stride + k * 3] = blue;
 							destination[destinationIndex + j * stride + k * 3 + 1] = green;
@@ -71,14 +71,14 @@ namespace ColorConversion
 
 		private int chromaCount;
 
-		private int[] cte = new int[256];
+		private int[] lumaTable = new int[256];
 
-		private int[] ctf = new int[256];
+		private int[] crToRedTable = new int[256];
 
-		private int[] ctg = new int[256];
+		private int[] cbToBlueTable = new int[256];
 
-		private int[] cth = new int[256];
+		private int[] crToGreenTable = new int[256];
 
-		private int[] cti = new int[256];
+		private int[] cbToGreenTable = new int[256];
 	}
 }
