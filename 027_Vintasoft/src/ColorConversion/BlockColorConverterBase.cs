@@ -58,7 +58,7 @@ namespace ColorConversion
 			this.ccd = this.tallestComponent.BlockHeight;
 		}
 
-		/// <summary>The component with the largest horizontal sampling; its btq() is the MCU count of a line.</summary>
+		/// <summary>The component with the largest horizontal sampling; its GetMcusPerLine() is the MCU count of a line.</summary>
 		internal JpegComponentInfo cch()
 		{
 			return this.widestComponent;
@@ -93,8 +93,8 @@ namespace ColorConversion
 			int count = this.ccb.Count;
 			byte[] pixel = new byte[count];
 			int pixelSize = transform == null ? count : transform.DestColorFormat.ColorChannelCount;
-			int left = blockIndex % this.cch().btq() * ccc / scale;
-			int top = blockIndex / this.cch().btq() * ccd / scale - rowOffset;
+			int left = blockIndex % this.cch().GetMcusPerLine() * ccc / scale;
+			int top = blockIndex / this.cch().GetMcusPerLine() * ccd / scale - rowOffset;
 			int limitX = (cby - left) * scale;
 			int limitY = (cbz - top) * scale;
 			int position = left * pixelSize;
@@ -106,7 +106,7 @@ namespace ColorConversion
 					for (int c = 0; c < count; c++)
 					{
 						JpegComponentInfo component = this.ccb[c];
-						int value = samples[c][(i >> component.btw() << component.btp()) + (j >> component.btv())] >> 8;
+						int value = samples[c][(i >> component.GetRowShift() << component.GetRowIndexShift()) + (j >> component.GetColumnShift())] >> 8;
 						pixel[c] = (byte)(value < 0 ? 0 : (value > 255 ? 255 : value));
 					}
 					if (transform != null)

@@ -31,18 +31,18 @@ namespace ColorConversion
 
 		internal CmykInvertingConverter(int width, int height, int stride, ComponentList components) : base(width, height, stride, components)
 		{
-			this.xShift0 = this.ccb[0].btv();
-			this.yShift0 = this.ccb[0].btw();
-			this.rowShift0 = this.ccb[0].btp();
-			this.xShift1 = this.ccb[1].btv();
-			this.yShift1 = this.ccb[1].btw();
-			this.rowShift1 = this.ccb[1].btp();
-			this.xShift2 = this.ccb[2].btv();
-			this.yShift2 = this.ccb[2].btw();
-			this.rowShift2 = this.ccb[2].btp();
-			this.xShift3 = this.ccb[3].btv();
-			this.yShift3 = this.ccb[3].btw();
-			this.rowShift3 = this.ccb[3].btp();
+			this.xShift0 = this.ccb[0].GetColumnShift();
+			this.yShift0 = this.ccb[0].GetRowShift();
+			this.rowShift0 = this.ccb[0].GetRowIndexShift();
+			this.xShift1 = this.ccb[1].GetColumnShift();
+			this.yShift1 = this.ccb[1].GetRowShift();
+			this.rowShift1 = this.ccb[1].GetRowIndexShift();
+			this.xShift2 = this.ccb[2].GetColumnShift();
+			this.yShift2 = this.ccb[2].GetRowShift();
+			this.rowShift2 = this.ccb[2].GetRowIndexShift();
+			this.xShift3 = this.ccb[3].GetColumnShift();
+			this.yShift3 = this.ccb[3].GetRowShift();
+			this.rowShift3 = this.ccb[3].GetRowIndexShift();
 		}
 
 		/// <summary>
@@ -61,8 +61,8 @@ namespace ColorConversion
 			byte[] buffer = null;
 			if (scale == 1)
 			{
-				int left = blockIndex % this.cch().btq() * ccc;
-				int top = blockIndex / this.ccg().btq() * ccd - rowOffset;
+				int left = blockIndex % this.cch().GetMcusPerLine() * ccc;
+				int top = blockIndex / this.ccg().GetMcusPerLine() * ccd - rowOffset;
 				int remainingWidth = cby - left;
 				int remainingHeight = cbz - top;
 				int width = Math.Min(remainingWidth, ccc);
@@ -156,8 +156,8 @@ namespace ColorConversion
 				// At reduced scale, one pixel at a time goes through a 4-byte buffer.
 				buffer = new byte[4];
 			}
-			int scaledLeft = blockIndex % this.cch().btq() * ccc / scale;
-			int scaledTop = blockIndex / this.ccg().btq() * ccd / scale - rowOffset;
+			int scaledLeft = blockIndex % this.cch().GetMcusPerLine() * ccc / scale;
+			int scaledTop = blockIndex / this.ccg().GetMcusPerLine() * ccd / scale - rowOffset;
 			int limitX = (cby - scaledLeft) * 8;
 			int limitY = (cbz - scaledTop) * 8;
 			int scaledPosition = scaledLeft * 3;

@@ -34,18 +34,18 @@ namespace ColorConversion
 
 		internal CmykSamplingConverter(int width, int height, int stride, ComponentList components) : base(width, height, stride, components)
 		{
-			this.xShift0 = this.ccb[0].btv();
-			this.yShift0 = this.ccb[0].btw();
-			this.rowShift0 = this.ccb[0].btp();
-			this.xShift1 = this.ccb[1].btv();
-			this.yShift1 = this.ccb[1].btw();
-			this.rowShift1 = this.ccb[1].btp();
-			this.xShift2 = this.ccb[2].btv();
-			this.yShift2 = this.ccb[2].btw();
-			this.rowShift2 = this.ccb[2].btp();
-			this.xShift3 = this.ccb[3].btv();
-			this.yShift3 = this.ccb[3].btw();
-			this.rowShift3 = this.ccb[3].btp();
+			this.xShift0 = this.ccb[0].GetColumnShift();
+			this.yShift0 = this.ccb[0].GetRowShift();
+			this.rowShift0 = this.ccb[0].GetRowIndexShift();
+			this.xShift1 = this.ccb[1].GetColumnShift();
+			this.yShift1 = this.ccb[1].GetRowShift();
+			this.rowShift1 = this.ccb[1].GetRowIndexShift();
+			this.xShift2 = this.ccb[2].GetColumnShift();
+			this.yShift2 = this.ccb[2].GetRowShift();
+			this.rowShift2 = this.ccb[2].GetRowIndexShift();
+			this.xShift3 = this.ccb[3].GetColumnShift();
+			this.yShift3 = this.ccb[3].GetRowShift();
+			this.rowShift3 = this.ccb[3].GetRowIndexShift();
 		}
 
 		/// <summary>
@@ -56,8 +56,8 @@ namespace ColorConversion
 		{
 			byte[] inks = new byte[4];
 			int[] v = new int[4];
-			int left = blockIndex % this.cch().btq() * ccc / scale;
-			int top = blockIndex / this.ccg().btq() * ccd / scale - rowOffset;
+			int left = blockIndex % this.cch().GetMcusPerLine() * ccc / scale;
+			int top = blockIndex / this.ccg().GetMcusPerLine() * ccd / scale - rowOffset;
 			int position = left * 3;
 			for (int i = 0; i < ccd && i < (cbz - top) * scale; i += scale)
 			{
@@ -65,7 +65,7 @@ namespace ColorConversion
 				for (j = 0; j < ccc && j < (cby - left) * scale; j += scale)
 				{
 					for (int c = 0; c < 4; c++)
-						v[c] = samples[c][(i >> this.ccb[c].btw() << this.ccb[c].btp()) + (j >> this.ccb[c].btv())] >> 8;
+						v[c] = samples[c][(i >> this.ccb[c].GetRowShift() << this.ccb[c].GetRowIndexShift()) + (j >> this.ccb[c].GetColumnShift())] >> 8;
 					inks[0] = ColorConstants.ClampToByte(v[0] + 1.402 * (v[2] - 128));
 					inks[1] = ColorConstants.ClampToByte(v[0] - 0.344136 * (v[1] - 128) - 0.714136 * (v[2] - 128));
 					inks[2] = ColorConstants.ClampToByte(v[0] + 1.772 * (v[1] - 128));

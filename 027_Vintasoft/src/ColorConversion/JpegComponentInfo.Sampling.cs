@@ -21,39 +21,39 @@ namespace ColorConversion {
 		}
 
 		/// <summary>Shift from a pixel column of the MCU to the sample column.</summary>
-		internal int btv() {
+		internal int GetColumnShift() {
 			return this.columnShift;
 		}
 
 		/// <summary>Shift from a pixel row of the MCU to the sample row.</summary>
-		internal int btw() {
+		internal int GetRowShift() {
 			return this.rowShift;
 		}
 
 		/// <summary>Shift from a sample row to its first index in the plane (log2 of BlockWidth).</summary>
-		internal int btp() {
+		internal int GetRowIndexShift() {
 			return this.horizontalShift;
 		}
 
 		/// <summary>Number of MCUs in a line of the image.</summary>
-		internal int btq() {
+		internal int GetMcusPerLine() {
 			return this.blocksPerLine;
 		}
 
 		internal int GetTileCount() {
-			return this.btq();
+			return this.GetMcusPerLine();
 		}
 
 		internal int GetHorizontalOffset() {
-			return this.btv();
+			return this.GetColumnShift();
 		}
 
 		internal int GetVerticalOffset() {
-			return this.btw();
+			return this.GetRowShift();
 		}
 
 		internal int GetBlocksPerLine() {
-			return this.btp();
+			return this.GetRowIndexShift();
 		}
 	}
 }

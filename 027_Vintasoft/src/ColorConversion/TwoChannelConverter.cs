@@ -21,12 +21,12 @@ namespace ColorConversion
 		{
 			// Per-component shifts are read once here so the per-pixel loops only do shifts. Index
 			// 0 must exist in ccb.
-			this.xShift0 = this.ccb[0].btv();
-			this.yShift0 = this.ccb[0].btw();
-			this.rowShift0 = this.ccb[0].btp();
-			this.xShift1 = this.ccb[1].btv();
-			this.yShift1 = this.ccb[1].btw();
-			this.rowShift1 = this.ccb[1].btp();
+			this.xShift0 = this.ccb[0].GetColumnShift();
+			this.yShift0 = this.ccb[0].GetRowShift();
+			this.rowShift0 = this.ccb[0].GetRowIndexShift();
+			this.xShift1 = this.ccb[1].GetColumnShift();
+			this.yShift1 = this.ccb[1].GetRowShift();
+			this.rowShift1 = this.ccb[1].GetRowIndexShift();
 		}
 
 		/// <summary>
@@ -45,8 +45,8 @@ namespace ColorConversion
 			{
 				// Block origin in full-resolution pixels. The column is the block index modulo the
 				// blocks per row, times the block width ccc.
-				int left = blockIndex % this.cch().btq() * ccc;
-				int top = blockIndex / this.ccg().btq() * ccd - rowOffset;
+				int left = blockIndex % this.cch().GetMcusPerLine() * ccc;
+				int top = blockIndex / this.ccg().GetMcusPerLine() * ccd - rowOffset;
 				int remainingWidth = cby - left;
 				int remainingHeight = cbz - top;
 				// Blocks on the right edge are clipped so no pixel past cby is written.
@@ -96,8 +96,8 @@ namespace ColorConversion
 			}
 			// Reduced output takes one sample per 8x8 step. The origin is divided by scale to land
 			// in the scaled image.
-			int scaledLeft = blockIndex % this.cch().btq() * ccc / scale;
-			int scaledTop = blockIndex / this.ccg().btq() * ccd / scale - rowOffset;
+			int scaledLeft = blockIndex % this.cch().GetMcusPerLine() * ccc / scale;
+			int scaledTop = blockIndex / this.ccg().GetMcusPerLine() * ccd / scale - rowOffset;
 			// Limits are counted in full-resolution steps: each remaining scaled pixel is worth 8
 			// source pixels.
 			int limitX = (cby - scaledLeft) * 8;

@@ -25,8 +25,8 @@ namespace ColorConversion
 			byte[] buffer = null;
 			if (scale == 1)
 			{
-				int left = blockIndex % this.cch().btq() * ccc;
-				int top = blockIndex / this.ccg().btq() * ccd - rowOffset;
+				int left = blockIndex % this.cch().GetMcusPerLine() * ccc;
+				int top = blockIndex / this.ccg().GetMcusPerLine() * ccd - rowOffset;
 				int remainingWidth = cby - left;
 				int remainingHeight = cbz - top;
 				// Width and height are capped at 16 because the luma plane is indexed as a 16-wide
@@ -165,8 +165,8 @@ namespace ColorConversion
 				// buffer.
 				buffer = new byte[3];
 			}
-			int scaledLeft = blockIndex % this.cch().btq() * ccc / scale;
-			int scaledTop = blockIndex / this.ccg().btq() * ccd / scale - rowOffset;
+			int scaledLeft = blockIndex % this.cch().GetMcusPerLine() * ccc / scale;
+			int scaledTop = blockIndex / this.ccg().GetMcusPerLine() * ccd / scale - rowOffset;
 			int limitX = (cby - scaledLeft) * 8;
 			int limitY = (cbz - scaledTop) * 8;
 			int scaledPosition = scaledLeft * 3;
