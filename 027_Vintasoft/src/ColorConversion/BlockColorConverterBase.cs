@@ -10,22 +10,22 @@ namespace ColorConversion
 	internal class BlockColorConverterBase
 	{
 		/// <summary>Image width in pixels.</summary>
-		protected readonly int cby;
+		protected readonly int pixelWidth;
 
 		/// <summary>Image height in pixels.</summary>
-		protected readonly int cbz;
+		protected readonly int pixelHeight;
 
 		/// <summary>Bytes in a line of the output.</summary>
-		protected readonly int cca;
+		protected readonly int outputStride;
 
 		/// <summary>MCU width in pixels.</summary>
-		protected readonly int ccc;
+		protected readonly int mcuWidth;
 
 		/// <summary>MCU height in pixels.</summary>
-		protected readonly int ccd;
+		protected readonly int mcuHeight;
 
-		/// <summary>Image components; samples[i] of Convert holds the MCU samples of ccb[i].</summary>
-		protected readonly ComponentList ccb;
+		/// <summary>Image components; samples[i] of Convert holds the MCU samples of imageComponents[i].</summary>
+		protected readonly ComponentList imageComponents;
 
 		private readonly JpegComponentInfo widestComponent;
 
@@ -33,10 +33,10 @@ namespace ColorConversion
 
 		internal BlockColorConverterBase(int width, int height, int stride, ComponentList components)
 		{
-			this.cby = width;
-			this.cbz = height;
-			this.cca = stride;
-			this.ccb = components;
+			this.pixelWidth = width;
+			this.pixelHeight = height;
+			this.outputStride = stride;
+			this.imageComponents = components;
 			this.widestComponent = components[0];
 			this.tallestComponent = components[0];
 			foreach (JpegComponentInfo component in components)
@@ -54,18 +54,18 @@ namespace ColorConversion
 			{
 				component.SetMaxSampling(this.widestComponent.HorizontalSampling, this.tallestComponent.VerticalSampling);
 			}
-			this.ccc = this.widestComponent.BlockWidth;
-			this.ccd = this.tallestComponent.BlockHeight;
+			this.mcuWidth = this.widestComponent.BlockWidth;
+			this.mcuHeight = this.tallestComponent.BlockHeight;
 		}
 
 		/// <summary>The component with the largest horizontal sampling; its GetMcusPerLine() is the MCU count of a line.</summary>
-		internal JpegComponentInfo cch()
+		internal JpegComponentInfo GetWidestComponent()
 		{
 			return this.widestComponent;
 		}
 
 		/// <summary>The component with the largest vertical sampling.</summary>
-		internal JpegComponentInfo ccg()
+		internal JpegComponentInfo GetTallestComponent()
 		{
 			return this.tallestComponent;
 		}
@@ -73,7 +73,7 @@ namespace ColorConversion
 		/// <summary>
 		/// Converts a CMYK color to RGB with the codec's CMYK to RGB transform (CmykToRgbTransform).
 		/// </summary>
-		internal static void ccg(int cyan, int magenta, int yellow, int black, out byte red, out byte green, out byte blue)
+		internal static void CmykToRgb(int cyan, int magenta, int yellow, int black, out byte red, out byte green, out byte blue)
 		{
 			CmykToRgbTransform.Cmyk2RgbDoNotUse((byte)cyan, (byte)magenta, (byte)yellow, (byte)black, out red, out green, out blue);
 		}
@@ -90,22 +90,22 @@ namespace ColorConversion
 		/// <param name="transform">Color transform, or null.</param>
 		internal virtual void Convert(int blockIndex, int rowOffset, int scale, int[][] samples, byte[] output, ColorTransform transform)
 		{
-			int count = this.ccb.Count;
+			int count = this.imageComponents.Count;
 			byte[] pixel = new byte[count];
 			int pixelSize = transform == null ? count : transform.DestColorFormat.ColorChannelCount;
-			int left = blockIndex % this.cch().GetMcusPerLine() * ccc / scale;
-			int top = blockIndex / this.cch().GetMcusPerLine() * ccd / scale - rowOffset;
-			int limitX = (cby - left) * scale;
-			int limitY = (cbz - top) * scale;
+			int left = blockIndex % this.GetWidestComponent().GetMcusPerLine() * mcuWidth / scale;
+			int top = blockIndex / this.GetWidestComponent().GetMcusPerLine() * mcuHeight / scale - rowOffset;
+			int limitX = (pixelWidth - left) * scale;
+			int limitY = (pixelHeight - top) * scale;
 			int position = left * pixelSize;
-			for (int i = 0; i < ccd && i < limitY; i += scale)
+			for (int i = 0; i < mcuHeight && i < limitY; i += scale)
 			{
 				int j;
-				for (j = 0; j < ccc && j < limitX; j += scale)
+				for (j = 0; j < mcuWidth && j < limitX; j += scale)
 				{
 					for (int c = 0; c < count; c++)
 					{
-						JpegComponentInfo component = this.ccb[c];
+						JpegComponentInfo component = this.imageComponents[c];
 						int value = samples[c][(i >> component.GetRowShift() << component.GetRowIndexShift()) + (j >> component.GetColumnShift())] >> 8;
 						pixel[c] = (byte)(value < 0 ? 0 : (value > 255 ? 255 : value));
 					}
@@ -119,7 +119,7 @@ namespace ColorConversion
 					}
 					position += pixelSize;
 				}
-				position += cca - j / scale * pixelSize;
+				position += outputStride - j / scale * pixelSize;
 			}
 		}
 	}

@@ -27,15 +27,15 @@ namespace ColorConversion
 
 		internal ChromaSubsampledConverter(int width, int height, int stride, ComponentList components) : base(width, height, stride, components)
 		{
-			this.xShift0 = this.ccb[0].GetColumnShift();
-			this.yShift0 = this.ccb[0].GetRowShift();
-			this.rowShift0 = this.ccb[0].GetRowIndexShift();
-			this.xShift1 = this.ccb[1].GetColumnShift();
-			this.yShift1 = this.ccb[1].GetRowShift();
-			this.rowShift1 = this.ccb[1].GetRowIndexShift();
-			this.xShift2 = this.ccb[2].GetColumnShift();
-			this.yShift2 = this.ccb[2].GetRowShift();
-			this.rowShift2 = this.ccb[2].GetRowIndexShift();
+			this.xShift0 = this.imageComponents[0].GetColumnShift();
+			this.yShift0 = this.imageComponents[0].GetRowShift();
+			this.rowShift0 = this.imageComponents[0].GetRowIndexShift();
+			this.xShift1 = this.imageComponents[1].GetColumnShift();
+			this.yShift1 = this.imageComponents[1].GetRowShift();
+			this.rowShift1 = this.imageComponents[1].GetRowIndexShift();
+			this.xShift2 = this.imageComponents[2].GetColumnShift();
+			this.yShift2 = this.imageComponents[2].GetRowShift();
+			this.rowShift2 = this.imageComponents[2].GetRowIndexShift();
 		}
 	}
 }

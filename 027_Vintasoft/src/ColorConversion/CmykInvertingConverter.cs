@@ -31,23 +31,23 @@ namespace ColorConversion
 
 		internal CmykInvertingConverter(int width, int height, int stride, ComponentList components) : base(width, height, stride, components)
 		{
-			this.xShift0 = this.ccb[0].GetColumnShift();
-			this.yShift0 = this.ccb[0].GetRowShift();
-			this.rowShift0 = this.ccb[0].GetRowIndexShift();
-			this.xShift1 = this.ccb[1].GetColumnShift();
-			this.yShift1 = this.ccb[1].GetRowShift();
-			this.rowShift1 = this.ccb[1].GetRowIndexShift();
-			this.xShift2 = this.ccb[2].GetColumnShift();
-			this.yShift2 = this.ccb[2].GetRowShift();
-			this.rowShift2 = this.ccb[2].GetRowIndexShift();
-			this.xShift3 = this.ccb[3].GetColumnShift();
-			this.yShift3 = this.ccb[3].GetRowShift();
-			this.rowShift3 = this.ccb[3].GetRowIndexShift();
+			this.xShift0 = this.imageComponents[0].GetColumnShift();
+			this.yShift0 = this.imageComponents[0].GetRowShift();
+			this.rowShift0 = this.imageComponents[0].GetRowIndexShift();
+			this.xShift1 = this.imageComponents[1].GetColumnShift();
+			this.yShift1 = this.imageComponents[1].GetRowShift();
+			this.rowShift1 = this.imageComponents[1].GetRowIndexShift();
+			this.xShift2 = this.imageComponents[2].GetColumnShift();
+			this.yShift2 = this.imageComponents[2].GetRowShift();
+			this.rowShift2 = this.imageComponents[2].GetRowIndexShift();
+			this.xShift3 = this.imageComponents[3].GetColumnShift();
+			this.yShift3 = this.imageComponents[3].GetRowShift();
+			this.rowShift3 = this.imageComponents[3].GetRowIndexShift();
 		}
 
 		/// <summary>
 		/// Four inverted components go in and 3-byte pixels come out. Without a transform the
-		/// base's ccg routine does the conversion and writes BGR.
+		/// base's CmykToRgb routine does the conversion and writes BGR.
 		/// </summary>
 		internal override void Convert(int blockIndex, int rowOffset, int scale, int[][] samples, byte[] output, ColorTransform transform)
 		{
@@ -61,11 +61,11 @@ namespace ColorConversion
 			byte[] buffer = null;
 			if (scale == 1)
 			{
-				int left = blockIndex % this.cch().GetMcusPerLine() * ccc;
-				int top = blockIndex / this.ccg().GetMcusPerLine() * ccd - rowOffset;
-				int remainingWidth = cby - left;
-				int remainingHeight = cbz - top;
-				int width = Math.Min(remainingWidth, ccc);
+				int left = blockIndex % this.GetWidestComponent().GetMcusPerLine() * mcuWidth;
+				int top = blockIndex / this.GetTallestComponent().GetMcusPerLine() * mcuHeight - rowOffset;
+				int remainingWidth = pixelWidth - left;
+				int remainingHeight = pixelHeight - top;
+				int width = Math.Min(remainingWidth, mcuWidth);
 				// The transform input is four bytes per pixel, but the output stays three bytes
 				// per pixel.
 				if (transform != null)
@@ -74,7 +74,7 @@ namespace ColorConversion
 				}
 				// Output is 3 bytes per pixel even though there are four input channels.
 				int position = left * 3;
-				for (int i = 0; i < ccd; i++)
+				for (int i = 0; i < mcuHeight; i++)
 				{
 					if (i >= remainingHeight)
 					{
@@ -135,7 +135,7 @@ namespace ColorConversion
 						{
 							// The out targets are given in reverse order, so the first three
 							// results land as B, G, R in memory.
-							BlockColorConverterBase.ccg(cyan, magenta, yellow, black, out output[position + 2], out output[position + 1], out output[position]);
+							BlockColorConverterBase.CmykToRgb(cyan, magenta, yellow, black, out output[position + 2], out output[position + 1], out output[position]);
 							position += 3;
 						}
 					}
@@ -147,7 +147,7 @@ namespace ColorConversion
 						// one stride.
 						position += 3 * width;
 					}
-					position += cca - width * 3;
+					position += outputStride - width * 3;
 				}
 				return;
 			}
@@ -156,12 +156,12 @@ namespace ColorConversion
 				// At reduced scale, one pixel at a time goes through a 4-byte buffer.
 				buffer = new byte[4];
 			}
-			int scaledLeft = blockIndex % this.cch().GetMcusPerLine() * ccc / scale;
-			int scaledTop = blockIndex / this.ccg().GetMcusPerLine() * ccd / scale - rowOffset;
-			int limitX = (cby - scaledLeft) * 8;
-			int limitY = (cbz - scaledTop) * 8;
+			int scaledLeft = blockIndex % this.GetWidestComponent().GetMcusPerLine() * mcuWidth / scale;
+			int scaledTop = blockIndex / this.GetTallestComponent().GetMcusPerLine() * mcuHeight / scale - rowOffset;
+			int limitX = (pixelWidth - scaledLeft) * 8;
+			int limitY = (pixelHeight - scaledTop) * 8;
 			int scaledPosition = scaledLeft * 3;
-			for (int k = 0; k < ccd; k += 8)
+			for (int k = 0; k < mcuHeight; k += 8)
 			{
 				if (k >= limitY)
 				{
@@ -172,7 +172,7 @@ namespace ColorConversion
 				int yellowRow = k >> this.yShift2 << this.rowShift2;
 				int blackRow = k >> this.yShift3 << this.rowShift3;
 				int l;
-				for (l = 0; l < ccc; l += 8)
+				for (l = 0; l < mcuWidth; l += 8)
 				{
 					if (l >= limitX)
 					{
@@ -224,12 +224,12 @@ namespace ColorConversion
 					}
 					else
 					{
-						BlockColorConverterBase.ccg(cyan, magenta, yellow, black, out output[scaledPosition + 2], out output[scaledPosition + 1], out output[scaledPosition]);
+						BlockColorConverterBase.CmykToRgb(cyan, magenta, yellow, black, out output[scaledPosition + 2], out output[scaledPosition + 1], out output[scaledPosition]);
 					}
 					scaledPosition += 3;
 				}
 				// Moves the scaled position to the next output row.
-				scaledPosition += cca - l / 8 * 3;
+				scaledPosition += outputStride - l / 8 * 3;
 			}
 		}
 	}

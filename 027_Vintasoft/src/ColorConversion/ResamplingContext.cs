@@ -16,52 +16,52 @@ namespace ColorConversion
 		/// <summary>Components of converted image.</summary>
 		protected ComponentList components
 		{
-			get { return ccb; }
+			get { return imageComponents; }
 		}
 
 		/// <summary>Tile (MCU) width in pixels.</summary>
 		protected int tileWidth
 		{
-			get { return ccc; }
+			get { return mcuWidth; }
 		}
 
 		/// <summary>Tile (MCU) height in pixels.</summary>
 		protected int tileLength
 		{
-			get { return ccd; }
+			get { return mcuHeight; }
 		}
 
 		/// <summary>Image width in pixels.</summary>
 		protected int imageWidth
 		{
-			get { return cby; }
+			get { return pixelWidth; }
 		}
 
 		/// <summary>Image height in pixels.</summary>
 		protected int imageLength
 		{
-			get { return cbz; }
+			get { return pixelHeight; }
 		}
 
 		/// <summary>Bytes in a line of the result.</summary>
 		protected int lineLength
 		{
-			get { return cca; }
+			get { return outputStride; }
 		}
 
 		internal JpegComponentInfo GetRowTiling()
 		{
-			return cch();
+			return GetWidestComponent();
 		}
 
 		internal JpegComponentInfo GetColumnTiling()
 		{
-			return ccg();
+			return GetTallestComponent();
 		}
 
 		internal static void ConvertCmykToRgb(int cyan, int magenta, int yellow, int black, out byte red, out byte green, out byte blue)
 		{
-			ccg(cyan, magenta, yellow, black, out red, out green, out blue);
+			CmykToRgb(cyan, magenta, yellow, black, out red, out green, out blue);
 		}
 
 		internal override void Convert(int blockIndex, int rowOffset, int scale, int[][] samples, byte[] output, ColorTransform transform)

@@ -24,19 +24,19 @@ namespace ColorConversion
 		private readonly int rowShift2;
 
 		/// <summary>
-		/// Needs at least three components in ccb.
+		/// Needs at least three components in imageComponents.
 		/// </summary>
 		internal ThreeChannelConverter(int width, int height, int stride, ComponentList components) : base(width, height, stride, components)
 		{
-			this.xShift0 = this.ccb[0].GetColumnShift();
-			this.yShift0 = this.ccb[0].GetRowShift();
-			this.rowShift0 = this.ccb[0].GetRowIndexShift();
-			this.xShift1 = this.ccb[1].GetColumnShift();
-			this.yShift1 = this.ccb[1].GetRowShift();
-			this.rowShift1 = this.ccb[1].GetRowIndexShift();
-			this.xShift2 = this.ccb[2].GetColumnShift();
-			this.yShift2 = this.ccb[2].GetRowShift();
-			this.rowShift2 = this.ccb[2].GetRowIndexShift();
+			this.xShift0 = this.imageComponents[0].GetColumnShift();
+			this.yShift0 = this.imageComponents[0].GetRowShift();
+			this.rowShift0 = this.imageComponents[0].GetRowIndexShift();
+			this.xShift1 = this.imageComponents[1].GetColumnShift();
+			this.yShift1 = this.imageComponents[1].GetRowShift();
+			this.rowShift1 = this.imageComponents[1].GetRowIndexShift();
+			this.xShift2 = this.imageComponents[2].GetColumnShift();
+			this.yShift2 = this.imageComponents[2].GetRowShift();
+			this.rowShift2 = this.imageComponents[2].GetRowIndexShift();
 		}
 
 		/// <summary>
@@ -54,14 +54,14 @@ namespace ColorConversion
 			int[] thirdSamples = samples[2];
 			if (scale == 1)
 			{
-				int left = blockIndex % this.cch().GetMcusPerLine() * ccc;
-				int top = blockIndex / this.ccg().GetMcusPerLine() * ccd - rowOffset;
-				int remainingWidth = cby - left;
-				int remainingHeight = cbz - top;
-				int width = Math.Min(remainingWidth, ccc);
+				int left = blockIndex % this.GetWidestComponent().GetMcusPerLine() * mcuWidth;
+				int top = blockIndex / this.GetTallestComponent().GetMcusPerLine() * mcuHeight - rowOffset;
+				int remainingWidth = pixelWidth - left;
+				int remainingHeight = pixelHeight - top;
+				int width = Math.Min(remainingWidth, mcuWidth);
 				// Three bytes per pixel, so the byte offset is left*3.
 				int position = left * 3;
-				for (int i = 0; i < ccd; i++)
+				for (int i = 0; i < mcuHeight; i++)
 				{
 					if (i >= remainingHeight)
 					{
@@ -107,17 +107,17 @@ namespace ColorConversion
 					}
 					// Stride minus the bytes written gives the start of the next row's block
 					// column.
-					position += cca - width * 3;
+					position += outputStride - width * 3;
 				}
 				return;
 			}
 			// Scaled path: one output pixel for every 8 source pixels in each direction.
-			int scaledLeft = blockIndex % this.cch().GetMcusPerLine() * ccc / scale;
-			int scaledTop = blockIndex / this.ccg().GetMcusPerLine() * ccd / scale - rowOffset;
-			int limitX = (cby - scaledLeft) * 8;
-			int limitY = (cbz - scaledTop) * 8;
+			int scaledLeft = blockIndex % this.GetWidestComponent().GetMcusPerLine() * mcuWidth / scale;
+			int scaledTop = blockIndex / this.GetTallestComponent().GetMcusPerLine() * mcuHeight / scale - rowOffset;
+			int limitX = (pixelWidth - scaledLeft) * 8;
+			int limitY = (pixelHeight - scaledTop) * 8;
 			int scaledPosition = scaledLeft * 3;
-			for (int k = 0; k < ccd; k += 8)
+			for (int k = 0; k < mcuHeight; k += 8)
 			{
 				if (k >= limitY)
 				{
@@ -127,7 +127,7 @@ namespace ColorConversion
 				int secondRow = k >> this.yShift1 << this.rowShift1;
 				int thirdRow = k >> this.yShift2 << this.rowShift2;
 				int l;
-				for (l = 0; l < ccc; l += 8)
+				for (l = 0; l < mcuWidth; l += 8)
 				{
 					if (l >= limitX)
 					{
@@ -166,7 +166,7 @@ namespace ColorConversion
 					scaledPosition += 3;
 				}
 				// Advance to the next output row after writing l/8 pixels of three bytes each.
-				scaledPosition += cca - l / 8 * 3;
+				scaledPosition += outputStride - l / 8 * 3;
 			}
 		}
 	}

@@ -20,13 +20,13 @@ namespace ColorConversion
 		internal TwoChannelConverter(int width, int height, int stride, ComponentList components) : base(width, height, stride, components)
 		{
 			// Per-component shifts are read once here so the per-pixel loops only do shifts. Index
-			// 0 must exist in ccb.
-			this.xShift0 = this.ccb[0].GetColumnShift();
-			this.yShift0 = this.ccb[0].GetRowShift();
-			this.rowShift0 = this.ccb[0].GetRowIndexShift();
-			this.xShift1 = this.ccb[1].GetColumnShift();
-			this.yShift1 = this.ccb[1].GetRowShift();
-			this.rowShift1 = this.ccb[1].GetRowIndexShift();
+			// 0 must exist in imageComponents.
+			this.xShift0 = this.imageComponents[0].GetColumnShift();
+			this.yShift0 = this.imageComponents[0].GetRowShift();
+			this.rowShift0 = this.imageComponents[0].GetRowIndexShift();
+			this.xShift1 = this.imageComponents[1].GetColumnShift();
+			this.yShift1 = this.imageComponents[1].GetRowShift();
+			this.rowShift1 = this.imageComponents[1].GetRowIndexShift();
 		}
 
 		/// <summary>
@@ -44,15 +44,15 @@ namespace ColorConversion
 			if (scale == 1)
 			{
 				// Block origin in full-resolution pixels. The column is the block index modulo the
-				// blocks per row, times the block width ccc.
-				int left = blockIndex % this.cch().GetMcusPerLine() * ccc;
-				int top = blockIndex / this.ccg().GetMcusPerLine() * ccd - rowOffset;
-				int remainingWidth = cby - left;
-				int remainingHeight = cbz - top;
-				// Blocks on the right edge are clipped so no pixel past cby is written.
-				int width = Math.Min(remainingWidth, ccc);
+				// blocks per row, times the block width mcuWidth.
+				int left = blockIndex % this.GetWidestComponent().GetMcusPerLine() * mcuWidth;
+				int top = blockIndex / this.GetTallestComponent().GetMcusPerLine() * mcuHeight - rowOffset;
+				int remainingWidth = pixelWidth - left;
+				int remainingHeight = pixelHeight - top;
+				// Blocks on the right edge are clipped so no pixel past pixelWidth is written.
+				int width = Math.Min(remainingWidth, mcuWidth);
 				int position = left * 2;
-				for (int i = 0; i < ccd; i++)
+				for (int i = 0; i < mcuHeight; i++)
 				{
 					if (i >= remainingHeight)
 					{
@@ -90,20 +90,20 @@ namespace ColorConversion
 					}
 					// Skips to the next output row. Example: stride 300, width 16, so 300 - 32 =
 					// 268 bytes are skipped.
-					position += cca - width * 2;
+					position += outputStride - width * 2;
 				}
 				return;
 			}
 			// Reduced output takes one sample per 8x8 step. The origin is divided by scale to land
 			// in the scaled image.
-			int scaledLeft = blockIndex % this.cch().GetMcusPerLine() * ccc / scale;
-			int scaledTop = blockIndex / this.ccg().GetMcusPerLine() * ccd / scale - rowOffset;
+			int scaledLeft = blockIndex % this.GetWidestComponent().GetMcusPerLine() * mcuWidth / scale;
+			int scaledTop = blockIndex / this.GetTallestComponent().GetMcusPerLine() * mcuHeight / scale - rowOffset;
 			// Limits are counted in full-resolution steps: each remaining scaled pixel is worth 8
 			// source pixels.
-			int limitX = (cby - scaledLeft) * 8;
-			int limitY = (cbz - scaledTop) * 8;
+			int limitX = (pixelWidth - scaledLeft) * 8;
+			int limitY = (pixelHeight - scaledTop) * 8;
 			int scaledPosition = scaledLeft * 2;
-			for (int k = 0; k < ccd; k += 8)
+			for (int k = 0; k < mcuHeight; k += 8)
 			{
 				if (k >= limitY)
 				{
@@ -112,7 +112,7 @@ namespace ColorConversion
 				int firstRow = k >> this.yShift0 << this.rowShift0;
 				int secondRow = k >> this.yShift1 << this.rowShift1;
 				int l;
-				for (l = 0; l < ccc; l += 8)
+				for (l = 0; l < mcuWidth; l += 8)
 				{
 					if (l >= limitX)
 					{
@@ -142,7 +142,7 @@ namespace ColorConversion
 				}
 				// l/8 is the number of pixels written on this row, so the position moves to the
 				// same column on the next row.
-				scaledPosition += cca - l / 8 * 2;
+				scaledPosition += outputStride - l / 8 * 2;
 			}
 		}
 	}

@@ -25,10 +25,10 @@ namespace ColorConversion
 			byte[] buffer = null;
 			if (scale == 1)
 			{
-				int left = blockIndex % this.cch().GetMcusPerLine() * ccc;
-				int top = blockIndex / this.ccg().GetMcusPerLine() * ccd - rowOffset;
-				int remainingWidth = cby - left;
-				int remainingHeight = cbz - top;
+				int left = blockIndex % this.GetWidestComponent().GetMcusPerLine() * mcuWidth;
+				int top = blockIndex / this.GetTallestComponent().GetMcusPerLine() * mcuHeight - rowOffset;
+				int remainingWidth = pixelWidth - left;
+				int remainingHeight = pixelHeight - top;
 				// Width and height are capped at 16 because the luma plane is indexed as a 16-wide
 				// grid.
 				int width = Math.Min(remainingWidth, 16);
@@ -150,11 +150,11 @@ namespace ColorConversion
 						// The transform writes straight into output, so position moves by a whole
 						// stride, not by width*3.
 						transform.Transform8bitVector(buffer, 0, width, output, position);
-						position += cca;
+						position += outputStride;
 					}
 					else
 					{
-						position += cca - width * 3;
+						position += outputStride - width * 3;
 					}
 				}
 				return;
@@ -165,10 +165,10 @@ namespace ColorConversion
 				// buffer.
 				buffer = new byte[3];
 			}
-			int scaledLeft = blockIndex % this.cch().GetMcusPerLine() * ccc / scale;
-			int scaledTop = blockIndex / this.ccg().GetMcusPerLine() * ccd / scale - rowOffset;
-			int limitX = (cby - scaledLeft) * 8;
-			int limitY = (cbz - scaledTop) * 8;
+			int scaledLeft = blockIndex % this.GetWidestComponent().GetMcusPerLine() * mcuWidth / scale;
+			int scaledTop = blockIndex / this.GetTallestComponent().GetMcusPerLine() * mcuHeight / scale - rowOffset;
+			int limitX = (pixelWidth - scaledLeft) * 8;
+			int limitY = (pixelHeight - scaledTop) * 8;
 			int scaledPosition = scaledLeft * 3;
 			// Only pixels (0,0), (0,8), (8,0) and (8,8) of the 16x16 block are sampled, so scale
 			// is assumed to be 8.
@@ -273,7 +273,7 @@ namespace ColorConversion
 					}
 					scaledPosition += 3;
 				}
-				scaledPosition += cca - l / 8 * 3;
+				scaledPosition += outputStride - l / 8 * 3;
 			}
 		}
 	}
