@@ -25,38 +25,38 @@ namespace Vintasoft.Imaging.Utils
 			}
 			// When the skip stays inside the current byte, the skipped bits are taken from the
 			// existing buffer byte, so the old contents are kept.
-			if (this.csv + bitsCount < 8 && this.cst < this.css.Length)
+			if (this._pendingBitCount + bitsCount < 8 && this._byteIndex < this._buffer.Length)
 			{
-				this.csu <<= bitsCount;
-				this.csu |= (uint)(this.css[this.cst] >> 8 - (this.csv + bitsCount)) & ~(255 << bitsCount);
-				this.csv += bitsCount;
+				this._pendingBits <<= bitsCount;
+				this._pendingBits |= (uint)(this._buffer[this._byteIndex] >> 8 - (this._pendingBitCount + bitsCount)) & ~(255 << bitsCount);
+				this._pendingBitCount += bitsCount;
 				return;
 			}
 			this.Flush();
 			// Otherwise the partial byte is flushed and whole bytes are skipped; starting at bit
 			// 3, a skip of 13 leaves 8 bits, moves ahead 2 bytes and lands at bit 0.
-			int remainingBits = bitsCount - (8 - this.csv);
-			this.cst += remainingBits / 8 + 1;
-			this.csv = remainingBits % 8;
-			if (this.csv > 0 && this.cst < this.css.Length)
+			int remainingBits = bitsCount - (8 - this._pendingBitCount);
+			this._byteIndex += remainingBits / 8 + 1;
+			this._pendingBitCount = remainingBits % 8;
+			if (this._pendingBitCount > 0 && this._byteIndex < this._buffer.Length)
 			{
-				this.csu = (long)(this.css[this.cst] >> 8 - this.csv);
+				this._pendingBits = (long)(this._buffer[this._byteIndex] >> 8 - this._pendingBitCount);
 				return;
 			}
-			this.csv = 0;
-			this.csu = 0L;
+			this._pendingBitCount = 0;
+			this._pendingBits = 0L;
 		}
 
 		public override void Flush()
 		{
-			// Only the low csv bits are written into the top of the current byte, and its
+			// Only the low _pendingBitCount bits are written into the top of the current byte, and its
 			// remaining low bits are kept.
-			if (!this.csx && this.csv > 0)
+			if (!this._isFlushed && this._pendingBitCount > 0)
 			{
-				this.csu &= ~(-1L << this.csv);
-				this.css[this.cst] = (byte)(this.css[this.cst] & 255 >> this.csv);
-				this.css[this.cst] |= (byte)(this.csu << 8 - this.csv);
-				this.csx = true;
+				this._pendingBits &= ~(-1L << this._pendingBitCount);
+				this._buffer[this._byteIndex] = (byte)(this._buffer[this._byteIndex] & 255 >> this._pendingBitCount);
+				this._buffer[this._byteIndex] |= (byte)(this._pendingBits << 8 - this._pendingBitCount);
+				this._isFlushed = true;
 			}
 		}
 	}

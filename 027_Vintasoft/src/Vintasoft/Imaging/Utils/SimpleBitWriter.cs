@@ -8,34 +8,34 @@ namespace Vintasoft.Imaging.Utils
         /// <summary>
         /// The buffer.
         /// </summary>
-        internal byte[] css;
+        internal byte[] _buffer;
 
         /// <summary>
         /// The index of the byte being written.
         /// </summary>
-        internal int cst;
+        internal int _byteIndex;
 
         /// <summary>
         /// The bits of the byte being written that are not stored yet.
         /// </summary>
-        internal long csu;
+        internal long _pendingBits;
 
         /// <summary>
-        /// The number of bits in <see cref="csu"/>.
+        /// The number of bits in <see cref="_pendingBits"/>.
         /// </summary>
-        internal int csv;
+        internal int _pendingBitCount;
 
         /// <summary>
-        /// Whether the bits in <see cref="csu"/> are stored already.
+        /// Whether the bits in <see cref="_pendingBits"/> are stored already.
         /// </summary>
-        internal bool csx;
+        internal bool _isFlushed;
 
         int _dataSize = 8;
 
         public SimpleBitWriter(byte[] buffer, int offset)
         {
-            css = buffer;
-            cst = offset;
+            _buffer = buffer;
+            _byteIndex = offset;
         }
 
         /// <summary>
@@ -52,15 +52,15 @@ namespace Vintasoft.Imaging.Utils
         /// </summary>
         public void WriteBits(int value)
         {
-            csu = (csu << _dataSize) | (uint)(value & ((1 << _dataSize) - 1));
-            csv += _dataSize;
-            while (csv >= 8)
+            _pendingBits = (_pendingBits << _dataSize) | (uint)(value & ((1 << _dataSize) - 1));
+            _pendingBitCount += _dataSize;
+            while (_pendingBitCount >= 8)
             {
-                csv -= 8;
-                css[cst++] = (byte)(csu >> csv);
+                _pendingBitCount -= 8;
+                _buffer[_byteIndex++] = (byte)(_pendingBits >> _pendingBitCount);
             }
-            csu &= (1L << csv) - 1;
-            csx = false;
+            _pendingBits &= (1L << _pendingBitCount) - 1;
+            _isFlushed = false;
         }
 
         /// <summary>
@@ -68,10 +68,10 @@ namespace Vintasoft.Imaging.Utils
         /// </summary>
         public virtual void Flush()
         {
-            if (!csx && csv > 0)
+            if (!_isFlushed && _pendingBitCount > 0)
             {
-                css[cst] = (byte)(csu << (8 - csv));
-                csx = true;
+                _buffer[_byteIndex] = (byte)(_pendingBits << (8 - _pendingBitCount));
+                _isFlushed = true;
             }
         }
     }
