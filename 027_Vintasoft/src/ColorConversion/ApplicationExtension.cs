@@ -127,7 +127,7 @@ namespace ColorConversion
                 // byte 0 is not touched.
                 _applicationData[ 1 ] = (byte)value;
                 _applicationData[ 2 ] = (byte)(value >> 8);
-                eqj();
+                MarkChanged();
             }
         }
 

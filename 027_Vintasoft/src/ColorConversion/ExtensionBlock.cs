@@ -135,7 +135,7 @@ namespace ColorConversion
 		/// <summary>
 		/// Marks the block as changed after one of its values was set.
 		/// </summary>
-		internal void eqj()
+		internal void MarkChanged()
 		{
 			OnChanged(new Vintasoft.Imaging.Codecs.ImageFiles.ImageFileBlockSourceInfoChangedEventArgs());
 		}

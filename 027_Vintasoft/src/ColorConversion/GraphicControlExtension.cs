@@ -120,9 +120,9 @@ namespace ColorConversion
             set
             {
                 _disposalMethod = value;
-                // Every setter calls eqj after changing the field; keep that call in any new
+                // Every setter calls MarkChanged after changing the field; keep that call in any new
                 // setter.
-                eqj();
+                MarkChanged();
             }
         }
 
@@ -140,7 +140,7 @@ namespace ColorConversion
             set
             {
                 _userInputExpected = value;
-                eqj();
+                MarkChanged();
             }
         }
 
@@ -158,7 +158,7 @@ namespace ColorConversion
             set
             {
                 _transparentColorGiven = value;
-                eqj();
+                MarkChanged();
             }
         }
 
@@ -176,7 +176,7 @@ namespace ColorConversion
             set
             {
                 _delayTime = value;
-                eqj();
+                MarkChanged();
             }
         }
 
@@ -194,7 +194,7 @@ namespace ColorConversion
             set
             {
                 _transparentColorIndex = value;
-                eqj();
+                MarkChanged();
             }
         }
 
