@@ -13,7 +13,7 @@ namespace ColorConversion
         /// Adds the counted symbols to the counts of each table: dcCounts[table] has the 12 DC
         /// categories, acCounts[table] the 256 AC symbols; a null entry skips that table.
         /// </summary>
-        internal void bno(int[][] dcCounts, int[][] acCounts)
+        internal void AddSymbolCounts(int[][] dcCounts, int[][] acCounts)
         {
             for (int table = 0; table < 4; table++)
             {
@@ -32,7 +32,7 @@ namespace ColorConversion
         /// block was logged as: DC table id, DC category, its extra bits; AC table id; the AC
         /// symbols with their extra bits, up to EOB or the 63rd coefficient (ITU-T T.81, F.1.2).
         /// </summary>
-        internal void bno(Stream output, int[][] dcCodes, int[][] dcLengths, int[][] acCodes, int[][] acLengths)
+        internal void WriteEncodedSymbols(Stream output, int[][] dcCodes, int[][] dcLengths, int[][] acCodes, int[][] acLengths)
         {
             byte[] log = this.symbolLog.ToArray();
             int count = this.symbolLog.GetLength();

@@ -141,14 +141,14 @@ namespace ColorConversion
 		/// </summary>
 		internal void WriteBlocks(int[][] dcBlocks, int[][] acBlocks)
 		{
-			(this.encoder as HuffmanStatisticsEncoder).bno(dcBlocks, acBlocks);
+			(this.encoder as HuffmanStatisticsEncoder).AddSymbolCounts(dcBlocks, acBlocks);
 		}
 
 		internal void WriteBlocksToStream(int[][] dcCodes, int[][] dcLengths, int[][] acCodes, int[][] acLengths)
 		{
 			// Any earlier buffer is replaced, so output here comes only from the statistics pass.
 			this.buffer = new MemoryStream();
-			(this.encoder as HuffmanStatisticsEncoder).bno(this.buffer, dcCodes, dcLengths, acCodes, acLengths);
+			(this.encoder as HuffmanStatisticsEncoder).WriteEncodedSymbols(this.buffer, dcCodes, dcLengths, acCodes, acLengths);
 		}
 
 		internal void CopyBufferTo(ImageFileSource destination)

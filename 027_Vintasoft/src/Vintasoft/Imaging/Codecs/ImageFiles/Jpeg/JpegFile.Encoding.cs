@@ -150,7 +150,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
                         dcCounts[i] = new int[HuffmanStatisticsEncoder.DcCategoryCount];
                         acCounts[i] = new int[HuffmanStatisticsEncoder.AcSymbolCount];
                     }
-                    statistics.bno(dcCounts, acCounts);
+                    statistics.AddSymbolCounts(dcCounts, acCounts);
                     int[][] dcCodes = new int[4][], dcLengths = new int[4][], acCodes = new int[4][], acLengths = new int[4][];
                     for (int i = 0; i < tableCount; i++)
                     {
@@ -161,7 +161,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Jpeg
                         acCodes[i] = acTable.GetCodes();
                         acLengths[i] = acTable.GetCodeLengths();
                     }
-                    statistics.bno(data, dcCodes, dcLengths, acCodes, acLengths);
+                    statistics.WriteEncodedSymbols(data, dcCodes, dcLengths, acCodes, acLengths);
                 }
                 else
                 {
