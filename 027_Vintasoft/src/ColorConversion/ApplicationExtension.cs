@@ -137,7 +137,7 @@ namespace ColorConversion
         {
             DataSubBlock block = (DataSubBlock)SubBlocks.etu()[0];
 
-            byte[]  buf = block.evy();
+            byte[]  buf = block.GetData();
 
             const int index = 8;
 

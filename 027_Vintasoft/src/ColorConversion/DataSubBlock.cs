@@ -51,7 +51,7 @@ namespace ColorConversion
         
         protected override void Write( Vintasoft.Imaging.Codecs.ImageFiles.ImageFileSource  source )
         {
-            byte[] data = evy();
+            byte[] data = GetData();
 
             // The length is written as one byte, so more than 255 data bytes would truncate it.
             source.WriteByte( (byte)data.Length );

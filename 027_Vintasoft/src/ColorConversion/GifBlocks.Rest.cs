@@ -14,7 +14,7 @@ namespace ColorConversion
         /// <summary>
         /// Returns the data bytes of the sub-block (without its size byte).
         /// </summary>
-        internal byte[] evy()
+        internal byte[] GetData()
         {
             if (_data != null)
                 return _data;

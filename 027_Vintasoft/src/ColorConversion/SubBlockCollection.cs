@@ -60,7 +60,7 @@ namespace ColorConversion
             for (int j = startIndex; j < startIndex + count; j++)
             {
                 long  blockLength = _blocks[ j ].Length - 1;
-                System.Array.Copy( _blocks[ j ].evy(), 0, buf, offset, blockLength );
+                System.Array.Copy( _blocks[ j ].GetData(), 0, buf, offset, blockLength );
                 offset += blockLength;
             }
             return  buf;
