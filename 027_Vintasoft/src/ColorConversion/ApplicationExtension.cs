@@ -135,7 +135,7 @@ namespace ColorConversion
 
         protected override void  ParseSubBlocks()
         {
-            DataSubBlock block = (DataSubBlock)SubBlocks.etu()[0];
+            DataSubBlock block = (DataSubBlock)SubBlocks.GetBlocks()[0];
 
             byte[]  buf = block.GetData();
 
@@ -150,7 +150,7 @@ namespace ColorConversion
                 _authenticationCode, 0, AuthenticationCodeLength);
 
             // All sub-blocks after the first are joined into one application-data buffer.
-            _applicationData = SubBlocks.GetDataRange(1, SubBlocks.etu().Length - 1);
+            _applicationData = SubBlocks.GetDataRange(1, SubBlocks.GetBlocks().Length - 1);
 
             // Loop count is read only when eru reports it applies; otherwise it keeps its previous
             // value.
@@ -182,7 +182,7 @@ namespace ColorConversion
             blocks.Add(new DataSubBlock(data));
 
             // Application data is split back into sub-blocks after the 11-byte header block.
-            blocks.AddRange(SubBlockCollection.etu(_applicationData));
+            blocks.AddRange(SubBlockCollection.Split(_applicationData));
 
             SubBlocks = new SubBlockCollection(blocks.ToArray());
         }

@@ -34,7 +34,7 @@ namespace ColorConversion
         /// <summary>
         /// Splits data into sub-blocks of at most 255 bytes.
         /// </summary>
-        internal static DataSubBlock[] etu(byte[] data)
+        internal static DataSubBlock[] Split(byte[] data)
         {
             List<DataSubBlock> blocks = new List<DataSubBlock>();
             for (int offset = 0; offset < data.Length; offset += DataSubBlock.MaxDataLength)
@@ -49,7 +49,7 @@ namespace ColorConversion
         /// <summary>
         /// Returns the sub-blocks.
         /// </summary>
-        internal DataSubBlock[] etu()
+        internal DataSubBlock[] GetBlocks()
         {
             return _blocks;
         }
@@ -67,7 +67,7 @@ namespace ColorConversion
         /// <summary>
         /// Sets the length of the collection: the sub-blocks and the terminator byte.
         /// </summary>
-        private void ety()
+        private void UpdateLength()
         {
             long length = 1;
             for (int i = 0; i < _blocks.Length; i++)

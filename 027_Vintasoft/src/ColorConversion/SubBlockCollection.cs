@@ -18,14 +18,14 @@ namespace ColorConversion
             Parse();
         }
         
-        internal SubBlockCollection(byte[] data) : this( etu( data ))
+        internal SubBlockCollection(byte[] data) : this( Split( data ))
         {
         }
         
         internal SubBlockCollection( DataSubBlock[]  blocks )
         {
             _blocks = blocks;
-            ety();
+            UpdateLength();
         }
         
     
@@ -84,7 +84,7 @@ namespace ColorConversion
                 tmp.Add( new DataSubBlock(Source, b) );
             }
             _blocks = tmp.ToArray();
-            ety();
+            UpdateLength();
         }
         
         /// <summary>
