@@ -144,7 +144,7 @@ namespace ColorConversion
         /// <summary>
         /// Sets the local color table of the image.
         /// </summary>
-        internal void etk(ColorTable colorTable)
+        internal void SetLocalColorTable(ColorTable colorTable)
         {
             _localColorTable = colorTable;
             _hasLocalColorTable = true;
@@ -155,7 +155,7 @@ namespace ColorConversion
         /// <summary>
         /// Returns a value indicating whether the rows of the image are interlaced.
         /// </summary>
-        private bool etg()
+        private bool IsInterlaced()
         {
             return _isInterlaced;
         }
@@ -163,7 +163,7 @@ namespace ColorConversion
         /// <summary>
         /// Sets the length of the parsed block: from the separator to the end of the raster data.
         /// </summary>
-        private void mks()
+        private void SetParsedLength()
         {
             SetLength(Source.Position - Offset);
         }
@@ -171,7 +171,7 @@ namespace ColorConversion
         /// <summary>
         /// Reads the rows startRow, startRow + step, ... of the image from the decompressed stream.
         /// </summary>
-        private void etk(PixelManipulator pixelManipulator, Stream stream, int startRow, int step)
+        private void ReadRows(PixelManipulator pixelManipulator, Stream stream, int startRow, int step)
         {
             byte[] row = new byte[ImageWidth];
             for (int y = startRow; y < ImageHeight; y += step)
@@ -185,7 +185,7 @@ namespace ColorConversion
         /// <summary>
         /// Stores the region of the indexed image as LZW-compressed raster data.
         /// </summary>
-        private void etk(VintasoftImage image, int x, int y, int width, int height)
+        private void StoreImage(VintasoftImage image, int x, int y, int width, int height)
         {
             _left = (ushort)x;
             _top = (ushort)y;

@@ -118,8 +118,8 @@ namespace ColorConversion
 		internal ImageDescriptor( Vintasoft.Imaging.VintasoftImage image, int x, int y, int width, int height, Vintasoft.Imaging.Palette palette )
 		{
 			if (palette != null)
-				etk( new ColorTable( palette ));
-			etk( image, x, y, width, height );
+				SetLocalColorTable( new ColorTable( palette ));
+			StoreImage( image, x, y, width, height );
 		}
 		
 		
@@ -196,7 +196,7 @@ namespace ColorConversion
 
 			// Raster data is read up to the terminator and kept compressed until CreateImage.
 			_rasterData = new SubBlockCollection( Source );
-			mks();
+			SetParsedLength();
 		}
 		
 		/// <summary>
@@ -257,18 +257,18 @@ namespace ColorConversion
 								LzwMinimumCodeSize );
 				// The decompressed stream is rewound so the rows are read from the first pixel.
 				stream.Position = 0;
-				if (etg())
+				if (IsInterlaced())
 				{
 					// Interlaced rows come in four passes: every 8th row from 0, every 8th from 4,
 					// every 4th from 2, then every 2nd from 1. The order must match the stored row
 					// order.
-					etk( pixelManipulator,stream, 0, 8 );
-					etk( pixelManipulator,stream, 4, 8 );
-					etk( pixelManipulator,stream, 2, 4 );
-					etk( pixelManipulator,stream, 1, 2 );
+					ReadRows( pixelManipulator,stream, 0, 8 );
+					ReadRows( pixelManipulator,stream, 4, 8 );
+					ReadRows( pixelManipulator,stream, 2, 4 );
+					ReadRows( pixelManipulator,stream, 1, 2 );
 				}
 				else
-					etk( pixelManipulator,stream, 0, 1 );
+					ReadRows( pixelManipulator,stream, 0, 1 );
 			}
 			// Pixels are unlocked before the manipulator is closed.
 			pixelManipulator.UnlockPixels();

@@ -478,7 +478,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Gif
                     throw new ArgumentNullException();
 
                 // Setting the palette always creates a local color table for this frame.
-                _imageDescriptor.etk(new ColorTable(value));
+                _imageDescriptor.SetLocalColorTable(new ColorTable(value));
 
                 // clear cached images starting from this page
                 GifFile.ClearPageImagesFrom(this);
