@@ -311,7 +311,7 @@ namespace ColorConversion
         /// <summary>
         /// Returns the value with its lowest bitCount bits in reverse order.
         /// </summary>
-        private static int evh(int value, int bitCount)
+        private static int ReverseBits(int value, int bitCount)
         {
             int result = 0;
             for (int i = 0; i < bitCount; i++)
@@ -325,7 +325,7 @@ namespace ColorConversion
         /// <summary>
         /// Decompresses GIF LZW data (codes least significant bit first) into the stream.
         /// </summary>
-        internal void eve(byte[] data, int length, Stream output, int minCodeSize)
+        internal void Decompress(byte[] data, int length, Stream output, int minCodeSize)
         {
             _inputBuffer = data;
             _bufferLength = length;

@@ -251,7 +251,7 @@ namespace ColorConversion
 			byte[] data = _rasterData.GetAllData();
 			using( System.IO.Stream stream = new System.IO.MemoryStream())
 			{
-				decompresser.eve( data,
+				decompresser.Decompress( data,
 								data.Length,
 								stream,
 								LzwMinimumCodeSize );

@@ -95,7 +95,7 @@ namespace ColorConversion
             for (int i = 0; i < _reversedBytes.Length; i++)
             {
                 // Table of each byte value with its 8 bits reversed.
-                _reversedBytes[i] = (byte)evh( i, 8 );
+                _reversedBytes[i] = (byte)ReverseBits( i, 8 );
             }
             
             _reversedBitTables = new int[11][];
@@ -107,7 +107,7 @@ namespace ColorConversion
 
                 for (int k = 0; k < table.Length; k++)
                 {
-                    table[k] = evh( k, j );
+                    table[k] = ReverseBits( k, j );
                 }
             }
         }
