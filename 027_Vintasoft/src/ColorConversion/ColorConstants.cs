@@ -81,11 +81,6 @@ namespace ColorConversion
 			return a < 0.0 ? 0.0 : (a > 1.0 ? 1.0 : a);
 		}
 
-		internal static double ctz(double a)
-		{
-			return Clamp(a);
-		}
-
 		/// <summary>
 		/// Rounds a 0..255 value to a byte, clamping it to the byte range.
 		/// </summary>
@@ -108,22 +103,12 @@ namespace ColorConversion
 			return RoundToByte(a);
 		}
 
-		internal static byte mio(double a)
-		{
-			return RoundToByte(a);
-		}
-
 		/// <summary>
 		/// Reads a 16-bit channel (low byte first) as a 0..1 value.
 		/// </summary>
 		internal static double ReadUInt16(byte low, byte high)
 		{
 			return (low | (high << 8)) / 65535.0;
-		}
-
-		internal static double ctw(byte low, byte high)
-		{
-			return ReadUInt16(low, high);
 		}
 
 		/// <summary>
@@ -134,11 +119,6 @@ namespace ColorConversion
 			int value = (int)(Clamp(a) * 65535.0 + 0.5);
 			low = (byte)value;
 			high = (byte)(value >> 8);
-		}
-
-		internal static void ctw(double a, out byte low, out byte high)
-		{
-			ValueToUInt16Bytes(a, out low, out high);
 		}
 
 		/// <summary>
@@ -192,7 +172,7 @@ namespace ColorConversion
 		/// Stretches the domain of a curve by the factor, in place: the new curve at x is the
 		/// old curve at x / factor.
 		/// </summary>
-		internal static void ctw(double[] curve, double factor)
+		internal static void StretchCurve(double[] curve, double factor)
 		{
 			double[] source = (double[])curve.Clone();
 			for (int i = 0; i < curve.Length; i++)

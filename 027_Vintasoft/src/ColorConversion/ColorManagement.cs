@@ -163,10 +163,10 @@ namespace ColorConversion
             int endIndex = sourceIndex + sourceColorCount * 3;
             while (sourceIndex < endIndex)
             {
-                // The value is scaled to 0..255 before ColorConstants.mio turns it into a byte.
-                destColorChannels[destIndex + 2] = ColorConstants.mio(255 * det(sourceColorChannels[sourceIndex]));
-                destColorChannels[destIndex + 1] = ColorConstants.mio(255 * det(sourceColorChannels[sourceIndex + 1]));
-                destColorChannels[destIndex] = ColorConstants.mio(255 * det(sourceColorChannels[sourceIndex + 2]));
+                // The value is scaled to 0..255 before ColorConstants.RoundToByte turns it into a byte.
+                destColorChannels[destIndex + 2] = ColorConstants.RoundToByte(255 * det(sourceColorChannels[sourceIndex]));
+                destColorChannels[destIndex + 1] = ColorConstants.RoundToByte(255 * det(sourceColorChannels[sourceIndex + 1]));
+                destColorChannels[destIndex] = ColorConstants.RoundToByte(255 * det(sourceColorChannels[sourceIndex + 2]));
                 sourceIndex += 3;
                 destIndex += 3;
             }

@@ -120,7 +120,7 @@ namespace ColorConversion
             for (Int32 channel = 0; channel < inputChannels && inputScale != 1; channel++)
             {
                 inputCurves[channel] = inputCurves[channel] ?? CurveTables.CreateIdentityCurve();
-                ColorConstants.ctw(inputCurves[channel], inputScale);
+                ColorConstants.StretchCurve(inputCurves[channel], inputScale);
             }
             for (Int32 channel = 0; channel < outputChannels && outputScale != 1; channel++)
             {

@@ -227,7 +227,7 @@ namespace ColorConversion
                         {
                             curve = CurveTables.CreateIdentityCurve();
                         }
-                        ColorConstants.ctw(curve, 65535.0 / 32768.0);
+                        ColorConstants.StretchCurve(curve, 65535.0 / 32768.0);
                     }
                     if (outputSpace == ColorSpaceType.PCSXYZ)
                     {

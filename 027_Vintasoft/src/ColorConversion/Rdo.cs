@@ -314,7 +314,7 @@ namespace ColorConversion
 		}
 
 		/// <summary>
-		/// Results are scaled by 255 and passed to mio before they are stored as bytes.
+		/// Results are scaled by 255 and passed to RoundToByte before they are stored as bytes.
 		/// </summary>
 		public override void TransformTo8bitVector(double[] sourceColorChannels, int sourceIndex, int sourceColorCount, byte[] destColorChannels, int destIndex)
 		{
@@ -322,9 +322,9 @@ namespace ColorConversion
 			while (sourceIndex < num)
 			{
 				this.matrix.TransformPoint(sourceColorChannels[sourceIndex], sourceColorChannels[sourceIndex + 1], sourceColorChannels[sourceIndex + 2], out double value0, out double value1, out double value2);
-				destColorChannels[destIndex] = ColorConstants.mio(255.0 * value0);
-				destColorChannels[destIndex + 1] = ColorConstants.mio(255.0 * value1);
-				destColorChannels[destIndex + 2] = ColorConstants.mio(255.0 * value2);
+				destColorChannels[destIndex] = ColorConstants.RoundToByte(255.0 * value0);
+				destColorChannels[destIndex + 1] = ColorConstants.RoundToByte(255.0 * value1);
+				destColorChannels[destIndex + 2] = ColorConstants.RoundToByte(255.0 * value2);
 				sourceIndex += 3;
 				destIndex += 3;
 			}
@@ -418,9 +418,9 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				destColorChannels[destIndex + 2] = ColorConstants.mio(255.0 * EncodeGamma(sourceColorChannels[sourceIndex]));
-				destColorChannels[destIndex + 1] = ColorConstants.mio(255.0 * EncodeGamma(sourceColorChannels[sourceIndex + 1]));
-				destColorChannels[destIndex] = ColorConstants.mio(255.0 * EncodeGamma(sourceColorChannels[sourceIndex + 2]));
+				destColorChannels[destIndex + 2] = ColorConstants.RoundToByte(255.0 * EncodeGamma(sourceColorChannels[sourceIndex]));
+				destColorChannels[destIndex + 1] = ColorConstants.RoundToByte(255.0 * EncodeGamma(sourceColorChannels[sourceIndex + 1]));
+				destColorChannels[destIndex] = ColorConstants.RoundToByte(255.0 * EncodeGamma(sourceColorChannels[sourceIndex + 2]));
 				sourceIndex += 3;
 				destIndex += 3;
 				// Runs of colors identical to the previous one reuse the bytes just written, so

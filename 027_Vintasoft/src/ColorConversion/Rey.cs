@@ -28,9 +28,9 @@ namespace ColorConversion
 
 		public override void Transform(double[] sourceColorChannels, double[] destColorChannels)
 		{
-			// The input is passed through ctz and then scaled to a position on the table grid. For
+			// The input is passed through Clamp and then scaled to a position on the table grid. For
 			// example, with 17 grid points an input of 0.5 becomes position 8.
-			LutInterpolator.dcb(ColorConstants.ctz(sourceColorChannels[0]) * (double)(this.gridPointCount - 1), this.lut, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2]);
+			LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[0]) * (double)(this.gridPointCount - 1), this.lut, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2]);
 		}
 
 		/// <summary>
@@ -42,7 +42,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.ctz(sourceColorChannels[sourceIndex]) * (double)(this.gridPointCount - 1), this.lut, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
+				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)(this.gridPointCount - 1), this.lut, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
 				sourceIndex++;
 				destIndex += 3;
 			}
@@ -53,7 +53,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount;
 			while (sourceIndex < num)
 			{
-				// Byte input skips ctz, because dividing by 255 already keeps it within 0..1.
+				// Byte input skips Clamp, because dividing by 255 already keeps it within 0..1.
 				LutInterpolator.dcb((double)sourceColorChannels[sourceIndex] / 255.0 * (double)(this.gridPointCount - 1), this.lut, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
 				sourceIndex++;
 				destIndex += 3;
@@ -65,10 +65,10 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.ctz(sourceColorChannels[sourceIndex]) * (double)(this.gridPointCount - 1), this.lut, out double value0, out double value1, out double value2);
-				destColorChannels[destIndex] = ColorConstants.mio(255.0 * value0);
-				destColorChannels[destIndex + 1] = ColorConstants.mio(255.0 * value1);
-				destColorChannels[destIndex + 2] = ColorConstants.mio(255.0 * value2);
+				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)(this.gridPointCount - 1), this.lut, out double value0, out double value1, out double value2);
+				destColorChannels[destIndex] = ColorConstants.RoundToByte(255.0 * value0);
+				destColorChannels[destIndex + 1] = ColorConstants.RoundToByte(255.0 * value1);
+				destColorChannels[destIndex + 2] = ColorConstants.RoundToByte(255.0 * value2);
 				sourceIndex++;
 				destIndex += 3;
 			}
@@ -220,7 +220,7 @@ namespace ColorConversion
 
 		public override void Transform(double[] sourceColorChannels, double[] destColorChannels)
 		{
-			LutInterpolator.dcb(ColorConstants.ctz(sourceColorChannels[0]), ColorConstants.ctz(sourceColorChannels[1]), ColorConstants.ctz(sourceColorChannels[2]), this.lut, this.gridPointCount, out destColorChannels[0]);
+			LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[0]), ColorConstants.Clamp(sourceColorChannels[1]), ColorConstants.Clamp(sourceColorChannels[2]), this.lut, this.gridPointCount, out destColorChannels[0]);
 		}
 
 		public override void TransformVector(double[] sourceColorChannels, int sourceIndex, int sourceColorCount, double[] destColorChannels, int destIndex)
@@ -228,7 +228,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.ctz(sourceColorChannels[sourceIndex]), ColorConstants.ctz(sourceColorChannels[sourceIndex + 1]), ColorConstants.ctz(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out destColorChannels[destIndex]);
+				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out destColorChannels[destIndex]);
 				sourceIndex += 3;
 				destIndex++;
 			}
@@ -239,8 +239,8 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.ctz(sourceColorChannels[sourceIndex]), ColorConstants.ctz(sourceColorChannels[sourceIndex + 1]), ColorConstants.ctz(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out double value);
-				destColorChannels[destIndex] = ColorConstants.mio(255.0 * value);
+				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out double value);
+				destColorChannels[destIndex] = ColorConstants.RoundToByte(255.0 * value);
 				sourceIndex += 3;
 				destIndex++;
 			}
@@ -274,7 +274,7 @@ namespace ColorConversion
 
 		public override void Transform(double[] sourceColorChannels, double[] destColorChannels)
 		{
-			LutInterpolator.dcb(ColorConstants.ctz(sourceColorChannels[0]), ColorConstants.ctz(sourceColorChannels[1]), ColorConstants.ctz(sourceColorChannels[2]), this.lut, this.gridPointCount, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2]);
+			LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[0]), ColorConstants.Clamp(sourceColorChannels[1]), ColorConstants.Clamp(sourceColorChannels[2]), this.lut, this.gridPointCount, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2]);
 		}
 
 		public override void TransformVector(double[] sourceColorChannels, int sourceIndex, int sourceColorCount, double[] destColorChannels, int destIndex)
@@ -282,7 +282,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.ctz(sourceColorChannels[sourceIndex]), ColorConstants.ctz(sourceColorChannels[sourceIndex + 1]), ColorConstants.ctz(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
+				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
 				sourceIndex += 3;
 				destIndex += 3;
 			}
@@ -304,10 +304,10 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.ctz(sourceColorChannels[sourceIndex]), ColorConstants.ctz(sourceColorChannels[sourceIndex + 1]), ColorConstants.ctz(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out double value0, out double value1, out double value2);
-				destColorChannels[destIndex] = ColorConstants.mio(255.0 * value0);
-				destColorChannels[destIndex + 1] = ColorConstants.mio(255.0 * value1);
-				destColorChannels[destIndex + 2] = ColorConstants.mio(255.0 * value2);
+				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out double value0, out double value1, out double value2);
+				destColorChannels[destIndex] = ColorConstants.RoundToByte(255.0 * value0);
+				destColorChannels[destIndex + 1] = ColorConstants.RoundToByte(255.0 * value1);
+				destColorChannels[destIndex + 2] = ColorConstants.RoundToByte(255.0 * value2);
 				sourceIndex += 3;
 				destIndex += 3;
 			}
@@ -350,7 +350,7 @@ namespace ColorConversion
 
 		public override void Transform(double[] sourceColorChannels, double[] destColorChannels)
 		{
-			LutInterpolator.dcb(ColorConstants.ctz(sourceColorChannels[0]) * (double)this.scale0, ColorConstants.ctz(sourceColorChannels[1]) * (double)this.scale1, ColorConstants.ctz(sourceColorChannels[2]) * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2]);
+			LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[0]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[2]) * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2]);
 		}
 
 		public override void TransformVector(double[] sourceColorChannels, int sourceIndex, int sourceColorCount, double[] destColorChannels, int destIndex)
@@ -358,7 +358,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.ctz(sourceColorChannels[sourceIndex]) * (double)this.scale0, ColorConstants.ctz(sourceColorChannels[sourceIndex + 1]) * (double)this.scale1, ColorConstants.ctz(sourceColorChannels[sourceIndex + 2]) * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
+				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]) * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
 				sourceIndex += 3;
 				destIndex += 3;
 			}
@@ -380,10 +380,10 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.ctz(sourceColorChannels[sourceIndex]) * (double)this.scale0, ColorConstants.ctz(sourceColorChannels[sourceIndex + 1]) * (double)this.scale1, ColorConstants.ctz(sourceColorChannels[sourceIndex + 2]) * (double)this.scale2, this.lut, this.gridSizes, out double value0, out double value1, out double value2);
-				destColorChannels[destIndex] = ColorConstants.mio(255.0 * value0);
-				destColorChannels[destIndex + 1] = ColorConstants.mio(255.0 * value1);
-				destColorChannels[destIndex + 2] = ColorConstants.mio(255.0 * value2);
+				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]) * (double)this.scale2, this.lut, this.gridSizes, out double value0, out double value1, out double value2);
+				destColorChannels[destIndex] = ColorConstants.RoundToByte(255.0 * value0);
+				destColorChannels[destIndex + 1] = ColorConstants.RoundToByte(255.0 * value1);
+				destColorChannels[destIndex + 2] = ColorConstants.RoundToByte(255.0 * value2);
 				sourceIndex += 3;
 				destIndex += 3;
 			}
@@ -417,7 +417,7 @@ namespace ColorConversion
 
 		public override void Transform(double[] sourceColorChannels, double[] destColorChannels)
 		{
-			LutInterpolator.dcb(ColorConstants.ctz(sourceColorChannels[0]), ColorConstants.ctz(sourceColorChannels[1]), ColorConstants.ctz(sourceColorChannels[2]), this.lut, this.gridPointCount, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2], out destColorChannels[3]);
+			LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[0]), ColorConstants.Clamp(sourceColorChannels[1]), ColorConstants.Clamp(sourceColorChannels[2]), this.lut, this.gridPointCount, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2], out destColorChannels[3]);
 		}
 
 		public override void TransformVector(double[] sourceColorChannels, int sourceIndex, int sourceColorCount, double[] destColorChannels, int destIndex)
@@ -425,7 +425,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.ctz(sourceColorChannels[sourceIndex]), ColorConstants.ctz(sourceColorChannels[sourceIndex + 1]), ColorConstants.ctz(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2], out destColorChannels[destIndex + 3]);
+				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2], out destColorChannels[destIndex + 3]);
 				sourceIndex += 3;
 				destIndex += 4;
 			}
@@ -436,11 +436,11 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.ctz(sourceColorChannels[sourceIndex]), ColorConstants.ctz(sourceColorChannels[sourceIndex + 1]), ColorConstants.ctz(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out double value0, out double value1, out double value2, out double value3);
-				destColorChannels[destIndex] = ColorConstants.mio(255.0 * value0);
-				destColorChannels[destIndex + 1] = ColorConstants.mio(255.0 * value1);
-				destColorChannels[destIndex + 2] = ColorConstants.mio(255.0 * value2);
-				destColorChannels[destIndex + 3] = ColorConstants.mio(255.0 * value3);
+				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out double value0, out double value1, out double value2, out double value3);
+				destColorChannels[destIndex] = ColorConstants.RoundToByte(255.0 * value0);
+				destColorChannels[destIndex + 1] = ColorConstants.RoundToByte(255.0 * value1);
+				destColorChannels[destIndex + 2] = ColorConstants.RoundToByte(255.0 * value2);
+				destColorChannels[destIndex + 3] = ColorConstants.RoundToByte(255.0 * value3);
 				sourceIndex += 3;
 				destIndex += 4;
 			}
@@ -483,7 +483,7 @@ namespace ColorConversion
 
 		public override void Transform(double[] sourceColorChannels, double[] destColorChannels)
 		{
-			LutInterpolator.dcb(ColorConstants.ctz(sourceColorChannels[0]) * (double)this.scale0, ColorConstants.ctz(sourceColorChannels[1]) * (double)this.scale1, ColorConstants.ctz(sourceColorChannels[2]) * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2], out destColorChannels[3]);
+			LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[0]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[2]) * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2], out destColorChannels[3]);
 		}
 
 		public override void TransformVector(double[] sourceColorChannels, int sourceIndex, int sourceColorCount, double[] destColorChannels, int destIndex)
@@ -491,7 +491,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.ctz(sourceColorChannels[sourceIndex]) * (double)this.scale0, ColorConstants.ctz(sourceColorChannels[sourceIndex + 1]) * (double)this.scale1, ColorConstants.ctz(sourceColorChannels[sourceIndex + 2]) * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2], out destColorChannels[destIndex + 3]);
+				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]) * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2], out destColorChannels[destIndex + 3]);
 				sourceIndex += 3;
 				destIndex += 4;
 			}
@@ -502,11 +502,11 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.ctz(sourceColorChannels[sourceIndex]) * (double)this.scale0, ColorConstants.ctz(sourceColorChannels[sourceIndex + 1]) * (double)this.scale1, ColorConstants.ctz(sourceColorChannels[sourceIndex + 2]) * (double)this.scale2, this.lut, this.gridSizes, out double value0, out double value1, out double value2, out double value3);
-				destColorChannels[destIndex] = ColorConstants.mio(255.0 * value0);
-				destColorChannels[destIndex + 1] = ColorConstants.mio(255.0 * value1);
-				destColorChannels[destIndex + 2] = ColorConstants.mio(255.0 * value2);
-				destColorChannels[destIndex + 3] = ColorConstants.mio(255.0 * value3);
+				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]) * (double)this.scale2, this.lut, this.gridSizes, out double value0, out double value1, out double value2, out double value3);
+				destColorChannels[destIndex] = ColorConstants.RoundToByte(255.0 * value0);
+				destColorChannels[destIndex + 1] = ColorConstants.RoundToByte(255.0 * value1);
+				destColorChannels[destIndex + 2] = ColorConstants.RoundToByte(255.0 * value2);
+				destColorChannels[destIndex + 3] = ColorConstants.RoundToByte(255.0 * value3);
 				sourceIndex += 3;
 				destIndex += 4;
 			}

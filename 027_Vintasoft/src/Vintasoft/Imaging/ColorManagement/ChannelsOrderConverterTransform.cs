@@ -226,7 +226,7 @@ namespace Vintasoft.Imaging.ColorManagement
 					for (int j = 0; j < destComponentCount; j++)
 					{
 						int k = 2 * this.sourceComponentIndex[j];
-						destColorChannels[destIndex + j] = ColorConstants.ctw(sourceColorChannels[sourceIndex + k], sourceColorChannels[sourceIndex + k + 1]);
+						destColorChannels[destIndex + j] = ColorConstants.ReadUInt16(sourceColorChannels[sourceIndex + k], sourceColorChannels[sourceIndex + k + 1]);
 					}
 
 					sourceIndex += sourceComponentCount;
@@ -241,7 +241,7 @@ namespace Vintasoft.Imaging.ColorManagement
 						if (this.assignSourceComponent[j])
 						{
 							int k = 2 * this.sourceComponentIndex[j];
-							destColorChannels[destIndex + j] = ColorConstants.ctw(sourceColorChannels[sourceIndex + k], sourceColorChannels[sourceIndex + k + 1]);
+							destColorChannels[destIndex + j] = ColorConstants.ReadUInt16(sourceColorChannels[sourceIndex + k], sourceColorChannels[sourceIndex + k + 1]);
 						}
 					}
 
@@ -271,7 +271,7 @@ namespace Vintasoft.Imaging.ColorManagement
 				while (sourceIndex < endSourceIndex)
 				{
 					for (int j = 0; j < destComponentCount; j++)
-						destColorChannels[destIndex + j] = ColorConstants.mio(sourceColorChannels[sourceIndex + this.sourceComponentIndex[j]] * (double)byte.MaxValue);
+						destColorChannels[destIndex + j] = ColorConstants.RoundToByte(sourceColorChannels[sourceIndex + this.sourceComponentIndex[j]] * (double)byte.MaxValue);
 
 					sourceIndex += sourceComponentCount;
 					destIndex += destComponentCount;
@@ -282,7 +282,7 @@ namespace Vintasoft.Imaging.ColorManagement
 				{
 					for (int j = 0; j < destComponentCount; j++)
 						if (this.assignSourceComponent[j])
-							destColorChannels[destIndex + j] = ColorConstants.mio(sourceColorChannels[sourceIndex + this.sourceComponentIndex[j]] * (double)byte.MaxValue);
+							destColorChannels[destIndex + j] = ColorConstants.RoundToByte(sourceColorChannels[sourceIndex + this.sourceComponentIndex[j]] * (double)byte.MaxValue);
 
 					sourceIndex += sourceComponentCount;
 					destIndex += destComponentCount;
@@ -314,7 +314,7 @@ namespace Vintasoft.Imaging.ColorManagement
 					for (int j = 0; j < destComponentCount; j += 2)
 					{
 						int k = this.sourceComponentIndex[j / 2];
-						ColorConstants.ctw(sourceColorChannels[sourceIndex + k], out destColorChannels[destIndex + j], out destColorChannels[destIndex + j + 1]);
+						ColorConstants.ValueToUInt16Bytes(sourceColorChannels[sourceIndex + k], out destColorChannels[destIndex + j], out destColorChannels[destIndex + j + 1]);
 					}
 
 					sourceIndex += sourceComponentCount;
@@ -329,7 +329,7 @@ namespace Vintasoft.Imaging.ColorManagement
 						if (this.assignSourceComponent[j / 2])
 						{
 							int k = this.sourceComponentIndex[j / 2];
-							ColorConstants.ctw(sourceColorChannels[sourceIndex + k], out destColorChannels[destIndex + j], out destColorChannels[destIndex + j + 1]);
+							ColorConstants.ValueToUInt16Bytes(sourceColorChannels[sourceIndex + k], out destColorChannels[destIndex + j], out destColorChannels[destIndex + j + 1]);
 						}
 					}
 
