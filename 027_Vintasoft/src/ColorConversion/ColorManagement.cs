@@ -12,7 +12,7 @@ namespace ColorConversion
         /// <summary>
         /// sRGB decoding: from the gamma-encoded value to the linear value.
         /// </summary>
-        internal static double des(double value)
+        internal static double DecodeGamma(double value)
         {
             if (value <= 0.04045)
                 return value / 12.92;
@@ -20,17 +20,17 @@ namespace ColorConversion
         }
 
         /// <summary>
-        /// Holds des applied to every 8-bit channel value, indexed by the byte itself, so 8-bit
-        /// input needs no per-pixel call to des.
+        /// Holds DecodeGamma applied to every 8-bit channel value, indexed by the byte itself, so 8-bit
+        /// input needs no per-pixel call to DecodeGamma.
         /// </summary>
         static readonly double[] bit8value;
 
         static GammaDecodeTransform()
         {
             bit8value = new double[256];
-            // Entry i is des(i / 255), so entry 0 maps input 0.0 and entry 255 maps input 1.0.
+            // Entry i is DecodeGamma(i / 255), so entry 0 maps input 0.0 and entry 255 maps input 1.0.
             for (int i = 0; i < 256; i++)
-                bit8value[i] = des(i / (double)255);
+                bit8value[i] = DecodeGamma(i / (double)255);
         }
 
         internal GammaDecodeTransform()
@@ -55,9 +55,9 @@ namespace ColorConversion
             int endIndex = sourceIndex + sourceColorCount * 3;
             while (sourceIndex < endIndex)
             {
-                destColorChannels[destIndex] = des(sourceColorChannels[sourceIndex]);
-                destColorChannels[destIndex + 1] = des(sourceColorChannels[sourceIndex + 1]);
-                destColorChannels[destIndex + 2] = des(sourceColorChannels[sourceIndex + 2]);
+                destColorChannels[destIndex] = DecodeGamma(sourceColorChannels[sourceIndex]);
+                destColorChannels[destIndex + 1] = DecodeGamma(sourceColorChannels[sourceIndex + 1]);
+                destColorChannels[destIndex + 2] = DecodeGamma(sourceColorChannels[sourceIndex + 2]);
                 sourceIndex += 3;
                 destIndex += 3;
             }
@@ -118,7 +118,7 @@ namespace ColorConversion
         /// <summary>
         /// sRGB encoding: from the linear value to the gamma-encoded value.
         /// </summary>
-        internal static double det(double value)
+        internal static double EncodeGamma(double value)
         {
             if (value <= 0.0031308)
                 return value * 12.92;
@@ -148,9 +148,9 @@ namespace ColorConversion
             {
                 // Source channels 0, 1 and 2 are written to destination positions 2, 1 and 0,
                 // which reverses RGB into BGR.
-                destColorChannels[destIndex + 2] = det(sourceColorChannels[sourceIndex]);
-                destColorChannels[destIndex + 1] = det(sourceColorChannels[sourceIndex + 1]);
-                destColorChannels[destIndex] = det(sourceColorChannels[sourceIndex + 2]);
+                destColorChannels[destIndex + 2] = EncodeGamma(sourceColorChannels[sourceIndex]);
+                destColorChannels[destIndex + 1] = EncodeGamma(sourceColorChannels[sourceIndex + 1]);
+                destColorChannels[destIndex] = EncodeGamma(sourceColorChannels[sourceIndex + 2]);
                 sourceIndex += 3;
                 destIndex += 3;
             }
@@ -164,9 +164,9 @@ namespace ColorConversion
             while (sourceIndex < endIndex)
             {
                 // The value is scaled to 0..255 before ColorConstants.RoundToByte turns it into a byte.
-                destColorChannels[destIndex + 2] = ColorConstants.RoundToByte(255 * det(sourceColorChannels[sourceIndex]));
-                destColorChannels[destIndex + 1] = ColorConstants.RoundToByte(255 * det(sourceColorChannels[sourceIndex + 1]));
-                destColorChannels[destIndex] = ColorConstants.RoundToByte(255 * det(sourceColorChannels[sourceIndex + 2]));
+                destColorChannels[destIndex + 2] = ColorConstants.RoundToByte(255 * EncodeGamma(sourceColorChannels[sourceIndex]));
+                destColorChannels[destIndex + 1] = ColorConstants.RoundToByte(255 * EncodeGamma(sourceColorChannels[sourceIndex + 1]));
+                destColorChannels[destIndex] = ColorConstants.RoundToByte(255 * EncodeGamma(sourceColorChannels[sourceIndex + 2]));
                 sourceIndex += 3;
                 destIndex += 3;
             }
