@@ -59,9 +59,9 @@ namespace ColorConversion
         internal static float SoftLightFloat(float l1, float l2)
         {
             if (l2 <= 0.5)
-                return hxj(l1, 2f * l2);
+                return SoftLightLower(l1, 2f * l2);
 
-            return hxl(l1, 2f * l2 - 1f);
+            return SoftLightUpper(l1, 2f * l2 - 1f);
         }
 
         #endregion
@@ -146,7 +146,7 @@ namespace ColorConversion
             if (cs <= 0.5)
                 result = cb - (1f - 2f * cs) * cb * (1f - cb);
             else
-                result = cb + (2f * cs - 1f) * (hxj(cb) - cb);
+                result = cb + (2f * cs - 1f) * (SoftLightCurve(cb) - cb);
 
             // The cast truncates toward zero, so a result of 0.999 becomes 254 rather than 255.
             return (int)(result * 255);
@@ -166,7 +166,7 @@ namespace ColorConversion
             if (l2 <= 0.5)
                 result = l1 - (1f - 2f * l2) * l1 * (1f - l1);
             else
-                result = l1 + (2f * l2 - 1f) * (hxj(l1) - l1);
+                result = l1 + (2f * l2 - 1f) * (SoftLightCurve(l1) - l1);
             return result;
         }
 
@@ -258,16 +258,16 @@ namespace ColorConversion
 
         /// <summary>
         /// The components of the second color are rebuilt with the saturation taken from the first
-        /// color, then passed to hxy together with a value computed from the first color.
+        /// color, then passed to ApplyLuminosity together with a value computed from the first color.
         /// </summary>
         internal static void ApplySaturationFloat(float r1, float g1, float b1, float r2, float g2, float b2, out float r3, out float g3, out float b3)
         {
             // Both values are read from the first color before the second color's components are
             // changed in place.
-            float chromaFactor = BlendingMath.hxh(r1, g1, b1);
-            float sat = BlendingMath.hxj(r1, g1, b1);
+            float chromaFactor = BlendingMath.Luminosity(r1, g1, b1);
+            float sat = BlendingMath.Saturation(r1, g1, b1);
             BlendingMath.SortComponents(ref r2, ref g2, ref b2, sat);
-            BlendingMath.hxy(ref r2, ref g2, ref b2, chromaFactor);
+            BlendingMath.ApplyLuminosity(ref r2, ref g2, ref b2, chromaFactor);
 
             r3 = r2;
             g3 = g2;
@@ -275,21 +275,21 @@ namespace ColorConversion
         }
 
         /// <summary>
-        /// Each color and its alpha go through hxy first. The saturation step then runs on the
-        /// results, and a final hxy produces the output color and alpha.
+        /// Each color and its alpha go through Premultiply first. The saturation step then runs on the
+        /// results, and a final Unpremultiply produces the output color and alpha.
         /// </summary>
         internal static void MixColorsFloat(float r1, float g1, float b1, float alpha1, float r2, float g2, float b2, float alpha2, out float r3, out float g3, out float b3, out float alpha3)
         {
             float rB, gB, bB;
-            BlendingMath.hxy(r1, g1, b1, alpha1, out rB, out gB, out bB);
+            BlendingMath.Premultiply(r1, g1, b1, alpha1, out rB, out gB, out bB);
 
             float rF, gF, bF;
-            BlendingMath.hxy(r2, g2, b2, alpha2, out rF, out gF, out bF);
+            BlendingMath.Premultiply(r2, g2, b2, alpha2, out rF, out gF, out bF);
 
             float rBF, gBF, bBF;
             BlendingMath.ApplySaturationFloat(rB, gB, bB, rF, gF, bF, out rBF, out gBF, out bBF);
 
-            BlendingMath.hxy(rBF, gBF, bBF, out r3, out g3, out b3, out alpha3);
+            BlendingMath.Unpremultiply(rBF, gBF, bBF, out r3, out g3, out b3, out alpha3);
         }
 
         #endregion
@@ -310,12 +310,12 @@ namespace ColorConversion
             float fg2 = g2 / 255f;
             float fb2 = b2 / 255f;
 
-            float chromaFactor = BlendingMath.hxh(fr1, fg1, fb1);
+            float chromaFactor = BlendingMath.Luminosity(fr1, fg1, fb1);
             // Unlike ApplySaturationFloat, here the saturation comes from the second color and the
             // rebuilt components belong to the first.
-            float sat = BlendingMath.hxj(fr2, fg2, fb2);
+            float sat = BlendingMath.Saturation(fr2, fg2, fb2);
             BlendingMath.SortComponents(ref fr1, ref fg1, ref fb1, sat);
-            BlendingMath.hxy(ref fr1, ref fg1, ref fb1, chromaFactor);
+            BlendingMath.ApplyLuminosity(ref fr1, ref fg1, ref fb1, chromaFactor);
 
             r3 = (int)(fr1 * 255);
             g3 = (int)(fg1 * 255);
@@ -367,12 +367,12 @@ namespace ColorConversion
             byte[] input8bit = new byte[length / 2];
             // Both 16-bit rows must be reduced to 8 bits before blending, because the blend
             // routines take one byte per sample.
-            hxy(input, input8bit, length / 2);
+            Convert16BitTo8Bit(input, input8bit, length / 2);
             byte[] result8bit = new byte[length / 2];
-            hxy(result, result8bit, length / 2);
+            Convert16BitTo8Bit(result, result8bit, length / 2);
 
             // make 8-bit blending
-            hxy(blendingMode, input8bit, result8bit, length / 2);
+            BlendSamples(blendingMode, input8bit, result8bit, length / 2);
 
             // copy 8-bit result to the array with 16-bit result
             Convert8BitTo16Bit(input8bit, input, length / 2);
@@ -403,15 +403,15 @@ namespace ColorConversion
                     int a2 = 0;
                     while (it1 < length)
                     {
-                        r2 = BlendingMath.hxx(input[it1], result[it2]);
-                        g2 = BlendingMath.hxx(input[it1 + 1], result[it2 + 1]);
-                        b2 = BlendingMath.hxx(input[it1 + 2], result[it2 + 2]);
+                        r2 = BlendingMath.GammaInt(input[it1], result[it2]);
+                        g2 = BlendingMath.GammaInt(input[it1 + 1], result[it2 + 1]);
+                        b2 = BlendingMath.GammaInt(input[it1 + 2], result[it2 + 2]);
 
                         a2 = result[it2 + 3];
 
-                        input[it1 + 0] = BlendingMath.hxy(input[it1 + 0], r2, a2, alpha);
-                        input[it1 + 1] = BlendingMath.hxy(input[it1 + 1], g2, a2, alpha);
-                        input[it1 + 2] = BlendingMath.hxy(input[it1 + 2], b2, a2, alpha);
+                        input[it1 + 0] = BlendingMath.MixWithOpacity(input[it1 + 0], r2, a2, alpha);
+                        input[it1 + 1] = BlendingMath.MixWithOpacity(input[it1 + 1], g2, a2, alpha);
+                        input[it1 + 2] = BlendingMath.MixWithOpacity(input[it1 + 2], b2, a2, alpha);
 
                         // The two rows advance by different steps because input has 3 bytes per
                         // pixel and result has 4.
@@ -435,15 +435,15 @@ namespace ColorConversion
                     int a2 = 0;
                     while (it1 < length)
                     {
-                        r2 = BlendingMath.hxu(input[it1], result[it2]);
-                        g2 = BlendingMath.hxu(input[it1 + 1], result[it2 + 1]);
-                        b2 = BlendingMath.hxu(input[it1 + 2], result[it2 + 2]);
+                        r2 = BlendingMath.ContrastInt(input[it1], result[it2]);
+                        g2 = BlendingMath.ContrastInt(input[it1 + 1], result[it2 + 1]);
+                        b2 = BlendingMath.ContrastInt(input[it1 + 2], result[it2 + 2]);
 
                         a2 = result[it2 + 3];
 
-                        input[it1 + 0] = BlendingMath.hxy(input[it1 + 0], r2, a2, alpha);
-                        input[it1 + 1] = BlendingMath.hxy(input[it1 + 1], g2, a2, alpha);
-                        input[it1 + 2] = BlendingMath.hxy(input[it1 + 2], b2, a2, alpha);
+                        input[it1 + 0] = BlendingMath.MixWithOpacity(input[it1 + 0], r2, a2, alpha);
+                        input[it1 + 1] = BlendingMath.MixWithOpacity(input[it1 + 1], g2, a2, alpha);
+                        input[it1 + 2] = BlendingMath.MixWithOpacity(input[it1 + 2], b2, a2, alpha);
 
                         it1 += 3;
                         it2 += 4;
@@ -463,15 +463,15 @@ namespace ColorConversion
 
                         while (it1 < length)
                         {
-                            int r2 = BlendingMath.hxv(input[it1], result[it2]);
-                            int g2 = BlendingMath.hxv(input[it1 + 1], result[it2 + 1]);
-                            int b2 = BlendingMath.hxv(input[it1 + 2], result[it2 + 2]);
+                            int r2 = BlendingMath.SumInt(input[it1], result[it2]);
+                            int g2 = BlendingMath.SumInt(input[it1 + 1], result[it2 + 1]);
+                            int b2 = BlendingMath.SumInt(input[it1 + 2], result[it2 + 2]);
 
                             int a2 = result[it2 + 3];
 
-                            input[it1 + 0] = BlendingMath.hxy(input[it1 + 0], r2, a2, alpha);
-                            input[it1 + 1] = BlendingMath.hxy(input[it1 + 1], g2, a2, alpha);
-                            input[it1 + 2] = BlendingMath.hxy(input[it1 + 2], b2, a2, alpha);
+                            input[it1 + 0] = BlendingMath.MixWithOpacity(input[it1 + 0], r2, a2, alpha);
+                            input[it1 + 1] = BlendingMath.MixWithOpacity(input[it1 + 1], g2, a2, alpha);
+                            input[it1 + 2] = BlendingMath.MixWithOpacity(input[it1 + 2], b2, a2, alpha);
 
                             it1 += 3;
                             it2 += 4;
@@ -493,15 +493,15 @@ namespace ColorConversion
                     int a2 = 0;
                     while (it1 < length)
                     {
-                        r2 = BlendingMath.hxw(input[it1], result[it2]);
-                        g2 = BlendingMath.hxw(input[it1 + 1], result[it2 + 1]);
-                        b2 = BlendingMath.hxw(input[it1 + 2], result[it2 + 2]);
+                        r2 = BlendingMath.SubInt(input[it1], result[it2]);
+                        g2 = BlendingMath.SubInt(input[it1 + 1], result[it2 + 1]);
+                        b2 = BlendingMath.SubInt(input[it1 + 2], result[it2 + 2]);
 
                         a2 = result[it2 + 3];
 
-                        input[it1 + 0] = BlendingMath.hxy(input[it1 + 0], r2, a2, alpha);
-                        input[it1 + 1] = BlendingMath.hxy(input[it1 + 1], g2, a2, alpha);
-                        input[it1 + 2] = BlendingMath.hxy(input[it1 + 2], b2, a2, alpha);
+                        input[it1 + 0] = BlendingMath.MixWithOpacity(input[it1 + 0], r2, a2, alpha);
+                        input[it1 + 1] = BlendingMath.MixWithOpacity(input[it1 + 1], g2, a2, alpha);
+                        input[it1 + 2] = BlendingMath.MixWithOpacity(input[it1 + 2], b2, a2, alpha);
 
                         it1 += 3;
                         it2 += 4;
@@ -528,9 +528,9 @@ namespace ColorConversion
 
                             int a2 = result[it2 + 3];
 
-                            input[it1 + 0] = BlendingMath.hxy(input[it1 + 0], r2, a2, alpha);
-                            input[it1 + 1] = BlendingMath.hxy(input[it1 + 1], g2, a2, alpha);
-                            input[it1 + 2] = BlendingMath.hxy(input[it1 + 2], b2, a2, alpha);
+                            input[it1 + 0] = BlendingMath.MixWithOpacity(input[it1 + 0], r2, a2, alpha);
+                            input[it1 + 1] = BlendingMath.MixWithOpacity(input[it1 + 1], g2, a2, alpha);
+                            input[it1 + 2] = BlendingMath.MixWithOpacity(input[it1 + 2], b2, a2, alpha);
 
                             it1 += 3;
                             it2 += 4;
@@ -558,9 +558,9 @@ namespace ColorConversion
 
                         a2 = result[it2 + 3];
 
-                        input[it1 + 0] = BlendingMath.hxy(input[it1 + 0], r2, a2, alpha);
-                        input[it1 + 1] = BlendingMath.hxy(input[it1 + 1], g2, a2, alpha);
-                        input[it1 + 2] = BlendingMath.hxy(input[it1 + 2], b2, a2, alpha);
+                        input[it1 + 0] = BlendingMath.MixWithOpacity(input[it1 + 0], r2, a2, alpha);
+                        input[it1 + 1] = BlendingMath.MixWithOpacity(input[it1 + 1], g2, a2, alpha);
+                        input[it1 + 2] = BlendingMath.MixWithOpacity(input[it1 + 2], b2, a2, alpha);
 
                         it1 += 3;
                         it2 += 4;
@@ -590,9 +590,9 @@ namespace ColorConversion
 
                         a2 = result[it2 + 3];
 
-                        input[it1 + 0] = BlendingMath.hxy(input[it1 + 0], r2, a2, alpha);
-                        input[it1 + 1] = BlendingMath.hxy(input[it1 + 1], g2, a2, alpha);
-                        input[it1 + 2] = BlendingMath.hxy(input[it1 + 2], b2, a2, alpha);
+                        input[it1 + 0] = BlendingMath.MixWithOpacity(input[it1 + 0], r2, a2, alpha);
+                        input[it1 + 1] = BlendingMath.MixWithOpacity(input[it1 + 1], g2, a2, alpha);
+                        input[it1 + 2] = BlendingMath.MixWithOpacity(input[it1 + 2], b2, a2, alpha);
 
                         it1 += 3;
                         it2 += 4;
@@ -620,9 +620,9 @@ namespace ColorConversion
 
                         a2 = result[it2 + 3];
 
-                        input[it1 + 0] = BlendingMath.hxy(input[it1 + 0], r2, a2, alpha);
-                        input[it1 + 1] = BlendingMath.hxy(input[it1 + 1], g2, a2, alpha);
-                        input[it1 + 2] = BlendingMath.hxy(input[it1 + 2], b2, a2, alpha);
+                        input[it1 + 0] = BlendingMath.MixWithOpacity(input[it1 + 0], r2, a2, alpha);
+                        input[it1 + 1] = BlendingMath.MixWithOpacity(input[it1 + 1], g2, a2, alpha);
+                        input[it1 + 2] = BlendingMath.MixWithOpacity(input[it1 + 2], b2, a2, alpha);
 
                         it1 += 3;
                         it2 += 4;
@@ -647,22 +647,22 @@ namespace ColorConversion
                     {
                         if (blendingMode == BlendingMode.Overlay)
                         {
-                            r2 = BlendingMath.hxm(result[it2], input[it1]);
-                            g2 = BlendingMath.hxm(result[it2 + 1], input[it1 + 1]);
-                            b2 = BlendingMath.hxm(result[it2 + 2], input[it1 + 2]);
+                            r2 = BlendingMath.HardLightInt(result[it2], input[it1]);
+                            g2 = BlendingMath.HardLightInt(result[it2 + 1], input[it1 + 1]);
+                            b2 = BlendingMath.HardLightInt(result[it2 + 2], input[it1 + 2]);
                         }
                         else
                         {
-                            r2 = BlendingMath.hxm(input[it1], result[it2]);
-                            g2 = BlendingMath.hxm(input[it1 + 1], result[it2 + 1]);
-                            b2 = BlendingMath.hxm(input[it1 + 2], result[it2 + 2]);
+                            r2 = BlendingMath.HardLightInt(input[it1], result[it2]);
+                            g2 = BlendingMath.HardLightInt(input[it1 + 1], result[it2 + 1]);
+                            b2 = BlendingMath.HardLightInt(input[it1 + 2], result[it2 + 2]);
                         }
 
                         a2 = result[it2 + 3];
 
-                        input[it1 + 0] = BlendingMath.hxy(input[it1 + 0], r2, a2, alpha);
-                        input[it1 + 1] = BlendingMath.hxy(input[it1 + 1], g2, a2, alpha);
-                        input[it1 + 2] = BlendingMath.hxy(input[it1 + 2], b2, a2, alpha);
+                        input[it1 + 0] = BlendingMath.MixWithOpacity(input[it1 + 0], r2, a2, alpha);
+                        input[it1 + 1] = BlendingMath.MixWithOpacity(input[it1 + 1], g2, a2, alpha);
+                        input[it1 + 2] = BlendingMath.MixWithOpacity(input[it1 + 2], b2, a2, alpha);
 
                         it1 += 3;
                         it2 += 4;
@@ -691,9 +691,9 @@ namespace ColorConversion
 
                         a2 = result[it2 + 3];
 
-                        input[it1 + 0] = BlendingMath.hxy(input[it1 + 0], r2, a2, alpha);
-                        input[it1 + 1] = BlendingMath.hxy(input[it1 + 1], g2, a2, alpha);
-                        input[it1 + 2] = BlendingMath.hxy(input[it1 + 2], b2, a2, alpha);
+                        input[it1 + 0] = BlendingMath.MixWithOpacity(input[it1 + 0], r2, a2, alpha);
+                        input[it1 + 1] = BlendingMath.MixWithOpacity(input[it1 + 1], g2, a2, alpha);
+                        input[it1 + 2] = BlendingMath.MixWithOpacity(input[it1 + 2], b2, a2, alpha);
 
                         it1 += 3;
                         it2 += 4;
@@ -722,9 +722,9 @@ namespace ColorConversion
 
                         a2 = result[it2 + 3];
 
-                        input[it1 + 0] = BlendingMath.hxy(input[it1 + 0], r2, a2, alpha);
-                        input[it1 + 1] = BlendingMath.hxy(input[it1 + 1], g2, a2, alpha);
-                        input[it1 + 2] = BlendingMath.hxy(input[it1 + 2], b2, a2, alpha);
+                        input[it1 + 0] = BlendingMath.MixWithOpacity(input[it1 + 0], r2, a2, alpha);
+                        input[it1 + 1] = BlendingMath.MixWithOpacity(input[it1 + 1], g2, a2, alpha);
+                        input[it1 + 2] = BlendingMath.MixWithOpacity(input[it1 + 2], b2, a2, alpha);
 
                         it1 += 3;
                         it2 += 4;
@@ -746,15 +746,15 @@ namespace ColorConversion
                     int a2 = 0;
                     while (it1 < length)
                     {
-                        r2 = BlendingMath.hxp(input[it1], result[it2]);
-                        g2 = BlendingMath.hxp(input[it1 + 1], result[it2 + 1]);
-                        b2 = BlendingMath.hxp(input[it1 + 2], result[it2 + 2]);
+                        r2 = BlendingMath.DodgeInt(input[it1], result[it2]);
+                        g2 = BlendingMath.DodgeInt(input[it1 + 1], result[it2 + 1]);
+                        b2 = BlendingMath.DodgeInt(input[it1 + 2], result[it2 + 2]);
 
                         a2 = result[it2 + 3];
 
-                        input[it1 + 0] = BlendingMath.hxy(input[it1 + 0], r2, a2, alpha);
-                        input[it1 + 1] = BlendingMath.hxy(input[it1 + 1], g2, a2, alpha);
-                        input[it1 + 2] = BlendingMath.hxy(input[it1 + 2], b2, a2, alpha);
+                        input[it1 + 0] = BlendingMath.MixWithOpacity(input[it1 + 0], r2, a2, alpha);
+                        input[it1 + 1] = BlendingMath.MixWithOpacity(input[it1 + 1], g2, a2, alpha);
+                        input[it1 + 2] = BlendingMath.MixWithOpacity(input[it1 + 2], b2, a2, alpha);
 
                         it1 += 3;
                         it2 += 4;
@@ -776,15 +776,15 @@ namespace ColorConversion
                     int a2 = 0;
                     while (it1 < length)
                     {
-                        r2 = BlendingMath.hxq(input[it1], result[it2]);
-                        g2 = BlendingMath.hxq(input[it1 + 1], result[it2 + 1]);
-                        b2 = BlendingMath.hxq(input[it1 + 2], result[it2 + 2]);
+                        r2 = BlendingMath.ColorBurnInt(input[it1], result[it2]);
+                        g2 = BlendingMath.ColorBurnInt(input[it1 + 1], result[it2 + 1]);
+                        b2 = BlendingMath.ColorBurnInt(input[it1 + 2], result[it2 + 2]);
 
                         a2 = result[it2 + 3];
 
-                        input[it1 + 0] = BlendingMath.hxy(input[it1 + 0], r2, a2, alpha);
-                        input[it1 + 1] = BlendingMath.hxy(input[it1 + 1], g2, a2, alpha);
-                        input[it1 + 2] = BlendingMath.hxy(input[it1 + 2], b2, a2, alpha);
+                        input[it1 + 0] = BlendingMath.MixWithOpacity(input[it1 + 0], r2, a2, alpha);
+                        input[it1 + 1] = BlendingMath.MixWithOpacity(input[it1 + 1], g2, a2, alpha);
+                        input[it1 + 2] = BlendingMath.MixWithOpacity(input[it1 + 2], b2, a2, alpha);
 
                         it1 += 3;
                         it2 += 4;
@@ -812,9 +812,9 @@ namespace ColorConversion
 
                         a2 = result[it2 + 3];
 
-                        input[it1 + 0] = BlendingMath.hxy(input[it1 + 0], r2, a2, alpha);
-                        input[it1 + 1] = BlendingMath.hxy(input[it1 + 1], g2, a2, alpha);
-                        input[it1 + 2] = BlendingMath.hxy(input[it1 + 2], b2, a2, alpha);
+                        input[it1 + 0] = BlendingMath.MixWithOpacity(input[it1 + 0], r2, a2, alpha);
+                        input[it1 + 1] = BlendingMath.MixWithOpacity(input[it1 + 1], g2, a2, alpha);
+                        input[it1 + 2] = BlendingMath.MixWithOpacity(input[it1 + 2], b2, a2, alpha);
 
                         it1 += 3;
                         it2 += 4;
@@ -836,15 +836,15 @@ namespace ColorConversion
                     int a2 = 0;
                     while (it1 < length)
                     {
-                        r2 = BlendingMath.hxs(input[it1], result[it2]);
-                        g2 = BlendingMath.hxs(input[it1 + 1], result[it2 + 1]);
-                        b2 = BlendingMath.hxs(input[it1 + 2], result[it2 + 2]);
+                        r2 = BlendingMath.DifferenceInt(input[it1], result[it2]);
+                        g2 = BlendingMath.DifferenceInt(input[it1 + 1], result[it2 + 1]);
+                        b2 = BlendingMath.DifferenceInt(input[it1 + 2], result[it2 + 2]);
 
                         a2 = result[it2 + 3];
 
-                        input[it1 + 0] = BlendingMath.hxy(input[it1 + 0], r2, a2, alpha);
-                        input[it1 + 1] = BlendingMath.hxy(input[it1 + 1], g2, a2, alpha);
-                        input[it1 + 2] = BlendingMath.hxy(input[it1 + 2], b2, a2, alpha);
+                        input[it1 + 0] = BlendingMath.MixWithOpacity(input[it1 + 0], r2, a2, alpha);
+                        input[it1 + 1] = BlendingMath.MixWithOpacity(input[it1 + 1], g2, a2, alpha);
+                        input[it1 + 2] = BlendingMath.MixWithOpacity(input[it1 + 2], b2, a2, alpha);
 
                         it1 += 3;
                         it2 += 4;
@@ -866,15 +866,15 @@ namespace ColorConversion
                     int a2 = 0;
                     while (it1 < length)
                     {
-                        r2 = BlendingMath.hxt(input[it1], result[it2]);
-                        g2 = BlendingMath.hxt(input[it1 + 1], result[it2 + 1]);
-                        b2 = BlendingMath.hxt(input[it1 + 2], result[it2 + 2]);
+                        r2 = BlendingMath.ExclusionInt(input[it1], result[it2]);
+                        g2 = BlendingMath.ExclusionInt(input[it1 + 1], result[it2 + 1]);
+                        b2 = BlendingMath.ExclusionInt(input[it1 + 2], result[it2 + 2]);
 
                         a2 = result[it2 + 3];
 
-                        input[it1 + 0] = BlendingMath.hxy(input[it1 + 0], r2, a2, alpha);
-                        input[it1 + 1] = BlendingMath.hxy(input[it1 + 1], g2, a2, alpha);
-                        input[it1 + 2] = BlendingMath.hxy(input[it1 + 2], b2, a2, alpha);
+                        input[it1 + 0] = BlendingMath.MixWithOpacity(input[it1 + 0], r2, a2, alpha);
+                        input[it1 + 1] = BlendingMath.MixWithOpacity(input[it1 + 1], g2, a2, alpha);
+                        input[it1 + 2] = BlendingMath.MixWithOpacity(input[it1 + 2], b2, a2, alpha);
 
                         it1 += 3;
                         it2 += 4;
@@ -910,8 +910,8 @@ namespace ColorConversion
                             int r2 = result[i];
 
                             int r3, g3, b3;
-                            // The float overload of hxy is chosen by casting the second triple.
-                            BlendingMath.hxy(r1, r1, r1, (float)r2, (float)r2, (float)r2, out r3, out g3, out b3);
+                            // BlendHue takes the second triple as floats, hence the casts.
+                            BlendingMath.BlendHue(r1, r1, r1, (float)r2, (float)r2, (float)r2, out r3, out g3, out b3);
 
                             input[i] = ColorBase.GetLuminance(r3, g3, b3);
                         }
@@ -941,7 +941,7 @@ namespace ColorConversion
                             int r2 = result[i];
 
                             int r3, g3, b3;
-                            BlendingMath.hxy(r1, r1, r1, r2, r2, r2, out r3, out g3, out b3);
+                            BlendingMath.BlendColor(r1, r1, r1, r2, r2, r2, out r3, out g3, out b3);
 
                             input[i] = ColorBase.GetLuminance(r3, g3, b3);
                         }
@@ -956,7 +956,7 @@ namespace ColorConversion
                             int r2 = result[i];
 
                             int r3, g3, b3;
-                            BlendingMath.hxh(r1, r1, r1, r2, r2, r2, out r3, out g3, out b3);
+                            BlendingMath.BlendLuminosity(r1, r1, r1, r2, r2, r2, out r3, out g3, out b3);
 
                             input[i] = ColorBase.GetLuminance(r3, g3, b3);
                         }    
@@ -979,9 +979,9 @@ namespace ColorConversion
         {
             // create 8-bit input arrays from 16-bit input array
             byte[] input8bit = new byte[length / 2];
-            hxy(input, input8bit, length / 2);
+            Convert16BitTo8Bit(input, input8bit, length / 2);
             byte[] result8bit = new byte[length / 2];
-            hxy(result, result8bit, length / 2);
+            Convert16BitTo8Bit(result, result8bit, length / 2);
 
             // make 8-bit blending
             BlendNonSeparableGray(blendingMode, input8bit, result8bit, length / 2);
@@ -1015,20 +1015,20 @@ namespace ColorConversion
                         int b2 = result[it + 0];
 
                         int r3, g3, b3;
-                        BlendingMath.hxy(r1, g1, b1, (float)r2, (float)g2, (float)b2, out r3, out g3, out b3);
+                        BlendingMath.BlendHue(r1, g1, b1, (float)r2, (float)g2, (float)b2, out r3, out g3, out b3);
 
 
                         int alpha = result[it + 3];
 
                         // A fully opaque result pixel takes the blended color as is. Any other
-                        // alpha mixes it with the original input bytes through hxj.
+                        // alpha mixes it with the original input bytes through MixInt.
                         if (alpha != 255)
                         {
                             // The original input bytes are read here before they are overwritten
                             // below, so the order of these steps matters.
-                            b3 = BlendingMath.hxj(input[it + 0], b3, alpha);
-                            g3 = BlendingMath.hxj(input[it + 1], g3, alpha);
-                            r3 = BlendingMath.hxj(input[it + 2], r3, alpha);
+                            b3 = BlendingMath.MixInt(input[it + 0], b3, alpha);
+                            g3 = BlendingMath.MixInt(input[it + 1], g3, alpha);
+                            r3 = BlendingMath.MixInt(input[it + 2], r3, alpha);
                         }
 
                         input[it + 0] = (byte)b3;
@@ -1062,9 +1062,9 @@ namespace ColorConversion
 
                         if (alpha != 255)
                         {
-                            b3 = BlendingMath.hxj(input[it + 0], b3, alpha);
-                            g3 = BlendingMath.hxj(input[it + 1], g3, alpha);
-                            r3 = BlendingMath.hxj(input[it + 2], r3, alpha);
+                            b3 = BlendingMath.MixInt(input[it + 0], b3, alpha);
+                            g3 = BlendingMath.MixInt(input[it + 1], g3, alpha);
+                            r3 = BlendingMath.MixInt(input[it + 2], r3, alpha);
                         }
 
                         input[it + 0] = (byte)b3;
@@ -1092,16 +1092,16 @@ namespace ColorConversion
                         int b2 = result[it + 0];
 
                         int r3, g3, b3;
-                        BlendingMath.hxy(r1, g1, b1, r2, g2, b2, out r3, out g3, out b3);
+                        BlendingMath.BlendColor(r1, g1, b1, r2, g2, b2, out r3, out g3, out b3);
 
 
                         int alpha = result[it + 3];
 
                         if (alpha != 255)
                         {
-                            b3 = BlendingMath.hxj(input[it + 0], b3, alpha);
-                            g3 = BlendingMath.hxj(input[it + 1], g3, alpha);
-                            r3 = BlendingMath.hxj(input[it + 2], r3, alpha);
+                            b3 = BlendingMath.MixInt(input[it + 0], b3, alpha);
+                            g3 = BlendingMath.MixInt(input[it + 1], g3, alpha);
+                            r3 = BlendingMath.MixInt(input[it + 2], r3, alpha);
                         }
 
                         input[it + 0] = (byte)b3;
@@ -1128,16 +1128,16 @@ namespace ColorConversion
                         int b2 = result[it + 0];
 
                         int r3, g3, b3;
-                        BlendingMath.hxh(r1, g1, b1, r2, g2, b2, out r3, out g3, out b3);
+                        BlendingMath.BlendLuminosity(r1, g1, b1, r2, g2, b2, out r3, out g3, out b3);
 
 
                         int alpha = result[it + 3];
 
                         if (alpha != 255)
                         {
-                            b3 = BlendingMath.hxj(input[it + 0], b3, alpha);
-                            g3 = BlendingMath.hxj(input[it + 1], g3, alpha);
-                            r3 = BlendingMath.hxj(input[it + 2], r3, alpha);
+                            b3 = BlendingMath.MixInt(input[it + 0], b3, alpha);
+                            g3 = BlendingMath.MixInt(input[it + 1], g3, alpha);
+                            r3 = BlendingMath.MixInt(input[it + 2], r3, alpha);
                         }
 
                         input[it + 0] = (byte)b3;
@@ -1187,13 +1187,13 @@ namespace ColorConversion
                         // are full.
                         alpha3 = (int)Math.Round(result[i + 3] * alpha);
 
-                        BlendingMath.hxy(r1, g1, b1, (float)r2, (float)g2, (float)b2, out r3, out g3, out b3);
+                        BlendingMath.BlendHue(r1, g1, b1, (float)r2, (float)g2, (float)b2, out r3, out g3, out b3);
 
                         if (alpha3 != 255)
                         {
-                            b3 = BlendingMath.hxj(input[i], b3, alpha3);
-                            g3 = BlendingMath.hxj(input[i + 1], g3, alpha3);
-                            r3 = BlendingMath.hxj(input[i + 2], r3, alpha3);
+                            b3 = BlendingMath.MixInt(input[i], b3, alpha3);
+                            g3 = BlendingMath.MixInt(input[i + 1], g3, alpha3);
+                            r3 = BlendingMath.MixInt(input[i + 2], r3, alpha3);
                         }
 
                         input[i] = (byte)b3;
@@ -1230,9 +1230,9 @@ namespace ColorConversion
 
                         if (alpha3 != 255)
                         {
-                            b3 = BlendingMath.hxj(input[i], b3, alpha3);
-                            g3 = BlendingMath.hxj(input[i + 1], g3, alpha3);
-                            r3 = BlendingMath.hxj(input[i + 2], r3, alpha3);
+                            b3 = BlendingMath.MixInt(input[i], b3, alpha3);
+                            g3 = BlendingMath.MixInt(input[i + 1], g3, alpha3);
+                            r3 = BlendingMath.MixInt(input[i + 2], r3, alpha3);
                         }
 
                         input[i] = (byte)b3;
@@ -1265,13 +1265,13 @@ namespace ColorConversion
                         b2 = result[i];
                         alpha3 = (int)Math.Round(result[i + 3] * alpha);
 
-                        BlendingMath.hxy(r1, g1, b1, r2, g2, b2, out r3, out g3, out b3);
+                        BlendingMath.BlendColor(r1, g1, b1, r2, g2, b2, out r3, out g3, out b3);
 
                         if (alpha3 != 255)
                         {
-                            b3 = BlendingMath.hxj(input[i], b3, alpha3);
-                            g3 = BlendingMath.hxj(input[i + 1], g3, alpha3);
-                            r3 = BlendingMath.hxj(input[i + 2], r3, alpha3);
+                            b3 = BlendingMath.MixInt(input[i], b3, alpha3);
+                            g3 = BlendingMath.MixInt(input[i + 1], g3, alpha3);
+                            r3 = BlendingMath.MixInt(input[i + 2], r3, alpha3);
                         }
 
                         input[i] = (byte)b3;
@@ -1304,13 +1304,13 @@ namespace ColorConversion
                         b2 = result[i];
                         alpha3 = (int)Math.Round(result[i + 3] * alpha);
 
-                        BlendingMath.hxh(r1, g1, b1, r2, g2, b2, out r3, out g3, out b3);
+                        BlendingMath.BlendLuminosity(r1, g1, b1, r2, g2, b2, out r3, out g3, out b3);
 
                         if (alpha3 != 255)
                         {
-                            b3 = BlendingMath.hxj(input[i], b3, alpha3);
-                            g3 = BlendingMath.hxj(input[i + 1], g3, alpha3);
-                            r3 = BlendingMath.hxj(input[i + 2], r3, alpha3);
+                            b3 = BlendingMath.MixInt(input[i], b3, alpha3);
+                            g3 = BlendingMath.MixInt(input[i + 1], g3, alpha3);
+                            r3 = BlendingMath.MixInt(input[i + 2], r3, alpha3);
                         }
 
                         input[i] = (byte)b3;

@@ -96,7 +96,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                 {
                     target.ReadRowData(y, row, 0, width);
                     source.ReadRowData(y, overlayRow, 0, width);
-                    BlendingMath.hxy(_blendingMode, row, overlayRow, width);
+                    BlendingMath.BlendSamples(_blendingMode, row, overlayRow, width);
                     target.WriteRowData(y, row, 0, width);
                 }
             }

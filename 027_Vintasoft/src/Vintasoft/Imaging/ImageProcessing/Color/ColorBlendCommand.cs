@@ -99,7 +99,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Color
                     if (nonSeparable)
                         BlendingMath.BlendNonSeparableRgba(_blendingMode, pixels4, color4, pixels4.Length);
                     else
-                        BlendingMath.hxy(_blendingMode, pixels4, color4, pixels4.Length);
+                        BlendingMath.BlendSamples(_blendingMode, pixels4, color4, pixels4.Length);
                     // alpha (or the unused fourth byte) is written back unchanged
                     for (int x = 0, i = 0; x < width; x++, i += bytesPerPixel)
                     {
