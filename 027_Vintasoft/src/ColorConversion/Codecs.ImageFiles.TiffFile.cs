@@ -454,10 +454,10 @@ namespace ColorConversion
                 tagStr = StringTable.lvc();
 
             string valueStr;
-            if (dfv() == null)
+            if (GetTagValue() == null)
                 valueStr = StringTable.lvd();
             else
-                valueStr = dfv().ToString();
+                valueStr = GetTagValue().ToString();
 
             string res = StringTable.lve();
             return string.Format(res, CurveTables.FourCcToString((uint)tag), base.Offset, base.Length, tagStr, valueStr);
@@ -492,13 +492,13 @@ namespace ColorConversion
         /// </summary>
         internal string GetName()
         {
-            switch (dfv().dew())
+            switch (GetTagValue().dew())
             {
                 case FourCcCode.MultiLocalizedUnicode:
-                    return ((NameTable)dfv()).GetUnicodeName();
+                    return ((NameTable)GetTagValue()).GetUnicodeName();
 
                 case FourCcCode.Text:
-                    return ((TextBlock)dfv()).GetText();
+                    return ((TextBlock)GetTagValue()).GetText();
 
                 default:
                     throw new NotSupportedException();

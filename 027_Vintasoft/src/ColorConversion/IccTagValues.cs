@@ -75,7 +75,7 @@ namespace ColorConversion
         /// <summary>
         /// Gets the tag value, reading it when it is not read yet.
         /// </summary>
-        internal TypedImageBlock dfv()
+        internal TypedImageBlock GetTagValue()
         {
             if (data == null)
                 Init();
@@ -85,7 +85,7 @@ namespace ColorConversion
         /// <summary>
         /// Marks the tag as read.
         /// </summary>
-        internal void dey()
+        internal void EnsureRead()
         {
             if (data == null)
                 Init();
@@ -190,7 +190,7 @@ namespace ColorConversion
         /// </summary>
         internal double[] Table
         {
-            get { return ((CurveBlockBase)dfv()).GetForwardCurve(); }
+            get { return ((CurveBlockBase)GetTagValue()).GetForwardCurve(); }
         }
 
         /// <summary>
@@ -198,7 +198,7 @@ namespace ColorConversion
         /// </summary>
         internal bool TryGetInverted(out double[] values)
         {
-            return ((CurveBlockBase)dfv()).TryGetCurveValues(out values);
+            return ((CurveBlockBase)GetTagValue()).TryGetCurveValues(out values);
         }
     }
 
@@ -211,10 +211,10 @@ namespace ColorConversion
             out double[][] curvesA, out double[][] clut, out double[][] curvesM, out Matrix3x3 matrix,
             out XyzVector offset, out double[][] curvesB, out int numOfInputs, out int[] numOfGridPoints)
         {
-            LutAtoBBlock lut = dfv() as LutAtoBBlock;
+            LutAtoBBlock lut = GetTagValue() as LutAtoBBlock;
             if (lut == null)
             {
-                GetLutStages(dfv(), sourceSpace, pcsSpace, out curvesA, out clut, out numOfGridPoints, out curvesB);
+                GetLutStages(GetTagValue(), sourceSpace, pcsSpace, out curvesA, out clut, out numOfGridPoints, out curvesB);
                 curvesM = null;
                 matrix = default(Matrix3x3);
                 offset = default(XyzVector);
@@ -249,10 +249,10 @@ namespace ColorConversion
             out double[][] curvesA, out double[][] clut, out double[][] curvesM, out Matrix3x3 matrix,
             out XyzVector offset, out double[][] curvesB, out int numOfInputs, out int[] numOfGridPoints)
         {
-            LutAtoBBlock lut = dfv() as LutAtoBBlock;
+            LutAtoBBlock lut = GetTagValue() as LutAtoBBlock;
             if (lut == null)
             {
-                ReservedTagBlock.GetLutStages(dfv(), pcsSpace, destSpace, out curvesA, out clut, out numOfGridPoints, out curvesB);
+                ReservedTagBlock.GetLutStages(GetTagValue(), pcsSpace, destSpace, out curvesA, out clut, out numOfGridPoints, out curvesB);
                 curvesM = null;
                 matrix = default(Matrix3x3);
                 offset = default(XyzVector);

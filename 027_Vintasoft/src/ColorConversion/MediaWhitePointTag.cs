@@ -10,7 +10,7 @@ namespace ColorConversion
 
         internal ColorTriple GetWhitePoint()
         {
-            var array = ((ColorantTableBlock)dfv()).gbo();
+            var array = ((ColorantTableBlock)GetTagValue()).gbo();
             return array[0];
         }
     }

@@ -11,14 +11,14 @@ namespace ColorConversion
 
         internal string GetDescription()
         {
-            var type = dfv().dew();
+            var type = GetTagValue().dew();
             if (type == FourCcCode.Description)
             {
-                return ((TextDescriptionBlock)dfv()).gbm();
+                return ((TextDescriptionBlock)GetTagValue()).gbm();
             }
             if (type == FourCcCode.MultiLocalizedUnicode)
             {
-                return ((NameTable)dfv()).GetUnicodeName();
+                return ((NameTable)GetTagValue()).GetUnicodeName();
             }
             throw new NotSupportedException();
         }
