@@ -414,7 +414,7 @@ namespace ColorConversion
 
             Source.Position = storedPos;
 
-            dey();
+            MarkParsed();
         }
 
 
@@ -492,7 +492,7 @@ namespace ColorConversion
         /// </summary>
         internal string GetName()
         {
-            switch (GetTagValue().dew())
+            switch (GetTagValue().GetTypeSignature())
             {
                 case FourCcCode.MultiLocalizedUnicode:
                     return ((NameTable)GetTagValue()).GetUnicodeName();
@@ -583,7 +583,7 @@ namespace ColorConversion
 
             Source.Position = storedPos;
 
-            dey();
+            MarkParsed();
         }
 
 

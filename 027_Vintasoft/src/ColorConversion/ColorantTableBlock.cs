@@ -30,7 +30,7 @@ namespace ColorConversion
                 colors[i] = FixedPointConverter.dfo(buffer);
             }
             Source.Position = position;
-            dey();
+            MarkParsed();
         }
     }
 }

@@ -52,7 +52,7 @@ namespace ColorConversion
             }
             SetLength(Source.Position - Offset + 4L);
             Source.Position = position;
-            dey();
+            MarkParsed();
         }
 
         internal override Double[] GetForwardCurve()

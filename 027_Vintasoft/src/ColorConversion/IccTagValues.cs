@@ -15,7 +15,7 @@ namespace ColorConversion
         /// <summary>
         /// Marks the value as parsed.
         /// </summary>
-        internal void dey()
+        internal void MarkParsed()
         {
             parsed = true;
         }
@@ -23,7 +23,7 @@ namespace ColorConversion
         /// <summary>
         /// Gets the type signature of the value.
         /// </summary>
-        internal FourCcCode dew()
+        internal FourCcCode GetTypeSignature()
         {
             return binTag;
         }
@@ -31,7 +31,7 @@ namespace ColorConversion
         /// <summary>
         /// Reads an s15Fixed16 number at the position of the source.
         /// </summary>
-        internal double dez()
+        internal double ReadS15Fixed16()
         {
             return (int)Source.ReadUInt32() / 65536.0;
         }
@@ -156,7 +156,7 @@ namespace ColorConversion
             }
             description = Encoding.ASCII.GetString(Source.ReadBytes(count)).TrimEnd('\0');
             Source.Position = position;
-            dey();
+            MarkParsed();
         }
 
         /// <summary>

@@ -44,15 +44,15 @@ namespace ColorConversion
                 throw new NotSupportedException();
             }
             Source.Position += 1L;
-            Double m00 = dez();
-            Double m01 = dez();
-            Double m02 = dez();
-            Double m10 = dez();
-            Double m11 = dez();
-            Double m12 = dez();
-            Double m20 = dez();
-            Double m21 = dez();
-            Double m22 = dez();
+            Double m00 = ReadS15Fixed16();
+            Double m01 = ReadS15Fixed16();
+            Double m02 = ReadS15Fixed16();
+            Double m10 = ReadS15Fixed16();
+            Double m11 = ReadS15Fixed16();
+            Double m12 = ReadS15Fixed16();
+            Double m20 = ReadS15Fixed16();
+            Double m21 = ReadS15Fixed16();
+            Double m22 = ReadS15Fixed16();
             new Matrix3x3(m00, m01, m02, m10, m11, m12, m20, m21, m22);
             inputTables = new Byte[inputChannels][];
             for (Int32 channel = 0; channel < inputChannels; channel++)
@@ -80,7 +80,7 @@ namespace ColorConversion
                 }
             }
             Source.Position = position;
-            dey();
+            MarkParsed();
         }
 
         /// <summary>

@@ -78,18 +78,18 @@ namespace ColorConversion
             if (matrixDataOffset > 0)
             {
                 Source.Position = tagStart + matrixDataOffset;
-                var m00 = dez();
-                var m01 = dez();
-                var m02 = dez();
-                var m10 = dez();
-                var m11 = dez();
-                var m12 = dez();
-                var m20 = dez();
-                var m21 = dez();
-                var m22 = dez();
-                var offsetX = dez();
-                var offsetY = dez();
-                var offsetZ = dez();
+                var m00 = ReadS15Fixed16();
+                var m01 = ReadS15Fixed16();
+                var m02 = ReadS15Fixed16();
+                var m10 = ReadS15Fixed16();
+                var m11 = ReadS15Fixed16();
+                var m12 = ReadS15Fixed16();
+                var m20 = ReadS15Fixed16();
+                var m21 = ReadS15Fixed16();
+                var m22 = ReadS15Fixed16();
+                var offsetX = ReadS15Fixed16();
+                var offsetY = ReadS15Fixed16();
+                var offsetZ = ReadS15Fixed16();
                 matrix = new Matrix3x3(m00, m01, m02, m10, m11, m12, m20, m21, m22);
                 matrixOffset = new XyzVector(offsetX, offsetY, offsetZ);
             }
@@ -144,7 +144,7 @@ namespace ColorConversion
                 }
             }
             Source.Position = position;
-            dey();
+            MarkParsed();
         }
 
         internal void GetChannelData(ColorSpaceType inputSpace, ColorSpaceType outputSpace, out Double[][] aCurveValues,

@@ -35,49 +35,49 @@ namespace ColorConversion
             switch (functionType)
             {
                 case ChannelOrder.Gamma:
-                    gamma = dez();
+                    gamma = ReadS15Fixed16();
                     SetLength(Source.Position - Offset + 4L);
                     Source.Position = position;
-                    dey();
+                    MarkParsed();
                     break;
                 case ChannelOrder.Cie122:
-                    gamma = dez();
-                    coefficientA = dez();
-                    coefficientB = dez();
+                    gamma = ReadS15Fixed16();
+                    coefficientA = ReadS15Fixed16();
+                    coefficientB = ReadS15Fixed16();
                     SetLength(Source.Position - Offset + 4L);
                     Source.Position = position;
-                    dey();
+                    MarkParsed();
                     break;
                 case ChannelOrder.Iec61966:
-                    gamma = dez();
-                    coefficientA = dez();
-                    coefficientB = dez();
-                    coefficientC = dez();
+                    gamma = ReadS15Fixed16();
+                    coefficientA = ReadS15Fixed16();
+                    coefficientB = ReadS15Fixed16();
+                    coefficientC = ReadS15Fixed16();
                     SetLength(Source.Position - Offset + 4L);
                     Source.Position = position;
-                    dey();
+                    MarkParsed();
                     return;
                 case ChannelOrder.Srgb:
-                    gamma = dez();
-                    coefficientA = dez();
-                    coefficientB = dez();
-                    coefficientC = dez();
-                    coefficientD = dez();
+                    gamma = ReadS15Fixed16();
+                    coefficientA = ReadS15Fixed16();
+                    coefficientB = ReadS15Fixed16();
+                    coefficientC = ReadS15Fixed16();
+                    coefficientD = ReadS15Fixed16();
                     SetLength(Source.Position - Offset + 4L);
                     Source.Position = position;
-                    dey();
+                    MarkParsed();
                     break;
                 case ChannelOrder.Extended:
-                    gamma = dez();
-                    coefficientA = dez();
-                    coefficientB = dez();
-                    coefficientC = dez();
-                    coefficientD = dez();
-                    coefficientE = dez();
-                    coefficientF = dez();
+                    gamma = ReadS15Fixed16();
+                    coefficientA = ReadS15Fixed16();
+                    coefficientB = ReadS15Fixed16();
+                    coefficientC = ReadS15Fixed16();
+                    coefficientD = ReadS15Fixed16();
+                    coefficientE = ReadS15Fixed16();
+                    coefficientF = ReadS15Fixed16();
                     SetLength(Source.Position - Offset + 4L);
                     Source.Position = position;
-                    dey();
+                    MarkParsed();
                     break;
                 default:
                     throw new NotSupportedException();

@@ -11,7 +11,7 @@ namespace ColorConversion
 
         internal string GetDescription()
         {
-            var type = GetTagValue().dew();
+            var type = GetTagValue().GetTypeSignature();
             if (type == FourCcCode.Description)
             {
                 return ((TextDescriptionBlock)GetTagValue()).gbm();
