@@ -68,7 +68,7 @@ namespace ColorConversion
         {
             long position = Source.Position;
             Source.Position = Offset;
-            data = EmptyBlock.dgw(Source, Length);
+            data = EmptyBlock.CreateTagValue(Source, Length);
             Source.Position = position;
         }
 
@@ -99,7 +99,7 @@ namespace ColorConversion
         /// signature. The value's offset is the one after the signature and its length leaves
         /// the signature out; a negative length means the value finds its length when parsed.
         /// </summary>
-        internal static TypedImageBlock dgw(ImageFileSource source, long length)
+        internal static TypedImageBlock CreateTagValue(ImageFileSource source, long length)
         {
             FourCcCode type = (FourCcCode)source.ReadUInt32();
             long offset = source.Position;

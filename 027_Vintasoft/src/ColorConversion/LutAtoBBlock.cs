@@ -71,7 +71,7 @@ namespace ColorConversion
                 for (var i = 0; i < bCurves.Length; i++)
                 {
                     Source.Position = curvePosition;
-                    bCurves[i] = EmptyBlock.dgw(Source, -1L);
+                    bCurves[i] = EmptyBlock.CreateTagValue(Source, -1L);
                     curvePosition += AlignToFourBytes(bCurves[i].GetLength());
                 }
             }
@@ -100,7 +100,7 @@ namespace ColorConversion
                 for (var i = 0; i < mCurves.Length; i++)
                 {
                     Source.Position = curvePosition;
-                    mCurves[i] = EmptyBlock.dgw(Source, -1L);
+                    mCurves[i] = EmptyBlock.CreateTagValue(Source, -1L);
                     curvePosition += AlignToFourBytes(mCurves[i].GetLength());
                 }
             }
@@ -139,7 +139,7 @@ namespace ColorConversion
                 for (var i = 0; i < aCurves.Length; i++)
                 {
                     Source.Position = curvePosition;
-                    aCurves[i] = EmptyBlock.dgw(Source, -1L);
+                    aCurves[i] = EmptyBlock.CreateTagValue(Source, -1L);
                     curvePosition += AlignToFourBytes(aCurves[i].GetLength());
                 }
             }
