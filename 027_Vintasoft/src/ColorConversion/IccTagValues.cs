@@ -162,7 +162,7 @@ namespace ColorConversion
         /// <summary>
         /// Gets the description.
         /// </summary>
-        internal string gbm()
+        internal string GetDescription()
         {
             if (!IsParsed())
                 Parse();

@@ -14,7 +14,7 @@ namespace ColorConversion
             var type = GetTagValue().GetTypeSignature();
             if (type == FourCcCode.Description)
             {
-                return ((TextDescriptionBlock)GetTagValue()).gbm();
+                return ((TextDescriptionBlock)GetTagValue()).GetDescription();
             }
             if (type == FourCcCode.MultiLocalizedUnicode)
             {
