@@ -175,7 +175,7 @@ namespace ColorConversion
         /// <summary>
         /// Gets the XYZ numbers of the value.
         /// </summary>
-        internal ColorTriple[] gbo()
+        internal ColorTriple[] GetColors()
         {
             if (!IsParsed())
                 Parse();

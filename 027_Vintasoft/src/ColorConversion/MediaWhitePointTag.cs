@@ -10,7 +10,7 @@ namespace ColorConversion
 
         internal ColorTriple GetWhitePoint()
         {
-            var array = ((ColorantTableBlock)GetTagValue()).gbo();
+            var array = ((ColorantTableBlock)GetTagValue()).GetColors();
             return array[0];
         }
     }
