@@ -347,7 +347,7 @@ namespace ColorConversion
         /// <summary>
         /// Three big-endian s15Fixed16 numbers (an XYZ number).
         /// </summary>
-        internal static ColorTriple dfo(byte[] data)
+        internal static ColorTriple ToXyzNumber(byte[] data)
         {
             return new ColorTriple(ReadS15Fixed16(data, 0), ReadS15Fixed16(data, 4), ReadS15Fixed16(data, 8));
         }
@@ -361,7 +361,7 @@ namespace ColorConversion
         /// <summary>
         /// A big-endian 16-bit number.
         /// </summary>
-        internal static int dfo(byte high, byte low)
+        internal static int ToUInt16(byte high, byte low)
         {
             return (high << 8) | low;
         }

@@ -27,7 +27,7 @@ namespace ColorConversion
             for (Int32 i = 0; i < count; i++)
             {
                 Source.ReadBytes(buffer, 0, 12);
-                colors[i] = FixedPointConverter.dfo(buffer);
+                colors[i] = FixedPointConverter.ToXyzNumber(buffer);
             }
             Source.Position = position;
             MarkParsed();

@@ -168,7 +168,7 @@ namespace ColorConversion
             readMode = (((attributes & 8192UL) != 0UL) ? ReadMode.Negative : ReadMode.Positive);
             syncMode = (((attributes & 4096UL) != 0UL) ? SyncMode.Monochrome : SyncMode.Color);
             renderingIntent = (RenderingIntent)(int)Source.ReadUInt32();
-            illuminant = FixedPointConverter.dfo(Source.ReadBytes(12));
+            illuminant = FixedPointConverter.ToXyzNumber(Source.ReadBytes(12));
             creator = Source.ReadUInt32();
             profileId = Source.ReadBytes(16);
             Source.Position += 28L;

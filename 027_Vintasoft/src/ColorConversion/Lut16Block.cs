@@ -111,7 +111,7 @@ namespace ColorConversion
             for (Int32 channel = 0; channel < outputChannels; channel++)
                 clut[channel] = new Double[clutSize / outputChannels];
             for (Int32 i = 0; i < clutSize; i++)
-                clut[i % outputChannels][i / outputChannels] = FixedPointConverter.dfo(clutData[2 * i], clutData[2 * i + 1]) / 65535.0;
+                clut[i % outputChannels][i / outputChannels] = FixedPointConverter.ToUInt16(clutData[2 * i], clutData[2 * i + 1]) / 65535.0;
             outputCurves = new Double[outputChannels][];
             for (Int32 channel = 0; channel < outputChannels; channel++)
                 outputCurves[channel] = CurveTables.ExpandCurve16(outputTables[channel]);

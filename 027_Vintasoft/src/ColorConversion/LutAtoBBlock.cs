@@ -196,7 +196,7 @@ namespace ColorConversion
                     {
                         for (var channel = 0; channel < outputChannels; channel++)
                         {
-                            var value = FixedPointConverter.dfo(clutData[dataIndex], clutData[dataIndex + 1]);
+                            var value = FixedPointConverter.ToUInt16(clutData[dataIndex], clutData[dataIndex + 1]);
                             clutValues[channel][point] = value / 65535.0;
                             dataIndex += 2;
                         }
