@@ -132,7 +132,7 @@ namespace ColorConversion
 				this.encoder = new HuffmanEncoder(this.buffer, tables);
 			}
 			JpegMcuDecoderBase processor = new ColorScanProcessor(this.buffer, context.fba(), context.GetJpegColorSpace(), context.fbc(), context.fba(), this.encoder, context.ProgressChanged, context.fba());
-			this.encodeFailed = !processor.__n8f11b05da785e43e713d0377(pixelManipulator, this.components, this.segmentIndex, this.interval, colors);
+			this.encodeFailed = !processor.EncodeMcus(pixelManipulator, this.components, this.segmentIndex, this.interval, colors);
 		}
 
 		/// <summary>
