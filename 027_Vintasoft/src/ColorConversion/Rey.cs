@@ -163,14 +163,14 @@ namespace ColorConversion
 	}
 
 	/// <summary>
-	/// Applies dcg to each channel and keeps the channel order, unlike SrgbGammaTransform.
+	/// Applies DecodeGamma22 to each channel and keeps the channel order, unlike SrgbGammaTransform.
 	/// </summary>
 	internal class InverseGammaTransform : GammaDecodeTransform
 	{
 		/// <summary>
 		/// Gamma decoding with the gamma 2.2.
 		/// </summary>
-		static double dcg(double value)
+		static double DecodeGamma22(double value)
 		{
 		    return value <= 0.0 ? 0.0 : System.Math.Pow(value, 2.2);
 		}
@@ -184,9 +184,9 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				destColorChannels[destIndex] = dcg(sourceColorChannels[sourceIndex]);
-				destColorChannels[destIndex + 1] = dcg(sourceColorChannels[sourceIndex + 1]);
-				destColorChannels[destIndex + 2] = dcg(sourceColorChannels[sourceIndex + 2]);
+				destColorChannels[destIndex] = DecodeGamma22(sourceColorChannels[sourceIndex]);
+				destColorChannels[destIndex + 1] = DecodeGamma22(sourceColorChannels[sourceIndex + 1]);
+				destColorChannels[destIndex + 2] = DecodeGamma22(sourceColorChannels[sourceIndex + 2]);
 				sourceIndex += 3;
 				destIndex += 3;
 			}
