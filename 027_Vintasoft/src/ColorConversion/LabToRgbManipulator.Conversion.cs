@@ -13,9 +13,9 @@ namespace ColorConversion
 			double fy = (luminosity * 100.0 / 255.0 + 16.0) / 116.0;
 			double fx = fy + a / 500.0;
 			double fz = fy - b / 200.0;
-			x = msb_f * InverseLabFunction(fx);
-			y = msc_f * InverseLabFunction(fy);
-			z = msd_f * InverseLabFunction(fz);
+			x = SourceWhiteX * InverseLabFunction(fx);
+			y = SourceWhiteY * InverseLabFunction(fy);
+			z = SourceWhiteZ * InverseLabFunction(fz);
 		}
 
 		private static double InverseLabFunction(double t)
@@ -32,15 +32,15 @@ namespace ColorConversion
 		/// </summary>
 		private void XyzToRgb(double x, double y, double z, out uint red, out uint green, out uint blue)
 		{
-			x /= msf_f;
-			y /= msg_f;
-			z /= msh_f;
+			x /= XyzScaleX;
+			y /= XyzScaleY;
+			z /= XyzScaleZ;
 			double r = 3.1338561 * x - 1.6168667 * y - 0.4906146 * z;
 			double g = -0.9787684 * x + 1.9161415 * y + 0.0334540 * z;
 			double b = 0.0719453 * x - 0.2289914 * y + 1.4052427 * z;
-			red = Math.Min(msi_i, (uint)Math.Round(redGammaTable[GetTableIndex(r / msl_f)]));
-			green = Math.Min(msj_i, (uint)Math.Round(greenGammaTable[GetTableIndex(g / msm_f)]));
-			blue = Math.Min(msk_i, (uint)Math.Round(blueGammaTable[GetTableIndex(b / msn_f)]));
+			red = Math.Min(MaxRed, (uint)Math.Round(redGammaTable[GetTableIndex(r / RedRange)]));
+			green = Math.Min(MaxGreen, (uint)Math.Round(greenGammaTable[GetTableIndex(g / GreenRange)]));
+			blue = Math.Min(MaxBlue, (uint)Math.Round(blueGammaTable[GetTableIndex(b / BlueRange)]));
 		}
 
 		private static int GetTableIndex(double value)
@@ -48,8 +48,8 @@ namespace ColorConversion
 			if (value <= 0)
 				return 0;
 			if (value >= 1)
-				return mse_i;
-			return (int)(value * mse_i + 0.5);
+				return TableSteps;
+			return (int)(value * TableSteps + 0.5);
 		}
 	}
 }

@@ -12,33 +12,33 @@ namespace ColorConversion
 		/// <summary>
 		/// Represents the x-axis value of the source white point in the CIE 1931 XYZ color space.
 		/// </summary>
-		private const double msb_f = 96.425003;
+		private const double SourceWhiteX = 96.425003;
 		/// <summary>
 		/// Represents the y-axis value of the source white point in the CIE 1931 XYZ color space.
 		/// </summary>
-		private const double msc_f = 100.0;
+		private const double SourceWhiteY = 100.0;
 		/// <summary>
 		/// Represents the z-axis value of the source white point in the CIE 1931 XYZ color space.
 		/// </summary>
-		private const double msd_f = 82.468002;
+		private const double SourceWhiteZ = 82.468002;
 
 		/// <summary>
 		/// The table size is 1500 steps, so each table holds 1501 entries, covering index 0 through
 		/// 1500 inclusive.
 		/// </summary>
-		private const int mse_i = 1500;
+		private const int TableSteps = 1500;
 
-		private const double msf_f = 100.0;
-		private const double msg_f = 100.0;
-		private const double msh_f = 100.0;
+		private const double XyzScaleX = 100.0;
+		private const double XyzScaleY = 100.0;
+		private const double XyzScaleZ = 100.0;
 
-		private const uint msi_i = 255;
-		private const uint msj_i = 255;
-		private const uint msk_i = 255;
+		private const uint MaxRed = 255;
+		private const uint MaxGreen = 255;
+		private const uint MaxBlue = 255;
 
-		private const double msl_f = 1.0;
-		private const double msm_f = 1.0;
-		private const double msn_f = 1.0;
+		private const double RedRange = 1.0;
+		private const double GreenRange = 1.0;
+		private const double BlueRange = 1.0;
 
 		private const double mso_f = 0.066;
 		private const double msp_f = 0.066;
