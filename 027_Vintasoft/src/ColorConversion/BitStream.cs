@@ -34,7 +34,7 @@ namespace ColorConversion
     /// 4-byte blocks. cacheBitCount is the index of the highest free bit: 31 means the cache is
     /// empty, -1 would mean it is full.
     /// </summary>
-    internal sealed class BitWriter3
+    internal sealed class CcittBitWriter
     {
         uint cache;
         int cacheBitCount;
@@ -47,7 +47,7 @@ namespace ColorConversion
 
         #region Constructor
 
-        internal BitWriter3(Stream stream)
+        internal CcittBitWriter(Stream stream)
         {
             innerStream = stream;
             cache = 0U;

@@ -39,7 +39,7 @@ namespace ColorConversion
 
         private byte _whiteValue;
 
-        private BitWriter3 _writer;
+        private CcittBitWriter _writer;
 
         private ImagePixelReader _reader;
 
@@ -126,7 +126,7 @@ namespace ColorConversion
             _makeupCodes[this._whiteValue] = FaxCodeTables.GetInstance().WhiteMakeupCodes;
             _makeupCodes[this._blackValue] = FaxCodeTables.GetInstance().BlackMakeupCodes;
             _width = image.Width;
-            _writer = new BitWriter3(stream);
+            _writer = new CcittBitWriter(stream);
             _reader = null;
             try
             {
