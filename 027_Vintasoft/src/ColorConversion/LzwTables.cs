@@ -66,7 +66,7 @@ namespace ColorConversion
         /// <summary>
         /// Writes the codes into bytes.
         /// </summary>
-        private sealed class BitWriter2
+        private sealed class LzwCodeWriter
         {
             #region Constants
 
@@ -98,9 +98,9 @@ namespace ColorConversion
             #region Constructors
 
             /// <summary>
-            /// Initialize a new instance of the <see cref="BitWriter2"/> class.
+            /// Initialize a new instance of the <see cref="LzwCodeWriter"/> class.
             /// </summary>
-            internal BitWriter2(System.IO.Stream  stream)
+            internal LzwCodeWriter(System.IO.Stream  stream)
             {
                 _stream    = stream;
                 _bits = 0;
