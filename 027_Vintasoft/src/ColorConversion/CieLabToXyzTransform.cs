@@ -7,7 +7,7 @@ namespace ColorConversion
     /// <summary>
     /// Represents a color transformation from CIE L*a*b* color space to CIE XYZ color space.
     /// </summary>
-    internal class LabToXyzTransform2 : ColorTransformWithWhitePoint
+    internal class CieLabToXyzTransform : ColorTransformWithWhitePoint
     {
         const double k = 6.0 / 29;
         const double E = 216.0 / (24389);
@@ -15,9 +15,9 @@ namespace ColorConversion
         const double K = 903.2962962962961;
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="LabToXyzTransform2"/> class.
+        /// Initializes a new instance of the <see cref="CieLabToXyzTransform"/> class.
         /// </summary>
-        internal LabToXyzTransform2()
+        internal CieLabToXyzTransform()
             : base(StringTable.lwo(), Vintasoft.Imaging.ColorManagement.ColorSpaceFormats.CieLab, Vintasoft.Imaging.ColorManagement.ColorSpaceFormats.CieXyz)
         {
         }
@@ -68,7 +68,7 @@ namespace ColorConversion
             int endSourceIndex = sourceIndex + sourceColorCount * 3;
             while (sourceIndex < endSourceIndex)
             {
-                LabToXyzTransform2.ConvertLabToXyz(sourceColorChannels[sourceIndex], sourceColorChannels[sourceIndex + 1], sourceColorChannels[sourceIndex + 2], out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
+                CieLabToXyzTransform.ConvertLabToXyz(sourceColorChannels[sourceIndex], sourceColorChannels[sourceIndex + 1], sourceColorChannels[sourceIndex + 2], out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
                 sourceIndex += 3;
                 destIndex += 3;
             }
