@@ -5,18 +5,18 @@ namespace ColorConversion
     /// <summary>
     /// Bitmap header with 16-bit dimensions that is followed by a color table of RGB triples.
     /// </summary>
-    internal class PaletteChunk2 : BitmapInfoHeader
+    internal class BitmapCoreHeader : BitmapInfoHeader
     {
 
         #region Constructors
 
         /// <summary>
-        /// Initializes a new instance of the <see cref="PaletteChunk2"/> class.
+        /// Initializes a new instance of the <see cref="BitmapCoreHeader"/> class.
         /// </summary>
         /// <param name="source">The source of the file.</param>
         /// <param name="offset">The offset of the header.</param>
         /// <param name="length">The length of the header.</param>
-        internal PaletteChunk2(ImageFileSource source, uint offset, uint length)
+        internal BitmapCoreHeader(ImageFileSource source, uint offset, uint length)
             : base(source, offset, length)
         {
         }
