@@ -5,7 +5,7 @@ using Vintasoft.Imaging.Codecs.ImageFiles.Tiff;
 
 namespace ColorConversion
 {
-    // The rest of DirectoryBlock (y.cs): its data type and its link to the directory's changes.
+    // The rest of DirectoryBlock (TiffValueBlocks.cs): its data type and its link to the directory's changes.
     internal sealed partial class DirectoryBlock
     {
         internal override TiffTagDataType GetDataType()
@@ -30,7 +30,7 @@ namespace ColorConversion
         }
     }
 
-    // The rest of FloatBlock (y.cs): its data type and the raw bits of a value.
+    // The rest of FloatBlock (TiffValueBlocks.cs): its data type and the raw bits of a value.
     internal partial class FloatBlock
     {
         internal override TiffTagDataType GetDataType()
