@@ -378,7 +378,7 @@ namespace ColorConversion
 
     class TextBlock : TypedImageBlock
     {
-        private string cprt;
+        private string text;
 
         internal TextBlock(
             ImageFileSource fileSource,
@@ -410,7 +410,7 @@ namespace ColorConversion
 
             int size = (int)dataSize;
             byte[] chars = Source.ReadBytes(size);
-            cprt = Encoding.ASCII.GetString(chars).TrimEnd('\0');
+            text = Encoding.ASCII.GetString(chars).TrimEnd('\0');
 
             Source.Position = storedPos;
 
@@ -423,7 +423,7 @@ namespace ColorConversion
             if (!IsParsed())
                 Parse();
 
-            return cprt;
+            return text;
         }
     }
 
