@@ -47,7 +47,7 @@ namespace ColorConversion
             targetBitmap = Vintasoft.Imaging.VintasoftBitmap.Create(this.width, this.height, new Vintasoft.Imaging.Resolution(horizontalResoultion, verticalResolution), pixelFormat, null);
 
             // The whole bitmap stays locked for writing from construction until Dispose or Detach.
-            this.lockData = this.targetBitmap.aul(0, 0, this.width, this.height, Vintasoft.Imaging.BitmapLockMode.Write, this.targetBitmap.PixelFormat);
+            this.lockData = this.targetBitmap.LockBits(0, 0, this.width, this.height, Vintasoft.Imaging.BitmapLockMode.Write, this.targetBitmap.PixelFormat);
             this.dataAddress = this.lockData.Scan0.ToInt64();
         }
 
@@ -114,7 +114,7 @@ namespace ColorConversion
                 if (this.lockData != null)
                 {
                     // unlock locked bitmap data
-                    this.targetBitmap.aul(this.lockData);
+                    this.targetBitmap.UnlockBits(this.lockData);
                     this.lockData = null;
                 }
 
