@@ -13,7 +13,7 @@ namespace ColorConversion
         /// <summary>
         /// Interpolates a table of any input count; coordinates are in grid units.
         /// </summary>
-        internal static void dcb(double[] input, double[][] lut, int[] gridSizes, double[] output)
+        internal static void Evaluate(double[] input, double[][] lut, int[] gridSizes, double[] output)
         {
             int inputCount = input.Length;
             int[] lower = new int[inputCount];
@@ -61,7 +61,7 @@ namespace ColorConversion
         static double[] Run(double[] input, double[][] lut, int[] gridSizes, int outputCount)
         {
             double[] output = new double[outputCount];
-            dcb(input, lut, gridSizes, output);
+            Evaluate(input, lut, gridSizes, output);
             return output;
         }
 
@@ -73,51 +73,51 @@ namespace ColorConversion
             return sizes;
         }
 
-        internal static void dcb(double x, double[][] lut, out double v0, out double v1, out double v2)
+        internal static void Evaluate(double x, double[][] lut, out double v0, out double v1, out double v2)
         {
             double[] o = Run(new double[] { x }, lut, new int[] { lut[0].Length }, 3);
             v0 = o[0]; v1 = o[1]; v2 = o[2];
         }
 
-        internal static void dcb(double x, double[][] lut, out double v0, out double v1, out double v2, out double v3)
+        internal static void Evaluate(double x, double[][] lut, out double v0, out double v1, out double v2, out double v3)
         {
             double[] o = Run(new double[] { x }, lut, new int[] { lut[0].Length }, 4);
             v0 = o[0]; v1 = o[1]; v2 = o[2]; v3 = o[3];
         }
 
-        internal static void dcb(double x, double y, double z, double[][] lut, int[] gridSizes, out double v0, out double v1, out double v2)
+        internal static void Evaluate(double x, double y, double z, double[][] lut, int[] gridSizes, out double v0, out double v1, out double v2)
         {
             double[] o = Run(new double[] { x, y, z }, lut, gridSizes, 3);
             v0 = o[0]; v1 = o[1]; v2 = o[2];
         }
 
-        internal static void dcb(double x, double y, double z, double[][] lut, int[] gridSizes, out double v0, out double v1, out double v2, out double v3)
+        internal static void Evaluate(double x, double y, double z, double[][] lut, int[] gridSizes, out double v0, out double v1, out double v2, out double v3)
         {
             double[] o = Run(new double[] { x, y, z }, lut, gridSizes, 4);
             v0 = o[0]; v1 = o[1]; v2 = o[2]; v3 = o[3];
         }
 
-        internal static void dcb(double x, double y, double z, double w, double[][] lut, int[] gridSizes, out double v0, out double v1, out double v2)
+        internal static void Evaluate(double x, double y, double z, double w, double[][] lut, int[] gridSizes, out double v0, out double v1, out double v2)
         {
             double[] o = Run(new double[] { x, y, z, w }, lut, gridSizes, 3);
             v0 = o[0]; v1 = o[1]; v2 = o[2];
         }
 
-        internal static void dcb(double x, double y, double z, double[][] lut, int gridPointCount, out double v0, out double v1, out double v2)
+        internal static void Evaluate(double x, double y, double z, double[][] lut, int gridPointCount, out double v0, out double v1, out double v2)
         {
             int n = gridPointCount - 1;
             double[] o = Run(new double[] { x * n, y * n, z * n }, lut, Uniform(3, gridPointCount), 3);
             v0 = o[0]; v1 = o[1]; v2 = o[2];
         }
 
-        internal static void dcb(double x, double y, double z, double[][] lut, int gridPointCount, out double v0, out double v1, out double v2, out double v3)
+        internal static void Evaluate(double x, double y, double z, double[][] lut, int gridPointCount, out double v0, out double v1, out double v2, out double v3)
         {
             int n = gridPointCount - 1;
             double[] o = Run(new double[] { x * n, y * n, z * n }, lut, Uniform(3, gridPointCount), 4);
             v0 = o[0]; v1 = o[1]; v2 = o[2]; v3 = o[3];
         }
 
-        internal static void dcb(double x, double y, double z, double[] lut, int gridPointCount, out double v0)
+        internal static void Evaluate(double x, double y, double z, double[] lut, int gridPointCount, out double v0)
         {
             double[][] points = new double[][] { lut };
             int n = gridPointCount - 1;
@@ -139,7 +139,7 @@ namespace ColorConversion
         /// </summary>
         internal static void Interpolate(double x, double y, double z, double w, double[][] lut, int[] gridSizes, out double v0, out double v1, out double v2)
         {
-            dcb(x, y, z, w, lut, gridSizes, out v0, out v1, out v2);
+            Evaluate(x, y, z, w, lut, gridSizes, out v0, out v1, out v2);
         }
     }
 }

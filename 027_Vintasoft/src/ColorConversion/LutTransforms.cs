@@ -30,7 +30,7 @@ namespace ColorConversion
 		{
 			// The input is passed through Clamp and then scaled to a position on the table grid. For
 			// example, with 17 grid points an input of 0.5 becomes position 8.
-			LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[0]) * (double)(this.gridPointCount - 1), this.lut, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2]);
+			LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[0]) * (double)(this.gridPointCount - 1), this.lut, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2]);
 		}
 
 		/// <summary>
@@ -42,7 +42,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)(this.gridPointCount - 1), this.lut, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
+				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)(this.gridPointCount - 1), this.lut, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
 				sourceIndex++;
 				destIndex += 3;
 			}
@@ -54,7 +54,7 @@ namespace ColorConversion
 			while (sourceIndex < num)
 			{
 				// Byte input skips Clamp, because dividing by 255 already keeps it within 0..1.
-				LutInterpolator.dcb((double)sourceColorChannels[sourceIndex] / 255.0 * (double)(this.gridPointCount - 1), this.lut, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
+				LutInterpolator.Evaluate((double)sourceColorChannels[sourceIndex] / 255.0 * (double)(this.gridPointCount - 1), this.lut, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
 				sourceIndex++;
 				destIndex += 3;
 			}
@@ -65,7 +65,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)(this.gridPointCount - 1), this.lut, out double value0, out double value1, out double value2);
+				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)(this.gridPointCount - 1), this.lut, out double value0, out double value1, out double value2);
 				destColorChannels[destIndex] = ColorConstants.RoundToByte(255.0 * value0);
 				destColorChannels[destIndex + 1] = ColorConstants.RoundToByte(255.0 * value1);
 				destColorChannels[destIndex + 2] = ColorConstants.RoundToByte(255.0 * value2);
@@ -94,10 +94,10 @@ namespace ColorConversion
 				case 3:
 					// This one-input path passes input[0] as given and does not scale it by the
 					// grid size, unlike SingleInputLutTransform.
-					LutInterpolator.dcb(input[0], lut, out output[0], out output[1], out output[2]);
+					LutInterpolator.Evaluate(input[0], lut, out output[0], out output[1], out output[2]);
 					return;
 				case 4:
-					LutInterpolator.dcb(input[0], lut, out output[0], out output[1], out output[2], out output[3]);
+					LutInterpolator.Evaluate(input[0], lut, out output[0], out output[1], out output[2], out output[3]);
 					return;
 				}
 				break;
@@ -106,22 +106,22 @@ namespace ColorConversion
 				switch (output.Length)
 				{
 				case 3:
-					LutInterpolator.dcb(input[0], input[1], input[2], lut, gridSizes, out output[0], out output[1], out output[2]);
+					LutInterpolator.Evaluate(input[0], input[1], input[2], lut, gridSizes, out output[0], out output[1], out output[2]);
 					return;
 				case 4:
-					LutInterpolator.dcb(input[0], input[1], input[2], lut, gridSizes, out output[0], out output[1], out output[2], out output[3]);
+					LutInterpolator.Evaluate(input[0], input[1], input[2], lut, gridSizes, out output[0], out output[1], out output[2], out output[3]);
 					return;
 				}
 				break;
 			case 4:
 				if (output.Length == 3)
 				{
-					LutInterpolator.dcb(input[0], input[1], input[2], input[3], lut, gridSizes, out output[0], out output[1], out output[2]);
+					LutInterpolator.Evaluate(input[0], input[1], input[2], input[3], lut, gridSizes, out output[0], out output[1], out output[2]);
 					return;
 				}
 				break;
 			}
-			LutInterpolator.dcb(input, lut, gridSizes, output);
+			LutInterpolator.Evaluate(input, lut, gridSizes, output);
 		}
 	}
 
@@ -220,7 +220,7 @@ namespace ColorConversion
 
 		public override void Transform(double[] sourceColorChannels, double[] destColorChannels)
 		{
-			LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[0]), ColorConstants.Clamp(sourceColorChannels[1]), ColorConstants.Clamp(sourceColorChannels[2]), this.lut, this.gridPointCount, out destColorChannels[0]);
+			LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[0]), ColorConstants.Clamp(sourceColorChannels[1]), ColorConstants.Clamp(sourceColorChannels[2]), this.lut, this.gridPointCount, out destColorChannels[0]);
 		}
 
 		public override void TransformVector(double[] sourceColorChannels, int sourceIndex, int sourceColorCount, double[] destColorChannels, int destIndex)
@@ -228,7 +228,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out destColorChannels[destIndex]);
+				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out destColorChannels[destIndex]);
 				sourceIndex += 3;
 				destIndex++;
 			}
@@ -239,7 +239,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out double value);
+				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out double value);
 				destColorChannels[destIndex] = ColorConstants.RoundToByte(255.0 * value);
 				sourceIndex += 3;
 				destIndex++;
@@ -274,7 +274,7 @@ namespace ColorConversion
 
 		public override void Transform(double[] sourceColorChannels, double[] destColorChannels)
 		{
-			LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[0]), ColorConstants.Clamp(sourceColorChannels[1]), ColorConstants.Clamp(sourceColorChannels[2]), this.lut, this.gridPointCount, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2]);
+			LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[0]), ColorConstants.Clamp(sourceColorChannels[1]), ColorConstants.Clamp(sourceColorChannels[2]), this.lut, this.gridPointCount, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2]);
 		}
 
 		public override void TransformVector(double[] sourceColorChannels, int sourceIndex, int sourceColorCount, double[] destColorChannels, int destIndex)
@@ -282,7 +282,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
+				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
 				sourceIndex += 3;
 				destIndex += 3;
 			}
@@ -293,7 +293,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb((double)sourceColorChannels[sourceIndex] / 255.0, (double)sourceColorChannels[sourceIndex + 1] / 255.0, (double)sourceColorChannels[sourceIndex + 2] / 255.0, this.lut, this.gridPointCount, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
+				LutInterpolator.Evaluate((double)sourceColorChannels[sourceIndex] / 255.0, (double)sourceColorChannels[sourceIndex + 1] / 255.0, (double)sourceColorChannels[sourceIndex + 2] / 255.0, this.lut, this.gridPointCount, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
 				sourceIndex += 3;
 				destIndex += 3;
 			}
@@ -304,7 +304,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out double value0, out double value1, out double value2);
+				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out double value0, out double value1, out double value2);
 				destColorChannels[destIndex] = ColorConstants.RoundToByte(255.0 * value0);
 				destColorChannels[destIndex + 1] = ColorConstants.RoundToByte(255.0 * value1);
 				destColorChannels[destIndex + 2] = ColorConstants.RoundToByte(255.0 * value2);
@@ -350,7 +350,7 @@ namespace ColorConversion
 
 		public override void Transform(double[] sourceColorChannels, double[] destColorChannels)
 		{
-			LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[0]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[2]) * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2]);
+			LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[0]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[2]) * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2]);
 		}
 
 		public override void TransformVector(double[] sourceColorChannels, int sourceIndex, int sourceColorCount, double[] destColorChannels, int destIndex)
@@ -358,7 +358,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]) * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
+				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]) * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
 				sourceIndex += 3;
 				destIndex += 3;
 			}
@@ -369,7 +369,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb((double)sourceColorChannels[sourceIndex] / 255.0 * (double)this.scale0, (double)sourceColorChannels[sourceIndex + 1] / 255.0 * (double)this.scale1, (double)sourceColorChannels[sourceIndex + 2] / 255.0 * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
+				LutInterpolator.Evaluate((double)sourceColorChannels[sourceIndex] / 255.0 * (double)this.scale0, (double)sourceColorChannels[sourceIndex + 1] / 255.0 * (double)this.scale1, (double)sourceColorChannels[sourceIndex + 2] / 255.0 * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
 				sourceIndex += 3;
 				destIndex += 3;
 			}
@@ -380,7 +380,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]) * (double)this.scale2, this.lut, this.gridSizes, out double value0, out double value1, out double value2);
+				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]) * (double)this.scale2, this.lut, this.gridSizes, out double value0, out double value1, out double value2);
 				destColorChannels[destIndex] = ColorConstants.RoundToByte(255.0 * value0);
 				destColorChannels[destIndex + 1] = ColorConstants.RoundToByte(255.0 * value1);
 				destColorChannels[destIndex + 2] = ColorConstants.RoundToByte(255.0 * value2);
@@ -417,7 +417,7 @@ namespace ColorConversion
 
 		public override void Transform(double[] sourceColorChannels, double[] destColorChannels)
 		{
-			LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[0]), ColorConstants.Clamp(sourceColorChannels[1]), ColorConstants.Clamp(sourceColorChannels[2]), this.lut, this.gridPointCount, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2], out destColorChannels[3]);
+			LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[0]), ColorConstants.Clamp(sourceColorChannels[1]), ColorConstants.Clamp(sourceColorChannels[2]), this.lut, this.gridPointCount, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2], out destColorChannels[3]);
 		}
 
 		public override void TransformVector(double[] sourceColorChannels, int sourceIndex, int sourceColorCount, double[] destColorChannels, int destIndex)
@@ -425,7 +425,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2], out destColorChannels[destIndex + 3]);
+				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2], out destColorChannels[destIndex + 3]);
 				sourceIndex += 3;
 				destIndex += 4;
 			}
@@ -436,7 +436,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out double value0, out double value1, out double value2, out double value3);
+				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]), ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]), this.lut, this.gridPointCount, out double value0, out double value1, out double value2, out double value3);
 				destColorChannels[destIndex] = ColorConstants.RoundToByte(255.0 * value0);
 				destColorChannels[destIndex + 1] = ColorConstants.RoundToByte(255.0 * value1);
 				destColorChannels[destIndex + 2] = ColorConstants.RoundToByte(255.0 * value2);
@@ -483,7 +483,7 @@ namespace ColorConversion
 
 		public override void Transform(double[] sourceColorChannels, double[] destColorChannels)
 		{
-			LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[0]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[2]) * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2], out destColorChannels[3]);
+			LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[0]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[2]) * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2], out destColorChannels[3]);
 		}
 
 		public override void TransformVector(double[] sourceColorChannels, int sourceIndex, int sourceColorCount, double[] destColorChannels, int destIndex)
@@ -491,7 +491,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]) * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2], out destColorChannels[destIndex + 3]);
+				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]) * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2], out destColorChannels[destIndex + 3]);
 				sourceIndex += 3;
 				destIndex += 4;
 			}
@@ -502,7 +502,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.dcb(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]) * (double)this.scale2, this.lut, this.gridSizes, out double value0, out double value1, out double value2, out double value3);
+				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]) * (double)this.scale2, this.lut, this.gridSizes, out double value0, out double value1, out double value2, out double value3);
 				destColorChannels[destIndex] = ColorConstants.RoundToByte(255.0 * value0);
 				destColorChannels[destIndex + 1] = ColorConstants.RoundToByte(255.0 * value1);
 				destColorChannels[destIndex + 2] = ColorConstants.RoundToByte(255.0 * value2);
