@@ -94,10 +94,10 @@ namespace App.Text
                     fontName = ((TextElement)element).jye();
                     if (resources.jut(fontName) == null)
                     {
-                        font = GetDocument().FontManager.iqs(fontName);
+                        font = GetDocument().FontManager.FindFontByName(fontName);
                         if (font == null && defaultFontName != null)
                         {
-                            font = GetDocument().FontManager.iqs(defaultFontName);
+                            font = GetDocument().FontManager.FindFontByName(defaultFontName);
                             if (font != null)
                             {
                                 GetDocument().cfy(StringTable.ReadSegment_127330_34(), new Exception(string.Format(StringTable.ReadSegment_76952_108(), fontName, font.FontName)));

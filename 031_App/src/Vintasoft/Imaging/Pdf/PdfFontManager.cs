@@ -1093,7 +1093,7 @@ namespace Vintasoft.Imaging.Pdf
                 additionalFlag, firstAdditionalValue, secondAdditionalValue);
         }
 
-        internal PdfFont iqs(string fontName)
+        internal PdfFont FindFontByName(string fontName)
         {
             PdfStandardFontType standardFontType = GetStandardFontType(fontName);
             if (standardFontType != PdfStandardFontType.NotStandard)
