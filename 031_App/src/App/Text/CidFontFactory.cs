@@ -75,7 +75,7 @@ namespace App.Text
                 dictionary["W2"] = w2;
             }
 
-            CompositeFont2 font = new CompositeFont2(document, fontName, descendant);
+            Type0Font font = new Type0Font(document, fontName, descendant);
             if (verticalMetrics != null)
                 font.iqd()["Encoding"] = new PdfName("Identity-V");
             if (symbolCodeSize == 1)

@@ -11,11 +11,11 @@ namespace App.Text
     /// </summary>
     internal class CompositeFontResult : FontProgramBase
     {
-        CompositeFont2 _font;
+        Type0Font _font;
 
         FontProgram _program;
 
-        internal CompositeFontResult(CompositeFont2 font, FontProgram program)
+        internal CompositeFontResult(Type0Font font, FontProgram program)
         {
             _font = font;
             _program = program;

@@ -91,7 +91,7 @@ namespace App.Text
         /// Returns true when the CIDSet of the composite font marks fewer glyphs than its embedded
         /// TrueType program holds (the CIDSet then does not identify all CIDs of the program).
         /// </summary>
-        static bool ContainsGlyphs(BitMask cidSet, CompositeFont2 font, object source)
+        static bool ContainsGlyphs(BitMask cidSet, Type0Font font, object source)
         {
             PdfStream program = FontDictionaryReader.Descriptor(font) == null ? null : PdfAnalyzers.GetEntry(FontDictionaryReader.Descriptor(font), "FontFile2") as PdfStream;
             PdfStream set = FontDictionaryReader.Descriptor(font) == null ? null : PdfAnalyzers.GetEntry(FontDictionaryReader.Descriptor(font), "CIDSet") as PdfStream;

@@ -26,11 +26,11 @@ namespace App.Text
         {
             // Every cast and lookup that Analyze repeats is checked here first: a composite font,
             // a descendant font backed by an embedded file, and a non-null font stream.
-            return (target.Font is CompositeFont2)
+            return (target.Font is Type0Font)
                     && (target.Font.FontName != null)
                     && (target.GetFontSource() != null)
-                    && ((((CompositeFont2)target.Font).GetDescendantFont() as PdfFont).GetFontInfo() is EmbeddedFontFile)
-                    && (((((CompositeFont2)target.Font).GetDescendantFont() as PdfFont).GetFontInfo() as EmbeddedFontFile).GetFontStream() != null);
+                    && ((((Type0Font)target.Font).GetDescendantFont() as PdfFont).GetFontInfo() is EmbeddedFontFile)
+                    && (((((Type0Font)target.Font).GetDescendantFont() as PdfFont).GetFontInfo() as EmbeddedFontFile).GetFontStream() != null);
         }
 
         protected override bool Analyze(PdfFontProcessingParams target)
@@ -39,7 +39,7 @@ namespace App.Text
             if (useSubset && !target.HasSubset())
                 return false;
 
-            CompositeFont2 compositeFont = (CompositeFont2)target.Font;
+            Type0Font compositeFont = (Type0Font)target.Font;
             EmbeddedFontFile CIDFontFile2 = (((compositeFont).GetDescendantFont() as PdfFont).GetFontInfo() as EmbeddedFontFile);
             BitMask FontProgram;
             // Any failure while reading the stream counts as "no match" rather than an error.

@@ -92,7 +92,7 @@ namespace App.Text
                 {
                     case PdfFontType.Type0:
                         {
-                            CompositeFont2 type0Font = (CompositeFont2)pdfFont;
+                            Type0Font type0Font = (Type0Font)pdfFont;
                             CidFont descFont = type0Font.GetDescendantFont();
 
                             // A composite font whose descendant has no descriptor cannot hold an
@@ -295,7 +295,7 @@ namespace App.Text
         /// Returns font program of font.
         /// </summary>
         /// <param name="pdfFont">The font.</param>
-        /// <param name="type0Font">The <see cref="CompositeFont2">Type0 font</see>,
+        /// <param name="type0Font">The <see cref="Type0Font">Type0 font</see>,
         /// which contains descendant font;
         /// <b>null</b> - font is not composite font.</param>
         /// <param name="throwException">
@@ -311,7 +311,7 @@ namespace App.Text
         /// <returns>
         /// Font program or <b>null</b> if font program is not found.
         /// </returns>
-        private static FontProgram LoadFontProgram(PdfFont pdfFont, CompositeFont2 type0Font, bool throwException, out FontProgramSettings descendantFont, out byte[] fDataBytes)
+        private static FontProgram LoadFontProgram(PdfFont pdfFont, Type0Font type0Font, bool throwException, out FontProgramSettings descendantFont, out byte[] fDataBytes)
         {
             FontObject fontDescriptor = pdfFont.FontDescriptor;
             FontProgram result;
@@ -421,7 +421,7 @@ namespace App.Text
         /// <param name="cidFont">The CID font.</param>
         /// <param name="type0Font">The Type0 font, which contains the CID font.</param>
         /// <returns>CID font program, contained in FontProgramsController.</returns>
-        private static byte[] LoadCidFontProgramBytes(CidFont cidFont, CompositeFont2 type0Font)
+        private static byte[] LoadCidFontProgramBytes(CidFont cidFont, Type0Font type0Font)
         {
             // Document is dereferenced without a check. A missing stream throws, because this path
             // runs only as the last resort for CID fonts.
@@ -447,12 +447,12 @@ namespace App.Text
         /// Returns a font data, which is extracted from font programs controller.
         /// </summary>
         /// <param name="pdfFont">The font.</param>
-        /// <param name="type0Font">The <see cref="CompositeFont2">Type0 font</see>,
+        /// <param name="type0Font">The <see cref="Type0Font">Type0 font</see>,
         /// which contains descendant font;
         /// <b>null</b> - font is not composite font.</param>
         /// <param name="fontName">The base name of font.</param>
         /// <returns>The font data, which is extracted from font programs controller.</returns>
-        private static byte[] GetFontDataFromController(PdfFont pdfFont, CompositeFont2 type0Font, out string fontName)
+        private static byte[] GetFontDataFromController(PdfFont pdfFont, Type0Font type0Font, out string fontName)
         {
             // array with bytes of font program
             byte[] resDataBytes = null;

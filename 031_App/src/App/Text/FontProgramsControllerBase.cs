@@ -25,7 +25,7 @@ namespace App.Text
         /// <summary>
         /// Returns a TrueType font program for the descendant font of a Type0 font, or null.
         /// </summary>
-        internal virtual Stream GetCIDFontProgram(CompositeFont2 font, string fontName)
+        internal virtual Stream GetCIDFontProgram(Type0Font font, string fontName)
         {
             return FindFont(fontName);
         }

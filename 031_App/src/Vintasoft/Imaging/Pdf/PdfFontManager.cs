@@ -969,7 +969,7 @@ namespace Vintasoft.Imaging.Pdf
                             // attached there and not to the composite font itself.
                             fontObjectCopy = new EmbeddedFontFile(fontDocument, ((PdfTreeNodeBase)fontObject).GetDictionary().CreateCopy(fontDocument), font);
                             fontObjectCopy.Register();
-                            ((CompositeFont2)font).GetDescendantFont().FontObject = fontObjectCopy;
+                            ((Type0Font)font).GetDescendantFont().FontObject = fontObjectCopy;
                         }
                         else
                         {
@@ -1013,7 +1013,7 @@ namespace Vintasoft.Imaging.Pdf
                 }
                 else if (fontProgram is CompositeFontResult)
                 {
-                    subsetFont = CreateCompositeFontSubset((CompositeFontResult)fontProgram, (CompositeFont2)sourceFont,
+                    subsetFont = CreateCompositeFontSubset((CompositeFontResult)fontProgram, (Type0Font)sourceFont,
                         symbols, symbolCodeSize, fontProgramSettings.Compression, ref documentFonts);
                 }
                 else if (fontProgram is SimpleFontResult)
@@ -1508,7 +1508,7 @@ namespace Vintasoft.Imaging.Pdf
                 glyphIds, null, widths, verticalMetrics, fontName, false, -1, -1);
         }
 
-        private PdfFont CreateCompositeFontSubset(CompositeFontResult fontProgram, CompositeFont2 sourceFont,
+        private PdfFont CreateCompositeFontSubset(CompositeFontResult fontProgram, Type0Font sourceFont,
             PdfTextSymbol[] symbols, int symbolCodeSize, PdfCompression compression, ref List<PdfFont> documentFonts)
         {
             FontProgram descendantFontProgram = fontProgram.GetFontProgram();
@@ -1756,7 +1756,7 @@ namespace Vintasoft.Imaging.Pdf
             return subsetFont;
         }
 
-        private static Dictionary<ulong, float[]> GetVerticalMetrics(CompositeFont2 font)
+        private static Dictionary<ulong, float[]> GetVerticalMetrics(Type0Font font)
         {
             Dictionary<ulong, float[]> result = null;
             // Vertical metrics are built only for vertical fonts; horizontal fonts return null,

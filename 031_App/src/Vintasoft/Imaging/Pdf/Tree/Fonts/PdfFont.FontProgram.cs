@@ -138,7 +138,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
             CffCidFontProgram program = GetCffProgram();
             if (program == null)
                 return 0;
-            if (this is CompositeFont2 || this is CidFont)
+            if (this is Type0Font || this is CidFont)
                 return program.GetGlyphIndex(code);
             string glyphName;
             return FontEncoding.ReadGlyphNames(iqd().GetDictionary("Encoding")).TryGetValue(code, out glyphName) ? program.GetGlyphIndex(glyphName) : 0;
@@ -168,13 +168,13 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
             {
                 FontProgramData trueType = new FontProgramData(data);
                 trueType.Subset(KeptGlyphs(trueType.GetGlyphCount(), used));
-                packed = this is CompositeFont2 ? trueType.GetBytes(false) : trueType.GetBytesWithCharacterMap();
+                packed = this is Type0Font ? trueType.GetBytes(false) : trueType.GetBytesWithCharacterMap();
             }
             else
             {
                 CffCidFontProgram cff = new CffCidFontProgram(data);
                 // the subset keeps no encoding of the program's own
-                if (!(this is CompositeFont2) && cff.HasCustomEncoding())
+                if (!(this is Type0Font) && cff.HasCustomEncoding())
                     throw new NotSupportedException("CFF font programs with an encoding of their own are not packed.");
                 packed = cff.CreateSubset(KeptGlyphs(cff.GetGlyphCount(), used));
             }
@@ -208,7 +208,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
                 return;
             if (fontProgramsController == null)
                 fontProgramsController = Document.FontProgramsController;
-            CompositeFont2 type0 = this as CompositeFont2;
+            Type0Font type0 = this as Type0Font;
             PdfFont target = type0 != null ? (PdfFont)type0.GetDescendantFont() : this;
             string baseFontName = PdfFontManager.RemoveSubsetPrefix(target.iqd().GetName("BaseFont") ?? string.Empty);
             System.IO.Stream stream = type0 != null
@@ -294,7 +294,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
                 descriptor.iqd()[newKey] = descriptor.iqd()[key];
                 descriptor.iqd().Remove(key);
             }
-            CompositeFont2 type0 = this as CompositeFont2;
+            Type0Font type0 = this as Type0Font;
             PdfFont font = type0 != null ? (PdfFont)type0.GetDescendantFont() : this;
             if (font is CidFont)
                 font.iqd()["Subtype"] = new PdfName(kind == FontFlagKind.TrueType ? "CIDFontType2" : "CIDFontType0");

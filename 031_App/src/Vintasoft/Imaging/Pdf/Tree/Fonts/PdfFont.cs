@@ -203,7 +203,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
                     case PdfFontType.Type3:
                         return new App.Text.Type3Font(document, basicObject);
                     case PdfFontType.Type0:
-                        return new CompositeFont2(document, basicObject);
+                        return new Type0Font(document, basicObject);
                     case PdfFontType.CIDFontType0:
                     case PdfFontType.CIDFontType2:
                         return new CidFont(document, basicObject);

@@ -73,7 +73,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
                     widths[(int)entry.Value] = (float)Math.Round(program.GetAdvanceWidth((int)entry.Value) * scale);
                 }
                 descendant.SetWidths(widths);
-                CompositeFont2 font = new CompositeFont2(document, fontName, descendant);
+                Type0Font font = new Type0Font(document, fontName, descendant);
                 font.ToUnicode = toUnicode;
                 return font;
             }

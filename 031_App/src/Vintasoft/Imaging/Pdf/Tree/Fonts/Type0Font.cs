@@ -6,7 +6,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
     /// A Type0 (composite) font (ISO 32000-1, 9.7): multi-byte codes mapped to CIDs by a CMap
     /// (Identity-H/V: the two-byte code is the CID), glyphs and widths in its descendant CIDFont.
     /// </summary>
-    public partial class CompositeFont2 : PdfFont
+    public partial class Type0Font : PdfFont
     {
         #region Fields
 
@@ -23,7 +23,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         /// <summary>
         /// Initializes a Type0 font of a font dictionary.
         /// </summary>
-        internal CompositeFont2(PdfDocument document, PdfBasicObject value)
+        internal Type0Font(PdfDocument document, PdfBasicObject value)
             : base(document, value)
         {
         }
@@ -31,7 +31,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         /// <summary>
         /// Initializes a new Type0 font with the Identity-H encoding and its descendant font.
         /// </summary>
-        internal CompositeFont2(PdfDocument document, string baseFont, CidFont descendant)
+        internal Type0Font(PdfDocument document, string baseFont, CidFont descendant)
             : base(document, PdfFontType.Type0)
         {
             PdfDictionary dictionary = iqd();

@@ -5,7 +5,7 @@ using Vintasoft.Imaging.Pdf.BasicTypes;
 
 namespace Vintasoft.Imaging.Pdf.Tree.Fonts
 {
-    public partial class CompositeFont2
+    public partial class Type0Font
     {
         /// <summary>
         /// Gets a value indicating whether the font writes vertically (the Identity-V CMap or WMode 1).
