@@ -51,7 +51,7 @@ namespace App.Text
             // The kids array has to be put in the dictionary first, because the list wraps that
             // same array object.
             iqd()[PdfNameConstants.CachedPdfString339] = new PdfArray();
-            this.kids = new PdfTreeNodeList<PdfTreeNodeBase>(document, this.iqd()[PdfNameConstants.CachedPdfString339], this, new DefaultNodeFactory2());
+            this.kids = new PdfTreeNodeList<PdfTreeNodeBase>(document, this.iqd()[PdfNameConstants.CachedPdfString339], this, new PageTreeNodeFactory());
             // A new node starts with a count of 0 to match its empty kids array.
             this.qvo(0);
         }
@@ -145,7 +145,7 @@ namespace App.Text
         { 
             // Rebuilds the list on the kids array already in the dictionary; it does not create a
             // new array.
-            this.kids = new PdfTreeNodeList<PdfTreeNodeBase>(this.Document, this.iqd()[PdfNameConstants.CachedPdfString339], this, new DefaultNodeFactory2());
+            this.kids = new PdfTreeNodeList<PdfTreeNodeBase>(this.Document, this.iqd()[PdfNameConstants.CachedPdfString339], this, new PageTreeNodeFactory());
         }
         #endregion
     }

@@ -7,7 +7,7 @@ namespace App.Text
     /// <summary>
     /// Declares no overrides, so all behaviour comes from TreeNodeFactory.
     /// </summary>
-    class DefaultNodeFactory2 : TreeNodeFactory
+    class PageTreeNodeFactory : TreeNodeFactory
     {
     }
 }
