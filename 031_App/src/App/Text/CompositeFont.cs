@@ -36,7 +36,7 @@ namespace App.Text
             get
             {
                 // Always false while cbrt_ is null.
-                return this.cbrt_ != null && this.cbrt_.ipk();
+                return this.cbrt_ != null && this.cbrt_.HasEmbeddedProgram();
             }
         }
         

@@ -77,7 +77,7 @@ namespace App.Text
         }
 
         /// <summary>Returns whether the descriptor holds an embedded font program.</summary>
-        internal bool ipk()
+        internal bool HasEmbeddedProgram()
         {
             return GetProgramKey() != null;
         }
