@@ -47,7 +47,7 @@ namespace App.Text
                 // A set cbrt_ takes precedence; the dictionary name is read only when cbrt_ is
                 // null.
                 if (this.cbrt_ != null)
-                    return this.cbrt_.__n084fed08b978af4d7d196a74();
+                    return this.cbrt_.GetFontName();
                 return this.ReadBaseFontName();
             }
         }

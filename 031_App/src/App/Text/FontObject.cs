@@ -83,7 +83,7 @@ namespace App.Text
         }
 
         /// <summary>Returns the PostScript name of the font (FontName).</summary>
-        internal string __n084fed08b978af4d7d196a74()
+        internal string GetFontName()
         {
             return iqd().GetName("FontName");
         }
