@@ -35,8 +35,8 @@ namespace App.Text
         {
             get
             {
-                // Always false while cbrt_ is null.
-                return this.cbrt_ != null && this.cbrt_.HasEmbeddedProgram();
+                // Always false while _fontObject is null.
+                return this._fontObject != null && this._fontObject.HasEmbeddedProgram();
             }
         }
         
@@ -44,10 +44,10 @@ namespace App.Text
         {
             get
             {
-                // A set cbrt_ takes precedence; the dictionary name is read only when cbrt_ is
+                // A set _fontObject takes precedence; the dictionary name is read only when _fontObject is
                 // null.
-                if (this.cbrt_ != null)
-                    return this.cbrt_.GetFontName();
+                if (this._fontObject != null)
+                    return this._fontObject.GetFontName();
                 return this.ReadBaseFontName();
             }
         }

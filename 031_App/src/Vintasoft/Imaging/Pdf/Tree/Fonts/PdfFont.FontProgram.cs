@@ -11,7 +11,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         /// <summary>
         /// The font descriptor of this font, once read.
         /// </summary>
-        internal FontObject cbrt_;
+        internal FontObject _fontObject;
 
         /// <summary>
         /// Gets or sets the font descriptor (FontDescriptor) of this font.
@@ -20,17 +20,17 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         {
             get
             {
-                if (cbrt_ == null)
+                if (_fontObject == null)
                 {
                     PdfBasicObject descriptor = iqd()["FontDescriptor"];
                     if (descriptor != null && PdfBasicObject.Extract(descriptor) is PdfDictionary)
-                        cbrt_ = this is CidFont ? new EmbeddedFontFile(Document, descriptor, this) : new FontObject(Document, descriptor, this);
+                        _fontObject = this is CidFont ? new EmbeddedFontFile(Document, descriptor, this) : new FontObject(Document, descriptor, this);
                 }
-                return cbrt_;
+                return _fontObject;
             }
             set
             {
-                cbrt_ = value;
+                _fontObject = value;
                 if (value == null)
                     iqd().Remove("FontDescriptor");
                 else
