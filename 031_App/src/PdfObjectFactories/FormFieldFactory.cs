@@ -37,7 +37,7 @@ namespace PdfObjectFactories
 					Vintasoft.Imaging.Pdf.Tree.PdfTreeNodeBase node;
 					// Fields are looked up under a separate key, so a field node is not confused
 					// with another node cached for the same reference.
-					if (doc.ces(Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormField.irw, indirectRef, out node))
+					if (doc.ces(Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormField.NodeTableKey, indirectRef, out node))
 						return node;
 					else
 					{

@@ -17,7 +17,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         /// <summary>
         /// The key the field nodes are looked up under in the document's node table.
         /// </summary>
-        internal static readonly Type irw = typeof(PdfInteractiveFormField);
+        internal static readonly Type NodeTableKey = typeof(PdfInteractiveFormField);
 
         PdfInteractiveFormFieldList _kids;
 
