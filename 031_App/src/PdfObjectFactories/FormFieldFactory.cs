@@ -110,7 +110,7 @@ namespace PdfObjectFactories
 				// metadata, stays a plain text field.
 				if (textField.IsTerminalField && textField.Annotation.PaperMetaData != null)
 				{
-					if (textField.ise() == Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormVintasoftBarcodeField.nds)
+					if (textField.GetBarcodeSymbology() == Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormVintasoftBarcodeField.nds)
 						return new Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormVintasoftBarcodeField(doc, obj);
 					else
 						return new Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormBarcodeField(doc, obj);

@@ -68,7 +68,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         /// <summary>
         /// Returns the barcode symbology named by the paper metadata of the widget (PMD Symbology), or null.
         /// </summary>
-        internal string ise()
+        internal string GetBarcodeSymbology()
         {
             PdfDictionary paperMetaData = Annotation == null ? null : Annotation.PaperMetaData;
             return paperMetaData == null ? null : paperMetaData.GetName("Symbology");
