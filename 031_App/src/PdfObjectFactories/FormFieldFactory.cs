@@ -82,7 +82,7 @@ namespace PdfObjectFactories
 			// The base field is built first to read the field type; unknown types return this same
 			// instance.
 			Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormField baseField = new Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormField(doc, obj);
-			string fieldType = baseField.isk();
+			string fieldType = baseField.GetFieldType();
 			if (fieldType == PdfNameValues.rts())
 			{
 				Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormButtonField button = new Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormButtonField(doc, obj);

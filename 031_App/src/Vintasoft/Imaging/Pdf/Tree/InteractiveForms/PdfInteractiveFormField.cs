@@ -198,7 +198,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         /// <summary>
         /// Returns the field type (FT, inherited from the parents), or an empty string.
         /// </summary>
-        internal string isk()
+        internal string GetFieldType()
         {
             PdfName type = GetInheritable("FT") as PdfName;
             return type == null ? string.Empty : type.Value;
