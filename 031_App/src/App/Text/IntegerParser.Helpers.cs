@@ -9,7 +9,7 @@ namespace App.Text
 		/// Parses a decimal integer with an optional sign; returns false when the text is not one
 		/// or does not fit an int.
 		/// </summary>
-		internal static bool ive(string value, out int result)
+		internal static bool TryParseInt32(string value, out int result)
 		{
 			return int.TryParse(value, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out result);
 		}

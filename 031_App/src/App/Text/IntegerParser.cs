@@ -20,13 +20,13 @@ namespace App.Text
 		#region Static methods
 
 		/// <summary>
-		/// Throws FormatException whenever ive reports failure, so callers that need to handle bad
-		/// input without an exception must call ive directly.
+		/// Throws FormatException whenever TryParseInt32 reports failure, so callers that need to handle bad
+		/// input without an exception must call TryParseInt32 directly.
 		/// </summary>
 		internal static int ParseInt(string value)
 		{
 			int result;
-			if (!ive(value, out result))
+			if (!TryParseInt32(value, out result))
 				throw new FormatException();
 			else
 				return result;
