@@ -18,7 +18,7 @@ namespace App.Text
 		/// Returns the reverse of a dictionary: each value mapped to its key. Where several keys
 		/// share a value, the last one added wins.
 		/// </summary>
-		internal static Dictionary<TValue, TKey> ivd<TKey, TValue>(Dictionary<TKey, TValue> table)
+		internal static Dictionary<TValue, TKey> ReverseDictionary<TKey, TValue>(Dictionary<TKey, TValue> table)
 		{
 			Dictionary<TValue, TKey> reverse = new Dictionary<TValue, TKey>();
 			foreach (KeyValuePair<TKey, TValue> entry in table)

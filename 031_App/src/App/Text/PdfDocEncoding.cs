@@ -298,7 +298,7 @@ namespace App.Text
 
 			// The reverse table is derived from the byte table, so CanEncode and
 			// EncodeToByteString accept exactly the characters listed above.
-			charToByte = IntegerParser.ivd<byte, char>(byteToChar);
+			charToByte = IntegerParser.ReverseDictionary<byte, char>(byteToChar);
 		}
 
 		/// <summary>
