@@ -77,12 +77,12 @@ namespace App.Text
 			PdfBasicObject result = CreateObjectForToken(token);
 			if (result == null)
 				return null;
-			if (result.__na28899c249b095401b5e3345(this))
+			if (result.ReadFrom(this))
 				return result;
 			// Rewinds before the string retry, otherwise the retry would start after the failed
 			// bytes.
 			__n86e3ab3f13112044c9290547(position);
-			if (fallbackString.__na28899c249b095401b5e3345(this))
+			if (fallbackString.ReadFrom(this))
 			{
 				PdfString parsedString = fallbackString;
 				// The parsed string is handed out and replaced, so a later fallback never

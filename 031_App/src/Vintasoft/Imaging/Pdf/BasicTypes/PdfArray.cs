@@ -241,7 +241,7 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
             return new PdfRealNumber(value);
         }
 
-        internal override bool __na28899c249b095401b5e3345(PdfObjectParser parser)
+        internal override bool ReadFrom(PdfObjectParser parser)
         {
             if (parser.LastToken != "[")
                 return false;

@@ -59,7 +59,7 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
         /// Reads the value of this object from the parser; the parser stands after the object's
         /// first token. Returns false when the bytes do not hold this kind of object.
         /// </summary>
-        internal virtual bool __na28899c249b095401b5e3345(PdfObjectParser parser)
+        internal virtual bool ReadFrom(PdfObjectParser parser)
         {
             return false;
         }

@@ -41,7 +41,7 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
             get { return PdfBasicObjectType.Boolean; }
         }
 
-        internal override bool __na28899c249b095401b5e3345(PdfObjectParser parser)
+        internal override bool ReadFrom(PdfObjectParser parser)
         {
             if (parser.LastToken == "true")
                 _value = true;

@@ -215,7 +215,7 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
             return (PdfDictionary)PdfObjectCopier.Copy(this, document, new Dictionary<PdfIndirectObject, PdfIndirectReference>());
         }
 
-        internal override bool __na28899c249b095401b5e3345(PdfObjectParser parser)
+        internal override bool ReadFrom(PdfObjectParser parser)
         {
             if (parser.LastToken != "<<")
                 return false;

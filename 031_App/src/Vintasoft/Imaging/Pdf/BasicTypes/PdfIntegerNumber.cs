@@ -59,7 +59,7 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
             get { return PdfBasicObjectType.IntegerNumber; }
         }
 
-        internal override bool __na28899c249b095401b5e3345(PdfObjectParser parser)
+        internal override bool ReadFrom(PdfObjectParser parser)
         {
             return long.TryParse(parser.LastToken, NumberStyles.AllowLeadingSign, CultureInfo.InvariantCulture, out _value);
         }

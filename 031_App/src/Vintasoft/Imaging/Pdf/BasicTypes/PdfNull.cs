@@ -24,7 +24,7 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
             get { return PdfBasicObjectType.Null; }
         }
 
-        internal override bool __na28899c249b095401b5e3345(PdfObjectParser parser)
+        internal override bool ReadFrom(PdfObjectParser parser)
         {
             return parser.LastToken == "null";
         }

@@ -51,7 +51,7 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
             get { return PdfBasicObjectType.RealNumber; }
         }
 
-        internal override bool __na28899c249b095401b5e3345(PdfObjectParser parser)
+        internal override bool ReadFrom(PdfObjectParser parser)
         {
             string token = parser.LastToken;
             // a sign doubled by a careless writer ("--5") is read as one sign

@@ -93,7 +93,7 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
             _encodedData = data ?? new byte[0];
         }
 
-        internal override bool __na28899c249b095401b5e3345(PdfObjectParser parser)
+        internal override bool ReadFrom(PdfObjectParser parser)
         {
             return false;
         }

@@ -135,7 +135,7 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
             get { return PdfBasicObjectType.String; }
         }
 
-        internal override bool __na28899c249b095401b5e3345(PdfObjectParser parser)
+        internal override bool ReadFrom(PdfObjectParser parser)
         {
             if (parser.LastToken == "(")
             {
