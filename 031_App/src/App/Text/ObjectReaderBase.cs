@@ -56,7 +56,7 @@ namespace App.Text
         /// <summary>
         /// Reads the next token; null at the end of the stream.
         /// </summary>
-        internal string __n3d73c0c831c942c1996ca667()
+        internal string ReadNextToken()
         {
             _lastToken = ReadToken();
             return _lastToken;

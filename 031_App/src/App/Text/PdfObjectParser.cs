@@ -68,7 +68,7 @@ namespace App.Text
 
 		internal override PdfBasicObject ReadBasicObject()
 		{
-			string token = __n3d73c0c831c942c1996ca667();
+			string token = ReadNextToken();
 			if (token == null)
 				return null;
 			// The position is saved so a failed read can rewind and retry the same bytes as a
