@@ -65,7 +65,7 @@ namespace App.Text
         /// <summary>
         /// Returns the current position.
         /// </summary>
-        internal int __n53b181dd3a9626422d9f3e29()
+        internal int GetPosition()
         {
             return (int)_stream.Position;
         }

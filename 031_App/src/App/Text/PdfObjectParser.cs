@@ -73,7 +73,7 @@ namespace App.Text
 				return null;
 			// The position is saved so a failed read can rewind and retry the same bytes as a
 			// string.
-			int position = __n53b181dd3a9626422d9f3e29();
+			int position = GetPosition();
 			PdfBasicObject result = CreateObjectForToken(token);
 			if (result == null)
 				return null;
