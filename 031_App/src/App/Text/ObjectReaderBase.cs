@@ -73,7 +73,7 @@ namespace App.Text
         /// <summary>
         /// Sets the current position.
         /// </summary>
-        internal void __n86e3ab3f13112044c9290547(int position)
+        internal void SetPosition(int position)
         {
             _stream.Position = position;
         }

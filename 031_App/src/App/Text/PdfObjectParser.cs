@@ -81,7 +81,7 @@ namespace App.Text
 				return result;
 			// Rewinds before the string retry, otherwise the retry would start after the failed
 			// bytes.
-			__n86e3ab3f13112044c9290547(position);
+			SetPosition(position);
 			if (fallbackString.ReadFrom(this))
 			{
 				PdfString parsedString = fallbackString;
