@@ -15,11 +15,11 @@ namespace App.Text
 		/// Each step receives the previous step's output, so list order matters. An empty list
 		/// returns the input unchanged.
 		/// </summary>
-		internal override string __n9c26af204be4682132edef5e(string text)
+		internal override string Apply(string text)
 		{
 			string x = text;
 			foreach (StringValidator transform in transformations)
-				x = transform.__n9c26af204be4682132edef5e(x);
+				x = transform.Apply(x);
 			return x;
 		}
 	}

@@ -12,7 +12,7 @@ namespace App.Text
 			this.mappings = mappingList;
 		}
 
-		internal override string __n9c26af204be4682132edef5e(string text)
+		internal override string Apply(string text)
 		{
 			System.Text.StringBuilder stringBuilder = new System.Text.StringBuilder();
 			foreach (char c in text)

@@ -12,7 +12,7 @@ namespace App.Text
 			this.form = form;
 		}
 
-		internal override string __n9c26af204be4682132edef5e(string text)
+		internal override string Apply(string text)
 		{
 			// Uses the form fixed at construction. Normalize throws on invalid UTF-16, such as a
 			// lone surrogate.

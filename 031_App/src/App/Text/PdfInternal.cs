@@ -84,7 +84,7 @@ namespace App.Text
 
 	internal abstract class StringValidator
 	{
-		internal abstract string __n9c26af204be4682132edef5e(string value);
+		internal abstract string Apply(string value);
 
 		protected StringValidator()
 			: base()
@@ -111,7 +111,7 @@ namespace App.Text
 		/// Checks every char against the prohibited set first, so a forbidden character throws
 		/// InvalidCharException even when the string would also break a direction rule.
 		/// </summary>
-		internal override string __n9c26af204be4682132edef5e(string value)
+		internal override string Apply(string value)
 		{
 			bool firstIsNotRandAL = false;
 			bool lastIsRandAL = false;

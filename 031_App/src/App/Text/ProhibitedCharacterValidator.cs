@@ -13,7 +13,7 @@ namespace App.Text
 		/// Checks each UTF-16 code unit on its own and throws on the first prohibited one.
 		/// Otherwise the input is returned unchanged.
 		/// </summary>
-		internal override string __n9c26af204be4682132edef5e(string text)
+		internal override string Apply(string text)
 		{
 			for (int i = 0; i < text.Length; i++)
 			{

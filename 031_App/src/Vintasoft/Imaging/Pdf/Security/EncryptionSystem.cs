@@ -569,7 +569,7 @@ namespace Vintasoft.Imaging.Pdf.Security
         /// </summary>
         static byte[] PreparePassword(string password)
         {
-            string prepared = new NormalizationTransform(NormalizationForm.FormKC).__n9c26af204be4682132edef5e(password);
+            string prepared = new NormalizationTransform(NormalizationForm.FormKC).Apply(password);
             byte[] bytes = Encoding.UTF8.GetBytes(prepared);
             if (bytes.Length <= 127)
                 return bytes;
