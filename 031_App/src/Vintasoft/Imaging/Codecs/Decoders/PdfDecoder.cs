@@ -208,7 +208,7 @@ namespace Vintasoft.Imaging.Codecs.Decoders
 				bitsPerPixel = page.BackgroundImage.BitsPerPixel;
 				// A palette is copied only for indexed depths of 8 bits or fewer.
 				if (bitsPerPixel <= 8)
-					palette = new Palette(page.BackgroundImage.__n68aa2e2ee5dff96e3355e6c7());
+					palette = new Palette(page.BackgroundImage.GetPalette());
 			}
 
 			// The cast to object forces a reference null check, bypassing any == overload on

@@ -130,7 +130,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// Returns the colours (ARGB) of an image of 8 or fewer bits a pixel: the colours of an
         /// Indexed colour space, or the gray levels; an empty array for other images.
         /// </summary>
-        internal int[] __n68aa2e2ee5dff96e3355e6c7()
+        internal int[] GetPalette()
         {
             ImageSampleCodec samples = GetSampleFormat();
             if (samples.ColorSpace == ImageSampleCodec.SampleColorSpace.Indexed)
