@@ -27,7 +27,7 @@ namespace PdfObjectFactories
 		/// <param name="obj">The basic object.</param>
 		/// <param name="mainNode">The item.</param>
 		/// <returns>An item.</returns>
-		internal override Vintasoft.Imaging.Pdf.Tree.PdfTreeNodeBase __nedf8abe480df5facdf658c84(Vintasoft.Imaging.Pdf.PdfDocument doc, Vintasoft.Imaging.Pdf.BasicTypes.PdfBasicObject obj, Vintasoft.Imaging.Pdf.Tree.PdfTreeNodeBase mainNode)
+		internal override Vintasoft.Imaging.Pdf.Tree.PdfTreeNodeBase CreateNode(Vintasoft.Imaging.Pdf.PdfDocument doc, Vintasoft.Imaging.Pdf.BasicTypes.PdfBasicObject obj, Vintasoft.Imaging.Pdf.Tree.PdfTreeNodeBase mainNode)
 		{
 			Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectReference indirectRef = obj as Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectReference;
 			if(indirectRef != null)

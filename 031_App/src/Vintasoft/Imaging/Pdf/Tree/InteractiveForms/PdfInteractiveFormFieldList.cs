@@ -24,7 +24,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
 
             internal override PdfTreeNodeBase CreateNode(PdfDocument document, PdfBasicObject basicObject, PdfTreeNodeBase parent)
             {
-                return new PdfObjectFactories.FormFieldFactory(_searchByFullName).__nedf8abe480df5facdf658c84(document, basicObject, parent);
+                return new PdfObjectFactories.FormFieldFactory(_searchByFullName).CreateNode(document, basicObject, parent);
             }
         }
 
@@ -99,7 +99,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         /// </summary>
         internal static PdfInteractiveFormField CreateField(PdfDocument document, PdfBasicObject basicObject)
         {
-            return (PdfInteractiveFormField)new PdfObjectFactories.FormFieldFactory(false).__nedf8abe480df5facdf658c84(document, basicObject, null);
+            return (PdfInteractiveFormField)new PdfObjectFactories.FormFieldFactory(false).CreateNode(document, basicObject, null);
         }
 
         #endregion
