@@ -15,7 +15,7 @@ namespace App.Text
         /// <summary>
         /// Returns true when the stream starts with the PDF header; the position is restored.
         /// </summary>
-        internal static bool jht(Stream stream)
+        internal static bool StartsWithHeader(Stream stream)
         {
             return FindHeader(stream, 5) == 0;
         }

@@ -474,7 +474,7 @@ namespace Vintasoft.Imaging.Codecs.Decoders
 			if (stream == null || !stream.CanRead)
 				return false;
 
-			if (PdfFormatDetector.jht(stream))
+			if (PdfFormatDetector.StartsWithHeader(stream))
 				return true;
 
 			if (PdfFormatDetector.jhz(stream))
