@@ -23,7 +23,7 @@ namespace App.Text
         /// <summary>
         /// Returns true when the PDF header stands within the first 1024 bytes; the position is restored.
         /// </summary>
-        internal static bool jhz(Stream stream)
+        internal static bool ContainsHeader(Stream stream)
         {
             return FindHeader(stream, HeaderSearchLength) >= 0;
         }

@@ -477,7 +477,7 @@ namespace Vintasoft.Imaging.Codecs.Decoders
 			if (PdfFormatDetector.StartsWithHeader(stream))
 				return true;
 
-			if (PdfFormatDetector.jhz(stream))
+			if (PdfFormatDetector.ContainsHeader(stream))
 				return true;
 
 			return false;
