@@ -345,7 +345,7 @@ namespace App.Text
             PdfDocumentInteractiveForm pdfDocumentInteractiveForm = GetInteractiveForm();
             if (pdfDocumentInteractiveForm.jol() == null)
             {
-                pdfDocumentInteractiveForm.jom(new PdfResources(GetDocument()));
+                pdfDocumentInteractiveForm.SetDefaultResources(new PdfResources(GetDocument()));
             }
             return pdfDocumentInteractiveForm.jol();
         }

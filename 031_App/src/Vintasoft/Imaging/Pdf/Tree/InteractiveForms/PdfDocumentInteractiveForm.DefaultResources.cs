@@ -13,7 +13,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         /// <summary>
         /// Sets the default resources of the form (DR).
         /// </summary>
-        internal void jom(PdfResources value)
+        internal void SetDefaultResources(PdfResources value)
         {
             iqd()["DR"] = value == null ? null : value.BasicObject;
         }
