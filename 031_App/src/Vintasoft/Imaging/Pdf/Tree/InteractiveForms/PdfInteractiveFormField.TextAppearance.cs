@@ -10,7 +10,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         /// The tag of the marked-content sequence that holds the variable text of a field appearance
         /// (PDF 32000-1, 12.7.3.3).
         /// </summary>
-        internal static readonly string jov = "Tx";
+        internal static readonly string VariableTextTag = "Tx";
 
         /// <summary>
         /// Returns the rotation of the field's widget annotation (its appearance characteristics, R), in degrees.
