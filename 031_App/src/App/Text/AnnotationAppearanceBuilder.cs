@@ -107,7 +107,7 @@ namespace App.Text
                         // operator keeps pointing at it.
                         if (font != null)
                         {
-                            resources.jus(fontName, font);
+                            resources.SetFont(fontName, font);
                         }
                     }
                 }

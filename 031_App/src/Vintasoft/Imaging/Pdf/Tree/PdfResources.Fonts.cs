@@ -18,7 +18,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// <summary>
         /// Sets a font under a resource name.
         /// </summary>
-        internal void jus(string name, PdfFont font)
+        internal void SetFont(string name, PdfFont font)
         {
             Fonts[name] = font;
         }
