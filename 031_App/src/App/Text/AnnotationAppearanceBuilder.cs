@@ -92,7 +92,7 @@ namespace App.Text
                 if (element is TextElement)
                 {
                     fontName = ((TextElement)element).jye();
-                    if (resources.jut(fontName) == null)
+                    if (resources.GetFont(fontName) == null)
                     {
                         font = GetDocument().FontManager.FindFontByName(fontName);
                         if (font == null && defaultFontName != null)

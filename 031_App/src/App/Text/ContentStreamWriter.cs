@@ -191,7 +191,7 @@ namespace App.Text
                     TextElement text = element as TextElement;
                     if (text != null)
                     {
-                        _state.TextState.TextFont = text.jye() == null || _resources == null ? null : _resources.jut(text.jye());
+                        _state.TextState.TextFont = text.jye() == null || _resources == null ? null : _resources.GetFont(text.jye());
                         _state.TextFontSize = text.jyc();
                     }
                     break;

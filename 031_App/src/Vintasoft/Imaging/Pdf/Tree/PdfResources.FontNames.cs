@@ -7,7 +7,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// <summary>
         /// Returns the font of the resource name, or null.
         /// </summary>
-        internal PdfFont jut(string name)
+        internal PdfFont GetFont(string name)
         {
             return Fonts[name];
         }
