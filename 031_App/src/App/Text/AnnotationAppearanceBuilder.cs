@@ -256,7 +256,7 @@ namespace App.Text
             using (ContentStreamWriter writer = ContentStreamWriter.mqt(GetDocument(), content, resources, true))
             {
                 writer.mrl();
-                string fontResourceName = resources.jur(font);
+                string fontResourceName = resources.GetFontResourceName(font);
                 writer.mqz(fontResourceName, fontSize);
                 writer.mqt(color, false);
             }

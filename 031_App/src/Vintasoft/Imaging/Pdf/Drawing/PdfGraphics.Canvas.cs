@@ -73,7 +73,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         {
             if (string.IsNullOrEmpty(text))
                 return;
-            string fontName = Resources.jur(font);
+            string fontName = Resources.GetFontResourceName(font);
             BeginPaint(null, brush);
             _content.Append("BT\n/").Append(fontName).Append(' ');
             AppendNumbers(fontSize);

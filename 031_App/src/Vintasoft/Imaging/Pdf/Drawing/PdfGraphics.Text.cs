@@ -47,7 +47,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing
             bool alignLeft = (alignment & PdfContentAlignment.Left) != 0;
             bool alignRight = (alignment & PdfContentAlignment.Right) != 0;
 
-            string fontName = Resources.jur(font);
+            string fontName = Resources.GetFontResourceName(font);
             BeginPaint(null, brush);
             _content.Append("BT\n/").Append(fontName).Append(' ');
             AppendNumbers(fontSize);

@@ -15,7 +15,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// <summary>
         /// Returns the resource name of the font, adding the font when the resources lack it.
         /// </summary>
-        internal string jur(PdfFont font)
+        internal string GetFontResourceName(PdfFont font)
         {
             return AddResource("Font", font, "F");
         }
