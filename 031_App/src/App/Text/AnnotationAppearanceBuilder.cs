@@ -179,11 +179,11 @@ namespace App.Text
                 form.Matrix = matrix;
                 annotation.Appearances.kzd(form, stateType, stateName);
                 interactiveForm = GetInteractiveForm();
-                if (interactiveForm.jol() != null)
+                if (interactiveForm.GetDefaultResources() != null)
                 {
                     // A new form starts from a copy of the interactive-form resources, so fonts
                     // referenced by the default appearance are available.
-                    form.Resources = new PdfResources(GetDocument(), ((PdfTreeNodeBase)interactiveForm.jol()).iqd().jqp(GetDocument()));
+                    form.Resources = new PdfResources(GetDocument(), ((PdfTreeNodeBase)interactiveForm.GetDefaultResources()).iqd().jqp(GetDocument()));
                 }
                 else
                 {
@@ -343,11 +343,11 @@ namespace App.Text
         private PdfResources GetFormResources()
         {
             PdfDocumentInteractiveForm pdfDocumentInteractiveForm = GetInteractiveForm();
-            if (pdfDocumentInteractiveForm.jol() == null)
+            if (pdfDocumentInteractiveForm.GetDefaultResources() == null)
             {
                 pdfDocumentInteractiveForm.SetDefaultResources(new PdfResources(GetDocument()));
             }
-            return pdfDocumentInteractiveForm.jol();
+            return pdfDocumentInteractiveForm.GetDefaultResources();
         }
     }
 }

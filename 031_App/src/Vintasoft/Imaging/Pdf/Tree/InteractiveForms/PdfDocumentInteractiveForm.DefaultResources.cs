@@ -3,14 +3,6 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
     public partial class PdfDocumentInteractiveForm
     {
         /// <summary>
-        /// Returns the default resources of the form (DR), or null.
-        /// </summary>
-        internal PdfResources jol()
-        {
-            return GetDefaultResources();
-        }
-
-        /// <summary>
         /// Sets the default resources of the form (DR).
         /// </summary>
         internal void SetDefaultResources(PdfResources value)
