@@ -56,7 +56,7 @@ namespace App.Text
 
         internal string ReadBaseFontName()
         {
-            return this.iqd().jqg(PdfNameConstants.CachedPdfString192);
+            return this.iqd().GetName(PdfNameConstants.CachedPdfString192);
         }
 
 

@@ -3,22 +3,6 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
     public partial class PdfDictionary
     {
         /// <summary>
-        /// Returns the entry as a name value, or null.
-        /// </summary>
-        internal string jqg(string key)
-        {
-            return GetName(key);
-        }
-
-        /// <summary>
-        /// Returns the entry as a name value, or null.
-        /// </summary>
-        internal string jqh(string key)
-        {
-            return GetName(key);
-        }
-
-        /// <summary>
         /// Sets the entry to a name (null removes the entry).
         /// </summary>
         internal void jqj(string key, string value)

@@ -62,7 +62,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 			get
 			{
 				// Returns null when the entry is absent, which Effect reads as Solid.
-				return iqd().jqh(StringTable.з());
+				return iqd().GetName(StringTable.з());
 			}
 			set
 			{

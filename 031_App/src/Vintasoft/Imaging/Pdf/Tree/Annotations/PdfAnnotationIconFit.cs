@@ -52,7 +52,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 			// true.
 			get
 			{
-				if (iqd().ContainsKey(StringTable.з()) && iqd().jqg(StringTable.з()) == StringTable.Ч())
+				if (iqd().ContainsKey(StringTable.з()) && iqd().GetName(StringTable.з()) == StringTable.Ч())
 					return false;
 				return true;
 			}
@@ -136,7 +136,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 				// Unknown stored values fall through to AlwaysScale, the same as an absent entry.
 				if (iqd().ContainsKey(StringTable.ReadSegment_13744_4()))
 				{
-					string scaleMode = iqd().jqg(StringTable.ReadSegment_13744_4());
+					string scaleMode = iqd().GetName(StringTable.ReadSegment_13744_4());
 
 					if (scaleMode == StringTable.Ч())
 						return PdfAnnotationIconScaleMode.AlwaysScale;
