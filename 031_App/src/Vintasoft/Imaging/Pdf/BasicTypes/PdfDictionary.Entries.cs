@@ -17,21 +17,5 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
         {
             SetString(key, value);
         }
-
-        /// <summary>
-        /// Returns the entry as a text string, or null.
-        /// </summary>
-        internal string jqe(string key)
-        {
-            return GetString(key);
-        }
-
-        /// <summary>
-        /// Returns a copy of the dictionary for the document (indirect objects of the document are shared).
-        /// </summary>
-        internal PdfDictionary jqp(PdfDocument document)
-        {
-            return CreateCopy(document);
-        }
     }
 }

@@ -349,7 +349,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             if (((PdfTreeNodeBase)this).iqd().zkd(StringTable.ReadSegment_3588_4()) is PdfString)
             {
-                return ((PdfTreeNodeBase)this).iqd().jqe(StringTable.ReadSegment_3588_4());
+                return ((PdfTreeNodeBase)this).iqd().GetString(StringTable.ReadSegment_3588_4());
             }
             // When the entry is a stream, the text is decoded from the cached resource's bytes.
             PdfResource resource = GetAppearanceResource();
@@ -407,7 +407,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 
         internal string GetDefaultFontName()
         {
-            return ((PdfTreeNodeBase)this).iqd().jqe(StringTable.ReadSegment_932_4());
+            return ((PdfTreeNodeBase)this).iqd().GetString(StringTable.ReadSegment_932_4());
         }
 
         internal void SetDefaultFontName(string value)
@@ -419,7 +419,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             if (((PdfTreeNodeBase)this).iqd().ContainsKey(StringTable.ReadSegment_2754_4()))
             {
-                return ((PdfTreeNodeBase)this).iqd().jqe(StringTable.ReadSegment_2754_4());
+                return ((PdfTreeNodeBase)this).iqd().GetString(StringTable.ReadSegment_2754_4());
             }
             return null;
         }
