@@ -76,7 +76,7 @@ namespace App.Text
 			// The color space type is resolved from the catalog entry's definition. The branches
 			// below compare it by reference against shared instances.
 			Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace pageColorSpace =
-				Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.ijp(colorSpaceImageAttributes.krv().ksc());
+				Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.ijp(colorSpaceImageAttributes.krv().GetDataColorSpace());
 
 			// The first two branches check one default color space each. The third branch requires
 			// both DefaultRGB and DefaultGray, and each must have a resolvable ICC profile. Any

@@ -15,7 +15,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// <summary>
         /// Returns the data colour space of the profile.
         /// </summary>
-        internal ColorManagement.ColorSpaceType ksc()
+        internal ColorManagement.ColorSpaceType GetDataColorSpace()
         {
             PdfStream stream = GetDictionary() as PdfStream;
             return stream == null ? ColorManagement.ColorSpaceType.Unknown : new Processing.IccProfileProcessingParams(stream.GetDecodedData()).ColorSpace;
