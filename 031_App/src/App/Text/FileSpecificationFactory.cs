@@ -32,7 +32,7 @@ namespace App.Text
                 // by a new instance of that subtype.
                 if (specification.FileSystem == StringTable.DecodeText287())
                     specification = new PdfUrlSpecification(document, basicObject);
-                else if (specification.las())
+                else if (specification.HasEmbeddedFiles())
                     specification = new PdfEmbeddedFileSpecification(document, basicObject);
                 // Only indirect objects are cached; direct objects yield a new node on each call.
                 if (reference != null)

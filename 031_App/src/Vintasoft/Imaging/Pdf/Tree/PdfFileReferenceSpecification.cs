@@ -66,7 +66,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// <summary>
         /// Returns whether the specification holds embedded files (EF).
         /// </summary>
-        internal bool las()
+        internal bool HasEmbeddedFiles()
         {
             return iqd().Get("EF") is PdfDictionary;
         }
