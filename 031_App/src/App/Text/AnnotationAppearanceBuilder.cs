@@ -221,7 +221,7 @@ namespace App.Text
             if (beginMarkedContent)
             {
                 graphics = PdfGraphics.FromForm(form, false);
-                graphics.jnj().mrh();
+                graphics.jnj().ClearContent();
                 graphics.jnj().mrn(PdfInteractiveFormField.VariableTextTag);
                 graphics.jnj().mro();
                 graphics.jnj().mri();

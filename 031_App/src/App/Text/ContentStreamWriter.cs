@@ -103,7 +103,7 @@ namespace App.Text
         /// <summary>
         /// Removes the written elements: drawing starts from scratch.
         /// </summary>
-        internal void mrh()
+        internal void ClearContent()
         {
             _buffer.jxm().Clear();
         }
