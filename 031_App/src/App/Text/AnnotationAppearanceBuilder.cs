@@ -222,7 +222,7 @@ namespace App.Text
             {
                 graphics = PdfGraphics.FromForm(form, false);
                 graphics.jnj().ClearContent();
-                graphics.jnj().mrn(PdfInteractiveFormField.VariableTextTag);
+                graphics.jnj().BeginMarkedContent(PdfInteractiveFormField.VariableTextTag);
                 graphics.jnj().mro();
                 graphics.jnj().mri();
             }

@@ -111,7 +111,7 @@ namespace App.Text
         /// <summary>
         /// Begins a marked-content sequence with the tag ("/tag BMC").
         /// </summary>
-        internal void mrn(string tag)
+        internal void BeginMarkedContent(string tag)
         {
             Write(new ContentElement("BMC", new List<object>(new object[] { new ContentName(tag) })));
             _openBlocks.Push("EMC");
