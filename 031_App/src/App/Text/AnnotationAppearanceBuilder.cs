@@ -223,7 +223,7 @@ namespace App.Text
                 graphics = PdfGraphics.FromForm(form, false);
                 graphics.jnj().ClearContent();
                 graphics.jnj().BeginMarkedContent(PdfInteractiveFormField.VariableTextTag);
-                graphics.jnj().mro();
+                graphics.jnj().SaveGraphicsState();
                 graphics.jnj().mri();
             }
             else

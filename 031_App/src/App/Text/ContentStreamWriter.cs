@@ -120,7 +120,7 @@ namespace App.Text
         /// <summary>
         /// Saves the graphics state ("q").
         /// </summary>
-        internal void mro()
+        internal void SaveGraphicsState()
         {
             Write(new ContentElement("q"));
             _openBlocks.Push("Q");
@@ -148,7 +148,7 @@ namespace App.Text
         /// </summary>
         internal void mrk()
         {
-            mro();
+            SaveGraphicsState();
         }
 
         /// <summary>
