@@ -224,7 +224,7 @@ namespace App.Text
                 graphics.jnj().ClearContent();
                 graphics.jnj().BeginMarkedContent(PdfInteractiveFormField.VariableTextTag);
                 graphics.jnj().SaveGraphicsState();
-                graphics.jnj().mri();
+                graphics.jnj().ResetGraphicsState();
             }
             else
             {

@@ -129,18 +129,18 @@ namespace App.Text
         /// <summary>
         /// Resets the followed graphics state to the initial one (nothing saved).
         /// </summary>
-        internal void mri()
+        internal void ResetGraphicsState()
         {
             _state = new ContentGraphicsState();
             _savedStates.Clear();
         }
 
         /// <summary>
-        /// Resets the followed graphics state to the initial one (same as <see cref="mri"/>).
+        /// Resets the followed graphics state to the initial one (same as <see cref="ResetGraphicsState"/>).
         /// </summary>
         internal void mrl()
         {
-            mri();
+            ResetGraphicsState();
         }
 
         /// <summary>
