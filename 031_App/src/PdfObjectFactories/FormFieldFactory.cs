@@ -121,7 +121,7 @@ namespace PdfObjectFactories
 			else if (fieldType == PdfNameValues.rtw())
 			{
 				Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormChoiceField choiceField = new Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormChoiceField(doc, obj);
-				if (choiceField.nma())
+				if (choiceField.IsComboBox())
 					return new Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormComboBoxField(doc, obj);
 				else
 					return new Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormListBoxField(doc, obj);

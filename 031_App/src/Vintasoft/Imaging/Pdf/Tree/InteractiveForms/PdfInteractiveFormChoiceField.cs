@@ -44,7 +44,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         /// <summary>
         /// Returns whether the field is a combo box (Ff bit 18).
         /// </summary>
-        internal bool nma()
+        internal bool IsComboBox()
         {
             return (Flags & (1 << 17)) != 0;
         }
