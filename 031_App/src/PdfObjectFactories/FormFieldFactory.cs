@@ -88,7 +88,7 @@ namespace PdfObjectFactories
 				Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormButtonField button = new Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormButtonField(doc, obj);
 				if (button.nmi())
 					return new Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormPushButtonField(doc, obj);
-				else if (button.nmg())
+				else if (button.IsRadioButton())
 				{
 					if (button.IsTerminalField)
 						return new Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormRadioButtonField(doc, obj);

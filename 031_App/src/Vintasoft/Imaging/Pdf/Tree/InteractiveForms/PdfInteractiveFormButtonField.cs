@@ -23,7 +23,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         /// <summary>
         /// Returns whether the button is a radio button (Ff bit 16).
         /// </summary>
-        internal bool nmg()
+        internal bool IsRadioButton()
         {
             return (Flags & (1 << 15)) != 0;
         }
