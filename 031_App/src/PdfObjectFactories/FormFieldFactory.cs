@@ -86,7 +86,7 @@ namespace PdfObjectFactories
 			if (fieldType == PdfNameValues.rts())
 			{
 				Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormButtonField button = new Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormButtonField(doc, obj);
-				if (button.nmi())
+				if (button.IsPushButton())
 					return new Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormPushButtonField(doc, obj);
 				else if (button.IsRadioButton())
 				{

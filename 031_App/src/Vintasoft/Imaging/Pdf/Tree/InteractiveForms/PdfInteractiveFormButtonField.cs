@@ -15,7 +15,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         /// <summary>
         /// Returns whether the button is a push button (Ff bit 17).
         /// </summary>
-        internal bool nmi()
+        internal bool IsPushButton()
         {
             return (Flags & (1 << 16)) != 0;
         }
