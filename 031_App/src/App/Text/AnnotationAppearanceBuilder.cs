@@ -255,7 +255,7 @@ namespace App.Text
             PdfResources resources = GetFormResources();
             using (ContentStreamWriter writer = ContentStreamWriter.mqt(GetDocument(), content, resources, true))
             {
-                writer.mrl();
+                writer.ResetGraphicsState();
                 string fontResourceName = resources.GetFontResourceName(font);
                 writer.mqz(fontResourceName, fontSize);
                 writer.mqt(color, false);

@@ -136,14 +136,6 @@ namespace App.Text
         }
 
         /// <summary>
-        /// Resets the followed graphics state to the initial one (same as <see cref="ResetGraphicsState"/>).
-        /// </summary>
-        internal void mrl()
-        {
-            ResetGraphicsState();
-        }
-
-        /// <summary>
         /// Saves the graphics state before new drawing ("q"), restored when the writer is closed.
         /// </summary>
         internal void mrk()
