@@ -232,7 +232,7 @@ namespace App.Text
                 graphics = PdfGraphics.FromForm(form, false);
                 graphics.jnj().mqt((IEnumerable<ContentElement>)content.jxm());
             }
-            graphics.jnj().mrk();
+            graphics.jnj().SaveGraphicsState();
             return graphics;
         }
 

@@ -136,14 +136,6 @@ namespace App.Text
         }
 
         /// <summary>
-        /// Saves the graphics state before new drawing ("q"), restored when the writer is closed.
-        /// </summary>
-        internal void mrk()
-        {
-            SaveGraphicsState();
-        }
-
-        /// <summary>
         /// Adds an element as written, without following it.
         /// </summary>
         internal void WriteRaw(ContentElement element)
