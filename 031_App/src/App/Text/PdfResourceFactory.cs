@@ -34,14 +34,6 @@ namespace App.Text
             }
         }
 
-        /// <summary>
-        /// Returns the resource of the reference (same as <see cref="GetResource"/>).
-        /// </summary>
-        internal static PdfResource mhu(PdfDocument document, PdfIndirectReference reference)
-        {
-            return GetResource(document, reference);
-        }
-
         #endregion
 
     }

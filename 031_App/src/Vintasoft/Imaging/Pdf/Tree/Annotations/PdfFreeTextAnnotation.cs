@@ -389,7 +389,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
                 {
                     if (appearanceResource == null && ((PdfTreeNodeBase)this).iqd().zkd(StringTable.ReadSegment_3588_4()) is PdfStream)
                     {
-                        appearanceResource = App.Text.PdfResourceFactory.mhu(Document, (PdfIndirectReference)((PdfTreeNodeBase)this).iqd()[StringTable.ReadSegment_135072_4()]);
+                        appearanceResource = App.Text.PdfResourceFactory.GetResource(Document, (PdfIndirectReference)((PdfTreeNodeBase)this).iqd()[StringTable.ReadSegment_135072_4()]);
                     }
                 }
             }
