@@ -57,7 +57,7 @@ namespace App.Text
             AddMissingFonts(graphics.Resources, content, defaultFontName);
             // Replaying the parsed operators sets the current font in the graphics state; without
             // a font nothing is measured.
-            writer.mqt((IEnumerable<ContentElement>)content.jxm());
+            writer.WriteElements((IEnumerable<ContentElement>)content.jxm());
             if (writer.mqz().iif() != null)
             {
                 PdfFont font;
@@ -230,7 +230,7 @@ namespace App.Text
             {
                 content = ContentStreamParser.muv(form);
                 graphics = PdfGraphics.FromForm(form, false);
-                graphics.jnj().mqt((IEnumerable<ContentElement>)content.jxm());
+                graphics.jnj().WriteElements((IEnumerable<ContentElement>)content.jxm());
             }
             graphics.jnj().SaveGraphicsState();
             return graphics;
@@ -253,12 +253,12 @@ namespace App.Text
             }
             ContentStreamBuffer content = new ContentStreamBuffer();
             PdfResources resources = GetFormResources();
-            using (ContentStreamWriter writer = ContentStreamWriter.mqt(GetDocument(), content, resources, true))
+            using (ContentStreamWriter writer = ContentStreamWriter.Create(GetDocument(), content, resources, true))
             {
                 writer.ResetGraphicsState();
                 string fontResourceName = resources.GetFontResourceName(font);
                 writer.mqz(fontResourceName, fontSize);
-                writer.mqt(color, false);
+                writer.SetRgbColor(color, false);
             }
             return content.jsm(' ');
         }
@@ -287,7 +287,7 @@ namespace App.Text
                     using (PdfGraphics graphics = PdfGraphics.jnj(new ContentStreamBuffer(), resources, GetDocument(), true))
                     {
                         ContentStreamWriter writer = graphics.jnj();
-                        graphics.jnj().mqt((IEnumerable<ContentElement>)content.jxm());
+                        graphics.jnj().WriteElements((IEnumerable<ContentElement>)content.jxm());
                         font = writer.mqz().iif();
                         textColor = writer.mqz().NonStrokingRgbColor;
                         fontSize = writer.mqz().TextFontSize;

@@ -62,7 +62,7 @@ namespace App.Text
         /// <param name="document">The document the content belongs to.</param>
         /// <param name="closeOpenBlocks">Whether closing the writer closes the graphics states and
         /// marked-content sequences it opened.</param>
-        internal static ContentStreamWriter mqt(PdfDocument document, ContentStreamBuffer buffer, PdfResources resources, bool closeOpenBlocks)
+        internal static ContentStreamWriter Create(PdfDocument document, ContentStreamBuffer buffer, PdfResources resources, bool closeOpenBlocks)
         {
             return new ContentStreamWriter(buffer, resources, closeOpenBlocks);
         }
@@ -70,7 +70,7 @@ namespace App.Text
         /// <summary>
         /// Writes the elements.
         /// </summary>
-        internal void mqt(IEnumerable<ContentElement> elements)
+        internal void WriteElements(IEnumerable<ContentElement> elements)
         {
             foreach (ContentElement element in elements)
                 Write(element);
@@ -95,7 +95,7 @@ namespace App.Text
         /// <summary>
         /// Writes an RGB colour operator ("rg", or "RG" for stroking).
         /// </summary>
-        internal void mqt(Color color, bool stroking)
+        internal void SetRgbColor(Color color, bool stroking)
         {
             Write(new ContentElement(stroking ? "RG" : "rg", new List<object>(new object[] { color.R / 255.0, color.G / 255.0, color.B / 255.0 })));
         }

@@ -38,7 +38,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         {
             _buffer = buffer;
             _resources = resources;
-            _writer = ContentStreamWriter.mqt(resources.Document, buffer, resources, closeOpenBlocks);
+            _writer = ContentStreamWriter.Create(resources.Document, buffer, resources, closeOpenBlocks);
         }
 
         #endregion
@@ -80,7 +80,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing
             if (_writer == null)
             {
                 _buffer = new ContentStreamBuffer();
-                _writer = ContentStreamWriter.mqt(Resources.Document, _buffer, Resources, true);
+                _writer = ContentStreamWriter.Create(Resources.Document, _buffer, Resources, true);
             }
             FlushContent();
             return _writer;
