@@ -58,7 +58,7 @@ namespace App.Text
             // Replaying the parsed operators sets the current font in the graphics state; without
             // a font nothing is measured.
             writer.WriteElements((IEnumerable<ContentElement>)content.jxm());
-            if (writer.mqz().iif() != null)
+            if (writer.GetGraphicsState().iif() != null)
             {
                 PdfFont font;
                 float fontSize;
@@ -66,12 +66,12 @@ namespace App.Text
                 {
                     if (element is TextElement && ((TextElement)element).jyc() == 0f)
                     {
-                        font = writer.mqz().iif();
+                        font = writer.GetGraphicsState().iif();
                         // Width and height are taken as absolute values so a rectangle with
                         // inverted corners still measures positive; the multiline flag is passed
                         // for both wrapping arguments.
                         fontSize = graphics.jnj(text, font, Math.Abs(rect.Width), Math.Abs(rect.Height), 0f, multiline, multiline, minFontSize, maxFontSize);
-                        writer.mqz().TextFontSize = fontSize;
+                        writer.GetGraphicsState().TextFontSize = fontSize;
                         ((TextElement)element).jyd(fontSize);
                     }
                 }
@@ -257,7 +257,7 @@ namespace App.Text
             {
                 writer.ResetGraphicsState();
                 string fontResourceName = resources.GetFontResourceName(font);
-                writer.mqz(fontResourceName, fontSize);
+                writer.SetFont(fontResourceName, fontSize);
                 writer.SetRgbColor(color, false);
             }
             return content.jsm(' ');
@@ -288,9 +288,9 @@ namespace App.Text
                     {
                         ContentStreamWriter writer = graphics.jnj();
                         graphics.jnj().WriteElements((IEnumerable<ContentElement>)content.jxm());
-                        font = writer.mqz().iif();
-                        textColor = writer.mqz().NonStrokingRgbColor;
-                        fontSize = writer.mqz().TextFontSize;
+                        font = writer.GetGraphicsState().iif();
+                        textColor = writer.GetGraphicsState().NonStrokingRgbColor;
+                        fontSize = writer.GetGraphicsState().TextFontSize;
                         if (font != null && text != null && text.Length > 0)
                         {
                             RectangleF rect;

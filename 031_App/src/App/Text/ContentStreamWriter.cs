@@ -79,7 +79,7 @@ namespace App.Text
         /// <summary>
         /// Returns the current graphics state.
         /// </summary>
-        internal ContentGraphicsState mqz()
+        internal ContentGraphicsState GetGraphicsState()
         {
             return _state;
         }
@@ -87,7 +87,7 @@ namespace App.Text
         /// <summary>
         /// Writes the text font operator.
         /// </summary>
-        internal void mqz(string fontResourceName, float fontSize)
+        internal void SetFont(string fontResourceName, float fontSize)
         {
             Write(new TextElement(fontResourceName, fontSize));
         }

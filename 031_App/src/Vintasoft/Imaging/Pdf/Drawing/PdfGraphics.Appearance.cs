@@ -52,7 +52,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         /// </summary>
         internal ContentGraphicsState GraphicsState
         {
-            get { return jnj().mqz(); }
+            get { return jnj().GetGraphicsState(); }
         }
 
         #endregion
