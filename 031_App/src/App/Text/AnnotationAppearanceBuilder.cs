@@ -57,12 +57,12 @@ namespace App.Text
             AddMissingFonts(graphics.Resources, content, defaultFontName);
             // Replaying the parsed operators sets the current font in the graphics state; without
             // a font nothing is measured.
-            writer.WriteElements((IEnumerable<ContentElement>)content.jxm());
+            writer.WriteElements((IEnumerable<ContentElement>)content.GetElements());
             if (writer.GetGraphicsState().iif() != null)
             {
                 PdfFont font;
                 float fontSize;
-                foreach (ContentElement element in content.jxm())
+                foreach (ContentElement element in content.GetElements())
                 {
                     if (element is TextElement && ((TextElement)element).jyc() == 0f)
                     {
@@ -87,7 +87,7 @@ namespace App.Text
         {
             string fontName;
             PdfFont font;
-            foreach (ContentElement element in content.jxm())
+            foreach (ContentElement element in content.GetElements())
             {
                 if (element is TextElement)
                 {
@@ -230,7 +230,7 @@ namespace App.Text
             {
                 content = ContentStreamParser.muv(form);
                 graphics = PdfGraphics.FromForm(form, false);
-                graphics.jnj().WriteElements((IEnumerable<ContentElement>)content.jxm());
+                graphics.jnj().WriteElements((IEnumerable<ContentElement>)content.GetElements());
             }
             graphics.jnj().SaveGraphicsState();
             return graphics;
@@ -287,7 +287,7 @@ namespace App.Text
                     using (PdfGraphics graphics = PdfGraphics.jnj(new ContentStreamBuffer(), resources, GetDocument(), true))
                     {
                         ContentStreamWriter writer = graphics.jnj();
-                        graphics.jnj().WriteElements((IEnumerable<ContentElement>)content.jxm());
+                        graphics.jnj().WriteElements((IEnumerable<ContentElement>)content.GetElements());
                         font = writer.GetGraphicsState().iif();
                         textColor = writer.GetGraphicsState().NonStrokingRgbColor;
                         fontSize = writer.GetGraphicsState().TextFontSize;
@@ -295,7 +295,7 @@ namespace App.Text
                         {
                             RectangleF rect;
                             float width, height;
-                            foreach (ContentElement element in content.jxm())
+                            foreach (ContentElement element in content.GetElements())
                             {
                                 if (element is TextElement && ((TextElement)element).jyc() == 0f)
                                 {

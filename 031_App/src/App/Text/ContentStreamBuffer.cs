@@ -22,7 +22,7 @@ namespace App.Text
         /// <summary>
         /// Returns the operations (the list itself: writers add to it).
         /// </summary>
-        internal List<ContentElement> jxm()
+        internal List<ContentElement> GetElements()
         {
             return _elements;
         }

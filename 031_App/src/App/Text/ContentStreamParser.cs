@@ -44,11 +44,11 @@ namespace App.Text
             {
                 List<object> elementOperands = new List<object>(operands);
                 if (op == "BI")
-                    result.jxm().Add(new ContentElement(op, new List<object>(new object[] { tokenizer.ReadInlineImage() })));
+                    result.GetElements().Add(new ContentElement(op, new List<object>(new object[] { tokenizer.ReadInlineImage() })));
                 else if (op == "Tf")
-                    result.jxm().Add(new TextElement(elementOperands));
+                    result.GetElements().Add(new TextElement(elementOperands));
                 else
-                    result.jxm().Add(new ContentElement(op, elementOperands));
+                    result.GetElements().Add(new ContentElement(op, elementOperands));
             }
             return result;
         }

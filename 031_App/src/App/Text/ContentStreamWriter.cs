@@ -105,7 +105,7 @@ namespace App.Text
         /// </summary>
         internal void ClearContent()
         {
-            _buffer.jxm().Clear();
+            _buffer.GetElements().Clear();
         }
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace App.Text
         /// </summary>
         internal void WriteRaw(ContentElement element)
         {
-            _buffer.jxm().Add(element);
+            _buffer.GetElements().Add(element);
         }
 
         /// <summary>
@@ -160,7 +160,7 @@ namespace App.Text
         /// </summary>
         void Write(ContentElement element)
         {
-            _buffer.jxm().Add(element);
+            _buffer.GetElements().Add(element);
             List<object> operands = element.GetOperands();
             switch (element.GetName())
             {

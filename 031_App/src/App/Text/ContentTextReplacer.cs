@@ -55,7 +55,7 @@ namespace App.Text
             bool changed = false;
             ContentStreamBuffer buffer = ContentStreamParser.muv(Encoding.GetEncoding(28591).GetString(content), null);
             PdfFont font = null;
-            foreach (ContentElement element in buffer.jxm())
+            foreach (ContentElement element in buffer.GetElements())
             {
                 string op = element.GetName();
                 List<object> operands = element.GetOperands();

@@ -122,7 +122,7 @@ namespace App.Text
     {
         public override bool TryGetPropertyValue(ContentStreamBuffer target, out int value) { value = 0;
             int depth = 0;
-            foreach (ContentElement element in target.jxm())
+            foreach (ContentElement element in target.GetElements())
             {
                 if (element.GetName() == "q")
                     value = System.Math.Max(value, ++depth);
