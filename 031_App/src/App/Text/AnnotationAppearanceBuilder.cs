@@ -260,7 +260,7 @@ namespace App.Text
                 writer.SetFont(fontResourceName, fontSize);
                 writer.SetRgbColor(color, false);
             }
-            return content.jsm(' ');
+            return content.ToContentString(' ');
         }
 
         /// <summary>

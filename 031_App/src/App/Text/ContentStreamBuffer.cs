@@ -30,7 +30,7 @@ namespace App.Text
         /// <summary>
         /// Returns the operations in content stream syntax, separated by the given character.
         /// </summary>
-        internal string jsm(char separator)
+        internal string ToContentString(char separator)
         {
             StringBuilder result = new StringBuilder();
             for (int i = 0; i < _elements.Count; i++)
@@ -47,7 +47,7 @@ namespace App.Text
         /// </summary>
         internal byte[] GetBytes()
         {
-            string text = jsm('\n');
+            string text = ToContentString('\n');
             byte[] result = new byte[text.Length];
             for (int i = 0; i < text.Length; i++)
                 result[i] = (byte)text[i];
