@@ -53,7 +53,7 @@ namespace App.Text
             ContentStreamWriter writer = graphics.jnj();
             // The default appearance is parsed against the graphics' own resources, so fonts must
             // be registered there before the operators are replayed.
-            ContentStreamBuffer content = ContentStreamParser.muv(defaultAppearance, graphics.Resources);
+            ContentStreamBuffer content = ContentStreamParser.Parse(defaultAppearance, graphics.Resources);
             AddMissingFonts(graphics.Resources, content, defaultFontName);
             // Replaying the parsed operators sets the current font in the graphics state; without
             // a font nothing is measured.
@@ -228,7 +228,7 @@ namespace App.Text
             }
             else
             {
-                content = ContentStreamParser.muv(form);
+                content = ContentStreamParser.Parse(form);
                 graphics = PdfGraphics.FromForm(form, false);
                 graphics.jnj().WriteElements((IEnumerable<ContentElement>)content.GetElements());
             }
@@ -280,7 +280,7 @@ namespace App.Text
                 if (defaultAppearance != null && annotation != null)
                 {
                     PdfResources resources = GetFormResources();
-                    ContentStreamBuffer content = ContentStreamParser.muv(defaultAppearance, resources);
+                    ContentStreamBuffer content = ContentStreamParser.Parse(defaultAppearance, resources);
                     AddMissingFonts(resources, content, defaultFontName);
                     // Drawing into a throwaway buffer only serves to evaluate the graphics state;
                     // nothing is kept.

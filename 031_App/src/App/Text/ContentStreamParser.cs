@@ -18,7 +18,7 @@ namespace App.Text
         /// </summary>
         /// <param name="content">The content; characters 0 to 255 are its bytes.</param>
         /// <param name="resources">The resources the names of the content refer to; names are kept as written.</param>
-        internal static ContentStreamBuffer muv(string content, PdfResources resources)
+        internal static ContentStreamBuffer Parse(string content, PdfResources resources)
         {
             byte[] data = new byte[content == null ? 0 : content.Length];
             for (int i = 0; i < data.Length; i++)
@@ -29,7 +29,7 @@ namespace App.Text
         /// <summary>
         /// Parses the content stream of a form XObject.
         /// </summary>
-        internal static ContentStreamBuffer muv(PdfFormXObjectResource form)
+        internal static ContentStreamBuffer Parse(PdfFormXObjectResource form)
         {
             return Parse(form.GetBytes() ?? new byte[0]);
         }

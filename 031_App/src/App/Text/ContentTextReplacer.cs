@@ -53,7 +53,7 @@ namespace App.Text
                 map[entry.Key.Font][entry.Key.ContentSymbolCode] = entry.Value;
             }
             bool changed = false;
-            ContentStreamBuffer buffer = ContentStreamParser.muv(Encoding.GetEncoding(28591).GetString(content), null);
+            ContentStreamBuffer buffer = ContentStreamParser.Parse(Encoding.GetEncoding(28591).GetString(content), null);
             PdfFont font = null;
             foreach (ContentElement element in buffer.GetElements())
             {

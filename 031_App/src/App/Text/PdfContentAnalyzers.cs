@@ -114,7 +114,7 @@ namespace App.Text
 
     internal class ContentStreamBufferGetter : PdfGetter<PdfContentStreamProcessingParams, ContentStreamBuffer>
     {
-        public override bool TryGetPropertyValue(PdfContentStreamProcessingParams target, out ContentStreamBuffer value) { value = target.ContentData == null ? null : ContentStreamParser.muv(System.Text.Encoding.GetEncoding(28591).GetString(target.ContentData), target.Resources); return value != null; }
+        public override bool TryGetPropertyValue(PdfContentStreamProcessingParams target, out ContentStreamBuffer value) { value = target.ContentData == null ? null : ContentStreamParser.Parse(System.Text.Encoding.GetEncoding(28591).GetString(target.ContentData), target.Resources); return value != null; }
     }
 
     /// <summary>The deepest nesting of q/Q pairs of the content.</summary>
