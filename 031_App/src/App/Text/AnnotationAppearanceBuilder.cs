@@ -58,7 +58,7 @@ namespace App.Text
             // Replaying the parsed operators sets the current font in the graphics state; without
             // a font nothing is measured.
             writer.WriteElements((IEnumerable<ContentElement>)content.GetElements());
-            if (writer.GetGraphicsState().iif() != null)
+            if (writer.GetGraphicsState().GetTextFont() != null)
             {
                 PdfFont font;
                 float fontSize;
@@ -66,7 +66,7 @@ namespace App.Text
                 {
                     if (element is TextElement && ((TextElement)element).jyc() == 0f)
                     {
-                        font = writer.GetGraphicsState().iif();
+                        font = writer.GetGraphicsState().GetTextFont();
                         // Width and height are taken as absolute values so a rectangle with
                         // inverted corners still measures positive; the multiline flag is passed
                         // for both wrapping arguments.
@@ -288,7 +288,7 @@ namespace App.Text
                     {
                         ContentStreamWriter writer = graphics.jnj();
                         graphics.jnj().WriteElements((IEnumerable<ContentElement>)content.GetElements());
-                        font = writer.GetGraphicsState().iif();
+                        font = writer.GetGraphicsState().GetTextFont();
                         textColor = writer.GetGraphicsState().NonStrokingRgbColor;
                         fontSize = writer.GetGraphicsState().TextFontSize;
                         if (font != null && text != null && text.Length > 0)

@@ -58,7 +58,7 @@ namespace App.Text
         /// <summary>
         /// Returns the text font.
         /// </summary>
-        internal PdfFont iif()
+        internal PdfFont GetTextFont()
         {
             return _textState.TextFont;
         }

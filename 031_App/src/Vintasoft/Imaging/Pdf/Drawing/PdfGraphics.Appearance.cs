@@ -137,7 +137,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing
             PdfContentAlignment alignment, bool multiline, bool clip, int maxLineCount, bool autoFontSize)
         {
             if (font == null)
-                font = GraphicsState.iif();
+                font = GraphicsState.GetTextFont();
             if (brush == null)
                 brush = new PdfBrush(GraphicsState.NonStrokingRgbColor);
             if (font == null || string.IsNullOrEmpty(text))
