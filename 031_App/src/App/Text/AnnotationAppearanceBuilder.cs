@@ -50,7 +50,7 @@ namespace App.Text
         /// </summary>
         internal void AdjustFontSize(PdfGraphics graphics, string defaultAppearance, string defaultFontName, RectangleF rect, string text, float minFontSize, float maxFontSize, bool multiline)
         {
-            ContentStreamWriter writer = graphics.jnj();
+            ContentStreamWriter writer = graphics.GetContentWriter();
             // The default appearance is parsed against the graphics' own resources, so fonts must
             // be registered there before the operators are replayed.
             ContentStreamBuffer content = ContentStreamParser.Parse(defaultAppearance, graphics.Resources);
@@ -70,7 +70,7 @@ namespace App.Text
                         // Width and height are taken as absolute values so a rectangle with
                         // inverted corners still measures positive; the multiline flag is passed
                         // for both wrapping arguments.
-                        fontSize = graphics.jnj(text, font, Math.Abs(rect.Width), Math.Abs(rect.Height), 0f, multiline, multiline, minFontSize, maxFontSize);
+                        fontSize = graphics.FitFontSize(text, font, Math.Abs(rect.Width), Math.Abs(rect.Height), 0f, multiline, multiline, minFontSize, maxFontSize);
                         writer.GetGraphicsState().TextFontSize = fontSize;
                         ((TextElement)element).jyd(fontSize);
                     }
@@ -221,18 +221,18 @@ namespace App.Text
             if (beginMarkedContent)
             {
                 graphics = PdfGraphics.FromForm(form, false);
-                graphics.jnj().ClearContent();
-                graphics.jnj().BeginMarkedContent(PdfInteractiveFormField.VariableTextTag);
-                graphics.jnj().SaveGraphicsState();
-                graphics.jnj().ResetGraphicsState();
+                graphics.GetContentWriter().ClearContent();
+                graphics.GetContentWriter().BeginMarkedContent(PdfInteractiveFormField.VariableTextTag);
+                graphics.GetContentWriter().SaveGraphicsState();
+                graphics.GetContentWriter().ResetGraphicsState();
             }
             else
             {
                 content = ContentStreamParser.Parse(form);
                 graphics = PdfGraphics.FromForm(form, false);
-                graphics.jnj().WriteElements((IEnumerable<ContentElement>)content.GetElements());
+                graphics.GetContentWriter().WriteElements((IEnumerable<ContentElement>)content.GetElements());
             }
-            graphics.jnj().SaveGraphicsState();
+            graphics.GetContentWriter().SaveGraphicsState();
             return graphics;
         }
 
@@ -284,10 +284,10 @@ namespace App.Text
                     AddMissingFonts(resources, content, defaultFontName);
                     // Drawing into a throwaway buffer only serves to evaluate the graphics state;
                     // nothing is kept.
-                    using (PdfGraphics graphics = PdfGraphics.jnj(new ContentStreamBuffer(), resources, GetDocument(), true))
+                    using (PdfGraphics graphics = PdfGraphics.CreateForBuffer(new ContentStreamBuffer(), resources, GetDocument(), true))
                     {
-                        ContentStreamWriter writer = graphics.jnj();
-                        graphics.jnj().WriteElements((IEnumerable<ContentElement>)content.GetElements());
+                        ContentStreamWriter writer = graphics.GetContentWriter();
+                        graphics.GetContentWriter().WriteElements((IEnumerable<ContentElement>)content.GetElements());
                         font = writer.GetGraphicsState().GetTextFont();
                         textColor = writer.GetGraphicsState().NonStrokingRgbColor;
                         fontSize = writer.GetGraphicsState().TextFontSize;

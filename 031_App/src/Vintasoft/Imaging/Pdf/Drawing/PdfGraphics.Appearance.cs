@@ -52,7 +52,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         /// </summary>
         internal ContentGraphicsState GraphicsState
         {
-            get { return jnj().GetGraphicsState(); }
+            get { return GetContentWriter().GetGraphicsState(); }
         }
 
         #endregion
@@ -67,7 +67,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         /// <param name="document">The document of the resources.</param>
         /// <param name="closeOpenBlocks">Whether disposing the graphics closes the graphics states and
         /// marked-content sequences its writer opened.</param>
-        internal static PdfGraphics jnj(ContentStreamBuffer buffer, PdfResources resources, PdfDocument document, bool closeOpenBlocks)
+        internal static PdfGraphics CreateForBuffer(ContentStreamBuffer buffer, PdfResources resources, PdfDocument document, bool closeOpenBlocks)
         {
             return new PdfGraphics(buffer, resources, closeOpenBlocks);
         }
@@ -75,7 +75,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         /// <summary>
         /// Returns the content writer; what was drawn before is added to its elements first.
         /// </summary>
-        internal ContentStreamWriter jnj()
+        internal ContentStreamWriter GetContentWriter()
         {
             if (_writer == null)
             {
@@ -94,7 +94,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         /// <param name="lineBreaks">Whether the line feeds of the text start new lines (otherwise they count as spaces).</param>
         /// <param name="minFontSize">The smallest size returned (0: no limit).</param>
         /// <param name="maxFontSize">The largest size returned (0: no limit).</param>
-        internal float jnj(string text, PdfFont font, float width, float height, float padding, bool multiline, bool lineBreaks, float minFontSize, float maxFontSize)
+        internal float FitFontSize(string text, PdfFont font, float width, float height, float padding, bool multiline, bool lineBreaks, float minFontSize, float maxFontSize)
         {
             text = text ?? string.Empty;
             if (!lineBreaks)
@@ -143,7 +143,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing
             if (font == null || string.IsNullOrEmpty(text))
                 return;
             if (autoFontSize)
-                fontSize = jnj(text, font, width, height, 0, multiline, true, 0, 0);
+                fontSize = FitFontSize(text, font, width, height, 0, multiline, true, 0, 0);
             if (maxLineCount > 0)
             {
                 List<string> lines = SplitLines(text, font, fontSize, multiline ? width : float.MaxValue);

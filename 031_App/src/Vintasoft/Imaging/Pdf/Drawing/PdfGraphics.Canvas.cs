@@ -33,7 +33,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         {
             if (resources == null)
                 return new PdfGraphics((PdfFormXObjectResource)null, false);
-            return jnj(buffer, resources, document, closeOpenBlocks);
+            return CreateForBuffer(buffer, resources, document, closeOpenBlocks);
         }
 
         /// <summary>
@@ -112,7 +112,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         {
             ContentStreamBuffer buffer = new ContentStreamBuffer();
             canvas.Operators.Add(new PdfRenderingOperator(buffer));
-            return jnj(buffer, resources, document, true);
+            return CreateForBuffer(buffer, resources, document, true);
         }
 
         /// <summary>
