@@ -14,7 +14,7 @@ namespace PdfObjectFactories
 		/// </summary>
 		internal static Vintasoft.Imaging.Pdf.Tree.PdfAction CreateAction(Vintasoft.Imaging.Pdf.PdfDocument doc, Vintasoft.Imaging.Pdf.BasicTypes.PdfBasicObject obj, Vintasoft.Imaging.Pdf.Tree.PdfTreeNodeBase mainNode)
 		{
-			lock (doc.ces())
+			lock (doc.SyncRoot)
 			{
 				Vintasoft.Imaging.Pdf.BasicTypes.PdfDictionary dict;
 			
@@ -24,7 +24,7 @@ namespace PdfObjectFactories
 					Vintasoft.Imaging.Pdf.Tree.PdfTreeNodeBase node;
 					// The cast assumes that any node cached for this reference is an action; a
 					// node of another type would throw here.
-					if (doc.ces(indirectRef, out node))
+					if (doc.TryGetTreeNode(indirectRef, out node))
 						return (Vintasoft.Imaging.Pdf.Tree.PdfAction)node;
 					else
 						dict = Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectObject.GetByReference(indirectRef).kzo();

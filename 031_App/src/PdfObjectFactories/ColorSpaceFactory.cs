@@ -36,7 +36,7 @@ namespace PdfObjectFactories
 		/// </summary>
 		internal static Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace CreateColorSpace(Vintasoft.Imaging.Pdf.PdfDocument doc, Vintasoft.Imaging.Pdf.Tree.PdfResources resources, Vintasoft.Imaging.Pdf.BasicTypes.PdfBasicObject obj)
 		{
-			lock (doc.ces())
+			lock (doc.SyncRoot)
 			{
 				if(obj is Vintasoft.Imaging.Pdf.BasicTypes.PdfName)
 				{
@@ -52,12 +52,12 @@ namespace PdfObjectFactories
 				if(obj is Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectReference)
 				{
 					Vintasoft.Imaging.Pdf.Tree.PdfTreeNodeBase treeNode;
-					if (doc.ces((Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectReference)obj, out treeNode))
+					if (doc.TryGetTreeNode((Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectReference)obj, out treeNode))
 						return (Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace)treeNode;
 				
 					// An indirect object may hold just a name, which is resolved the same way as a
 					// direct name and is not registered.
-					basicObj = doc.ces(obj as Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectReference).Value;
+					basicObj = doc.GetIndirectObject(obj as Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectReference).Value;
 					if(basicObj is Vintasoft.Imaging.Pdf.BasicTypes.PdfName)
 					{
 						string colorSpaceName = ((Vintasoft.Imaging.Pdf.BasicTypes.PdfName)basicObj).Value;

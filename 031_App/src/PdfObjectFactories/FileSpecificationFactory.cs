@@ -27,13 +27,13 @@ namespace PdfObjectFactories
 		/// </summary>
 		internal static Vintasoft.Imaging.Pdf.Tree.PdfFileReferenceSpecification CreateFileSpecification(Vintasoft.Imaging.Pdf.PdfDocument doc, Vintasoft.Imaging.Pdf.BasicTypes.PdfBasicObject obj)
 		{
-			lock (doc.ces())
+			lock (doc.SyncRoot)
 			{
 				Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectReference indirectRef = obj as Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectReference;
 				if (indirectRef != null)
 				{
 					Vintasoft.Imaging.Pdf.Tree.PdfTreeNodeBase node;
-					if (doc.ces(indirectRef, out node))
+					if (doc.TryGetTreeNode(indirectRef, out node))
 						return (Vintasoft.Imaging.Pdf.Tree.PdfFileReferenceSpecification)node;
 				}
 
@@ -59,13 +59,13 @@ namespace PdfObjectFactories
 		/// </summary>
 		internal static Vintasoft.Imaging.Pdf.Tree.PdfEmbeddedFileSpecification CreateEmbeddedFileSpecification(Vintasoft.Imaging.Pdf.PdfDocument doc, Vintasoft.Imaging.Pdf.BasicTypes.PdfBasicObject obj)
 		{
-			lock (doc.ces())
+			lock (doc.SyncRoot)
 			{
 				Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectReference indirectRef = obj as Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectReference;
 				if (indirectRef != null)
 				{
 					Vintasoft.Imaging.Pdf.Tree.PdfTreeNodeBase node;
-					if (doc.ces(indirectRef, out node) && node is Vintasoft.Imaging.Pdf.Tree.PdfEmbeddedFileSpecification)
+					if (doc.TryGetTreeNode(indirectRef, out node) && node is Vintasoft.Imaging.Pdf.Tree.PdfEmbeddedFileSpecification)
 						return (Vintasoft.Imaging.Pdf.Tree.PdfEmbeddedFileSpecification)node;
 				}
 

@@ -25,7 +25,7 @@ namespace PdfObjectFactories
 		/// </summary>
 		internal static Vintasoft.Imaging.Pdf.Tree.Fonts.PdfFont CreateFont(Vintasoft.Imaging.Pdf.PdfDocument doc, Vintasoft.Imaging.Pdf.BasicTypes.PdfBasicObject obj)
 		{
-			lock (doc.ces())
+			lock (doc.SyncRoot)
 			{
 				Vintasoft.Imaging.Pdf.BasicTypes.PdfDictionary dict;
 				Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectReference dictAsRef = obj as Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectReference;
@@ -36,10 +36,10 @@ namespace PdfObjectFactories
 					Vintasoft.Imaging.Pdf.Tree.PdfTreeNodeBase node;
 					// The cached node is returned with "as", so a node of another type yields null
 					// instead of throwing.
-					if (doc.ces(dictAsRef, out node))
+					if (doc.TryGetTreeNode(dictAsRef, out node))
 						return node as Vintasoft.Imaging.Pdf.Tree.Fonts.PdfFont;
 
-					dict = doc.ces(dictAsRef).kzo();
+					dict = doc.GetIndirectObject(dictAsRef).kzo();
 				}
 			
 				Vintasoft.Imaging.Pdf.Tree.Fonts.PdfFontType fontType = Vintasoft.Imaging.Pdf.Tree.Fonts.PdfFont.jff(dict.ith(PdfKeys.jva));

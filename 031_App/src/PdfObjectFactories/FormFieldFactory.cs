@@ -32,12 +32,12 @@ namespace PdfObjectFactories
 			Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectReference indirectRef = obj as Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectReference;
 			if(indirectRef != null)
 			{
-				lock (doc.ces())
+				lock (doc.SyncRoot)
 				{
 					Vintasoft.Imaging.Pdf.Tree.PdfTreeNodeBase node;
 					// Fields are looked up under a separate key, so a field node is not confused
 					// with another node cached for the same reference.
-					if (doc.ces(Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormField.NodeTableKey, indirectRef, out node))
+					if (doc.TryGetTreeNode(Vintasoft.Imaging.Pdf.Tree.InteractiveForms.PdfInteractiveFormField.NodeTableKey, indirectRef, out node))
 						return node;
 					else
 					{
@@ -63,7 +63,7 @@ namespace PdfObjectFactories
 			Vintasoft.Imaging.Pdf.BasicTypes.PdfDictionary fieldDict = null;
 			if (obj is Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectReference)
 			{
-				Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectObject indirectObject = doc.ces(obj as Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectReference);
+				Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectObject indirectObject = doc.GetIndirectObject(obj as Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectReference);
 				if (indirectObject != null)
 					fieldDict = indirectObject.kzo();
 			}

@@ -23,10 +23,10 @@ namespace PdfObjectFactories
 			{
 				// The lookup and the registration happen under one lock, so two threads resolving
 				// the same reference cannot both build and register a node for it.
-				lock (doc.ces())
+				lock (doc.SyncRoot)
 				{
 					Vintasoft.Imaging.Pdf.Tree.PdfTreeNodeBase node;
-					if (doc.ces(indirectRef, out node))
+					if (doc.TryGetTreeNode(indirectRef, out node))
 						return node;
 					else
 					{
@@ -50,7 +50,7 @@ namespace PdfObjectFactories
 		/// <returns>A marked content property.</returns>
 		internal static Vintasoft.Imaging.Pdf.Tree.PdfMarkedContentProperty CreateMarkedContentProperty(Vintasoft.Imaging.Pdf.PdfDocument doc, Vintasoft.Imaging.Pdf.BasicTypes.PdfBasicObject obj)
 		{
-			lock (doc.ces())
+			lock (doc.SyncRoot)
 			{
 				Vintasoft.Imaging.Pdf.BasicTypes.PdfDictionary dict;
 				Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectReference indirectRef = obj as Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectReference;
@@ -64,10 +64,10 @@ namespace PdfObjectFactories
 					if (indirectRef == null)
 						return null;
 					Vintasoft.Imaging.Pdf.Tree.PdfTreeNodeBase node;
-					if (doc.ces(indirectRef, out node))
+					if (doc.TryGetTreeNode(indirectRef, out node))
 						return (Vintasoft.Imaging.Pdf.Tree.PdfMarkedContentProperty)node;
 
-					dict = doc.ces(indirectRef).kzo();
+					dict = doc.GetIndirectObject(indirectRef).kzo();
 				}
 			
 				Vintasoft.Imaging.Pdf.Tree.PdfMarkedContentProperty res = null;

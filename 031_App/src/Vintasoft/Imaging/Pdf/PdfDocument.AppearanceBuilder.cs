@@ -12,7 +12,7 @@ namespace Vintasoft.Imaging.Pdf
         /// </summary>
         internal AnnotationAppearanceBuilder cfy()
         {
-            lock (ces())
+            lock (SyncRoot)
             {
                 if (_annotationAppearanceBuilder == null)
                     _annotationAppearanceBuilder = new AnnotationAppearanceBuilder(this);

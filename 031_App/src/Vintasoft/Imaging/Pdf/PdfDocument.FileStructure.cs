@@ -95,7 +95,7 @@ namespace Vintasoft.Imaging.Pdf
                 }
             if (firstNumber < 0)
                 return null;
-            PdfDictionary dictionary = PdfBasicObject.Extract(ces(new PdfIndirectReference(this, firstNumber, _crossReference[firstNumber].Generation)).Value) as PdfDictionary;
+            PdfDictionary dictionary = PdfBasicObject.Extract(GetIndirectObject(new PdfIndirectReference(this, firstNumber, _crossReference[firstNumber].Generation)).Value) as PdfDictionary;
             return dictionary != null && dictionary.ContainsKey("Linearized") ? dictionary : null;
         }
     }

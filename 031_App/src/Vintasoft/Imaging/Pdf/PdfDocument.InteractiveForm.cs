@@ -52,25 +52,25 @@ namespace Vintasoft.Imaging.Pdf
         /// <summary>
         /// Returns the tree node made for the object a reference names when it is of the type the key names.
         /// </summary>
-        internal bool ces(Type key, PdfIndirectReference reference, out PdfTreeNodeBase treeNode)
+        internal bool TryGetTreeNode(Type key, PdfIndirectReference reference, out PdfTreeNodeBase treeNode)
         {
-            return ces(reference, out treeNode) && key.IsInstanceOfType(treeNode);
+            return TryGetTreeNode(reference, out treeNode) && key.IsInstanceOfType(treeNode);
         }
 
         /// <summary>
-        /// Returns the indirect object named by a reference (same as <see cref="ces(PdfIndirectReference)"/>).
+        /// Returns the indirect object named by a reference (same as <see cref="GetIndirectObject(PdfIndirectReference)"/>).
         /// </summary>
         internal PdfIndirectObject cfy(PdfIndirectReference reference)
         {
-            return ces(reference);
+            return GetIndirectObject(reference);
         }
 
         /// <summary>
-        /// Returns the tree node made for the object a reference names (same as <see cref="ces(PdfIndirectReference, out PdfTreeNodeBase)"/>).
+        /// Returns the tree node made for the object a reference names (same as <see cref="TryGetTreeNode(PdfIndirectReference, out PdfTreeNodeBase)"/>).
         /// </summary>
         internal bool cfy(PdfIndirectReference reference, out PdfTreeNodeBase treeNode)
         {
-            return ces(reference, out treeNode);
+            return TryGetTreeNode(reference, out treeNode);
         }
 
         /// <summary>

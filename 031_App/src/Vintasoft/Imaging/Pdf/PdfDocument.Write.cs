@@ -311,7 +311,7 @@ namespace Vintasoft.Imaging.Pdf
                 PdfIndirectReference reference = value as PdfIndirectReference;
                 if (reference != null)
                 {
-                    PdfIndirectObject indirectObject = reference.Document == this || reference.Document == null ? ces(reference) : null;
+                    PdfIndirectObject indirectObject = reference.Document == this || reference.Document == null ? GetIndirectObject(reference) : null;
                     if (indirectObject == null || indirectObject.ObjectNumber == _encryptObjectNumber || !seen.Add(indirectObject))
                         continue;
                     result.Add(indirectObject);

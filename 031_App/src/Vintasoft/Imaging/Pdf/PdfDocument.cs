@@ -366,7 +366,7 @@ namespace Vintasoft.Imaging.Pdf
         /// <summary>
         /// Returns the indirect object named by a reference (null when the document has no such object).
         /// </summary>
-        internal PdfIndirectObject ces(PdfIndirectReference reference)
+        internal PdfIndirectObject GetIndirectObject(PdfIndirectReference reference)
         {
             if (reference == null)
                 return null;
@@ -387,19 +387,11 @@ namespace Vintasoft.Imaging.Pdf
         /// <summary>
         /// Returns the tree node made for the object a reference names.
         /// </summary>
-        internal bool ces(PdfIndirectReference reference, out PdfTreeNodeBase treeNode)
+        internal bool TryGetTreeNode(PdfIndirectReference reference, out PdfTreeNodeBase treeNode)
         {
             treeNode = null;
-            PdfIndirectObject indirectObject = ces(reference);
+            PdfIndirectObject indirectObject = GetIndirectObject(reference);
             return indirectObject != null && _treeNodes.TryGetValue(indirectObject, out treeNode);
-        }
-
-        /// <summary>
-        /// Returns the object that guards the tree node table.
-        /// </summary>
-        internal object ces()
-        {
-            return _treeNodes;
         }
 
         /// <summary>
@@ -415,7 +407,7 @@ namespace Vintasoft.Imaging.Pdf
         /// </summary>
         internal bool TryGetFromReferenceTable(PdfIndirectReference reference, out PdfTreeNodeBase treeNode)
         {
-            return ces(reference, out treeNode);
+            return TryGetTreeNode(reference, out treeNode);
         }
 
         /// <summary>
@@ -432,7 +424,7 @@ namespace Vintasoft.Imaging.Pdf
         internal void cet(PdfTreeNodeBase treeNode)
         {
             PdfIndirectReference reference = treeNode.IndirectReference;
-            PdfIndirectObject indirectObject = reference == null ? null : ces(reference);
+            PdfIndirectObject indirectObject = reference == null ? null : GetIndirectObject(reference);
             if (indirectObject != null)
                 _treeNodes[indirectObject] = treeNode;
         }
@@ -1050,7 +1042,7 @@ namespace Vintasoft.Imaging.Pdf
             PdfBasicObject[] objects;
             if (!_objectStreams.TryGetValue(entry.ObjectStreamNumber, out objects))
             {
-                PdfStream stream = ces(new PdfIndirectReference(this, entry.ObjectStreamNumber, 0)).Value as PdfStream;
+                PdfStream stream = GetIndirectObject(new PdfIndirectReference(this, entry.ObjectStreamNumber, 0)).Value as PdfStream;
                 if (stream == null)
                     throw new PdfException("The object stream is not found.");
                 objects = ReadObjectStream(stream);

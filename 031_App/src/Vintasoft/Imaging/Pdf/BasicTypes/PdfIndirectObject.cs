@@ -90,7 +90,7 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
         {
             if (reference == null || reference.Document == null)
                 return null;
-            return reference.Document.ces(reference);
+            return reference.Document.GetIndirectObject(reference);
         }
 
         /// <summary>

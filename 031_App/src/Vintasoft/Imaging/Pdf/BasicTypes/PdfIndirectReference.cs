@@ -51,7 +51,7 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
             int generation = _generation;
             if (writer.ObjectNumberMap != null)
             {
-                PdfIndirectObject target = Document == null ? null : Document.ces(this);
+                PdfIndirectObject target = Document == null ? null : Document.GetIndirectObject(this);
                 int mapped;
                 if (target != null && writer.ObjectNumberMap.TryGetValue(target, out mapped))
                 {

@@ -43,7 +43,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
             {
                 PdfTreeNodeBase existing;
                 PdfIndirectReference reference = node as PdfIndirectReference;
-                if (reference != null && _document.ces(reference, out existing) && existing is PdfPage)
+                if (reference != null && _document.TryGetTreeNode(reference, out existing) && existing is PdfPage)
                     _pages.Add((PdfPage)existing);
                 else
                     _pages.Add(new PdfPage(_document, node));

@@ -48,7 +48,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
             _basicObject = basicObject;
             PdfIndirectReference reference = basicObject as PdfIndirectReference;
             if (reference != null && document != null)
-                document.RegisterTreeNode(document.ces(reference), this);
+                document.RegisterTreeNode(document.GetIndirectObject(reference), this);
         }
 
         /// <summary>
@@ -132,7 +132,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// </summary>
         internal object SyncRoot
         {
-            get { return _document == null ? (object)this : _document.ces(); }
+            get { return _document == null ? (object)this : _document.SyncRoot; }
         }
 
         /// <summary>

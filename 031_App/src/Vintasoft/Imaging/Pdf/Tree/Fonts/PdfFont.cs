@@ -183,11 +183,11 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         /// </summary>
         internal static PdfFont Create(PdfDocument document, PdfBasicObject basicObject)
         {
-            lock (document.ces())
+            lock (document.SyncRoot)
             {
                 PdfIndirectReference reference = basicObject as PdfIndirectReference;
                 PdfTreeNodeBase node;
-                if (reference != null && document.ces(reference, out node) && node is PdfFont)
+                if (reference != null && document.TryGetTreeNode(reference, out node) && node is PdfFont)
                     return (PdfFont)node;
                 PdfDictionary dictionary = PdfBasicObject.Extract(basicObject) as PdfDictionary;
                 if (dictionary == null)
