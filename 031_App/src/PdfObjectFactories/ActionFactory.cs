@@ -75,7 +75,7 @@ namespace PdfObjectFactories
 				}
 			
 				if(indirectRef != null)
-					doc.cet(res);
+					doc.AddTreeNode(res);
 				return res;
 			}
 		}

@@ -105,7 +105,7 @@ namespace PdfObjectFactories
 				// input being a reference, so shared device spaces returned earlier are never
 				// registered.
 				if (res.IsIndirectObject)
-					doc.cet(res);
+					doc.AddTreeNode(res);
 
 				return res;
 			}

@@ -46,7 +46,7 @@ namespace PdfObjectFactories
 					fileSpecif = new Vintasoft.Imaging.Pdf.Tree.PdfEmbeddedFileSpecification(doc, obj);
 
 				if (indirectRef != null)
-					doc.cet(fileSpecif);
+					doc.AddTreeNode(fileSpecif);
 
 				return fileSpecif;
 			}
@@ -72,7 +72,7 @@ namespace PdfObjectFactories
 				Vintasoft.Imaging.Pdf.Tree.PdfEmbeddedFileSpecification fileSpecif = new Vintasoft.Imaging.Pdf.Tree.PdfEmbeddedFileSpecification(doc, obj);
 
 				if (indirectRef != null)
-					doc.cet(fileSpecif);
+					doc.AddTreeNode(fileSpecif);
 
 				return fileSpecif;
 			}

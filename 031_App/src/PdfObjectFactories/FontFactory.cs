@@ -72,7 +72,7 @@ namespace PdfObjectFactories
 				}
 
 				if (dictAsRef != null)
-					doc.cet(res);
+					doc.AddTreeNode(res);
 
 				return res;
 			}

@@ -45,7 +45,7 @@ namespace PdfObjectFactories
 						// Null is not registered, so a reference that does not resolve to a
 						// dictionary is resolved again on the next request.
 						if (field != null)
-							doc.cet(field);
+							doc.AddTreeNode(field);
 						return field;
 					}
 				}

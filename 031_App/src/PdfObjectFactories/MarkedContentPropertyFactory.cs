@@ -33,7 +33,7 @@ namespace PdfObjectFactories
 						// The called method also checks the cache and registers the result, so the
 						// registration after it repeats that step for the same node.
 						Vintasoft.Imaging.Pdf.Tree.PdfMarkedContentProperty prop = CreateMarkedContentProperty(doc, obj);
-						doc.cet(prop);
+						doc.AddTreeNode(prop);
 						return prop;
 					}
 				}
@@ -89,7 +89,7 @@ namespace PdfObjectFactories
 				// Only objects reached through a reference are registered, because a direct object
 				// has no reference to key a cache entry on.
 				if(indirectRef != null)
-					doc.cet(res);
+					doc.AddTreeNode(res);
 
 				return res;
 			}

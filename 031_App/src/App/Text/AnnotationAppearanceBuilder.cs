@@ -100,7 +100,7 @@ namespace App.Text
                             font = GetDocument().FontManager.FindFontByName(defaultFontName);
                             if (font != null)
                             {
-                                GetDocument().cfy(StringTable.ReadSegment_127330_34(), new Exception(string.Format(StringTable.ReadSegment_76952_108(), fontName, font.FontName)));
+                                GetDocument().AddProcessingError(StringTable.ReadSegment_127330_34(), new Exception(string.Format(StringTable.ReadSegment_76952_108(), fontName, font.FontName)));
                             }
                         }
                         // When neither name resolves, the name stays unregistered and the text

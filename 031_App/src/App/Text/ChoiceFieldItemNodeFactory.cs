@@ -21,7 +21,7 @@ namespace App.Text
 			PdfBasicObject pdfBasicObject = null;
 			// An indirect reference is resolved only to pick the item type; the item itself still
 			// gets the original object.
-			pdfBasicObject = ((!(basicObject is PdfIndirectReference)) ? basicObject : document.cfy((PdfIndirectReference)basicObject).Value);
+			pdfBasicObject = ((!(basicObject is PdfIndirectReference)) ? basicObject : document.GetIndirectObject((PdfIndirectReference)basicObject).Value);
 			if (pdfBasicObject is PdfString)
 			{
 				return new PdfInteractiveFormChoiceFieldItem(document, basicObject);

@@ -83,7 +83,7 @@ namespace App.Text
             }
             catch (System.Exception intex)
             {
-                Document.cfy(System.String.Format(StringTable.GetEncodedText117(), this.FontType), intex);
+                Document.AddProcessingError(System.String.Format(StringTable.GetEncodedText117(), this.FontType), intex);
             }
             return null;
         }

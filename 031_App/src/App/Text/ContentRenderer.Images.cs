@@ -71,12 +71,12 @@ namespace App.Text
             {
                 // an image that cannot be decoded is left out and reported
                 if (_document != null)
-                    _document.cfy(exception.Message, exception);
+                    _document.AddProcessingError(exception.Message, exception);
             }
             catch (System.IO.InvalidDataException exception)
             {
                 if (_document != null)
-                    _document.cfy(exception.Message, exception);
+                    _document.AddProcessingError(exception.Message, exception);
             }
         }
 

@@ -142,12 +142,12 @@ namespace App.Text
                 {
                     // a resource that cannot be read is left out and reported
                     if (_document != null)
-                        _document.cfy(exception.Message, exception);
+                        _document.AddProcessingError(exception.Message, exception);
                 }
                 catch (System.IO.InvalidDataException exception)
                 {
                     if (_document != null)
-                        _document.cfy(exception.Message, exception);
+                        _document.AddProcessingError(exception.Message, exception);
                 }
                 catch (ArgumentException)
                 {

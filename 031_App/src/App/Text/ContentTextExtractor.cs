@@ -129,11 +129,11 @@ namespace App.Text
                     catch (PdfException exception)
                     {
                         // a resource that cannot be read is left out and reported
-                        _document.cfy(exception.Message, exception);
+                        _document.AddProcessingError(exception.Message, exception);
                     }
                     catch (System.IO.InvalidDataException exception)
                     {
-                        _document.cfy(exception.Message, exception);
+                        _document.AddProcessingError(exception.Message, exception);
                     }
                 }
             }

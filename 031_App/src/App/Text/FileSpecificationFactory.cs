@@ -18,13 +18,13 @@ namespace App.Text
         {
             // Lookup and registration run under one lock, so two threads cannot create separate
             // nodes for the same reference.
-            lock (document.cfy())
+            lock (document.GetAppearanceBuilder())
             {
                 PdfIndirectReference reference = basicObject as PdfIndirectReference;
                 PdfTreeNodeBase node;
                 // A node already cached for this reference is returned, so each indirect object
                 // maps to one node.
-                if (reference != null && document.cfy(reference, out node))
+                if (reference != null && document.TryGetTreeNode(reference, out node))
                     return (PdfFileReferenceSpecification)node;
 
                 PdfFileReferenceSpecification specification = new PdfFileReferenceSpecification(document, basicObject);
@@ -36,25 +36,25 @@ namespace App.Text
                     specification = new PdfEmbeddedFileSpecification(document, basicObject);
                 // Only indirect objects are cached; direct objects yield a new node on each call.
                 if (reference != null)
-                    document.cfz(specification);
+                    document.AddTreeNode(specification);
                 return specification;
             }
         }
 
         internal static PdfEmbeddedFileSpecification GetEmbeddedFileSpecification(PdfDocument document, PdfBasicObject basicObject)
         {
-            lock (document.cfy())
+            lock (document.GetAppearanceBuilder())
             {
                 PdfIndirectReference reference = basicObject as PdfIndirectReference;
                 PdfTreeNodeBase node;
                 // A cached node of another type is ignored and a new embedded specification
                 // replaces it in the cache.
-                if (reference != null && document.cfy(reference, out node) && node is PdfEmbeddedFileSpecification)
+                if (reference != null && document.TryGetTreeNode(reference, out node) && node is PdfEmbeddedFileSpecification)
                     return (PdfEmbeddedFileSpecification)node;
 
                 PdfEmbeddedFileSpecification specification = new PdfEmbeddedFileSpecification(document, basicObject);
                 if (reference != null)
-                    document.cfz(specification);
+                    document.AddTreeNode(specification);
                 return specification;
             }
         }

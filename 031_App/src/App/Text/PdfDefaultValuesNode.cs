@@ -19,7 +19,7 @@ namespace App.Text
         {
             // Reports through the document's message channel during construction instead of
             // throwing, so creation still succeeds.
-            document.cfy(StringTable.qwu(), string.Format(StringTable.qwv(), this.lmi()));
+            document.AddProcessingError(StringTable.qwu(), string.Format(StringTable.qwv(), this.lmi()));
         }
         
         /// <summary>

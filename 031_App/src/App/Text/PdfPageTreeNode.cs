@@ -78,7 +78,7 @@ namespace App.Text
                     mediaBox = this.qvk().GetMediaBox();
                 else
                 {
-                    Document.cfy(StringTable.qws(), new PdfException(PdfExceptionCode.MediaBoxMissing));
+                    Document.AddProcessingError(StringTable.qws(), new PdfException(PdfExceptionCode.MediaBoxMissing));
                     // A4 size converted from inches to PDF user units; the origin is 0,0.
                     ImageSize a4Size = ImageSize.FromPaperKind(PaperSizeKind.A4);
                     mediaBox = new RectangleF(

@@ -63,7 +63,7 @@ namespace App.Text
 
 		internal static void ThrowNotImplemented(PdfDocument document, string message)
 		{
-			document.cfy(StringTable.qxc(), new NotImplementedException(StringTable.qxd() + message));
+			document.AddProcessingError(StringTable.qxc(), new NotImplementedException(StringTable.qxd() + message));
 		}
 
 		/// <summary>

@@ -21,7 +21,7 @@ namespace App.Text
         {
             // Gives a NotSupportedException with the shading type to the document's reporter
             // rather than throwing, so loading can go on.
-            Document.cfy(StringTable.qwq(), (Exception)new NotSupportedException(string.Format(StringTable.qwr(), ShadingPatternType)));
+            Document.AddProcessingError(StringTable.qwq(), (Exception)new NotSupportedException(string.Format(StringTable.qwr(), ShadingPatternType)));
         }
         #endregion
     }

@@ -10,7 +10,7 @@ namespace Vintasoft.Imaging.Pdf
         /// Returns the appearance builder of the document's annotations (one a document; also the
         /// object that guards the creation of file specification nodes).
         /// </summary>
-        internal AnnotationAppearanceBuilder cfy()
+        internal AnnotationAppearanceBuilder GetAppearanceBuilder()
         {
             lock (SyncRoot)
             {

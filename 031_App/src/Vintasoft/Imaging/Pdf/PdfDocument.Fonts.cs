@@ -86,12 +86,12 @@ namespace Vintasoft.Imaging.Pdf
 
         internal void OnProcessingErrorDetected(string message, Exception exception)
         {
-            cfy(message + ": " + exception.Message, exception);
+            AddProcessingError(message + ": " + exception.Message, exception);
         }
 
         internal void OnProcessingErrorDetected(string message, string warning)
         {
-            cfy(message + ": " + warning, null);
+            AddProcessingError(message + ": " + warning, null);
         }
 
         /// <summary>

@@ -56,29 +56,5 @@ namespace Vintasoft.Imaging.Pdf
         {
             return TryGetTreeNode(reference, out treeNode) && key.IsInstanceOfType(treeNode);
         }
-
-        /// <summary>
-        /// Returns the indirect object named by a reference (same as <see cref="GetIndirectObject(PdfIndirectReference)"/>).
-        /// </summary>
-        internal PdfIndirectObject cfy(PdfIndirectReference reference)
-        {
-            return GetIndirectObject(reference);
-        }
-
-        /// <summary>
-        /// Returns the tree node made for the object a reference names (same as <see cref="TryGetTreeNode(PdfIndirectReference, out PdfTreeNodeBase)"/>).
-        /// </summary>
-        internal bool cfy(PdfIndirectReference reference, out PdfTreeNodeBase treeNode)
-        {
-            return TryGetTreeNode(reference, out treeNode);
-        }
-
-        /// <summary>
-        /// Remembers a tree node made for an indirect object (same as <see cref="cet"/>).
-        /// </summary>
-        internal void cfz(PdfTreeNodeBase treeNode)
-        {
-            cet(treeNode);
-        }
     }
 }

@@ -415,13 +415,13 @@ namespace Vintasoft.Imaging.Pdf
         /// </summary>
         internal void AddToReferenceTable(PdfTreeNodeBase treeNode)
         {
-            cet(treeNode);
+            AddTreeNode(treeNode);
         }
 
         /// <summary>
         /// Remembers a tree node made for an indirect object.
         /// </summary>
-        internal void cet(PdfTreeNodeBase treeNode)
+        internal void AddTreeNode(PdfTreeNodeBase treeNode)
         {
             PdfIndirectReference reference = treeNode.IndirectReference;
             PdfIndirectObject indirectObject = reference == null ? null : GetIndirectObject(reference);
@@ -441,7 +441,7 @@ namespace Vintasoft.Imaging.Pdf
         /// <summary>
         /// Reports an error found in the document that the reading went past.
         /// </summary>
-        internal void cfy(string message, Exception exception)
+        internal void AddProcessingError(string message, Exception exception)
         {
             _processingErrors.Add(string.IsNullOrEmpty(message) && exception != null ? exception.Message : message);
         }
@@ -506,7 +506,7 @@ namespace Vintasoft.Imaging.Pdf
                 }
                 catch (PdfException exception)
                 {
-                    cfy(string.Format("Object {0} cannot be read: {1}", indirectObject.ObjectNumber, exception.Message), exception);
+                    AddProcessingError(string.Format("Object {0} cannot be read: {1}", indirectObject.ObjectNumber, exception.Message), exception);
                 }
             }
             if (value == null)
@@ -566,7 +566,7 @@ namespace Vintasoft.Imaging.Pdf
                 if (!(exception is PdfException) && !(exception is FormatException) && !(exception is InvalidCastException) &&
                     !(exception is IOException) && !(exception is ArgumentException) && !(exception is InvalidDataException))
                     throw;
-                cfy("The cross-reference table is damaged: " + exception.Message, exception);
+                AddProcessingError("The cross-reference table is damaged: " + exception.Message, exception);
             }
             if (!crossReferenceRead)
                 RebuildCrossReference();
@@ -670,7 +670,7 @@ namespace Vintasoft.Imaging.Pdf
                     }
                     catch (PdfException exception)
                     {
-                        cfy(exception.Message, exception);
+                        AddProcessingError(exception.Message, exception);
                     }
                 }
             }

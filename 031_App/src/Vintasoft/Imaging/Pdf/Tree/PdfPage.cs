@@ -227,12 +227,12 @@ namespace Vintasoft.Imaging.Pdf.Tree
                 }
                 catch (PdfException exception)
                 {
-                    Document.cfy(exception.Message, exception);
+                    Document.AddProcessingError(exception.Message, exception);
                     continue;
                 }
                 catch (InvalidDataException exception)
                 {
-                    Document.cfy(exception.Message, exception);
+                    Document.AddProcessingError(exception.Message, exception);
                     continue;
                 }
                 result.Write(data, 0, data.Length);

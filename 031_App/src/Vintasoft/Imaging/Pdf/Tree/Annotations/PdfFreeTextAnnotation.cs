@@ -463,7 +463,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             {
                 return base.CreateAppearanceGraphics(appearanceStateType, appearanceStateName);
             }
-            return Document.cfy().GetAppearanceGraphics(this, appearanceStateType, appearanceStateName, true);
+            return Document.GetAppearanceBuilder().GetAppearanceGraphics(this, appearanceStateType, appearanceStateName, true);
         }
 
         /// <summary>
@@ -474,7 +474,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// <param name="textColor">Text color.</param>
         public void SetTextDefaultAppearance(PdfFont font, float fontSize, Color textColor)
         {
-            SetAppearanceStreamName(Document.cfy().BuildDefaultAppearance(font, fontSize, textColor));
+            SetAppearanceStreamName(Document.GetAppearanceBuilder().BuildDefaultAppearance(font, fontSize, textColor));
         }
 
         /// <summary>
@@ -498,7 +498,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// <param name="textColor">Text color.</param>
         public void GetTextDefaultAppearance(out PdfFont font, out float fontSize, out bool autoFontSize, out Color textColor)
         {
-            Document.cfy().MeasureTextFont(this, GetAppearanceStreamName(), null, Contents, out font, out fontSize, out autoFontSize, out textColor);
+            Document.GetAppearanceBuilder().MeasureTextFont(this, GetAppearanceStreamName(), null, Contents, out font, out fontSize, out autoFontSize, out textColor);
         }
 
         /// <summary>

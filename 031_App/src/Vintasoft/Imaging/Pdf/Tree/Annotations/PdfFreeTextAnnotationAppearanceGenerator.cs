@@ -235,7 +235,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
                         // After the inset, the box grows back by 1 on each side; with a 1-point
                         // border the net inset is 1 per side.
                         rect.Inflate(1f, 1f);
-                        _annotation.Document.cfy().AdjustFontSize(
+                        _annotation.Document.GetAppearanceBuilder().AdjustFontSize(
                             graphics,
                             _annotation.GetAppearanceStreamName(),
                             null,

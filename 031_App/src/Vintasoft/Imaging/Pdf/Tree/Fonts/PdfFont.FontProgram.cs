@@ -122,7 +122,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
                     }
                     catch (Exception exception)
                     {
-                        Document.cfy("The CFF font program of the font " + FontName + " cannot be read: " + exception.Message, exception);
+                        Document.AddProcessingError("The CFF font program of the font " + FontName + " cannot be read: " + exception.Message, exception);
                     }
                 }
             }

@@ -114,7 +114,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
                         }
                         catch (Exception exception)
                         {
-                            Document.cfy("The ToUnicode CMap of a font cannot be read: " + exception.Message, exception);
+                            Document.AddProcessingError("The ToUnicode CMap of a font cannot be read: " + exception.Message, exception);
                         }
                     }
                 }
@@ -261,7 +261,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
                     }
                     catch (Exception exception)
                     {
-                        Document.cfy("The TrueType font program of the font " + FontName + " cannot be read: " + exception.Message, exception);
+                        Document.AddProcessingError("The TrueType font program of the font " + FontName + " cannot be read: " + exception.Message, exception);
                     }
                 }
             }
