@@ -172,12 +172,12 @@ namespace App.Text
                     }
                 }
             }
-            form = annotation.Appearances.kzd(stateType, stateName, false);
+            form = annotation.Appearances.GetForm(stateType, stateName, false);
             if (form == null)
             {
                 form = new PdfFormXObjectResource(GetDocument(), boundingBox);
                 form.Matrix = matrix;
-                annotation.Appearances.kzd(form, stateType, stateName);
+                annotation.Appearances.SetForm(form, stateType, stateName);
                 interactiveForm = GetInteractiveForm();
                 if (interactiveForm.GetDefaultResources() != null)
                 {

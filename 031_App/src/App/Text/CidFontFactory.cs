@@ -70,7 +70,7 @@ namespace App.Text
                 foreach (int cid in cids)
                 {
                     w2.Add(new PdfIntegerNumber(cid));
-                    w2.Add(PdfArray.kvo(verticalMetrics[cid]));
+                    w2.Add(PdfArray.GetPdfArray(verticalMetrics[cid]));
                 }
                 dictionary["W2"] = w2;
             }

@@ -92,7 +92,7 @@ namespace App.Text
         internal virtual void SetWidths(float[] value)
         {
             // A null value stores null under the widths key rather than an empty array.
-            this.iqd()[PdfNameConstants.CachedPdfString143] = value != null ? Vintasoft.Imaging.Pdf.BasicTypes.PdfArray.kvo(value) : null;
+            this.iqd()[PdfNameConstants.CachedPdfString143] = value != null ? Vintasoft.Imaging.Pdf.BasicTypes.PdfArray.GetPdfArray(value) : null;
         }
         #endregion
     }

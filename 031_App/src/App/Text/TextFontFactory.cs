@@ -66,7 +66,7 @@ namespace App.Text
             dictionary["BaseFont"] = new PdfName(fontName);
             dictionary["FirstChar"] = new PdfIntegerNumber(firstChar);
             dictionary["LastChar"] = new PdfIntegerNumber(lastChar);
-            dictionary["Widths"] = PdfArray.kvo(widths);
+            dictionary["Widths"] = PdfArray.GetPdfArray(widths);
             dictionary["FontDescriptor"] = document.CreateIndirectObject(descriptor).Reference;
             return font;
         }

@@ -25,7 +25,7 @@ namespace App.Text
         {
             PdfDictionary dictionary = iqd();
             dictionary["FontBBox"] = new PdfArray(document, PdfArray.CreateNumber(0), PdfArray.CreateNumber(0), PdfArray.CreateNumber(0), PdfArray.CreateNumber(0));
-            dictionary["FontMatrix"] = PdfArray.kvo(new float[] { 0.001f, 0, 0, 0.001f, 0, 0 });
+            dictionary["FontMatrix"] = PdfArray.GetPdfArray(new float[] { 0.001f, 0, 0, 0.001f, 0, 0 });
             dictionary["CharProcs"] = new PdfDictionary(document);
         }
 
@@ -97,7 +97,7 @@ namespace App.Text
 
         internal void SetWidths(float[] widths)
         {
-            iqd()["Widths"] = PdfArray.kvo(widths);
+            iqd()["Widths"] = PdfArray.GetPdfArray(widths);
             ResetCachedData();
         }
     }

@@ -172,22 +172,6 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
         }
 
         /// <summary>
-        /// Creates an array of numbers (same as <see cref="GetPdfArray"/>).
-        /// </summary>
-        internal static PdfArray kvo(float[] values)
-        {
-            return GetPdfArray(values);
-        }
-
-        /// <summary>
-        /// Creates an array of numbers from points (same as <see cref="Create(PointF[])"/>).
-        /// </summary>
-        internal static PdfArray kvo(PointF[] points)
-        {
-            return Create(points);
-        }
-
-        /// <summary>
         /// Creates an array of numbers from points (x y pairs).
         /// </summary>
         public static PdfArray Create(PointF[] points)

@@ -74,7 +74,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing.GraphicsFigures
 			PdfAnnotationAppearances appearances = annotation.Appearances;
 			if (appearances == null)
 				return;
-			PdfFormXObjectResource form = appearances.kzd(PdfAnnotationAppearanceStateType.Normal, null, false);
+			PdfFormXObjectResource form = appearances.GetForm(PdfAnnotationAppearanceStateType.Normal, null, false);
 			if (form != null)
 				graphics.DrawForm(form, annotation.Rectangle);
 		}

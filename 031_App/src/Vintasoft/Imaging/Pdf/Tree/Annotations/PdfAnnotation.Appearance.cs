@@ -62,7 +62,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             RectangleF rect = Rectangle;
             PdfFormXObjectResource form = new PdfFormXObjectResource(Document, new RectangleF(0, 0, rect.Width, rect.Height));
             form.Resources = new PdfResources(Document);
-            appearances.kzd(form, appearanceStateType, appearanceStateName);
+            appearances.SetForm(form, appearanceStateType, appearanceStateName);
             return PdfGraphics.FromForm(form, false);
         }
 

@@ -41,7 +41,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// <param name="stateType">The appearance type.</param>
         /// <param name="stateName">The state name, or null.</param>
         /// <param name="create">Whether a missing form is made (with an empty bounding box).</param>
-        internal PdfFormXObjectResource kzd(PdfAnnotationAppearanceStateType stateType, string stateName, bool create)
+        internal PdfFormXObjectResource GetForm(PdfAnnotationAppearanceStateType stateType, string stateName, bool create)
         {
             PdfBasicObject entry = iqd().Get(GetKey(stateType));
             PdfBasicObject formObject = entry;
@@ -54,14 +54,14 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             if (!create)
                 return null;
             PdfFormXObjectResource form = new PdfFormXObjectResource(Document, RectangleF.Empty);
-            kzd(form, stateType, stateName);
+            SetForm(form, stateType, stateName);
             return form;
         }
 
         /// <summary>
         /// Sets the appearance form of a type and state (state null: the appearance has no states).
         /// </summary>
-        internal void kzd(PdfFormXObjectResource form, PdfAnnotationAppearanceStateType stateType, string stateName)
+        internal void SetForm(PdfFormXObjectResource form, PdfAnnotationAppearanceStateType stateType, string stateName)
         {
             string key = GetKey(stateType);
             if (stateName == null)

@@ -120,7 +120,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 					throw new System.ArgumentException(StringTable.ReadSegment_210096_64());
 				}
 
-				iqd()[StringTable.Ч()] = PdfArray.kvo(value);
+				iqd()[StringTable.Ч()] = PdfArray.GetPdfArray(value);
 			}
 		}
 

@@ -282,7 +282,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
                     {
                         throw new ArgumentOutOfRangeException(StringTable.ReadSegment_14886_64());
                     }
-                    ((PdfTreeNodeBase)this).iqd()[StringTable.ReadSegment_14966_4()] = PdfArray.kvo(value);
+                    ((PdfTreeNodeBase)this).iqd()[StringTable.ReadSegment_14966_4()] = PdfArray.Create(value);
                     Intent = StringTable.ReadSegment_13782_30();
                 }
             }
