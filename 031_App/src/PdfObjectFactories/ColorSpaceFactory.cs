@@ -77,7 +77,7 @@ namespace PdfObjectFactories
 					res = new PdfGenericColorSpace(doc, obj);
 				else if (objAsArray[0] is Vintasoft.Imaging.Pdf.BasicTypes.PdfName)
 				{
-					string familyName = objAsArray.kcd(0);
+					string familyName = objAsArray.GetName(0);
 					if (familyName == PdfNameValues.rwy())
 						res = new PdfCalGrayColorSpace(doc, obj);
 					else if (familyName == PdfNameValues.rwz())
@@ -95,7 +95,7 @@ namespace PdfObjectFactories
 					else if (familyName == PdfNameValues.rxf())
 						res = new PdfPatternColorSpace(doc, obj);
 					else if (objAsArray.Count == 1)
-						res = CreateColorSpace(doc, objAsArray.kcd(0));
+						res = CreateColorSpace(doc, objAsArray.GetName(0));
 				}
 
 				if (res == null)

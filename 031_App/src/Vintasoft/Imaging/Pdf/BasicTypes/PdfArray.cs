@@ -122,14 +122,6 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
         }
 
         /// <summary>
-        /// Returns the item as a name value (same as <see cref="GetName"/>).
-        /// </summary>
-        internal string kcd(int index)
-        {
-            return GetName(index);
-        }
-
-        /// <summary>
         /// Returns the item as a float (0 when it is no number).
         /// </summary>
         public float GetFloat(int index)
