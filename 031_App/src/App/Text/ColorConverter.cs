@@ -18,7 +18,7 @@ namespace App.Text
         /// </summary>
         internal static Color ConvertFromPdfObjectToColor(PdfArray array)
         {
-            return array == null ? Color.Empty : ComponentsToColor(array.kvu());
+            return array == null ? Color.Empty : ComponentsToColor(array.GetFloats());
         }
 
         /// <summary>

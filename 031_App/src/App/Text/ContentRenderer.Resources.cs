@@ -47,7 +47,7 @@ namespace App.Text
         {
             PdfDictionary resources = form.GetDictionary("Resources") ?? _resources;
             PdfArray matrixArray = form.GetArray("Matrix");
-            float[] matrix = matrixArray != null && matrixArray.Count >= 6 ? matrixArray.kvu() : null;
+            float[] matrix = matrixArray != null && matrixArray.Count >= 6 ? matrixArray.GetFloats() : null;
             PdfArray bboxArray = form.GetArray("BBox");
             RectangleF? bbox = null;
             if (bboxArray != null && bboxArray.Count >= 4)
@@ -115,7 +115,7 @@ namespace App.Text
                 PdfNumber phase = PdfBasicObject.Extract(dash[1]) as PdfNumber;
                 if (dashArray != null)
                 {
-                    state.DashArray = dashArray.Count == 0 ? null : dashArray.kvu();
+                    state.DashArray = dashArray.Count == 0 ? null : dashArray.GetFloats();
                     state.DashPhase = phase == null ? 0 : phase.ValueAsFloat;
                 }
             }
@@ -214,10 +214,10 @@ namespace App.Text
                         {
                             PdfArray whitePoint = parameters.GetArray("WhitePoint");
                             if (whitePoint != null && whitePoint.Count == 3)
-                                lab.WhitePoint = whitePoint.kvu();
+                                lab.WhitePoint = whitePoint.GetFloats();
                             PdfArray range = parameters.GetArray("Range");
                             if (range != null && range.Count == 4)
-                                lab.Range = range.kvu();
+                                lab.Range = range.GetFloats();
                         }
                         return lab;
                     }
@@ -432,7 +432,7 @@ namespace App.Text
         static float[] GetFloats(PdfDictionary dictionary, string key, float[] defaultValue)
         {
             PdfArray array = dictionary.GetArray(key);
-            return array == null ? defaultValue : array.kvu();
+            return array == null ? defaultValue : array.GetFloats();
         }
 
         /// <summary>Draws an image XObject (decoded by the image resource).</summary>

@@ -313,7 +313,7 @@ namespace App.Text
             {
                 PdfArray matrix = form.GetArray("Matrix");
                 if (matrix != null && matrix.Count >= 6)
-                    _state.Ctm = Multiply(matrix.kvu(), _state.Ctm);
+                    _state.Ctm = Multiply(matrix.GetFloats(), _state.Ctm);
                 Execute(form.GetDecodedData(), form.GetDictionary("Resources") ?? _resources);
             }
             finally

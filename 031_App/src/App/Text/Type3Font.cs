@@ -66,7 +66,7 @@ namespace App.Text
         internal float[] GetWidths()
         {
             PdfArray widths = iqd().GetArray("Widths");
-            return widths == null ? new float[0] : widths.kvu();
+            return widths == null ? new float[0] : widths.GetFloats();
         }
 
         internal int GetFirstChar()

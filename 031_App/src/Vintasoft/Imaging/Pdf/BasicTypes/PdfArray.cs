@@ -133,7 +133,7 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
         /// <summary>
         /// Returns the numbers of this array as floats.
         /// </summary>
-        internal float[] kvu()
+        internal float[] GetFloats()
         {
             float[] result = new float[_items.Count];
             for (int i = 0; i < result.Length; i++)

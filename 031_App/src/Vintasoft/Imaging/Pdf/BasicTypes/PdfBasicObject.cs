@@ -70,7 +70,7 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
         internal float[] ToFloatArray()
         {
             PdfArray array = Extract(this) as PdfArray;
-            return array == null ? null : array.kvu();
+            return array == null ? null : array.GetFloats();
         }
 
         /// <summary>

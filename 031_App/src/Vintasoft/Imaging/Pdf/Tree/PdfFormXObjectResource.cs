@@ -58,7 +58,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
             get
             {
                 PdfArray matrix = StreamObject.GetArray("Matrix");
-                return matrix == null ? new float[] { 1, 0, 0, 1, 0, 0 } : matrix.kvu();
+                return matrix == null ? new float[] { 1, 0, 0, 1, 0, 0 } : matrix.GetFloats();
             }
             set { StreamObject["Matrix"] = value == null ? null : PdfArray.GetPdfArray(value); }
         }

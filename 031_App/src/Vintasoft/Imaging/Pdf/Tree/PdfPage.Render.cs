@@ -382,7 +382,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
                 };
                 if (matrixArray != null && matrixArray.Count >= 6)
                 {
-                    float[] m = matrixArray.kvu();
+                    float[] m = matrixArray.GetFloats();
                     using (Matrix formMatrix = new Matrix(m[0], m[1], m[2], m[3], m[4], m[5]))
                         formMatrix.TransformPoints(points);
                 }

@@ -89,7 +89,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             get
             {
                 PdfArray dash = iqd().GetArray("D");
-                return dash == null ? new float[] { 3 } : dash.kvu();
+                return dash == null ? new float[] { 3 } : dash.GetFloats();
             }
             set
             {

@@ -161,7 +161,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
             if (_widths == null)
             {
                 PdfArray widths = iqd().GetArray("Widths");
-                _widths = widths == null ? new float[0] : widths.kvu();
+                _widths = widths == null ? new float[0] : widths.GetFloats();
                 // Type 3 widths are in the glyph space of the FontMatrix (9.6.5)
                 PdfArray fontMatrix = iqd().GetArray("FontMatrix");
                 if (FontType == PdfFontType.Type3 && fontMatrix != null && fontMatrix.Count == 6)
