@@ -144,7 +144,7 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
         /// <summary>
         /// Returns the numbers of this array as points (x y pairs).
         /// </summary>
-        internal PointF[] kvt()
+        internal PointF[] GetPoints()
         {
             PointF[] result = new PointF[_items.Count / 2];
             for (int i = 0; i < result.Length; i++)

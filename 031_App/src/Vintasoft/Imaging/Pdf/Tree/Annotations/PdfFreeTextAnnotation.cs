@@ -263,7 +263,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             {
                 if (((PdfTreeNodeBase)this).iqd().ContainsKey(StringTable.ReadSegment_14966_4()))
                 {
-                    return (((PdfArray)((PdfTreeNodeBase)this).iqd().zkd(StringTable.ReadSegment_14966_4()))).kvt();
+                    return (((PdfArray)((PdfTreeNodeBase)this).iqd().zkd(StringTable.ReadSegment_14966_4()))).GetPoints();
                 }
                 return null;
             }

@@ -31,7 +31,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
                 for (int i = 0; i < strokes.Length; i++)
                 {
                     PdfArray stroke = PdfBasicObject.Extract(inkList.Get(i)) as PdfArray;
-                    strokes[i] = stroke == null ? new PointF[0] : stroke.kvt();
+                    strokes[i] = stroke == null ? new PointF[0] : stroke.GetPoints();
                 }
                 return strokes;
             }

@@ -57,7 +57,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             get
             {
                 PdfArray quadPoints = iqd().GetArray("QuadPoints");
-                return quadPoints == null ? null : quadPoints.kvt();
+                return quadPoints == null ? null : quadPoints.GetPoints();
             }
             set
             {

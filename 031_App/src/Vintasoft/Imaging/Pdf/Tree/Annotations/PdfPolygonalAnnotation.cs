@@ -79,7 +79,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             {
                 // A missing entry gives null, and the appearance generator then skips drawing.
                 if (PdfObject.ContainsKey(PdfNameConstants.CachedPdfString226))
-                    return ((PdfArray)PdfObject[PdfNameConstants.CachedPdfString226]).kvt();
+                    return ((PdfArray)PdfObject[PdfNameConstants.CachedPdfString226]).GetPoints();
                 else
                     return null;
             }

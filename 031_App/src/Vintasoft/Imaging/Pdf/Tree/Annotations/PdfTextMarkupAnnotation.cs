@@ -47,7 +47,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 			get
 			{
 				// Points come in groups of four, one group for each quadrilateral.
-				return Get().GetArray(PdfNameConstants.CachedPdfString212).kvt();
+				return Get().GetArray(PdfNameConstants.CachedPdfString212).GetPoints();
 			}
 			set
 			{
