@@ -27,7 +27,7 @@ namespace PdfObjectFactories
 					if (doc.TryGetTreeNode(indirectRef, out node))
 						return (Vintasoft.Imaging.Pdf.Tree.PdfAction)node;
 					else
-						dict = Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectObject.GetByReference(indirectRef).kzo();
+						dict = Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectObject.GetByReference(indirectRef).GetValueAsDictionary();
 				}
 				else
 					dict = (Vintasoft.Imaging.Pdf.BasicTypes.PdfDictionary)obj;

@@ -39,7 +39,7 @@ namespace PdfObjectFactories
 					if (doc.TryGetTreeNode(dictAsRef, out node))
 						return node as Vintasoft.Imaging.Pdf.Tree.Fonts.PdfFont;
 
-					dict = doc.GetIndirectObject(dictAsRef).kzo();
+					dict = doc.GetIndirectObject(dictAsRef).GetValueAsDictionary();
 				}
 			
 				Vintasoft.Imaging.Pdf.Tree.Fonts.PdfFontType fontType = Vintasoft.Imaging.Pdf.Tree.Fonts.PdfFont.jff(dict.ith(PdfKeys.jva));

@@ -65,7 +65,7 @@ namespace PdfObjectFactories
 			{
 				Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectObject indirectObject = doc.GetIndirectObject(obj as Vintasoft.Imaging.Pdf.BasicTypes.PdfIndirectReference);
 				if (indirectObject != null)
-					fieldDict = indirectObject.kzo();
+					fieldDict = indirectObject.GetValueAsDictionary();
 			}
 			else
 			{

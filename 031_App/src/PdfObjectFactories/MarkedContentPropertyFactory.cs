@@ -67,7 +67,7 @@ namespace PdfObjectFactories
 					if (doc.TryGetTreeNode(indirectRef, out node))
 						return (Vintasoft.Imaging.Pdf.Tree.PdfMarkedContentProperty)node;
 
-					dict = doc.GetIndirectObject(indirectRef).kzo();
+					dict = doc.GetIndirectObject(indirectRef).GetValueAsDictionary();
 				}
 			
 				Vintasoft.Imaging.Pdf.Tree.PdfMarkedContentProperty res = null;

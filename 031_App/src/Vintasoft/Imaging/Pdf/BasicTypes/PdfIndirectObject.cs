@@ -96,7 +96,7 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
         /// <summary>
         /// Returns the value as a dictionary.
         /// </summary>
-        internal PdfDictionary kzo()
+        internal PdfDictionary GetValueAsDictionary()
         {
             return Value as PdfDictionary;
         }
