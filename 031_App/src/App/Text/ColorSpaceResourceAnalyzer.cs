@@ -76,13 +76,13 @@ namespace App.Text
 			// The color space type is resolved from the catalog entry's definition. The branches
 			// below compare it by reference against shared instances.
 			Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace pageColorSpace =
-				Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.ijp(colorSpaceImageAttributes.krv().GetDataColorSpace());
+				Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.GetDeviceColorSpace(colorSpaceImageAttributes.krv().GetDataColorSpace());
 
 			// The first two branches check one default color space each. The third branch requires
 			// both DefaultRGB and DefaultGray, and each must have a resolvable ICC profile. Any
 			// other type returns false. Missing page resources, a missing catalog entry or an
 			// entry without a definition all return true earlier.
-			if (pageColorSpace == Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.ijo())
+			if (pageColorSpace == Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.GetDeviceCmyk())
 			{
 				// if page does not have DefaultRGB color space
 				if (pdfResources.jup() == null)
@@ -91,13 +91,13 @@ namespace App.Text
 				else
 				{
 					// if page has incorrect ICC profile
-					if (Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.zgm(
+					if (Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.GetIccProfile(
 						pdfResources.jup()) == null)
 						// resources are not compatible
 						return false;
 				}
 			}
-			else if (pageColorSpace == Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.ijq())
+			else if (pageColorSpace == Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.GetDeviceRgb())
 			{
 				// if page does not have DefaultGray color space
 				if (pdfResources.juo() == null)
@@ -106,13 +106,13 @@ namespace App.Text
 				else
 				{
 					// if page has incorrect ICC profile
-					if (Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.zgm(
+					if (Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.GetIccProfile(
 						pdfResources.juo()) == null)
 						// resources are not compatible
 						return false;
 				}
 			}
-			else if (pageColorSpace == Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.ijp())
+			else if (pageColorSpace == Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.GetDeviceGray())
 			{
 				// if page does not have DefaultRGB color space
 				if (pdfResources.jup() == null)
@@ -121,7 +121,7 @@ namespace App.Text
 				else
 				{
 					// if page has incorrect ICC profile
-					if (Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.zgm(
+					if (Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.GetIccProfile(
 						pdfResources.jup()) == null)
 						// resources are not compatible
 						return false;
@@ -134,7 +134,7 @@ namespace App.Text
 				else
 				{
 					// if page has incorrect ICC profile
-					if (Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.zgm(
+					if (Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.GetIccProfile(
 						pdfResources.juo()) == null)
 						// resources are not compatible
 						return false;

@@ -184,8 +184,8 @@ namespace App.Text
             bool rgb = false, cmyk = false;
             foreach (PdfColorSpace colorSpace in target)
             {
-                rgb |= colorSpace == PdfColorSpace.ijq();
-                cmyk |= colorSpace == PdfColorSpace.ijo();
+                rgb |= colorSpace == PdfColorSpace.GetDeviceRgb();
+                cmyk |= colorSpace == PdfColorSpace.GetDeviceCmyk();
             }
             return rgb && cmyk;
         }

@@ -7,7 +7,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.ColorSpaces
         /// </summary>
         internal static PdfColorSpace DeviceGray
         {
-            get { return ijp(); }
+            get { return GetDeviceGray(); }
         }
 
         /// <summary>
@@ -15,7 +15,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.ColorSpaces
         /// </summary>
         internal static PdfColorSpace DeviceRgb
         {
-            get { return ijq(); }
+            get { return GetDeviceRgb(); }
         }
 
         /// <summary>
@@ -23,7 +23,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.ColorSpaces
         /// </summary>
         internal static PdfColorSpace DeviceCmyk
         {
-            get { return ijo(); }
+            get { return GetDeviceCmyk(); }
         }
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.ColorSpaces
         /// </summary>
         internal static PdfColorSpace GetColorSpace(ColorManagement.ColorSpaceType colorSpace)
         {
-            return ijp(colorSpace);
+            return GetDeviceColorSpace(colorSpace);
         }
 
         /// <summary>
@@ -39,7 +39,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.ColorSpaces
         /// </summary>
         internal static PdfIccProfileResource GetReferencedIccProfile(PdfColorSpace colorSpace)
         {
-            return zgm(colorSpace);
+            return GetIccProfile(colorSpace);
         }
     }
 }

@@ -35,22 +35,22 @@ namespace Vintasoft.Imaging.Pdf.Tree.ColorSpaces
         /// <summary>
         /// Returns the DeviceCMYK colour space.
         /// </summary>
-        internal static PdfColorSpace ijo() { return deviceCmyk; }
+        internal static PdfColorSpace GetDeviceCmyk() { return deviceCmyk; }
 
         /// <summary>
         /// Returns the DeviceGray colour space.
         /// </summary>
-        internal static PdfColorSpace ijp() { return deviceGray; }
+        internal static PdfColorSpace GetDeviceGray() { return deviceGray; }
 
         /// <summary>
         /// Returns the DeviceRGB colour space.
         /// </summary>
-        internal static PdfColorSpace ijq() { return deviceRgb; }
+        internal static PdfColorSpace GetDeviceRgb() { return deviceRgb; }
 
         /// <summary>
         /// Returns the device colour space of an ICC profile's colour space (null for others).
         /// </summary>
-        internal static PdfColorSpace ijp(ColorManagement.ColorSpaceType colorSpace)
+        internal static PdfColorSpace GetDeviceColorSpace(ColorManagement.ColorSpaceType colorSpace)
         {
             switch (colorSpace)
             {
@@ -64,7 +64,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.ColorSpaces
         /// <summary>
         /// Returns the ICC profile of an ICCBased colour space (null for other colour spaces).
         /// </summary>
-        internal static PdfIccProfileResource zgm(PdfColorSpace colorSpace)
+        internal static PdfIccProfileResource GetIccProfile(PdfColorSpace colorSpace)
         {
             PdfIccBasedColorSpace iccBased = colorSpace as PdfIccBasedColorSpace;
             return iccBased == null ? null : iccBased.IccProfile;
