@@ -85,14 +85,14 @@ namespace App.Text
 			if (pageColorSpace == Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.GetDeviceCmyk())
 			{
 				// if page does not have DefaultRGB color space
-				if (pdfResources.jup() == null)
+				if (pdfResources.GetDefaultRgbColorSpace() == null)
 					// resources are not compatible
 					return false;
 				else
 				{
 					// if page has incorrect ICC profile
 					if (Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.GetIccProfile(
-						pdfResources.jup()) == null)
+						pdfResources.GetDefaultRgbColorSpace()) == null)
 						// resources are not compatible
 						return false;
 				}
@@ -115,14 +115,14 @@ namespace App.Text
 			else if (pageColorSpace == Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.GetDeviceGray())
 			{
 				// if page does not have DefaultRGB color space
-				if (pdfResources.jup() == null)
+				if (pdfResources.GetDefaultRgbColorSpace() == null)
 					// resources are not compatible
 					return false;
 				else
 				{
 					// if page has incorrect ICC profile
 					if (Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.GetIccProfile(
-						pdfResources.jup()) == null)
+						pdfResources.GetDefaultRgbColorSpace()) == null)
 						// resources are not compatible
 						return false;
 				}

@@ -10,7 +10,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// <summary>
         /// Returns the DefaultRGB colour space (null when missing).
         /// </summary>
-        internal PdfColorSpace jup() { return GetDefaultColorSpace("DefaultRGB"); }
+        internal PdfColorSpace GetDefaultRgbColorSpace() { return GetDefaultColorSpace("DefaultRGB"); }
 
         /// <summary>
         /// Returns the DefaultGray colour space (null when missing).
