@@ -100,14 +100,14 @@ namespace App.Text
 			else if (pageColorSpace == Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.GetDeviceRgb())
 			{
 				// if page does not have DefaultGray color space
-				if (pdfResources.juo() == null)
+				if (pdfResources.GetDefaultGrayColorSpace() == null)
 					// resources are not compatible
 					return false;
 				else
 				{
 					// if page has incorrect ICC profile
 					if (Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.GetIccProfile(
-						pdfResources.juo()) == null)
+						pdfResources.GetDefaultGrayColorSpace()) == null)
 						// resources are not compatible
 						return false;
 				}
@@ -128,14 +128,14 @@ namespace App.Text
 				}
 
 				// if page does not have DefaultGray color space
-				if (pdfResources.juo() == null)
+				if (pdfResources.GetDefaultGrayColorSpace() == null)
 					// resources are not compatible
 					return false;
 				else
 				{
 					// if page has incorrect ICC profile
 					if (Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.GetIccProfile(
-						pdfResources.juo()) == null)
+						pdfResources.GetDefaultGrayColorSpace()) == null)
 						// resources are not compatible
 						return false;
 				}

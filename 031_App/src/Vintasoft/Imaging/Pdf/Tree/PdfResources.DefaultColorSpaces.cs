@@ -15,7 +15,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// <summary>
         /// Returns the DefaultGray colour space (null when missing).
         /// </summary>
-        internal PdfColorSpace juo() { return GetDefaultColorSpace("DefaultGray"); }
+        internal PdfColorSpace GetDefaultGrayColorSpace() { return GetDefaultColorSpace("DefaultGray"); }
 
         PdfColorSpace GetDefaultColorSpace(string name)
         {
