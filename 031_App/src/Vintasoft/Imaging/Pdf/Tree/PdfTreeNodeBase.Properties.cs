@@ -12,13 +12,5 @@ namespace Vintasoft.Imaging.Pdf.Tree
         {
             iqd()[key] = value == null ? null : value.BasicObject;
         }
-
-        /// <summary>
-        /// Sets the entry to the object of a tree node (same as <see cref="SetPropertyValue"/>).
-        /// </summary>
-        internal void iqd(string key, PdfTreeNodeBase value)
-        {
-            SetPropertyValue(key, value);
-        }
     }
 }

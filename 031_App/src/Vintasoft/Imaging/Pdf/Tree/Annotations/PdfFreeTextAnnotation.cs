@@ -401,7 +401,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             lock (iqf())
             {
                 appearanceResource = resource;
-                ((PdfTreeNodeBase)this).iqd(StringTable.ReadSegment_3588_4(), (PdfTreeNodeBase)resource);
+                ((PdfTreeNodeBase)this).SetPropertyValue(StringTable.ReadSegment_3588_4(), (PdfTreeNodeBase)resource);
             }
         }
 
