@@ -111,7 +111,7 @@ namespace App.Text
 		/// </summary>
 		internal override void SetParentResources(Vintasoft.Imaging.Pdf.Tree.PdfResources value)
 		{
-			dependentTreeNode.iqd(value);
+			dependentTreeNode.SetParentResources(value);
 		}
 
 		/// <summary>

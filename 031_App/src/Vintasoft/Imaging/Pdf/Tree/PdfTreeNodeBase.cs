@@ -181,14 +181,6 @@ namespace Vintasoft.Imaging.Pdf.Tree
         }
 
         /// <summary>
-        /// Sets the resources this node uses.
-        /// </summary>
-        internal void iqd(PdfResources resources)
-        {
-            SetParentResources(resources);
-        }
-
-        /// <summary>
         /// Makes the object of this node an indirect object, and returns its reference.
         /// </summary>
         internal PdfIndirectReference MakeIndirect()
