@@ -53,7 +53,7 @@ namespace App.Text
 		protected override bool Analyze(PdfContentStreamProcessingParams target)
 		{
 			// get resources of the PDF page or XObject
-			Vintasoft.Imaging.Pdf.Tree.PdfResources pdfResources = target.TreeNode.iqg();
+			Vintasoft.Imaging.Pdf.Tree.PdfResources pdfResources = target.TreeNode.GetResources();
 			
 			// if PDF page or XObject does not have resources
 			if (pdfResources == null)
