@@ -203,14 +203,6 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         #region Methods
 
         /// <summary>
-        /// Returns the object that guards changes of the annotation.
-        /// </summary>
-        internal object iqf()
-        {
-            return SyncRoot;
-        }
-
-        /// <summary>
         /// Returns the border effect of the annotation (the BE entry; null when none).
         /// </summary>
         internal PdfAnnotationBorderEffect jcn()

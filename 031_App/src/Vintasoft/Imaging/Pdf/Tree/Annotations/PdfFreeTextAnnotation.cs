@@ -96,7 +96,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             {
                 if (BorderEffect != value)
                 {
-                    lock (iqf())
+                    lock (SyncRoot)
                     {
                         if (BorderEffectProperties == null)
                         {
@@ -128,7 +128,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             {
                 if (BorderEffectIntensity != value)
                 {
-                    lock (iqf())
+                    lock (SyncRoot)
                     {
                         if (BorderEffectProperties == null)
                         {
@@ -385,7 +385,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             if (appearanceResource == null && ((PdfTreeNodeBase)this).iqd().zkd(StringTable.ReadSegment_3588_4()) is PdfStream)
             {
-                lock (iqf())
+                lock (SyncRoot)
                 {
                     if (appearanceResource == null && ((PdfTreeNodeBase)this).iqd().zkd(StringTable.ReadSegment_3588_4()) is PdfStream)
                     {
@@ -398,7 +398,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 
         internal void SetAppearanceResource(PdfResource resource)
         {
-            lock (iqf())
+            lock (SyncRoot)
             {
                 appearanceResource = resource;
                 ((PdfTreeNodeBase)this).SetPropertyValue(StringTable.ReadSegment_3588_4(), (PdfTreeNodeBase)resource);
