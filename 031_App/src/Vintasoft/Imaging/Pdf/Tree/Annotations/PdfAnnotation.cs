@@ -205,7 +205,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// <summary>
         /// Returns the border effect of the annotation (the BE entry; null when none).
         /// </summary>
-        internal PdfAnnotationBorderEffect jcn()
+        internal PdfAnnotationBorderEffect GetBorderEffect()
         {
             PdfBasicObject borderEffect = iqd().Get("BE");
             return PdfBasicObject.Extract(borderEffect) is PdfDictionary ? new PdfAnnotationBorderEffect(Document, borderEffect) : null;
@@ -214,7 +214,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// <summary>
         /// Sets the border effect of the annotation (null removes it).
         /// </summary>
-        internal void jcn(PdfAnnotationBorderEffect value)
+        internal void SetBorderEffect(PdfAnnotationBorderEffect value)
         {
             iqd()["BE"] = value == null ? null : value.BasicObject;
         }

@@ -18,7 +18,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// </summary>
         internal static bool AreBorderEffectsSupported(PdfAnnotation annotation)
         {
-            PdfAnnotationBorderEffect borderEffect = annotation.jcn();
+            PdfAnnotationBorderEffect borderEffect = annotation.GetBorderEffect();
             return borderEffect != null && borderEffect.Effect == PdfAnnotationBorderEffectType.Cloudy;
         }
 
@@ -27,7 +27,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// </summary>
         internal static float GetBorderEffectWidth(PdfAnnotation annotation)
         {
-            PdfAnnotationBorderEffect borderEffect = annotation.jcn();
+            PdfAnnotationBorderEffect borderEffect = annotation.GetBorderEffect();
             float intensity = borderEffect == null ? 0 : borderEffect.Intensity;
             return GetCloudRadius(intensity) + annotation.BorderWidth / 2;
         }
@@ -37,7 +37,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// </summary>
         internal static void DrawBorderEffect(PdfAnnotation annotation, PdfGraphics graphics, PdfPen pen, Color fillColor, PointF[] points)
         {
-            PdfAnnotationBorderEffect borderEffect = annotation.jcn();
+            PdfAnnotationBorderEffect borderEffect = annotation.GetBorderEffect();
             float radius = GetCloudRadius(borderEffect == null ? 0 : borderEffect.Intensity);
             using (GraphicsPath path = CreateCloudPath(points, radius))
             {

@@ -66,11 +66,11 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             get
             {
-                return ((PdfAnnotation)this).jcn();
+                return ((PdfAnnotation)this).GetBorderEffect();
             }
             set
             {
-                this.jcn(value);
+                this.SetBorderEffect(value);
             }
         }
 

@@ -76,7 +76,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// </summary>
         internal PdfAnnotationBorderEffect GetBorderEffectProperties()
         {
-            return jcn();
+            return GetBorderEffect();
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// </summary>
         internal void SetBorderEffectProperties(PdfAnnotationBorderEffect value)
         {
-            jcn(value);
+            SetBorderEffect(value);
         }
 
         /// <summary>
