@@ -50,7 +50,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         /// </summary>
         public PdfFontType FontType
         {
-            get { return jff(iqd().GetName("Subtype")); }
+            get { return GetFontTypeOfSubtype(iqd().GetName("Subtype")); }
         }
 
         /// <summary>
@@ -163,7 +163,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         /// <summary>
         /// Returns the font type named by a Subtype value.
         /// </summary>
-        internal static PdfFontType jff(string subtype)
+        internal static PdfFontType GetFontTypeOfSubtype(string subtype)
         {
             switch (subtype)
             {
@@ -192,7 +192,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
                 PdfDictionary dictionary = PdfBasicObject.Extract(basicObject) as PdfDictionary;
                 if (dictionary == null)
                     return null;
-                switch (jff(dictionary.GetName("Subtype")))
+                switch (GetFontTypeOfSubtype(dictionary.GetName("Subtype")))
                 {
                     case PdfFontType.Type1:
                         return new App.Text.Type1Font(document, basicObject);
