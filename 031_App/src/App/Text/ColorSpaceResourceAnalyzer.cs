@@ -69,14 +69,14 @@ namespace App.Text
 				return true;
 						
 			// if color space has no definition
-			if (colorSpaceImageAttributes.krv() == null)
+			if (colorSpaceImageAttributes.GetDestOutputProfile() == null)
 				// resources are compatible
 				return true;
 
 			// The color space type is resolved from the catalog entry's definition. The branches
 			// below compare it by reference against shared instances.
 			Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace pageColorSpace =
-				Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.GetDeviceColorSpace(colorSpaceImageAttributes.krv().GetDataColorSpace());
+				Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.GetDeviceColorSpace(colorSpaceImageAttributes.GetDestOutputProfile().GetDataColorSpace());
 
 			// The first two branches check one default color space each. The third branch requires
 			// both DefaultRGB and DefaultGray, and each must have a resolvable ICC profile. Any

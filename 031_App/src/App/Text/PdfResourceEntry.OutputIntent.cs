@@ -13,7 +13,7 @@ namespace App.Text
         {
             get
             {
-                PdfIccProfileResource profile = krv();
+                PdfIccProfileResource profile = GetDestOutputProfile();
                 PdfStream stream = profile == null ? null : profile.GetDictionary() as PdfStream;
                 return stream == null ? null : new IccProfileProcessingParams(stream.GetDecodedData());
             }

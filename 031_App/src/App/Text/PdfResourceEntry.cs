@@ -22,7 +22,7 @@ namespace App.Text
         /// <summary>
         /// Returns the DestOutputProfile of the output intent (null when missing).
         /// </summary>
-        internal PdfIccProfileResource krv()
+        internal PdfIccProfileResource GetDestOutputProfile()
         {
             PdfBasicObject profile = GetDictionary().Get("DestOutputProfile");
             return PdfBasicObject.Extract(profile) is PdfStream ? new PdfIccProfileResource(Document, profile) : null;
