@@ -61,7 +61,7 @@ namespace App.Text
 				return true;
 
 			// get information about the color space from the document catalog
-			PdfResourceEntry colorSpaceImageAttributes = PdfResourceLookup.krx(target.TreeNode.Document.Catalog, colorSpaceName);
+			PdfResourceEntry colorSpaceImageAttributes = PdfResourceLookup.FindOutputIntent(target.TreeNode.Document.Catalog, colorSpaceName);
    
 			// if color space is not found
 			if (colorSpaceImageAttributes == null)

@@ -245,7 +245,7 @@ namespace App.Text
         /// </summary>
         internal static PdfDictionary GetPdfAOutputIntent(PdfDocumentCatalog catalog)
         {
-            PdfResourceEntry intent = PdfResourceLookup.krx(catalog, "GTS_PDFA1");
+            PdfResourceEntry intent = PdfResourceLookup.FindOutputIntent(catalog, "GTS_PDFA1");
             return intent == null ? null : intent.GetDictionary();
         }
 

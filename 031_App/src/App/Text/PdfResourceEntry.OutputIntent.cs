@@ -27,7 +27,7 @@ namespace App.Text
         /// </summary>
         internal static PdfResourceEntry GetDefaultColorSpaceEntry(PdfDocumentCatalog catalog, string subtype)
         {
-            return krx(catalog, subtype);
+            return FindOutputIntent(catalog, subtype);
         }
     }
 }

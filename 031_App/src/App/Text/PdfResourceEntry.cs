@@ -40,11 +40,11 @@ namespace App.Text
 
         public override bool TryGetPropertyValue(PdfDocumentCatalog target, out PdfResourceEntry value)
         {
-            value = krx(target, subtype);
+            value = FindOutputIntent(target, subtype);
             return value != null;
         }
 
-        internal static PdfResourceEntry krx(PdfDocumentCatalog catalog, string subtype)
+        internal static PdfResourceEntry FindOutputIntent(PdfDocumentCatalog catalog, string subtype)
         {
             PdfArray intents = PdfAnalyzers.GetEntry(catalog, "OutputIntents") as PdfArray;
             for (int i = 0; intents != null && i < intents.Count; i++)
