@@ -101,7 +101,7 @@ namespace App.Text
 		/// </summary>
 		internal override void SetBytes(byte[] chars)
 		{
-			pdfResource.iyb(chars);
+			pdfResource.SetBytes(chars);
 		}
 
 

@@ -154,7 +154,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing
                     data.CopyTo(joined, existing.Length + 1);
                     data = joined;
                 }
-                _form.iyb(data);
+                _form.SetBytes(data);
                 _form = null;
             }
             if (_page == null)

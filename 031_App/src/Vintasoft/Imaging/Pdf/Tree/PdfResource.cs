@@ -107,14 +107,6 @@ namespace Vintasoft.Imaging.Pdf.Tree
         }
 
         /// <summary>
-        /// Sets the data (Flate-compressed).
-        /// </summary>
-        internal void iyb(byte[] data)
-        {
-            SetBytes(data);
-        }
-
-        /// <summary>
         /// Returns the stream object of this resource.
         /// </summary>
         internal PdfBasicObject GetPdfObject()

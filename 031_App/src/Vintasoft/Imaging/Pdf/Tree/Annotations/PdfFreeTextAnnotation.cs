@@ -370,7 +370,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             }
             if (GetAppearanceResource() != null)
             {
-                GetAppearanceResource().iyb(new PdfString(value).ValueAsBytes);
+                GetAppearanceResource().SetBytes(new PdfString(value).ValueAsBytes);
             }
             else
             {
