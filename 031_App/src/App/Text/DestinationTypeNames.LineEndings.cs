@@ -13,7 +13,7 @@ namespace App.Text
 		/// <summary>
 		/// Returns the line ending style of a name; an unknown name gives None.
 		/// </summary>
-		internal static PdfAnnotationLineEndingStyle zmt(string name)
+		internal static PdfAnnotationLineEndingStyle ParseLineEndingStyle(string name)
 		{
 			PdfAnnotationLineEndingStyle style;
 			if (name != null && Enum.TryParse(name, false, out style) && name == style.ToString())

@@ -300,7 +300,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             {
                 if (((PdfTreeNodeBase)this).iqd().ContainsKey(StringTable.ReadSegment_43710_4()))
                 {
-                    return App.Text.DestinationTypeNames.zmt(((PdfTreeNodeBase)this).iqd().GetName(StringTable.ReadSegment_43710_4()));
+                    return App.Text.DestinationTypeNames.ParseLineEndingStyle(((PdfTreeNodeBase)this).iqd().GetName(StringTable.ReadSegment_43710_4()));
                 }
                 return PdfAnnotationLineEndingStyle.None;
             }

@@ -95,7 +95,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             PdfArray lineEndings = iqd().GetArray("LE");
             if (lineEndings == null || lineEndings.Count <= index)
                 return PdfAnnotationLineEndingStyle.None;
-            return DestinationTypeNames.zmt(lineEndings.GetName(index));
+            return DestinationTypeNames.ParseLineEndingStyle(lineEndings.GetName(index));
         }
 
         /// <summary>
