@@ -24,7 +24,7 @@ namespace App.Text
 		/// <summary>
 		/// Returns the name of a line ending style (the enumeration names are the PDF names).
 		/// </summary>
-		internal static string nge(PdfAnnotationLineEndingStyle style)
+		internal static string GetLineEndingName(PdfAnnotationLineEndingStyle style)
 		{
 			return style.ToString();
 		}

@@ -312,7 +312,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
                 }
                 else
                 {
-                    ((PdfTreeNodeBase)this).iqd().jqj(StringTable.ReadSegment_43710_4(), App.Text.DestinationTypeNames.nge(value));
+                    ((PdfTreeNodeBase)this).iqd().jqj(StringTable.ReadSegment_43710_4(), App.Text.DestinationTypeNames.GetLineEndingName(value));
                 }
             }
         }

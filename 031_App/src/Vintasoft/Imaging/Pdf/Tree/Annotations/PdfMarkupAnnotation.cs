@@ -109,7 +109,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
                 lineEndings = new PdfArray(Document, new PdfName("None"), new PdfName("None"));
                 iqd()["LE"] = lineEndings;
             }
-            lineEndings[index] = new PdfName(DestinationTypeNames.nge(value));
+            lineEndings[index] = new PdfName(DestinationTypeNames.GetLineEndingName(value));
         }
 
         #endregion
