@@ -84,7 +84,7 @@ namespace App.Text
         /// Returns the padding of a rectangle differences array (left, top, right, bottom; the
         /// RD entry, PDF 32000-1, 12.5.6.4).
         /// </summary>
-        internal static PaddingF zlb(PdfArray array)
+        internal static PaddingF ToPadding(PdfArray array)
         {
             if (array == null || array.Count < 4)
                 return PaddingF.Empty;
