@@ -94,7 +94,7 @@ namespace App.Text
         /// <summary>
         /// Returns the rectangle differences array of a padding.
         /// </summary>
-        internal static PdfArray lpq(PaddingF padding)
+        internal static PdfArray ToRectangleDifferences(PaddingF padding)
         {
             return PdfArray.GetPdfArray(new float[] { padding.Left, padding.Top, padding.Right, padding.Bottom });
         }

@@ -335,7 +335,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             }
             set
             {
-                ((PdfTreeNodeBase)this).iqd()[App.Text.PdfNameConstants.CachedPdfString225] = App.Text.ColorConverter.lpq(value);
+                ((PdfTreeNodeBase)this).iqd()[App.Text.PdfNameConstants.CachedPdfString225] = App.Text.ColorConverter.ToRectangleDifferences(value);
             }
         }
 
