@@ -11,7 +11,7 @@ namespace App.Text
         /// <summary>
         /// Returns the bounding rectangle of the points.
         /// </summary>
-        internal static RectangleF iud(PointF[] points)
+        internal static RectangleF GetBoundingRectangle(PointF[] points)
         {
             float minX = points[0].X, minY = points[0].Y, maxX = minX, maxY = minY;
             for (int i = 1; i < points.Length; i++)

@@ -123,7 +123,7 @@ namespace Vintasoft.Imaging.Codecs.Decoders
 				// to the conversion as well as to rendering.
 				page.PointsFromImageSpaceToPageSpace(points, resolution);
 
-				RectangleF resultImageRect = AngleConverter.iud(points);
+				RectangleF resultImageRect = AngleConverter.GetBoundingRectangle(points);
 				RectangleF pageBoundingBox = page.BoundingBox;
 
 				// Edges within 0.001 of the page box snap to it to absorb conversion rounding. For

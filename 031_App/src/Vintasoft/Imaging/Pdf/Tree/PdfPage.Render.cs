@@ -293,7 +293,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
                 new PointF(area.Right, area.Bottom), new PointF(area.Left, area.Bottom)
             };
             device.TransformPoints(corners);
-            RectangleF pixels = AngleConverter.iud(corners);
+            RectangleF pixels = AngleConverter.GetBoundingRectangle(corners);
             if (imageSize.IsEmpty)
                 imageSize = new System.Drawing.Size(Math.Max(1, AngleConverter.zhk(pixels.Width)), Math.Max(1, AngleConverter.zhk(pixels.Height)));
             device.Translate(-pixels.X, -pixels.Y, MatrixOrder.Append);
@@ -386,7 +386,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
                     using (Matrix formMatrix = new Matrix(m[0], m[1], m[2], m[3], m[4], m[5]))
                         formMatrix.TransformPoints(points);
                 }
-                RectangleF transformed = AngleConverter.iud(points);
+                RectangleF transformed = AngleConverter.GetBoundingRectangle(points);
                 if (transformed.Width == 0 || transformed.Height == 0)
                     continue;
                 float sx = rect.Width / transformed.Width;
@@ -479,7 +479,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
                                 found = xObjects[name.Value];
                                 PointF[] corners = new PointF[] { new PointF(0, 0), new PointF(1, 0), new PointF(1, 1), new PointF(0, 1) };
                                 ctm.TransformPoints(corners);
-                                foundRect = AngleConverter.iud(corners);
+                                foundRect = AngleConverter.GetBoundingRectangle(corners);
                             }
                             break;
                         default:
