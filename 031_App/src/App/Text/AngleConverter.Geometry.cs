@@ -27,7 +27,7 @@ namespace App.Text
         /// <summary>
         /// Rounds a size in pixels to a whole number of pixels.
         /// </summary>
-        internal static int zhk(float value)
+        internal static int RoundToPixels(float value)
         {
             return (int)Math.Round(value);
         }

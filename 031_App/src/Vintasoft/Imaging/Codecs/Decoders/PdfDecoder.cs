@@ -191,8 +191,8 @@ namespace Vintasoft.Imaging.Codecs.Decoders
 				renderingSettings.Resolution : page.DefaultResolution;
 
 			SizeF imageSize = page.GetPageSizeInPixels(resolution);
-			int width = AngleConverter.zhk(imageSize.Width);
-			int height = AngleConverter.zhk(imageSize.Height);
+			int width = AngleConverter.RoundToPixels(imageSize.Width);
+			int height = AngleConverter.RoundToPixels(imageSize.Height);
 			// Rendered output defaults to 24 bits per pixel with an empty palette.
 			int bitsPerPixel = 24;
 			Palette palette = null;

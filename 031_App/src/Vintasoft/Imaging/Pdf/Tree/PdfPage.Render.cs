@@ -295,7 +295,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
             device.TransformPoints(corners);
             RectangleF pixels = AngleConverter.GetBoundingRectangle(corners);
             if (imageSize.IsEmpty)
-                imageSize = new System.Drawing.Size(Math.Max(1, AngleConverter.zhk(pixels.Width)), Math.Max(1, AngleConverter.zhk(pixels.Height)));
+                imageSize = new System.Drawing.Size(Math.Max(1, AngleConverter.RoundToPixels(pixels.Width)), Math.Max(1, AngleConverter.RoundToPixels(pixels.Height)));
             device.Translate(-pixels.X, -pixels.Y, MatrixOrder.Append);
 
             Bitmap bitmap = new Bitmap(imageSize.Width, imageSize.Height, System.Drawing.Imaging.PixelFormat.Format24bppRgb);
