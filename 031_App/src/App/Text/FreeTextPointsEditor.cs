@@ -63,7 +63,7 @@ namespace App.Text
 				if (points.Length == 4) // if there is callout line with 2 rectangles
 				{
 					RectangleF calloutRectangle = RectangleF.Union(
-						GeometryHelper.zdm(rectangle, points[2]), rectangle);
+						GeometryHelper.CreateRectangleFromCenter(rectangle, points[2]), rectangle);
 
 					// The knee point is recomputed from the end point, so it is not kept exactly
 					// where it was dragged.

@@ -51,7 +51,7 @@ namespace App.Text
         /// <summary>
         /// Returns the rectangle that the centre of a rectangle and a point span.
         /// </summary>
-        internal static RectangleF zdm(RectangleF rect, PointF point)
+        internal static RectangleF CreateRectangleFromCenter(RectangleF rect, PointF point)
         {
             return CreateRectangle(new PointF(rect.X + rect.Width / 2, rect.Y + rect.Height / 2), point);
         }
