@@ -11,7 +11,7 @@ namespace App.Text
         /// strokes of the ink annotation: each stroke keeps its count of points, the last stroke takes the
         /// points beyond them (a new annotation gets one stroke).
         /// </summary>
-        void nyh(PointF[] points)
+        void WritePointsToStrokes(PointF[] points)
         {
             PdfInkAnnotation annotation = (PdfInkAnnotation)Annotation;
             PointF[][] strokes = annotation.InkPoints;

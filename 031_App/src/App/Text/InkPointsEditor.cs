@@ -32,8 +32,8 @@ namespace App.Text
 			points[index] = newValue;
 
 			PdfInkAnnotation annotation = (PdfInkAnnotation)Annotation;
-			// The annotation is cast but unused here; the flat point array goes to nyh.
-			nyh(points);
+			// The annotation is cast but unused here; the flat point array goes to WritePointsToStrokes.
+			WritePointsToStrokes(points);
 
 			ApplyPointsToAnnotation(false, points);
 
@@ -44,11 +44,11 @@ namespace App.Text
 		}
 
 		/// <summary>
-		/// nyh runs before the base editor so the annotation is updated first.
+		/// WritePointsToStrokes runs before the base editor so the annotation is updated first.
 		/// </summary>
 		public override void SetPoints(PointF[] points, bool checkTranslateTransform)
 		{
-			nyh(points);
+			WritePointsToStrokes(points);
 			base.SetPoints(points, checkTranslateTransform);
 		}
 	}
