@@ -44,7 +44,7 @@ namespace App.Text
 				// moves.
 				if (points2 != null)
 				{
-					GeometryHelper.cdn(points2, shiftPoint);
+					GeometryHelper.TranslatePoints(points2, shiftPoint);
 
 					annotation.CalloutLinePoints = points2;
 				}
@@ -56,7 +56,7 @@ namespace App.Text
 			}
 			else
 			{
-				RectangleF rectangle = GeometryHelper.cdn(points[0], points[1]);
+				RectangleF rectangle = GeometryHelper.CreateRectangle(points[0], points[1]);
 
 				// Four points mean rectangle corners, knee point and callout end; any other count
 				// drops the callout line.
@@ -67,7 +67,7 @@ namespace App.Text
 
 					// The knee point is recomputed from the end point, so it is not kept exactly
 					// where it was dragged.
-					points[2] = GeometryHelper.cdn(calloutRectangle, points[3]);
+					points[2] = GeometryHelper.GetNearestBorderPoint(calloutRectangle, points[3]);
 
 					PointF[] calloutPointF = new PointF[3];
 
@@ -75,7 +75,7 @@ namespace App.Text
 					// order.
 					calloutPointF[0] = points[3];
 					calloutPointF[1] = points[2];
-					calloutPointF[2] = GeometryHelper.cdn(rectangle, calloutPointF[1]);
+					calloutPointF[2] = GeometryHelper.GetNearestBorderPoint(rectangle, calloutPointF[1]);
 
 					annotation.CalloutLinePoints = calloutPointF;
 				}

@@ -11,23 +11,15 @@ namespace App.Text
         /// <summary>
         /// Moves points by an offset, in place.
         /// </summary>
-        internal static void cdn(PointF[] points, PointF offset)
+        internal static void TranslatePoints(PointF[] points, PointF offset)
         {
             TranslatePoints(points, offset.X, offset.Y);
         }
 
         /// <summary>
-        /// Returns the rectangle that two corner points span.
-        /// </summary>
-        internal static RectangleF cdn(PointF point1, PointF point2)
-        {
-            return CreateRectangle(point1, point2);
-        }
-
-        /// <summary>
         /// Returns the point of the border of a rectangle nearest to a point.
         /// </summary>
-        internal static PointF cdn(RectangleF rect, PointF point)
+        internal static PointF GetNearestBorderPoint(RectangleF rect, PointF point)
         {
             float x = Math.Min(Math.Max(point.X, rect.Left), rect.Right);
             float y = Math.Min(Math.Max(point.Y, rect.Top), rect.Bottom);
