@@ -8,7 +8,7 @@ namespace App.Text
 	internal partial class GlyphGroup
 	{
 		/// <summary>Adds a component.</summary>
-		internal void pax(GlyphPathBase child)
+		internal void AddChild(GlyphPathBase child)
 		{
 			if (child == null)
 				return;

@@ -830,7 +830,7 @@ namespace App.Text
                     {
                         metricsTarget = component;
                     }
-                    group.pax(component.ReadShape(buffer, combined, depth + 1, null));
+                    group.AddChild(component.ReadShape(buffer, combined, depth + 1, null));
                 }
                 buffer.izr(num3);
             }
