@@ -5,7 +5,7 @@ namespace App.Text
 		/// <summary>
 		/// Passes over the instructions of a composite glyph (glyph programs are not run).
 		/// </summary>
-		internal void pfp(GlyphPathBase shape, FontStream buffer, int count)
+		internal void SkipInstructions(GlyphPathBase shape, FontStream buffer, int count)
 		{
 			buffer.izr(buffer.izq() + (uint)count);
 		}

@@ -838,7 +838,7 @@ namespace App.Text
             if ((flags & GlyphFlag.HasInstructions) != 0)
             {
                 int count = buffer.izr();
-                this.info.pfp(group, buffer, count);
+                this.info.SkipInstructions(group, buffer, count);
             }
             if (metricsTarget != null)
             {
