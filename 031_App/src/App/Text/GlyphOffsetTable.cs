@@ -603,7 +603,7 @@ namespace App.Text
         {
             if (this.hints != null)
             {
-                int num = this.hints.pdy((int)this.glyphIndex, this.xMin.oxs);
+                int num = this.hints.GetLeftSideBearingShift((int)this.glyphIndex, this.xMin.oxs);
                 if (num != 0)
                 {
                     Vintasoft.Imaging.Utils.AffineMatrix matrix = new Vintasoft.Imaging.Utils.AffineMatrix();

@@ -48,7 +48,7 @@ namespace App.Text
 		/// <summary>
 		/// Returns the horizontal shift that puts a glyph outline at its left side bearing.
 		/// </summary>
-		internal int pdy(int glyphIndex, short xMin)
+		internal int GetLeftSideBearingShift(int glyphIndex, short xMin)
 		{
 			if (glyphIndex >= leftSideBearings.Length)
 				return 0;
