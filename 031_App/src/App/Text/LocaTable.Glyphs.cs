@@ -65,7 +65,7 @@ namespace App.Text
 		}
 
 		/// <summary>Builds the glyph data of the table.</summary>
-		private void pce()
+		private void BuildGlyphData()
 		{
 			if (glyphOrder == null)
 			{
@@ -88,7 +88,7 @@ namespace App.Text
 		internal override void WriteOffsets(FontStreamWriter writer)
 		{
 			if (data == null)
-				pce();
+				BuildGlyphData();
 			writer.jae(data, 0, data.Length);
 		}
 	}

@@ -25,7 +25,7 @@ namespace App.Text
 		{
 			if (data == null)
 			{
-				pce();
+				BuildGlyphData();
 			}
 			return (uint)data.Length;
 		}
