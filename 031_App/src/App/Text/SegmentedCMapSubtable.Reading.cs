@@ -26,7 +26,7 @@ namespace App.Text
 		}
 
 		/// <summary>Builds the groups of the mapping.</summary>
-		private void oym()
+		private void BuildSegments()
 		{
 			List<uint> codes = new List<uint>(oye().Keys);
 			codes.Sort();
