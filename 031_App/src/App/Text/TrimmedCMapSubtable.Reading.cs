@@ -24,7 +24,7 @@ namespace App.Text
 		}
 
 		/// <summary>Builds the glyph array of the code range.</summary>
-		private void oyw()
+		private void BuildGlyphIds()
 		{
 			List<uint> codes = new List<uint>(oye().Keys);
 			codes.Sort();

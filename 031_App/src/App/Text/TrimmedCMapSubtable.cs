@@ -20,7 +20,7 @@ namespace App.Text
 
 		internal override uint GetLength()
 		{
-			oyw();
+			BuildGlyphIds();
 			return subtableLength;
 		}
 	}
