@@ -5,7 +5,7 @@ namespace App.Text
 		/// <summary>
 		/// Returns the operand run when the selecting value is zero.
 		/// </summary>
-		internal OperationBase qdx()
+		internal OperationBase ElseOperand()
 		{
 			return elseOperand;
 		}

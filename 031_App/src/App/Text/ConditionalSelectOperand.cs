@@ -23,13 +23,13 @@ namespace App.Text
 			}
 			else
 			{
-				qdx().Emit(stack);
+				ElseOperand().Emit(stack);
 			}
 		}
 
 		public override string ToString()
 		{
-			return string.Format(StringTable.DecodeText222(), InnerOperand(), qdx());
+			return string.Format(StringTable.DecodeText222(), InnerOperand(), ElseOperand());
 		}
 	}
 }
