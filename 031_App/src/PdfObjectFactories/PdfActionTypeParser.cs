@@ -13,7 +13,7 @@ namespace PdfObjectFactories
 		/// <summary>
 		/// Returns the action type of a type name; Unsupported for a missing or unknown name.
 		/// </summary>
-		internal static PdfActionType yuw(string name)
+		internal static PdfActionType Parse(string name)
 		{
 			foreach (PdfActionType type in Enum.GetValues(typeof(PdfActionType)))
 			{
