@@ -9,11 +9,11 @@ namespace App.Text
 		internal override void ReadData()
 		{
 			FontStream stream = oyb();
-			SetLength(stream.izr());
-			oyc(stream.izr());
+			SetLength(stream.ReadUInt16());
+			oyc(stream.ReadUInt16());
 			for (uint code = 0; code < 256; code++)
 			{
-				byte glyph = stream.izs();
+				byte glyph = stream.ReadByte();
 				if (glyph != 0)
 					oye()[code] = glyph;
 			}

@@ -11,7 +11,7 @@ namespace App.Text
 		/// <summary>Reads the subtable after its format field.</summary>
 		internal void Read()
 		{
-			stream.izr(offset + 2);
+			stream.SetPosition(offset + 2);
 			ReadData();
 		}
 

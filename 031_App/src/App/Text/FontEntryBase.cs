@@ -89,7 +89,7 @@ namespace App.Text
 		/// <summary>Writes the table data (an unchanged table is copied).</summary>
 		internal virtual void WriteOffsets(FontStreamWriter writer)
 		{
-			writer.jae(stream.izo(), (int)offset, (int)length);
+			writer.WriteBytes(stream.GetData(), (int)offset, (int)length);
 		}
 	}
 }

@@ -37,7 +37,7 @@ namespace App.Text
 			hmtx = (HintProgram)source.GetTable("hmtx");
 			hmtx.Read(hhea.GetMetricCount(), glyphCount);
 			loca = (GlyphOffsetTable)source.GetTable("loca");
-			source.GetStream().izr(loca.GetOffset());
+			source.GetStream().SetPosition(loca.GetOffset());
 			loca.ReadOffsets(glyphCount, head.GetIndexToLocFormat());
 			glyf = (LocaTable)source.GetTable("glyf");
 			glyf.Read(loca, hmtx, (ushort)(maxp.GetMaxComponentDepth() + 1), new GlyphInfo((ushort)glyphCount, 0, 0));
@@ -58,18 +58,18 @@ namespace App.Text
 				if (cmap != null)
 				{
 					FontStream stream = source.GetStream();
-					stream.izr(cmap.GetOffset() + 2);
-					int count = stream.izr();
+					stream.SetPosition(cmap.GetOffset() + 2);
+					int count = stream.ReadUInt16();
 					CMapSubtable best = null;
 					int bestRank = 0;
 					for (int i = 0; i < count; i++)
 					{
-						stream.izr(cmap.GetOffset() + 4 + (uint)i * 8);
-						ushort platform = stream.izr();
-						ushort encoding = stream.izr();
-						uint offset = cmap.GetOffset() + stream.zix();
-						stream.izr(offset);
-						ushort format = stream.izr();
+						stream.SetPosition(cmap.GetOffset() + 4 + (uint)i * 8);
+						ushort platform = stream.ReadUInt16();
+						ushort encoding = stream.ReadUInt16();
+						uint offset = cmap.GetOffset() + stream.ReadUInt32();
+						stream.SetPosition(offset);
+						ushort format = stream.ReadUInt16();
 						bool isUnicode = platform == 0 || platform == 3 && (encoding == 1 || encoding == 10);
 						int rank = 0;
 						if (format == 12 && isUnicode)
@@ -136,8 +136,8 @@ namespace App.Text
 			if (post == null || post.izd() < 8)
 				return 0;
 			FontStream stream = source.GetStream();
-			stream.izr(post.GetOffset() + 4);
-			return (int)stream.zix() / 65536f;
+			stream.SetPosition(post.GetOffset() + 4);
+			return (int)stream.ReadUInt32() / 65536f;
 		}
 
 		/// <summary>
@@ -149,24 +149,24 @@ namespace App.Text
 			if (name == null)
 				return null;
 			FontStream stream = source.GetStream();
-			stream.izr(name.GetOffset() + 2);
-			int count = stream.izr();
-			uint storage = name.GetOffset() + stream.izr();
+			stream.SetPosition(name.GetOffset() + 2);
+			int count = stream.ReadUInt16();
+			uint storage = name.GetOffset() + stream.ReadUInt16();
 			for (int i = 0; i < count; i++)
 			{
-				stream.izr(name.GetOffset() + 6 + (uint)i * 12);
-				ushort platform = stream.izr();
-				ushort encoding = stream.izr();
-				stream.izr();
-				ushort nameId = stream.izr();
-				ushort length = stream.izr();
-				ushort offset = stream.izr();
-				if (nameId != 6 || storage + offset + length > stream.izp())
+				stream.SetPosition(name.GetOffset() + 6 + (uint)i * 12);
+				ushort platform = stream.ReadUInt16();
+				ushort encoding = stream.ReadUInt16();
+				stream.ReadUInt16();
+				ushort nameId = stream.ReadUInt16();
+				ushort length = stream.ReadUInt16();
+				ushort offset = stream.ReadUInt16();
+				if (nameId != 6 || storage + offset + length > stream.GetLength())
 					continue;
 				if (platform == 3 && encoding == 1)
-					return System.Text.Encoding.BigEndianUnicode.GetString(stream.izo(), (int)(storage + offset), length);
+					return System.Text.Encoding.BigEndianUnicode.GetString(stream.GetData(), (int)(storage + offset), length);
 				if (platform == 1 && encoding == 0)
-					return System.Text.Encoding.ASCII.GetString(stream.izo(), (int)(storage + offset), length);
+					return System.Text.Encoding.ASCII.GetString(stream.GetData(), (int)(storage + offset), length);
 			}
 			return null;
 		}
@@ -221,7 +221,7 @@ namespace App.Text
 		internal byte[] GetBytes(bool allTables)
 		{
 			if (!maxp.IsChanged())
-				return (byte[])source.GetStream().izo().Clone();
+				return (byte[])source.GetStream().GetData().Clone();
 			List<FontEntryBase> written = new List<FontEntryBase>();
 			foreach (FontEntryBase table in source.GetTables())
 			{

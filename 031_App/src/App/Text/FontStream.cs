@@ -18,37 +18,37 @@ namespace App.Text
 		}
 
 		/// <summary>The bytes of the font program.</summary>
-		internal byte[] izo()
+		internal byte[] GetData()
 		{
 			return data;
 		}
 
 		/// <summary>The length of the font program.</summary>
-		internal uint izp()
+		internal uint GetLength()
 		{
 			return (uint)data.Length;
 		}
 
 		/// <summary>The current position.</summary>
-		internal uint izq()
+		internal uint GetPosition()
 		{
 			return position;
 		}
 
 		/// <summary>Moves to a position.</summary>
-		internal void izr(uint value)
+		internal void SetPosition(uint value)
 		{
 			position = value;
 		}
 
 		/// <summary>Reads a uint8.</summary>
-		internal byte izs()
+		internal byte ReadByte()
 		{
 			return data[position++];
 		}
 
 		/// <summary>Reads a uint16.</summary>
-		internal ushort izr()
+		internal ushort ReadUInt16()
 		{
 			ushort value = (ushort)((data[position] << 8) | data[position + 1]);
 			position += 2;
@@ -56,13 +56,13 @@ namespace App.Text
 		}
 
 		/// <summary>Reads an int16.</summary>
-		internal short izt()
+		internal short ReadInt16()
 		{
-			return (short)izr();
+			return (short)ReadUInt16();
 		}
 
 		/// <summary>Reads a uint32.</summary>
-		internal uint zix()
+		internal uint ReadUInt32()
 		{
 			uint value = ((uint)data[position] << 24) | ((uint)data[position + 1] << 16) | ((uint)data[position + 2] << 8) | data[position + 3];
 			position += 4;
@@ -70,9 +70,9 @@ namespace App.Text
 		}
 
 		/// <summary>Reads an FWORD.</summary>
-		internal FontBlock ziz()
+		internal FontBlock ReadFWord()
 		{
-			return new FontBlock(izt());
+			return new FontBlock(ReadInt16());
 		}
 	}
 
@@ -88,30 +88,30 @@ namespace App.Text
 			stream = output;
 		}
 
-		internal void jai(ushort value)
+		internal void Write(ushort value)
 		{
 			stream.WriteByte((byte)(value >> 8));
 			stream.WriteByte((byte)value);
 		}
 
-		internal void jai(short value)
+		internal void Write(short value)
 		{
-			jai((ushort)value);
+			Write((ushort)value);
 		}
 
-		internal void jai(uint value)
+		internal void Write(uint value)
 		{
-			jai((ushort)(value >> 16));
-			jai((ushort)value);
+			Write((ushort)(value >> 16));
+			Write((ushort)value);
 		}
 
-		internal void jai(FontBlock value)
+		internal void Write(FontBlock value)
 		{
-			jai(value.oxs);
+			Write(value.Value);
 		}
 
 		/// <summary>Copies bytes.</summary>
-		internal void jae(byte[] buffer, int offset, int count)
+		internal void WriteBytes(byte[] buffer, int offset, int count)
 		{
 			stream.Write(buffer, offset, count);
 		}
@@ -122,11 +122,11 @@ namespace App.Text
 	/// </summary>
 	internal struct FontBlock
 	{
-		internal short oxs;
+		internal short Value;
 
 		internal FontBlock(short value)
 		{
-			oxs = value;
+			Value = value;
 		}
 	}
 

@@ -7,7 +7,7 @@ namespace App.Text
 		/// </summary>
 		internal void SkipInstructions(GlyphPathBase shape, FontStream buffer, int count)
 		{
-			buffer.izr(buffer.izq() + (uint)count);
+			buffer.SetPosition(buffer.GetPosition() + (uint)count);
 		}
 	}
 }

@@ -69,14 +69,14 @@ namespace App.Text
             {
                 for (int f = 0; f < a + 1; f++)
                 {
-                    Offsets()[f] = (uint)this.iys().izr() << 1;
+                    Offsets()[f] = (uint)this.iys().ReadUInt16() << 1;
                 }
             }
             else
             {
                 for (int g = 0; g < a + 1; g++)
                 {
-                    Offsets()[g] = this.iys().zix();
+                    Offsets()[g] = this.iys().ReadUInt32();
                 }
             }
             iza();
@@ -162,13 +162,13 @@ namespace App.Text
             {
                 for (int i = 0; i < writtenOffsets.Length; i++)
                 {
-                    a.jai(writtenOffsets[i]);
+                    a.Write(writtenOffsets[i]);
                 }
                 return;
             }
             for (int j = 0; j < writtenOffsets.Length; j++)
             {
-                a.jai((ushort)(writtenOffsets[j] / 2u));
+                a.Write((ushort)(writtenOffsets[j] / 2u));
             }
         }
     }
@@ -442,16 +442,16 @@ namespace App.Text
             {
                 return false;
             }
-            buffer.izr(this.tableOffset + this.glyphOffsets[index]);
-            if (buffer.izp() < buffer.izq() + 10)
+            buffer.SetPosition(this.tableOffset + this.glyphOffsets[index]);
+            if (buffer.GetLength() < buffer.GetPosition() + 10)
             {
                 return false;
             }
-            this.contourCount = buffer.izt();
-            this.xMin = buffer.ziz();
-            this.yMin = buffer.ziz();
-            this.xMax = buffer.ziz();
-            this.yMax = buffer.ziz();
+            this.contourCount = buffer.ReadInt16();
+            this.xMin = buffer.ReadFWord();
+            this.yMin = buffer.ReadFWord();
+            this.xMax = buffer.ReadFWord();
+            this.yMax = buffer.ReadFWord();
             return true;
         }
 
@@ -468,40 +468,40 @@ namespace App.Text
 
         internal void CollectComponentIds(List<ushort> componentIds)
         {
-            this.Stream().izr(this.tableOffset + this.glyphOffsets[(int)this.glyphIndex] + 10u);
+            this.Stream().SetPosition(this.tableOffset + this.glyphOffsets[(int)this.glyphIndex] + 10u);
             GlyphFlag flags;
             do
             {
-                flags = (GlyphFlag)this.Stream().izr();
-                ushort item = this.Stream().izr();
+                flags = (GlyphFlag)this.Stream().ReadUInt16();
+                ushort item = this.Stream().ReadUInt16();
                 componentIds.Add(item);
                 if ((flags & GlyphFlag.ArgsAreWords) != 0)
                 {
-                    this.Stream().izt();
-                    this.Stream().izt();
+                    this.Stream().ReadInt16();
+                    this.Stream().ReadInt16();
                 }
                 else
                 {
-                    this.Stream().izs();
-                    this.Stream().izs();
+                    this.Stream().ReadByte();
+                    this.Stream().ReadByte();
                 }
                 if ((flags & GlyphFlag.HasScale) != 0)
                 {
-                    this.Stream().izr();
+                    this.Stream().ReadUInt16();
                     continue;
                 }
                 if ((flags & GlyphFlag.HasXYScale) != 0)
                 {
-                    this.Stream().izr();
-                    this.Stream().izr();
+                    this.Stream().ReadUInt16();
+                    this.Stream().ReadUInt16();
                     continue;
                 }
                 if ((flags & GlyphFlag.HasTwoByTwo) != 0)
                 {
-                    this.Stream().izr();
-                    this.Stream().izr();
-                    this.Stream().izr();
-                    this.Stream().izr();
+                    this.Stream().ReadUInt16();
+                    this.Stream().ReadUInt16();
+                    this.Stream().ReadUInt16();
+                    this.Stream().ReadUInt16();
                     continue;
                 }
             }
@@ -537,18 +537,18 @@ namespace App.Text
             {
                 if (num < this.glyphOffsets.Length && num3 > 0)
                 {
-                    writer.jae(this.Stream().izo(), num2, num3);
+                    writer.WriteBytes(this.Stream().GetData(), num2, num3);
                 }
                 return;
             }
-            writer.jae(this.Stream().izo(), num2, 10);
+            writer.WriteBytes(this.Stream().GetData(), num2, 10);
             GlyphFlag flags;
             do
             {
-                ushort item = this.Stream().izr();
-                writer.jai(item);
-                ushort oldId = this.Stream().izr();
-                writer.jai(glyphMap[oldId]);
+                ushort item = this.Stream().ReadUInt16();
+                writer.Write(item);
+                ushort oldId = this.Stream().ReadUInt16();
+                writer.Write(glyphMap[oldId]);
                 flags = (GlyphFlag)item;
                 if ((flags & GlyphFlag.ArgsAreWords) != 0)
                 {
@@ -575,9 +575,9 @@ namespace App.Text
                 }
             }
             while ((flags & GlyphFlag.MoreComponents) != 0);
-            if ((int)this.Stream().izq() < num2 + num3)
+            if ((int)this.Stream().GetPosition() < num2 + num3)
             {
-                this.CopyBytes(this.Stream(), writer, num2 + num3 - (int)this.Stream().izq());
+                this.CopyBytes(this.Stream(), writer, num2 + num3 - (int)this.Stream().GetPosition());
             }
         }
 
@@ -603,7 +603,7 @@ namespace App.Text
         {
             if (this.hints != null)
             {
-                int num = this.hints.GetLeftSideBearingShift((int)this.glyphIndex, this.xMin.oxs);
+                int num = this.hints.GetLeftSideBearingShift((int)this.glyphIndex, this.xMin.Value);
                 if (num != 0)
                 {
                     Vintasoft.Imaging.Utils.AffineMatrix matrix = new Vintasoft.Imaging.Utils.AffineMatrix();
@@ -615,17 +615,17 @@ namespace App.Text
 
         private void CopyBytes(FontStream source, FontStreamWriter writer, int count)
         {
-            writer.jae(source.izo(), (int)source.izq(), count);
-            source.izr(source.izq() + (uint)count);
+            writer.WriteBytes(source.GetData(), (int)source.GetPosition(), count);
+            source.SetPosition(source.GetPosition() + (uint)count);
         }
 
         private void WriteHeader(FontStreamWriter writer)
         {
-            writer.jai(this.contourCount);
-            writer.jai(this.xMin);
-            writer.jai(this.yMin);
-            writer.jai(this.xMax);
-            writer.jai(this.yMax);
+            writer.Write(this.contourCount);
+            writer.Write(this.xMin);
+            writer.Write(this.yMin);
+            writer.Write(this.xMax);
+            writer.Write(this.yMax);
         }
 
         private GlyphOutline ReadSimpleGlyph(FontStream buffer, float[] matrix)
@@ -637,25 +637,25 @@ namespace App.Text
             ushort[] numArray = new ushort[this.contourCount];
             for (int i = 0; i < this.contourCount; i++)
             {
-                numArray[i] = buffer.izr();
+                numArray[i] = buffer.ReadUInt16();
             }
             int num2 = 0;
             if (this.contourCount > 0)
             {
                 num2 = numArray[this.contourCount - 1] + 1;
             }
-            ushort num3 = buffer.izr();
-            buffer.izq();
-            buffer.izr(buffer.izq() + num3);
+            ushort num3 = buffer.ReadUInt16();
+            buffer.GetPosition();
+            buffer.SetPosition(buffer.GetPosition() + num3);
             GlyphPointFlag[] pointControlFlags = new GlyphPointFlag[num2];
             int at = 0;
             while (at < num2)
             {
-                GlyphPointFlag num6 = (GlyphPointFlag)buffer.izs();
+                GlyphPointFlag num6 = (GlyphPointFlag)buffer.ReadByte();
                 pointControlFlags[at++] = num6;
                 if ((num6 & GlyphPointFlag.Repeat) != 0)
                 {
-                    byte num7 = buffer.izs();
+                    byte num7 = buffer.ReadByte();
                     for (int i = 0; i < num7 && at < num2; i++)
                     {
                         pointControlFlags[at++] = num6;
@@ -669,7 +669,7 @@ namespace App.Text
                 GlyphPointFlag flag = pointControlFlags[j];
                 if ((flag & GlyphPointFlag.XShortVector) != 0)
                 {
-                    num15 = buffer.izs();
+                    num15 = buffer.ReadByte();
                     if ((flag & GlyphPointFlag.XIsSameOrPositive) == 0)
                     {
                         num15 = -num15;
@@ -680,7 +680,7 @@ namespace App.Text
                     num15 = 0;
                     if ((flag & GlyphPointFlag.XIsSameOrPositive) == 0)
                     {
-                        num15 = buffer.izt();
+                        num15 = buffer.ReadInt16();
                     }
                 }
                 if (j == 0)
@@ -699,7 +699,7 @@ namespace App.Text
                 GlyphPointFlag flag2 = pointControlFlags[k];
                 if ((flag2 & GlyphPointFlag.YShortVector) != 0)
                 {
-                    num15 = buffer.izs();
+                    num15 = buffer.ReadByte();
                     if ((flag2 & GlyphPointFlag.YIsSameOrPositive) == 0)
                     {
                         num15 = -num15;
@@ -710,7 +710,7 @@ namespace App.Text
                     num15 = 0;
                     if ((flag2 & GlyphPointFlag.YIsSameOrPositive) == 0)
                     {
-                        num15 = buffer.izt();
+                        num15 = buffer.ReadInt16();
                     }
                 }
                 if (k == 0)
@@ -743,37 +743,37 @@ namespace App.Text
                 {
                     throw new ApplicationException(StringTable.DecodeText330());
                 }
-                flags = (GlyphFlag)buffer.izr();
-                index = buffer.izr();
+                flags = (GlyphFlag)buffer.ReadUInt16();
+                index = buffer.ReadUInt16();
                 int num;
                 int num2;
                 if ((flags & GlyphFlag.ArgsAreWords) != 0)
                 {
-                    num = buffer.izt();
-                    num2 = buffer.izt();
+                    num = buffer.ReadInt16();
+                    num2 = buffer.ReadInt16();
                 }
                 else
                 {
-                    num = (sbyte)buffer.izs();
-                    num2 = (sbyte)buffer.izs();
+                    num = (sbyte)buffer.ReadByte();
+                    num2 = (sbyte)buffer.ReadByte();
                 }
                 float[] numArray = new float[6];
                 if ((flags & GlyphFlag.HasScale) != 0)
                 {
-                    numArray[0] = this.FromF2Dot14(buffer.izr());
+                    numArray[0] = this.FromF2Dot14(buffer.ReadUInt16());
                     numArray[3] = numArray[0];
                 }
                 else if ((flags & GlyphFlag.HasXYScale) != 0)
                 {
-                    numArray[0] = this.FromF2Dot14(buffer.izr());
-                    numArray[3] = this.FromF2Dot14(buffer.izr());
+                    numArray[0] = this.FromF2Dot14(buffer.ReadUInt16());
+                    numArray[3] = this.FromF2Dot14(buffer.ReadUInt16());
                 }
                 else if ((flags & GlyphFlag.HasTwoByTwo) != 0)
                 {
-                    numArray[0] = this.FromF2Dot14(buffer.izr());
-                    numArray[2] = this.FromF2Dot14(buffer.izr());
-                    numArray[1] = this.FromF2Dot14(buffer.izr());
-                    numArray[3] = this.FromF2Dot14(buffer.izr());
+                    numArray[0] = this.FromF2Dot14(buffer.ReadUInt16());
+                    numArray[2] = this.FromF2Dot14(buffer.ReadUInt16());
+                    numArray[1] = this.FromF2Dot14(buffer.ReadUInt16());
+                    numArray[3] = this.FromF2Dot14(buffer.ReadUInt16());
                 }
                 else
                 {
@@ -822,7 +822,7 @@ namespace App.Text
                         matrix[1] * numArray[4] + matrix[3] * numArray[5] + matrix[5]
                     };
                 }
-                uint num3 = buffer.izq();
+                uint num3 = buffer.GetPosition();
                 Glyph component = index < this.glyphs.Length ? this.glyphs[(int)index] : null;
                 if (component != null)
                 {
@@ -832,12 +832,12 @@ namespace App.Text
                     }
                     group.AddChild(component.ReadShape(buffer, combined, depth + 1, null));
                 }
-                buffer.izr(num3);
+                buffer.SetPosition(num3);
             }
             while ((flags & GlyphFlag.MoreComponents) != 0);
             if ((flags & GlyphFlag.HasInstructions) != 0)
             {
-                int count = buffer.izr();
+                int count = buffer.ReadUInt16();
                 this.info.SkipInstructions(group, buffer, count);
             }
             if (metricsTarget != null)

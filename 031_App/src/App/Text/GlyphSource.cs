@@ -22,17 +22,17 @@ namespace App.Text
 		internal GlyphSource(byte[] data)
 		{
 			stream = new FontStream(data);
-			sfntVersion = stream.zix();
-			int numTables = stream.izr();
-			stream.izr(12u);
+			sfntVersion = stream.ReadUInt32();
+			int numTables = stream.ReadUInt16();
+			stream.SetPosition(12u);
 			for (int i = 0; i < numTables; i++)
 			{
-				uint tagValue = stream.zix();
-				stream.zix();
-				uint offset = stream.zix();
-				uint length = stream.zix();
+				uint tagValue = stream.ReadUInt32();
+				stream.ReadUInt32();
+				uint offset = stream.ReadUInt32();
+				uint length = stream.ReadUInt32();
 				string tag = new string(new char[] { (char)(tagValue >> 24), (char)((tagValue >> 16) & 0xFF), (char)((tagValue >> 8) & 0xFF), (char)(tagValue & 0xFF) });
-				if ((ulong)offset + length > stream.izp())
+				if ((ulong)offset + length > stream.GetLength())
 					throw new FontProgramException(tag);
 				FontEntryBase table = CreateTable(tag);
 				table.SetLocation(offset, length);
@@ -123,24 +123,24 @@ namespace App.Text
 				while ((2 << entrySelector) <= numTables)
 					entrySelector++;
 				ushort searchRange = (ushort)((1 << entrySelector) * 16);
-				writer.jai(sfntVersion);
-				writer.jai(numTables);
-				writer.jai(searchRange);
-				writer.jai(entrySelector);
-				writer.jai((ushort)(numTables * 16 - searchRange));
+				writer.Write(sfntVersion);
+				writer.Write(numTables);
+				writer.Write(searchRange);
+				writer.Write(entrySelector);
+				writer.Write((ushort)(numTables * 16 - searchRange));
 				uint offset = (uint)(12 + 16 * numTables);
 				for (int i = 0; i < written.Count; i++)
 				{
 					string tag = tags[written[i]];
-					writer.jai((uint)((tag[0] << 24) | (tag[1] << 16) | (tag[2] << 8) | tag[3]));
-					writer.jai(CalcChecksum(datas[i]));
-					writer.jai(offset);
-					writer.jai((uint)datas[i].Length);
+					writer.Write((uint)((tag[0] << 24) | (tag[1] << 16) | (tag[2] << 8) | tag[3]));
+					writer.Write(CalcChecksum(datas[i]));
+					writer.Write(offset);
+					writer.Write((uint)datas[i].Length);
 					offset += (uint)((datas[i].Length + 3) & ~3);
 				}
 				for (int i = 0; i < written.Count; i++)
 				{
-					writer.jae(datas[i], 0, datas[i].Length);
+					writer.WriteBytes(datas[i], 0, datas[i].Length);
 					for (int pad = datas[i].Length; (pad & 3) != 0; pad++)
 						output.WriteByte(0);
 				}

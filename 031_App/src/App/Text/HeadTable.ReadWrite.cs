@@ -8,24 +8,24 @@ namespace App.Text
 		internal void Read()
 		{
 			FontStream stream = iys();
-			stream.izr(GetOffset());
-			version = new TableSpan(stream.zix());
-			fontRevision = new TableSpan(stream.zix());
-			stream.zix();
-			if (stream.zix() != MagicNumber)
+			stream.SetPosition(GetOffset());
+			version = new TableSpan(stream.ReadUInt32());
+			fontRevision = new TableSpan(stream.ReadUInt32());
+			stream.ReadUInt32();
+			if (stream.ReadUInt32() != MagicNumber)
 				throw new FontProgramException(GetTag());
-			flags = stream.izr();
-			unitsPerEm = stream.izr();
-			stream.izr(stream.izq() + 16);
-			xMin = stream.ziz();
-			yMin = stream.ziz();
-			xMax = stream.ziz();
-			yMax = stream.ziz();
-			macStyle = stream.izr();
-			lowestRecPpem = stream.izr();
-			fontDirectionHint = stream.izt();
-			indexToLocFormat = stream.izt();
-			glyphDataFormat = stream.izt();
+			flags = stream.ReadUInt16();
+			unitsPerEm = stream.ReadUInt16();
+			stream.SetPosition(stream.GetPosition() + 16);
+			xMin = stream.ReadFWord();
+			yMin = stream.ReadFWord();
+			xMax = stream.ReadFWord();
+			yMax = stream.ReadFWord();
+			macStyle = stream.ReadUInt16();
+			lowestRecPpem = stream.ReadUInt16();
+			fontDirectionHint = stream.ReadInt16();
+			indexToLocFormat = stream.ReadInt16();
+			glyphDataFormat = stream.ReadInt16();
 			iza();
 		}
 
@@ -37,7 +37,7 @@ namespace App.Text
 		/// <summary>The bounding box of all glyphs: xMin, yMin, xMax, yMax.</summary>
 		internal short[] GetBoundingBox()
 		{
-			return new short[] { xMin.oxs, yMin.oxs, xMax.oxs, yMax.oxs };
+			return new short[] { xMin.Value, yMin.Value, xMax.Value, yMax.Value };
 		}
 
 		internal short GetIndexToLocFormat()
@@ -54,10 +54,10 @@ namespace App.Text
 		/// <summary>Writes the table with its current index-to-location format.</summary>
 		internal override void WriteOffsets(FontStreamWriter writer)
 		{
-			byte[] data = iys().izo();
-			writer.jae(data, (int)GetOffset(), 50);
-			writer.jai(indexToLocFormat);
-			writer.jae(data, (int)GetOffset() + 52, (int)GetLength() - 52);
+			byte[] data = iys().GetData();
+			writer.WriteBytes(data, (int)GetOffset(), 50);
+			writer.Write(indexToLocFormat);
+			writer.WriteBytes(data, (int)GetOffset() + 52, (int)GetLength() - 52);
 		}
 	}
 }

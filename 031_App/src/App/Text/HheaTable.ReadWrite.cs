@@ -8,27 +8,27 @@ namespace App.Text
 		internal void Read()
 		{
 			FontStream stream = iys();
-			stream.izr(GetOffset());
-			version = new TableSpan(stream.zix());
-			ascender = stream.ziz();
-			descender = new FontBlockTable(stream.izt());
-			lineGap = stream.ziz();
-			advanceWidthMax = stream.ziz();
-			minLeftSideBearing = stream.ziz();
-			minRightSideBearing = stream.ziz();
-			maxExtent = stream.ziz();
-			caretSlopeRise = stream.izt();
-			caretSlopeRun = stream.izt();
-			blockG = stream.ziz();
-			stream.izr(stream.izq() + 8);
-			metricDataFormat = stream.izt();
-			metricCount = stream.izr();
+			stream.SetPosition(GetOffset());
+			version = new TableSpan(stream.ReadUInt32());
+			ascender = stream.ReadFWord();
+			descender = new FontBlockTable(stream.ReadInt16());
+			lineGap = stream.ReadFWord();
+			advanceWidthMax = stream.ReadFWord();
+			minLeftSideBearing = stream.ReadFWord();
+			minRightSideBearing = stream.ReadFWord();
+			maxExtent = stream.ReadFWord();
+			caretSlopeRise = stream.ReadInt16();
+			caretSlopeRun = stream.ReadInt16();
+			blockG = stream.ReadFWord();
+			stream.SetPosition(stream.GetPosition() + 8);
+			metricDataFormat = stream.ReadInt16();
+			metricCount = stream.ReadUInt16();
 			iza();
 		}
 
 		internal short GetAscender()
 		{
-			return ascender.oxs;
+			return ascender.Value;
 		}
 
 		internal short GetDescender()
@@ -51,8 +51,8 @@ namespace App.Text
 		/// <summary>Writes the table with its current number of horizontal metrics.</summary>
 		internal override void WriteOffsets(FontStreamWriter writer)
 		{
-			writer.jae(iys().izo(), (int)GetOffset(), 34);
-			writer.jai(metricCount);
+			writer.WriteBytes(iys().GetData(), (int)GetOffset(), 34);
+			writer.Write(metricCount);
 		}
 	}
 }

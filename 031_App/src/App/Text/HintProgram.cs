@@ -20,7 +20,7 @@ namespace App.Text
 		internal void Read(int metricCount, int glyphCount)
 		{
 			FontStream stream = iys();
-			stream.izr(GetOffset());
+			stream.SetPosition(GetOffset());
 			advanceWidths = new ushort[glyphCount];
 			leftSideBearings = new short[glyphCount];
 			ushort lastWidth = 0;
@@ -28,12 +28,12 @@ namespace App.Text
 			{
 				if (i < metricCount)
 				{
-					lastWidth = stream.izr();
-					leftSideBearings[i] = stream.izt();
+					lastWidth = stream.ReadUInt16();
+					leftSideBearings[i] = stream.ReadInt16();
 				}
 				else if ((i - metricCount) * 2 + metricCount * 4 + 2 <= izd())
 				{
-					leftSideBearings[i] = stream.izt();
+					leftSideBearings[i] = stream.ReadInt16();
 				}
 				advanceWidths[i] = lastWidth;
 			}
@@ -85,8 +85,8 @@ namespace App.Text
 		{
 			for (int i = 0; i < advanceWidths.Length; i++)
 			{
-				writer.jai(advanceWidths[i]);
-				writer.jai(leftSideBearings[i]);
+				writer.Write(advanceWidths[i]);
+				writer.Write(leftSideBearings[i]);
 			}
 		}
 	}

@@ -70,7 +70,7 @@ namespace App.Text
 			if (glyphOrder == null)
 			{
 				data = new byte[izd()];
-				System.Array.Copy(iys().izo(), GetOffset(), data, 0, data.Length);
+				System.Array.Copy(iys().GetData(), GetOffset(), data, 0, data.Length);
 				return;
 			}
 			using (MemoryStream stream = new MemoryStream())
@@ -89,7 +89,7 @@ namespace App.Text
 		{
 			if (data == null)
 				BuildGlyphData();
-			writer.jae(data, 0, data.Length);
+			writer.WriteBytes(data, 0, data.Length);
 		}
 	}
 }

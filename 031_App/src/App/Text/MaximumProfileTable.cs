@@ -18,13 +18,13 @@ namespace App.Text
 		internal void Read()
 		{
 			FontStream stream = iys();
-			stream.izr(GetOffset());
-			uint version = stream.zix();
-			glyphCount = stream.izr();
+			stream.SetPosition(GetOffset());
+			uint version = stream.ReadUInt32();
+			glyphCount = stream.ReadUInt16();
 			if (version >= 0x00010000 && izd() >= 32)
 			{
-				stream.izr(GetOffset() + 30);
-				maxComponentDepth = stream.izr();
+				stream.SetPosition(GetOffset() + 30);
+				maxComponentDepth = stream.ReadUInt16();
 			}
 			iza();
 		}
@@ -47,10 +47,10 @@ namespace App.Text
 
 		internal override void WriteOffsets(FontStreamWriter writer)
 		{
-			byte[] data = iys().izo();
-			writer.jae(data, (int)GetOffset(), 4);
-			writer.jai(glyphCount);
-			writer.jae(data, (int)GetOffset() + 6, (int)izd() - 6);
+			byte[] data = iys().GetData();
+			writer.WriteBytes(data, (int)GetOffset(), 4);
+			writer.Write(glyphCount);
+			writer.WriteBytes(data, (int)GetOffset() + 6, (int)izd() - 6);
 		}
 	}
 }

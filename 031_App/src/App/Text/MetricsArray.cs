@@ -11,7 +11,7 @@ namespace App.Text
 			rawValues = new short[byteCount / 2];
 			for (uint i = 0u; i < rawValues.Length; i++)
 			{
-				rawValues[i] = source.izt();
+				rawValues[i] = source.ReadInt16();
 			}
 		}
 

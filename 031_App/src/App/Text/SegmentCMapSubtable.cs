@@ -25,39 +25,39 @@ namespace App.Text
 
 		internal override void ReadData()
 		{
-			ushort tableLength = oyb().izr();
+			ushort tableLength = oyb().ReadUInt16();
 			SetLength(tableLength);
-			oyc(oyb().izr());
-			int segCountX2 = oyb().izr();
+			oyc(oyb().ReadUInt16());
+			int segCountX2 = oyb().ReadUInt16();
 			int segCount = (ushort)(segCountX2 >> 1);
-			oyb().izr();
-			oyb().izr();
-			oyb().izr();
+			oyb().ReadUInt16();
+			oyb().ReadUInt16();
+			oyb().ReadUInt16();
 			ushort[] endCodes = new ushort[segCount];
 			int i;
 			for (i = 0; i < segCount; i++)
 			{
-				endCodes[i] = oyb().izr();
+				endCodes[i] = oyb().ReadUInt16();
 			}
 			FontStream stream = oyb();
-			stream.izr(stream.izq() + 2);
+			stream.SetPosition(stream.GetPosition() + 2);
 			ushort[] startCodes = new ushort[segCount];
 			int j;
 			for (j = 0; j < segCount; j++)
 			{
-				startCodes[j] = oyb().izr();
+				startCodes[j] = oyb().ReadUInt16();
 			}
 			short[] deltas = new short[segCount];
 			int k;
 			for (k = 0; k < segCount; k++)
 			{
-				deltas[k] = oyb().izt();
+				deltas[k] = oyb().ReadInt16();
 			}
-			uint rangeOffsetPosition = oyb().izq();
+			uint rangeOffsetPosition = oyb().GetPosition();
 			ushort[] rangeOffsets = new ushort[segCount];
 			for (int l = 0; l < segCount; l++)
 			{
-				rangeOffsets[l] = oyb().izr();
+				rangeOffsets[l] = oyb().ReadUInt16();
 			}
 			for (int m = 0; m < segCount; m++)
 			{
@@ -70,10 +70,10 @@ namespace App.Text
 				}
 				if (rangeOffsets[m] != 0)
 				{
-					oyb().izr(rangeOffsets[m] + 2 * (code - start) + rangeOffsetPosition + (uint)(m * 2));
+					oyb().SetPosition(rangeOffsets[m] + 2 * (code - start) + rangeOffsetPosition + (uint)(m * 2));
 					for (; code <= end; code++)
 					{
-						ushort value = oyb().izr();
+						ushort value = oyb().ReadUInt16();
 						if (value != 0)
 						{
 							value = (ushort)(value + deltas[m]);
@@ -101,15 +101,15 @@ namespace App.Text
 		{
 			for (int i = 0; i < segmentData.Length; i++)
 			{
-				writer.jai(segmentData[i]);
+				writer.Write(segmentData[i]);
 			}
 			for (int j = 0; j < idDeltas.Length; j++)
 			{
-				writer.jai(idDeltas[j]);
+				writer.Write(idDeltas[j]);
 			}
 			for (int k = 0; k < rangeData.Length; k++)
 			{
-				writer.jai(rangeData[k]);
+				writer.Write(rangeData[k]);
 			}
 		}
 

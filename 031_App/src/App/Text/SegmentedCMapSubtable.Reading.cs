@@ -11,15 +11,15 @@ namespace App.Text
 		internal override void ReadData()
 		{
 			FontStream stream = oyb();
-			stream.izr();
-			SetLength(stream.zix());
-			oyc(stream.zix());
-			uint groupCount = stream.zix();
+			stream.ReadUInt16();
+			SetLength(stream.ReadUInt32());
+			oyc(stream.ReadUInt32());
+			uint groupCount = stream.ReadUInt32();
 			for (uint i = 0; i < groupCount; i++)
 			{
-				uint startCode = stream.zix();
-				uint endCode = stream.zix();
-				uint glyph = stream.zix();
+				uint startCode = stream.ReadUInt32();
+				uint endCode = stream.ReadUInt32();
+				uint glyph = stream.ReadUInt32();
 				for (uint code = startCode; code <= endCode && code >= startCode; code++)
 					oye()[code] = glyph + code - startCode;
 			}

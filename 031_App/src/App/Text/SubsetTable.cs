@@ -19,7 +19,7 @@ namespace App.Text
 
 		internal override void LoadSubset(uint count)
 		{
-			subsetInfo = new SubsetInfo(this.iys(), this.iys().izq(), (int)count);
+			subsetInfo = new SubsetInfo(this.iys(), this.iys().GetPosition(), (int)count);
 			iza();
 		}
 	}

@@ -31,7 +31,7 @@ namespace App.Text
         /// </summary>
         internal void Write(FontStreamWriter writer)
         {
-            writer.jae(_data, 0, _data.Length);
+            writer.WriteBytes(_data, 0, _data.Length);
         }
     }
 }

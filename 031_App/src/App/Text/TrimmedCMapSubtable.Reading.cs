@@ -11,13 +11,13 @@ namespace App.Text
 		internal override void ReadData()
 		{
 			FontStream stream = oyb();
-			SetLength(stream.izr());
-			oyc(stream.izr());
-			uint first = stream.izr();
-			int count = stream.izr();
+			SetLength(stream.ReadUInt16());
+			oyc(stream.ReadUInt16());
+			uint first = stream.ReadUInt16();
+			int count = stream.ReadUInt16();
 			for (uint i = 0; i < count; i++)
 			{
-				ushort glyph = stream.izr();
+				ushort glyph = stream.ReadUInt16();
 				if (glyph != 0)
 					oye()[first + i] = glyph;
 			}

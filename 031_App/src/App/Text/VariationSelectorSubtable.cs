@@ -16,8 +16,8 @@ namespace App.Text
 
 		internal override void ReadData()
 		{
-			SetLength(oyb().zix());
-			oyc(oyb().zix());
+			SetLength(oyb().ReadUInt32());
+			oyc(oyb().ReadUInt32());
 		}
 
 		internal override bool GetGlyphIndex(out uint glyphIndex)
