@@ -27,7 +27,7 @@ namespace App.Text
 		}
 
 		/// <summary>The stream of the font program.</summary>
-		internal FontStream iys()
+		internal FontStream GetStream()
 		{
 			return stream;
 		}
@@ -49,19 +49,19 @@ namespace App.Text
 		}
 
 		/// <summary>The length of the table in the font program.</summary>
-		internal uint izd()
+		internal uint GetTableLength()
 		{
 			return length;
 		}
 
 		/// <summary>Marks the table as read.</summary>
-		internal void iza()
+		internal void MarkLoaded()
 		{
 			loaded = true;
 		}
 
 		/// <summary>Marks the table as changed.</summary>
-		internal void izc()
+		internal void MarkChanged()
 		{
 			changed = true;
 		}

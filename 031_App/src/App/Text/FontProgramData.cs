@@ -133,7 +133,7 @@ namespace App.Text
 		internal float GetItalicAngle()
 		{
 			FontEntryBase post = source.FindTable("post");
-			if (post == null || post.izd() < 8)
+			if (post == null || post.GetTableLength() < 8)
 				return 0;
 			FontStream stream = source.GetStream();
 			stream.SetPosition(post.GetOffset() + 4);

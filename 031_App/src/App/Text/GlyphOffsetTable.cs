@@ -39,13 +39,13 @@ namespace App.Text
             if (a != isLongFormat)
             {
                 isLongFormat = a;
-                izc();
+                MarkChanged();
             }
         }
 
         internal void ReadOffsets(int a, short b)
         {
-            int c = (int)izd();
+            int c = (int)GetTableLength();
             offsets = new uint[a + 1];
             bool d = b == 0;
             bool e = b == 1;
@@ -69,17 +69,17 @@ namespace App.Text
             {
                 for (int f = 0; f < a + 1; f++)
                 {
-                    Offsets()[f] = (uint)this.iys().ReadUInt16() << 1;
+                    Offsets()[f] = (uint)this.GetStream().ReadUInt16() << 1;
                 }
             }
             else
             {
                 for (int g = 0; g < a + 1; g++)
                 {
-                    Offsets()[g] = this.iys().ReadUInt32();
+                    Offsets()[g] = this.GetStream().ReadUInt32();
                 }
             }
-            iza();
+            MarkLoaded();
         }
 
         internal void BuildOffsets(List<ushort> a, out short b)
@@ -111,7 +111,7 @@ namespace App.Text
                 isLongFormat = false;
                 b = 0;
             }
-            izc();
+            MarkChanged();
         }
 
         internal void BuildOffsets(List<int> a, out short b)
@@ -144,7 +144,7 @@ namespace App.Text
                 isLongFormat = false;
                 b = 0;
             }
-            izc();
+            MarkChanged();
         }
 
         internal override uint GetDataSize()

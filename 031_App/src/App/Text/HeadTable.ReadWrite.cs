@@ -7,7 +7,7 @@ namespace App.Text
 	{
 		internal void Read()
 		{
-			FontStream stream = iys();
+			FontStream stream = GetStream();
 			stream.SetPosition(GetOffset());
 			version = new TableSpan(stream.ReadUInt32());
 			fontRevision = new TableSpan(stream.ReadUInt32());
@@ -26,7 +26,7 @@ namespace App.Text
 			fontDirectionHint = stream.ReadInt16();
 			indexToLocFormat = stream.ReadInt16();
 			glyphDataFormat = stream.ReadInt16();
-			iza();
+			MarkLoaded();
 		}
 
 		internal ushort GetUnitsPerEm()
@@ -48,13 +48,13 @@ namespace App.Text
 		internal void SetIndexToLocFormat(short value)
 		{
 			indexToLocFormat = value;
-			izc();
+			MarkChanged();
 		}
 
 		/// <summary>Writes the table with its current index-to-location format.</summary>
 		internal override void WriteOffsets(FontStreamWriter writer)
 		{
-			byte[] data = iys().GetData();
+			byte[] data = GetStream().GetData();
 			writer.WriteBytes(data, (int)GetOffset(), 50);
 			writer.Write(indexToLocFormat);
 			writer.WriteBytes(data, (int)GetOffset() + 52, (int)GetLength() - 52);

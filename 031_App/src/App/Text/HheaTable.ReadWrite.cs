@@ -7,7 +7,7 @@ namespace App.Text
 	{
 		internal void Read()
 		{
-			FontStream stream = iys();
+			FontStream stream = GetStream();
 			stream.SetPosition(GetOffset());
 			version = new TableSpan(stream.ReadUInt32());
 			ascender = stream.ReadFWord();
@@ -23,7 +23,7 @@ namespace App.Text
 			stream.SetPosition(stream.GetPosition() + 8);
 			metricDataFormat = stream.ReadInt16();
 			metricCount = stream.ReadUInt16();
-			iza();
+			MarkLoaded();
 		}
 
 		internal short GetAscender()
@@ -45,13 +45,13 @@ namespace App.Text
 		internal void SetMetricCount(ushort value)
 		{
 			metricCount = value;
-			izc();
+			MarkChanged();
 		}
 
 		/// <summary>Writes the table with its current number of horizontal metrics.</summary>
 		internal override void WriteOffsets(FontStreamWriter writer)
 		{
-			writer.WriteBytes(iys().GetData(), (int)GetOffset(), 34);
+			writer.WriteBytes(GetStream().GetData(), (int)GetOffset(), 34);
 			writer.Write(metricCount);
 		}
 	}

@@ -19,7 +19,7 @@ namespace App.Text
 
 		internal void Read(int metricCount, int glyphCount)
 		{
-			FontStream stream = iys();
+			FontStream stream = GetStream();
 			stream.SetPosition(GetOffset());
 			advanceWidths = new ushort[glyphCount];
 			leftSideBearings = new short[glyphCount];
@@ -31,13 +31,13 @@ namespace App.Text
 					lastWidth = stream.ReadUInt16();
 					leftSideBearings[i] = stream.ReadInt16();
 				}
-				else if ((i - metricCount) * 2 + metricCount * 4 + 2 <= izd())
+				else if ((i - metricCount) * 2 + metricCount * 4 + 2 <= GetTableLength())
 				{
 					leftSideBearings[i] = stream.ReadInt16();
 				}
 				advanceWidths[i] = lastWidth;
 			}
-			iza();
+			MarkLoaded();
 		}
 
 		internal ushort GetAdvanceWidth(int glyphIndex)
@@ -72,7 +72,7 @@ namespace App.Text
 			}
 			advanceWidths = widths;
 			leftSideBearings = bearings;
-			izc();
+			MarkChanged();
 		}
 
 		internal override uint GetLength()

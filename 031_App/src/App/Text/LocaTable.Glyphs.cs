@@ -15,10 +15,10 @@ namespace App.Text
 			glyphs = new Glyph[offsets.Length - 1];
 			for (int i = 0; i < glyphs.Length; i++)
 			{
-				glyphs[i] = new Glyph(iys(), glyphs, (ushort)i, GetOffset(), offsets, maxDepth, info);
+				glyphs[i] = new Glyph(GetStream(), glyphs, (ushort)i, GetOffset(), offsets, maxDepth, info);
 				glyphs[i].SetHints(metrics);
 			}
-			iza();
+			MarkLoaded();
 		}
 
 		internal Glyph[] GetGlyphs()
@@ -61,7 +61,7 @@ namespace App.Text
 					glyphMap[(ushort)glyphIds[i]] = (ushort)i;
 			}
 			data = null;
-			izc();
+			MarkChanged();
 		}
 
 		/// <summary>Builds the glyph data of the table.</summary>
@@ -69,8 +69,8 @@ namespace App.Text
 		{
 			if (glyphOrder == null)
 			{
-				data = new byte[izd()];
-				System.Array.Copy(iys().GetData(), GetOffset(), data, 0, data.Length);
+				data = new byte[GetTableLength()];
+				System.Array.Copy(GetStream().GetData(), GetOffset(), data, 0, data.Length);
 				return;
 			}
 			using (MemoryStream stream = new MemoryStream())

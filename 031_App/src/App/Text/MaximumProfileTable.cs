@@ -17,16 +17,16 @@ namespace App.Text
 
 		internal void Read()
 		{
-			FontStream stream = iys();
+			FontStream stream = GetStream();
 			stream.SetPosition(GetOffset());
 			uint version = stream.ReadUInt32();
 			glyphCount = stream.ReadUInt16();
-			if (version >= 0x00010000 && izd() >= 32)
+			if (version >= 0x00010000 && GetTableLength() >= 32)
 			{
 				stream.SetPosition(GetOffset() + 30);
 				maxComponentDepth = stream.ReadUInt16();
 			}
-			iza();
+			MarkLoaded();
 		}
 
 		internal ushort GetGlyphCount()
@@ -37,7 +37,7 @@ namespace App.Text
 		internal void SetGlyphCount(ushort value)
 		{
 			glyphCount = value;
-			izc();
+			MarkChanged();
 		}
 
 		internal ushort GetMaxComponentDepth()
@@ -47,10 +47,10 @@ namespace App.Text
 
 		internal override void WriteOffsets(FontStreamWriter writer)
 		{
-			byte[] data = iys().GetData();
+			byte[] data = GetStream().GetData();
 			writer.WriteBytes(data, (int)GetOffset(), 4);
 			writer.Write(glyphCount);
-			writer.WriteBytes(data, (int)GetOffset() + 6, (int)izd() - 6);
+			writer.WriteBytes(data, (int)GetOffset() + 6, (int)GetTableLength() - 6);
 		}
 	}
 }

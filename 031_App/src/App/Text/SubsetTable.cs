@@ -19,8 +19,8 @@ namespace App.Text
 
 		internal override void LoadSubset(uint count)
 		{
-			subsetInfo = new SubsetInfo(this.iys(), this.iys().GetPosition(), (int)count);
-			iza();
+			subsetInfo = new SubsetInfo(this.GetStream(), this.GetStream().GetPosition(), (int)count);
+			MarkLoaded();
 		}
 	}
 }
