@@ -8,14 +8,14 @@ namespace App.Text
 	{
 		internal override void ReadData()
 		{
-			FontStream stream = oyb();
+			FontStream stream = GetStream();
 			SetLength(stream.ReadUInt16());
-			oyc(stream.ReadUInt16());
+			SetLanguage(stream.ReadUInt16());
 			for (uint code = 0; code < 256; code++)
 			{
 				byte glyph = stream.ReadByte();
 				if (glyph != 0)
-					oye()[code] = glyph;
+					GetMapping()[code] = glyph;
 			}
 		}
 	}

@@ -41,7 +41,7 @@ namespace App.Text
 			try
 			{
 				CMapTable cmapTable = ((FontProgramDescriptor)font.ikw().__nc06db9ea536119af313882fe()).ilz();
-				ushort language = (ushort)cmapTable.iob()[0].iom().oyd();
+				ushort language = (ushort)cmapTable.iob()[0].iom().GetLanguage();
 				CMapSubtable subtable = CreateSubtable(language, codeToGlyph);
 				return new CMapResult(platform, encoding, subtable);
 			}

@@ -37,25 +37,25 @@ namespace App.Text
 		}
 
 		/// <summary>The stream of the font program.</summary>
-		internal FontStream oyb()
+		internal FontStream GetStream()
 		{
 			return stream;
 		}
 
 		/// <summary>Sets the language.</summary>
-		internal void oyc(uint value)
+		internal void SetLanguage(uint value)
 		{
 			language = value;
 		}
 
 		/// <summary>The language.</summary>
-		internal uint oyd()
+		internal uint GetLanguage()
 		{
 			return language;
 		}
 
 		/// <summary>The character code to glyph index mapping.</summary>
-		internal Dictionary<uint, uint> oye()
+		internal Dictionary<uint, uint> GetMapping()
 		{
 			return mapping;
 		}

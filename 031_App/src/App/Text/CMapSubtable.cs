@@ -37,7 +37,7 @@ namespace App.Text
 			}
 			foreach (uint key in codes.Keys)
 			{
-				oye()[key] = codes[key];
+				GetMapping()[key] = codes[key];
 			}
 			isCreated = true;
 		}

@@ -95,7 +95,7 @@ namespace App.Text
 					if (best != null)
 					{
 						best.Read();
-						unicodeMap = best.oye();
+						unicodeMap = best.GetMapping();
 					}
 				}
 			}

@@ -25,39 +25,39 @@ namespace App.Text
 
 		internal override void ReadData()
 		{
-			ushort tableLength = oyb().ReadUInt16();
+			ushort tableLength = GetStream().ReadUInt16();
 			SetLength(tableLength);
-			oyc(oyb().ReadUInt16());
-			int segCountX2 = oyb().ReadUInt16();
+			SetLanguage(GetStream().ReadUInt16());
+			int segCountX2 = GetStream().ReadUInt16();
 			int segCount = (ushort)(segCountX2 >> 1);
-			oyb().ReadUInt16();
-			oyb().ReadUInt16();
-			oyb().ReadUInt16();
+			GetStream().ReadUInt16();
+			GetStream().ReadUInt16();
+			GetStream().ReadUInt16();
 			ushort[] endCodes = new ushort[segCount];
 			int i;
 			for (i = 0; i < segCount; i++)
 			{
-				endCodes[i] = oyb().ReadUInt16();
+				endCodes[i] = GetStream().ReadUInt16();
 			}
-			FontStream stream = oyb();
+			FontStream stream = GetStream();
 			stream.SetPosition(stream.GetPosition() + 2);
 			ushort[] startCodes = new ushort[segCount];
 			int j;
 			for (j = 0; j < segCount; j++)
 			{
-				startCodes[j] = oyb().ReadUInt16();
+				startCodes[j] = GetStream().ReadUInt16();
 			}
 			short[] deltas = new short[segCount];
 			int k;
 			for (k = 0; k < segCount; k++)
 			{
-				deltas[k] = oyb().ReadInt16();
+				deltas[k] = GetStream().ReadInt16();
 			}
-			uint rangeOffsetPosition = oyb().GetPosition();
+			uint rangeOffsetPosition = GetStream().GetPosition();
 			ushort[] rangeOffsets = new ushort[segCount];
 			for (int l = 0; l < segCount; l++)
 			{
-				rangeOffsets[l] = oyb().ReadUInt16();
+				rangeOffsets[l] = GetStream().ReadUInt16();
 			}
 			for (int m = 0; m < segCount; m++)
 			{
@@ -70,15 +70,15 @@ namespace App.Text
 				}
 				if (rangeOffsets[m] != 0)
 				{
-					oyb().SetPosition(rangeOffsets[m] + 2 * (code - start) + rangeOffsetPosition + (uint)(m * 2));
+					GetStream().SetPosition(rangeOffsets[m] + 2 * (code - start) + rangeOffsetPosition + (uint)(m * 2));
 					for (; code <= end; code++)
 					{
-						ushort value = oyb().ReadUInt16();
+						ushort value = GetStream().ReadUInt16();
 						if (value != 0)
 						{
 							value = (ushort)(value + deltas[m]);
 						}
-						oye()[code] = value;
+						GetMapping()[code] = value;
 					}
 					continue;
 				}
@@ -86,14 +86,14 @@ namespace App.Text
 				for (; code <= end; code++)
 				{
 					ushort value2 = (ushort)(code + delta);
-					oye()[code] = value2;
+					GetMapping()[code] = value2;
 				}
 			}
 		}
 
 		internal override bool GetGlyphIndex(out uint glyphIndex)
 		{
-			glyphIndex = oyd();
+			glyphIndex = GetLanguage();
 			return true;
 		}
 
@@ -121,7 +121,7 @@ namespace App.Text
 
 		private void BuildArrays()
 		{
-			List<uint> codes = new List<uint>(oye().Keys);
+			List<uint> codes = new List<uint>(GetMapping().Keys);
 			codes.Sort();
 			ushort format = 4;
 			ushort segCount = (ushort)(CountSegments(codes) + 1);
@@ -137,7 +137,7 @@ namespace App.Text
 			List<ushort> rangeValues = new List<ushort>();
 			segmentValues.Add(format);
 			segmentValues.Add(subtableLength);
-			segmentValues.Add((ushort)oyd());
+			segmentValues.Add((ushort)GetLanguage());
 			segmentValues.Add((ushort)(segCount * 2));
 			segmentValues.Add(searchRange);
 			segmentValues.Add(entrySelector);
@@ -223,10 +223,10 @@ namespace App.Text
 			for (int i = 0; i < startCodes.Count - 1; i++)
 			{
 				bool isContiguous = true;
-				int delta = (int)(oye()[startCodes[i]] - startCodes[i]);
+				int delta = (int)(GetMapping()[startCodes[i]] - startCodes[i]);
 				for (uint code = startCodes[i] + 1; code <= endCodes[i]; code++)
 				{
-					if ((int)oye()[code] - code != delta)
+					if ((int)GetMapping()[code] - code != delta)
 					{
 						isContiguous = false;
 						break;
@@ -251,7 +251,7 @@ namespace App.Text
 			List<uint> list = new List<uint>();
 			for (uint code = firstCode; code <= lastCode; code++)
 			{
-				list.Add(oye()[code]);
+				list.Add(GetMapping()[code]);
 			}
 			return list;
 		}

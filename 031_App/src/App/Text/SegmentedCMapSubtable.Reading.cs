@@ -10,10 +10,10 @@ namespace App.Text
 	{
 		internal override void ReadData()
 		{
-			FontStream stream = oyb();
+			FontStream stream = GetStream();
 			stream.ReadUInt16();
 			SetLength(stream.ReadUInt32());
-			oyc(stream.ReadUInt32());
+			SetLanguage(stream.ReadUInt32());
 			uint groupCount = stream.ReadUInt32();
 			for (uint i = 0; i < groupCount; i++)
 			{
@@ -21,19 +21,19 @@ namespace App.Text
 				uint endCode = stream.ReadUInt32();
 				uint glyph = stream.ReadUInt32();
 				for (uint code = startCode; code <= endCode && code >= startCode; code++)
-					oye()[code] = glyph + code - startCode;
+					GetMapping()[code] = glyph + code - startCode;
 			}
 		}
 
 		/// <summary>Builds the groups of the mapping.</summary>
 		private void BuildSegments()
 		{
-			List<uint> codes = new List<uint>(oye().Keys);
+			List<uint> codes = new List<uint>(GetMapping().Keys);
 			codes.Sort();
 			List<uint> values = new List<uint>();
 			for (int i = 0; i < codes.Count; i++)
 			{
-				uint glyph = oye()[codes[i]];
+				uint glyph = GetMapping()[codes[i]];
 				int last = values.Count - 3;
 				if (last >= 0 && values[last + 1] + 1 == codes[i] && values[last + 2] + (codes[i] - values[last]) == glyph)
 					values[last + 1] = codes[i];

@@ -16,13 +16,13 @@ namespace App.Text
 
 		internal override void ReadData()
 		{
-			SetLength(oyb().ReadUInt32());
-			oyc(oyb().ReadUInt32());
+			SetLength(GetStream().ReadUInt32());
+			SetLanguage(GetStream().ReadUInt32());
 		}
 
 		internal override bool GetGlyphIndex(out uint glyphIndex)
 		{
-			glyphIndex = oyd();
+			glyphIndex = GetLanguage();
 			return true;
 		}
 	}
