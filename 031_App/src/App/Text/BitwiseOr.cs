@@ -12,17 +12,17 @@ namespace App.Text
 
         internal override void Execute(OperandStack<float> stack)
         {
-            float right = stack.doh();
-            float left = stack.doh();
+            float right = stack.Pop();
+            float left = stack.Pop();
             // When obu holds for the pair, the operands are combined as booleans; otherwise both
             // are truncated to int and OR-ed bit by bit.
             if (obu(left, right))
             {
-                stack.dog((obv(left) || obv(right)) ? 1f : 0f);
+                stack.Push((obv(left) || obv(right)) ? 1f : 0f);
             }
             else
             {
-                stack.dog((float)((int)left | (int)right));
+                stack.Push((float)((int)left | (int)right));
             }
         }
     }

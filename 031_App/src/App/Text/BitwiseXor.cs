@@ -12,18 +12,18 @@ namespace App.Text
 
         internal override void Execute(OperandStack<float> stack)
         {
-            float right = stack.doh();
-            float left = stack.doh();
+            float right = stack.Pop();
+            float left = stack.Pop();
             if (obu(left, right))
             {
                 // Negating both sides leaves XOR unchanged, so this is true exactly when obv
                 // differs between the operands.
-                stack.dog((!obv(left)) ^ !obv(right) ? 1f : 0f);
+                stack.Push((!obv(left)) ^ !obv(right) ? 1f : 0f);
             }
             else
             {
                 // Casting to int truncates toward zero, so 2.7 XOR 1 gives 2 XOR 1 = 3.
-                stack.dog((float)((int)left ^ (int)right));
+                stack.Push((float)((int)left ^ (int)right));
             }
         }
     }

@@ -17,7 +17,7 @@ namespace App.Text
 		internal override void Emit(OperandStack<float> stack)
 		{
 			// Zero, including negative zero, selects the other branch.
-			if ((double)stack.doh() != 0.0)
+			if ((double)stack.Pop() != 0.0)
 			{
 				InnerOperand().Emit(stack);
 			}

@@ -10,8 +10,8 @@ namespace App.Text
         internal override void Execute(OperandStack<float> stack)
         {
             // The operand on top is taken as the index and the one beneath it as the count.
-            int index = (int)stack.doh();
-            int count = (int)stack.doh();
+            int index = (int)stack.Pop();
+            int count = (int)stack.Pop();
             stack.don(index, count);
         }
     }

@@ -20,7 +20,7 @@ namespace App.Text
 		internal override void Emit(OperandStack<float> stack)
 		{
 			// Emitting never pops, so each run grows the stack by one value.
-			stack.dog(value);
+			stack.Push(value);
 		}
 
 		public override string ToString()

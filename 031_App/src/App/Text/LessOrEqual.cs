@@ -14,11 +14,11 @@ namespace App.Text
         {
             // The right operand sits on top, so it is popped first; swapping these two pops would
             // invert the comparison.
-            float right = stack.doh();
-            float left = stack.doh();
+            float right = stack.Pop();
+            float left = stack.Pop();
             // The comparison is done in double and the result is pushed as 1 for true and 0 for
             // false.
-            stack.dog(((double)left <= (double)right) ? 1f : 0f);
+            stack.Push(((double)left <= (double)right) ? 1f : 0f);
         }
     }
 }

@@ -23,7 +23,7 @@ namespace App.Text
 		/// </summary>
 		internal override void Emit(OperandStack<float> stack)
 		{
-			if ((double)stack.doh() != 0.0)
+			if ((double)stack.Pop() != 0.0)
 			{
 				innerOperand.Emit(stack);
 			}

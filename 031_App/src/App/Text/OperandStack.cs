@@ -34,16 +34,6 @@ namespace App.Text
 			items[items.Count - 1] = value;
 		}
 
-		internal void dog(T value)
-		{
-			Push(value);
-		}
-
-		internal T doh()
-		{
-			return Pop();
-		}
-
 		/// <summary>
 		/// Pushes a copy of the value that lies index places below the top (0 is the top).
 		/// </summary>

@@ -14,13 +14,13 @@ namespace App.Text
         {
             // The count is popped first and truncated; a negative count makes the array allocation
             // throw.
-            int count = (int)stack.doh();
+            int count = (int)stack.Pop();
             float[] values = new float[count];
             // Filling from the back keeps the original stack order, since the last pop is the
             // deepest value.
             for (int index = count - 1; index >= 0; index--)
             {
-                values[index] = stack.doh();
+                values[index] = stack.Pop();
             }
             // The block is pushed twice, once to restore it and once as the copy, so a, b with
             // count 2 becomes a, b, a, b.
@@ -28,7 +28,7 @@ namespace App.Text
             {
                 for (int j = 0; j < count; j++)
                 {
-                    stack.dog(values[j]);
+                    stack.Push(values[j]);
                 }
             }
         }

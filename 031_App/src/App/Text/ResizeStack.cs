@@ -10,7 +10,7 @@ namespace App.Text
         internal override void Execute(OperandStack<float> stack)
         {
             // The popped value is truncated toward zero before being passed to doj.
-            stack.doj((int)stack.doh());
+            stack.doj((int)stack.Pop());
         }
     }
 }
