@@ -37,7 +37,7 @@ namespace App.Text
 		/// <summary>
 		/// Pushes a copy of the value that lies index places below the top (0 is the top).
 		/// </summary>
-		internal void doj(int index)
+		internal void PushCopy(int index)
 		{
 			Push(items[items.Count - 1 - index]);
 		}

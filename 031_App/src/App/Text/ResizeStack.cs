@@ -9,8 +9,8 @@ namespace App.Text
 
         internal override void Execute(OperandStack<float> stack)
         {
-            // The popped value is truncated toward zero before being passed to doj.
-            stack.doj((int)stack.Pop());
+            // The popped value is truncated toward zero before being passed to PushCopy.
+            stack.PushCopy((int)stack.Pop());
         }
     }
 }
