@@ -12,7 +12,7 @@ namespace App.Text
             // The operand on top is taken as the index and the one beneath it as the count.
             int index = (int)stack.Pop();
             int count = (int)stack.Pop();
-            stack.don(index, count);
+            stack.Roll(index, count);
         }
     }
 }

@@ -46,7 +46,7 @@ namespace App.Text
 		/// Rolls the top count values by shift places: a positive shift moves values up, the top
 		/// ones wrapping round to the bottom of the range.
 		/// </summary>
-		internal void don(int shift, int count)
+		internal void Roll(int shift, int count)
 		{
 			if (count < 2)
 			{
