@@ -26,7 +26,7 @@ namespace App.Text
 		/// <summary>
 		/// Returns the operator name given for this operation.
 		/// </summary>
-		internal string obt()
+		internal string GetOperatorName()
 		{
 			return name;
 		}

@@ -15,7 +15,7 @@ namespace App.Text
         internal override void Execute(OperandStack<float> stack)
         {
             // This always throws, so any function using this operator fails when it is evaluated.
-            throw new NotSupportedException(string.Format(StringTable.DecodeText1502(), obt()));
+            throw new NotSupportedException(string.Format(StringTable.DecodeText1502(), GetOperatorName()));
         }
     }
 }
