@@ -12,7 +12,7 @@ namespace App.Text
 			right = stack.Pop();
 			left = stack.Pop();
 			// Booleans (1 or 0) are combined as booleans, other values bit by bit as integers.
-			if (obu(left, right))
+			if (AreBooleans(left, right))
 			{
 				stack.Push(obv(left) && obv(right) ? 1f : 0f);
 			}

@@ -14,9 +14,9 @@ namespace App.Text
         {
             float right = stack.Pop();
             float left = stack.Pop();
-            // When obu holds for the pair, the operands are combined as booleans; otherwise both
+            // When AreBooleans holds for the pair, the operands are combined as booleans; otherwise both
             // are truncated to int and OR-ed bit by bit.
-            if (obu(left, right))
+            if (AreBooleans(left, right))
             {
                 stack.Push((obv(left) || obv(right)) ? 1f : 0f);
             }

@@ -14,7 +14,7 @@ namespace App.Text
         {
             float right = stack.Pop();
             float left = stack.Pop();
-            if (obu(left, right))
+            if (AreBooleans(left, right))
             {
                 // Negating both sides leaves XOR unchanged, so this is true exactly when obv
                 // differs between the operands.

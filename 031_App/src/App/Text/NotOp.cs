@@ -10,7 +10,7 @@ namespace App.Text
 			float operand;
 			operand = stack.Peek();
 			// A boolean (1 or 0) is negated, another value has its integer bits inverted.
-			if (obu(operand, operand))
+			if (AreBooleans(operand, operand))
 			{
 				stack.SetTop(obv(operand) ? 0f : 1f);
 			}

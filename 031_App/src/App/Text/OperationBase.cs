@@ -51,7 +51,7 @@ namespace App.Text
 		/// <summary>
 		/// Returns whether both values are booleans (a boolean is kept on the stack as 1 or 0).
 		/// </summary>
-		internal static bool obu(float left, float right)
+		internal static bool AreBooleans(float left, float right)
 		{
 			return IsBoolean(left) && IsBoolean(right);
 		}
