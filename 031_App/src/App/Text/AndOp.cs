@@ -14,7 +14,7 @@ namespace App.Text
 			// Booleans (1 or 0) are combined as booleans, other values bit by bit as integers.
 			if (AreBooleans(left, right))
 			{
-				stack.Push(obv(left) && obv(right) ? 1f : 0f);
+				stack.Push(ToBoolean(left) && ToBoolean(right) ? 1f : 0f);
 			}
 			else
 			{

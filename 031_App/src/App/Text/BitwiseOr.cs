@@ -18,7 +18,7 @@ namespace App.Text
             // are truncated to int and OR-ed bit by bit.
             if (AreBooleans(left, right))
             {
-                stack.Push((obv(left) || obv(right)) ? 1f : 0f);
+                stack.Push((ToBoolean(left) || ToBoolean(right)) ? 1f : 0f);
             }
             else
             {

@@ -16,9 +16,9 @@ namespace App.Text
             float left = stack.Pop();
             if (AreBooleans(left, right))
             {
-                // Negating both sides leaves XOR unchanged, so this is true exactly when obv
+                // Negating both sides leaves XOR unchanged, so this is true exactly when ToBoolean
                 // differs between the operands.
-                stack.Push((!obv(left)) ^ !obv(right) ? 1f : 0f);
+                stack.Push((!ToBoolean(left)) ^ !ToBoolean(right) ? 1f : 0f);
             }
             else
             {

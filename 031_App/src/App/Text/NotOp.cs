@@ -12,7 +12,7 @@ namespace App.Text
 			// A boolean (1 or 0) is negated, another value has its integer bits inverted.
 			if (AreBooleans(operand, operand))
 			{
-				stack.SetTop(obv(operand) ? 0f : 1f);
+				stack.SetTop(ToBoolean(operand) ? 0f : 1f);
 			}
 			else
 			{

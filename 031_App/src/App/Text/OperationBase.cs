@@ -59,7 +59,7 @@ namespace App.Text
 		/// <summary>
 		/// Returns the boolean a stack value stands for: non-zero is true.
 		/// </summary>
-		internal static bool obv(float value)
+		internal static bool ToBoolean(float value)
 		{
 			return value != 0f;
 		}
