@@ -64,7 +64,7 @@ namespace App.Text
                 float fontSize;
                 foreach (ContentElement element in content.GetElements())
                 {
-                    if (element is TextElement && ((TextElement)element).jyc() == 0f)
+                    if (element is TextElement && ((TextElement)element).GetFontSize() == 0f)
                     {
                         font = writer.GetGraphicsState().GetTextFont();
                         // Width and height are taken as absolute values so a rectangle with
@@ -297,7 +297,7 @@ namespace App.Text
                             float width, height;
                             foreach (ContentElement element in content.GetElements())
                             {
-                                if (element is TextElement && ((TextElement)element).jyc() == 0f)
+                                if (element is TextElement && ((TextElement)element).GetFontSize() == 0f)
                                 {
                                     rect = annotation.Rectangle;
                                     if (annotation is PdfWidgetAnnotation)

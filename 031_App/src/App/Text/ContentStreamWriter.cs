@@ -176,7 +176,7 @@ namespace App.Text
                     if (text != null)
                     {
                         _state.TextState.TextFont = text.jye() == null || _resources == null ? null : _resources.GetFont(text.jye());
-                        _state.TextFontSize = text.jyc();
+                        _state.TextFontSize = text.GetFontSize();
                     }
                     break;
                 case "g":

@@ -30,7 +30,7 @@ namespace App.Text
         /// <summary>
         /// Returns the font size.
         /// </summary>
-        internal float jyc()
+        internal float GetFontSize()
         {
             List<object> operands = GetOperands();
             return operands.Count > 1 && operands[1] is double ? (float)(double)operands[1] : 0f;
