@@ -72,7 +72,7 @@ namespace App.Text
                         // for both wrapping arguments.
                         fontSize = graphics.FitFontSize(text, font, Math.Abs(rect.Width), Math.Abs(rect.Height), 0f, multiline, multiline, minFontSize, maxFontSize);
                         writer.GetGraphicsState().TextFontSize = fontSize;
-                        ((TextElement)element).jyd(fontSize);
+                        ((TextElement)element).SetFontSize(fontSize);
                     }
                 }
             }

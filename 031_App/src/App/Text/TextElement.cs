@@ -39,7 +39,7 @@ namespace App.Text
         /// <summary>
         /// Sets the font size.
         /// </summary>
-        internal void jyd(float value)
+        internal void SetFontSize(float value)
         {
             List<object> operands = GetOperands();
             while (operands.Count < 2)
