@@ -91,7 +91,7 @@ namespace App.Text
             {
                 if (element is TextElement)
                 {
-                    fontName = ((TextElement)element).jye();
+                    fontName = ((TextElement)element).GetFontResourceName();
                     if (resources.GetFont(fontName) == null)
                     {
                         font = GetDocument().FontManager.FindFontByName(fontName);

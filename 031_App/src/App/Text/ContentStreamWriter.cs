@@ -175,7 +175,7 @@ namespace App.Text
                     TextElement text = element as TextElement;
                     if (text != null)
                     {
-                        _state.TextState.TextFont = text.jye() == null || _resources == null ? null : _resources.GetFont(text.jye());
+                        _state.TextState.TextFont = text.GetFontResourceName() == null || _resources == null ? null : _resources.GetFont(text.GetFontResourceName());
                         _state.TextFontSize = text.GetFontSize();
                     }
                     break;

@@ -60,7 +60,7 @@ namespace App.Text
                 string op = element.GetName();
                 List<object> operands = element.GetOperands();
                 if (element is TextElement)
-                    font = GetFont(document, resources, ((TextElement)element).jye());
+                    font = GetFont(document, resources, ((TextElement)element).GetFontResourceName());
                 Dictionary<ulong, PdfTextSymbol[]> fontMap;
                 if (font == null || !map.TryGetValue(font, out fontMap))
                     continue;

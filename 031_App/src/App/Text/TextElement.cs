@@ -50,7 +50,7 @@ namespace App.Text
         /// <summary>
         /// Returns the name of the font resource.
         /// </summary>
-        internal string jye()
+        internal string GetFontResourceName()
         {
             List<object> operands = GetOperands();
             return operands.Count > 0 && operands[0] is ContentName ? ((ContentName)operands[0]).Value : null;
