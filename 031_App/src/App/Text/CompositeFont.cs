@@ -79,7 +79,7 @@ namespace App.Text
                 // failure is logged with the font type and not rethrown, so callers must handle
                 // null.
                 if (this.iqd().ContainsKey(PdfNameConstants.CachedPdfString143))
-					return ((Vintasoft.Imaging.Pdf.BasicTypes.PdfArray)this.iqd().zkd(PdfNameConstants.CachedPdfString143)).GetFloats();
+					return ((Vintasoft.Imaging.Pdf.BasicTypes.PdfArray)this.iqd().Get(PdfNameConstants.CachedPdfString143)).GetFloats();
             }
             catch (System.Exception intex)
             {

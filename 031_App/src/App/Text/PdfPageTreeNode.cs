@@ -73,7 +73,7 @@ namespace App.Text
                 // Order: own entry, then the inherited value from the parent, then an A4 default
                 // with a reported missing-box message.
                 if (iqd().ContainsKey(PdfNameConstants.CachedPdfString273))
-                    mediaBox = ColorConverter.lpq((PdfArray)iqd().zkd(PdfNameConstants.CachedPdfString273));
+                    mediaBox = ColorConverter.lpq((PdfArray)iqd().Get(PdfNameConstants.CachedPdfString273));
                 else if (this.qvk() != null)
                     mediaBox = this.qvk().GetMediaBox();
                 else
@@ -102,7 +102,7 @@ namespace App.Text
                 // There is no fallback to the media box here, so a crop box that is missing all
                 // the way up stays Empty.
                 if (iqd().ContainsKey(PdfNameConstants.CachedPdfString274))
-                    cropBox = ColorConverter.lpq((PdfArray)iqd().zkd(PdfNameConstants.CachedPdfString274));
+                    cropBox = ColorConverter.lpq((PdfArray)iqd().Get(PdfNameConstants.CachedPdfString274));
                 else if (this.qvk() != null)
                     cropBox = this.qvk().GetCropBox();
             }

@@ -106,14 +106,6 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
         }
 
         /// <summary>
-        /// Returns the entry with references followed (same as <see cref="Get"/>).
-        /// </summary>
-        internal PdfBasicObject zkd(string key)
-        {
-            return Get(key);
-        }
-
-        /// <summary>
         /// Returns the entry as an array (references followed), or null.
         /// </summary>
         public PdfArray GetArray(string key)

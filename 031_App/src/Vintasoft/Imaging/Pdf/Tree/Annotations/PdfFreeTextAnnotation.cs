@@ -263,7 +263,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             {
                 if (((PdfTreeNodeBase)this).iqd().ContainsKey(StringTable.ReadSegment_14966_4()))
                 {
-                    return (((PdfArray)((PdfTreeNodeBase)this).iqd().zkd(StringTable.ReadSegment_14966_4()))).GetPoints();
+                    return (((PdfArray)((PdfTreeNodeBase)this).iqd().Get(StringTable.ReadSegment_14966_4()))).GetPoints();
                 }
                 return null;
             }
@@ -347,7 +347,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 
         internal string GetRichTextValue()
         {
-            if (((PdfTreeNodeBase)this).iqd().zkd(StringTable.ReadSegment_3588_4()) is PdfString)
+            if (((PdfTreeNodeBase)this).iqd().Get(StringTable.ReadSegment_3588_4()) is PdfString)
             {
                 return ((PdfTreeNodeBase)this).iqd().GetString(StringTable.ReadSegment_3588_4());
             }
@@ -383,11 +383,11 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// </summary>
         internal PdfResource GetAppearanceResource()
         {
-            if (appearanceResource == null && ((PdfTreeNodeBase)this).iqd().zkd(StringTable.ReadSegment_3588_4()) is PdfStream)
+            if (appearanceResource == null && ((PdfTreeNodeBase)this).iqd().Get(StringTable.ReadSegment_3588_4()) is PdfStream)
             {
                 lock (SyncRoot)
                 {
-                    if (appearanceResource == null && ((PdfTreeNodeBase)this).iqd().zkd(StringTable.ReadSegment_3588_4()) is PdfStream)
+                    if (appearanceResource == null && ((PdfTreeNodeBase)this).iqd().Get(StringTable.ReadSegment_3588_4()) is PdfStream)
                     {
                         appearanceResource = App.Text.PdfResourceFactory.GetResource(Document, (PdfIndirectReference)((PdfTreeNodeBase)this).iqd()[StringTable.ReadSegment_135072_4()]);
                     }
