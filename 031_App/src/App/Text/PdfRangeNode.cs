@@ -27,12 +27,12 @@ namespace App.Text
         {
             // When the key is missing, startValues defaults to a single 0.
             if (iqd().ContainsKey(PdfNameConstants.CachedPdfString025))
-                this.startValues = iqd().zkc(PdfNameConstants.CachedPdfString025).GetFloats();
+                this.startValues = iqd().GetArray(PdfNameConstants.CachedPdfString025).GetFloats();
             else
                 this.startValues = new float[] { 0 };
             // When the key is missing, endValues defaults to a single 1.
             if (iqd().ContainsKey(PdfNameConstants.CachedPdfString026))
-                this.endValues = iqd().zkc(PdfNameConstants.CachedPdfString026).GetFloats();
+                this.endValues = iqd().GetArray(PdfNameConstants.CachedPdfString026).GetFloats();
             else
                 this.endValues = new float[] { 1 };
             // The exponent key is read without a presence check, unlike the two arrays above.

@@ -114,14 +114,6 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
         }
 
         /// <summary>
-        /// Returns the entry as an array (same as <see cref="GetArray"/>).
-        /// </summary>
-        internal PdfArray zkc(string key)
-        {
-            return GetArray(key);
-        }
-
-        /// <summary>
         /// Returns the entry as a dictionary (references followed), or null.
         /// </summary>
         public PdfDictionary GetDictionary(string key)

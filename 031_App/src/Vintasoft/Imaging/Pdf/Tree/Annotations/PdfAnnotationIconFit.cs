@@ -102,7 +102,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 			{
 				// A stored array is returned as read; its length is not checked on reading.
 				if (iqd().ContainsKey(StringTable.Ч()))
-					return iqd().zkc(StringTable.Ч()).GetFloats();
+					return iqd().GetArray(StringTable.Ч()).GetFloats();
 				// With no entry both fractions are 0.5, centering the icon in leftover space.
 				return new float[] { 0.5f, 0.5f }; // Default value absent is 0.5.
 			}

@@ -329,7 +329,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             {
                 if (((PdfTreeNodeBase)this).iqd().ContainsKey(App.Text.PdfNameConstants.CachedPdfString225))
                 {
-                    return App.Text.ColorConverter.ToPadding(((PdfTreeNodeBase)this).iqd().zkc(App.Text.PdfNameConstants.CachedPdfString225));
+                    return App.Text.ColorConverter.ToPadding(((PdfTreeNodeBase)this).iqd().GetArray(App.Text.PdfNameConstants.CachedPdfString225));
                 }
                 return PaddingF.Empty;
             }
