@@ -38,7 +38,7 @@ namespace PdfObjectFactories
 			
 				Vintasoft.Imaging.Pdf.Tree.PdfAction res;
 			
-				switch (PdfActionTypeParser.Parse(dict.ith(PdfKeys.jlr)))
+				switch (PdfActionTypeParser.Parse(dict.GetName(PdfKeys.jlr)))
 				{
 					case Vintasoft.Imaging.Pdf.Tree.PdfActionType.GoTo:
 						res = new Vintasoft.Imaging.Pdf.Tree.PdfGotoAction(doc, obj);

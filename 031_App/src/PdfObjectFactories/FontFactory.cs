@@ -42,7 +42,7 @@ namespace PdfObjectFactories
 					dict = doc.GetIndirectObject(dictAsRef).GetValueAsDictionary();
 				}
 			
-				Vintasoft.Imaging.Pdf.Tree.Fonts.PdfFontType fontType = Vintasoft.Imaging.Pdf.Tree.Fonts.PdfFont.GetFontTypeOfSubtype(dict.ith(PdfKeys.jva));
+				Vintasoft.Imaging.Pdf.Tree.Fonts.PdfFontType fontType = Vintasoft.Imaging.Pdf.Tree.Fonts.PdfFont.GetFontTypeOfSubtype(dict.GetName(PdfKeys.jva));
 			
 				Vintasoft.Imaging.Pdf.Tree.Fonts.PdfFont res = null;
 				switch (fontType)

@@ -74,7 +74,7 @@ namespace PdfObjectFactories
 			
 				if (dict.ContainsKey(PdfKeys.jry))
 				{
-					string propertyType = (string)dict.ith(PdfKeys.jry);
+					string propertyType = (string)dict.GetName(PdfKeys.jry);
 					// This type is handed to the optional content group factory and returned
 					// straight away, so it is not registered here.
 					if (propertyType == PdfNameValues.rxm())

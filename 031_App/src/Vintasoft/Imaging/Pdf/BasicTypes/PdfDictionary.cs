@@ -139,14 +139,6 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
         }
 
         /// <summary>
-        /// Returns the entry as a name value, or null (same as <see cref="GetName"/>).
-        /// </summary>
-        internal string ith(string key)
-        {
-            return GetName(key);
-        }
-
-        /// <summary>
         /// Sets the entry to a name (null removes the entry).
         /// </summary>
         internal void SetNameValue(string key, string value)
