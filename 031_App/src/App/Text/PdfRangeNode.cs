@@ -36,7 +36,7 @@ namespace App.Text
             else
                 this.endValues = new float[] { 1 };
             // The exponent key is read without a presence check, unlike the two arrays above.
-            this.exponent = iqd().zjz(PdfNameConstants.CachedPdfString027);
+            this.exponent = iqd().GetFloat(PdfNameConstants.CachedPdfString027);
         }
         
         #endregion

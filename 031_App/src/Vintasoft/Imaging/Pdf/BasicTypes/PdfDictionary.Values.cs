@@ -86,7 +86,7 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
         /// <summary>
         /// Returns the entry as a float (0 when missing or no number).
         /// </summary>
-        internal float zjz(string key)
+        internal float GetFloat(string key)
         {
             return GetFloat(key, 0);
         }

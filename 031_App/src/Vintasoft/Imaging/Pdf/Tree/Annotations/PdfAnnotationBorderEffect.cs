@@ -44,7 +44,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 			get
 			{
 				if (iqd().ContainsKey(StringTable.Э()))
-					return iqd().zjz(StringTable.Э());
+					return iqd().GetFloat(StringTable.Э());
 
 				return 0;
 			}
