@@ -94,7 +94,7 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
         /// <summary>
         /// Sets the entry to a number.
         /// </summary>
-        internal void zke(string key, float value)
+        internal void SetFloat(string key, float value)
         {
             this[key] = PdfArray.CreateNumber(value);
         }

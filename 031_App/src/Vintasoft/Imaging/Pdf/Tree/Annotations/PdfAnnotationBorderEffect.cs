@@ -50,7 +50,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 			}
 			set
 			{
-				iqd().zke(StringTable.Э(), value);
+				iqd().SetFloat(StringTable.Э(), value);
 			}
 		}
 

@@ -58,7 +58,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         public float Width
         {
             get { return iqd().GetFloat("W", 1); }
-            set { iqd().zke("W", value); }
+            set { iqd().SetFloat("W", value); }
         }
 
         /// <summary>
