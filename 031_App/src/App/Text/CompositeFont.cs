@@ -62,13 +62,13 @@ namespace App.Text
 
         internal virtual void SetFirstChar(int value)
         {
-            this.iqd().jqf(PdfNameConstants.CachedPdfString141, value);
+            this.iqd().SetInteger(PdfNameConstants.CachedPdfString141, value);
         }
 
 
         internal virtual void SetLastChar(int value)
         {
-            this.iqd().jqf(PdfNameConstants.CachedPdfString142, value);
+            this.iqd().SetInteger(PdfNameConstants.CachedPdfString142, value);
         }
 
         internal virtual float[] GetWidths()

@@ -195,7 +195,7 @@ namespace App.Text
                             if (alternateSpace != null)
                                 return alternateSpace;
                         }
-                        switch (profile.jqj("N"))
+                        switch (profile.GetInt("N"))
                         {
                             case 1:
                                 return ContentColorSpace.DeviceGray;
@@ -296,7 +296,7 @@ namespace App.Text
                 return null;
             float[] domain = GetFloats(dictionary, "Domain", new float[] { 0, 1 });
             float[] range = GetFloats(dictionary, "Range", null);
-            switch (dictionary.jqj("FunctionType"))
+            switch (dictionary.GetInt("FunctionType"))
             {
                 case 0:
                     return CreateSampledFunction(dictionary as PdfStream, domain, range);
@@ -370,7 +370,7 @@ namespace App.Text
             int[] size = new int[m];
             for (int i = 0; i < m; i++)
                 size[i] = Math.Max(1, (int)sizeValues[i]);
-            int bitsPerSample = stream.jqj("BitsPerSample");
+            int bitsPerSample = stream.GetInt("BitsPerSample");
             if (bitsPerSample <= 0)
                 return null;
             float[] encode = GetFloats(stream, "Encode", null);

@@ -39,12 +39,12 @@ namespace App.Text
         partial void FillWithPattern(string name, GraphicsPath path)
         {
             PdfDictionary pattern = GetResource("Pattern", name) as PdfDictionary;
-            if (pattern is PdfStream && pattern.jqj("PatternType") == 1)
+            if (pattern is PdfStream && pattern.GetInt("PatternType") == 1)
             {
                 FillWithTilingPattern((PdfStream)pattern, path);
                 return;
             }
-            if (pattern == null || pattern.jqj("PatternType") != 2)
+            if (pattern == null || pattern.GetInt("PatternType") != 2)
                 return;
             PdfDictionary shading = pattern.GetDictionary("Shading");
             if (shading == null)
@@ -73,7 +73,7 @@ namespace App.Text
         /// </summary>
         void PaintShading(PdfDictionary shading, Matrix shadingToDevice)
         {
-            int type = shading.jqj("ShadingType");
+            int type = shading.GetInt("ShadingType");
             if (type < 1 || type > 3)
                 return;
             ContentColorSpace space = CreateColorSpace(shading.Get("ColorSpace"), 0);

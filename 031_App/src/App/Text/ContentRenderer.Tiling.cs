@@ -61,7 +61,7 @@ namespace App.Text
                         ContentRenderer cell = new ContentRenderer(tileGraphics, cellToTile);
                         cell.Document = _document;
                         cell.InterpolationMode = _interpolationMode;
-                        if (pattern.jqj("PaintType") == 2 && _state.FillColor.HasValue)
+                        if (pattern.GetInt("PaintType") == 2 && _state.FillColor.HasValue)
                         {
                             // an uncoloured pattern is painted with the current colour
                             cell.State.FillColor = _state.FillColor;

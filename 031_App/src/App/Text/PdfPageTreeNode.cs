@@ -112,7 +112,7 @@ namespace App.Text
         [System.Runtime.CompilerServices.SpecialName]
         internal int GetKidCount()
         {
-            return iqd().jqj(PdfNameConstants.CachedPdfString338);
+            return iqd().GetInt(PdfNameConstants.CachedPdfString338);
         }
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace App.Text
                 // An own entry wins over the parent's; at the root with no entry the result is 0
                 // and gets cached.
                 if (iqd().ContainsKey(PdfNameConstants.CachedPdfString279))
-                    rotation = iqd().jqj(PdfNameConstants.CachedPdfString279);
+                    rotation = iqd().GetInt(PdfNameConstants.CachedPdfString279);
                 else
                 {
                     if (this.qvk() != null)

@@ -103,7 +103,7 @@ namespace Vintasoft.Imaging.Pdf
                 }
                 _trailer["ID"] = trailer["ID"];
                 _trailer["Size"] = trailer["Size"];
-                _nextObjectNumber = Math.Max(_nextObjectNumber, trailer.jqj("Size"));
+                _nextObjectNumber = Math.Max(_nextObjectNumber, trailer.GetInt("Size"));
                 OnSourceWritten();
                 if (_parser == null)
                 {
@@ -163,7 +163,7 @@ namespace Vintasoft.Imaging.Pdf
             PdfObjectWriter writer = new PdfObjectWriter(_stream, null);
             writer.WriteRaw("\n");
             SortedDictionary<int, long> offsets = new SortedDictionary<int, long>();
-            int size = _trailer.jqj("Size");
+            int size = _trailer.GetInt("Size");
             foreach (PdfIndirectObject indirectObject in changed)
             {
                 offsets[indirectObject.ObjectNumber] = _stream.Position - _headerOffset;
@@ -190,7 +190,7 @@ namespace Vintasoft.Imaging.Pdf
                 _loadedSnapshots[indirectObject] = indirectObject.Value.ToString() + GetStreamSnapshot(indirectObject.Value);
             }
             _trailer["Size"] = trailer["Size"];
-            _nextObjectNumber = Math.Max(_nextObjectNumber, trailer.jqj("Size"));
+            _nextObjectNumber = Math.Max(_nextObjectNumber, trailer.GetInt("Size"));
             _lastCrossReferenceOffset = crossReferenceOffset;
             _trailerChanged = false;
         }

@@ -459,7 +459,7 @@ namespace Vintasoft.Imaging.Pdf
                 foreach (int used in _objects.Keys)
                     _nextObjectNumber = Math.Max(_nextObjectNumber, used + 1);
                 if (_trailer != null)
-                    _nextObjectNumber = Math.Max(_nextObjectNumber, _trailer.jqj("Size"));
+                    _nextObjectNumber = Math.Max(_nextObjectNumber, _trailer.GetInt("Size"));
             }
             int number = _nextObjectNumber++;
             PdfIndirectObject result = new PdfIndirectObject(this, number, 0, value);
@@ -700,7 +700,7 @@ namespace Vintasoft.Imaging.Pdf
             int[] widths = new int[3];
             for (int i = 0; i < 3; i++)
                 widths[i] = (int)widthsArray.GetFloat(i);
-            int size = stream.jqj("Size");
+            int size = stream.GetInt("Size");
             PdfArray index = stream.GetArray("Index");
             List<int> sections = new List<int>();
             if (index == null)
@@ -1055,7 +1055,7 @@ namespace Vintasoft.Imaging.Pdf
 
         int[] ReadObjectStreamNumbers(PdfStream stream)
         {
-            int count = stream.jqj("N");
+            int count = stream.GetInt("N");
             PdfObjectParser parser = new PdfObjectParser(new MemoryStream(stream.GetDecodedData()));
             int[] numbers = new int[count];
             for (int i = 0; i < count; i++)
@@ -1071,8 +1071,8 @@ namespace Vintasoft.Imaging.Pdf
         /// </summary>
         PdfBasicObject[] ReadObjectStream(PdfStream stream)
         {
-            int count = stream.jqj("N");
-            int first = stream.jqj("First");
+            int count = stream.GetInt("N");
+            int first = stream.GetInt("First");
             PdfObjectParser parser = new PdfObjectParser(new MemoryStream(stream.GetDecodedData()));
             parser.Document = this;
             long[] offsets = new long[count];

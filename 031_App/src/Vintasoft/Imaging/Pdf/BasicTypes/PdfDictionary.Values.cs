@@ -5,41 +5,9 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
         /// <summary>
         /// Sets the entry to a name (null removes the entry).
         /// </summary>
-        internal void jqj(string key, string value)
-        {
-            SetNameValue(key, value);
-        }
-
-        /// <summary>
-        /// Sets the entry to a name (null removes the entry).
-        /// </summary>
         internal void SetName(string key, string value)
         {
             SetNameValue(key, value);
-        }
-
-        /// <summary>
-        /// Sets the entry to an integer.
-        /// </summary>
-        internal void jqj(string key, int value)
-        {
-            this[key] = new PdfIntegerNumber(value);
-        }
-
-        /// <summary>
-        /// Returns the entry as a boolean (false when missing).
-        /// </summary>
-        internal bool jqf(string key)
-        {
-            return GetBoolean(key);
-        }
-
-        /// <summary>
-        /// Sets the entry to a boolean.
-        /// </summary>
-        internal void jqf(string key, bool value)
-        {
-            SetBoolean(key, value);
         }
 
         /// <summary>
@@ -64,7 +32,7 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
         /// </summary>
         internal int GetInteger(string key)
         {
-            return jqj(key);
+            return GetInt(key);
         }
 
         /// <summary>
@@ -73,14 +41,6 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
         internal void SetInteger(string key, int value)
         {
             this[key] = new PdfIntegerNumber(value);
-        }
-
-        /// <summary>
-        /// Returns the entry as an integer (0 when missing or no number).
-        /// </summary>
-        internal int GetInt(string key)
-        {
-            return jqj(key);
         }
 
         /// <summary>

@@ -149,7 +149,7 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
         /// <summary>
         /// Returns the entry as an integer (0 when missing or no number).
         /// </summary>
-        internal int jqj(string key)
+        internal int GetInt(string key)
         {
             PdfNumber number = Get(key) as PdfNumber;
             return number == null ? 0 : number.ValueAsInt;

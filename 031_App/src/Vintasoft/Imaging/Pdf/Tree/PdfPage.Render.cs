@@ -351,7 +351,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
                 if (annotation == null)
                     continue;
                 // Hidden (bit 2) and NoView (bit 6) annotations are not shown
-                int flags = annotation.jqj("F");
+                int flags = annotation.GetInt("F");
                 if ((flags & 2) != 0 || (flags & 32) != 0)
                     continue;
                 PdfArray rectArray = annotation.GetArray("Rect");

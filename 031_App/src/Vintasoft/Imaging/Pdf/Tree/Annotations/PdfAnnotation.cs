@@ -54,7 +54,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             dictionary["P"] = page.MakeIndirect();
             dictionary["Rect"] = PdfArray.Create(RectangleF.Empty);
             // new annotations are printed
-            dictionary.jqj("F", (int)PdfAnnotationFlags.Print);
+            dictionary.SetInteger("F", (int)PdfAnnotationFlags.Print);
         }
 
         #endregion

@@ -66,7 +66,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 			}
 			set
 			{
-				iqd().jqj(StringTable.з(), value);
+				iqd().SetName(StringTable.з(), value);
 			}
 		}
 

@@ -65,7 +65,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 				}
 				else
 				{
-					iqd().jqj(StringTable.з(), StringTable.Ч());
+					iqd().SetName(StringTable.з(), StringTable.Ч());
 				}
 			}
 		}
@@ -79,14 +79,14 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 			get
 			{
 				// Absent entry reads as false.
-				return iqd().ContainsKey(StringTable.ReadSegment_3604_4()) && iqd().jqf(StringTable.ReadSegment_3604_4());
+				return iqd().ContainsKey(StringTable.ReadSegment_3604_4()) && iqd().GetBoolean(StringTable.ReadSegment_3604_4());
 			}
 			set
 			{
 				// False is stored by removing the entry, so the dictionary holds it only when
 				// true.
 				if (value)
-					iqd().jqf(StringTable.ReadSegment_3604_4(), true);
+					iqd().SetBoolean(StringTable.ReadSegment_3604_4(), true);
 				else
 					iqd().Remove(StringTable.ReadSegment_3604_4());
 			}
@@ -162,13 +162,13 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 						iqd().Remove(StringTable.ReadSegment_13744_4());
 						break;
 					case PdfAnnotationIconScaleMode.ScaleIfIconBigger:
-						iqd().jqj(StringTable.ReadSegment_13744_4(), StringTable.Ц());
+						iqd().SetName(StringTable.ReadSegment_13744_4(), StringTable.Ц());
 						break;
 					case PdfAnnotationIconScaleMode.ScaleIfIconSmaller:
-						iqd().jqj(StringTable.ReadSegment_13744_4(), StringTable.з());
+						iqd().SetName(StringTable.ReadSegment_13744_4(), StringTable.з());
 						break;
 					case PdfAnnotationIconScaleMode.NeverScale:
-						iqd().jqj(StringTable.ReadSegment_13744_4(), StringTable.в());
+						iqd().SetName(StringTable.ReadSegment_13744_4(), StringTable.в());
 						break;
 				}
 			}

@@ -152,7 +152,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             {
                 if (((PdfTreeNodeBase)this).iqd().ContainsKey(StringTable.е()))
                 {
-                    return (TextQuaddingType)((PdfTreeNodeBase)this).iqd().jqj(StringTable.е());
+                    return (TextQuaddingType)((PdfTreeNodeBase)this).iqd().GetInt(StringTable.е());
                 }
                 return TextQuaddingType.LeftJustified;
             }
@@ -165,7 +165,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
                 }
                 else
                 {
-                    ((PdfTreeNodeBase)this).iqd().jqf(StringTable.е(), (int)value);
+                    ((PdfTreeNodeBase)this).iqd().SetInteger(StringTable.е(), (int)value);
                 }
             }
         }
@@ -312,7 +312,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
                 }
                 else
                 {
-                    ((PdfTreeNodeBase)this).iqd().jqj(StringTable.ReadSegment_43710_4(), App.Text.DestinationTypeNames.GetLineEndingName(value));
+                    ((PdfTreeNodeBase)this).iqd().SetName(StringTable.ReadSegment_43710_4(), App.Text.DestinationTypeNames.GetLineEndingName(value));
                 }
             }
         }
@@ -412,7 +412,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 
         internal void SetDefaultFontName(string value)
         {
-            ((PdfTreeNodeBase)this).iqd().jqf(StringTable.ReadSegment_932_4(), value);
+            ((PdfTreeNodeBase)this).iqd().SetString(StringTable.ReadSegment_932_4(), value);
         }
 
         internal string GetAppearanceStreamName()
@@ -432,7 +432,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             }
             else
             {
-                ((PdfTreeNodeBase)this).iqd().jqf(StringTable.ReadSegment_2754_4(), value);
+                ((PdfTreeNodeBase)this).iqd().SetString(StringTable.ReadSegment_2754_4(), value);
             }
         }
 
