@@ -64,12 +64,12 @@ namespace App.Text
             List<PdfFont> fonts = new List<PdfFont>();
             HashSet<PdfBasicObject> visited = new HashSet<PdfBasicObject>();
             if (_page != null)
-                AddFonts(_page.Document, _page.iqd().Get("Resources") as PdfDictionary, fonts, visited);
+                AddFonts(_page.Document, _page.GetDictionary().Get("Resources") as PdfDictionary, fonts, visited);
             if (_annotations != null)
             {
                 foreach (PdfAnnotation annotation in _annotations)
                 {
-                    PdfDictionary appearances = annotation.iqd().GetDictionary("AP");
+                    PdfDictionary appearances = annotation.GetDictionary().GetDictionary("AP");
                     if (appearances == null)
                         continue;
                     foreach (string key in appearances.Keys)

@@ -43,7 +43,7 @@ namespace App.Text
         static PdfFont CreateFont(PdfDocument document, FontObject sourceDescriptor, string fontName, string subtype, string fontFileKey,
             PdfResource fontFile, int symbolCodeSize, Dictionary<int, float> widths, Dictionary<int, float[]> verticalMetrics)
         {
-            PdfDictionary descriptor = sourceDescriptor != null ? sourceDescriptor.iqd().CreateCopy(document) : new PdfDictionary(document);
+            PdfDictionary descriptor = sourceDescriptor != null ? sourceDescriptor.GetDictionary().CreateCopy(document) : new PdfDictionary(document);
             descriptor.Remove("FontFile");
             descriptor.Remove("FontFile2");
             descriptor.Remove("FontFile3");
@@ -53,7 +53,7 @@ namespace App.Text
             descriptor[fontFileKey] = fontFile.MakeIndirect();
 
             CidFont descendant = new CidFont(document, PdfFontType.CIDFontType2);
-            PdfDictionary dictionary = descendant.iqd();
+            PdfDictionary dictionary = descendant.GetDictionary();
             dictionary["Subtype"] = new PdfName(subtype);
             dictionary["BaseFont"] = new PdfName(fontName);
             dictionary["CIDSystemInfo"] = CreateIdentitySystemInfo(document);
@@ -77,9 +77,9 @@ namespace App.Text
 
             Type0Font font = new Type0Font(document, fontName, descendant);
             if (verticalMetrics != null)
-                font.iqd()["Encoding"] = new PdfName("Identity-V");
+                font.GetDictionary()["Encoding"] = new PdfName("Identity-V");
             if (symbolCodeSize == 1)
-                font.iqd()["Encoding"] = CreateOneByteCMap(document, verticalMetrics != null);
+                font.GetDictionary()["Encoding"] = CreateOneByteCMap(document, verticalMetrics != null);
             return font;
         }
 

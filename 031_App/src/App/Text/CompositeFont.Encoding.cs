@@ -14,13 +14,13 @@ namespace App.Text
         /// </summary>
         internal FontEncoding Encoding
         {
-            get { return FontEncoding.Read(iqd().GetDictionary("Encoding")); }
+            get { return FontEncoding.Read(GetDictionary().GetDictionary("Encoding")); }
             set
             {
                 if (value == null)
-                    iqd().Remove("Encoding");
+                    GetDictionary().Remove("Encoding");
                 else
-                    iqd()["Encoding"] = value.ToPdfObject(Document);
+                    GetDictionary()["Encoding"] = value.ToPdfObject(Document);
             }
         }
     }

@@ -56,19 +56,19 @@ namespace App.Text
 
         internal string ReadBaseFontName()
         {
-            return this.iqd().GetName(PdfNameConstants.CachedPdfString192);
+            return this.GetDictionary().GetName(PdfNameConstants.CachedPdfString192);
         }
 
 
         internal virtual void SetFirstChar(int value)
         {
-            this.iqd().SetInteger(PdfNameConstants.CachedPdfString141, value);
+            this.GetDictionary().SetInteger(PdfNameConstants.CachedPdfString141, value);
         }
 
 
         internal virtual void SetLastChar(int value)
         {
-            this.iqd().SetInteger(PdfNameConstants.CachedPdfString142, value);
+            this.GetDictionary().SetInteger(PdfNameConstants.CachedPdfString142, value);
         }
 
         internal virtual float[] GetWidths()
@@ -78,8 +78,8 @@ namespace App.Text
                 // Returns null both when the key is absent and when reading the array fails; the
                 // failure is logged with the font type and not rethrown, so callers must handle
                 // null.
-                if (this.iqd().ContainsKey(PdfNameConstants.CachedPdfString143))
-					return ((Vintasoft.Imaging.Pdf.BasicTypes.PdfArray)this.iqd().Get(PdfNameConstants.CachedPdfString143)).GetFloats();
+                if (this.GetDictionary().ContainsKey(PdfNameConstants.CachedPdfString143))
+					return ((Vintasoft.Imaging.Pdf.BasicTypes.PdfArray)this.GetDictionary().Get(PdfNameConstants.CachedPdfString143)).GetFloats();
             }
             catch (System.Exception intex)
             {
@@ -92,7 +92,7 @@ namespace App.Text
         internal virtual void SetWidths(float[] value)
         {
             // A null value stores null under the widths key rather than an empty array.
-            this.iqd()[PdfNameConstants.CachedPdfString143] = value != null ? Vintasoft.Imaging.Pdf.BasicTypes.PdfArray.GetPdfArray(value) : null;
+            this.GetDictionary()[PdfNameConstants.CachedPdfString143] = value != null ? Vintasoft.Imaging.Pdf.BasicTypes.PdfArray.GetPdfArray(value) : null;
         }
         #endregion
     }

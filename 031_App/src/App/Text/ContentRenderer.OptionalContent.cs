@@ -113,7 +113,7 @@ namespace App.Text
                 _optionalContentConfigurationRead = true;
                 if (_document != null && _document.Catalog != null)
                 {
-                    PdfDictionary properties = _document.Catalog.iqd().GetDictionary("OCProperties");
+                    PdfDictionary properties = _document.Catalog.GetDictionary().GetDictionary("OCProperties");
                     if (properties != null)
                         _optionalContentConfiguration = properties.GetDictionary("D");
                 }

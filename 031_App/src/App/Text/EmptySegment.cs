@@ -42,7 +42,7 @@ namespace App.Text
                     toUnicode.Map[(uint)glyph.Key] = text;
             }
             PdfDictionary encoding = FontEncoding.Create(font.Document, glyphNames).ToPdfObject(font.Document);
-            font.iqd()["Encoding"] = encoding;
+            font.GetDictionary()["Encoding"] = encoding;
             if (toUnicode != null)
                 font.ToUnicode = toUnicode;
             FontObject descriptor = font.FontObject;

@@ -39,14 +39,14 @@ namespace App.Text
         /// <summary>Gets the spacing between lines of text (Leading).</summary>
         internal float Leading
         {
-            get { return iqd().GetFloat("Leading", 0); }
+            get { return GetDictionary().GetFloat("Leading", 0); }
         }
 
         /// <summary>Gets or sets the font flags (Flags).</summary>
         internal FontFlags Flags
         {
-            get { return (FontFlags)iqd().GetInt("Flags"); }
-            set { iqd()["Flags"] = new PdfIntegerNumber((int)value); }
+            get { return (FontFlags)GetDictionary().GetInt("Flags"); }
+            set { GetDictionary()["Flags"] = new PdfIntegerNumber((int)value); }
         }
 
         /// <summary>Gets the number of the indirect object of the descriptor (-1: direct).</summary>
@@ -70,8 +70,8 @@ namespace App.Text
         internal FontObject Clone()
         {
             FontObject copy = this is EmbeddedFontFile
-                ? new EmbeddedFontFile(Document, iqd().CreateCopy(Document), _font)
-                : new FontObject(Document, iqd().CreateCopy(Document), _font);
+                ? new EmbeddedFontFile(Document, GetDictionary().CreateCopy(Document), _font)
+                : new FontObject(Document, GetDictionary().CreateCopy(Document), _font);
             copy.Register();
             return copy;
         }
@@ -85,14 +85,14 @@ namespace App.Text
         /// <summary>Returns the PostScript name of the font (FontName).</summary>
         internal string GetFontName()
         {
-            return iqd().GetName("FontName");
+            return GetDictionary().GetName("FontName");
         }
 
         /// <summary>Returns the key of the embedded font program (null: none).</summary>
         internal string GetProgramKey()
         {
             foreach (string key in new string[] { "FontFile", "FontFile2", "FontFile3" })
-                if (iqd().Get(key) is PdfStream)
+                if (GetDictionary().Get(key) is PdfStream)
                     return key;
             return null;
         }
@@ -101,12 +101,12 @@ namespace App.Text
         internal void SetFontProgram(byte[] data, PdfCompression compression)
         {
             string key = GetProgramKey() ?? "FontFile2";
-            iqd()[key] = new PdfResource(Document, data, compression).MakeIndirect();
+            GetDictionary()[key] = new PdfResource(Document, data, compression).MakeIndirect();
         }
 
         FontProgramSettings GetFontFile(string key)
         {
-            return iqd().Get(key) is PdfStream ? new FontProgramSettings(Document, iqd()[key]) : null;
+            return GetDictionary().Get(key) is PdfStream ? new FontProgramSettings(Document, GetDictionary()[key]) : null;
         }
     }
 }

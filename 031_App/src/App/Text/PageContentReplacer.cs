@@ -29,7 +29,7 @@ namespace App.Text
                 PdfResources resources = node.GetResources();
                 byte[] content = page != null ? page.GetContentData() : node.GetBytes();
                 byte[] replaced;
-                if (ContentTextReplacer.Replace(node.Document, content, resources == null ? null : resources.iqd(), replaceMap, out replaced))
+                if (ContentTextReplacer.Replace(node.Document, content, resources == null ? null : resources.GetDictionary(), replaceMap, out replaced))
                 {
                     if (page != null)
                         page.SetPendingContent(replaced);

@@ -26,7 +26,7 @@ namespace App.Text
             collectedFonts = new List<PdfFont>();
             PdfResources resources = page.GetResources();
             processedResources[page] = resources;
-            Walk(page.Document, page.GetContentData(), resources == null ? null : resources.iqd(), fontSymbols, collectedFonts,
+            Walk(page.Document, page.GetContentData(), resources == null ? null : resources.GetDictionary(), fontSymbols, collectedFonts,
                 new HashSet<PdfBasicObject>());
         }
 

@@ -40,7 +40,7 @@ namespace App.Text
         {
             // Created on first call and cached; later changes to the entry are not seen.
             if (firstChildNode == null)
-                firstChildNode = new PdfDictionaryNode(Document, (PdfDictionary)iqd().Get(PdfNameConstants.CachedPdfString274), this);
+                firstChildNode = new PdfDictionaryNode(Document, (PdfDictionary)GetDictionary().Get(PdfNameConstants.CachedPdfString274), this);
             return firstChildNode;
         }
         
@@ -49,7 +49,7 @@ namespace App.Text
         {
             // Reads the same key as GetThirdChildNode, yet each keeps its own cached wrapper.
             if (secondChildNode == null)
-                secondChildNode = new PdfDictionaryNode(Document, (PdfDictionary)iqd().Get(PdfNameConstants.CachedPdfString275), this);
+                secondChildNode = new PdfDictionaryNode(Document, (PdfDictionary)GetDictionary().Get(PdfNameConstants.CachedPdfString275), this);
             return secondChildNode;
         }
         
@@ -57,7 +57,7 @@ namespace App.Text
         internal PdfDictionaryNode GetThirdChildNode()
         {
             if (thirdChildNode == null)
-                thirdChildNode = new PdfDictionaryNode(Document, (PdfDictionary)iqd().Get(PdfNameConstants.CachedPdfString275), this);
+                thirdChildNode = new PdfDictionaryNode(Document, (PdfDictionary)GetDictionary().Get(PdfNameConstants.CachedPdfString275), this);
             return thirdChildNode;
         }
         
@@ -67,7 +67,7 @@ namespace App.Text
             // A value that is not a dictionary fails the cast; one that is missing goes to the
             // constructor as null.
             if (fourthChildNode == null)
-                fourthChildNode = new PdfDictionaryNode(Document, (PdfDictionary)iqd().Get(PdfNameConstants.CachedPdfString277), this);
+                fourthChildNode = new PdfDictionaryNode(Document, (PdfDictionary)GetDictionary().Get(PdfNameConstants.CachedPdfString277), this);
             return fourthChildNode;
         }
         #endregion

@@ -50,8 +50,8 @@ namespace App.Text
         {
             // The kids array has to be put in the dictionary first, because the list wraps that
             // same array object.
-            iqd()[PdfNameConstants.CachedPdfString339] = new PdfArray();
-            this.kids = new PdfTreeNodeList<PdfTreeNodeBase>(document, this.iqd()[PdfNameConstants.CachedPdfString339], this, new PageTreeNodeFactory());
+            GetDictionary()[PdfNameConstants.CachedPdfString339] = new PdfArray();
+            this.kids = new PdfTreeNodeList<PdfTreeNodeBase>(document, this.GetDictionary()[PdfNameConstants.CachedPdfString339], this, new PageTreeNodeFactory());
             // A new node starts with a count of 0 to match its empty kids array.
             this.qvo(0);
         }
@@ -72,8 +72,8 @@ namespace App.Text
             {
                 // Order: own entry, then the inherited value from the parent, then an A4 default
                 // with a reported missing-box message.
-                if (iqd().ContainsKey(PdfNameConstants.CachedPdfString273))
-                    mediaBox = ColorConverter.lpq((PdfArray)iqd().Get(PdfNameConstants.CachedPdfString273));
+                if (GetDictionary().ContainsKey(PdfNameConstants.CachedPdfString273))
+                    mediaBox = ColorConverter.lpq((PdfArray)GetDictionary().Get(PdfNameConstants.CachedPdfString273));
                 else if (this.qvk() != null)
                     mediaBox = this.qvk().GetMediaBox();
                 else
@@ -101,8 +101,8 @@ namespace App.Text
             {
                 // There is no fallback to the media box here, so a crop box that is missing all
                 // the way up stays Empty.
-                if (iqd().ContainsKey(PdfNameConstants.CachedPdfString274))
-                    cropBox = ColorConverter.lpq((PdfArray)iqd().Get(PdfNameConstants.CachedPdfString274));
+                if (GetDictionary().ContainsKey(PdfNameConstants.CachedPdfString274))
+                    cropBox = ColorConverter.lpq((PdfArray)GetDictionary().Get(PdfNameConstants.CachedPdfString274));
                 else if (this.qvk() != null)
                     cropBox = this.qvk().GetCropBox();
             }
@@ -112,7 +112,7 @@ namespace App.Text
         [System.Runtime.CompilerServices.SpecialName]
         internal int GetKidCount()
         {
-            return iqd().GetInt(PdfNameConstants.CachedPdfString338);
+            return GetDictionary().GetInt(PdfNameConstants.CachedPdfString338);
         }
 
         /// <summary>
@@ -125,8 +125,8 @@ namespace App.Text
             {
                 // An own entry wins over the parent's; at the root with no entry the result is 0
                 // and gets cached.
-                if (iqd().ContainsKey(PdfNameConstants.CachedPdfString279))
-                    rotation = iqd().GetInt(PdfNameConstants.CachedPdfString279);
+                if (GetDictionary().ContainsKey(PdfNameConstants.CachedPdfString279))
+                    rotation = GetDictionary().GetInt(PdfNameConstants.CachedPdfString279);
                 else
                 {
                     if (this.qvk() != null)
@@ -145,7 +145,7 @@ namespace App.Text
         { 
             // Rebuilds the list on the kids array already in the dictionary; it does not create a
             // new array.
-            this.kids = new PdfTreeNodeList<PdfTreeNodeBase>(this.Document, this.iqd()[PdfNameConstants.CachedPdfString339], this, new PageTreeNodeFactory());
+            this.kids = new PdfTreeNodeList<PdfTreeNodeBase>(this.Document, this.GetDictionary()[PdfNameConstants.CachedPdfString339], this, new PageTreeNodeFactory());
         }
         #endregion
     }

@@ -26,17 +26,17 @@ namespace App.Text
             : base(document, value)
         {
             // When the key is missing, startValues defaults to a single 0.
-            if (iqd().ContainsKey(PdfNameConstants.CachedPdfString025))
-                this.startValues = iqd().GetArray(PdfNameConstants.CachedPdfString025).GetFloats();
+            if (GetDictionary().ContainsKey(PdfNameConstants.CachedPdfString025))
+                this.startValues = GetDictionary().GetArray(PdfNameConstants.CachedPdfString025).GetFloats();
             else
                 this.startValues = new float[] { 0 };
             // When the key is missing, endValues defaults to a single 1.
-            if (iqd().ContainsKey(PdfNameConstants.CachedPdfString026))
-                this.endValues = iqd().GetArray(PdfNameConstants.CachedPdfString026).GetFloats();
+            if (GetDictionary().ContainsKey(PdfNameConstants.CachedPdfString026))
+                this.endValues = GetDictionary().GetArray(PdfNameConstants.CachedPdfString026).GetFloats();
             else
                 this.endValues = new float[] { 1 };
             // The exponent key is read without a presence check, unlike the two arrays above.
-            this.exponent = iqd().GetFloat(PdfNameConstants.CachedPdfString027);
+            this.exponent = GetDictionary().GetFloat(PdfNameConstants.CachedPdfString027);
         }
         
         #endregion

@@ -38,7 +38,7 @@ namespace App.Text
                     glyphsByName[glyph.GetName()] = glyph;
             Dictionary<ulong, PathItem> result = new Dictionary<ulong, PathItem>();
             PdfArray differences = null;
-            PdfDictionary encoding = _font.iqd().GetDictionary("Encoding");
+            PdfDictionary encoding = _font.GetDictionary().GetDictionary("Encoding");
             if (encoding != null)
                 differences = encoding.GetArray("Differences");
             Dictionary<uint, string> names = new Dictionary<uint, string>(GlyphCodeTables.GetStandardEncoding());

@@ -31,7 +31,7 @@ namespace App.Text
                     glyphNames[code] = glyph.GetName();
             }
             if (glyphNames.Count > 0)
-                font.iqd()["Encoding"] = FontEncoding.Create(document, glyphNames).ToPdfObject(document);
+                font.GetDictionary()["Encoding"] = FontEncoding.Create(document, glyphNames).ToPdfObject(document);
             return font;
         }
 
@@ -51,7 +51,7 @@ namespace App.Text
         static PdfFont CreateFont(PdfDocument document, string fontName, int firstChar, int lastChar, float[] widths,
             FontObject sourceDescriptor, string fontFileKey, PdfResource fontFile)
         {
-            PdfDictionary descriptor = sourceDescriptor != null ? sourceDescriptor.iqd().CreateCopy(document) : new PdfDictionary(document);
+            PdfDictionary descriptor = sourceDescriptor != null ? sourceDescriptor.GetDictionary().CreateCopy(document) : new PdfDictionary(document);
             descriptor.Remove("FontFile");
             descriptor.Remove("FontFile2");
             descriptor.Remove("FontFile3");
@@ -62,7 +62,7 @@ namespace App.Text
             descriptor[fontFileKey] = fontFile.MakeIndirect();
 
             Type1Font font = new Type1Font(document);
-            PdfDictionary dictionary = font.iqd();
+            PdfDictionary dictionary = font.GetDictionary();
             dictionary["BaseFont"] = new PdfName(fontName);
             dictionary["FirstChar"] = new PdfIntegerNumber(firstChar);
             dictionary["LastChar"] = new PdfIntegerNumber(lastChar);

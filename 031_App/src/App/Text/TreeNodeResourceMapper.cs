@@ -30,7 +30,7 @@ namespace App.Text
             List<PdfResource> resources = new List<PdfResource>();
             result[node] = resources;
             PdfResources nodeResources = node.GetResources();
-            PdfDictionary xObjects = nodeResources == null ? null : nodeResources.iqd().GetDictionary("XObject");
+            PdfDictionary xObjects = nodeResources == null ? null : nodeResources.GetDictionary().GetDictionary("XObject");
             if (xObjects == null)
                 return;
             foreach (string name in xObjects.Keys)

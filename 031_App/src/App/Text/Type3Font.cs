@@ -23,7 +23,7 @@ namespace App.Text
         internal Type3Font(PdfDocument document)
             : base(document, PdfFontType.Type3)
         {
-            PdfDictionary dictionary = iqd();
+            PdfDictionary dictionary = GetDictionary();
             dictionary["FontBBox"] = new PdfArray(document, PdfArray.CreateNumber(0), PdfArray.CreateNumber(0), PdfArray.CreateNumber(0), PdfArray.CreateNumber(0));
             dictionary["FontMatrix"] = PdfArray.GetPdfArray(new float[] { 0.001f, 0, 0, 0.001f, 0, 0 });
             dictionary["CharProcs"] = new PdfDictionary(document);
@@ -37,9 +37,9 @@ namespace App.Text
             set
             {
                 if (value == null)
-                    iqd().Remove("Encoding");
+                    GetDictionary().Remove("Encoding");
                 else
-                    iqd()["Encoding"] = value.ToPdfObject(Document);
+                    GetDictionary()["Encoding"] = value.ToPdfObject(Document);
                 ResetCachedData();
             }
         }
@@ -49,23 +49,23 @@ namespace App.Text
         /// </summary>
         internal Dictionary<uint, string> GetGlyphNames()
         {
-            return FontEncoding.ReadGlyphNames(iqd().GetDictionary("Encoding"));
+            return FontEncoding.ReadGlyphNames(GetDictionary().GetDictionary("Encoding"));
         }
 
         internal PdfNamedDictionary<PdfResource> GetCharProcs()
         {
-            PdfDictionary charProcs = iqd().GetDictionary("CharProcs");
+            PdfDictionary charProcs = GetDictionary().GetDictionary("CharProcs");
             if (charProcs == null)
             {
                 charProcs = new PdfDictionary(Document);
-                iqd()["CharProcs"] = charProcs;
+                GetDictionary()["CharProcs"] = charProcs;
             }
             return new PdfNamedDictionary<PdfResource>(Document, charProcs, delegate(PdfBasicObject value) { return new PdfResource(Document, value); });
         }
 
         internal float[] GetWidths()
         {
-            PdfArray widths = iqd().GetArray("Widths");
+            PdfArray widths = GetDictionary().GetArray("Widths");
             return widths == null ? new float[0] : widths.GetFloats();
         }
 
@@ -76,28 +76,28 @@ namespace App.Text
 
         internal PdfResources GetFontResources()
         {
-            PdfBasicObject resources = iqd()["Resources"];
+            PdfBasicObject resources = GetDictionary()["Resources"];
             return resources == null ? null : new PdfResources(Document, resources);
         }
 
         internal void SetResources(PdfResources resources)
         {
-            iqd()["Resources"] = resources.BasicObject;
+            GetDictionary()["Resources"] = resources.BasicObject;
         }
 
         internal void SetFirstChar(int value)
         {
-            iqd()["FirstChar"] = new PdfIntegerNumber(value);
+            GetDictionary()["FirstChar"] = new PdfIntegerNumber(value);
         }
 
         internal void SetLastChar(int value)
         {
-            iqd()["LastChar"] = new PdfIntegerNumber(value);
+            GetDictionary()["LastChar"] = new PdfIntegerNumber(value);
         }
 
         internal void SetWidths(float[] widths)
         {
-            iqd()["Widths"] = PdfArray.GetPdfArray(widths);
+            GetDictionary()["Widths"] = PdfArray.GetPdfArray(widths);
             ResetCachedData();
         }
     }

@@ -20,7 +20,7 @@ namespace App.Text
 
         internal override float GetFontMatrixScale()
         {
-            PdfArray matrix = _font.iqd().GetArray("FontMatrix");
+            PdfArray matrix = _font.GetDictionary().GetArray("FontMatrix");
             return matrix != null && matrix.Count == 6 ? matrix.GetFloat(0) : 0.001f;
         }
 

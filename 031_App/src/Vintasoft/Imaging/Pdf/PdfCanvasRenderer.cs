@@ -43,7 +43,7 @@ namespace Vintasoft.Imaging.Pdf
                 ContentRenderer renderer = new ContentRenderer(g, device);
                 renderer.Document = graphicsState.Document;
                 PdfResources resources = page.Resources;
-                renderer.Execute(canvas.GetContentData(), resources == null ? null : resources.iqd());
+                renderer.Execute(canvas.GetContentData(), resources == null ? null : resources.GetDictionary());
             }
         }
     }

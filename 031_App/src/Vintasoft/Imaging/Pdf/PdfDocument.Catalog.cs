@@ -26,7 +26,7 @@ namespace Vintasoft.Imaging.Pdf
             get
             {
                 if (_bookmarks == null)
-                    _bookmarks = new PdfBookmarkCollection(this, Catalog.iqd().GetDictionary("Outlines"), Catalog);
+                    _bookmarks = new PdfBookmarkCollection(this, Catalog.GetDictionary().GetDictionary("Outlines"), Catalog);
                 return _bookmarks;
             }
         }
@@ -37,7 +37,7 @@ namespace Vintasoft.Imaging.Pdf
         /// </summary>
         public PdfDocumentConformance GetDocumentConformance()
         {
-            PdfStream metadata = Catalog.iqd().Get("Metadata") as PdfStream;
+            PdfStream metadata = Catalog.GetDictionary().Get("Metadata") as PdfStream;
             if (metadata == null)
                 return PdfDocumentConformance.Undefined;
             string xmp;

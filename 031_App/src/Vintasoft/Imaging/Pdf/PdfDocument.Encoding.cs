@@ -103,7 +103,7 @@ namespace Vintasoft.Imaging.Pdf
         /// </summary>
         public int RemoveUnusedNames()
         {
-            PdfDictionary destinations = Catalog.iqd().GetDictionary("Dests");
+            PdfDictionary destinations = Catalog.GetDictionary().GetDictionary("Dests");
             if (destinations == null)
                 return 0;
             HashSet<PdfIndirectReference> pages = new HashSet<PdfIndirectReference>();

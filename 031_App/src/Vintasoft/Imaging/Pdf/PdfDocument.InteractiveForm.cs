@@ -22,17 +22,17 @@ namespace Vintasoft.Imaging.Pdf
         {
             get
             {
-                PdfDictionary catalog = Catalog.iqd();
+                PdfDictionary catalog = Catalog.GetDictionary();
                 if (!(catalog.Get("AcroForm") is PdfDictionary))
                     return null;
-                if (_interactiveForm == null || _interactiveForm.iqd() != catalog.Get("AcroForm"))
+                if (_interactiveForm == null || _interactiveForm.GetDictionary() != catalog.Get("AcroForm"))
                     _interactiveForm = new PdfDocumentInteractiveForm(this, catalog["AcroForm"]);
                 return _interactiveForm;
             }
             set
             {
                 _interactiveForm = value;
-                Catalog.iqd()["AcroForm"] = value == null ? null : value.BasicObject;
+                Catalog.GetDictionary()["AcroForm"] = value == null ? null : value.BasicObject;
             }
         }
 

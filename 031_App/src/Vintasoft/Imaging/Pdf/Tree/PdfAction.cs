@@ -25,7 +25,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         protected PdfAction(PdfDocument document, PdfActionType actionType)
             : base(document, null, "Action", new PdfDictionary(document))
         {
-            iqd().SetName("S", actionType.ToString());
+            GetDictionary().SetName("S", actionType.ToString());
         }
 
         #endregion
@@ -41,7 +41,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         {
             get
             {
-                PdfBasicObject next = iqd()["Next"];
+                PdfBasicObject next = GetDictionary()["Next"];
                 PdfBasicObject value = PdfBasicObject.Extract(next);
                 List<PdfAction> actions = new List<PdfAction>();
                 if (value is PdfDictionary)

@@ -29,8 +29,8 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// </summary>
         public string Title
         {
-            get { return iqd().GetString("Title"); }
-            set { iqd().SetString("Title", value ?? string.Empty); }
+            get { return GetDictionary().GetString("Title"); }
+            set { GetDictionary().SetString("Title", value ?? string.Empty); }
         }
 
         /// <summary>
@@ -40,10 +40,10 @@ namespace Vintasoft.Imaging.Pdf.Tree
         {
             get
             {
-                PdfBasicObject destination = iqd()["Dest"];
+                PdfBasicObject destination = GetDictionary()["Dest"];
                 return destination == null ? null : PdfDestinationBase.Create(Document, destination);
             }
-            set { iqd()["Dest"] = value == null ? null : value.BasicObject; }
+            set { GetDictionary()["Dest"] = value == null ? null : value.BasicObject; }
         }
 
         /// <summary>
@@ -54,7 +54,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
             get
             {
                 if (_childBookmarks == null)
-                    _childBookmarks = new PdfBookmarkCollection(Document, iqd(), this);
+                    _childBookmarks = new PdfBookmarkCollection(Document, GetDictionary(), this);
                 return _childBookmarks;
             }
         }

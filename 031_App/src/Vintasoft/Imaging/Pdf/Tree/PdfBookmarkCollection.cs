@@ -62,17 +62,17 @@ namespace Vintasoft.Imaging.Pdf.Tree
             {
                 PdfDictionary outlines = new PdfDictionary(_document);
                 outlines.SetName("Type", "Outlines");
-                _document.Catalog.iqd()["Outlines"] = _document.MakeIndirect(outlines);
+                _document.Catalog.GetDictionary()["Outlines"] = _document.MakeIndirect(outlines);
                 _parent = outlines;
             }
-            PdfIndirectReference parentReference = _parentNode is PdfBookmark ? _parentNode.MakeIndirect() : _document.Catalog.iqd()["Outlines"] as PdfIndirectReference;
+            PdfIndirectReference parentReference = _parentNode is PdfBookmark ? _parentNode.MakeIndirect() : _document.Catalog.GetDictionary()["Outlines"] as PdfIndirectReference;
             PdfIndirectReference reference = bookmark.MakeIndirect();
-            PdfDictionary item = bookmark.iqd();
+            PdfDictionary item = bookmark.GetDictionary();
             item["Parent"] = parentReference;
             if (_items.Count > 0)
             {
                 PdfBookmark last = _items[_items.Count - 1];
-                last.iqd()["Next"] = reference;
+                last.GetDictionary()["Next"] = reference;
                 item["Prev"] = last.MakeIndirect();
             }
             else

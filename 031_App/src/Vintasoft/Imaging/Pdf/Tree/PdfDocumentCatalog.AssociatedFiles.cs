@@ -13,17 +13,17 @@ namespace Vintasoft.Imaging.Pdf.Tree
         {
             get
             {
-                PdfArray array = iqd().Get("AF") as PdfArray;
+                PdfArray array = GetDictionary().Get("AF") as PdfArray;
                 if (array == null)
                     return null;
                 if (_associatedFiles == null || _associatedFiles.Array != array)
-                    _associatedFiles = new PdfFileReferenceSpecificationList(Document, iqd()["AF"], this);
+                    _associatedFiles = new PdfFileReferenceSpecificationList(Document, GetDictionary()["AF"], this);
                 return _associatedFiles;
             }
             set
             {
                 _associatedFiles = value;
-                iqd()["AF"] = value == null ? null : value.Array;
+                GetDictionary()["AF"] = value == null ? null : value.Array;
             }
         }
     }

@@ -13,8 +13,8 @@ namespace Vintasoft.Imaging.Pdf.Tree
         {
             get
             {
-                if (_names == null && iqd().Get("Names") is PdfDictionary)
-                    _names = new PdfDocumentNames(Document, iqd()["Names"]);
+                if (_names == null && GetDictionary().Get("Names") is PdfDictionary)
+                    _names = new PdfDocumentNames(Document, GetDictionary()["Names"]);
                 return _names;
             }
         }

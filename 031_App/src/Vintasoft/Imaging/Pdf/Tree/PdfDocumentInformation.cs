@@ -81,13 +81,13 @@ namespace Vintasoft.Imaging.Pdf.Tree
 
         string GetText(string key)
         {
-            PdfString text = iqd().Get(key) as PdfString;
+            PdfString text = GetDictionary().Get(key) as PdfString;
             return text == null ? null : text.ValueAsTextString;
         }
 
         void SetText(string key, string value)
         {
-            iqd()[key] = value == null ? null : new PdfString(value);
+            GetDictionary()[key] = value == null ? null : new PdfString(value);
         }
 
         /// <summary>
@@ -125,13 +125,13 @@ namespace Vintasoft.Imaging.Pdf.Tree
         {
             if (value == DateTime.MinValue)
             {
-                iqd().Remove(key);
+                GetDictionary().Remove(key);
                 return;
             }
             TimeSpan offset = TimeZoneInfo.Local.GetUtcOffset(value);
             string zone = offset == TimeSpan.Zero ? "Z" :
                 (offset < TimeSpan.Zero ? "-" : "+") + Math.Abs(offset.Hours).ToString("00") + "'" + Math.Abs(offset.Minutes).ToString("00") + "'";
-            iqd()[key] = new PdfString("D:" + value.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + zone);
+            GetDictionary()[key] = new PdfString("D:" + value.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture) + zone);
         }
     }
 }

@@ -24,8 +24,8 @@ namespace Vintasoft.Imaging.Pdf.Tree
         {
             get
             {
-                if (_dests == null && iqd().Get("Dests") is PdfDictionary)
-                    _dests = new NameTreeNode(Document, iqd()["Dests"], this);
+                if (_dests == null && GetDictionary().Get("Dests") is PdfDictionary)
+                    _dests = new NameTreeNode(Document, GetDictionary()["Dests"], this);
                 return _dests;
             }
         }
@@ -37,8 +37,8 @@ namespace Vintasoft.Imaging.Pdf.Tree
         {
             get
             {
-                if (_javaScript == null && iqd().Get("JavaScript") is PdfDictionary)
-                    _javaScript = new NameTreeNode(Document, iqd()["JavaScript"], this);
+                if (_javaScript == null && GetDictionary().Get("JavaScript") is PdfDictionary)
+                    _javaScript = new NameTreeNode(Document, GetDictionary()["JavaScript"], this);
                 return _javaScript;
             }
         }
@@ -51,7 +51,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         {
             get
             {
-                PdfDictionary dests = Document.Catalog.iqd().GetDictionary("Dests");
+                PdfDictionary dests = Document.Catalog.GetDictionary().GetDictionary("Dests");
                 if (dests == null || !dests.ContainsKey(name))
                     return null;
                 return PdfDestinationBase.Create(Document, dests[name]);

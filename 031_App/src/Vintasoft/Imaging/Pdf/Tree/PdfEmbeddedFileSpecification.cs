@@ -38,7 +38,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         {
             get
             {
-                PdfDictionary files = iqd().GetDictionary("EF");
+                PdfDictionary files = GetDictionary().GetDictionary("EF");
                 if (files == null || !(files["F"] is PdfIndirectReference))
                     return null;
                 return (PdfEmbeddedFile)new EmbeddedFileFactory().CreateNode(Document, files["F"], this);
@@ -47,12 +47,12 @@ namespace Vintasoft.Imaging.Pdf.Tree
             {
                 if (value == null)
                 {
-                    iqd().Remove("EF");
+                    GetDictionary().Remove("EF");
                     return;
                 }
                 PdfDictionary files = new PdfDictionary(Document);
                 files["F"] = value.MakeIndirect();
-                iqd()["EF"] = files;
+                GetDictionary()["EF"] = files;
             }
         }
 

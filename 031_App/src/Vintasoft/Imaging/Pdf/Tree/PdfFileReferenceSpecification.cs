@@ -38,13 +38,13 @@ namespace Vintasoft.Imaging.Pdf.Tree
         {
             get
             {
-                string filename = iqd().GetString("UF");
-                return filename ?? iqd().GetString("F");
+                string filename = GetDictionary().GetString("UF");
+                return filename ?? GetDictionary().GetString("F");
             }
             set
             {
-                iqd().SetString("F", value);
-                iqd().SetString("UF", value);
+                GetDictionary().SetString("F", value);
+                GetDictionary().SetString("UF", value);
             }
         }
 
@@ -53,8 +53,8 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// </summary>
         public string FileSystem
         {
-            get { return iqd().GetName("FS"); }
-            set { iqd()["FS"] = value == null ? null : new PdfName(value); }
+            get { return GetDictionary().GetName("FS"); }
+            set { GetDictionary()["FS"] = value == null ? null : new PdfName(value); }
         }
 
         #endregion
@@ -68,7 +68,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// </summary>
         internal bool HasEmbeddedFiles()
         {
-            return iqd().Get("EF") is PdfDictionary;
+            return GetDictionary().Get("EF") is PdfDictionary;
         }
 
         /// <summary>
@@ -76,7 +76,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// </summary>
         internal string GetUrl()
         {
-            return iqd().GetString("F");
+            return GetDictionary().GetString("F");
         }
 
         /// <summary>
@@ -84,8 +84,8 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// </summary>
         internal void SetUrl(string url)
         {
-            iqd().SetString("F", url);
-            iqd().Remove("UF");
+            GetDictionary().SetString("F", url);
+            GetDictionary().Remove("UF");
         }
 
         #endregion

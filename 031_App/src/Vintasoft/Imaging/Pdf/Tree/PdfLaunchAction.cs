@@ -13,7 +13,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         public PdfLaunchAction(PdfDocument document, string filename)
             : base(document, PdfActionType.Launch)
         {
-            iqd().SetString("F", filename);
+            GetDictionary().SetString("F", filename);
         }
 
         internal PdfLaunchAction(PdfDocument document, PdfBasicObject basicObject)

@@ -28,7 +28,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         {
             if (_pendingContent == null)
                 return;
-            iqd().Remove("Contents");
+            GetDictionary().Remove("Contents");
             AddContentData(_pendingContent);
             _pendingContent = null;
         }

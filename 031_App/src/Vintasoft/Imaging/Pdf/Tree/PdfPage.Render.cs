@@ -45,7 +45,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
             {
                 if (_annotations == null)
                 {
-                    PdfBasicObject annots = iqd()["Annots"];
+                    PdfBasicObject annots = GetDictionary()["Annots"];
                     if (annots != null && PdfBasicObject.Extract(annots) is PdfArray)
                         _annotations = new PdfAnnotationList(Document, annots, this);
                 }
@@ -55,9 +55,9 @@ namespace Vintasoft.Imaging.Pdf.Tree
             {
                 _annotations = value;
                 if (value == null)
-                    iqd().Remove("Annots");
+                    GetDictionary().Remove("Annots");
                 else
-                    iqd()["Annots"] = value.ArrayObject;
+                    GetDictionary()["Annots"] = value.ArrayObject;
             }
         }
 
@@ -320,7 +320,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
                     renderer.Document = Document;
                     renderer.InterpolationMode = settings.InterpolationMode;
                     PdfResources resources = GetResources();
-                    renderer.Execute(GetContentData(), resources == null ? null : resources.iqd());
+                    renderer.Execute(GetContentData(), resources == null ? null : resources.GetDictionary());
                     if (settings.DrawPdfAnnotations)
                         DrawAnnotations(renderer);
                 }
@@ -342,7 +342,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// </summary>
         void DrawAnnotations(ContentRenderer renderer)
         {
-            PdfArray annotations = iqd().GetArray("Annots");
+            PdfArray annotations = GetDictionary().GetArray("Annots");
             if (annotations == null)
                 return;
             for (int i = 0; i < annotations.Count; i++)
@@ -431,7 +431,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         PdfImageResource FindBackgroundImage()
         {
             PdfResources resources = GetResources();
-            PdfDictionary xObjects = resources == null ? null : resources.iqd().GetDictionary("XObject");
+            PdfDictionary xObjects = resources == null ? null : resources.GetDictionary().GetDictionary("XObject");
             if (xObjects == null)
                 return null;
             ContentTokenizer tokenizer = new ContentTokenizer(GetContentData());

@@ -19,7 +19,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
             {
                 ContentTextExtractor extractor = new ContentTextExtractor(Document);
                 PdfResources resources = GetResources();
-                extractor.Execute(GetContentData(), resources == null ? null : resources.iqd());
+                extractor.Execute(GetContentData(), resources == null ? null : resources.GetDictionary());
                 return new PdfTextRegion(extractor.Symbols, new PdfTextRegionFormatter());
             }
         }

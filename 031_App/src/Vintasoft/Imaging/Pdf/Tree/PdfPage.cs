@@ -35,7 +35,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         public PdfPage(PdfDocument document, RectangleF mediaBox)
             : base(document, null, "Page", new PdfDictionary(document))
         {
-            PdfDictionary dictionary = iqd();
+            PdfDictionary dictionary = GetDictionary();
             dictionary["MediaBox"] = PdfArray.Create(mediaBox);
             dictionary["Resources"] = new PdfDictionary(document);
         }
@@ -59,7 +59,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
                 }
                 return box.ToRectangle();
             }
-            set { iqd()["MediaBox"] = PdfArray.Create(value); }
+            set { GetDictionary()["MediaBox"] = PdfArray.Create(value); }
         }
 
         /// <summary>
@@ -75,7 +75,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
                 RectangleF result = RectangleF.Intersect(box.ToRectangle(), MediaBox);
                 return result.IsEmpty ? MediaBox : result;
             }
-            set { iqd()["CropBox"] = PdfArray.Create(value); }
+            set { GetDictionary()["CropBox"] = PdfArray.Create(value); }
         }
 
         /// <summary>
@@ -99,7 +99,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
                 int result = rotate.ValueAsInt % 360;
                 return result < 0 ? result + 360 : result;
             }
-            set { iqd()["Rotate"] = new PdfIntegerNumber(((value % 360) + 360) % 360); }
+            set { GetDictionary()["Rotate"] = new PdfIntegerNumber(((value % 360) + 360) % 360); }
         }
 
         /// <summary>
@@ -107,13 +107,13 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// </summary>
         public float UserUnit
         {
-            get { return iqd().GetFloat("UserUnit", 1); }
+            get { return GetDictionary().GetFloat("UserUnit", 1); }
             set
             {
                 if (value == 1)
-                    iqd().Remove("UserUnit");
+                    GetDictionary().Remove("UserUnit");
                 else
-                    iqd()["UserUnit"] = new PdfRealNumber(value);
+                    GetDictionary()["UserUnit"] = new PdfRealNumber(value);
             }
         }
 
@@ -141,7 +141,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
             if (resources == null)
                 return false;
             // resources inherited from the page tree may serve other pages: the page gets its own copy first
-            if (!iqd().ContainsKey("Resources"))
+            if (!GetDictionary().ContainsKey("Resources"))
             {
                 resources = new PdfResources(Document, PdfObjectCopier.CopyDirect(resources.GetObject(), Document));
                 SetParentResources(resources);
@@ -160,7 +160,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
             PdfResources own = base.GetResources();
             if (own != null)
                 return own;
-            PdfDictionary dictionary = iqd();
+            PdfDictionary dictionary = GetDictionary();
             if (dictionary.ContainsKey("Resources"))
                 return null;
             PdfBasicObject inherited = GetInheritedRaw("Resources");
@@ -180,7 +180,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
 
         PdfBasicObject GetInheritedRaw(string key)
         {
-            PdfDictionary dictionary = iqd();
+            PdfDictionary dictionary = GetDictionary();
             for (int depth = 0; dictionary != null && depth < 64; depth++)
             {
                 if (dictionary.ContainsKey(key))
@@ -196,7 +196,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         internal PdfStream[] GetContentStreams()
         {
             List<PdfStream> result = new List<PdfStream>();
-            PdfBasicObject contents = iqd().Get("Contents");
+            PdfBasicObject contents = GetDictionary().Get("Contents");
             if (contents is PdfStream)
                 result.Add((PdfStream)contents);
             else if (contents is PdfArray)
@@ -249,7 +249,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
             PdfStream stream = new PdfStream(Document);
             stream.SetData(data, true);
             PdfIndirectReference reference = Document.CreateIndirectObject(stream).Reference;
-            PdfDictionary dictionary = iqd();
+            PdfDictionary dictionary = GetDictionary();
             PdfBasicObject contents = dictionary["Contents"];
             if (contents == null)
             {

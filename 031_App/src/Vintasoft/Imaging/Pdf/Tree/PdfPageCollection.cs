@@ -28,7 +28,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         internal PdfPageCollection(PdfDocument document)
         {
             _document = document;
-            PdfBasicObject root = document.Catalog.iqd()["Pages"];
+            PdfBasicObject root = document.Catalog.GetDictionary()["Pages"];
             CollectPages(root, new HashSet<PdfDictionary>(), 0);
         }
 
@@ -165,7 +165,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
                 page.MakeIndirect();
                 return page;
             }
-            PdfDictionary source = page.iqd();
+            PdfDictionary source = page.GetDictionary();
             PdfDictionary flat = new PdfDictionary(page.Document);
             source.CopyTo(flat, true, new string[] { "Parent", "Annots", "B", "StructParents" });
             foreach (string key in InheritableKeys)
@@ -188,7 +188,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         {
             if (!_isChanged)
                 return;
-            PdfDictionary catalog = _document.Catalog.iqd();
+            PdfDictionary catalog = _document.Catalog.GetDictionary();
             PdfBasicObject rootReference = catalog["Pages"];
             PdfDictionary root = PdfBasicObject.Extract(rootReference) as PdfDictionary;
             if (root == null || !(rootReference is PdfIndirectReference))
@@ -201,7 +201,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
             PdfArray kids = new PdfArray(_document);
             foreach (PdfPage page in _pages)
             {
-                PdfDictionary dictionary = page.iqd();
+                PdfDictionary dictionary = page.GetDictionary();
                 // attributes inherited from nodes that no longer stand above the page become its own
                 foreach (string key in InheritableKeys)
                 {

@@ -12,7 +12,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         public PdfFontDictionary Fonts
         {
             get { return new PdfFontDictionary(this); }
-            set { iqd()["Font"] = value == null ? null : value.GetFontCategory(); }
+            set { GetDictionary()["Font"] = value == null ? null : value.GetFontCategory(); }
         }
 
         /// <summary>

@@ -64,7 +64,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         internal bool RemoveNamesNotUsed(HashSet<string> usedNames)
         {
             bool removed = false;
-            PdfDictionary dictionary = iqd();
+            PdfDictionary dictionary = GetDictionary();
             if (dictionary == null)
                 return false;
             foreach (string category in NamedCategories)

@@ -32,7 +32,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// </summary>
         internal PdfDictionary GetCategory(string category, bool create)
         {
-            PdfDictionary dictionary = iqd();
+            PdfDictionary dictionary = GetDictionary();
             PdfDictionary result = dictionary.GetDictionary(category);
             if (result == null && create)
             {

@@ -14,7 +14,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// </summary>
         internal PdfAction GetAction(string actionName)
         {
-            PdfDictionary dictionary = iqd();
+            PdfDictionary dictionary = GetDictionary();
             if (dictionary == null || actionName == null)
                 return null;
             string key = GetTriggerKey(actionName);

@@ -9,7 +9,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// </summary>
         internal PdfDictionary Dictionary
         {
-            get { return iqd(); }
+            get { return GetDictionary(); }
         }
     }
 }

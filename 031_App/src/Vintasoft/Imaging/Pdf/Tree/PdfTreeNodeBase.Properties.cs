@@ -10,7 +10,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// </summary>
         internal void SetPropertyValue(string key, PdfTreeNodeBase value)
         {
-            iqd()[key] = value == null ? null : value.BasicObject;
+            GetDictionary()[key] = value == null ? null : value.BasicObject;
         }
     }
 }

@@ -140,7 +140,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// </summary>
         internal PdfDictionary ipx
         {
-            get { return iqd(); }
+            get { return GetDictionary(); }
             set { _basicObject = value; }
         }
 
@@ -159,7 +159,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// <summary>
         /// Returns the dictionary of this node (null when its object is no dictionary).
         /// </summary>
-        internal PdfDictionary iqd()
+        public PdfDictionary GetDictionary()
         {
             return GetObject() as PdfDictionary;
         }
@@ -169,15 +169,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// </summary>
         internal PdfDictionary Get()
         {
-            return iqd();
-        }
-
-        /// <summary>
-        /// Returns the dictionary of this node.
-        /// </summary>
-        public PdfDictionary GetDictionary()
-        {
-            return iqd();
+            return GetDictionary();
         }
 
         /// <summary>
@@ -236,7 +228,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         {
             if (_resources == null)
             {
-                PdfDictionary dictionary = iqd();
+                PdfDictionary dictionary = GetDictionary();
                 if (dictionary != null && dictionary.Get("Resources") is PdfDictionary)
                     _resources = new PdfResources(_document, dictionary["Resources"]);
             }
@@ -263,7 +255,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         internal virtual void SetParentResources(PdfResources value)
         {
             _resources = value;
-            PdfDictionary dictionary = iqd();
+            PdfDictionary dictionary = GetDictionary();
             if (dictionary != null)
                 dictionary["Resources"] = value == null ? null : value.BasicObject;
         }

@@ -9,7 +9,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// </summary>
         public PdfDictionary PaperMetaData
         {
-            get { return iqd().GetDictionary("PMD"); }
+            get { return GetDictionary().GetDictionary("PMD"); }
         }
     }
 }

@@ -49,7 +49,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             : base(page.Document, null, "Annot", new PdfDictionary(page.Document))
         {
             _page = page;
-            PdfDictionary dictionary = iqd();
+            PdfDictionary dictionary = GetDictionary();
             dictionary["Subtype"] = new PdfName(subtype);
             dictionary["P"] = page.MakeIndirect();
             dictionary["Rect"] = PdfArray.Create(RectangleF.Empty);
@@ -68,7 +68,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// </summary>
         internal PdfDictionary PdfObject
         {
-            get { return iqd(); }
+            get { return GetDictionary(); }
         }
 
         /// <summary>
@@ -80,7 +80,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             {
                 if (_page == null)
                 {
-                    PdfIndirectReference reference = iqd()["P"] as PdfIndirectReference;
+                    PdfIndirectReference reference = GetDictionary()["P"] as PdfIndirectReference;
                     if (reference != null)
                     {
                         foreach (PdfPage page in Document.Pages)
@@ -105,12 +105,12 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             get
             {
-                PdfArray rect = iqd().GetArray("Rect");
+                PdfArray rect = GetDictionary().GetArray("Rect");
                 return rect == null ? RectangleF.Empty : rect.ToRectangle();
             }
             set
             {
-                iqd()["Rect"] = PdfArray.Create(value);
+                GetDictionary()["Rect"] = PdfArray.Create(value);
             }
         }
 
@@ -119,8 +119,8 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// </summary>
         public string Contents
         {
-            get { return iqd().GetUnicodeString("Contents"); }
-            set { iqd().SetUnicodeString("Contents", value); }
+            get { return GetDictionary().GetUnicodeString("Contents"); }
+            set { GetDictionary().SetUnicodeString("Contents", value); }
         }
 
         /// <summary>
@@ -128,8 +128,8 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// </summary>
         public Color Color
         {
-            get { return App.Text.ColorConverter.ConvertFromPdfObjectToColor(iqd().GetArray("C")); }
-            set { iqd()["C"] = App.Text.ColorConverter.ConvertFromColorToPdfObject(value); }
+            get { return App.Text.ColorConverter.ConvertFromPdfObjectToColor(GetDictionary().GetArray("C")); }
+            set { GetDictionary()["C"] = App.Text.ColorConverter.ConvertFromColorToPdfObject(value); }
         }
 
         /// <summary>
@@ -140,7 +140,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             get
             {
                 // the object is kept, so that values that the BS dictionary has no entry for stay
-                PdfBasicObject borderStyle = iqd().Get("BS");
+                PdfBasicObject borderStyle = GetDictionary().Get("BS");
                 if (_borderStyle == null || _borderStyle.BasicObject != borderStyle)
                     _borderStyle = PdfBasicObject.Extract(borderStyle) is PdfDictionary ? new PdfBorderStyle(Document, borderStyle) : null;
                 return _borderStyle;
@@ -148,7 +148,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             set
             {
                 _borderStyle = value;
-                iqd()["BS"] = value == null ? null : value.BasicObject;
+                GetDictionary()["BS"] = value == null ? null : value.BasicObject;
             }
         }
 
@@ -163,7 +163,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
                 PdfBorderStyle borderStyle = BorderStyle;
                 if (borderStyle != null)
                     return borderStyle.Width;
-                PdfArray border = iqd().GetArray("Border");
+                PdfArray border = GetDictionary().GetArray("Border");
                 if (border != null && border.Count >= 3)
                     return border.GetFloat(2);
                 return 1;
@@ -187,12 +187,12 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             get
             {
-                PdfBasicObject appearances = iqd().Get("AP");
+                PdfBasicObject appearances = GetDictionary().Get("AP");
                 return PdfBasicObject.Extract(appearances) is PdfDictionary ? new PdfAnnotationAppearances(Document, appearances) : null;
             }
             set
             {
-                iqd()["AP"] = value == null ? null : value.BasicObject;
+                GetDictionary()["AP"] = value == null ? null : value.BasicObject;
             }
         }
 
@@ -207,7 +207,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// </summary>
         internal PdfAnnotationBorderEffect GetBorderEffect()
         {
-            PdfBasicObject borderEffect = iqd().Get("BE");
+            PdfBasicObject borderEffect = GetDictionary().Get("BE");
             return PdfBasicObject.Extract(borderEffect) is PdfDictionary ? new PdfAnnotationBorderEffect(Document, borderEffect) : null;
         }
 
@@ -216,7 +216,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// </summary>
         internal void SetBorderEffect(PdfAnnotationBorderEffect value)
         {
-            iqd()["BE"] = value == null ? null : value.BasicObject;
+            GetDictionary()["BE"] = value == null ? null : value.BasicObject;
         }
 
         /// <summary>

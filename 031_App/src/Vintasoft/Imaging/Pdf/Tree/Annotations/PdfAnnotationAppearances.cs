@@ -43,7 +43,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// <param name="create">Whether a missing form is made (with an empty bounding box).</param>
         internal PdfFormXObjectResource GetForm(PdfAnnotationAppearanceStateType stateType, string stateName, bool create)
         {
-            PdfBasicObject entry = iqd().Get(GetKey(stateType));
+            PdfBasicObject entry = GetDictionary().Get(GetKey(stateType));
             PdfBasicObject formObject = entry;
             if (PdfBasicObject.Extract(entry) is PdfDictionary && !(PdfBasicObject.Extract(entry) is PdfStream))
                 formObject = stateName == null ? null : ((PdfDictionary)PdfBasicObject.Extract(entry)).Get(stateName);
@@ -66,14 +66,14 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             string key = GetKey(stateType);
             if (stateName == null)
             {
-                iqd()[key] = form.MakeIndirect();
+                GetDictionary()[key] = form.MakeIndirect();
                 return;
             }
-            PdfDictionary states = iqd().GetDictionary(key);
+            PdfDictionary states = GetDictionary().GetDictionary(key);
             if (states == null || states is PdfStream)
             {
                 states = new PdfDictionary(Document);
-                iqd()[key] = states;
+                GetDictionary()[key] = states;
             }
             states[stateName] = form.MakeIndirect();
         }

@@ -43,14 +43,14 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 			// A missing intensity entry reads as 0.
 			get
 			{
-				if (iqd().ContainsKey(StringTable.Э()))
-					return iqd().GetFloat(StringTable.Э());
+				if (GetDictionary().ContainsKey(StringTable.Э()))
+					return GetDictionary().GetFloat(StringTable.Э());
 
 				return 0;
 			}
 			set
 			{
-				iqd().SetFloat(StringTable.Э(), value);
+				GetDictionary().SetFloat(StringTable.Э(), value);
 			}
 		}
 
@@ -62,11 +62,11 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 			get
 			{
 				// Returns null when the entry is absent, which Effect reads as Solid.
-				return iqd().GetName(StringTable.з());
+				return GetDictionary().GetName(StringTable.з());
 			}
 			set
 			{
-				iqd().SetName(StringTable.з(), value);
+				GetDictionary().SetName(StringTable.з(), value);
 			}
 		}
 

@@ -52,7 +52,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 			// true.
 			get
 			{
-				if (iqd().ContainsKey(StringTable.з()) && iqd().GetName(StringTable.з()) == StringTable.Ч())
+				if (GetDictionary().ContainsKey(StringTable.з()) && GetDictionary().GetName(StringTable.з()) == StringTable.Ч())
 					return false;
 				return true;
 			}
@@ -61,11 +61,11 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 				// Setting true removes the entry, leaving the default instead of writing it.
 				if (value)
 				{
-					iqd().Remove(StringTable.з());
+					GetDictionary().Remove(StringTable.з());
 				}
 				else
 				{
-					iqd().SetName(StringTable.з(), StringTable.Ч());
+					GetDictionary().SetName(StringTable.з(), StringTable.Ч());
 				}
 			}
 		}
@@ -79,16 +79,16 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 			get
 			{
 				// Absent entry reads as false.
-				return iqd().ContainsKey(StringTable.ReadSegment_3604_4()) && iqd().GetBoolean(StringTable.ReadSegment_3604_4());
+				return GetDictionary().ContainsKey(StringTable.ReadSegment_3604_4()) && GetDictionary().GetBoolean(StringTable.ReadSegment_3604_4());
 			}
 			set
 			{
 				// False is stored by removing the entry, so the dictionary holds it only when
 				// true.
 				if (value)
-					iqd().SetBoolean(StringTable.ReadSegment_3604_4(), true);
+					GetDictionary().SetBoolean(StringTable.ReadSegment_3604_4(), true);
 				else
-					iqd().Remove(StringTable.ReadSegment_3604_4());
+					GetDictionary().Remove(StringTable.ReadSegment_3604_4());
 			}
 		}
 
@@ -101,8 +101,8 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 			get
 			{
 				// A stored array is returned as read; its length is not checked on reading.
-				if (iqd().ContainsKey(StringTable.Ч()))
-					return iqd().GetArray(StringTable.Ч()).GetFloats();
+				if (GetDictionary().ContainsKey(StringTable.Ч()))
+					return GetDictionary().GetArray(StringTable.Ч()).GetFloats();
 				// With no entry both fractions are 0.5, centering the icon in leftover space.
 				return new float[] { 0.5f, 0.5f }; // Default value absent is 0.5.
 			}
@@ -111,7 +111,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 				// Null removes the entry, so the getter returns the 0.5, 0.5 default again.
 				if (value == null)
 				{
-					iqd().Remove(StringTable.Ч());
+					GetDictionary().Remove(StringTable.Ч());
 					return;
 				}
 				// Exactly two values are required, left then bottom; their range is not checked.
@@ -120,7 +120,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 					throw new System.ArgumentException(StringTable.ReadSegment_210096_64());
 				}
 
-				iqd()[StringTable.Ч()] = PdfArray.GetPdfArray(value);
+				GetDictionary()[StringTable.Ч()] = PdfArray.GetPdfArray(value);
 			}
 		}
 
@@ -134,9 +134,9 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 			get
 			{
 				// Unknown stored values fall through to AlwaysScale, the same as an absent entry.
-				if (iqd().ContainsKey(StringTable.ReadSegment_13744_4()))
+				if (GetDictionary().ContainsKey(StringTable.ReadSegment_13744_4()))
 				{
-					string scaleMode = iqd().GetName(StringTable.ReadSegment_13744_4());
+					string scaleMode = GetDictionary().GetName(StringTable.ReadSegment_13744_4());
 
 					if (scaleMode == StringTable.Ч())
 						return PdfAnnotationIconScaleMode.AlwaysScale;
@@ -159,16 +159,16 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 				{
 					// AlwaysScale is the default, so it is stored by removing the entry.
 					case PdfAnnotationIconScaleMode.AlwaysScale:
-						iqd().Remove(StringTable.ReadSegment_13744_4());
+						GetDictionary().Remove(StringTable.ReadSegment_13744_4());
 						break;
 					case PdfAnnotationIconScaleMode.ScaleIfIconBigger:
-						iqd().SetName(StringTable.ReadSegment_13744_4(), StringTable.Ц());
+						GetDictionary().SetName(StringTable.ReadSegment_13744_4(), StringTable.Ц());
 						break;
 					case PdfAnnotationIconScaleMode.ScaleIfIconSmaller:
-						iqd().SetName(StringTable.ReadSegment_13744_4(), StringTable.з());
+						GetDictionary().SetName(StringTable.ReadSegment_13744_4(), StringTable.з());
 						break;
 					case PdfAnnotationIconScaleMode.NeverScale:
-						iqd().SetName(StringTable.ReadSegment_13744_4(), StringTable.в());
+						GetDictionary().SetName(StringTable.ReadSegment_13744_4(), StringTable.в());
 						break;
 				}
 			}

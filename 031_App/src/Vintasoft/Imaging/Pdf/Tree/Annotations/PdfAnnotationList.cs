@@ -65,7 +65,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             foreach (PdfAnnotation annotation in this)
             {
-                if (annotation.iqd() != null && annotation.iqd().GetUnicodeString("NM") == name)
+                if (annotation.GetDictionary() != null && annotation.GetDictionary().GetUnicodeString("NM") == name)
                     return annotation;
             }
             return null;

@@ -38,7 +38,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         public PdfBorderStyle(PdfDocument document)
             : base(document, new PdfDictionary(document))
         {
-            iqd()["Type"] = new PdfName("Border");
+            GetDictionary()["Type"] = new PdfName("Border");
         }
 
         internal PdfBorderStyle(PdfDocument document, PdfBasicObject basicObject)
@@ -57,8 +57,8 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// </summary>
         public float Width
         {
-            get { return iqd().GetFloat("W", 1); }
-            set { iqd().SetFloat("W", value); }
+            get { return GetDictionary().GetFloat("W", 1); }
+            set { GetDictionary().SetFloat("W", value); }
         }
 
         /// <summary>
@@ -68,7 +68,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             get
             {
-                switch (iqd().GetName("S"))
+                switch (GetDictionary().GetName("S"))
                 {
                     case null: return PdfAnnotationBorderStyleType.Default;
                     case "D": return PdfAnnotationBorderStyleType.Dashed;
@@ -88,13 +88,13 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             get
             {
-                PdfArray dash = iqd().GetArray("D");
+                PdfArray dash = GetDictionary().GetArray("D");
                 return dash == null ? new float[] { 3 } : dash.GetFloats();
             }
             set
             {
-                iqd()["D"] = value == null ? null : PdfArray.GetPdfArray(value);
-                iqd()["S"] = new PdfName(value == null ? "S" : "D");
+                GetDictionary()["D"] = value == null ? null : PdfArray.GetPdfArray(value);
+                GetDictionary()["S"] = new PdfName(value == null ? "S" : "D");
             }
         }
 

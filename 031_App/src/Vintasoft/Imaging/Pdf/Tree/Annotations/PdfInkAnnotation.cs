@@ -24,7 +24,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             get
             {
-                PdfArray inkList = iqd().GetArray("InkList");
+                PdfArray inkList = GetDictionary().GetArray("InkList");
                 if (inkList == null)
                     return null;
                 PointF[][] strokes = new PointF[inkList.Count][];
@@ -40,7 +40,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
                 PdfArray inkList = new PdfArray(Document);
                 foreach (PointF[] stroke in value)
                     inkList.Add(PdfArray.Create(stroke));
-                iqd()["InkList"] = inkList;
+                GetDictionary()["InkList"] = inkList;
             }
         }
 

@@ -39,7 +39,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 
         PointF GetLinePoint(int index)
         {
-            PdfArray line = iqd().GetArray("L");
+            PdfArray line = GetDictionary().GetArray("L");
             if (line == null || line.Count < 4)
                 return PointF.Empty;
             return new PointF(line.GetFloat(index * 2), line.GetFloat(index * 2 + 1));
@@ -47,7 +47,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 
         void SetLinePoints(PointF start, PointF end)
         {
-            iqd()["L"] = PdfArray.Create(new PointF[] { start, end });
+            GetDictionary()["L"] = PdfArray.Create(new PointF[] { start, end });
         }
 
     }

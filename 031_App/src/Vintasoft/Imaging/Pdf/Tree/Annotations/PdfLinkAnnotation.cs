@@ -39,12 +39,12 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             get
             {
-                PdfBasicObject action = iqd().Get("A");
+                PdfBasicObject action = GetDictionary().Get("A");
                 return action == null ? null : PdfObjectFactories.ActionFactory.CreateAction(Document, action, this);
             }
             set
             {
-                iqd()["A"] = value == null ? null : value.BasicObject;
+                GetDictionary()["A"] = value == null ? null : value.BasicObject;
             }
         }
 
@@ -56,12 +56,12 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             get
             {
-                PdfArray quadPoints = iqd().GetArray("QuadPoints");
+                PdfArray quadPoints = GetDictionary().GetArray("QuadPoints");
                 return quadPoints == null ? null : quadPoints.GetPoints();
             }
             set
             {
-                iqd()["QuadPoints"] = value == null ? null : PdfArray.Create(value);
+                GetDictionary()["QuadPoints"] = value == null ? null : PdfArray.Create(value);
             }
         }
 

@@ -46,13 +46,13 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// </summary>
         public string Intent
         {
-            get { return iqd().GetName("IT"); }
+            get { return GetDictionary().GetName("IT"); }
             set
             {
                 if (value == null)
-                    iqd().Remove("IT");
+                    GetDictionary().Remove("IT");
                 else
-                    iqd()["IT"] = new PdfName(value);
+                    GetDictionary()["IT"] = new PdfName(value);
             }
         }
 
@@ -92,7 +92,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// </summary>
         internal PdfAnnotationLineEndingStyle GetLineEndingStyle(int index)
         {
-            PdfArray lineEndings = iqd().GetArray("LE");
+            PdfArray lineEndings = GetDictionary().GetArray("LE");
             if (lineEndings == null || lineEndings.Count <= index)
                 return PdfAnnotationLineEndingStyle.None;
             return DestinationTypeNames.ParseLineEndingStyle(lineEndings.GetName(index));
@@ -103,11 +103,11 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// </summary>
         internal void SetLineEndingStyle(int index, PdfAnnotationLineEndingStyle value)
         {
-            PdfArray lineEndings = iqd().GetArray("LE");
+            PdfArray lineEndings = GetDictionary().GetArray("LE");
             if (lineEndings == null || lineEndings.Count < 2)
             {
                 lineEndings = new PdfArray(Document, new PdfName("None"), new PdfName("None"));
-                iqd()["LE"] = lineEndings;
+                GetDictionary()["LE"] = lineEndings;
             }
             lineEndings[index] = new PdfName(DestinationTypeNames.GetLineEndingName(value));
         }

@@ -34,13 +34,13 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// </summary>
         public Color InteriorColor
         {
-            get { return App.Text.ColorConverter.ConvertFromPdfObjectToColor(iqd().GetArray("IC")); }
+            get { return App.Text.ColorConverter.ConvertFromPdfObjectToColor(GetDictionary().GetArray("IC")); }
             set
             {
                 if (value.IsEmpty)
-                    iqd().Remove("IC");
+                    GetDictionary().Remove("IC");
                 else
-                    iqd()["IC"] = App.Text.ColorConverter.ConvertFromColorToPdfObject(value);
+                    GetDictionary()["IC"] = App.Text.ColorConverter.ConvertFromColorToPdfObject(value);
             }
         }
 

@@ -9,9 +9,9 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             get
             {
-                if (!iqd().ContainsKey("MK"))
+                if (!GetDictionary().ContainsKey("MK"))
                     return null;
-                return new PdfAnnotationAppearanceCharacteristics(Document, iqd()["MK"]);
+                return new PdfAnnotationAppearanceCharacteristics(Document, GetDictionary()["MK"]);
             }
         }
     }

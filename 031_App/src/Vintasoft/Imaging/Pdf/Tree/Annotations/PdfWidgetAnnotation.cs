@@ -33,7 +33,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             get
             {
-                PdfDictionary dictionary = iqd();
+                PdfDictionary dictionary = GetDictionary();
                 if (dictionary.ContainsKey("T") || dictionary.ContainsKey("FT") || !dictionary.ContainsKey("Parent"))
                     return new PdfInteractiveFormField(Document, BasicObject);
                 return new PdfInteractiveFormField(Document, dictionary["Parent"]);

@@ -13,8 +13,8 @@ namespace Vintasoft.Imaging.Pdf.Tree.DigitalSignatures
         public PdfSignatureInformation(PdfDocument document, PdfPkcsSignature signature)
             : base(document, null, "Sig", new PdfDictionary(document))
         {
-            iqd().SetName("Filter", signature.Filter);
-            iqd().SetName("SubFilter", signature.SubFilter);
+            GetDictionary().SetName("Filter", signature.Filter);
+            GetDictionary().SetName("SubFilter", signature.SubFilter);
         }
 
         /// <summary>
@@ -22,8 +22,8 @@ namespace Vintasoft.Imaging.Pdf.Tree.DigitalSignatures
         /// </summary>
         public string SignerName
         {
-            get { return iqd().GetString("Name"); }
-            set { iqd().SetString("Name", value); }
+            get { return GetDictionary().GetString("Name"); }
+            set { GetDictionary().SetString("Name", value); }
         }
 
         /// <summary>
@@ -31,7 +31,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.DigitalSignatures
         /// </summary>
         public DateTime SigningTime
         {
-            set { iqd().SetString("M", "D:" + value.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture)); }
+            set { GetDictionary().SetString("M", "D:" + value.ToString("yyyyMMddHHmmss", CultureInfo.InvariantCulture)); }
         }
     }
 }

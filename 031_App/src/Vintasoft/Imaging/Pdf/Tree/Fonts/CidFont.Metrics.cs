@@ -12,7 +12,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         /// </summary>
         internal string GetBaseFontName()
         {
-            return iqd().GetName("BaseFont");
+            return GetDictionary().GetName("BaseFont");
         }
 
         /// <summary>
@@ -20,7 +20,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         /// </summary>
         internal Dictionary<int, float[]> GetVerticalMetrics()
         {
-            PdfArray w2 = iqd().GetArray("W2");
+            PdfArray w2 = GetDictionary().GetArray("W2");
             if (w2 == null)
                 return null;
             Dictionary<int, float[]> result = new Dictionary<int, float[]>();
@@ -52,7 +52,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         /// </summary>
         internal float[] GetDefaultVerticalMetrics()
         {
-            PdfArray dw2 = iqd().GetArray("DW2");
+            PdfArray dw2 = GetDictionary().GetArray("DW2");
             return dw2 != null && dw2.Count == 2 ? new float[] { dw2.GetFloat(0), dw2.GetFloat(1) } : new float[] { 880, -1000 };
         }
 

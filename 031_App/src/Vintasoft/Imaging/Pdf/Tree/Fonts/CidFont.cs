@@ -33,7 +33,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         /// </summary>
         internal float GetDefaultWidth()
         {
-            return iqd().GetFloat("DW", 1000);
+            return GetDictionary().GetFloat("DW", 1000);
         }
 
         /// <summary>
@@ -44,7 +44,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
             if (_widths == null)
             {
                 Dictionary<int, float> widths = new Dictionary<int, float>();
-                PdfArray w = iqd().GetArray("W");
+                PdfArray w = GetDictionary().GetArray("W");
                 for (int i = 0; w != null && i + 1 < w.Count; )
                 {
                     int first = (int)w.GetFloat(i);
@@ -84,7 +84,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
                 w.Add(new PdfIntegerNumber(cid));
                 w.Add(new PdfArray(Document, PdfArray.CreateNumber(widths[cid])));
             }
-            iqd()["W"] = w;
+            GetDictionary()["W"] = w;
             _widths = null;
         }
 
@@ -93,7 +93,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         /// </summary>
         internal override int GetGlyphIndex(uint code)
         {
-            PdfStream map = iqd().Get("CIDToGIDMap") as PdfStream;
+            PdfStream map = GetDictionary().Get("CIDToGIDMap") as PdfStream;
             if (map == null)
                 return (int)code;
             byte[] data = map.GetDecodedData();

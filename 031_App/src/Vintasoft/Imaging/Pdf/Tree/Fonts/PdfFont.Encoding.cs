@@ -11,7 +11,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         {
             get
             {
-                return FontEncoding.Read(iqd().GetDictionary("Encoding"));
+                return FontEncoding.Read(GetDictionary().GetDictionary("Encoding"));
             }
         }
     }

@@ -22,7 +22,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
             {
                 if (_fontObject == null)
                 {
-                    PdfBasicObject descriptor = iqd()["FontDescriptor"];
+                    PdfBasicObject descriptor = GetDictionary()["FontDescriptor"];
                     if (descriptor != null && PdfBasicObject.Extract(descriptor) is PdfDictionary)
                         _fontObject = this is CidFont ? new EmbeddedFontFile(Document, descriptor, this) : new FontObject(Document, descriptor, this);
                 }
@@ -32,9 +32,9 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
             {
                 _fontObject = value;
                 if (value == null)
-                    iqd().Remove("FontDescriptor");
+                    GetDictionary().Remove("FontDescriptor");
                 else
-                    iqd()["FontDescriptor"] = value.MakeIndirect();
+                    GetDictionary()["FontDescriptor"] = value.MakeIndirect();
                 ResetCachedData();
             }
         }
@@ -85,7 +85,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         /// </summary>
         internal PdfFont CreateCopy(PdfDocument document)
         {
-            PdfDictionary copy = iqd().CreateCopy(document);
+            PdfDictionary copy = GetDictionary().CreateCopy(document);
             return Create(document, document.CreateIndirectObject(copy).Reference);
         }
 
@@ -141,7 +141,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
             if (this is Type0Font || this is CidFont)
                 return program.GetGlyphIndex(code);
             string glyphName;
-            return FontEncoding.ReadGlyphNames(iqd().GetDictionary("Encoding")).TryGetValue(code, out glyphName) ? program.GetGlyphIndex(glyphName) : 0;
+            return FontEncoding.ReadGlyphNames(GetDictionary().GetDictionary("Encoding")).TryGetValue(code, out glyphName) ? program.GetGlyphIndex(glyphName) : 0;
         }
 
         /// <summary>
@@ -185,7 +185,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
                 packedProgram.StreamObject["Length1"] = new PdfIntegerNumber(packed.Length);
             else
                 packedProgram.StreamObject["Subtype"] = program.StreamObject["Subtype"];
-            descriptor.iqd()[key] = packedProgram.MakeIndirect();
+            descriptor.GetDictionary()[key] = packedProgram.MakeIndirect();
             ResetCachedData();
             return true;
         }
@@ -210,7 +210,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
                 fontProgramsController = Document.FontProgramsController;
             Type0Font type0 = this as Type0Font;
             PdfFont target = type0 != null ? (PdfFont)type0.GetDescendantFont() : this;
-            string baseFontName = PdfFontManager.RemoveSubsetPrefix(target.iqd().GetName("BaseFont") ?? string.Empty);
+            string baseFontName = PdfFontManager.RemoveSubsetPrefix(target.GetDictionary().GetName("BaseFont") ?? string.Empty);
             System.IO.Stream stream = type0 != null
                 ? fontProgramsController.GetCIDFontProgram(type0, baseFontName)
                 : fontProgramsController.GetTrueTypeFontProgram(this, baseFontName);
@@ -230,7 +230,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
             // the widths the text was laid out with are kept
             if (type0 == null && FontType != PdfFontType.Type3)
             {
-                PdfDictionary dictionary = iqd();
+                PdfDictionary dictionary = GetDictionary();
                 if (dictionary.GetArray("Widths") == null)
                 {
                     PdfArray widths = new PdfArray(Document);
@@ -246,7 +246,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
             }
             else if (type0 != null)
             {
-                target.iqd()["Subtype"] = new PdfName("CIDFontType2");
+                target.GetDictionary()["Subtype"] = new PdfName("CIDFontType2");
             }
 
             FontObject descriptor = target.FontObject;
@@ -258,11 +258,11 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
                 descriptor.Register();
                 target.FontObject = descriptor;
             }
-            descriptor.iqd().Remove("FontFile");
-            descriptor.iqd().Remove("FontFile3");
+            descriptor.GetDictionary().Remove("FontFile");
+            descriptor.GetDictionary().Remove("FontFile3");
             PdfResource fontFile = new PdfResource(Document, data, PdfCompression.Zip);
             fontFile.StreamObject["Length1"] = new PdfIntegerNumber(data.Length);
-            descriptor.iqd()["FontFile2"] = fontFile.MakeIndirect();
+            descriptor.GetDictionary()["FontFile2"] = fontFile.MakeIndirect();
             target.ResetCachedData();
             ResetCachedData();
         }
@@ -275,7 +275,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
             FontObject descriptor = FontObject;
             string key = descriptor == null ? null : descriptor.GetProgramKey();
             if (key != null)
-                ((PdfStream)descriptor.iqd().Get(key))["Subtype"] = new PdfName(subtype);
+                ((PdfStream)descriptor.GetDictionary().Get(key))["Subtype"] = new PdfName(subtype);
         }
 
         /// <summary>
@@ -291,15 +291,15 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
             string newKey = kind == FontFlagKind.TrueType ? "FontFile2" : kind == FontFlagKind.Type1 ? "FontFile" : "FontFile3";
             if (newKey != key)
             {
-                descriptor.iqd()[newKey] = descriptor.iqd()[key];
-                descriptor.iqd().Remove(key);
+                descriptor.GetDictionary()[newKey] = descriptor.GetDictionary()[key];
+                descriptor.GetDictionary().Remove(key);
             }
             Type0Font type0 = this as Type0Font;
             PdfFont font = type0 != null ? (PdfFont)type0.GetDescendantFont() : this;
             if (font is CidFont)
-                font.iqd()["Subtype"] = new PdfName(kind == FontFlagKind.TrueType ? "CIDFontType2" : "CIDFontType0");
+                font.GetDictionary()["Subtype"] = new PdfName(kind == FontFlagKind.TrueType ? "CIDFontType2" : "CIDFontType0");
             else if (font.FontType == PdfFontType.TrueType || font.FontType == PdfFontType.Type1)
-                font.iqd()["Subtype"] = new PdfName(kind == FontFlagKind.TrueType ? "TrueType" : "Type1");
+                font.GetDictionary()["Subtype"] = new PdfName(kind == FontFlagKind.TrueType ? "TrueType" : "Type1");
             FontProgramType = kind;
             font.ResetCachedData();
             ResetCachedData();

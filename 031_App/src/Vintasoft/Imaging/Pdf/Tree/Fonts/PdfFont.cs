@@ -50,7 +50,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         /// </summary>
         public PdfFontType FontType
         {
-            get { return GetFontTypeOfSubtype(iqd().GetName("Subtype")); }
+            get { return GetFontTypeOfSubtype(GetDictionary().GetName("Subtype")); }
         }
 
         /// <summary>
@@ -58,7 +58,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         /// </summary>
         public virtual string FontName
         {
-            get { return iqd().GetName("BaseFont"); }
+            get { return GetDictionary().GetName("BaseFont"); }
         }
 
         /// <summary>
@@ -84,7 +84,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         {
             get
             {
-                PdfDictionary descriptor = FontDescriptor == null ? null : FontDescriptor.iqd();
+                PdfDictionary descriptor = FontDescriptor == null ? null : FontDescriptor.GetDictionary();
                 if (descriptor == null)
                     return null;
                 foreach (string key in new string[] { "FontFile", "FontFile2", "FontFile3" })
@@ -104,13 +104,13 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
                 if (!_toUnicodeRead)
                 {
                     _toUnicodeRead = true;
-                    PdfStream stream = iqd().Get("ToUnicode") as PdfStream;
+                    PdfStream stream = GetDictionary().Get("ToUnicode") as PdfStream;
                     if (stream != null)
                     {
                         try
                         {
                             _toUnicode = ToUnicodeCMap.Parse(stream.GetDecodedData());
-                            _toUnicode.SetSource(stream, iqd()["ToUnicode"] as PdfIndirectReference);
+                            _toUnicode.SetSource(stream, GetDictionary()["ToUnicode"] as PdfIndirectReference);
                         }
                         catch (Exception exception)
                         {
@@ -126,7 +126,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
                 _toUnicodeRead = true;
                 if (value == null)
                 {
-                    iqd().Remove("ToUnicode");
+                    GetDictionary().Remove("ToUnicode");
                 }
                 else
                 {
@@ -134,8 +134,8 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
                         value.AddCodeSpace(0, GetCodeLength(0) == 2 ? 0xFFFFu : 0xFFu, GetCodeLength(0));
                     PdfStream stream = new PdfStream(Document);
                     stream.SetData(value.ToBytes(), true);
-                    iqd()["ToUnicode"] = Document.CreateIndirectObject(stream).Reference;
-                    value.SetSource(stream, iqd()["ToUnicode"] as PdfIndirectReference);
+                    GetDictionary()["ToUnicode"] = Document.CreateIndirectObject(stream).Reference;
+                    value.SetSource(stream, GetDictionary()["ToUnicode"] as PdfIndirectReference);
                 }
             }
         }
@@ -251,7 +251,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
             if (!_trueTypeProgramRead)
             {
                 _trueTypeProgramRead = true;
-                PdfDictionary descriptor = FontDescriptor == null ? null : FontDescriptor.iqd();
+                PdfDictionary descriptor = FontDescriptor == null ? null : FontDescriptor.GetDictionary();
                 PdfStream fontFile = descriptor == null ? null : descriptor.Get("FontFile2") as PdfStream;
                 if (fontFile != null)
                 {
@@ -333,7 +333,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         /// </summary>
         internal float GetDescriptorValue(string key, float defaultValue)
         {
-            PdfDictionary descriptor = FontDescriptor == null ? null : FontDescriptor.iqd();
+            PdfDictionary descriptor = FontDescriptor == null ? null : FontDescriptor.GetDictionary();
             return descriptor == null ? defaultValue : descriptor.GetFloat(key, defaultValue);
         }
 

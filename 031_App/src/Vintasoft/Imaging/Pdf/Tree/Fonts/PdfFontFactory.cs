@@ -35,7 +35,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
             if (fontType == PdfFontType.TrueType)
             {
                 App.Text.TrueTypeFont font = new App.Text.TrueTypeFont(document);
-                PdfDictionary dictionary = font.iqd();
+                PdfDictionary dictionary = font.GetDictionary();
                 dictionary["BaseFont"] = new PdfName(fontName);
                 dictionary["FirstChar"] = new PdfIntegerNumber(32);
                 dictionary["LastChar"] = new PdfIntegerNumber(255);
@@ -55,7 +55,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
             if (fontType == PdfFontType.CIDFontType2)
             {
                 CidFont descendant = new CidFont(document, PdfFontType.CIDFontType2);
-                PdfDictionary dictionary = descendant.iqd();
+                PdfDictionary dictionary = descendant.GetDictionary();
                 dictionary["BaseFont"] = new PdfName(fontName);
                 dictionary["CIDSystemInfo"] = App.Text.CidFontFactory.CreateIdentitySystemInfo(document);
                 dictionary["FontDescriptor"] = descriptorReference;

@@ -12,7 +12,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         /// </summary>
         internal int LastChar
         {
-            get { return iqd().GetInt("LastChar"); }
+            get { return GetDictionary().GetInt("LastChar"); }
         }
 
         internal override void ResetCachedData()

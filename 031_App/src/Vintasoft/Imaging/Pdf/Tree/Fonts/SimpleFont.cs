@@ -43,7 +43,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         /// </summary>
         internal int FirstChar
         {
-            get { return iqd().GetInt("FirstChar"); }
+            get { return GetDictionary().GetInt("FirstChar"); }
         }
 
         /// <summary>
@@ -63,7 +63,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
             {
                 if (_encoding == null)
                 {
-                    PdfDictionary dictionary = iqd();
+                    PdfDictionary dictionary = GetDictionary();
                     string baseEncoding = dictionary.GetName("Encoding");
                     PdfArray differences = null;
                     PdfDictionary encoding = dictionary.GetDictionary("Encoding");
@@ -115,7 +115,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         /// </summary>
         internal string GetBaseFontName()
         {
-            return iqd().GetName("BaseFont");
+            return GetDictionary().GetName("BaseFont");
         }
 
         /// <summary>
@@ -160,10 +160,10 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         {
             if (_widths == null)
             {
-                PdfArray widths = iqd().GetArray("Widths");
+                PdfArray widths = GetDictionary().GetArray("Widths");
                 _widths = widths == null ? new float[0] : widths.GetFloats();
                 // Type 3 widths are in the glyph space of the FontMatrix (9.6.5)
-                PdfArray fontMatrix = iqd().GetArray("FontMatrix");
+                PdfArray fontMatrix = GetDictionary().GetArray("FontMatrix");
                 if (FontType == PdfFontType.Type3 && fontMatrix != null && fontMatrix.Count == 6)
                     for (int i = 0; i < _widths.Length; i++)
                         _widths[i] *= fontMatrix.GetFloat(0) * 1000f;

@@ -14,7 +14,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         internal StandardPdfFont(PdfDocument document, PdfStandardFontType standardFontType)
             : base(document)
         {
-            PdfDictionary dictionary = iqd();
+            PdfDictionary dictionary = GetDictionary();
             dictionary["BaseFont"] = new PdfName(StandardFontMetrics.GetFontName(standardFontType));
             // the symbolic fonts keep their own encoding
             if (!StandardFontMetrics.IsSymbolic(standardFontType))

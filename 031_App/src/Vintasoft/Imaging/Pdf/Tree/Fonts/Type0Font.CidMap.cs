@@ -14,10 +14,10 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         {
             get
             {
-                string encoding = iqd().GetName("Encoding");
+                string encoding = GetDictionary().GetName("Encoding");
                 if (encoding != null)
                     return encoding.EndsWith("-V");
-                PdfStream cmap = iqd().Get("Encoding") as PdfStream;
+                PdfStream cmap = GetDictionary().Get("Encoding") as PdfStream;
                 return cmap != null && cmap.GetInt("WMode") == 1;
             }
         }

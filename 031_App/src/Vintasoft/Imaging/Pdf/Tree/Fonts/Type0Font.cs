@@ -34,7 +34,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         internal Type0Font(PdfDocument document, string baseFont, CidFont descendant)
             : base(document, PdfFontType.Type0)
         {
-            PdfDictionary dictionary = iqd();
+            PdfDictionary dictionary = GetDictionary();
             dictionary["BaseFont"] = new PdfName(baseFont);
             dictionary["Encoding"] = new PdfName("Identity-H");
             dictionary["DescendantFonts"] = new PdfArray(Document, descendant.MakeIndirect());
@@ -72,7 +72,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
                 if (!_encodingCMapRead)
                 {
                     _encodingCMapRead = true;
-                    PdfStream stream = iqd().Get("Encoding") as PdfStream;
+                    PdfStream stream = GetDictionary().Get("Encoding") as PdfStream;
                     if (stream != null)
                         _encodingCMap = ToUnicodeCMap.Parse(stream.GetDecodedData());
                 }
@@ -91,7 +91,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
         {
             if (_descendant == null)
             {
-                PdfArray descendants = iqd().GetArray("DescendantFonts");
+                PdfArray descendants = GetDictionary().GetArray("DescendantFonts");
                 if (descendants != null && descendants.Count > 0)
                     _descendant = Create(Document, descendants[0]) as CidFont;
             }

@@ -7,7 +7,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         /// </summary>
         internal void SetDefaultResources(PdfResources value)
         {
-            iqd()["DR"] = value == null ? null : value.BasicObject;
+            GetDictionary()["DR"] = value == null ? null : value.BasicObject;
         }
     }
 }

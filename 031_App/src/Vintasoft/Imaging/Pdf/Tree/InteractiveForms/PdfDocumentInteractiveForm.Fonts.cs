@@ -9,7 +9,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         /// </summary>
         internal PdfResources GetDefaultResources()
         {
-            PdfBasicObject resources = iqd()["DR"];
+            PdfBasicObject resources = GetDictionary()["DR"];
             return resources == null || !(PdfBasicObject.Extract(resources) is PdfDictionary) ? null : new PdfResources(Document, resources);
         }
     }

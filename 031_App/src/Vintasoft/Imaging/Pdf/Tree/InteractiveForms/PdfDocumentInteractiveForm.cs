@@ -28,7 +28,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         public PdfDocumentInteractiveForm(PdfDocument document)
             : base(document, null, (string)null, new PdfDictionary(document))
         {
-            iqd()["Fields"] = new PdfArray(document);
+            GetDictionary()["Fields"] = new PdfArray(document);
         }
 
         /// <summary>
@@ -54,9 +54,9 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
             {
                 if (_fields == null)
                 {
-                    if (!(iqd().Get("Fields") is PdfArray))
-                        iqd()["Fields"] = new PdfArray(Document);
-                    _fields = new PdfInteractiveFormFieldList(Document, iqd()["Fields"], this);
+                    if (!(GetDictionary().Get("Fields") is PdfArray))
+                        GetDictionary()["Fields"] = new PdfArray(Document);
+                    _fields = new PdfInteractiveFormFieldList(Document, GetDictionary()["Fields"], this);
                 }
                 return _fields;
             }
@@ -69,8 +69,8 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         {
             get
             {
-                if (_calculationOrder == null && iqd().Get("CO") is PdfArray)
-                    _calculationOrder = new PdfInteractiveFormFieldList(Document, iqd()["CO"], this);
+                if (_calculationOrder == null && GetDictionary().Get("CO") is PdfArray)
+                    _calculationOrder = new PdfInteractiveFormFieldList(Document, GetDictionary()["CO"], this);
                 return _calculationOrder;
             }
         }
@@ -80,8 +80,8 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         /// </summary>
         public bool NeedAppearances
         {
-            get { return iqd().GetBoolean("NeedAppearances"); }
-            set { iqd().SetBoolean("NeedAppearances", value); }
+            get { return GetDictionary().GetBoolean("NeedAppearances"); }
+            set { GetDictionary().SetBoolean("NeedAppearances", value); }
         }
 
         /// <summary>
@@ -89,8 +89,8 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         /// </summary>
         public PdfDocumentSignatureFlags SignatureFlags
         {
-            get { return (PdfDocumentSignatureFlags)iqd().GetInteger("SigFlags"); }
-            set { iqd().SetInteger("SigFlags", (int)value); }
+            get { return (PdfDocumentSignatureFlags)GetDictionary().GetInteger("SigFlags"); }
+            set { GetDictionary().SetInteger("SigFlags", (int)value); }
         }
 
         #endregion
@@ -108,8 +108,8 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         /// <param name="target">The target field.</param>
         public static void CopyFieldClone(PdfInteractiveFormField source, PdfInteractiveFormField target)
         {
-            PdfDictionary sourceDictionary = source.iqd();
-            PdfDictionary targetDictionary = target.iqd();
+            PdfDictionary sourceDictionary = source.GetDictionary();
+            PdfDictionary targetDictionary = target.GetDictionary();
             if (sourceDictionary == targetDictionary)
                 return;
             sourceDictionary.CopyTo(targetDictionary, true, new string[] { "Parent", "Kids", "P", "Rect" });

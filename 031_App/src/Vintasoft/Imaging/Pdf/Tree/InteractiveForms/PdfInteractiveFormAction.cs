@@ -32,14 +32,14 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         {
             get
             {
-                if (_fields == null && iqd().Get("Fields") is PdfArray)
-                    _fields = new PdfInteractiveFormFieldList(Document, iqd()["Fields"], this, true);
+                if (_fields == null && GetDictionary().Get("Fields") is PdfArray)
+                    _fields = new PdfInteractiveFormFieldList(Document, GetDictionary()["Fields"], this, true);
                 return _fields;
             }
             set
             {
                 _fields = value;
-                iqd()["Fields"] = value == null ? null : value.Array;
+                GetDictionary()["Fields"] = value == null ? null : value.Array;
             }
         }
 
@@ -51,7 +51,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         {
             PdfDocumentInteractiveForm form = Document.InteractiveForm;
             PdfInteractiveFormFieldList named = Fields;
-            bool exclude = (iqd().GetInteger("Flags") & 1) != 0;
+            bool exclude = (GetDictionary().GetInteger("Flags") & 1) != 0;
             if (named != null && !exclude)
             {
                 List<PdfInteractiveFormField> fields = new List<PdfInteractiveFormField>();

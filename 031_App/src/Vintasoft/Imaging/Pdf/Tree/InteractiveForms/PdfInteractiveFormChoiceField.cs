@@ -32,7 +32,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
             {
                 if (_items == null && GetInheritable("Opt") is PdfArray)
                 {
-                    PdfDictionary owner = iqd();
+                    PdfDictionary owner = GetDictionary();
                     while (!owner.ContainsKey("Opt"))
                         owner = owner.Get("Parent") as PdfDictionary;
                     _items = new PdfTreeNodeList<PdfInteractiveFormChoiceFieldItem>(Document, owner["Opt"], this, new ItemFactory());

@@ -42,7 +42,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         internal PdfInteractiveFormField(PdfDocument document, string fieldType, string name, RectangleF rect)
             : base(document, null, (string)null, new PdfDictionary(document))
         {
-            PdfDictionary dictionary = iqd();
+            PdfDictionary dictionary = GetDictionary();
             dictionary.SetName("FT", fieldType);
             dictionary.SetString("T", name);
             dictionary.SetName("Type", "Annot");
@@ -61,8 +61,8 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         /// </summary>
         public string PartialName
         {
-            get { return iqd().GetString("T"); }
-            set { iqd().SetString("T", value); }
+            get { return GetDictionary().GetString("T"); }
+            set { GetDictionary().SetString("T", value); }
         }
 
         /// <summary>
@@ -92,7 +92,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         {
             get
             {
-                PdfBasicObject parent = iqd()["Parent"];
+                PdfBasicObject parent = GetDictionary()["Parent"];
                 if (!(PdfBasicObject.Extract(parent) is PdfDictionary))
                     return null;
                 return PdfInteractiveFormFieldList.CreateField(Document, parent);
@@ -109,7 +109,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
                 if (IsTerminalField)
                     return null;
                 if (_kids == null)
-                    _kids = new PdfInteractiveFormFieldList(Document, iqd()["Kids"], this);
+                    _kids = new PdfInteractiveFormFieldList(Document, GetDictionary()["Kids"], this);
                 return _kids;
             }
         }
@@ -121,7 +121,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         {
             get
             {
-                PdfArray kids = iqd().GetArray("Kids");
+                PdfArray kids = GetDictionary().GetArray("Kids");
                 if (kids == null)
                     return true;
                 for (int i = 0; i < kids.Count; i++)
@@ -144,10 +144,10 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
             {
                 if (!IsTerminalField)
                     return null;
-                PdfArray kids = iqd().GetArray("Kids");
+                PdfArray kids = GetDictionary().GetArray("Kids");
                 if (kids != null && kids.Count > 0)
                     return new PdfWidgetAnnotation(Document, kids[0]);
-                if (iqd().GetName("Subtype") == "Widget")
+                if (GetDictionary().GetName("Subtype") == "Widget")
                     return new PdfWidgetAnnotation(Document, BasicObject);
                 return null;
             }
@@ -209,7 +209,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         /// </summary>
         public void SetValue(PdfBasicObject value)
         {
-            iqd()["V"] = value;
+            GetDictionary()["V"] = value;
         }
 
         /// <summary>
@@ -230,7 +230,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         /// </summary>
         internal PdfBasicObject GetInheritable(string key)
         {
-            PdfDictionary dictionary = iqd();
+            PdfDictionary dictionary = GetDictionary();
             while (dictionary != null)
             {
                 PdfBasicObject value = dictionary.Get(key);

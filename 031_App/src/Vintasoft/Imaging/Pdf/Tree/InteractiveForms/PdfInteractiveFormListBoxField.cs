@@ -29,13 +29,13 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
             {
                 if (value == null)
                 {
-                    iqd().Remove("I");
+                    GetDictionary().Remove("I");
                     return;
                 }
                 PdfArray indexes = new PdfArray(Document);
                 foreach (int index in value)
                     indexes.Add(new PdfIntegerNumber(index));
-                iqd()["I"] = indexes;
+                GetDictionary()["I"] = indexes;
             }
         }
     }

@@ -21,8 +21,8 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
             set
             {
                 string state = value ?? "Off";
-                iqd().SetName("V", state);
-                iqd().SetName("AS", state);
+                GetDictionary().SetName("V", state);
+                GetDictionary().SetName("AS", state);
             }
         }
     }

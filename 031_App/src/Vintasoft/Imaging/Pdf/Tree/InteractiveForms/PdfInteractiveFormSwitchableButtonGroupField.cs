@@ -23,8 +23,8 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
             set
             {
                 string state = value ?? "Off";
-                iqd().SetName("V", state);
-                PdfArray kids = iqd().GetArray("Kids");
+                GetDictionary().SetName("V", state);
+                PdfArray kids = GetDictionary().GetArray("Kids");
                 if (kids == null)
                     return;
                 for (int i = 0; i < kids.Count; i++)
