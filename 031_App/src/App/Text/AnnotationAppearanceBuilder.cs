@@ -57,7 +57,7 @@ namespace App.Text
             AddMissingFonts(graphics.Resources, content, defaultFontName);
             // Replaying the parsed operators sets the current font in the graphics state; without
             // a font nothing is measured.
-            writer.WriteElements((IEnumerable<ContentElement>)content.GetElements());
+            writer.WriteElements(content.GetElements());
             if (writer.GetGraphicsState().GetTextFont() != null)
             {
                 PdfFont font;
@@ -230,7 +230,7 @@ namespace App.Text
             {
                 content = ContentStreamParser.Parse(form);
                 graphics = PdfGraphics.FromForm(form, false);
-                graphics.GetContentWriter().WriteElements((IEnumerable<ContentElement>)content.GetElements());
+                graphics.GetContentWriter().WriteElements(content.GetElements());
             }
             graphics.GetContentWriter().SaveGraphicsState();
             return graphics;
@@ -287,7 +287,7 @@ namespace App.Text
                     using (PdfGraphics graphics = PdfGraphics.CreateForBuffer(new ContentStreamBuffer(), resources, GetDocument(), true))
                     {
                         ContentStreamWriter writer = graphics.GetContentWriter();
-                        graphics.GetContentWriter().WriteElements((IEnumerable<ContentElement>)content.GetElements());
+                        graphics.GetContentWriter().WriteElements(content.GetElements());
                         font = writer.GetGraphicsState().GetTextFont();
                         textColor = writer.GetGraphicsState().NonStrokingRgbColor;
                         fontSize = writer.GetGraphicsState().TextFontSize;

@@ -66,7 +66,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             get
             {
-                return ((PdfAnnotation)this).GetBorderEffect();
+                return GetBorderEffect();
             }
             set
             {
@@ -150,9 +150,9 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             get
             {
-                if (((PdfTreeNodeBase)this).GetDictionary().ContainsKey(StringTable.е()))
+                if (GetDictionary().ContainsKey(StringTable.е()))
                 {
-                    return (TextQuaddingType)((PdfTreeNodeBase)this).GetDictionary().GetInt(StringTable.е());
+                    return (TextQuaddingType)GetDictionary().GetInt(StringTable.е());
                 }
                 return TextQuaddingType.LeftJustified;
             }
@@ -161,11 +161,11 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
                 // Default removes the entry, so the getter then reports left justified.
                 if (value == TextQuaddingType.Default)
                 {
-                    ((PdfTreeNodeBase)this).GetDictionary().Remove(StringTable.е());
+                    GetDictionary().Remove(StringTable.е());
                 }
                 else
                 {
-                    ((PdfTreeNodeBase)this).GetDictionary().SetInteger(StringTable.е(), (int)value);
+                    GetDictionary().SetInteger(StringTable.е(), (int)value);
                 }
             }
         }
@@ -261,9 +261,9 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             get
             {
-                if (((PdfTreeNodeBase)this).GetDictionary().ContainsKey(StringTable.ReadSegment_14966_4()))
+                if (GetDictionary().ContainsKey(StringTable.ReadSegment_14966_4()))
                 {
-                    return (((PdfArray)((PdfTreeNodeBase)this).GetDictionary().Get(StringTable.ReadSegment_14966_4()))).GetPoints();
+                    return (((PdfArray)GetDictionary().Get(StringTable.ReadSegment_14966_4()))).GetPoints();
                 }
                 return null;
             }
@@ -273,7 +273,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             {
                 if (value == null)
                 {
-                    ((PdfTreeNodeBase)this).GetDictionary()[StringTable.ReadSegment_14966_4()] = null;
+                    GetDictionary()[StringTable.ReadSegment_14966_4()] = null;
                     Intent = null;
                 }
                 else
@@ -282,7 +282,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
                     {
                         throw new ArgumentOutOfRangeException(StringTable.ReadSegment_14886_64());
                     }
-                    ((PdfTreeNodeBase)this).GetDictionary()[StringTable.ReadSegment_14966_4()] = PdfArray.Create(value);
+                    GetDictionary()[StringTable.ReadSegment_14966_4()] = PdfArray.Create(value);
                     Intent = StringTable.ReadSegment_13782_30();
                 }
             }
@@ -298,9 +298,9 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             get
             {
-                if (((PdfTreeNodeBase)this).GetDictionary().ContainsKey(StringTable.ReadSegment_43710_4()))
+                if (GetDictionary().ContainsKey(StringTable.ReadSegment_43710_4()))
                 {
-                    return App.Text.DestinationTypeNames.ParseLineEndingStyle(((PdfTreeNodeBase)this).GetDictionary().GetName(StringTable.ReadSegment_43710_4()));
+                    return App.Text.DestinationTypeNames.ParseLineEndingStyle(GetDictionary().GetName(StringTable.ReadSegment_43710_4()));
                 }
                 return PdfAnnotationLineEndingStyle.None;
             }
@@ -308,11 +308,11 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             {
                 if (value == PdfAnnotationLineEndingStyle.None)
                 {
-                    ((PdfTreeNodeBase)this).GetDictionary()[StringTable.ReadSegment_43710_4()] = null;
+                    GetDictionary()[StringTable.ReadSegment_43710_4()] = null;
                 }
                 else
                 {
-                    ((PdfTreeNodeBase)this).GetDictionary().SetName(StringTable.ReadSegment_43710_4(), App.Text.DestinationTypeNames.GetLineEndingName(value));
+                    GetDictionary().SetName(StringTable.ReadSegment_43710_4(), App.Text.DestinationTypeNames.GetLineEndingName(value));
                 }
             }
         }
@@ -327,15 +327,15 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             get
             {
-                if (((PdfTreeNodeBase)this).GetDictionary().ContainsKey(App.Text.PdfNameConstants.CachedPdfString225))
+                if (GetDictionary().ContainsKey(App.Text.PdfNameConstants.CachedPdfString225))
                 {
-                    return App.Text.ColorConverter.ToPadding(((PdfTreeNodeBase)this).GetDictionary().GetArray(App.Text.PdfNameConstants.CachedPdfString225));
+                    return App.Text.ColorConverter.ToPadding(GetDictionary().GetArray(App.Text.PdfNameConstants.CachedPdfString225));
                 }
                 return PaddingF.Empty;
             }
             set
             {
-                ((PdfTreeNodeBase)this).GetDictionary()[App.Text.PdfNameConstants.CachedPdfString225] = App.Text.ColorConverter.ToRectangleDifferences(value);
+                GetDictionary()[App.Text.PdfNameConstants.CachedPdfString225] = App.Text.ColorConverter.ToRectangleDifferences(value);
             }
         }
 
@@ -347,9 +347,9 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
 
         internal string GetRichTextValue()
         {
-            if (((PdfTreeNodeBase)this).GetDictionary().Get(StringTable.ReadSegment_3588_4()) is PdfString)
+            if (GetDictionary().Get(StringTable.ReadSegment_3588_4()) is PdfString)
             {
-                return ((PdfTreeNodeBase)this).GetDictionary().GetString(StringTable.ReadSegment_3588_4());
+                return GetDictionary().GetString(StringTable.ReadSegment_3588_4());
             }
             // When the entry is a stream, the text is decoded from the cached resource's bytes.
             PdfResource resource = GetAppearanceResource();
@@ -364,7 +364,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             if (value == null)
             {
-                ((PdfTreeNodeBase)this).GetDictionary()[StringTable.ReadSegment_3588_4()] = null;
+                GetDictionary()[StringTable.ReadSegment_3588_4()] = null;
                 appearanceResource = null;
                 return;
             }
@@ -374,7 +374,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             }
             else
             {
-                ((PdfTreeNodeBase)this).GetDictionary()[StringTable.ReadSegment_3588_4()] = new PdfString(value);
+                GetDictionary()[StringTable.ReadSegment_3588_4()] = new PdfString(value);
             }
         }
 
@@ -383,13 +383,13 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         /// </summary>
         internal PdfResource GetAppearanceResource()
         {
-            if (appearanceResource == null && ((PdfTreeNodeBase)this).GetDictionary().Get(StringTable.ReadSegment_3588_4()) is PdfStream)
+            if (appearanceResource == null && GetDictionary().Get(StringTable.ReadSegment_3588_4()) is PdfStream)
             {
                 lock (SyncRoot)
                 {
-                    if (appearanceResource == null && ((PdfTreeNodeBase)this).GetDictionary().Get(StringTable.ReadSegment_3588_4()) is PdfStream)
+                    if (appearanceResource == null && GetDictionary().Get(StringTable.ReadSegment_3588_4()) is PdfStream)
                     {
-                        appearanceResource = App.Text.PdfResourceFactory.GetResource(Document, (PdfIndirectReference)((PdfTreeNodeBase)this).GetDictionary()[StringTable.ReadSegment_135072_4()]);
+                        appearanceResource = App.Text.PdfResourceFactory.GetResource(Document, (PdfIndirectReference)GetDictionary()[StringTable.ReadSegment_135072_4()]);
                     }
                 }
             }
@@ -401,25 +401,25 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             lock (SyncRoot)
             {
                 appearanceResource = resource;
-                ((PdfTreeNodeBase)this).SetPropertyValue(StringTable.ReadSegment_3588_4(), (PdfTreeNodeBase)resource);
+                SetPropertyValue(StringTable.ReadSegment_3588_4(), (PdfTreeNodeBase)resource);
             }
         }
 
         internal string GetDefaultFontName()
         {
-            return ((PdfTreeNodeBase)this).GetDictionary().GetString(StringTable.ReadSegment_932_4());
+            return GetDictionary().GetString(StringTable.ReadSegment_932_4());
         }
 
         internal void SetDefaultFontName(string value)
         {
-            ((PdfTreeNodeBase)this).GetDictionary().SetString(StringTable.ReadSegment_932_4(), value);
+            GetDictionary().SetString(StringTable.ReadSegment_932_4(), value);
         }
 
         internal string GetAppearanceStreamName()
         {
-            if (((PdfTreeNodeBase)this).GetDictionary().ContainsKey(StringTable.ReadSegment_2754_4()))
+            if (GetDictionary().ContainsKey(StringTable.ReadSegment_2754_4()))
             {
-                return ((PdfTreeNodeBase)this).GetDictionary().GetString(StringTable.ReadSegment_2754_4());
+                return GetDictionary().GetString(StringTable.ReadSegment_2754_4());
             }
             return null;
         }
@@ -428,11 +428,11 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
         {
             if (value == null)
             {
-                ((PdfTreeNodeBase)this).GetDictionary()[StringTable.ReadSegment_2754_4()] = null;
+                GetDictionary()[StringTable.ReadSegment_2754_4()] = null;
             }
             else
             {
-                ((PdfTreeNodeBase)this).GetDictionary().SetString(StringTable.ReadSegment_2754_4(), value);
+                GetDictionary().SetString(StringTable.ReadSegment_2754_4(), value);
             }
         }
 
