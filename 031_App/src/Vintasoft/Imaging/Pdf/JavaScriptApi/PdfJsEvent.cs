@@ -260,7 +260,7 @@ namespace Vintasoft.Imaging.Pdf.JavaScriptApi
         /// <returns>The PdfJsEvent object which corresponds page open action.</returns>
         public static PdfJsEvent CreatePageOpenEventObject(PdfJsDoc doc)
         {
-            return CreatePdfJsEventObject2(doc, "Open");
+            return CreateDocEventObject(doc, "Open");
         }
 
         /// <summary>
@@ -270,7 +270,7 @@ namespace Vintasoft.Imaging.Pdf.JavaScriptApi
         /// <returns>The PdfJsEvent object which corresponds page close action.</returns>
         public static PdfJsEvent CreatePageCloseEventObject(PdfJsDoc doc)
         {
-            return CreatePdfJsEventObject2(doc, "Close");
+            return CreateDocEventObject(doc, "Close");
         }
 
         /// <summary>
@@ -566,7 +566,7 @@ namespace Vintasoft.Imaging.Pdf.JavaScriptApi
         /// <param name="target">The JavaScript wrapper for PDF document.</param>
         /// <param name="name">The name of PdfJsEvent.</param>
         /// <returns>The PdfJsEvent object.</returns>
-        static PdfJsEvent CreatePdfJsEventObject2(PdfJsDoc target, string name)
+        static PdfJsEvent CreateDocEventObject(PdfJsDoc target, string name)
         {
             if (target == null)
                 return null;
