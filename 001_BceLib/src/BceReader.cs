@@ -108,7 +108,7 @@ namespace BceLib
                                 r.Quality = barcode.ReadingQuality;
                                 r.Confidence = barcode.Confidence;
                                 // Page is the zero-based frame index.
-                                r.Page = (int)i;
+                                r.Page = i;
                                 barCodes.Add(r);
                             }
                         }
@@ -203,7 +203,7 @@ namespace BceLib
                                     r.Height = barcode.Region.Rectangle.Height;
                                     r.Quality = barcode.ReadingQuality;
                                     r.Confidence = barcode.Confidence;
-                                    r.Page = (int)i;
+                                    r.Page = i;
                                     barCodes.Add(r);
                                 }
                             }
