@@ -82,7 +82,7 @@ namespace App.Strings
 			int result;
 			if (size == 1)
 			{
-				result = (int)buffer[offset++];
+				result = buffer[offset++];
 			}
 			else
 			{
@@ -90,7 +90,7 @@ namespace App.Strings
 				int lastIndex = size - 1;
 				for (int i = 0; i < size; i++)
 				{
-					value |= (int)buffer[offset + i] << (lastIndex - i) * 8;
+					value |= buffer[offset + i] << (lastIndex - i) * 8;
 				}
 				offset += size;
 				result = value;
@@ -197,7 +197,7 @@ namespace App.Strings
 			// A single digit takes the fast path without touching the loop.
 			if (text.Length == 1 && text[0] >= '0' && text[0] <= '9')
 			{
-				value = (int)(text[0] - '0');
+				value = text[0] - '0';
 				return true;
 			}
 			value = 0;
@@ -224,7 +224,7 @@ namespace App.Strings
 					return false;
 				}
 				// Example: "-42" accumulates 4, then 42, and is negated to -42.
-				value = value * 10 + (int)(c - '0');
+				value = value * 10 + (c - '0');
 			}
 			if (negative)
 			{
@@ -268,7 +268,7 @@ namespace App.Strings
 				{
 					return false;
 				}
-				value = value * 10L + (long)(c - '0');
+				value = value * 10L + (c - '0');
 			}
 			if (negative)
 			{

@@ -24,7 +24,7 @@ namespace App.Strings
 		[System.Runtime.CompilerServices.SpecialName]
 		internal override float FloatValue()
 		{
-			return (float)this.IntValue();
+			return this.IntValue();
 		}
 
 		internal override bool TryParse(PdfTokenSource source)

@@ -80,7 +80,7 @@ namespace Vintasoft.Barcode
         /// </summary>
         public PdfCompression Compression
         {
-            get { return ((ImageBase)_xObject).GetCompression(); }
+            get { return _xObject.GetCompression(); }
         }
 
         #endregion

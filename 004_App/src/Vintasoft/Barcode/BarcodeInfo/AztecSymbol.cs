@@ -90,7 +90,7 @@ namespace Vintasoft.Barcode.BarcodeInfo
 			get
 			{
 				// Error-correction share of all codewords, computed from TotalWords and DataWords.
-				return GeometryHelper.Percentage((double)this.TotalWords, (double)this.DataWords);
+				return GeometryHelper.Percentage(TotalWords, DataWords);
 			}
 		}
 
@@ -309,7 +309,7 @@ namespace Vintasoft.Barcode.BarcodeInfo
 				}
 				// Rejects the size when the data share exceeds 100 minus the requested ratio; null
 				// signals that the caller must try a larger size.
-				if (GeometryHelper.Percentage((double)aztecSymbol2.TotalWords, (double)num) > 100.0 - errorCorrectionRatio)
+				if (GeometryHelper.Percentage(aztecSymbol2.TotalWords, num) > 100.0 - errorCorrectionRatio)
 				{
 					return null;
 				}
@@ -320,9 +320,9 @@ namespace Vintasoft.Barcode.BarcodeInfo
 				double num2 = errorCorrectionRatio / 100.0;
 				// Grows the data by the requested ratio; for example 20 bytes at 25 percent give
 				// 20 + 20 * 0.25 / 0.75, about 26.67, rounded up to 27.
-				double num3 = (double)dataBytes + (double)dataBytes * num2 / (1.0 - num2);
+				double num3 = dataBytes + dataBytes * num2 / (1.0 - num2);
 				int num4 = (int)num3;
-				if (num3 != (double)num4)
+				if (num3 != num4)
 				{
 					num4++;
 				}
