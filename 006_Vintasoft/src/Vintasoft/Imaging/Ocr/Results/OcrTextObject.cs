@@ -105,7 +105,7 @@ namespace Vintasoft.Imaging.Ocr.Results
             foreach (T obj in objects)
             {
                 // Null texts append nothing.
-                OcrTextObject textObject = (OcrTextObject)obj;
+                OcrTextObject textObject = obj;
                 textBuilder.Append(textObject.Text);
             }
             // update text
