@@ -1033,7 +1033,7 @@ namespace Vintasoft.Imaging.Ocr.Tesseract
             // Repeated values from the native side are ignored and report "do not cancel".
             // Progress events then fire only when the value changes.
             if (progress == _oldProgress)
-                    return (byte)0;
+                    return 0;
 
             _oldProgress = progress;
             
