@@ -42,7 +42,7 @@ namespace Licensing
                 {
                     xmlSerializer.Serialize(xmlWriter, obj);
                 }
-                memoryStream.Position = (long)ConfigNumbers.GetNumber(11972);
+                memoryStream.Position = ConfigNumbers.GetNumber(11972);
                 xmlReader = XmlReader.Create(memoryStream);
                 xmlReader.MoveToContent();
                 // Reading the root element back drops the XML declaration the writer emits.

@@ -106,7 +106,7 @@ namespace Licensing
         public static Image RenderPage(PdfDocument inputDocument, int pageNumber)
         {
             var page = inputDocument.Pages[pageNumber];
-            RenderingSettings renderingSettings = (RenderingSettings)page.Document.RenderingSettings;
+            RenderingSettings renderingSettings = page.Document.RenderingSettings;
 
             var defaultRes = renderingSettings.Resolution;
             // The resolution lives on the document's shared settings. It is restored after
@@ -140,7 +140,7 @@ namespace Licensing
             using (PdfDocument imagingDocument = new PdfDocument(fileName))
             {
                 var page = imagingDocument.Pages[pageNumber];
-                RenderingSettings renderingSettings = (RenderingSettings)page.Document.RenderingSettings;
+                RenderingSettings renderingSettings = page.Document.RenderingSettings;
                 var defaultRes = renderingSettings.Resolution;
                 // This renders at 300 horizontal by 150 vertical. Pixel coordinates on this image
                 // do not match those from the 300x300 overload.
