@@ -153,9 +153,9 @@ namespace AcquiredImageProcessing {
 		}
 
 		internal bool AddSampleRgb16(int red, int green, int blue) {
-			float redLevel = 255f * (float)red / 65535f;
-			float greenLevel = 255f * (float)green / 65535f;
-			float blueLevel = 255f * (float)blue / 65535f;
+			float redLevel = 255f * red / 65535f;
+			float greenLevel = 255f * green / 65535f;
+			float blueLevel = 255f * blue / 65535f;
 			// 16-bit channels are reduced to 0..255 and then to 32 levels each for the key.
 			int key = ((int)redLevel >> 3 << 16) | ((int)greenLevel >> 3 << 8) | ((int)blueLevel >> 3);
 			if (reds.TryGetValue(key, out int storedRed)) {
@@ -185,7 +185,7 @@ namespace AcquiredImageProcessing {
 		}
 
 		internal bool AddSampleGray(int gray) {
-			float level = 255f * (float)gray / 65535f;
+			float level = 255f * gray / 65535f;
 			int key = (int)level >> 3;
 			if (reds.ContainsKey(key)) {
 				counts[key]++;
@@ -203,12 +203,12 @@ namespace AcquiredImageProcessing {
 		}
 
 		private bool TryGetDefaultColorPattern(int borderPixelCount, ref ulong pattern, ref byte value) {
-			if (counts.TryGetValue(GetDefaultColor(), out int count) && (float)borderPixelCount * 0.25f <= count) {
+			if (counts.TryGetValue(GetDefaultColor(), out int count) && borderPixelCount * 0.25f <= count) {
 				// The high 16 bits of each returned pattern are all set, above the three 16-bit
 				// channel slots.
 				pattern = 18446462598732840960uL;
-				pattern |= (ulong)((ulong)reds[GetDefaultColor()] << 32);
-				pattern |= (ulong)((ulong)greens[GetDefaultColor()] << 16);
+				pattern |= (ulong)reds[GetDefaultColor()] << 32;
+				pattern |= (ulong)greens[GetDefaultColor()] << 16;
 				pattern |= (uint)blues[GetDefaultColor()];
 				value = values[GetDefaultColor()];
 				return true;
@@ -218,10 +218,10 @@ namespace AcquiredImageProcessing {
 
 		private bool TryGetDominantColorPattern(int borderPixelCount, ref ulong pattern, ref byte value) {
 			foreach (int key in counts.Keys) {
-				if ((float)borderPixelCount * 0.5f <= counts[key]) {
+				if (borderPixelCount * 0.5f <= counts[key]) {
 					pattern = 18446462598732840960uL;
-					pattern |= (ulong)((ulong)reds[key] << 32);
-					pattern |= (ulong)((ulong)greens[key] << 16);
+					pattern |= (ulong)reds[key] << 32;
+					pattern |= (ulong)greens[key] << 16;
 					pattern |= (uint)blues[key];
 					value = values[key];
 					return true;
@@ -249,8 +249,8 @@ namespace AcquiredImageProcessing {
 			value = values[bestKey];
 			colorKey = bestKey;
 			ulong pattern = 18446462598732840960uL;
-			pattern |= (ulong)((ulong)reds[bestKey] << 32);
-			pattern |= (ulong)((ulong)greens[bestKey] << 16);
+			pattern |= (ulong)reds[bestKey] << 32;
+			pattern |= (ulong)greens[bestKey] << 16;
 			return pattern | (uint)blues[bestKey];
 		}
 	}

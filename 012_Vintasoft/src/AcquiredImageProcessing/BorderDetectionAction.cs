@@ -130,7 +130,7 @@ namespace AcquiredImageProcessing {
 			int bottom = 0;
 			// The second pass divides by width rather than height, so its progress can stop short
 			// of 70 or run past it; the explicit report of 70 afterwards resets it.
-			float progressStep = 35f / (float)SourceHeight;
+			float progressStep = 35f / SourceHeight;
 			float progress = 5f;
 			bool topFound = false;
 			int rowOffset = 0;
@@ -162,7 +162,7 @@ namespace AcquiredImageProcessing {
 					return false;
 				}
 			}
-			progressStep = 30f / (float)SourceWidth;
+			progressStep = 30f / SourceWidth;
 			progress = 40f;
 			rowOffset = SourceStride * (SourceHeight - 1);
 			for (int j = SourceHeight - 1; j >= 0; j--) {
@@ -255,7 +255,7 @@ namespace AcquiredImageProcessing {
 			int top = SourceHeight;
 			int right = 0;
 			int bottom = 0;
-			float progressStep = 35f / (float)SourceHeight;
+			float progressStep = 35f / SourceHeight;
 			float progress = 5f;
 			bool topFound = false;
 			int rowOffset = 0;
@@ -291,7 +291,7 @@ namespace AcquiredImageProcessing {
 				}
 				rowOffset += SourceStride;
 			}
-			progressStep = 30f / (float)SourceWidth;
+			progressStep = 30f / SourceWidth;
 			progress = 40f;
 			bool bottomFound = false;
 			rowOffset = SourceStride * (SourceHeight - 1);
@@ -332,7 +332,7 @@ namespace AcquiredImageProcessing {
 			int top = SourceHeight;
 			int right = 0;
 			int bottom = 0;
-			float progressStep = 35f / (float)SourceHeight;
+			float progressStep = 35f / SourceHeight;
 			float progress = 5f;
 			bool topFound = false;
 			int rowOffset = 0;
@@ -369,7 +369,7 @@ namespace AcquiredImageProcessing {
 				}
 				rowOffset += SourceStride;
 			}
-			progressStep = 30f / (float)SourceWidth;
+			progressStep = 30f / SourceWidth;
 			progress = 40f;
 			bool bottomFound = false;
 			rowOffset = SourceStride * (SourceHeight - 1);
@@ -401,8 +401,8 @@ namespace AcquiredImageProcessing {
 			// Only the low 16 bits of the pattern hold the grey sample. It is scaled to 0..255 and
 			// then compared in 32-level buckets (>> 3), so near-identical greys match. For
 			// example, 65535 gives 255 and bucket 31.
-			int grayPattern = (int)((ulong)borderPattern & 65535uL);
-			int grayByte = (int)(255f * (float)grayPattern / 65535f);
+			int grayPattern = (int)(borderPattern & 65535uL);
+			int grayByte = (int)(255f * grayPattern / 65535f);
 			byte referenceLevel = (byte)(grayByte >> 3);
 			if (!ReportProgress(5, true)) {
 				return false;
@@ -413,7 +413,7 @@ namespace AcquiredImageProcessing {
 			int top = SourceHeight;
 			int right = 0;
 			int bottom = 0;
-			float progressStep = 35f / (float)SourceHeight;
+			float progressStep = 35f / SourceHeight;
 			float progress = 5f;
 			bool topFound = false;
 			int rowOffset = 0;
@@ -424,7 +424,7 @@ namespace AcquiredImageProcessing {
 					// Samples are little-endian 16-bit values.
 					int sample = imageData[position] | imageData[position + 1] << 8;
 					byte level;
-					level = (byte)(255f * (float)sample / 65535f);
+					level = (byte)(255f * sample / 65535f);
 					if (referenceLevel != (level >> 3)) {
 						left = column;
 						if (topFound) {
@@ -442,7 +442,7 @@ namespace AcquiredImageProcessing {
 				while (rightColumn >= right) {
 					int sample = imageData[rightPosition] | imageData[rightPosition + 1] << 8;
 					byte level;
-					level = (byte)(255f * (float)sample / 65535f);
+					level = (byte)(255f * sample / 65535f);
 					if (referenceLevel != (level >> 3)) {
 						right = rightColumn;
 						break;
@@ -459,7 +459,7 @@ namespace AcquiredImageProcessing {
 				}
 				rowOffset += SourceStride;
 			}
-			progressStep = 30f / (float)SourceWidth;
+			progressStep = 30f / SourceWidth;
 			progress = 40f;
 			bool bottomFound = false;
 			rowOffset = SourceStride * (SourceHeight - 1);
@@ -469,7 +469,7 @@ namespace AcquiredImageProcessing {
 				while (column < SourceWidth) {
 					int sample = imageData[position] | imageData[position + 1] << 8;
 					byte level;
-					level = (byte)(255f * (float)sample / 65535f);
+					level = (byte)(255f * sample / 65535f);
 					if (referenceLevel != (level >> 3)) {
 						bottom = i;
 						bottomFound = true;
@@ -497,7 +497,7 @@ namespace AcquiredImageProcessing {
 			rect = default(Rectangle);
 			// The pattern stores the three channels in 16-bit slots at bits 32, 16 and 0; only the
 			// low byte of each slot is used here.
-			ColorMatcher colorMatcher = new ColorMatcher((byte)((ulong)borderPattern >> 32 & 255uL), (byte)((ulong)borderPattern >> 16 & 255uL), (byte)((ulong)borderPattern & 255uL));
+			ColorMatcher colorMatcher = new ColorMatcher((byte)(borderPattern >> 32 & 255uL), (byte)(borderPattern >> 16 & 255uL), (byte)(borderPattern & 255uL));
 			int pixelSize = 3;
 			// 32-bit pixels use the same first three bytes; the fourth byte is skipped.
 			if (imageInfo.BitCount == 32) {
@@ -512,7 +512,7 @@ namespace AcquiredImageProcessing {
 			int top = SourceHeight;
 			int right = 0;
 			int bottom = 0;
-			float progressStep = 35f / (float)SourceHeight;
+			float progressStep = 35f / SourceHeight;
 			float progress = 5f;
 			bool topFound = false;
 			int rowOffset = 0;
@@ -551,7 +551,7 @@ namespace AcquiredImageProcessing {
 				}
 				rowOffset += SourceStride;
 			}
-			progressStep = 30f / (float)SourceWidth;
+			progressStep = 30f / SourceWidth;
 			progress = 40f;
 			bool bottomFound = false;
 			rowOffset = SourceStride * (SourceHeight - 1);
@@ -586,12 +586,12 @@ namespace AcquiredImageProcessing {
 			rect = default(Rectangle);
 			// The three 16-bit channels are unpacked from bits 32, 16 and 0 and bucketed the same
 			// way as in the 16-bit grey scan.
-			int redPattern = (int)((ulong)borderPattern >> 32 & 65535uL);
-			int greenPattern = (int)((ulong)borderPattern >> 16 & 65535uL);
-			int bluePattern = (int)((ulong)borderPattern & 65535uL);
-			int redByte = (int)(255f * (float)redPattern / 65535f);
-			int greenByte = (int)(255f * (float)greenPattern / 65535f);
-			int blueByte = (int)(255f * (float)bluePattern / 65535f);
+			int redPattern = (int)(borderPattern >> 32 & 65535uL);
+			int greenPattern = (int)(borderPattern >> 16 & 65535uL);
+			int bluePattern = (int)(borderPattern & 65535uL);
+			int redByte = (int)(255f * redPattern / 65535f);
+			int greenByte = (int)(255f * greenPattern / 65535f);
+			int blueByte = (int)(255f * bluePattern / 65535f);
 			byte referenceRed = (byte)(redByte >> 3);
 			byte referenceGreen = (byte)(greenByte >> 3);
 			byte referenceBlue = (byte)(blueByte >> 3);
@@ -604,7 +604,7 @@ namespace AcquiredImageProcessing {
 			int top = SourceHeight;
 			int right = 0;
 			int bottom = 0;
-			float progressStep = 35f / (float)SourceHeight;
+			float progressStep = 35f / SourceHeight;
 			float progress = 5f;
 			bool topFound = false;
 			int rowOffset = 0;
@@ -616,11 +616,11 @@ namespace AcquiredImageProcessing {
 					int green = imageData[position + 2] | imageData[position + 3] << 8;
 					int blue = imageData[position + 4] | imageData[position + 5] << 8;
 					byte redLevel;
-					redLevel = (byte)(255f * (float)red / 65535f);
+					redLevel = (byte)(255f * red / 65535f);
 					byte greenLevel;
-					greenLevel = (byte)(255f * (float)green / 65535f);
+					greenLevel = (byte)(255f * green / 65535f);
 					byte blueLevel;
-					blueLevel = (byte)(255f * (float)blue / 65535f);
+					blueLevel = (byte)(255f * blue / 65535f);
 					if (referenceRed != (redLevel >> 3) || referenceGreen != (greenLevel >> 3) || referenceBlue != (blueLevel >> 3)) {
 						left = column;
 						if (topFound) {
@@ -640,11 +640,11 @@ namespace AcquiredImageProcessing {
 					int green = imageData[rightPosition + 2] | imageData[rightPosition + 3] << 8;
 					int blue = imageData[rightPosition + 4] | imageData[rightPosition + 5] << 8;
 					byte redLevel;
-					redLevel = (byte)(255f * (float)red / 65535f);
+					redLevel = (byte)(255f * red / 65535f);
 					byte greenLevel;
-					greenLevel = (byte)(255f * (float)green / 65535f);
+					greenLevel = (byte)(255f * green / 65535f);
 					byte blueLevel;
-					blueLevel = (byte)(255f * (float)blue / 65535f);
+					blueLevel = (byte)(255f * blue / 65535f);
 					if (referenceRed != (redLevel >> 3) || referenceGreen != (greenLevel >> 3) || referenceBlue != (blueLevel >> 3)) {
 						right = rightColumn;
 						break;
@@ -661,7 +661,7 @@ namespace AcquiredImageProcessing {
 				}
 				rowOffset += SourceStride;
 			}
-			progressStep = 30f / (float)SourceWidth;
+			progressStep = 30f / SourceWidth;
 			progress = 40f;
 			bool bottomFound = false;
 			rowOffset = SourceStride * (SourceHeight - 1);
@@ -673,11 +673,11 @@ namespace AcquiredImageProcessing {
 					int green = imageData[position + 2] | imageData[position + 3] << 8;
 					int blue = imageData[position + 4] | imageData[position + 5] << 8;
 					byte redLevel;
-					redLevel = (byte)(255f * (float)red / 65535f);
+					redLevel = (byte)(255f * red / 65535f);
 					byte greenLevel;
-					greenLevel = (byte)(255f * (float)green / 65535f);
+					greenLevel = (byte)(255f * green / 65535f);
 					byte blueLevel;
-					blueLevel = (byte)(255f * (float)blue / 65535f);
+					blueLevel = (byte)(255f * blue / 65535f);
 					if (referenceRed != (redLevel >> 3) || referenceGreen != (greenLevel >> 3) || referenceBlue != (blueLevel >> 3)) {
 						bottom = i;
 						bottomFound = true;
@@ -736,7 +736,7 @@ namespace AcquiredImageProcessing {
 
 		private void CropProcessor_ProgressChanged(object sender, AcquiredImageProcessingProgressEventArgs e) {
 			// Maps the crop's 0..100 progress onto 70..100 of this action.
-			ReportProgress(70f + (float)e.Progress / 100f * 30f, false);
+			ReportProgress(70f + e.Progress / 100f * 30f, false);
 		}
 	}
 }

@@ -251,7 +251,7 @@ namespace AcquiredImageProcessing
                         result = 0;
                     else if (result > 255)
                         result = 255;
-                    color = (int)((float)result * 65535f / 255f);
+                    color = (int)(result * 65535f / 255f);
 
                     newData[curr_index] = (byte)(color);
                     newData[curr_index + 1] = (byte)(color >> 8);
@@ -290,37 +290,37 @@ namespace AcquiredImageProcessing
                 for (int x = 0; x < width; x++)
                 {
                     color = newData[curr_index] | (newData[curr_index + 1] << 8);
-                    result = (int)((float)color * 255f / 65535f);
+                    result = (int)(color * 255f / 65535f);
                     result += nBrightness;
                     if (result < 0)
                         result = 0;
                     else if (result > 255)
                         result = 255;
-                    color = (int)((float)result * 65535f / 255f);
+                    color = (int)(result * 65535f / 255f);
 
                     newData[curr_index] = (byte)(color);
                     newData[curr_index + 1] = (byte)(color >> 8);
 
                     color = newData[curr_index + 2] | (newData[curr_index + 3] << 8);
-                    result = (int)((float)color * 255f / 65535f);
+                    result = (int)(color * 255f / 65535f);
                     result += nBrightness;
                     if (result < 0)
                         result = 0;
                     else if (result > 255)
                         result = 255;
-                    color = (int)((float)result * 65535f / 255f);
+                    color = (int)(result * 65535f / 255f);
 
                     newData[curr_index + 2] = (byte)(color);
                     newData[curr_index + 3] = (byte)(color >> 8);
 
                     color = newData[curr_index + 4] | (newData[curr_index + 5] << 8);
-                    result = (int)((float)color * 255f / 65535f);
+                    result = (int)(color * 255f / 65535f);
                     result += nBrightness;
                     if (result < 0)
                         result = 0;
                     else if (result > 255)
                         result = 255;
-                    color = (int)((float)result * 65535f / 255f);
+                    color = (int)(result * 65535f / 255f);
 
                     newData[curr_index + 4] = (byte)(color);
                     newData[curr_index + 5] = (byte)(color >> 8);

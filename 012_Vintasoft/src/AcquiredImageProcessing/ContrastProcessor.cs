@@ -208,7 +208,7 @@ namespace AcquiredImageProcessing
                     // result is scaled back up, keeping only 256 levels.
                     temp = (byte)((float)color * 255 / 65535f);
                     result = ChangeContrast(temp);
-                    color = (int)((float)result * 65535f / 255f);
+                    color = (int)(result * 65535f / 255f);
 
                     newData[curr_index] = (byte)(color);
                     newData[curr_index + 1] = (byte)(color >> 8);
@@ -251,7 +251,7 @@ namespace AcquiredImageProcessing
                     color = newData[curr_index] | (newData[curr_index + 1] << 8);
                     temp = (byte)((float)color * 255 / 65535f);
                     result = ChangeContrast(temp);
-                    color = (int)((float)result * 65535f / 255f);
+                    color = (int)(result * 65535f / 255f);
 
                     newData[curr_index] = (byte)(color);
                     newData[curr_index + 1] = (byte)(color >> 8);
@@ -259,7 +259,7 @@ namespace AcquiredImageProcessing
                     color = newData[curr_index + 2] | (newData[curr_index + 3] << 8);
                     temp = (byte)((float)color * 255 / 65535f);
                     result = ChangeContrast(temp);
-                    color = (int)((float)result * 65535f / 255f);
+                    color = (int)(result * 65535f / 255f);
 
                     newData[curr_index + 2] = (byte)(color);
                     newData[curr_index + 3] = (byte)(color >> 8);
@@ -267,7 +267,7 @@ namespace AcquiredImageProcessing
                     color = newData[curr_index + 4] | (newData[curr_index + 5] << 8);
                     temp = (byte)((float)color * 255 / 65535f);
                     result = ChangeContrast(temp);
-                    color = (int)((float)result * 65535f / 255f);
+                    color = (int)(result * 65535f / 255f);
 
                     newData[curr_index + 4] = (byte)(color);
                     newData[curr_index + 5] = (byte)(color >> 8);

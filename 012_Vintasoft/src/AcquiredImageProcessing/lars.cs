@@ -100,7 +100,7 @@ namespace AcquiredImageProcessing {
     internal partial class RandomDitherSource : BorderColorDetector {
         internal RandomDitherSource() {
             // The default colour packs three quantized 255 components at bits 16, 8 and 0.
-            defaultColor = ColorHelper.QuantizeComponent((byte)255) << 16 | ColorHelper.QuantizeComponent((byte)255) << 8 | ColorHelper.QuantizeComponent((byte)255);
+            defaultColor = ColorHelper.QuantizeComponent(255) << 16 | ColorHelper.QuantizeComponent(255) << 8 | ColorHelper.QuantizeComponent(255);
         }
     }
 
@@ -150,7 +150,7 @@ namespace AcquiredImageProcessing {
             if (palette[0] == 255)
                 setPixelCount = borderPixelCount - setPixelCount;
 
-            if (borderPixelCount * 0.1 <= ((float)setPixelCount)) {
+            if (borderPixelCount * 0.1 <= setPixelCount) {
                 threshold = ulong.MaxValue;
                 if (palette[0] == 0) {
                     foregroundColor = 1;
@@ -244,7 +244,7 @@ namespace AcquiredImageProcessing {
             int destinationStride = AcquiredImageProcessorBase.GetStride(this.dstLineSize, 1);
             // Progress rises by 100 / height per row. For height = 50 that is 2 percent per row.
             // With height 0 no row runs, so the infinite step is never added.
-            float progressStep = 100f / ((float)height);
+            float progressStep = 100f / height;
             float percentProgress = 0f;
             int sourceIndex = sourceStride * srcY;
             int destinationIndex = (destinationStride * dstY) + (dstX >> 3);
@@ -354,7 +354,7 @@ namespace AcquiredImageProcessing {
         private bool Copy4Bit(ImageInfo image, byte[] buffer, int srcX, int srcY, int width, int height, byte[] dstBuffer, int dstX, int dstY) {
             int sourceStride = image.GetStride();
             int destinationStride = AcquiredImageProcessorBase.GetStride(this.dstLineSize, 4);
-            float progressStep = 100f / ((float)height);
+            float progressStep = 100f / height;
             float percentProgress = 0f;
             // Two pixels per byte, so the source starts at byte srcX / 2, and each row reads from
             // the high nibble of that byte.
@@ -412,7 +412,7 @@ namespace AcquiredImageProcessing {
             int bitCount = image.BitCount;
             int sourceStride = image.GetStride();
             int destinationStride = AcquiredImageProcessorBase.GetStride(this.dstLineSize, bitCount);
-            float progressStep = 100f / ((float)height);
+            float progressStep = 100f / height;
             float percentProgress = 0f;
             // One byte per pixel, so the offsets are plain byte counts.
             int sourceIndex = (sourceStride * srcY) + srcX;
@@ -436,7 +436,7 @@ namespace AcquiredImageProcessing {
             int bitCount = image.BitCount;
             int sourceStride = image.GetStride();
             int destinationStride = AcquiredImageProcessorBase.GetStride(this.dstLineSize, bitCount);
-            float progressStep = 100f / ((float)height);
+            float progressStep = 100f / height;
             float percentProgress = 0f;
             int sourceIndex = (sourceStride * srcY) + (srcX * bytesPerPixel);
             int destinationIndex = (destinationStride * dstY) + (dstX * bytesPerPixel);

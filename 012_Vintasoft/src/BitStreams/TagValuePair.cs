@@ -22,6 +22,6 @@ namespace BitStreams
 		/// One shared instance with tag 0 and value 0; its fields are writable, so changing them
 		/// affects every user of Empty.
 		/// </summary>
-		internal static readonly TagValuePair Empty = new TagValuePair((byte)0, 0);
+		internal static readonly TagValuePair Empty = new TagValuePair(0, 0);
     }
 }

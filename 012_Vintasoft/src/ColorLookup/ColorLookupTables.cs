@@ -49,7 +49,7 @@ namespace ColorLookup {
 			int i;
 			// The first 25 entries use a linear segment, not the power curve.
 			for (i = 0; i < 25; i++) {
-				encodeTable[i] = (ushort)Math.Round(103.3584228515625 * (double)i);
+				encodeTable[i] = (ushort)Math.Round(103.3584228515625 * i);
 			}
 			for (int j = 25; j < 8192; j++) {
 				encodeTable[j] = (ushort)Math.Round(69139.425 * Math.Pow(linearValue, 0.4166666666666667) - 3604.425);
@@ -61,10 +61,10 @@ namespace ColorLookup {
 			int k;
 			// Codes below 2571 decode linearly; above that the 2.4 power curve applies.
 			for (k = 0; k < 2571; k++) {
-				decodeTable[k] = (ushort)Math.Round(0.009675097276264592 * (double)k);
+				decodeTable[k] = (ushort)Math.Round(0.009675097276264592 * k);
 			}
 			for (k = 2571; k < 65536; k++) {
-				decodeTable[k] = (ushort)Math.Round(8192.0 * Math.Pow(1.4463528192309108E-05 * (double)k + 0.05213270142180095, 2.4));
+				decodeTable[k] = (ushort)Math.Round(8192.0 * Math.Pow(1.4463528192309108E-05 * k + 0.05213270142180095, 2.4));
 			}
 		}
 

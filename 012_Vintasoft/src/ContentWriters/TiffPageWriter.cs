@@ -212,10 +212,10 @@ namespace ContentWriters
 
             // Extra data follows the IFD: 2-byte count, 12 bytes per tag, 4-byte next pointer,
             // e.g. 16 tags give ifdOffset + 198.
-            uint xResolutionOffset = (uint)((long)(ifdOffset + 2u) + tagCount * 12 + 4L);
+            uint xResolutionOffset = (uint)(ifdOffset + 2u + tagCount * 12 + 4L);
             uint yResolutionOffset = xResolutionOffset + 8u;
             uint softwareOffset = yResolutionOffset + 8u;
-            uint dataOffset = (uint)((long)softwareOffset + _softwareName.Length + 1L);
+            uint dataOffset = (uint)(softwareOffset + _softwareName.Length + 1L);
             if (bitsPerSampleCount != 1)
             {
                 // With more than one sample, BitsPerSample points to an array of shorts instead of
@@ -226,7 +226,7 @@ namespace ContentWriters
 
             uint imageDataOffset = dataOffset;
             if (hasColorMap)
-                imageDataOffset = (uint)((long)imageDataOffset + paletteSize * 6);
+                imageDataOffset = (uint)(imageDataOffset + paletteSize * 6);
 
             uint stripByteCountPosition = 0;
             ushort stripCountValue = (ushort)stripCount;
@@ -238,7 +238,7 @@ namespace ContentWriters
             {
                 // StripOffsets array comes first, StripByteCounts right after, each 4 bytes per
                 // strip; pixel data follows both.
-                stripByteCountsValue = (uint)((long)stripOffsetsValue + stripCount * 4);
+                stripByteCountsValue = (uint)(stripOffsetsValue + stripCount * 4);
                 stripOffsets = new uint[stripCount];
                 stripByteCounts = new uint[stripCount];
                 imageDataOffset += (uint)(stripCount * 2 * 4);
@@ -315,7 +315,7 @@ namespace ContentWriters
                             }
                             int stripStart = (int)_stream.GetPosition();
                             contentWriter.Write(buffer);
-                            stripByteCounts[stripIndex] = (uint)((long)_stream.GetPosition() - stripStart);
+                            stripByteCounts[stripIndex] = (uint)(_stream.GetPosition() - stripStart);
                             stripFirstRow += stripRowCount;
                             stripIndex++;
                         }
@@ -351,7 +351,7 @@ namespace ContentWriters
                     if (sourceCompression != TwainImageCompression.Jpeg)
                     {
                         JpegTiffEncoder jpegEncoder = new JpegTiffEncoder(jpegQuality, JpegColorSpace.Auto);
-                        jpegEncoder.Encode(width, height, (int)bitsPerPixel, encoderParameter, (float)xResolution, (float)yResolution, palette, imageData, _stream.GetStream());
+                        jpegEncoder.Encode(width, height, (int)bitsPerPixel, encoderParameter, xResolution, yResolution, palette, imageData, _stream.GetStream());
                     }
                     else
                     {
@@ -390,10 +390,10 @@ namespace ContentWriters
             ushort tagCount = 16;
             int width = imageInfo.Width;
             int height = imageInfo.Height;
-            uint xResolutionOffset = (uint)((long)(ifdOffset + 2u) + tagCount * 12 + 4L);
+            uint xResolutionOffset = (uint)(ifdOffset + 2u + tagCount * 12 + 4L);
             uint yResolutionOffset = xResolutionOffset + 8u;
             uint softwareOffset = yResolutionOffset + 8u;
-            uint imageDataOffset = (uint)((long)softwareOffset + _softwareName.Length + 1L);
+            uint imageDataOffset = (uint)(softwareOffset + _softwareName.Length + 1L);
 
             uint compressionCode = 0;
             switch (imageInfo.Compression)
@@ -463,7 +463,7 @@ namespace ContentWriters
                     return false;
                 _stream.SetPosition(ifdOffset);
                 ushort entryCount = _stream.ReadUShort();
-                if ((long)ifdOffset + entryCount * 12 + 4L > (long)length)
+                if (ifdOffset + entryCount * 12 + 4L > length)
                     return false;
                 _stream.SetPosition(_stream.GetPosition() + entryCount * 12u);
                 // Ends at the next-pointer field of the last directory, the field the new page

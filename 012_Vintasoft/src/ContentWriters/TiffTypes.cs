@@ -207,7 +207,7 @@ namespace ContentWriters
                         jpegCodec = codec;
                 }
                 EncoderParameters parameters = new EncoderParameters(1);
-                parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)quality);
+                parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, quality);
                 bitmap.Save(output, jpegCodec, parameters);
             }
         }

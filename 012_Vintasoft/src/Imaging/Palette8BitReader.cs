@@ -110,7 +110,7 @@ namespace Imaging
 			int end = position + 8;
 			while (position < end)
 			{
-				samples[offset] = (double)(pixels[position] - 128);
+				samples[offset] = pixels[position] - 128;
 				position++;
 				offset++;
 			}

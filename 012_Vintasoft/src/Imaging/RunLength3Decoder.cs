@@ -113,19 +113,19 @@ namespace Imaging
 		{
 			// Red is in bytes 0-1, green in 2-3 and blue in 4-5; for example, 0xFFFF maps to 255
 			// and 0x8000 maps to 127.
-			blue0 = (byte)(255f * (float)(pixels[position + 5] << 8 | pixels[position + 4]) / 65535f);
-			green0 = (byte)(255f * (float)(pixels[position + 3] << 8 | pixels[position + 2]) / 65535f);
-			red0 = (byte)(255f * (float)(pixels[position + 1] << 8 | pixels[position]) / 65535f);
-			blue1 = (byte)(255f * (float)(pixels[position + 6 + 5] << 8 | pixels[position + 6 + 4]) / 65535f);
-			green1 = (byte)(255f * (float)(pixels[position + 6 + 3] << 8 | pixels[position + 6 + 2]) / 65535f);
-			red1 = (byte)(255f * (float)(pixels[position + 6 + 1] << 8 | pixels[position + 6]) / 65535f);
+			blue0 = (byte)(255f * (pixels[position + 5] << 8 | pixels[position + 4]) / 65535f);
+			green0 = (byte)(255f * (pixels[position + 3] << 8 | pixels[position + 2]) / 65535f);
+			red0 = (byte)(255f * (pixels[position + 1] << 8 | pixels[position]) / 65535f);
+			blue1 = (byte)(255f * (pixels[position + 6 + 5] << 8 | pixels[position + 6 + 4]) / 65535f);
+			green1 = (byte)(255f * (pixels[position + 6 + 3] << 8 | pixels[position + 6 + 2]) / 65535f);
+			red1 = (byte)(255f * (pixels[position + 6 + 1] << 8 | pixels[position + 6]) / 65535f);
 			position += stride;
-			blue2 = (byte)(255f * (float)(pixels[position + 5] << 8 | pixels[position + 4]) / 65535f);
-			green2 = (byte)(255f * (float)(pixels[position + 3] << 8 | pixels[position + 2]) / 65535f);
-			red2 = (byte)(255f * (float)(pixels[position + 1] << 8 | pixels[position]) / 65535f);
-			blue3 = (byte)(255f * (float)(pixels[position + 6 + 5] << 8 | pixels[position + 6 + 4]) / 65535f);
-			green3 = (byte)(255f * (float)(pixels[position + 6 + 3] << 8 | pixels[position + 6 + 2]) / 65535f);
-			red3 = (byte)(255f * (float)(pixels[position + 6 + 1] << 8 | pixels[position + 6]) / 65535f);
+			blue2 = (byte)(255f * (pixels[position + 5] << 8 | pixels[position + 4]) / 65535f);
+			green2 = (byte)(255f * (pixels[position + 3] << 8 | pixels[position + 2]) / 65535f);
+			red2 = (byte)(255f * (pixels[position + 1] << 8 | pixels[position]) / 65535f);
+			blue3 = (byte)(255f * (pixels[position + 6 + 5] << 8 | pixels[position + 6 + 4]) / 65535f);
+			green3 = (byte)(255f * (pixels[position + 6 + 3] << 8 | pixels[position + 6 + 2]) / 65535f);
+			red3 = (byte)(255f * (pixels[position + 6 + 1] << 8 | pixels[position + 6]) / 65535f);
 			// Goes back up a row and advances two 6-byte pixels.
 			position += -stride + 6 + 6;
 		}
@@ -137,9 +137,9 @@ namespace Imaging
 			{
 				// This path puts bytes 0-1 into red and bytes 4-5 into blue, which is the same
 				// as ReadFourPixels.
-				redValues[i] = (byte)(255f * (float)(pixels[position + 1] << 8 | pixels[position]) / 65535f);
-				greenValues[i] = (byte)(255f * (float)(pixels[position + 3] << 8 | pixels[position + 2]) / 65535f);
-				blueValues[i] = (byte)(255f * (float)(pixels[position + 5] << 8 | pixels[position + 4]) / 65535f);
+				redValues[i] = (byte)(255f * (pixels[position + 1] << 8 | pixels[position]) / 65535f);
+				greenValues[i] = (byte)(255f * (pixels[position + 3] << 8 | pixels[position + 2]) / 65535f);
+				blueValues[i] = (byte)(255f * (pixels[position + 5] << 8 | pixels[position + 4]) / 65535f);
 				i++;
 				position += 6;
 			}

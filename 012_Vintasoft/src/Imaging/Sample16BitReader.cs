@@ -22,7 +22,7 @@ namespace Imaging
 			pixels = pixelData;
 			stride = rowLength;
 			// For example, 12 bits per sample gives 4095, so a sample of 4095 maps to 255.
-			maxValue = (float)((1 << bitsPerSample) - 1);
+			maxValue = (1 << bitsPerSample) - 1;
 		}
 
         #endregion
@@ -37,18 +37,18 @@ namespace Imaging
 
 		internal override void ReadFourPixels(out byte red0, out byte green0, out byte blue0, out byte red1, out byte green1, out byte blue1, out byte red2, out byte green2, out byte blue2, out byte red3, out byte green3, out byte blue3)
 		{
-			blue0 = (byte)(255f * (float)(pixels[position + 1] << 8 | pixels[position]) / maxValue);
+			blue0 = (byte)(255f * (pixels[position + 1] << 8 | pixels[position]) / maxValue);
 			green0 = blue0;
 			red0 = blue0;
-			blue1 = (byte)(255f * (float)(pixels[position + 2 + 1] << 8 | pixels[position + 2]) / maxValue);
+			blue1 = (byte)(255f * (pixels[position + 2 + 1] << 8 | pixels[position + 2]) / maxValue);
 			green1 = blue1;
 			red1 = blue1;
 			// Steps down one row for the lower pair of the block.
 			position += stride;
-			blue2 = (byte)(255f * (float)(pixels[position + 1] << 8 | pixels[position]) / maxValue);
+			blue2 = (byte)(255f * (pixels[position + 1] << 8 | pixels[position]) / maxValue);
 			green2 = blue2;
 			red2 = blue2;
-			blue3 = (byte)(255f * (float)(pixels[position + 2 + 1] << 8 | pixels[position + 2]) / maxValue);
+			blue3 = (byte)(255f * (pixels[position + 2 + 1] << 8 | pixels[position + 2]) / maxValue);
 			green3 = blue3;
 			red3 = blue3;
 			// Goes back up a row and advances two 2-byte pixels, ready for the next block.
@@ -60,7 +60,7 @@ namespace Imaging
 			int i = 0;
 			while (i < 8)
 			{
-				redValues[i] = (byte)(255f * (float)(pixels[position + 1] << 8 | pixels[position]) / maxValue);
+				redValues[i] = (byte)(255f * (pixels[position + 1] << 8 | pixels[position]) / maxValue);
 				greenValues[i] = redValues[i];
 				blueValues[i] = redValues[i];
 				i++;

@@ -102,7 +102,7 @@ namespace Licensing
 						{
 							Marshal.Copy(this.pixelData, sourceOffset, intPtr, this.rowDataLength);
 							sourceOffset += this.stride;
-							intPtr = new IntPtr(intPtr.ToInt64() + (long)bitmapData.Stride);
+							intPtr = new IntPtr(intPtr.ToInt64() + bitmapData.Stride);
 						}
 					}
 					bitmap.UnlockBits(bitmapData);
@@ -149,7 +149,7 @@ namespace Licensing
 					int paletteOffset = 0;
 					while (entryIndex < colorPalette.Entries.Length)
 					{
-						colorPalette.Entries[entryIndex] = Color.FromArgb((int)this.palette[paletteOffset], (int)this.palette[paletteOffset + 1], (int)this.palette[paletteOffset + 2]);
+						colorPalette.Entries[entryIndex] = Color.FromArgb(this.palette[paletteOffset], this.palette[paletteOffset + 1], this.palette[paletteOffset + 2]);
 						entryIndex++;
 						paletteOffset += 4;
 					}
@@ -393,9 +393,9 @@ namespace Licensing
 				int position = 0;
 				while (position < this.rowDataLength)
 				{
-					int first = ColorLookupTables.EncodeGamma(((int)array[offset + 1] << 8) + (int)array[offset]);
-					int second = ColorLookupTables.EncodeGamma(((int)array[offset + 3] << 8) + (int)array[offset + 2]);
-					int third = ColorLookupTables.EncodeGamma(((int)array[offset + 5] << 8) + (int)array[offset + 4]);
+					int first = ColorLookupTables.EncodeGamma((array[offset + 1] << 8) + array[offset]);
+					int second = ColorLookupTables.EncodeGamma((array[offset + 3] << 8) + array[offset + 2]);
+					int third = ColorLookupTables.EncodeGamma((array[offset + 5] << 8) + array[offset + 4]);
 					array[offset] = (byte)third;
 					array[offset + 1] = (byte)(third >> 8);
 					array[offset + 2] = (byte)second;
@@ -420,7 +420,7 @@ namespace Licensing
 				int position = 0;
 				while (position < this.rowDataLength)
 				{
-					int value = (int)(65535f * (float)(((int)array[offset + 1] << 8) + (int)array[offset]) / 8192f);
+					int value = (int)(65535f * ((array[offset + 1] << 8) + array[offset]) / 8192f);
 					array[offset] = (byte)value;
 					array[offset + 1] = (byte)(value >> 8);
 					position += 2;
@@ -505,7 +505,7 @@ namespace Licensing
 					column = 0;
 					while (column < width)
 					{
-						ptr[column] = (byte)(255f * (float)((int)data[offset] | (int)data[offset + 1] << 8) / maxValue);
+						ptr[column] = (byte)(255f * (data[offset] | data[offset + 1] << 8) / maxValue);
 						column++;
 						offset += 2;
 					}
@@ -523,7 +523,7 @@ namespace Licensing
 				column = 0;
 				while (column < width)
 				{
-					ptr2[column] = (ushort)(8192f * (float)((int)data[offset] | (int)data[offset + 1] << 8) / maxValue);
+					ptr2[column] = (ushort)(8192f * (data[offset] | data[offset + 1] << 8) / maxValue);
 					column++;
 					offset += 2;
 				}
@@ -593,9 +593,9 @@ namespace Licensing
 				int position = 0;
 				while (position < width * 3)
 				{
-					ptr[position] = (ushort)ColorLookupTables.DecodeGamma((int)data[offset + 5] << 8 | (int)data[offset + 4]);
-					ptr[position + 1] = (ushort)ColorLookupTables.DecodeGamma((int)data[offset + 3] << 8 | (int)data[offset + 2]);
-					ptr[position + 2] = (ushort)ColorLookupTables.DecodeGamma((int)data[offset + 1] << 8 | (int)data[offset]);
+					ptr[position] = (ushort)ColorLookupTables.DecodeGamma(data[offset + 5] << 8 | data[offset + 4]);
+					ptr[position + 1] = (ushort)ColorLookupTables.DecodeGamma(data[offset + 3] << 8 | data[offset + 2]);
+					ptr[position + 2] = (ushort)ColorLookupTables.DecodeGamma(data[offset + 1] << 8 | data[offset]);
 					position += 3;
 					offset += 6;
 				}

@@ -131,11 +131,11 @@ namespace Licensing
                     }
                 // Int8 widens from the stored signed byte value.
                 case TwainValueType.Int8:
-                    return (int)currentValue.GetAsSByte();
+                    return currentValue.GetAsSByte();
                 case TwainValueType.Int16:
-                    return (int)currentValue.GetAsInt16();
+                    return currentValue.GetAsInt16();
                 case TwainValueType.UInt16:
-                    return (int)currentValue.GetAsUInt16();
+                    return currentValue.GetAsUInt16();
                 case TwainValueType.Int32:
                     return currentValue.GetAsInt32();
                 // UInt32 values above int.MaxValue wrap to negative numbers, so 4294967295 becomes

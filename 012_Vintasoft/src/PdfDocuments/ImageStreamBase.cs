@@ -44,7 +44,7 @@ namespace PdfDocuments
         /// dictionary.
         /// </summary>
         internal ImageStreamBase(PdfDocument document, string type)
-            : base(document, null, (PdfReference)null)
+            : base(document, null, null)
         {
             PdfStream stream = new PdfStream(document);
             objectDictionary = stream.Dictionary();

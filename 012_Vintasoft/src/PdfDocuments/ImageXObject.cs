@@ -57,7 +57,7 @@ namespace PdfDocuments
             TwainImageCompression compression,
             ImageFilter2 filter,
             JpegOptions jpegOptions)
-            : base(document, (PdfObject)null, PdfConstants.MetadataKey, new PdfDictionary())
+            : base(document, null, PdfConstants.MetadataKey, new PdfDictionary())
         {
             // Resources are created and stored first, because the Resources property used below
             // would otherwise look for them in the dictionary or in the image dictionary, which is

@@ -124,7 +124,7 @@ namespace PdfDocuments
     internal class DocumentInformation : PdfObject
     {
         internal DocumentInformation(PdfDocument document)
-            : base(document, null, (string)null, new PdfDictionary())
+            : base(document, null, null, new PdfDictionary())
         {
         }
 

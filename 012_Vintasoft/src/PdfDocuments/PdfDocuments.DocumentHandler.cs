@@ -12,12 +12,12 @@ namespace PdfDocuments {
         /// Starts with an empty dictionary and no reference.
         /// </summary>
         internal DocumentHandler(PdfDocument document) :
-                base(document, null, (PdfReference)null) {
+                base(document, null, null) {
             this.objectNode = new PdfDictionary();
         }
 
         internal DocumentHandler(PdfDocument document, PdfDictionary dictionary) :
-                base(document, null, (PdfReference)null) {
+                base(document, null, null) {
             this.objectNode = dictionary;
             // Set to null when the key is missing or does not hold a reference.
             this.reference = (dictionary.GetValue(PdfConstants.HeightKey) as PdfReference);

@@ -54,7 +54,7 @@ namespace PdfDocuments
         /// under the type key.
         /// </summary>
         internal PdfObject(PdfDocument document, PdfObject parent, string type, PdfDictionary dictionary)
-            : this(document, parent, (PdfReference)null)
+            : this(document, parent, null)
         {
             objectDictionary = dictionary;
             if (type != null)

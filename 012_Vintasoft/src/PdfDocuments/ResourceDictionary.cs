@@ -26,7 +26,7 @@ namespace PdfDocuments
         /// reference cast.
         /// </summary>
         internal ResourceDictionary(PdfDocument document, PdfNode node, PdfObject parent)
-            : base(document, parent, (PdfReference)null)
+            : base(document, parent, null)
         {
             if (node is PdfDictionary)
             {
@@ -37,7 +37,7 @@ namespace PdfDocuments
         }
 
         internal ResourceDictionary(PdfDocument document, PdfDictionary dictionary, PdfObject parent)
-            : base(document, parent, (PdfReference)null)
+            : base(document, parent, null)
         {
             objectDictionary = dictionary;
         }
@@ -46,7 +46,7 @@ namespace PdfDocuments
         /// Creates an empty resource dictionary owned by the parent; used only through CreateFor.
         /// </summary>
         ResourceDictionary(PdfDocument document, PdfObject parent)
-            : base(document, parent, (string)null, new PdfDictionary())
+            : base(document, parent, null, new PdfDictionary())
         {
         }
 

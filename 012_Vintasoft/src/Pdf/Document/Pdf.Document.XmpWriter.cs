@@ -32,7 +32,7 @@ namespace Pdf.Document {
         /// method.
         /// </summary>
         internal void WriteXmpHeader() {
-            this.WriteProcessingInstruction(EncodedStringTable.DecodeAt13302Len14(), ((string)((EncodedStringTable.DecodeAt8116Len14() + '\uFEFF') + EncodedStringTable.DecodeAt7856Len62())));
+            this.WriteProcessingInstruction(EncodedStringTable.DecodeAt13302Len14(), (EncodedStringTable.DecodeAt8116Len14() + '\uFEFF') + EncodedStringTable.DecodeAt7856Len62());
             this.WriteStartElement(EncodedStringTable.DecodeAt232Len2(), EncodedStringTable.DecodeAt10636Len14(), EncodedStringTable.DecodeAt14390Len28());
             this.WriteStartElement(EncodedStringTable.DecodeAt3840Len6(), EncodedStringTable.DecodeAt11942Len6(), EncodedStringTable.DecodeAt3782Len86());
         }

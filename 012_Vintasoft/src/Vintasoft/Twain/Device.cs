@@ -2688,7 +2688,7 @@ namespace Vintasoft.Twain
 								NativeMemory.Free(imageData);
 								imageData = IntPtr.Zero;
 
-								ImageAcquiredEventArgs acquiredEventArgs = new ImageAcquiredEventArgs(image, string.Empty, (int)this.pendingTransfers.Count, this.isEndOfJob);
+								ImageAcquiredEventArgs acquiredEventArgs = new ImageAcquiredEventArgs(image, string.Empty, pendingTransfers.Count, this.isEndOfJob);
 								this.OnImageAcquired(acquiredEventArgs);
 
 								if (acquiredEventArgs.Cancel)
@@ -2993,7 +2993,7 @@ namespace Vintasoft.Twain
 										// strip holds more bytes than its rows would need, the
 										// reported row size is replaced by the unpadded width of
 										// the predicted image.
-										if (bytesWritten > bytesPerRow * (long)transferInfo.Rows)
+										if (bytesWritten > bytesPerRow * transferInfo.Rows)
 											bytesPerRow = AcquiredImage.GetPixelBytes(currentImageInfo.Width, currentImageInfo.BitCount);
 										firstRun = false;
 									}
@@ -3147,7 +3147,7 @@ namespace Vintasoft.Twain
 											outData.Dispose();
 											outData = null;
 
-											ImageAcquiredEventArgs acquiredEventArgs = new ImageAcquiredEventArgs(image, string.Empty, (int)this.pendingTransfers.Count, this.isEndOfJob);
+											ImageAcquiredEventArgs acquiredEventArgs = new ImageAcquiredEventArgs(image, string.Empty, pendingTransfers.Count, this.isEndOfJob);
 											this.OnImageAcquired(acquiredEventArgs);
 
 											if (acquiredEventArgs.Cancel)
@@ -3468,7 +3468,7 @@ namespace Vintasoft.Twain
 						UpdateEndOfJob(this.pendingTransfers);
 
 						// For file transfer, the event carries the file name and no image data.
-						ImageAcquiredEventArgs acquiredEventArgs = new ImageAcquiredEventArgs(null, sName, (int)this.pendingTransfers.Count, this.isEndOfJob);
+						ImageAcquiredEventArgs acquiredEventArgs = new ImageAcquiredEventArgs(null, sName, pendingTransfers.Count, this.isEndOfJob);
 						this.OnImageAcquired(acquiredEventArgs);
 						if (acquiredEventArgs.Cancel)
 						{

@@ -337,7 +337,7 @@ namespace Vintasoft.Twain
                         break;
 
                     case TwainValueType.Int32:
-                        capability.SetValue(valueType, (Int32)(value ? 1 : 0));
+                        capability.SetValue(valueType, value ? 1 : 0);
                         break;
 
                     case TwainValueType.UInt32:
@@ -1189,7 +1189,7 @@ namespace Vintasoft.Twain
                     arr = System.Array.CreateInstance(typeof(Byte), numberOfItems);
                     for (int i = 0; i < numberOfItems; i++)
                     {
-                        arr.SetValue((Byte)Marshal.ReadByte(pz), i);
+                        arr.SetValue(Marshal.ReadByte(pz), i);
                         pz = new IntPtr(pz.ToInt64() + 1);
                     }
                     break;
@@ -1198,7 +1198,7 @@ namespace Vintasoft.Twain
                     arr = System.Array.CreateInstance(typeof(Int16), numberOfItems);
                     for (int i = 0; i < numberOfItems; i++)
                     {
-                        arr.SetValue((Int16)Marshal.ReadInt16(pz), i);
+                        arr.SetValue(Marshal.ReadInt16(pz), i);
                         pz = new IntPtr(pz.ToInt64() + 2);
                     }
                     break;
@@ -1207,7 +1207,7 @@ namespace Vintasoft.Twain
                     arr = System.Array.CreateInstance(typeof(UInt16), numberOfItems);
                     for (int i = 0; i < numberOfItems; i++)
                     {
-                        arr.SetValue((UInt16)(ushort)Marshal.ReadInt16(pz), i);
+                        arr.SetValue((ushort)Marshal.ReadInt16(pz), i);
                         pz = new IntPtr(pz.ToInt64() + 2);
                     }
                     break;
@@ -1218,7 +1218,7 @@ namespace Vintasoft.Twain
                     {
                         // Booleans are stored as 16-bit values, and any nonzero value reads as
                         // true.
-                        arr.SetValue((Int16)Marshal.ReadInt16(pz) != 0, i);
+                        arr.SetValue(Marshal.ReadInt16(pz) != 0, i);
                         pz = new IntPtr(pz.ToInt64() + 2);
                     }
                     break;
@@ -1227,7 +1227,7 @@ namespace Vintasoft.Twain
                     arr = System.Array.CreateInstance(typeof(Int32), numberOfItems);
                     for (int i = 0; i < numberOfItems; i++)
                     {
-                        arr.SetValue((Int32)Marshal.ReadInt32(pz), i);
+                        arr.SetValue(Marshal.ReadInt32(pz), i);
                         pz = new IntPtr(pz.ToInt64() + 4);
                     }
                     break;

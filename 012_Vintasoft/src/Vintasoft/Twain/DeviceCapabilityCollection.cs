@@ -270,7 +270,7 @@ namespace Vintasoft.Twain
 
                 for (int i = 0; i < Count; i++)
                 {
-                    DeviceCapability capability = (DeviceCapability)this[i];
+                    DeviceCapability capability = this[i];
 
                     try
                     {

@@ -26,7 +26,7 @@ namespace Vintasoft.Twain
         /// Initializes a new instance of the <see cref="DeviceManager"/> class.
         /// </summary>
         public DeviceManager()
-            : this((Form)null)
+            : this(null)
         {
         }
 

@@ -67,13 +67,13 @@ namespace Vintasoft.Twain
                     return 0;
             }
             if (type == typeof(byte))
-                return (int)(byte)value;
+                return (byte)value;
             if (type == typeof(char))
-                return (int)(char)value;
+                return (char)value;
             if (type == typeof(short))
-                return (int)(short)value;
+                return (short)value;
             if (type == typeof(ushort))
-                return (int)(ushort)value;
+                return (ushort)value;
             if (type == typeof(int))
                 return (int)value;
             // Values above int.MaxValue wrap in the default unchecked context, e.g. 4294967295
@@ -86,7 +86,7 @@ namespace Vintasoft.Twain
                 // With Frac 0 the whole part is returned; otherwise the value is converted to float
                 // and truncated, e.g. 7.5 gives 7.
                 if (fix32.Frac == 0)
-                    return (int)fix32.Whole;
+                    return fix32.Whole;
                 else
                     return (int)fix32.ToFloat();
             }
@@ -337,7 +337,7 @@ namespace Vintasoft.Twain
                     list.Add(minValue);
                     if (stepValue <= 0 || (long)(int)max - minValue < stepValue)
                         break;
-                    minValue = (int)(minValue + stepValue);
+                    minValue = minValue + stepValue;
                 }
             }
             else if (type == typeof(uint))
@@ -349,7 +349,7 @@ namespace Vintasoft.Twain
                     list.Add(minValue);
                     if (stepValue == 0 || (uint)max - minValue < stepValue)
                         break;
-                    minValue = (uint)(minValue + stepValue);
+                    minValue = minValue + stepValue;
                 }
             }
             else if (type == typeof(float))

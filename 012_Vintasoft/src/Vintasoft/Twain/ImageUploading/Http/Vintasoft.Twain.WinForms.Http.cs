@@ -551,7 +551,7 @@ namespace Streams
                 byte[] array = arrays[index];
                 if (array.Length > 0)
                 {
-                    this.chunks.Add((object) array);
+                    this.chunks.Add(array);
                 }
             }
         }
@@ -577,7 +577,7 @@ namespace Streams
                 {
                     return total;
                 }
-                System.Buffer.BlockCopy((System.Array) this.currentChunk, this.position - this.chunkStart, (System.Array) buffer, offset, count);
+                System.Buffer.BlockCopy(currentChunk, this.position - this.chunkStart, buffer, offset, count);
                 offset += count;
                 this.position += count;
                 total += count;
@@ -670,7 +670,7 @@ namespace Streams
             {
                 return;
             }
-            System.Buffer.BlockCopy((System.Array) this.header, this.headerPosition, (System.Array) buffer, position, count);
+            System.Buffer.BlockCopy(header, this.headerPosition, buffer, position, count);
             this.headerPosition += count;
             position = position + count;
         }
@@ -683,7 +683,7 @@ namespace Streams
             {
                 return;
             }
-            System.Buffer.BlockCopy((System.Array) this.footer, this.footerPosition, (System.Array) buffer, position, count);
+            System.Buffer.BlockCopy(footer, this.footerPosition, buffer, position, count);
             this.footerPosition += count;
             position = position + count;
         }
@@ -969,7 +969,7 @@ namespace Content
             {
                     this.part.GetName()
             };
-            return textEncoding.GetBytes(string.Format((System.IFormatProvider) culture, headerFormat, args));
+            return textEncoding.GetBytes(string.Format(culture, headerFormat, args));
         }
 
         /// <summary>
@@ -1103,7 +1103,7 @@ namespace Content
             this.part.GetName(),
             this.part.GetFileName()
             };
-            return string.Format((System.IFormatProvider) culture, format, args);
+            return string.Format(culture, format, args);
         }
 
         private string BuildFooter()
@@ -1194,7 +1194,7 @@ namespace Content
             this.boundary,
             this.part.GetName()
             };
-            return string.Format((System.IFormatProvider) culture, format, args);
+            return string.Format(culture, format, args);
         }
 
         private string BuildFooter()
@@ -1308,7 +1308,7 @@ namespace Encoders
                     {
                     this.requestKind.GetType().Name
                     };
-                    throw new Exceptions.UploadException(string.Format((System.IFormatProvider) culture, format, args));
+                    throw new Exceptions.UploadException(string.Format(culture, format, args));
             }
         }
     }
@@ -1516,7 +1516,7 @@ namespace Parts
             string encodedValue = this.encoder.IsPassthrough() ? this.GetValue() : this.encoder.Encode(this.GetValue());
             // The byte count comes from the part encoding. With a multi-byte encoding, a non-ASCII
             // raw value counts more bytes than characters.
-            return (long) (this.content.GetLength() + this.encoding.GetByteCount(encodedValue));
+            return this.content.GetLength() + this.encoding.GetByteCount(encodedValue);
         }
 
         [System.Runtime.CompilerServices.SpecialName]
@@ -1755,7 +1755,7 @@ namespace Encoders
                         // example, '&' (38 = 0x26) becomes "%26".
                         builder.Append('%');
                         builder.Append(ToHexDigit(character >> 4 & 15));
-                        builder.Append(ToHexDigit((int) character & 15));
+                        builder.Append(ToHexDigit(character & 15));
                     }
                     continue;
                 }
@@ -1766,7 +1766,7 @@ namespace Encoders
                 builder.Append(ToHexDigit(character >> 12 & 15));
                 builder.Append(ToHexDigit(character >> 8 & 15));
                 builder.Append(ToHexDigit(character >> 4 & 15));
-                builder.Append(ToHexDigit((int) character & 15));
+                builder.Append(ToHexDigit(character & 15));
             }
             return builder.ToString();
         }
@@ -1988,7 +1988,7 @@ namespace EncodedStrings
             // ContentLength. If the two ever differ, the request is cut short or the stream write
             // fails.
             long length = 0L;
-            long separatorLength = (long) this.footer.GetLength();
+            long separatorLength = this.footer.GetLength();
             for (int index = 0; index < this.GetParts().Count; index++)
             {
                 Parts.FormPart part = this.GetParts().GetPart(index);
@@ -2007,7 +2007,7 @@ namespace EncodedStrings
             }
             // The body wrapper is added once for the whole body, not once per part. For multipart
             // it covers the opening header and the closing footer.
-            length += (long) this.bodyContent.GetLength();
+            length += this.bodyContent.GetLength();
             return length;
         }
 
