@@ -45,7 +45,7 @@ namespace eDocAutoPrint
                         // Missing values fall back to the default profile and 0. A value of
                         // another type fails the cast, and the catch keeps what was already read.
                         this.currentProfile = (string)prnKey.GetValue("current-profile", MyUtils.defaultProfileName);
-                        iVal = (int)prnKey.GetValue("allow-select-profile", (int)0);
+                        iVal = (int)prnKey.GetValue("allow-select-profile", 0);
 
                         // Any non-zero value means true.
                         this.bAllowSelectProfile = (iVal == 0) ? false : true;
