@@ -158,7 +158,7 @@ namespace Vintasoft.Imaging.Annotation.Pdf
                 if (annotation.CollapsedType == StickyNoteAnnotationCollapsedType.Image)
                 // convert image with TextAnnotation type
                 {
-                    result = ConvertToPdfRectangleAnnotation((RectangleAnnotationData)annotation.CollapsedImageData, page);
+                    result = ConvertToPdfRectangleAnnotation(annotation.CollapsedImageData, page);
                 }
                 else // convert TextAnnotation
                 {
@@ -243,7 +243,7 @@ namespace Vintasoft.Imaging.Annotation.Pdf
         {
             // A link is drawn as free text for its visible label, with a separate PDF link
             // annotation carrying the action.
-            FreeTextAnnotationWrapper freeTextAnnotation = new FreeTextAnnotationWrapper((RectangleAnnotationData)image, page);
+            FreeTextAnnotationWrapper freeTextAnnotation = new FreeTextAnnotationWrapper(image, page);
             freeTextAnnotation.Rectangle = GetPdfAnnotationBounds(image, page);
             freeTextAnnotation.Text = image.Text;
             freeTextAnnotation.TextColor = image.LinkAppearance.ForeColor;
