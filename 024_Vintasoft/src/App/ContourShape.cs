@@ -138,8 +138,8 @@ namespace App
 				sumY += p.Y;
 			}
 			return new PointF(
-				(float)sumX / (float)points.Length,
-				(float)sumY / (float)points.Length);
+                sumX / (float)points.Length,
+                sumY / (float)points.Length);
 		}
 		private int thickness;
 		private int squaredLength;

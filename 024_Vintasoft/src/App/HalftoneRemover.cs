@@ -940,7 +940,7 @@ namespace App
         {
             // Forwards the inner progress to the command's own event. If RaiseProgress returns
             // false, the fill loop is told to stop.
-            if (!RaiseProgress((float)e.Progress, e.CanCancel))
+            if (!RaiseProgress(e.Progress, e.CanCancel))
                 e.Cancel = true;
         }
         #endregion

@@ -843,7 +843,7 @@ namespace App
                     CollectPixels(componentPosition, width, height, FONT_PIXEL, pixelsHeader);
 
                     if (calculateSearchSize)
-                        searchSize = (int)Math.Round(6d * Math.Sqrt((double)size));
+                        searchSize = (int)Math.Round(6d * Math.Sqrt(size));
 
                     bool nearProcessed = false;
                     // This uses the size recorded by FindComponents and assumes that pixelsHeader
@@ -1967,7 +1967,7 @@ namespace App
                         count++;
                 }
                 // Density is a fraction of the column height, in the range 0 to 1.
-                density = (double)count / (double)height;
+                density = count / (double)height;
                 columnDensity[x] = density;
             }
 
@@ -2081,7 +2081,7 @@ namespace App
                     if (pixels[index] != BACKGROUND_PIXEL)
                         count++;
                 }
-                density = (double)count / (double)width;
+                density = count / (double)width;
                 rowDensity[y] = density;
             }
 
@@ -2505,7 +2505,7 @@ namespace App
             // on image edges, or if it covers at least 20% of the image. For example, a 100x20 box
             // has a perimeter of 240, so 60 edge hits qualify. A pixel in a corner is counted
             // twice, once for x and once for y.
-            isBorderNoise = (double)borderPixelCount / (double)perimeter >= 0.25 || count >= 0.2 * height * width;
+            isBorderNoise = borderPixelCount / (double)perimeter >= 0.25 || count >= 0.2 * height * width;
 
             if (isBorderNoise)
             {
@@ -3200,7 +3200,7 @@ namespace App
 
             int textWidht = width - 2 * margin;
             int textHeight = height - 2 * margin;
-            float lineWidth = (float)textWidht / (float)length;
+            float lineWidth = textWidht / (float)length;
 
             Pen pen = new Pen(lineColor, lineWidth);
             Pen pen2 = new Pen(Color.Red, lineWidth);

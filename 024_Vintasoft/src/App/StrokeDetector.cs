@@ -158,7 +158,7 @@ namespace App
 			int dy = bottomShift - topShift + 1;
 			int topRow = top + topShift;
 			int bottomRow = top + bottomShift;
-			double topSlope = (double)dx / (double)dy;
+			double topSlope = dx / (double)dy;
 			// current estimation of bottom tangent
 			double bottomSlope = topSlope;
 			// left bound of the top split line
@@ -218,7 +218,7 @@ namespace App
 					// Start and end are offsets from left and right, so their sum over twice the
 					// shift is the average horizontal drift per row, and it is averaged into the
 					// estimate.
-					double slope = (double)(topStart + topEnd) /
+					double slope = (topStart + topEnd) /
 						(2.0 * topShift);
 					// update top tangent estimation
 					topSlope = (topSlope + slope) / 2.0;
@@ -268,7 +268,7 @@ namespace App
 					// update left and right horizontal positions
 					bottomLeft = bottomStart;
 					bottomRight = bottomEnd;
-					double slope = (double)(bottomStart + bottomEnd) /
+					double slope = (bottomStart + bottomEnd) /
 						(2.0 * bottomShift);
 					// update bottom tangent estimation
 					bottomSlope = (bottomSlope + slope) / 2.0;
@@ -369,10 +369,10 @@ namespace App
 			// search margin around each split line
 			int margin = (int)Math.Ceiling(thickness * barrierRatio);
 			// slope of the left border
-			double leftSlope = (double)(bottomLeftX - topLeftX) / (double)
+			double leftSlope = (bottomLeftX - topLeftX) / (double)
 				(bottomY - topY);
 			// slope of the right border
-			double rightSlope = (double)(bottomRightX - topRightX) / (double)
+			double rightSlope = (bottomRightX - topRightX) / (double)
 				(bottomY - topY);
 			// slope of the middle line
 			double middleSlope = (leftSlope + rightSlope) / 2.0;
@@ -544,7 +544,7 @@ namespace App
 				// The center line is treated as an arc of radius length/curvature; the tolerance
 				// is the height of the arc above its chord at each row, largest in the middle and
 				// 0 at the ends, scaled by the slanted row length.
-				double length = Math.Sqrt((double)len2);
+				double length = Math.Sqrt(len2);
 				double radius = length / curvature;
 				double halfLength = length / 2.0;
 				double radius2 = radius * radius;
@@ -612,9 +612,9 @@ namespace App
 						rightAnchorY = row;
 						leftPoints.Add(new Point(runStart - outlineMargin, row));
 						rightPoints.Add(new Point(runEnd + outlineMargin, row));
-						leftRule = (double)(bottomLeftX - leftAnchorX) /
+						leftRule = (bottomLeftX - leftAnchorX) /
 							(double)(bottomY - leftAnchorY);
-						rightRule = (double)(bottomRightX - rightAnchorX) /
+						rightRule = (bottomRightX - rightAnchorX) /
 							(double)(bottomY - rightAnchorY);
 					}
 					if (inLeftShadow)
@@ -685,9 +685,9 @@ namespace App
 							rightAnchorY = row;
 							leftPoints.Add(new Point(idealLeft - outlineMargin, row));
 							rightPoints.Add(new Point(idealRight + outlineMargin, row));
-							leftRule = (double)(bottomLeftX - leftAnchorX) / (double)(
+							leftRule = (bottomLeftX - leftAnchorX) / (double)(
 								bottomY - leftAnchorY);
-							rightRule = (double)(bottomRightX - rightAnchorX) / (double)(
+							rightRule = (bottomRightX - rightAnchorX) / (double)(
 								bottomY - rightAnchorY);
 							skippedLines = 0;
 							skipped = true;
@@ -717,7 +717,7 @@ namespace App
 				{
 					Point start = leftStarts[i];
 					Point end = leftEnds[i];
-					double slope = (double)(end.X - start.X) / (double)
+					double slope = (end.X - start.X) / (double)
 						(end.Y - start.Y);
 					bool open = false;
 					for (int row = start.Y; row <= end.Y; row++)
@@ -742,7 +742,7 @@ namespace App
 				{
 					Point start = rightStarts[i];
 					Point end = rightEnds[i];
-					double slope = (double)(end.X - start.X) / (double)
+					double slope = (end.X - start.X) / (double)
 						(end.Y - start.Y);
 					bool open = false;
 					for (int row = start.Y; row <= end.Y; row++)
@@ -781,7 +781,7 @@ namespace App
 					// AddPolygon.
 					shape = new ContourShape(new Point[0], topPoints.ToArray(),
 						bottomPoints.ToArray(), topComplete, bottomComplete,
-						1.0 - (double)shadowLines / (double)lineCount,
+						1.0 - shadowLines / (double)lineCount,
 						thickness, len2);
 					while (leftIndex < leftCount || rightIndex < rightCount)
 					{
@@ -943,7 +943,7 @@ namespace App
 
 			shape = new ContourShape(outline.ToArray(), topPoints.ToArray(),
 				bottomPoints.ToArray(), topComplete, bottomComplete,
-				1.0 - (double)shadowLines / (double)lineCount,
+				1.0 - shadowLines / (double)lineCount,
 				thickness, len2);
 			return shape;
 		}

@@ -635,9 +635,9 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
             value = Math.Round(value);
 
             if (value < 0)
-                return (byte)0;
-            if (value > (double)byte.MaxValue)
-                return (byte)byte.MaxValue;
+                return 0;
+            if (value > byte.MaxValue)
+                return byte.MaxValue;
             return (byte)value;
         }
 
@@ -649,7 +649,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
         {
             // The alpha byte is always set to opaque, which keeps any result distinct from the 0
             // that means no match.
-            return (int)b | ((int)g << 8) | ((int)r << 16) | ((int)-16777216);
+            return b | (g << 8) | (r << 16) | -16777216;
         }
 			
 		#endregion

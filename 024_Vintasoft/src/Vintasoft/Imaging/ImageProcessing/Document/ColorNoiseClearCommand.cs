@@ -274,7 +274,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
         void replaceCommand_Progress(object sender, ImageProcessingProgressEventArgs e)
         {
             // Cancel is set only when the nested command allows it.
-            if (!RaiseProgress((float)e.Progress, e.CanCancel))
+            if (!RaiseProgress(e.Progress, e.CanCancel))
             {
                 if (e.CanCancel)
                     e.Cancel = true;

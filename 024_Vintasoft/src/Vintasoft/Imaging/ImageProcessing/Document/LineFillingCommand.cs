@@ -220,11 +220,11 @@ namespace Vintasoft.Imaging.ImageProcessing.Document
 			{
 				// Black-and-white palettes are filled with index 1 and inverted ones with index 0,
 				// skipping background detection.
-				color = new IndexedColor(new Palette(image.Palette), (byte) 1);
+				color = new IndexedColor(new Palette(image.Palette), 1);
 			}
 			else if (image.Palette.IsBlackWhiteInverted)
 			{
-				color = new IndexedColor(new Palette(image.Palette), (byte) 0);
+				color = new IndexedColor(new Palette(image.Palette), 0);
 			}
 			else
 			{

@@ -916,7 +916,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
         void ForwardProgress(object sender, ProgressEventArgs e)
         {
             // raise progress event
-            if (!RaiseProgress((float)e.Progress, e.CanCancel))
+            if (!RaiseProgress(e.Progress, e.CanCancel))
                 e.Cancel = true;
         }
 

@@ -477,7 +477,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
                     int index3 = start[i];
                     for (int j = 0; j < l; j++)
                     {
-                        cellType[index3 + initObjs + j] = (short)1;
+                        cellType[index3 + initObjs + j] = 1;
                     }
                     rcount = 0;
                 }
@@ -654,7 +654,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
                     if (detailPixelsCount > 0)
                     {
                         // normalize to 0...1 square value
-                        double halftoneCell = (double)blackPixelsCount / ((double)offsetW * offsetH);
+                        double halftoneCell = blackPixelsCount / ((double)offsetW * offsetH);
                         halftoneCellsList.Add(halftoneCell);
                     }
                     else
