@@ -362,7 +362,7 @@ namespace ColorConversion
                             {
                                 // The luminosity range passed in, 0..765, is the full range of the
                                 // threshold table.
-                                result = Binarize(width, height, imageWrapper, radius, (short)0, (short)765);
+                                result = Binarize(width, height, imageWrapper, radius, 0, 765);
                             }
                         }
                         break;
@@ -372,7 +372,7 @@ namespace ColorConversion
                     {
                         using (PaletteGrayscaleConverter imageWrapper = new PaletteGrayscaleConverter(new Rectangle(0, 0, width, height), sourceImage, processedImage, luminanceComputationMode))
                         {
-                            result = Binarize(width, height, imageWrapper, radius, (short)0, (short)765);
+                            result = Binarize(width, height, imageWrapper, radius, 0, 765);
                         }
                         break;
                     }
@@ -402,7 +402,7 @@ namespace ColorConversion
             // progress value
             float progress = 10.0f;
             // step to progress
-            float progressStep = 90.0f / (float)height;
+            float progressStep = 90.0f / height;
 
             // the array, that holds the binarized pixels of a row
             bool[] rowIndicies = new bool[width];
@@ -439,7 +439,7 @@ namespace ColorConversion
             // t maps a window average to the luminosity a pixel must reach to be white. With the
             // defaults of 0, -115 and range 765, the slope is about -0.150, so an average of 400
             // gives t = 400 − 60 = 340.
-            double tgAngle = (double)(endLevel - startLevel) / (double)(maxLuminosity - minLuminosity);
+            double tgAngle = (endLevel - startLevel) / (double)(maxLuminosity - minLuminosity);
             double c = startLevel - tgAngle * minLuminosity;
             for (int i = 0; i < 766; i++)
             {

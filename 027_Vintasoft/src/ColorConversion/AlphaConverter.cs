@@ -21,10 +21,10 @@ namespace ColorConversion
 				{
 					// (255-C)*(255-K) is at most 65025; the *257 with rounding then divides by
 					// 65535, so 255*255 maps to 255 and 128*255 maps to 128.
-					int black = 255 - (int)source[sourceIndex + 3];
-					int red = (255 - (int)source[sourceIndex]) * black;
-					int green = (255 - (int)source[sourceIndex + 1]) * black;
-					int blue = (255 - (int)source[sourceIndex + 2]) * black;
+					int black = 255 - source[sourceIndex + 3];
+					int red = (255 - source[sourceIndex]) * black;
+					int green = (255 - source[sourceIndex + 1]) * black;
+					int blue = (255 - source[sourceIndex + 2]) * black;
 					destination[destinationIndex] = (byte)((blue * 257 + (blue >> 8) + 32768 >> 16 & 65535) & 255);
 					destination[destinationIndex + 1] = (byte)((green * 257 + (green >> 8) + 32768 >> 16 & 65535) & 255);
 					destination[destinationIndex + 2] = (byte)((red * 257 + (red >> 8) + 32768 >> 16 & 65535) & 255);
@@ -41,10 +41,10 @@ namespace ColorConversion
 				int destinationIndex = destinationOffset;
 				while (sourceIndex < sourceOffset + sourceLength)
 				{
-					int black = 255 - (int)source[sourceIndex + 3];
-					int red = (255 - (int)source[sourceIndex]) * black;
-					int green = (255 - (int)source[sourceIndex + 1]) * black;
-					int blue = (255 - (int)source[sourceIndex + 2]) * black;
+					int black = 255 - source[sourceIndex + 3];
+					int red = (255 - source[sourceIndex]) * black;
+					int green = (255 - source[sourceIndex + 1]) * black;
+					int blue = (255 - source[sourceIndex + 2]) * black;
 					destination[destinationIndex] = (byte)((blue * 257 + (blue >> 8) + 32768 >> 16 & 65535) & 255);
 					destination[destinationIndex + 1] = (byte)((green * 257 + (green >> 8) + 32768 >> 16 & 65535) & 255);
 					destination[destinationIndex + 2] = (byte)((red * 257 + (red >> 8) + 32768 >> 16 & 65535) & 255);

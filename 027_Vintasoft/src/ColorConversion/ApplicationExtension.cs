@@ -135,7 +135,7 @@ namespace ColorConversion
 
         protected override void  ParseSubBlocks()
         {
-            DataSubBlock block = (DataSubBlock)SubBlocks.GetBlocks()[0];
+            DataSubBlock block = SubBlocks.GetBlocks()[0];
 
             byte[]  buf = block.GetData();
 

@@ -57,8 +57,8 @@ namespace ColorConversion
 			: 
 			base(source, source.Position - 4)
 		{
-			this.headerSize = (uint)headerSize; 
-			this.pixelDataOffset = (uint)pixelDataOffset; 
+			this.headerSize = headerSize; 
+			this.pixelDataOffset = pixelDataOffset; 
 			this.Parse();
 		}
 
@@ -69,7 +69,7 @@ namespace ColorConversion
 
 			this.headerSize = 40;
 			this.width = image.Width; 
-			this.height = (int)height; 
+			this.height = height; 
 			this.horizontalResolution = image.Resolution.Horizontal;
 			this.verticalResolution = image.Resolution.Vertical;
 			this.hasResolution = true; 
@@ -202,7 +202,7 @@ namespace ColorConversion
 		{
 			set
 			{
-				this.width = (int)value; 
+				this.width = value; 
 			}
 
 		}
@@ -259,9 +259,9 @@ namespace ColorConversion
 			// bytes still fit before it, is treated as a plain 40-byte header so masks and palette
 			// are read from the right place.
 			if ((this.headerSize > 40 &&
-				((ulong)((long)this.Offset + (long)((ulong)this.headerSize)) >= (ulong)this.pixelDataOffset) && 
-				(((ulong)((long)this.Offset + 40)) <= (ulong)this.pixelDataOffset)))
-				this.headerSize = (uint)40; 
+				((ulong)(Offset + (long)((ulong)this.headerSize)) >= pixelDataOffset) && 
+				(((ulong)(Offset + 40)) <= pixelDataOffset)))
+				this.headerSize = 40; 
 			base.SetLength(this.headerSize);
 			// Masks and palette start right after the header, whatever extra header bytes were
 			// skipped.
@@ -371,12 +371,12 @@ namespace ColorConversion
 			source.WriteUInt32(this.headerSize);
 			source.WriteInt32(this.width);
 			source.WriteInt32(this.height);
-			source.WriteUInt16((ushort)1);
+			source.WriteUInt16(1);
 			source.WriteUInt16((ushort)this.bitCount);
 			source.WriteUInt32((uint)this.compression);
 			source.WriteUInt32(this.imageSize);
-			source.WriteInt32((int)Math.Round(((double)this.horizontalResolution) * 39.370078740157474));
-			source.WriteInt32((int)Math.Round(((double)this.verticalResolution) * 39.370078740157474));
+			source.WriteInt32((int)Math.Round(horizontalResolution * 39.370078740157474));
+			source.WriteInt32((int)Math.Round(verticalResolution * 39.370078740157474));
 			uint num = 0;
 			// The used-color count is written only when the palette is smaller or larger than
 			// 2^bits; 0 means a full palette.
@@ -384,11 +384,11 @@ namespace ColorConversion
 			{
 				num = (uint)this.palette.Length; 
 			}
-			source.WriteUInt32((uint) num);
-			source.WriteUInt32((uint)0);
+			source.WriteUInt32(num);
+			source.WriteUInt32(0);
 			// Extra bytes from a parsed header larger than 40 bytes are copied through after the
 			// 40 standard bytes.
-			if (((!base.IsVirtual && (((ulong)this.headerSize) > 40uL))))
+			if (((!base.IsVirtual && (headerSize > 40uL))))
 			{
 				base.Source.Position = base.Offset + 40L;
 				byte[] buffer = base.Source.ReadBytes(((int)((ulong)this.headerSize)) - 40);

@@ -911,7 +911,7 @@ namespace ColorConversion
 
                             int r3, g3, b3;
                             // BlendHue takes the second triple as floats, hence the casts.
-                            BlendingMath.BlendHue(r1, r1, r1, (float)r2, (float)r2, (float)r2, out r3, out g3, out b3);
+                            BlendingMath.BlendHue(r1, r1, r1, r2, r2, r2, out r3, out g3, out b3);
 
                             input[i] = ColorBase.GetLuminance(r3, g3, b3);
                         }
@@ -1015,7 +1015,7 @@ namespace ColorConversion
                         int b2 = result[it + 0];
 
                         int r3, g3, b3;
-                        BlendingMath.BlendHue(r1, g1, b1, (float)r2, (float)g2, (float)b2, out r3, out g3, out b3);
+                        BlendingMath.BlendHue(r1, g1, b1, r2, g2, b2, out r3, out g3, out b3);
 
 
                         int alpha = result[it + 3];
@@ -1187,7 +1187,7 @@ namespace ColorConversion
                         // are full.
                         alpha3 = (int)Math.Round(result[i + 3] * alpha);
 
-                        BlendingMath.BlendHue(r1, g1, b1, (float)r2, (float)g2, (float)b2, out r3, out g3, out b3);
+                        BlendingMath.BlendHue(r1, g1, b1, r2, g2, b2, out r3, out g3, out b3);
 
                         if (alpha3 != 255)
                         {

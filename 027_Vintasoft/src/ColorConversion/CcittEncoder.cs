@@ -75,7 +75,7 @@ namespace ColorConversion
             // 0 being the leftmost pixel: 128..255 give 0, 64..127 give 1, and so on down to 1
             // giving 7.
             maxValue = (1 << (1 << 3)) - 1;
-            minValue = (byte)(1 << 7);
+            minValue = 1 << 7;
             for (bitIndex = 0; bitIndex < (1 << 3); bitIndex++)
             {
                 for (value = minValue; value <= maxValue; value++)

@@ -39,7 +39,7 @@ namespace ColorConversion
         }
         // creates a command
         internal Convert4BitPaletteCommand(ColorQuantizationMethod colorQuantizationMethod)
-            : this((Palette)null)
+            : this(null)
         {
             quantizationMethod = colorQuantizationMethod;
         }
@@ -266,7 +266,7 @@ namespace ColorConversion
 
             // raise Progress event
             float progressValue = 10;
-            float progressInc = 90f / (float)height;
+            float progressInc = 90f / height;
 
             Byte color1 = colorPairs[0];
             Byte color2 = colorPairs[1];

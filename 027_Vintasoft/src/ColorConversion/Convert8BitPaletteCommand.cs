@@ -299,7 +299,7 @@ namespace ColorConversion
             // progress
             int newPos = 0;
             int colorCount = quantizationPalette.ColorCount;
-            float progressInc = 90f / (float)height;
+            float progressInc = 90f / height;
             float progressValue = 10;
 
             int minDistance = int.MaxValue;
@@ -431,7 +431,7 @@ namespace ColorConversion
 
             // raise Progress event
             float progressValue = 10;
-            float progressInc = 90f / (float)height;
+            float progressInc = 90f / height;
 
             Byte color1 = colorPairs[0];
             Byte color2 = colorPairs[1];

@@ -52,11 +52,11 @@ namespace ColorConversion
 			{
 				throw new NotSupportedException();
 			}
-			this.height = (ushort)((int)base.Source.ReadByte() << 8 | (int)base.Source.ReadByte());
-			this.width = (ushort)((int)base.Source.ReadByte() << 8 | (int)base.Source.ReadByte());
+			this.height = (ushort)(base.Source.ReadByte() << 8 | base.Source.ReadByte());
+			this.width = (ushort)(base.Source.ReadByte() << 8 | base.Source.ReadByte());
 			this.componentCount = base.Source.ReadByte();
-			this.components = new FrameComponent[(int)this.componentCount];
-			for (int i = 0; i < (int)this.componentCount; i++)
+			this.components = new FrameComponent[componentCount];
+			for (int i = 0; i < componentCount; i++)
 			{
 				byte componentId = base.Source.ReadByte();
 				byte samplingFactors = base.Source.ReadByte();

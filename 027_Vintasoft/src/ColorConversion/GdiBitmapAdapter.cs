@@ -590,7 +590,7 @@ namespace ColorConversion
                 // Selecting a frame changes the shared image, so each frame is cloned right away,
                 // before the next selection; the clones are always owned by their adapters.
                 image.SelectActiveFrame(dimension, i);
-                bitmaps[i] = new GdiBitmapAdapter((System.Drawing.Image)(System.Drawing.Bitmap)image.Clone());
+                bitmaps[i] = new GdiBitmapAdapter((System.Drawing.Bitmap)image.Clone());
             }
 
             // With more than one frame the source is never wrapped, so it can be disposed once all

@@ -20,19 +20,19 @@ namespace ColorConversion
         private const int VersionLength = 3;
         private const int HeaderLength = 6;
         private static byte[] Signature = new byte[] {
-        (byte)0x47,
-        (byte)0x49,
-        (byte)0x46
+        0x47,
+        0x49,
+        0x46
     };
         private static byte[] Version89a = new byte[] {
-        (byte)0x38,
-        (byte)0x39,
-        (byte)0x61
+        0x38,
+        0x39,
+        0x61
     };
         private static byte[] Version87a = new byte[] {
-        (byte)0x38,
-        (byte)0x37,
-        (byte)0x61
+        0x38,
+        0x37,
+        0x61
     };
         internal GifHeaderBlock(Vintasoft.Imaging.Codecs.ImageFiles.Gif.GifFileVersion version) : base()
         {

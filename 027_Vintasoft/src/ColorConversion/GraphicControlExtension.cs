@@ -268,7 +268,7 @@ namespace ColorConversion
             // Low byte first, then high byte, the reverse of the decoding in ParseSubBlocks.
             buf[1] = (byte) _delayTime;
             buf[2] = (byte) (_delayTime >> 8);
-            buf[3] = (byte) _transparentColorIndex;
+            buf[3] = _transparentColorIndex;
             // Assigning SubBlocks also recomputes the block length through the base setter.
             SubBlocks = new SubBlockCollection( buf );
         }

@@ -41,7 +41,7 @@ using System.IO;
             }
             // The buffer is capped at 8192 bytes. An empty source gets a zero-length buffer, so
             // the single do-pass writes nothing and the loop exits.
-            byte[] buffer = new byte[Math.Min(source.Length, (long) 0x2000L)];
+            byte[] buffer = new byte[Math.Min(source.Length, 0x2000L)];
             do
             {
                 int count = source.Read(buffer, 0, buffer.Length);

@@ -240,11 +240,11 @@ namespace ColorConversion
 		/// </summary>
 		internal Vintasoft.Imaging.VintasoftImage CreateImage()
 		{
-			Vintasoft.Imaging.VintasoftImage image = new Vintasoft.Imaging.VintasoftImage( (int)ImageWidth,
-								(int)ImageHeight,
+			Vintasoft.Imaging.VintasoftImage image = new Vintasoft.Imaging.VintasoftImage(ImageWidth,
+                                ImageHeight,
 								Vintasoft.Imaging.PixelFormat.Indexed8 );
 			Vintasoft.Imaging.PixelManipulator pixelManipulator = image.OpenPixelManipulator();
-			pixelManipulator.LockPixels( new System.Drawing.Rectangle( 0, 0, (int)ImageWidth, (int)ImageHeight ), 
+			pixelManipulator.LockPixels( new System.Drawing.Rectangle( 0, 0, ImageWidth, ImageHeight), 
 			                                Vintasoft.Imaging.BitmapLockMode.Write ); 
 			LzwDecoder decompresser = new LzwDecoder();
 

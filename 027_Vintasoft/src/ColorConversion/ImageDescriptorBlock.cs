@@ -12,7 +12,7 @@ namespace ColorConversion
     {
         private const int DescriptorLength = 7;
         private const int LocalPaletteFlag = 0x80;
-        internal const byte MaxSizeCode = (byte)0x7;
+        internal const byte MaxSizeCode = 0x7;
         internal const int SizeShift = 4;
         internal const int InterlaceFlag = 8;
         internal const int SizeCodeMask = 7;

@@ -221,7 +221,7 @@ namespace ColorConversion
         internal Palette ExtractUsedPalette(VintasoftImage image)
         {
             int transparentX, transparentY;
-            return ExtractUsedPalette(image, (Palette)null, out transparentX, out transparentY);
+            return ExtractUsedPalette(image, null, out transparentX, out transparentY);
         }
 
         /// <summary>
@@ -590,7 +590,7 @@ namespace ColorConversion
             {
                 if (TryCropToDifference(previousImage, currentImage, out differenceImage, out left, out top))
                 {
-                    changedPercent = (double)(differenceImage.Width * differenceImage.Height) / (double)(width * height) * 100d;
+                    changedPercent = differenceImage.Width * differenceImage.Height / (double)(width * height) * 100d;
                     return true;
                 }
                 return false;
@@ -681,7 +681,7 @@ namespace ColorConversion
                 }
                 // changedPercent counts changed pixels, not the bounding box. For example, 50
                 // changed pixels out of 100x100 gives 0.5.
-                changedPercent = (double)changedPixelCount / (double)(width * height) * 100d;
+                changedPercent = changedPixelCount / (double)(width * height) * 100d;
             }
 
             if (crop)

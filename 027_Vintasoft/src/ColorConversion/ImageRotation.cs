@@ -53,7 +53,7 @@ namespace ColorConversion
             // absolute value of stride
             int strideAbsValue = Math.Abs(stride);
             // pointer for the first line of current image frame
-            byte* upsideData = (byte*)((IntPtr)pixelManipulator2.Scan0).ToPointer();
+            byte* upsideData = (byte*)pixelManipulator2.Scan0.ToPointer();
             // pointer for the last line of current image frame
             byte* bottomsideData = upsideData + (imageHeight - 1) * stride;
             // Each line is copied out before either side is written back, so the top/bottom swap
@@ -101,7 +101,7 @@ namespace ColorConversion
             // index of last byte
             int lastByteIndex = buffer.Length - 1;
             // value of first byte
-            int firstByte = (int)buffer[firstByteIndex];
+            int firstByte = buffer[firstByteIndex];
             // value of last byte
             int lastByteValue = 0;
             for (int i = 0; i < 8; i++)
@@ -115,7 +115,7 @@ namespace ColorConversion
             lastByteIndex--;
             while (firstByteIndex >= 0)
             {
-                firstByte = (int)buffer[firstByteIndex];
+                firstByte = buffer[firstByteIndex];
                 lastByteValue = 0;
                 for (int i = 0; i < 8; i++)
                 {

@@ -23,17 +23,17 @@ namespace ColorConversion
 			this.values = values;
 			if (values != null)
 			{
-				this.dataCount = (long)values.Length;
+				this.dataCount = values.Length;
 				if (this.dataCount == 1L)
 				{
 					this.fitsInline = true;
 					// A single value is stored sign-extended in dataOffset.
-					this.dataOffset = (long)values[0];
+					this.dataOffset = values[0];
 				}
 				else if (this.dataCount == 2L && this.offsetSize == 8)
 				{
 					this.fitsInline = true;
-					this.dataOffset = (long)(uint)values[0] | ((long)values[1] << 32);
+					this.dataOffset = (uint)values[0] | ((long)values[1] << 32);
 				}
 			}
 			base.SetSource(source);
@@ -136,7 +136,7 @@ namespace ColorConversion
 				source.WriteInt32(array[i]);
 			}
 			this.dataOffset = num;
-			base.SetLength((long)this.GetByteSize());
+			base.SetLength(this.GetByteSize());
 			base.OnSaved(new Vintasoft.Imaging.Codecs.ImageFiles.ImageFileBlockSourceInfoChangedEventArgs(source, num));
 		}
 

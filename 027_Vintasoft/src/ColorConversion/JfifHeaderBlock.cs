@@ -38,23 +38,23 @@ namespace ColorConversion
 			byte b2 = base.Source.ReadByte();
 			this.version = string.Format(StringTable.GetVersionFormat(), b, b2);
 			JfifResolutionUnit jfifResolutionUnit = (JfifResolutionUnit)base.Source.ReadByte();
-			int num = (int)base.Source.ReadByte() << 8 | (int)base.Source.ReadByte();
-			int num2 = (int)base.Source.ReadByte() << 8 | (int)base.Source.ReadByte();
+			int num = base.Source.ReadByte() << 8 | base.Source.ReadByte();
+			int num2 = base.Source.ReadByte() << 8 | base.Source.ReadByte();
 			JfifResolutionUnit jfifResolutionUnit2 = jfifResolutionUnit;
 			if (jfifResolutionUnit2 != JfifResolutionUnit.PixelAspectRatio && jfifResolutionUnit2 != JfifResolutionUnit.DotsPerInch)
 			{
 				if (jfifResolutionUnit2 == JfifResolutionUnit.DotsPerCm)
 				{
 					float num3 = 2.54f;
-					this.resolution = new Resolution((float)num * num3, (float)num2 * num3);
+					this.resolution = new Resolution(num * num3, num2 * num3);
 				}
 			}
 			else
 			{
-				this.resolution = new Resolution((float)num, (float)num2);
+				this.resolution = new Resolution(num, num2);
 			}
-			this.thumbnailWidth = (int)base.Source.ReadByte();
-			this.thumbnailHeight = (int)base.Source.ReadByte();
+			this.thumbnailWidth = base.Source.ReadByte();
+			this.thumbnailHeight = base.Source.ReadByte();
 			this.thumbnailOffset = base.Source.Position;
 		}
 

@@ -38,7 +38,7 @@ namespace ColorConversion
 		byte thumbnailFormat;
 		int thumbnailWidth;
 		int thumbnailHeight;
-		static byte[] identifier = new byte[] { (byte)0x4A, (byte)0x46, (byte)0x58, (byte)0x58, (byte)0x00 };
+		static byte[] identifier = new byte[] { 0x4A, 0x46, 0x58, 0x58, 0x00 };
 
 
 			internal JfxxThumbnailSegment(ImageFileSource source)

@@ -125,7 +125,7 @@ namespace ColorConversion
 			int num3 = prediction + this.ApplySign(context.Bias(), num);
 			if ((num3 & this.maximumValue) != num3)
 			{
-				num3 = ~(num3 >> 31) & (int)this.maximumValue;
+				num3 = ~(num3 >> 31) & maximumValue;
 			}
 			int num4 = this.bitReader.PeekBits(8);
 			CodeEntry entry = this.golombTables.Lookup(num2, num4);
@@ -155,17 +155,17 @@ namespace ColorConversion
 			PresetParametersBlock presetParameters = this.ScanHeader().PresetParameters();
 			this.maximumValue = presetParameters.MaximumValue();
 			this.resetValue = presetParameters.ResetValue();
-			if ((int)this.maximumValue >= 1 << (int)this.scanHeader.FrameHeader().Precision())
+			if (maximumValue >= 1 << this.scanHeader.FrameHeader().Precision())
 			{
 				throw new JpegLsFileException(SingleValue.InvalidPresetParameters);
 			}
 			if (this.ScanHeader().IsLossless())
 			{
-				this.range = (int)(this.maximumValue + 1);
+				this.range = this.maximumValue + 1;
 			}
 			else
 			{
-				this.range = (int)((this.maximumValue + 2 * (ushort)this.near) / (2 * (ushort)this.near + 1) + 1);
+				this.range = (this.maximumValue + 2 * near) / (2 * near + 1) + 1;
 			}
 			this.quantizedBitsPerPixel = this.BitCount(this.range);
 			this.bitsPerPixel = Math.Max(2, this.BitCount(this.maximumValue + 1));
@@ -176,12 +176,12 @@ namespace ColorConversion
 			{
 				this.contexts[i] = new RiceCoder(this.range);
 			}
-			this.sampleRange = 1 << (int)this.scanHeader.FrameHeader().Precision();
+			this.sampleRange = 1 << this.scanHeader.FrameHeader().Precision();
 			this.quantizationTable = new sbyte[this.sampleRange * 2];
 			int j = -this.sampleRange;
 			while (j < this.sampleRange)
 			{
-				this.quantizationTable[this.sampleRange + j] = presetParameters.QuantizeGradient(j, (int)this.near);
+				this.quantizationTable[this.sampleRange + j] = presetParameters.QuantizeGradient(j, near);
 				j++;
 			}
 			this.golombTables = new GolombTableSet(this.scanHeader.FrameHeader().Precision());

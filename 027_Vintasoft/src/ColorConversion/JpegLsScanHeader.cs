@@ -45,8 +45,8 @@ namespace ColorConversion
 		{
 			base.Source.Position = base.Offset;
 			this.componentCount = base.Source.ReadByte();
-			this.components = new ScanComponent[(int)this.componentCount];
-			for (int i = 0; i < (int)this.componentCount; i++)
+			this.components = new ScanComponent[componentCount];
+			for (int i = 0; i < componentCount; i++)
 			{
 				byte componentId = base.Source.ReadByte();
 				byte tableSelector = base.Source.ReadByte();

@@ -74,7 +74,7 @@ namespace ColorConversion
 
 			for (int i = 0; i <= 1500; ++i)
 			{
-				this.redGammaTable[i] = (double)byte.MaxValue * Math.Pow((double)i / (double)1500, gammaValue);
+				this.redGammaTable[i] = byte.MaxValue * Math.Pow(i / (double)1500, gammaValue);
 			}
 
 			gammaValue = 1.0 / (double)2.4;
@@ -82,7 +82,7 @@ namespace ColorConversion
 
 			for (int i = 0; i <= 1500; ++i)
 			{
-				this.greenGammaTable[i] = (double)byte.MaxValue * Math.Pow((double)i / (double)1500, gammaValue);
+				this.greenGammaTable[i] = byte.MaxValue * Math.Pow(i / (double)1500, gammaValue);
 			}
 
 			gammaValue = 1.0 / (double)2.4;
@@ -90,7 +90,7 @@ namespace ColorConversion
 
 			for (int i = 0; i <= 1500; ++i)
 			{
-				this.blueGammaTable[i] = (double)byte.MaxValue * Math.Pow((double)i / (double)1500, gammaValue);
+				this.blueGammaTable[i] = byte.MaxValue * Math.Pow(i / (double)1500, gammaValue);
 			}
 		}
 
@@ -106,7 +106,7 @@ namespace ColorConversion
 			int destIndex = destStartIndex;
 			while (sourceStartIndex < sourceEndIndex)
 			{
-				uint r = (uint)x[sourceStartIndex];
+				uint r = x[sourceStartIndex];
 				// The second and third bytes are read as signed values (-128..127). The first byte
 				// is read as unsigned.
 				int g = (sbyte)x[sourceStartIndex + 1];

@@ -23,7 +23,7 @@ namespace ColorConversion
 			this.values = values;
 			if (values != null)
 			{
-				this.dataCount = (long)values.Length;
+				this.dataCount = values.Length;
 				if (this.dataCount == 1L)
 				{
 					this.fitsInline = true;
@@ -112,7 +112,7 @@ namespace ColorConversion
 				source.WriteInt64(array[i]);
 			}
 			this.dataOffset = num;
-			base.SetLength((long)this.GetByteSize());
+			base.SetLength(this.GetByteSize());
 			base.OnSaved(new Vintasoft.Imaging.Codecs.ImageFiles.ImageFileBlockSourceInfoChangedEventArgs(source, num));
 		}
 

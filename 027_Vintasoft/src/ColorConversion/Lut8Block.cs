@@ -63,7 +63,7 @@ namespace ColorConversion
                     inputTables[channel][i] = Source.ReadByte();
                 }
             }
-            long clutLength = (Int64)(Math.Pow((Double)gridPoints, (Double)inputChannels) * (Double)outputChannels);
+            long clutLength = (Int64)(Math.Pow(gridPoints, inputChannels) * outputChannels);
             if (clutLength > 67108864L)
             {
                 throw new Exception(StringTable.lgy());

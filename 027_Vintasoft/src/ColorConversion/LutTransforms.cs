@@ -30,7 +30,7 @@ namespace ColorConversion
 		{
 			// The input is passed through Clamp and then scaled to a position on the table grid. For
 			// example, with 17 grid points an input of 0.5 becomes position 8.
-			LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[0]) * (double)(this.gridPointCount - 1), this.lut, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2]);
+			LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[0]) * (this.gridPointCount - 1), this.lut, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2]);
 		}
 
 		/// <summary>
@@ -42,7 +42,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)(this.gridPointCount - 1), this.lut, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
+				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (this.gridPointCount - 1), this.lut, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
 				sourceIndex++;
 				destIndex += 3;
 			}
@@ -54,7 +54,7 @@ namespace ColorConversion
 			while (sourceIndex < num)
 			{
 				// Byte input skips Clamp, because dividing by 255 already keeps it within 0..1.
-				LutInterpolator.Evaluate((double)sourceColorChannels[sourceIndex] / 255.0 * (double)(this.gridPointCount - 1), this.lut, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
+				LutInterpolator.Evaluate(sourceColorChannels[sourceIndex] / 255.0 * (this.gridPointCount - 1), this.lut, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
 				sourceIndex++;
 				destIndex += 3;
 			}
@@ -65,7 +65,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)(this.gridPointCount - 1), this.lut, out double value0, out double value1, out double value2);
+				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (this.gridPointCount - 1), this.lut, out double value0, out double value1, out double value2);
 				destColorChannels[destIndex] = ColorConstants.RoundToByte(255.0 * value0);
 				destColorChannels[destIndex + 1] = ColorConstants.RoundToByte(255.0 * value1);
 				destColorChannels[destIndex + 2] = ColorConstants.RoundToByte(255.0 * value2);
@@ -293,7 +293,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.Evaluate((double)sourceColorChannels[sourceIndex] / 255.0, (double)sourceColorChannels[sourceIndex + 1] / 255.0, (double)sourceColorChannels[sourceIndex + 2] / 255.0, this.lut, this.gridPointCount, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
+				LutInterpolator.Evaluate(sourceColorChannels[sourceIndex] / 255.0, sourceColorChannels[sourceIndex + 1] / 255.0, sourceColorChannels[sourceIndex + 2] / 255.0, this.lut, this.gridPointCount, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
 				sourceIndex += 3;
 				destIndex += 3;
 			}
@@ -350,7 +350,7 @@ namespace ColorConversion
 
 		public override void Transform(double[] sourceColorChannels, double[] destColorChannels)
 		{
-			LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[0]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[2]) * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2]);
+			LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[0]) * scale0, ColorConstants.Clamp(sourceColorChannels[1]) * scale1, ColorConstants.Clamp(sourceColorChannels[2]) * scale2, this.lut, this.gridSizes, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2]);
 		}
 
 		public override void TransformVector(double[] sourceColorChannels, int sourceIndex, int sourceColorCount, double[] destColorChannels, int destIndex)
@@ -358,7 +358,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]) * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
+				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * scale0, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]) * scale1, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]) * scale2, this.lut, this.gridSizes, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
 				sourceIndex += 3;
 				destIndex += 3;
 			}
@@ -369,7 +369,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.Evaluate((double)sourceColorChannels[sourceIndex] / 255.0 * (double)this.scale0, (double)sourceColorChannels[sourceIndex + 1] / 255.0 * (double)this.scale1, (double)sourceColorChannels[sourceIndex + 2] / 255.0 * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
+				LutInterpolator.Evaluate(sourceColorChannels[sourceIndex] / 255.0 * scale0, sourceColorChannels[sourceIndex + 1] / 255.0 * scale1, sourceColorChannels[sourceIndex + 2] / 255.0 * scale2, this.lut, this.gridSizes, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
 				sourceIndex += 3;
 				destIndex += 3;
 			}
@@ -380,7 +380,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]) * (double)this.scale2, this.lut, this.gridSizes, out double value0, out double value1, out double value2);
+				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * scale0, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]) * scale1, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]) * scale2, this.lut, this.gridSizes, out double value0, out double value1, out double value2);
 				destColorChannels[destIndex] = ColorConstants.RoundToByte(255.0 * value0);
 				destColorChannels[destIndex + 1] = ColorConstants.RoundToByte(255.0 * value1);
 				destColorChannels[destIndex + 2] = ColorConstants.RoundToByte(255.0 * value2);
@@ -483,7 +483,7 @@ namespace ColorConversion
 
 		public override void Transform(double[] sourceColorChannels, double[] destColorChannels)
 		{
-			LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[0]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[2]) * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2], out destColorChannels[3]);
+			LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[0]) * scale0, ColorConstants.Clamp(sourceColorChannels[1]) * scale1, ColorConstants.Clamp(sourceColorChannels[2]) * scale2, this.lut, this.gridSizes, out destColorChannels[0], out destColorChannels[1], out destColorChannels[2], out destColorChannels[3]);
 		}
 
 		public override void TransformVector(double[] sourceColorChannels, int sourceIndex, int sourceColorCount, double[] destColorChannels, int destIndex)
@@ -491,7 +491,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]) * (double)this.scale2, this.lut, this.gridSizes, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2], out destColorChannels[destIndex + 3]);
+				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * scale0, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]) * scale1, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]) * scale2, this.lut, this.gridSizes, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2], out destColorChannels[destIndex + 3]);
 				sourceIndex += 3;
 				destIndex += 4;
 			}
@@ -502,7 +502,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * (double)this.scale0, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]) * (double)this.scale1, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]) * (double)this.scale2, this.lut, this.gridSizes, out double value0, out double value1, out double value2, out double value3);
+				LutInterpolator.Evaluate(ColorConstants.Clamp(sourceColorChannels[sourceIndex]) * scale0, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 1]) * scale1, ColorConstants.Clamp(sourceColorChannels[sourceIndex + 2]) * scale2, this.lut, this.gridSizes, out double value0, out double value1, out double value2, out double value3);
 				destColorChannels[destIndex] = ColorConstants.RoundToByte(255.0 * value0);
 				destColorChannels[destIndex + 1] = ColorConstants.RoundToByte(255.0 * value1);
 				destColorChannels[destIndex + 2] = ColorConstants.RoundToByte(255.0 * value2);

@@ -307,7 +307,7 @@ namespace ColorConversion
 			int num = sourceIndex + sourceColorCount * 3;
 			while (sourceIndex < num)
 			{
-				this.matrix.TransformPoint((double)sourceColorChannels[sourceIndex] / 255.0, (double)sourceColorChannels[sourceIndex + 1] / 255.0, (double)sourceColorChannels[sourceIndex + 2] / 255.0, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
+				this.matrix.TransformPoint(sourceColorChannels[sourceIndex] / 255.0, sourceColorChannels[sourceIndex + 1] / 255.0, sourceColorChannels[sourceIndex + 2] / 255.0, out destColorChannels[destIndex], out destColorChannels[destIndex + 1], out destColorChannels[destIndex + 2]);
 				sourceIndex += 3;
 				destIndex += 3;
 			}

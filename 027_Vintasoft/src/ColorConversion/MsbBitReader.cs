@@ -35,7 +35,7 @@ namespace ColorConversion
 				// marked full.
 				if (this.bitCount == 0)
 				{
-					this.bitBuffer |= (uint)this.data[this.bytePos];
+					this.bitBuffer |= this.data[this.bytePos];
 					this.bytePos++;
 					this.bitCount = 8;
 					return;
@@ -51,7 +51,7 @@ namespace ColorConversion
 					this.bitBuffer |= (uint)this.data[this.bytePos] >> this.bitCount;
 					return;
 				}
-				this.bitBuffer |= (uint)this.data[this.bytePos];
+				this.bitBuffer |= this.data[this.bytePos];
 				this.bitCount = 8;
 				this.bytePos++;
 			}

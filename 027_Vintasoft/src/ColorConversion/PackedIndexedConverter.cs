@@ -51,7 +51,7 @@ namespace ColorConversion
 							byte red;
 							byte green;
 							byte blue;
-							this.YCbCrToRgb((int)luma, (int)chroma1, (int)chroma2, out red, out green, out blue);
+							this.YCbCrToRgb(luma, chroma1, chroma2, out red, out green, out blue);
 							// Output is three-byte BGR, with row j written at j*stride.
 							destination[destinationIndex + j * stride + k * 3] = blue;
 							destination[destinationIndex + j * stride + k * 3 + 1] = green;

@@ -32,7 +32,7 @@ namespace ColorConversion
 			{
 				// Packs R, G, B into an ARGB int with alpha forced to 255. A trailing partial
 				// triple would index past the end of data.
-				this.palette[index++] = (-16777216 | (int)data[i] << 16 | (int)data[i + 1] << 8 | (int)data[i + 2]);
+				this.palette[index++] = (-16777216 | data[i] << 16 | data[i + 1] << 8 | data[i + 2]);
 			}
 		}
 

@@ -132,8 +132,8 @@ namespace ColorConversion
 				ushort xMax = base.Source.ReadUInt16();
 				ushort yMax = base.Source.ReadUInt16();
 				// Bounds are inclusive, so xMin 0 and xMax 99 give a width of 100.
-				this.width = (int)(xMax - xMin + 1);
-				this.height = (int)(yMax - yMin + 1);
+				this.width = xMax - xMin + 1;
+				this.height = yMax - yMin + 1;
 				float horizontalDpi = Convert.ToSingle(base.Source.ReadUInt16());
 				// A zero DPI keeps the screen default and leaves hasResolution false.
 				if (horizontalDpi > 0f)
@@ -152,7 +152,7 @@ namespace ColorConversion
 				this.planes = base.Source.ReadByte();
 				this.bytesPerLine = base.Source.ReadUInt16();
 				this.paletteType = base.Source.ReadUInt16();
-				int totalBits = (int)(this.bitsPerPixel * this.planes);
+				int totalBits = this.bitsPerPixel * this.planes;
 				// Only 1-bit and 4-bit totals take their colours from the header; other bit depths
 				// get no palette here.
 				if (totalBits <= 4)
@@ -166,7 +166,7 @@ namespace ColorConversion
 						while (colorIndex < 16)
 						{
 							// Each entry is three bytes in R,G,B order, packed as opaque ARGB.
-							colors[colorIndex] = (-16777216 | (int)headerPalette[paletteIndex] << 16 | (int)headerPalette[paletteIndex + 1] << 8 | (int)headerPalette[paletteIndex + 2]);
+							colors[colorIndex] = (-16777216 | headerPalette[paletteIndex] << 16 | headerPalette[paletteIndex + 1] << 8 | headerPalette[paletteIndex + 2]);
 							colorIndex++;
 							paletteIndex += 3;
 						}

@@ -36,7 +36,7 @@ namespace ColorConversion
 			// 96.012. Any other unit leaves the resolution Empty.
 			if (unit == 1)
 			{
-				this.resolution = new Resolution((float)horizontal * 0.0254f, (float)vertical * 0.0254f);
+				this.resolution = new Resolution(horizontal * 0.0254f, vertical * 0.0254f);
 			}
 		}
 

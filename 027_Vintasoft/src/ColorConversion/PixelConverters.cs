@@ -208,7 +208,7 @@ namespace ColorConversion
             {
                 // Going through uint makes this a logical shift, so a 32-bit field with its top
                 // bit set does not sign-extend.
-                value = (int)((uint)reader.ReadBits(_bitsPerSample) >> shift);
+                value = (int)(reader.ReadBits(_bitsPerSample) >> shift);
                 dest[destIndex] = (byte)value;
                 dest[destIndex + 1] = (byte)(value >> 8);
                 destIndex += 2;
@@ -483,15 +483,15 @@ namespace ColorConversion
                 int value;
                 for (int d = destOffset; d + 6 <= destOffset + destLength; d += 6)
                 {
-                    value = (int)((uint)reader.ReadBits(_bitsPerChannel) >> shift);
+                    value = (int)(reader.ReadBits(_bitsPerChannel) >> shift);
                     // The first field read goes to the last 16-bit slot, so the source channel
                     // order is reversed into BGR.
                     dest[d + 4] = (byte)value;
                     dest[d + 5] = (byte)(value >> 8);
-                    value = (int)((uint)reader.ReadBits(_bitsPerChannel) >> shift);
+                    value = (int)(reader.ReadBits(_bitsPerChannel) >> shift);
                     dest[d + 2] = (byte)value;
                     dest[d + 3] = (byte)(value >> 8);
-                    value = (int)((uint)reader.ReadBits(_bitsPerChannel) >> shift);
+                    value = (int)(reader.ReadBits(_bitsPerChannel) >> shift);
                     dest[d] = (byte)value;
                     dest[d + 1] = (byte)(value >> 8);
                 }

@@ -273,7 +273,7 @@ namespace ColorConversion
 
             // The remaining 90% is spread over the rows. For example, with a height of 200, each
             // row adds 0.45 and the last row reaches 100.
-            float progressStep = 90.0f / (float)height;
+            float progressStep = 90.0f / height;
             float progress = 10; // initial progress
 
             for (int y = 0; y < height; y++)
@@ -359,7 +359,7 @@ namespace ColorConversion
                 return false;
             }
 
-            float progressStep = 90.0f / (float)height;
+            float progressStep = 90.0f / height;
             float progress = 10; // initial progress
 
             for (int y = 0; y < height; y++)
@@ -431,7 +431,7 @@ namespace ColorConversion
                 return false;
             }
 
-            float progressStep = 90.0f / (float)height;
+            float progressStep = 90.0f / height;
             float progress = 10; // initial progress
 
             // Only the pixel bytes are copied, width × 4 per row. Row padding beyond them is never
@@ -491,7 +491,7 @@ namespace ColorConversion
                 return false;
             }
 
-            float progressStep = 90.0f / (float)height;
+            float progressStep = 90.0f / height;
             float progress = 10; // initial progress
 
             byte[] row = new byte[Math.Abs(sourceManipulator.Stride)];

@@ -63,7 +63,7 @@ namespace ColorConversion
 
 		private ushort ReadUInt16()
 		{
-			return (ushort)((int)base.Source.ReadByte() << 8 | (int)base.Source.ReadByte());
+			return (ushort)(base.Source.ReadByte() << 8 | base.Source.ReadByte());
 		}
 
 		internal PresetParametersBlock(Vintasoft.Imaging.Codecs.ImageFiles.ImageFileSource source, long offset, long length) : base(source, offset)
@@ -76,9 +76,9 @@ namespace ColorConversion
 		{
 			int num = (Math.Min(maximumValue, 4095) + 128) / 256;
 			this.maximumValue = (ushort)maximumValue;
-			this.threshold1 = ClampThreshold(num + 2 + 3 * (int)near, (int)(near + 1), maximumValue);
-			this.threshold2 = ClampThreshold(num * 4 + 3 + 5 * (int)near, (int)this.threshold1, maximumValue);
-			this.threshold3 = ClampThreshold(num * 17 + 4 + 7 * (int)near, (int)this.threshold2, maximumValue);
+			this.threshold1 = ClampThreshold(num + 2 + 3 * near, near + 1, maximumValue);
+			this.threshold2 = ClampThreshold(num * 4 + 3 + 5 * near, threshold1, maximumValue);
+			this.threshold3 = ClampThreshold(num * 17 + 4 + 7 * near, threshold2, maximumValue);
 			this.resetValue = 64;
 		}
 	}

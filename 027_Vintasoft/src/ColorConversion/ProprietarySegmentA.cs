@@ -9,7 +9,7 @@ namespace ColorConversion
 	/// </summary>
 	internal partial class ProprietarySegmentA : ApplicationSegment
 	{
-		static byte[] identifier = new byte[] { (byte)0x56, (byte)0x53, (byte)0x42, (byte)0x41, (byte)0x00 };
+		static byte[] identifier = new byte[] { 0x56, 0x53, 0x42, 0x41, 0x00 };
 
 		ushort firstWord;
 

@@ -120,7 +120,7 @@ namespace ColorConversion
 			byte num;
 			foreach (QuantizationTable table in tables)
 			{
-				num = (byte)((byte)table.GetPrecision() << 4 | table.GetTableId());
+				num = (byte)(table.GetPrecision() << 4 | table.GetTableId());
 
 				destination.WriteByte(num);
 				for (int i = 0; i < 64; i++)

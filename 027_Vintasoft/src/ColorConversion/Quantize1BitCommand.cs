@@ -236,7 +236,7 @@ namespace ColorConversion
             Byte[] tRow = new byte[Math.Abs(tPixels.Stride)];
 
             float progressValue = 10;
-            float progressInc = 90f / (float)height;
+            float progressInc = 90f / height;
 
             // process rows
             for (int y = 0; y < height; y++)

@@ -17,7 +17,7 @@ namespace ColorConversion
 		{
 			int num = 0;
 			int num2 = this.Parameter();
-			while ((long)this.sampleCount << num < (long)num2)
+			while ((long)this.sampleCount << num < num2)
 			{
 				num++;
 			}

@@ -8,7 +8,7 @@ namespace ColorConversion
 
 		internal RiceCoderBase(int range)
 		{
-			this.parameter = Math.Max(2, (int)(((double)range + 32.0) / 64.0));
+			this.parameter = Math.Max(2, (int)((range + 32.0) / 64.0));
 		}
 
 		internal abstract int ComputeK();

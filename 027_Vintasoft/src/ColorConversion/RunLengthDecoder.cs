@@ -54,7 +54,7 @@ namespace ColorConversion
 		{
 			// Buffered bytes not yet used are re-read by stepping the stream back, and reads never
 			// go past offset plus length.
-			this.stream.Position -= (long)(this.bufferLength - this.bufferPosition);
+			this.stream.Position -= this.bufferLength - this.bufferPosition;
 			this.bufferLength = (int)Math.Min(8192L, this.endPosition - this.stream.Position);
 			this.stream.Read(this.buffer, 0, this.bufferLength);
 			this.bufferPosition = 0;

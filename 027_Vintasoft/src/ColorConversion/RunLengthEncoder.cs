@@ -26,7 +26,7 @@ namespace ColorConversion
 				}
 				// A single value of 192 or more needs a count byte too, or it would be read back
 				// as a marker.
-				if ((int)count > 1 || value >= 192)
+				if (count > 1 || value >= 192)
 				{
 					this.stream.WriteByte((byte)(count | 192));
 				}
@@ -37,7 +37,7 @@ namespace ColorConversion
 			if (length < this.bytesPerLine)
 			{
 				count = (byte)(this.bytesPerLine - length);
-				if ((int)count > 1)
+				if (count > 1)
 				{
 					this.stream.WriteByte((byte)(192 | count));
 				}

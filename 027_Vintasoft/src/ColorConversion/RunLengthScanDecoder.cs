@@ -58,10 +58,10 @@ namespace ColorConversion
 						{
 							num5 = array2[num11 + j];
 							int num15 = 0;
-							if (Math.Abs(num3 - num5) <= (int)b)
+							if (Math.Abs(num3 - num5) <= b)
 							{
 								num15 = this.DecodeRunInterruption(this.runInterruptionModel, num12);
-								num7 = (ushort)this.ReconstructSample((int)num3, num15);
+								num7 = (ushort)this.ReconstructSample(num3, num15);
 							}
 							else
 							{
@@ -70,7 +70,7 @@ namespace ColorConversion
 								{
 									num15 *= -1;
 								}
-								num7 = (ushort)this.ReconstructSample((int)num5, num15);
+								num7 = (ushort)this.ReconstructSample(num5, num15);
 							}
 							if (num12 > 0)
 							{
@@ -82,7 +82,7 @@ namespace ColorConversion
 					}
 					else
 					{
-						int num16 = this.PredictSample((int)num3, (int)num5, (int)num4);
+						int num16 = this.PredictSample(num3, num5, num4);
 						num7 = this.DecodeSample(num8, num16);
 					}
 					array2[num10 + j] = num7;

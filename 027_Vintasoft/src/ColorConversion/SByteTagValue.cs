@@ -132,7 +132,7 @@ namespace ColorConversion
 			// The new offset and length must be recorded before OnSaved so listeners see the
 			// block's final position.
 			this.dataOffset = num;
-			base.SetLength((long)this.GetByteSize());
+			base.SetLength(this.GetByteSize());
 			base.OnSaved(new Vintasoft.Imaging.Codecs.ImageFiles.ImageFileBlockSourceInfoChangedEventArgs(source, num));
 		}
 

@@ -8,7 +8,7 @@ namespace ColorConversion
 		/// The packed byte holds the horizontal factor in the high nibble and the vertical in the
 		/// low; 0x21 gives horizontal 2, vertical 1.
 		/// </summary>
-		internal ScanComponentSelector(byte code, byte samplingFactors) : this((int)code, samplingFactors >> 4, (int)(samplingFactors & 15))
+		internal ScanComponentSelector(byte code, byte samplingFactors) : this(code, samplingFactors >> 4, samplingFactors & 15)
 		{
 		}
 

@@ -70,7 +70,7 @@ namespace ColorConversion {
 
 			// Fields are read in stream order. Write emits them in the same order.
 			this.numberOfComponents = this.source.ReadByte();
-			this.components = new System.Collections.Generic.List<ScanComponentSelector>((int)this.numberOfComponents);
+			this.components = new System.Collections.Generic.List<ScanComponentSelector>(numberOfComponents);
 
 			for (int i = 0; i < this.numberOfComponents; i++) {
 				this.components.Add(new ScanComponentSelector(this.source.ReadByte(), this.source.ReadByte()));

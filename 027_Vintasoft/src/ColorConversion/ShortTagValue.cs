@@ -23,7 +23,7 @@ namespace ColorConversion
 			this.values = values;
 			if (values != null)
 			{
-				this.dataCount = (long)values.Length;
+				this.dataCount = values.Length;
 				if (this.dataCount == 1L)
 				{
 					this.fitsInline = true;
@@ -130,7 +130,7 @@ namespace ColorConversion
 			int num = 0;
 			for (int i = 0; i < array.Length; i++)
 			{
-				num += (int)array[i];
+				num += array[i];
 			}
 			return num;
 		}
@@ -146,7 +146,7 @@ namespace ColorConversion
 			{
 				return 0;
 			}
-			return (int)array[0];
+			return array[0];
 		}
 
 		/// <summary>
@@ -167,15 +167,15 @@ namespace ColorConversion
 			int num3 = -16777216;
 			for (int i = 0; i < num; i++)
 			{
-				array2[i] = (num3 | (int)(array[num2++] >> 8 << 16));
+				array2[i] = (num3 | array[num2++] >> 8 << 16);
 			}
 			for (int j = 0; j < num; j++)
 			{
-				array2[j] |= (int)((ushort)array[num2++] >> 8 << 8);
+				array2[j] |= (ushort)array[num2++] >> 8 << 8;
 			}
 			for (int k = 0; k < num; k++)
 			{
-				array2[k] |= (int)((ushort)array[num2++] >> 8);
+				array2[k] |= (ushort)array[num2++] >> 8;
 			}
 			return new Vintasoft.Imaging.Palette(array2);
 		}
@@ -256,7 +256,7 @@ namespace ColorConversion
 				case 0:
 					if (bigEndian)
 					{
-						result = (long)((long)array[0] << 48);
+						result = (long)array[0] << 48;
 					}
 					else
 					{
@@ -286,7 +286,7 @@ namespace ColorConversion
 				case 3:
 					if (bigEndian)
 					{
-						result = (long)(ushort)array[3] + (((long)((ushort)array[2]) << 16)) + (((long)((ushort)array[1]) << 32)) + (((long)((long)array[0]) << 48));
+						result = (ushort)array[3] + (((long)((ushort)array[2]) << 16)) + (((long)((ushort)array[1]) << 32)) + (((long)array[0] << 48));
 					}
 					else
 					{
@@ -329,7 +329,7 @@ namespace ColorConversion
 				source.WriteInt16(array[i]);
 			}
 			this.dataOffset = num;
-			base.SetLength((long)this.GetByteSize());
+			base.SetLength(this.GetByteSize());
 			base.OnSaved(new Vintasoft.Imaging.Codecs.ImageFiles.ImageFileBlockSourceInfoChangedEventArgs(source, num));
 		}
 

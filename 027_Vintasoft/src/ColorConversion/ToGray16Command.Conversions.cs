@@ -117,7 +117,7 @@ namespace ColorConversion
                     }
                     else
                     {
-                        gray = ColorBase.LinearConvert8BitTo16Bit((byte)ColorBase.GetLuminance(row[i + 2], row[i + 1], row[i]));
+                        gray = ColorBase.LinearConvert8BitTo16Bit(ColorBase.GetLuminance(row[i + 2], row[i + 1], row[i]));
                     }
                     dest[2 * x] = (byte)gray;
                     dest[2 * x + 1] = (byte)(gray >> 8);

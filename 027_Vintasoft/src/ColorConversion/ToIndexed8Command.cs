@@ -137,7 +137,7 @@ namespace ColorConversion
 
             // Progress runs over rows 0 to height-1, mapped to 1..100 percent; with height 1 the
             // source range is zero wide.
-            ProgressCounter progressCounter = new ProgressCounter(0f, (float)(height - 1), 1f, 100f);
+            ProgressCounter progressCounter = new ProgressCounter(0f, height - 1, 1f, 100f);
 
             int destRowBufferPos = 0;
             // Bytes of padding after each destination row; for width 10 and stride 12 this is 2,

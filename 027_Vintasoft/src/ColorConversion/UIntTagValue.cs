@@ -24,7 +24,7 @@ namespace ColorConversion
 			this.values = values;
 			if (values != null)
 			{
-				this.dataCount = (long)values.Length;
+				this.dataCount = values.Length;
 				if (this.dataCount == 1L)
 				{
 					this.fitsInline = true;
@@ -34,7 +34,7 @@ namespace ColorConversion
 				{
 					this.fitsInline = true;
 					// Two values are packed with each placed in its own half.
-					this.dataOffset = (long)(((ulong)values[1] << 32) | (ulong)values[0]);
+					this.dataOffset = (long)(((ulong)values[1] << 32) | values[0]);
 				}
 			}
 			base.SetSource(source);
@@ -133,7 +133,7 @@ namespace ColorConversion
 				source.WriteUInt32(array[i]);
 			}
 			this.dataOffset = num;
-			base.SetLength((long)this.GetByteSize());
+			base.SetLength(this.GetByteSize());
 			base.OnSaved(new Vintasoft.Imaging.Codecs.ImageFiles.ImageFileBlockSourceInfoChangedEventArgs(source, num));
 		}
 

@@ -30,7 +30,7 @@ namespace ColorConversion
 			this.values = values;
 			if (values != null)
 			{
-				this.dataCount = (long)values.Length;
+				this.dataCount = values.Length;
 				// Values that fit are packed into dataOffset, first value in the low 16 bits:
 				// 0x0001 and 0x0002 give 0x00020001.
 				if (this.dataCount == 1L)
@@ -46,12 +46,12 @@ namespace ColorConversion
 				else if (this.dataCount == 3L && this.offsetSize == 8)
 				{
 					this.fitsInline = true;
-					this.dataOffset = (long)((ulong)values[0] + ((ulong)values[1] << 16) + ((ulong)values[2] << 32));
+					this.dataOffset = (long)(values[0] + ((ulong)values[1] << 16) + ((ulong)values[2] << 32));
 				}
 				else if (this.dataCount == 4L && this.offsetSize == 8)
 				{
 					this.fitsInline = true;
-					this.dataOffset = (long)((ulong)values[0] + ((ulong)values[1] << 16) + ((ulong)values[2] << 32) + ((ulong)values[3] << 48));
+					this.dataOffset = (long)(values[0] + ((ulong)values[1] << 16) + ((ulong)values[2] << 32) + ((ulong)values[3] << 48));
 				}
 			}
 			base.SetSource(source);
@@ -134,7 +134,7 @@ namespace ColorConversion
 			int num = 0;
 			for (int i = 0; i < array.Length; i++)
 			{
-				num += (int)array[i];
+				num += array[i];
 			}
 			return num;
 		}
@@ -150,7 +150,7 @@ namespace ColorConversion
 			{
 				return 0;
 			}
-			return (int)array[0];
+			return array[0];
 		}
 
 		/// <summary>
@@ -173,15 +173,15 @@ namespace ColorConversion
 			int num3 = -16777216;
 			for (int i = 0; i < num; i++)
 			{
-				array2[i] = (num3 | ((int)array[num2++] >> 8 << 16));
+				array2[i] = (num3 | (array[num2++] >> 8 << 16));
 			}
 			for (int j = 0; j < num; j++)
 			{
-				array2[j] |= ((int)array[num2++] >> 8 << 8);
+				array2[j] |= (array[num2++] >> 8 << 8);
 			}
 			for (int k = 0; k < num; k++)
 			{
-				array2[k] |= (int)array[num2++] >> 8;
+				array2[k] |= array[num2++] >> 8;
 			}
 			return new Vintasoft.Imaging.Palette(array2);
 		}
@@ -218,20 +218,20 @@ namespace ColorConversion
 				{
 					// Big-endian puts the first value in the high half, e.g. 0x1234 alone gives
 					// 0x12340000.
-					result = (uint)((uint)array[0] << 16);
+					result = (uint)array[0] << 16;
 				}
 				else
 				{
-					result = (uint)array[0];
+					result = array[0];
 				}
 			}
 			else if (bigEndian)
 			{
-				result = (uint)((uint)array[0] << 16) + (uint)array[1];
+				result = ((uint)array[0] << 16) + array[1];
 			}
 			else
 			{
-				result = (uint)((uint)array[1] << 16) + (uint)array[0];
+				result = ((uint)array[1] << 16) + array[0];
 			}
 			return result;
 		}
@@ -266,7 +266,7 @@ namespace ColorConversion
 					{
 						// Big-endian shifts the first value to the top 16 bits so it lands first
 						// in the written bytes.
-						return (long)((long)array[0] << 48);
+						return (long)array[0] << 48;
 					}
 					return (long)((ulong)array[0]);
 				case 1:
@@ -274,19 +274,19 @@ namespace ColorConversion
 					{
 						return ((long)array[1] << 32) + ((long)array[0] << 48);
 					}
-					return (long)((ulong)array[0] + ((ulong)array[1] << 16));
+					return (long)(array[0] + ((ulong)array[1] << 16));
 				case 2:
 					if (bigEndian)
 					{
 						return ((long)array[2] << 16) + ((long)array[1] << 32) + ((long)array[0] << 48);
 					}
-					return (long)((ulong)array[0] + ((ulong)array[1] << 16) + ((ulong)array[2] << 32));
+					return (long)(array[0] + ((ulong)array[1] << 16) + ((ulong)array[2] << 32));
 				case 3:
 					if (bigEndian)
 					{
-						return (long)array[3] + (((long)array[2] << 16)) + (((long)array[1] << 32)) + (((long)array[0] << 48));
+						return array[3] + (((long)array[2] << 16)) + (((long)array[1] << 32)) + (((long)array[0] << 48));
 					}
-					return (long)((ulong)array[0] + ((ulong)array[1] << 16) + ((ulong)array[2] << 32) + ((ulong)array[3] << 48));
+					return (long)(array[0] + ((ulong)array[1] << 16) + ((ulong)array[2] << 32) + ((ulong)array[3] << 48));
 				}
 			}
 			return 0L;
@@ -320,7 +320,7 @@ namespace ColorConversion
 				source.WriteUInt16(array[i]);
 			}
 			this.dataOffset = num;
-			base.SetLength((long)this.GetByteSize());
+			base.SetLength(this.GetByteSize());
 			base.OnSaved(new Vintasoft.Imaging.Codecs.ImageFiles.ImageFileBlockSourceInfoChangedEventArgs(source, num));
 		}
 

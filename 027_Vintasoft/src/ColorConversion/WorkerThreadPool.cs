@@ -235,7 +235,7 @@ namespace ColorConversion
 							{
 								// Combined alpha is 1 minus the product of transparencies, e.g.
 								// alphas 128 and 128 give about 0.25 transparency and alpha 191.
-								double transparency = (double)(255 - sourceRow[j]) / 255.0 * ((double)(255 - destRow[j]) / 255.0);
+								double transparency = (255 - sourceRow[j]) / 255.0 * ((255 - destRow[j]) / 255.0);
 								sourceRow[j] = (byte)((1.0 - transparency) * 255.0);
 							}
 						}

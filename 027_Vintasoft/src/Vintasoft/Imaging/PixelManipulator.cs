@@ -472,24 +472,24 @@ namespace Vintasoft.Imaging
                     if (color is Vintasoft.Imaging.ImageColors.Rgb24Color)
                         SetPixel24(x, y, (Vintasoft.Imaging.ImageColors.Rgb24Color)color);
                     else
-                        SetPixel24(x, y, (Vintasoft.Imaging.ImageColors.Rgb24Color)color.ToArgb32Color());
+                        SetPixel24(x, y, color.ToArgb32Color());
                     return;
                 case PixelFormat.Bgr555:
                     Vintasoft.Imaging.ImageColors.Rgb16Color555 color555 = color as Vintasoft.Imaging.ImageColors.Rgb16Color555;
                     if (color555 == null)
-                        color555 = new Vintasoft.Imaging.ImageColors.Rgb16Color555((Vintasoft.Imaging.ImageColors.Rgb24Color)color.ToArgb32Color());
-                    SetPixel16(x, y, (int)color555.ToRgb16());
+                        color555 = new Vintasoft.Imaging.ImageColors.Rgb16Color555(color.ToArgb32Color());
+                    SetPixel16(x, y, color555.ToRgb16());
                     return;
                 case PixelFormat.Bgr565:
                     Vintasoft.Imaging.ImageColors.Rgb16Color565 color565 = color as Vintasoft.Imaging.ImageColors.Rgb16Color565;
                     if (color565 == null)
-                        color565 = new Vintasoft.Imaging.ImageColors.Rgb16Color565((Vintasoft.Imaging.ImageColors.Rgb24Color)color.ToArgb32Color());
-                    SetPixel16(x, y, (int)color565.ToRgb16());
+                        color565 = new Vintasoft.Imaging.ImageColors.Rgb16Color565(color.ToArgb32Color());
+                    SetPixel16(x, y, color565.ToRgb16());
                     return;
                 case PixelFormat.Gray16:
                     Vintasoft.Imaging.ImageColors.Gray16Color gray16 = color as Vintasoft.Imaging.ImageColors.Gray16Color;
                     if (gray16 == null)
-                        gray16 = new Vintasoft.Imaging.ImageColors.Gray16Color((Vintasoft.Imaging.ImageColors.Rgb24Color)color.ToArgb32Color());
+                        gray16 = new Vintasoft.Imaging.ImageColors.Gray16Color(color.ToArgb32Color());
                     // The luminance is stored as a little-endian 16-bit value.
                     SetPixel16(x, y, gray16.Luminance);
                     return;
@@ -500,7 +500,7 @@ namespace Vintasoft.Imaging
                 case PixelFormat.Bgr48:
                     Vintasoft.Imaging.ImageColors.Rgb48Color rgb48 = color as Vintasoft.Imaging.ImageColors.Rgb48Color;
                     if (rgb48 == null)
-                        rgb48 = new Vintasoft.Imaging.ImageColors.Rgb48Color((Vintasoft.Imaging.ImageColors.Rgb24Color)color.ToArgb32Color());
+                        rgb48 = new Vintasoft.Imaging.ImageColors.Rgb48Color(color.ToArgb32Color());
                     SetPixel48(x, y, rgb48);
                     return;
                 case PixelFormat.Bgra64:

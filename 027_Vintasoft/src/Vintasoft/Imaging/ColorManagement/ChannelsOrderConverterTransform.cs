@@ -271,7 +271,7 @@ namespace Vintasoft.Imaging.ColorManagement
 				while (sourceIndex < endSourceIndex)
 				{
 					for (int j = 0; j < destComponentCount; j++)
-						destColorChannels[destIndex + j] = ColorConstants.RoundToByte(sourceColorChannels[sourceIndex + this.sourceComponentIndex[j]] * (double)byte.MaxValue);
+						destColorChannels[destIndex + j] = ColorConstants.RoundToByte(sourceColorChannels[sourceIndex + this.sourceComponentIndex[j]] * byte.MaxValue);
 
 					sourceIndex += sourceComponentCount;
 					destIndex += destComponentCount;
@@ -282,7 +282,7 @@ namespace Vintasoft.Imaging.ColorManagement
 				{
 					for (int j = 0; j < destComponentCount; j++)
 						if (this.assignSourceComponent[j])
-							destColorChannels[destIndex + j] = ColorConstants.RoundToByte(sourceColorChannels[sourceIndex + this.sourceComponentIndex[j]] * (double)byte.MaxValue);
+							destColorChannels[destIndex + j] = ColorConstants.RoundToByte(sourceColorChannels[sourceIndex + this.sourceComponentIndex[j]] * byte.MaxValue);
 
 					sourceIndex += sourceComponentCount;
 					destIndex += destComponentCount;

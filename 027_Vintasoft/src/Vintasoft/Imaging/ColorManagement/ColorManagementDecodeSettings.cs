@@ -186,18 +186,18 @@ namespace Vintasoft.Imaging.ColorManagement
                 // Every installed profile's transform depends on the intent, so each is rebuilt
                 // with the new one.
                 if (InputCmykProfile != null)
-                    SetColorTransform(ColorSpaceTransforms, InputCmykProfile, (RenderingIntent)_renderingIntent);
+                    SetColorTransform(ColorSpaceTransforms, InputCmykProfile, _renderingIntent);
                 if (InputRgbProfile != null)
-                    SetColorTransform(ColorSpaceTransforms, InputRgbProfile, (RenderingIntent)_renderingIntent);
+                    SetColorTransform(ColorSpaceTransforms, InputRgbProfile, _renderingIntent);
                 if (InputGrayscaleProfile != null)
-                    SetColorTransform(ColorSpaceTransforms, InputGrayscaleProfile, (RenderingIntent)_renderingIntent);
+                    SetColorTransform(ColorSpaceTransforms, InputGrayscaleProfile, _renderingIntent);
               
                 if (OutputRgbProfile != null)
-                    SetDestColorTransform(ColorSpaceTransforms, OutputRgbProfile, (RenderingIntent)_renderingIntent);
+                    SetDestColorTransform(ColorSpaceTransforms, OutputRgbProfile, _renderingIntent);
                 if (OutputGrayscaleProfile != null)
-                    SetDestColorTransform(ColorSpaceTransforms, OutputGrayscaleProfile, (RenderingIntent)_renderingIntent);
+                    SetDestColorTransform(ColorSpaceTransforms, OutputGrayscaleProfile, _renderingIntent);
                 if (OutputCmykProfile != null)
-                    SetDestColorTransform(ColorSpaceTransforms, OutputCmykProfile, (RenderingIntent)_renderingIntent);
+                    SetDestColorTransform(ColorSpaceTransforms, OutputCmykProfile, _renderingIntent);
             }
         }
 
@@ -671,7 +671,7 @@ namespace Vintasoft.Imaging.ColorManagement
                                 else if (useBlackPointCompensation)
                                 {
                                     ColorTransform blackPointCompensatedTransform = IccColorTransform.CreateBlackPointCompensation(
-                                        inputXyzTransform, outputTransform, (RenderingIntent)this.RenderingIntent);
+                                        inputXyzTransform, outputTransform, RenderingIntent);
                                     if (blackPointCompensatedTransform != null)
                                         return SimpleCompositeColorTransform.Create(new ColorTransform[] { inputXyzTransform, blackPointCompensatedTransform, outputTransform });
                                 }

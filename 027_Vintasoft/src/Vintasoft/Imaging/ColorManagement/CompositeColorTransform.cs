@@ -779,8 +779,8 @@ namespace Vintasoft.Imaging.ColorManagement
                 {
                     // A mismatch is allowed when either side's color space is Undefined, so
                     // generic steps can sit between typed ones.
-                    if ((byte)prevPalette.DestColorFormat.ColorSpace != (byte)ColorSpaceType.Undefined &&
-                        (byte)palette.SourceColorFormat.ColorSpace != (byte)ColorSpaceType.Undefined)
+                    if (prevPalette.DestColorFormat.ColorSpace != (byte)ColorSpaceType.Undefined &&
+                        palette.SourceColorFormat.ColorSpace != (byte)ColorSpaceType.Undefined)
                     {
                         throw new InvalidOperationException(
                            String.Format(VintasoftResourcesColorManagement.Resources.CreateColorTransformWithIncorrectColorSpace, prevPalette, palette));
@@ -807,7 +807,7 @@ namespace Vintasoft.Imaging.ColorManagement
         /// </summary>
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return ((IEnumerable)transforms).GetEnumerator();
+            return transforms.GetEnumerator();
         }
         #endregion
         #endregion

@@ -238,7 +238,7 @@ namespace Vintasoft.Imaging.ImageColors
             int pr = (int)((uint)prev >> 16) & 255;
             int pg = (int)((uint)prev >> 8) & 255;
             int pb = (int)((uint)prev >> 0) & 255;
-            return (int)(pa << 24) | (Apply(pr, r, a) << 16) | (Apply(pg, g, a) << 8) | (Apply(pb, b, a) << 0);
+            return pa << 24 | (Apply(pr, r, a) << 16) | (Apply(pg, g, a) << 8) | (Apply(pb, b, a) << 0);
         }
 
         internal static Color Blend(Color prev, Color cur)
@@ -256,7 +256,7 @@ namespace Vintasoft.Imaging.ImageColors
         /// </summary>
         private static int Apply(int value, int color, int alpha)
         {
-            return (int)((value * (255 - alpha) + color * alpha) / 255);
+            return (value * (255 - alpha) + color * alpha) / 255;
         }
 
         #endregion

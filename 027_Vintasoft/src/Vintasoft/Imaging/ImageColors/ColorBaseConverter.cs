@@ -296,7 +296,7 @@ namespace Vintasoft.Imaging.ImageColors
                             if (name == "Rgb16Color555" || name == "Rgb16Color565")
                             {
                                 red = Math.Min(red, (byte)31);
-                                green = (byte)Math.Min((int)green, (name == "Rgb16Color555" ? 31 : 63));
+                                green = (byte)Math.Min(green, (name == "Rgb16Color555" ? 31 : 63));
                                 blue = Math.Min(blue, (byte)31);
                             }
                             // The stored type must have a public constructor that takes three byte

@@ -212,7 +212,7 @@ namespace Vintasoft.Imaging.ImageColors
                 default:
                     // Widening to int before adding avoids byte overflow, since the sum can reach
                     // 765. Integer division truncates, so (1, 1, 2) gives 1.
-                    return (byte)((((int)red + green + blue) / 3));
+                    return (byte)(((red + green + blue) / 3));
             }
         }
 

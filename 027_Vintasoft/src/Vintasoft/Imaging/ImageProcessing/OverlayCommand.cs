@@ -769,7 +769,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                     {
                         mainPixelManipulator.ReadRowDataUnsafe(rowIndex, mainData, 0, rowWidthInBytes);
                         
-                        currentByte = (byte)imageToOverlayData[firstNonRedRowPixelIndex];
+                        currentByte = imageToOverlayData[firstNonRedRowPixelIndex];
 
                         // Each overlay byte covers 8 pixels, so scanning starts at pixel 8 times
                         // the first byte that has an opaque bit.
@@ -891,7 +891,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                     {
                         mainPixelManipulator.ReadRowDataUnsafe(rowIndex, mainData, 0, rowWidthInBytes);
                         
-                        currentByte = (byte)imageToOverlayData[firstNonRedRowPixelIndex];
+                        currentByte = imageToOverlayData[firstNonRedRowPixelIndex];
 
                         // Pixel offset as byte offset: 8 pixels per overlay byte times 2 bytes per
                         // Gray16 pixel.
@@ -1012,7 +1012,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                     {              
                         mainPixelManipulator.ReadRowDataUnsafe(rowIndex, mainData, 0, rowWidthInBytes);
 
-                        currentByte = (byte)imageToOverlayData[firstNonRedRowPixelIndex];
+                        currentByte = imageToOverlayData[firstNonRedRowPixelIndex];
 
                         // 8 pixels per overlay byte times 3 bytes per Bgr24 pixel.
                         int nextPixelIndex = firstNonRedRowPixelIndex * 8 * 3;
@@ -1134,7 +1134,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                     {                        
                         mainPixelManipulator.ReadRowDataUnsafe(rowIndex, mainData, 0, rowWidthInBytes);
 
-                        currentByte = (byte)imageToOverlayData[firstNonRedRowPixelIndex];
+                        currentByte = imageToOverlayData[firstNonRedRowPixelIndex];
 
 
                         // 8 pixels per overlay byte times 6 bytes per Bgr48 pixel.

@@ -1351,7 +1351,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                     // 16-bit version of the same blend. The largest sum is 65535*65535 =
                     // 4294836225, which still fits in uint; larger sample or weight ranges would
                     // overflow it.
-                    resPixel = (uint)((pixel * (65535 - alpha) + resPixel * alpha) / 65535);
+                    resPixel = (pixel * (65535 - alpha) + resPixel * alpha) / 65535;
 
                     // Writes the result back low byte first, matching how the sample was assembled
                     // from the row.
@@ -1528,7 +1528,7 @@ namespace Vintasoft.Imaging.ImageProcessing
 
                     // Each 16-bit channel is assembled low byte first, blended, and split back;
                     // the uint bound from Gray16ByteMask applies to every channel.
-                    resPixel = (uint)((topPixel * (65535 - alpha) + botPixel * alpha) / 65535);
+                    resPixel = (topPixel * (65535 - alpha) + botPixel * alpha) / 65535;
                     image[write] = (byte)(resPixel);
                     image[write + 1] = (byte)(resPixel >> 8);
 
@@ -1536,7 +1536,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                     topPixel = (uint)(image[write + 2] | image[write + 3] << 8);
                     botPixel = (uint)(mask[write + 2] | mask[write + 3] << 8);
 
-                    resPixel = (uint)((topPixel * (65535 - alpha) + botPixel * alpha) / 65535);
+                    resPixel = (topPixel * (65535 - alpha) + botPixel * alpha) / 65535;
                     image[write + 2] = (byte)(resPixel);
                     image[write + 3] = (byte)(resPixel >> 8);
 
@@ -1544,7 +1544,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                     topPixel = (uint)(image[write + 4] | image[write + 5] << 8);
                     botPixel = (uint)(mask[write + 4] | mask[write + 5] << 8);
 
-                    resPixel = (uint)((topPixel * (65535 - alpha) + botPixel * alpha) / 65535);
+                    resPixel = (topPixel * (65535 - alpha) + botPixel * alpha) / 65535;
                     image[write + 4] = (byte)(resPixel);
                     image[write + 5] = (byte)(resPixel >> 8);
 
@@ -1558,7 +1558,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                         // Get the pixel of overlay image.                        
                         botPixel = (uint)(mask[write + 6] | mask[write + 7] << 8);
 
-                        pixel = (uint)((pixel * (65535 - alpha) + botPixel * alpha) / 65535);
+                        pixel = (pixel * (65535 - alpha) + botPixel * alpha) / 65535;
                         image[write + 6] = (byte)(pixel);
                         image[write + 7] = (byte)(pixel >> 8);
                     }
@@ -1577,9 +1577,9 @@ namespace Vintasoft.Imaging.ImageProcessing
         /// </summary>
         void OverlayMaskedCommand_Progress(object sender, ImageProcessingProgressEventArgs e)
         {
-            if (this.progresStartConst + (int)(e.Progress / oldProgress) != this.progressNormalizeConst)
+            if (this.progresStartConst + e.Progress / oldProgress != this.progressNormalizeConst)
             {
-                this.progressNormalizeConst = this.progresStartConst + (int)(e.Progress /oldProgress);
+                this.progressNormalizeConst = this.progresStartConst + e.Progress / oldProgress;
                 // The canceled flag is also checked so that once any stage has been cancelled,
                 // later nested commands are told to cancel as well.
                 if (!RaiseProgress(this.progressNormalizeConst, (e.CanCancel)) ||

@@ -120,7 +120,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                     return r.BackgroundColorIndex;
                 // Index 0 is returned when there is no result, so it cannot mark "not searched" on
                 // its own.
-                return (byte)0;
+                return 0;
             }
         }
 
@@ -180,7 +180,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                 GetBorderColorCommandResult r = GetResult<GetBorderColorCommandResult>();
                 if (r != null)
                     return r.BorderColorIndex;
-                return (byte)0;
+                return 0;
             }
         }
 

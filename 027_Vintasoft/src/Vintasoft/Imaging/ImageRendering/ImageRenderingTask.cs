@@ -871,7 +871,7 @@ namespace Vintasoft.Imaging.ImageRendering
 			{
 				// Maps the inner 0..100 progress into this task's range; with range 20..60, inner
 				// progress 50 gives 20 + 0.5 * 40 = 40.
-				int progress = (int)Math.Round((double)_minProgressValue + ((double)e.Progress / 100 * (_maxProgressValue - _minProgressValue)));
+				int progress = (int)Math.Round(_minProgressValue + ((double)e.Progress / 100 * (_maxProgressValue - _minProgressValue)));
 
 				ProgressEventArgs args = new ProgressEventArgs(
 					progress,
@@ -992,7 +992,7 @@ namespace Vintasoft.Imaging.ImageRendering
 					// value.
 					intermediateImageReady = Interlocked.CompareExchange<EventHandler<IntermediateImageReadyEventArgs>>(ref this._intermediateImageReady, value2, comparand);
 				}
-				while ((object)intermediateImageReady != (object)comparand);
+				while (intermediateImageReady != (object)comparand);
 			}
 
 			remove
@@ -1005,7 +1005,7 @@ namespace Vintasoft.Imaging.ImageRendering
 					EventHandler<IntermediateImageReadyEventArgs> value2 = (EventHandler<IntermediateImageReadyEventArgs>)Delegate.Remove(comparand, value);
 					intermediateImageReady = Interlocked.CompareExchange<EventHandler<IntermediateImageReadyEventArgs>>(ref this._intermediateImageReady, value2, comparand);
 				}
-				while ((object)intermediateImageReady != (object)comparand);
+				while (intermediateImageReady != (object)comparand);
 			}
 		}
 
@@ -1024,7 +1024,7 @@ namespace Vintasoft.Imaging.ImageRendering
 					EventHandler<ProgressEventArgs> value2 = (EventHandler<ProgressEventArgs>)Delegate.Combine(comparand, value);
 					renderingProgress = Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this._renderingProgress, value2, comparand);
 				}
-				while ((object)renderingProgress != (object)comparand);
+				while (renderingProgress != (object)comparand);
 			}
 
 			remove
@@ -1037,7 +1037,7 @@ namespace Vintasoft.Imaging.ImageRendering
 					EventHandler<ProgressEventArgs> value2 = (EventHandler<ProgressEventArgs>)Delegate.Remove(comparand, value);
 					renderingProgress = Interlocked.CompareExchange<EventHandler<ProgressEventArgs>>(ref this._renderingProgress, value2, comparand);
 				}
-				while ((object)renderingProgress != (object)comparand);
+				while (renderingProgress != (object)comparand);
 			}
 		}
 
@@ -1056,7 +1056,7 @@ namespace Vintasoft.Imaging.ImageRendering
 					EventHandler value2 = (EventHandler)Delegate.Combine(comparand, value);
 					taskFinished = Interlocked.CompareExchange<EventHandler>(ref this._taskFinished, value2, comparand);
 				}
-				while ((object)taskFinished != (object)comparand);
+				while (taskFinished != (object)comparand);
 			}
 
 			remove
@@ -1069,7 +1069,7 @@ namespace Vintasoft.Imaging.ImageRendering
 					EventHandler value2 = (EventHandler)Delegate.Remove(comparand, value);
 					taskFinished = Interlocked.CompareExchange<EventHandler>(ref this._taskFinished, value2, comparand);
 				}
-				while ((object)taskFinished != (object)comparand);
+				while (taskFinished != (object)comparand);
 			}
 		}
 

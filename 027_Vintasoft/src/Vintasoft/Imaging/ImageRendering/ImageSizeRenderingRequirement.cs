@@ -28,7 +28,7 @@ namespace Vintasoft.Imaging.ImageRendering
 		{
 			// Width and height are converted to float before multiplying, so large pages do not
 			// overflow int. For example, 4000 x 3000 gives 12 megapixels.
-			float metadataImageSizeInMegaPixels = (float)metadata.ImageWidth * (float)metadata.ImageHeight / 1000000f;
+			float metadataImageSizeInMegaPixels = metadata.ImageWidth * (float)metadata.ImageHeight / 1000000f;
 			// A page exactly at the threshold counts as requiring rendering.
 			return metadataImageSizeInMegaPixels >= this.ImageSize;
 		}

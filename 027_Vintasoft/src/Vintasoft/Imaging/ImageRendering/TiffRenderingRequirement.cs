@@ -63,7 +63,7 @@ namespace Vintasoft.Imaging.ImageRendering
 
                     // Width times height in megapixels, computed in float so that large dimensions
                     // cannot overflow int. For example, 6000 x 4000 gives 24.
-                    float frameSize = (float)metadata.ImageWidth * (float)metadata.ImageHeight / 1000000f;
+                    float frameSize = metadata.ImageWidth * (float)metadata.ImageHeight / 1000000f;
                     // Reaching the limit exactly already counts as requiring rendering.
                     return frameSize >= maxImageSizeToRead;
                 }

@@ -76,7 +76,7 @@ namespace Vintasoft.Imaging.Metadata
                 }
                 else if (_jpegImage.Exif != null)
                 {
-                    _jpegImage.Exif.SetThumbnail((VintasoftImage)null);
+                    _jpegImage.Exif.SetThumbnail(null);
                 }
                 OnChanged(new MetadataNodeChangedEventArgs(this));
             }
@@ -109,7 +109,7 @@ namespace Vintasoft.Imaging.Metadata
         {
             // Only the thumbnail is cleared. The rest of the EXIF data stays on the page.
             if (_jpegImage.Exif != null)
-                _jpegImage.Exif.SetThumbnail((VintasoftImage)null);
+                _jpegImage.Exif.SetThumbnail(null);
         }
 
         #endregion

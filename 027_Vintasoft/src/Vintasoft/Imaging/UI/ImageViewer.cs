@@ -107,11 +107,11 @@ namespace Vintasoft.Imaging.UI
                 case ImageSizeMode.Zoom:
                     return zoom / 100f;
                 case ImageSizeMode.BestFit:
-                    return Math.Min((float)client.Width / GetRotatedImageSize(image).Width, (float)client.Height / GetRotatedImageSize(image).Height);
+                    return Math.Min(client.Width / GetRotatedImageSize(image).Width, client.Height / GetRotatedImageSize(image).Height);
                 case ImageSizeMode.FitToWidth:
-                    return (float)client.Width / GetRotatedImageSize(image).Width;
+                    return client.Width / GetRotatedImageSize(image).Width;
                 case ImageSizeMode.FitToHeight:
-                    return (float)client.Height / GetRotatedImageSize(image).Height;
+                    return client.Height / GetRotatedImageSize(image).Height;
                 default:
                     return 1;
             }

@@ -238,7 +238,7 @@ namespace Vintasoft.Imaging.UI
                 // viewport 600x500 give a maximum of (400, 300), so (-10, 350) becomes (0, 300).
                 // When the content fits in the viewport the maximum is 0 and the position is
                 // pinned to the origin.
-                value = new PointF(Math.Max(0.0f, Math.Min((float)maximumX, value.X)), Math.Max(0.0f, Math.Min((float)maximumY, value.Y)));
+                value = new PointF(Math.Max(0.0f, Math.Min(maximumX, value.X)), Math.Max(0.0f, Math.Min(maximumY, value.Y)));
 
                 PropertyChangingEventArgs<PointF> e = new PropertyChangingEventArgs<PointF>(_autoScrollPositionEx, value);
                 OnAutoScrollPositionExChanging(e);

@@ -40,7 +40,7 @@ namespace Vintasoft.Imaging.Utils
 			this._pendingBitCount = remainingBits % 8;
 			if (this._pendingBitCount > 0 && this._byteIndex < this._buffer.Length)
 			{
-				this._pendingBits = (long)(this._buffer[this._byteIndex] >> 8 - this._pendingBitCount);
+				this._pendingBits = this._buffer[this._byteIndex] >> 8 - this._pendingBitCount;
 				return;
 			}
 			this._pendingBitCount = 0;

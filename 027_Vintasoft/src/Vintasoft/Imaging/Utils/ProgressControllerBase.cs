@@ -232,10 +232,10 @@ namespace Vintasoft.Imaging.Utils
             {
                 // This is the span of the current stage, i.e. its weight times the share of one
                 // stage.
-                double stageProgress = _lastStageWeith * (_mergeMaxProgressValue - _mergeMinProgressValue) / (double)_stageCount;
+                double stageProgress = _lastStageWeith * (_mergeMaxProgressValue - _mergeMinProgressValue) / _stageCount;
                 // Example: a stage spanning 25..50 at step 2 of 4 gives 50 - 25 * (1 - 0.5) =
                 // 37.5.
-                double progress = _inputStageProgress - stageProgress * (1.0 - (double)_currentStepNumber / (double)_stepCount);
+                double progress = _inputStageProgress - stageProgress * (1.0 - _currentStepNumber / (double)_stepCount);
 
                 // The interpolated value has to be an interval past the last report and an
                 // interval before the stage end, so it never clashes with the stage end that is

@@ -70,7 +70,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles
         [System.CLSCompliant(false)]
         public override ushort ToUInt16(ushort value)
         {
-            return (ushort)(value = (ushort)(((value >> 8) & 0xFF) | ((value & 0xFF) << 8)));
+            return value = (ushort)(((value >> 8) & 0xFF) | ((value & 0xFF) << 8));
         }
 
         /// <summary>

@@ -225,7 +225,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Effects
                     byte red = rowArray[x + 2];
 
                     // get tolerance between red component and blue/green components
-                    int tolerance = (int)red - (int)Math.Max(blue, green);
+                    int tolerance = red - Math.Max(blue, green);
                     // Only pixels where red exceeds the larger of green and blue by more than
                     // Tolerance are candidates; with the default of 70, R=200 G=120 B=90 qualifies
                     // because 200-120=80.

@@ -222,13 +222,13 @@ namespace Vintasoft.Imaging.ImageProcessing.Effects
                     {
                         // Inversion in 16-bit; 0x1234 becomes 0xEDCB, and the result is split back
                         // into low and high bytes.
-                        b = (ushort)0xffff - b;
+                        b = 0xffff - b;
                         rowArray[pos] = (byte)(b);
                         rowArray[pos + 1] = (byte)(b >> 8);
-                        g = (ushort)0xffff - g;
+                        g = 0xffff - g;
                         rowArray[pos + 2] = (byte)(g);
                         rowArray[pos + 3] = (byte)(g >> 8);
-                        r = (ushort)0xffff - r;
+                        r = 0xffff - r;
                         rowArray[pos + 4] = (byte)(r);
                         rowArray[pos + 5] = (byte)(r >> 8);
                     }

@@ -669,7 +669,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
                                 value = (byte)Math.Round(lambda * Math.Log(1 - GenerateUniformRandomNumber(x, y)) * 255);
                                 break;
                             case NoiseType.Perlin:
-                                value = (byte)Math.Round(InterpolatedAllNoize1((double)x, (double)y) * 255);
+                                value = (byte)Math.Round(InterpolatedAllNoize1(x, y) * 255);
                                 break;
                             case NoiseType.Rayleigh:
                                 f = GenerateUniformRandomNumber(x, y);
@@ -759,7 +759,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
                                 value = (byte)Math.Round(lambda * Math.Log(1 - GenerateUniformRandomNumber(x, y)) * 255);
                                 break;
                             case NoiseType.Perlin:
-                                value = (byte)Math.Round(InterpolatedAllNoize1((double)x, (double)y) * 255);
+                                value = (byte)Math.Round(InterpolatedAllNoize1(x, y) * 255);
                                 break;
                             case NoiseType.Rayleigh:
                                 f = GenerateUniformRandomNumber(x, y);
@@ -845,7 +845,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
                                 row[x] = (byte)Math.Round(lambda * Math.Log(1 - GenerateUniformRandomNumber(x, y)) * 255);
                                 break;
                             case NoiseType.Perlin:
-                                row[x] = (byte)Math.Round(InterpolatedAllNoize1((double)x, (double)y) * 255);
+                                row[x] = (byte)Math.Round(InterpolatedAllNoize1(x, y) * 255);
                                 break;
                             case NoiseType.Rayleigh:
                                 f = GenerateUniformRandomNumber(x, y);
@@ -914,7 +914,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
                                 val = (ushort)Math.Round(lambda * Math.Log(1 - GenerateUniformRandomNumber(x, y)) * 65535);
                                 break;
                             case NoiseType.Perlin:
-                                val = (ushort)Math.Round(InterpolatedAllNoize1((double)x, (double)y) * 65535);
+                                val = (ushort)Math.Round(InterpolatedAllNoize1(x, y) * 65535);
                                 break;
                             case NoiseType.Rayleigh:
                                 f = GenerateUniformRandomNumber(x, y);
@@ -1027,7 +1027,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
                                 break;
 
                             case NoiseType.Perlin:
-                                bVal = (byte)Math.Round(InterpolatedAllNoize1((double)x, (double)y0) * 255);
+                                bVal = (byte)Math.Round(InterpolatedAllNoize1(x, y0) * 255);
 
                                 if (_monochromaticNoise)
                                 {
@@ -1037,8 +1037,8 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
                                 }
                                 else
                                 {
-                                    gVal = (byte)Math.Round(InterpolatedAllNoize1((double)x + width, (double)y0) * 255);
-                                    rVal = (byte)Math.Round(InterpolatedAllNoize1((double)x, (double)y0 + height) * 255);
+                                    gVal = (byte)Math.Round(InterpolatedAllNoize1((double)x + width, y0) * 255);
+                                    rVal = (byte)Math.Round(InterpolatedAllNoize1(x, (double)y0 + height) * 255);
 
                                     if (alpha)
                                         aVal = (byte)Math.Round(InterpolatedAllNoize1((double)x + width, (double)y0 + height) * 255);
@@ -1203,7 +1203,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
                                 break;
 
                             case NoiseType.Perlin:
-                                bVal = (ushort)Math.Round(InterpolatedAllNoize1((double)x, (double)y0) * 65535);
+                                bVal = (ushort)Math.Round(InterpolatedAllNoize1(x, y0) * 65535);
 
                                 if (_monochromaticNoise)
                                 {
@@ -1213,8 +1213,8 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
                                 }
                                 else
                                 {
-                                    gVal = (ushort)Math.Round(InterpolatedAllNoize1((double)x + width, (double)y0) * 65535);
-                                    rVal = (ushort)Math.Round(InterpolatedAllNoize1((double)x, (double)y0 + height) * 65535);
+                                    gVal = (ushort)Math.Round(InterpolatedAllNoize1((double)x + width, y0) * 65535);
+                                    rVal = (ushort)Math.Round(InterpolatedAllNoize1(x, (double)y0 + height) * 65535);
 
                                     if (alpha)
                                         aVal = (ushort)Math.Round(InterpolatedAllNoize1((double)x + width, (double)y0 + height) * 65535);

@@ -551,7 +551,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
                     percent = (int)((isrc - roiY) * poscent);
                     // Returning when progress reports false stops processing, but rows already
                     // written stay changed.
-                    if (!RaiseProgress((int)percent, true))
+                    if (!RaiseProgress(percent, true))
                         return;
                 }
                 // The current row is read first so that bytes outside the region's columns are
@@ -573,7 +573,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
                             // that row, which replicates the edge pixels horizontally.
                             if (shiftY < posSrc) shiftY = posSrc;
                             if (shiftY + 1 > posSrc + shift) shiftY = posSrc + shift;
-                            sum += rowBytes[shiftY] * (long)_kernelMatrix[x, y];
+                            sum += rowBytes[shiftY] * _kernelMatrix[x, y];
                             ++pos;
                         }
                         posSrc += rowWidthInBytes;
@@ -678,7 +678,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
                 if ((int)((isrc - roiY) * poscent) != percent)
                 {
                     percent = (int)((isrc - roiY) * poscent);
-                    if (!RaiseProgress((int)percent, true))
+                    if (!RaiseProgress(percent, true))
                         return;
                 }
                 image.ReadRowData(isrc, dstRowData, 0, rowWidthInBytes);
@@ -852,7 +852,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
                 if ((int)((isrc - roiY) * poscent) != percent)
                 {
                     percent = (int)((isrc - roiY) * poscent);
-                    if (!RaiseProgress((int)percent, true))
+                    if (!RaiseProgress(percent, true))
                         return;
                 }
                 image.ReadRowData(isrc, dstRowData, 0, rowWidthInBytes);
@@ -1235,7 +1235,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
                 if ((int)((isrc - roiY) * poscent) != percent)
                 {
                     percent = (int)((isrc - roiY) * poscent);
-                    if (!RaiseProgress((int)percent, true))
+                    if (!RaiseProgress(percent, true))
                         return;
                 }
                 image.ReadRowDataUnsafe(isrc, dstRowData, 0, rowWidthInBytes);
@@ -1410,7 +1410,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
                             r /= divisor;
 
                             if (offset != 0)
-                                r += (int)offset;
+                                r += offset;
 
                             if (r <= 0)
                                 dstRowData[posSrc + 2] = 0;
@@ -1425,7 +1425,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
                             alpha /= divisor;
 
                             if (offset != 0)
-                                alpha += (int)offset;
+                                alpha += offset;
 
                             if (alpha <= 0)
                                 dstRowData[posSrc + 3] = 0;
@@ -1601,7 +1601,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
                 if ((int)((isrc - roiY) * poscent) != percent)
                 {
                     percent = (int)((isrc - roiY) * poscent);
-                    if (!RaiseProgress((int)percent, true))
+                    if (!RaiseProgress(percent, true))
                         return;
                 }
                 image.ReadRowData(isrc, dstRowData, 0, rowWidthInBytes);

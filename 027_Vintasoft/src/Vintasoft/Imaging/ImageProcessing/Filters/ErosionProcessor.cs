@@ -77,7 +77,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Filters
             if (image.PixelFormat != PixelFormat.BlackWhite)
             {
                 ProcessingCommandWithRegion filter = _mode == ByteOrderMode.Maximum
-                    ? (ProcessingCommandWithRegion)new MaximumCommand(_windowSize, _direction)
+                    ? new MaximumCommand(_windowSize, _direction)
                     : new MinimumCommand(_windowSize, _direction);
                 filter.RegionOfInterest = RegionOfInterest;
                 filter.IsNested = true;

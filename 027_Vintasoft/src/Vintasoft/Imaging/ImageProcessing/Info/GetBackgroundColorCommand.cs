@@ -501,7 +501,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
                 endIndex--;
 
             // find the average brightness
-            int averageBrightness = (int)Math.Floor((double)(startIndex + endIndex + 1) / 2.0);
+            int averageBrightness = (int)Math.Floor((startIndex + endIndex + 1) / 2.0);
 
             int maxCount = 0;
             // Stays 0 only if every bin in the upper range is zero, which cannot happen because

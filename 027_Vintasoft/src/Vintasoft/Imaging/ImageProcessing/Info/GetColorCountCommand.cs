@@ -394,7 +394,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
                             for (int iy = 0; iy < rectHeight; iy++)
                             {
                                 // read pixels of line
-                                pixelManipulator.WriteBlackWhiteRow(rectWidth, iy, pixels, (byte)0, (byte)1);
+                                pixelManipulator.WriteBlackWhiteRow(rectWidth, iy, pixels, 0, 1);
                                 // for every pixel
                                 for (int ix = 0; ix < rectWidth; ix++)
                                 {
@@ -762,7 +762,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
                     for (int x = 0; x < scanLine; x += 2)
                     {
                         // Samples are little-endian. For example, bytes 0x34, 0x12 give 0x1234.
-                        int grayColor = (int)((pixels[x + 1] << 8) + pixels[x]);
+                        int grayColor = (pixels[x + 1] << 8) + pixels[x];
                         if (buffer[grayColor] == 0)
                         {
                             buffer[grayColor] = 1;
@@ -816,7 +816,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
                     pixelManipulator.ReadRowDataUnsafe(y, pixels, 0, scanLine);
                     for (int x = 0; x < scanLine; x += 2)
                     {
-                        int grayColor = (int)((pixels[x + 1] << 8) + pixels[x]);
+                        int grayColor = (pixels[x + 1] << 8) + pixels[x];
                         if (buffer[grayColor] == 0)
                         {
                             // The limit is checked before the new color is stored, so a nonzero

@@ -533,7 +533,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Info
                     step = 7;
                     for (int i = 0; i < lostTailBytes; i++)
                     {
-                        color = (pixels[x] & ((int)(1 << step))) >> step;
+                        color = (pixels[x] & 1 << step) >> step;
                         if (color != color0)
                             return null;
                         --step;

@@ -219,7 +219,7 @@ namespace Vintasoft.Imaging.ImageProcessing.Transforms
                 source.Dispose();
                 // a black-white source holds only black and white, which a fixed threshold keeps exactly
                 ProcessingCommandBase back = pixelFormat == PixelFormat.BlackWhite
-                    ? (ProcessingCommandBase)new ChangePixelFormatToBlackWhiteCommand(BinarizationMode.Threshold)
+                    ? new ChangePixelFormatToBlackWhiteCommand(BinarizationMode.Threshold)
                     : new ChangePixelFormatCommand(pixelFormat);
                 back.IsNested = true;
                 back.ExecuteInPlace(result);

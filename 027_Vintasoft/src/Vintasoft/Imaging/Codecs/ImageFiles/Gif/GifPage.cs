@@ -182,7 +182,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Gif
                         while (!IsFrameSelfContained(clearedFrame, i));
 
                         // for each frame after self-contained frame, calculate the bitness
-                        while ((object)clearedFrame != (object)this)
+                        while (clearedFrame != this)
                         {
                             // The value is discarded; the call is made only to fill the cache of
                             // clearedFrame.

@@ -103,7 +103,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Ico
         #region Constructors
 
         internal IconPage(VintasoftImage image)
-            : this(image, (VintasoftImage)null)
+            : this(image, null)
         {
 
         }

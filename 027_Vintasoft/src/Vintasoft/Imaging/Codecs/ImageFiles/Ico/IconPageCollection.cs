@@ -288,7 +288,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Ico
                 percentage = (((float)(100 * (i + 1))) / n);
                 // Progress moves on only when the whole percent changes, so many small images
                 // don't repeat the same value.
-                if ((int)prevPercentage != (int)percentage)
+                if (prevPercentage != (int)percentage)
                 {
                     prevPercentage = (int)percentage;
                     // The event args are built but not raised or handed to progressController.

@@ -46,7 +46,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
 				return;
 			}
 			this.numerator = Convert.ToInt32(scaledValue);
-			this.denominator = (uint)Math.Pow(10.0, (double)decimalDigits);
+			this.denominator = (uint)Math.Pow(10.0, decimalDigits);
 		}
 
 		public int Numerator
@@ -78,7 +78,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
 			{
 				return 0f;
 			}
-			return (float)this.numerator / (float)this.denominator;
+			return numerator / (float)this.denominator;
 		}
 
 		public override bool Equals(object obj)

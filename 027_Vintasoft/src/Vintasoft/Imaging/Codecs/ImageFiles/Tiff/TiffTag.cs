@@ -776,7 +776,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                                         else //if (fileVersion == TiffFileVersion.BigTiff)
                                         {
                                             Source.Position = offsetToNextDir - 8;
-                                            value = (long)Source.ReadInt64();
+                                            value = Source.ReadInt64();
                                         }
                                     }
                                     else

@@ -610,7 +610,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
 
         IEnumerator IEnumerable.GetEnumerator()
         {
-            return ((IEnumerable<TiffTag>)this).GetEnumerator();
+            return this.GetEnumerator();
         }
 
         #endregion

@@ -10,7 +10,7 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction
         /// <param name="interactiveObject">The object the frame is drawn around.</param>
         /// <param name="isVisible">Whether the frame is shown at first.</param>
         public InteractiveObjectBoundingBoxSelection(IInteractiveObject interactiveObject, bool isVisible)
-            : base(string.Empty, interactiveObject, InteractionAreaType.NonInteractionArea, (Cursor)null, isVisible)
+            : base(string.Empty, interactiveObject, InteractionAreaType.NonInteractionArea, null, isVisible)
         {
         }
     }

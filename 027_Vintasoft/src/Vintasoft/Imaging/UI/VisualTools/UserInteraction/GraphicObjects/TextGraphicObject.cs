@@ -264,8 +264,8 @@ namespace Vintasoft.Imaging.UI.VisualTools.UserInteraction.GraphicObjects
 			{
 				// Starts from a centered position plus the Location offset. For example, a 400
 				// wide client and 100 wide text give X = 200 - 50 + offset = 150 + offset.
-				loc.X = (float)rec.Width / 2f - _textSize.Width / 2f + _loc.X;
-				loc.Y = (float)rec.Height / 2f - _textSize.Height / 2f + _loc.Y;
+				loc.X = rec.Width / 2f - _textSize.Width / 2f + _loc.X;
+				loc.Y = rec.Height / 2f - _textSize.Height / 2f + _loc.Y;
 
 				// An edge applies only when its opposite edge is not also set. Top together with
 				// Bottom, or Left together with Right, keeps the centered value on that axis.
