@@ -345,7 +345,7 @@ namespace AnnotationSupport
 
         private void SimplyfyAnnotationData(HighlightAnnotationData data, Color fillColor)
         {
-            SimplyfyAnnotationData((RectangleAnnotationData)data);
+            SimplyfyAnnotationData(data);
             data.BlendingMode = Vintasoft.Imaging.ImageProcessing.BlendingMode.Multiply;
             data.Border = false;
             // The fill keeps its colour at alpha 128; a non-solid or missing source fill becomes

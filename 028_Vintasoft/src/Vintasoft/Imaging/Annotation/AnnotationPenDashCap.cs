@@ -10,14 +10,14 @@ namespace Vintasoft.Imaging.Annotation
         /// <summary>
         /// Specifies a flat cap.
         /// </summary>
-        Flat = (int)DashCap.Flat,
+        Flat = DashCap.Flat,
         /// <summary>
         /// Specifies a round cap.
         /// </summary>
-        Round = (int)DashCap.Round,
+        Round = DashCap.Round,
         /// <summary>
         /// Specifies a triangular cap.
         /// </summary>
-        Triangle = (int)DashCap.Triangle,
+        Triangle = DashCap.Triangle,
     }
 }

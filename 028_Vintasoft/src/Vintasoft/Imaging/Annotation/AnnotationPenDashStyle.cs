@@ -10,26 +10,26 @@ namespace Vintasoft.Imaging.Annotation
         /// <summary>
         /// Specifies a solid line.
         /// </summary>
-        Solid = (int)DashStyle.Solid,
+        Solid = DashStyle.Solid,
         /// <summary>
         /// Specifies a line consisting of dashes.
         /// </summary>
-        Dash = (int)DashStyle.Dash,
+        Dash = DashStyle.Dash,
         /// <summary>
         /// Specifies a line consisting of single-point dashes.
         /// </summary>
-        Dot = (int)DashStyle.Dot,
+        Dot = DashStyle.Dot,
         /// <summary>
         /// Specifies a line consisting of dashes and single-point dashes.
         /// </summary>
-        DashDot = (int)DashStyle.DashDot,
+        DashDot = DashStyle.DashDot,
         /// <summary>
         /// Specifies a line consisting of dashes followed by two single-point dashes.
         /// </summary>
-        DashDotDot = (int)DashStyle.DashDotDot,
+        DashDotDot = DashStyle.DashDotDot,
         /// <summary>
         /// Specifies a line consisting of a custom style defined by a AnnotationPen object.
         /// </summary>
-        Custom = (int)DashStyle.Custom
+        Custom = DashStyle.Custom
     }
 }

@@ -10,14 +10,14 @@ namespace Vintasoft.Imaging.Annotation
         /// <summary>
         /// Specifies a mitered join. This produces a sharp corner or a clipped corner.
         /// </summary>
-        Miter = (int)LineJoin.Miter,
+        Miter = LineJoin.Miter,
         /// <summary>
         /// Specifies a beveled join. This produces a diagonal corner.
         /// </summary>
-        Bevel = (int)LineJoin.Bevel,
+        Bevel = LineJoin.Bevel,
         /// <summary>
         /// Specifies a circular join. This produces a smooth, circular arc between the lines.
         /// </summary>
-        Round = (int)LineJoin.Round,
+        Round = LineJoin.Round,
     }
 }

@@ -110,7 +110,7 @@ namespace Vintasoft.Imaging.Annotation
                     if (imageBrush.Image == null)
                         return null;
 
-                    TextureBrush b = new TextureBrush((Bitmap)imageBrush.Image.GetAsBitmap(), imageBrush.WrapMode);
+                    TextureBrush b = new TextureBrush(imageBrush.Image.GetAsBitmap(), imageBrush.WrapMode);
                     b.Transform = imageBrush.Transform;
                     return b;
                 case AnnotationBrushType.LinearGradientBrush:
@@ -209,7 +209,7 @@ namespace Vintasoft.Imaging.Annotation
                 font.Size,
                 CreateDrawingFontStyle(font),
                 ToGradphicsUnit(font.Unit),
-                (byte)font.CharSet);
+                font.CharSet);
         }
 
         /// <summary>

@@ -387,7 +387,7 @@ namespace Vintasoft.Imaging.Annotation.Formatters
                     if (isNote)
                     {
                         // A note's outline is at least 1 wide, even when the stored width is 0.
-                        textAnnotation.Outline.Width = (float)Math.Max(1u, header.LineWidth);
+                        textAnnotation.Outline.Width = Math.Max(1u, header.LineWidth);
                         textAnnotation.Outline.Color = header.SecondaryColor;
 
                         AnnotationSolidBrush brush;
@@ -423,7 +423,7 @@ namespace Vintasoft.Imaging.Annotation.Formatters
                 case ItemKind.ArbitraryLine:
                     LinesAnnotationData lines = new LinesAnnotationData();
                     lines.Outline.Color = header.PrimaryColor;
-                    lines.Outline.Width = (float)header.LineWidth;
+                    lines.Outline.Width = header.LineWidth;
                     // Point records hold offsets from the bounds origin. DeserializePoints adds
                     // the bounds X and Y to each point.
                     PointF[] points = DeserializePoints(header.Bounds, attributes[PointDataKey]);
@@ -437,7 +437,7 @@ namespace Vintasoft.Imaging.Annotation.Formatters
                 case ItemKind.StraightLine:
                     LineAnnotationData line = new LineAnnotationData();
                     line.Outline.Color = header.PrimaryColor;
-                    line.Outline.Width = (float)header.LineWidth;
+                    line.Outline.Width = header.LineWidth;
                     PointListProperty pointsAttribute = new PointListProperty(attributes[PointDataKey]);
                     // A straight line needs at least two points in its point record. Only the
                     // first two are used.
@@ -467,7 +467,7 @@ namespace Vintasoft.Imaging.Annotation.Formatters
                     {
                         polygon.FillBrush = new AnnotationSolidBrush(Color.Transparent);
                         polygon.Outline.Color = header.PrimaryColor;
-                        polygon.Outline.Width = (float)header.LineWidth;
+                        polygon.Outline.Width = header.LineWidth;
                     }
                     PointF[] points1 = DeserializePoints(header.Bounds, attributes[PointDataKey]);
                     polygon.Points.AddRange(points1);
@@ -506,7 +506,7 @@ namespace Vintasoft.Imaging.Annotation.Formatters
                         // shape is grown by the line width and moved back by half of it. With
                         // bounds 10,10,100,50 and line width 4, the size becomes 104x54 and the
                         // centre X becomes 10-2+52=60.
-                        float lineWidth = (float)header.LineWidth;
+                        float lineWidth = header.LineWidth;
                         rectangle.Outline.Width = lineWidth;
                         deltaWidth += lineWidth;
                         deltaHeight += lineWidth;

@@ -108,7 +108,7 @@ namespace Vintasoft.Imaging.Annotation.UI.VisualTools.UserInteraction
 
             // move interactive area
             moveArea = new InteractiveObjectArea(StringTable.ReadStringAt1664Len8(),
-                (IInteractiveObject)interactiveObject, InteractionAreaType.RelativeToInteractiveObject,
+                interactiveObject, InteractionAreaType.RelativeToInteractiveObject,
                 Cursors.SizeAll);
         }
 

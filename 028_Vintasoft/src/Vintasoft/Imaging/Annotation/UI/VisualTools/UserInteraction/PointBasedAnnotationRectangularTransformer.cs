@@ -610,7 +610,7 @@ namespace Vintasoft.Imaging.Annotation.UI.VisualTools.UserInteraction
 
                     mirroredByX = false;
                     mirroredByY = false;
-                    ((IPointBasedInteractiveObject)InteractiveObject).SetPoints(rectanglePointsBeforeScaling);
+                    InteractiveObject.SetPoints(rectanglePointsBeforeScaling);
                     // Angle is restored before location because the location is the reference that
                     // rotation around the center moved.
                     RotationAngle = startAngle;
@@ -830,7 +830,7 @@ namespace Vintasoft.Imaging.Annotation.UI.VisualTools.UserInteraction
 
                         SizeF oldSize = InteractiveObject.Size;
 
-                        ((IPointBasedInteractiveObject)InteractiveObject).SetPoints(transformation);
+                        InteractiveObject.SetPoints(transformation);
 
                         // Perform property linkage and update properties of annotation
                         InteractiveObject.Size = new SizeF(Math.Abs(temponalSize[0].X), Math.Abs(temponalSize[0].Y));
@@ -1158,8 +1158,8 @@ namespace Vintasoft.Imaging.Annotation.UI.VisualTools.UserInteraction
                 // NewValue is the location written by some other code after the controller's own
                 // move; it is replaced by lastLocation so the rotation around the center is not
                 // lost.
-                PointF oldActualValue = (PointF)((PropertyChangedEventArgs<object>)e).NewValue;
-                PointF oldValue = (PointF)((PropertyChangedEventArgs<object>)e).OldValue;
+                PointF oldActualValue = (PointF)e.NewValue;
+                PointF oldValue = (PointF)e.OldValue;
                 // && binds tighter than ||, so this reads as (old equals lastLocation and new X
                 // differs) or (new Y differs); a Y change alone enters the block even when the old
                 // value is not lastLocation.
