@@ -120,7 +120,7 @@ namespace App.Resources
 				newsc.SetCodeLength((byte)reader.ReadBits((int)result.GetFlags().GetPrefixBits()));
 				newsc.SetRangeLength((byte)reader.ReadBits((int)result.GetFlags().GetRangeBits()));
 				newsc.SetIndex(currentValue);
-				currentValue = (currentValue + (1 << (int)newsc.GetRangeLength()));
+				currentValue = (currentValue + (1 << newsc.GetRangeLength()));
 				symcodes.Add(newsc);
 			}
 

@@ -567,7 +567,7 @@ namespace App.Resources
                     if (textParams.IsHuffman)
                         oob = ReadIntegerValue(textParams.SymbolIdTable, reader, out symbolId);
                     else
-                        oob = HuffmanDecoder.DecodeSymbolId(textParams.SymbolIdContexts, source, (int)textParams.SymbolCodeLength, out symbolId);
+                        oob = HuffmanDecoder.DecodeSymbolId(textParams.SymbolIdContexts, source, textParams.SymbolCodeLength, out symbolId);
                     if (symbolId < 0 || symbolId >= textParams.Symbols.Length)
                         throw new Jbig2DecoderException(LevelCode.Error);
 

@@ -125,7 +125,7 @@ namespace App.Resources
 			// read flags
 			this.flags = (ModeByte)(byte)(this.Source.ReadByte() & 0x07);
 
-			if (width < 0 || height < 0 || (((long)width * (long)height) >> 35) > 0)
+			if (width < 0 || height < 0 || ((width * (long)height) >> 35) > 0)
 				throw new global::Vintasoft.Imaging.Codecs.Jbig2DecoderException(global::App.Resources.LevelCode.InvalidImageSize);
 		}
 

@@ -123,7 +123,7 @@ namespace App.Resources
 					if (state.Strips != 1)
 						IntegerEncoder.Encode(state.CurrentTContexts, page, region.GetCurT());
 
-					IntegerEncoder.Encode(state.SymbolIdContexts, page, (int)state.SymbolCodeLength, region.GetSymbolId());
+					IntegerEncoder.Encode(state.SymbolIdContexts, page, state.SymbolCodeLength, region.GetSymbolId());
 				}
 
 				// stop the row

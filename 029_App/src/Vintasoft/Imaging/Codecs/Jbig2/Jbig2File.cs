@@ -538,13 +538,13 @@ namespace Vintasoft.Imaging.Codecs.Jbig2
             if (_document.GetSegments() != null)
             {
                 _document.GetSegments().Clear();
-                _document.SetSegments((List<Jbig2Segment>)null);
+                _document.SetSegments(null);
             }
 
             if (_document.GetCurrentSegments() != null)
             {
                 _document.GetCurrentSegments().Clear();
-                _document.SetCurrentSegments((List<Jbig2Segment>)null);
+                _document.SetCurrentSegments(null);
             }
 
             base.Dispose(disposing);
