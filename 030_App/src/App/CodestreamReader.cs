@@ -26,7 +26,7 @@ namespace App
 					segments.Add(segment);
 					// Stops when fewer than 4 bytes remain, which cannot hold another marker plus
 					// its length field.
-					if (source.Position >= source.Length - (long)4)
+					if (source.Position >= source.Length - 4)
 					{
 						break;
 					}
@@ -50,7 +50,7 @@ namespace App
 				{
 					Segment segment = ReadSegment(source, context, true);
 					segments.Add(segment);
-					if (source.Position >= source.Length - (long)4)
+					if (source.Position >= source.Length - 4)
 					{
 						break;
 					}

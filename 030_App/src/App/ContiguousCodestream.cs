@@ -473,7 +473,7 @@ namespace App
 
         static int Reduce(int value, int reduce)
         {
-            return (int)(((long)value + (1L << reduce) - 1) >> reduce);
+            return (int)((value + (1L << reduce) - 1) >> reduce);
         }
 
         byte[] DecodeTile(int tileIndex, int reduce, out int width, out int height)

@@ -244,7 +244,7 @@ namespace App
             WriteLastWritTimeAndAddress(source);
 
             // Capabilities are always written as zero, whatever was read.
-            source.WriteUInt16((ushort)0);
+            source.WriteUInt16(0);
             source.WriteInt32(_xSize);
             source.WriteInt32(_ySize);
             source.WriteInt32(_xOffset);
