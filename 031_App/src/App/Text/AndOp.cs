@@ -18,7 +18,7 @@ namespace App.Text
 			}
 			else
 			{
-				stack.Push((float)((int)left & (int)right));
+				stack.Push((int)left & (int)right);
 			}
 		}
 	}

@@ -183,7 +183,7 @@ namespace App.Text
                 {
                     // A new form starts from a copy of the interactive-form resources, so fonts
                     // referenced by the default appearance are available.
-                    form.Resources = new PdfResources(GetDocument(), ((PdfTreeNodeBase)interactiveForm.GetDefaultResources()).GetDictionary().CreateCopy(GetDocument()));
+                    form.Resources = new PdfResources(GetDocument(), interactiveForm.GetDefaultResources().GetDictionary().CreateCopy(GetDocument()));
                 }
                 else
                 {

@@ -27,8 +27,8 @@ namespace App.Text
                 int byteIndex = byteStart;
                 int offset1 = byteIndex * 8 + 7 - end;
                 int offset2 = start + 7 - end;
-                byte data = (byte)(((byte)0xff >> offset2) << offset1);
-                buff[byteIndex] = (byte)data;
+                byte data = (byte)((0xff >> offset2) << offset1);
+                buff[byteIndex] = data;
             }
             else
             {
@@ -36,22 +36,22 @@ namespace App.Text
                 {
                     // Clears the bits in the first byte that come before start.
                     int offset = start - byteStart * 8;
-                    byte data = (byte)((byte)0xff >> offset);
-                    buff[byteStart] = (byte)data;
+                    byte data = (byte)(0xff >> offset);
+                    buff[byteStart] = data;
                 }
 
                 //write middle part
                 {
                     for (int i = byteStart + 1; i < byteEnd; i++)
-                        buff[i] = (byte)0xff;
+                        buff[i] = 0xff;
                 }
 
                 //write end part
                 {
                     // Clears the bits in the last byte that come after end.
                     int offset1 = byteEnd * 8 + 7 - end;
-                    byte data = (byte)((byte)0xff >> offset1 << offset1);
-                    buff[byteEnd] = (byte)data;
+                    byte data = (byte)(0xff >> offset1 << offset1);
+                    buff[byteEnd] = data;
                 }
             }
             this.data = buff;
@@ -71,7 +71,7 @@ namespace App.Text
             {
                 int glyphID = glyphIDs[i];
                 // For glyph 10 this sets 0x20 in byte 1.
-                data[glyphID / 8] |= (byte)((int)1 << (7 - (int)(glyphID % 8)));
+                data[glyphID / 8] |= (byte)(1 << (7 - glyphID % 8));
             }
         }
 

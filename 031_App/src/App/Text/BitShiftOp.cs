@@ -12,7 +12,7 @@ namespace App.Text
 			shift = (int)stack.Pop();
 			value = (int)stack.Peek();
 			// A positive shift moves bits left, a negative one right.
-			stack.SetTop((float)(shift >= 0 ? value << shift : value >> -shift));
+			stack.SetTop(shift >= 0 ? value << shift : value >> -shift);
 		}
 	}
 }

@@ -23,7 +23,7 @@ namespace App.Text
             else
             {
                 // Casting to int truncates toward zero, so 2.7 XOR 1 gives 2 XOR 1 = 3.
-                stack.Push((float)((int)left ^ (int)right));
+                stack.Push((int)left ^ (int)right);
             }
         }
     }

@@ -28,7 +28,7 @@ namespace App.Text
 		}
 
 		internal CMapSubtable(ushort subtableFormat, uint subtableLanguage, Dictionary<uint, uint> codes)
-			: this((FontStream)null, 0u, subtableFormat)
+			: this(null, 0u, subtableFormat)
 		{
 			language = subtableLanguage;
 			if (codes == null)

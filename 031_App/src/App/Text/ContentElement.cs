@@ -131,7 +131,7 @@ namespace App.Text
                 foreach (char c in ((ContentName)operand).Value)
                 {
                     if (c < 0x21 || c > 0x7e || c == '#' || ContentTokenizer.IsDelimiter(c))
-                        result.Append('#').Append(((int)c & 0xff).ToString("X2"));
+                        result.Append('#').Append((c & 0xff).ToString("X2"));
                     else
                         result.Append(c);
                 }

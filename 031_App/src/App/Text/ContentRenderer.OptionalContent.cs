@@ -100,7 +100,7 @@ namespace App.Text
             PdfDictionary configuration = GetOptionalContentConfiguration();
             if (configuration == null)
                 return true;
-            PdfBasicObject group = value is PdfIndirectReference ? value : (PdfBasicObject)dictionary;
+            PdfBasicObject group = value is PdfIndirectReference ? value : dictionary;
             if (configuration.GetName("BaseState") == "OFF")
                 return Contains(configuration.GetArray("ON"), group, dictionary);
             return !Contains(configuration.GetArray("OFF"), group, dictionary);

@@ -29,8 +29,8 @@ namespace App.Text
             return (target.Font is Type0Font)
                     && (target.Font.FontName != null)
                     && (target.GetFontSource() != null)
-                    && ((((Type0Font)target.Font).GetDescendantFont() as PdfFont).GetFontInfo() is EmbeddedFontFile)
-                    && (((((Type0Font)target.Font).GetDescendantFont() as PdfFont).GetFontInfo() as EmbeddedFontFile).GetFontStream() != null);
+                    && (((Type0Font)target.Font).GetDescendantFont().GetFontInfo() is EmbeddedFontFile)
+                    && ((((Type0Font)target.Font).GetDescendantFont().GetFontInfo() as EmbeddedFontFile).GetFontStream() != null);
         }
 
         protected override bool Analyze(PdfFontProcessingParams target)
@@ -40,7 +40,7 @@ namespace App.Text
                 return false;
 
             Type0Font compositeFont = (Type0Font)target.Font;
-            EmbeddedFontFile CIDFontFile2 = (((compositeFont).GetDescendantFont() as PdfFont).GetFontInfo() as EmbeddedFontFile);
+            EmbeddedFontFile CIDFontFile2 = ((compositeFont).GetDescendantFont().GetFontInfo() as EmbeddedFontFile);
             BitMask FontProgram;
             // Any failure while reading the stream counts as "no match" rather than an error.
             try

@@ -412,7 +412,7 @@ namespace App.Text
 
         internal bool HasOutline()
         {
-            return this.ReadHeader(this.Stream(), (uint)this.glyphIndex);
+            return this.ReadHeader(this.Stream(), glyphIndex);
         }
 
         internal void BuildPath()
@@ -468,7 +468,7 @@ namespace App.Text
 
         internal void CollectComponentIds(List<ushort> componentIds)
         {
-            this.Stream().SetPosition(this.tableOffset + this.glyphOffsets[(int)this.glyphIndex] + 10u);
+            this.Stream().SetPosition(this.tableOffset + this.glyphOffsets[glyphIndex] + 10u);
             GlyphFlag flags;
             do
             {
@@ -525,14 +525,14 @@ namespace App.Text
 
         internal bool HasContours()
         {
-            return this.glyphOffsets[(int)(this.glyphIndex + 1)] > this.glyphOffsets[(int)this.glyphIndex];
+            return this.glyphOffsets[this.glyphIndex + 1] > this.glyphOffsets[glyphIndex];
         }
 
         internal void WriteComponents(FontStreamWriter writer, Dictionary<ushort, ushort> glyphMap)
         {
             ushort num = this.glyphIndex;
-            int num2 = (int)(this.tableOffset + this.glyphOffsets[(int)num]);
-            int num3 = (int)(this.glyphOffsets[(int)(num + 1)] - this.glyphOffsets[(int)num]);
+            int num2 = (int)(this.tableOffset + this.glyphOffsets[num]);
+            int num3 = (int)(this.glyphOffsets[num + 1] - this.glyphOffsets[num]);
             if (!this.HasOutline() || this.contourCount >= 0)
             {
                 if (num < this.glyphOffsets.Length && num3 > 0)
@@ -583,7 +583,7 @@ namespace App.Text
 
         private GlyphPathBase ReadShape(FontStream buffer, float[] matrix, int depth, Glyph metricsTarget)
         {
-            if (!this.ReadHeader(buffer, (uint)this.glyphIndex))
+            if (!this.ReadHeader(buffer, glyphIndex))
             {
                 return null;
             }
@@ -603,11 +603,11 @@ namespace App.Text
         {
             if (this.hints != null)
             {
-                int num = this.hints.GetLeftSideBearingShift((int)this.glyphIndex, this.xMin.Value);
+                int num = this.hints.GetLeftSideBearingShift(glyphIndex, this.xMin.Value);
                 if (num != 0)
                 {
                     Vintasoft.Imaging.Utils.AffineMatrix matrix = new Vintasoft.Imaging.Utils.AffineMatrix();
-                    matrix.Translate((double)num, 0.0);
+                    matrix.Translate(num, 0.0);
                     glyphGraphicsPath.TransformPoints(matrix);
                 }
             }
@@ -806,8 +806,8 @@ namespace App.Text
                 }
                 if ((flags & GlyphFlag.ArgsAreXYValues) != 0)
                 {
-                    numArray[4] *= (float)num;
-                    numArray[5] *= (float)num2;
+                    numArray[4] *= num;
+                    numArray[5] *= num2;
                 }
                 float[] combined = numArray;
                 if (matrix != null)

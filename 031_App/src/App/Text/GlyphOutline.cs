@@ -25,8 +25,8 @@ namespace App.Text
 			yCoordinates = new float[ys.Length];
 			for (int i = 0; i < xs.Length; i++)
 			{
-				xCoordinates[i] = (float)xs[i];
-				yCoordinates[i] = (float)ys[i];
+				xCoordinates[i] = xs[i];
+				yCoordinates[i] = ys[i];
 			}
 			pointFlags = flags;
 			contourEndPoints = contourEnds;

@@ -10,7 +10,7 @@ namespace App.Text
 			float operand;
 			operand = stack.Peek();
 			// Truncates toward zero: -2.9 gives -2.
-			stack.SetTop((float)(int)operand);
+			stack.SetTop((int)operand);
 		}
 	}
 }

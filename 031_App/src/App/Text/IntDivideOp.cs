@@ -18,7 +18,7 @@ namespace App.Text
 			int rightInt = (int)right;
 			
 			// An integer right operand of 0 throws DivideByZeroException.
-			stack.SetTop((float)(leftInt / rightInt));
+			stack.SetTop(leftInt / rightInt);
 		}
 	}
 }

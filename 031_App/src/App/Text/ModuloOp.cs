@@ -17,7 +17,7 @@ namespace App.Text
 			int leftInt = (int)left;
 			int rightInt = (int)right;
 			
-			stack.SetTop((float)(leftInt % rightInt));
+			stack.SetTop(leftInt % rightInt);
 		}
 	}
 }

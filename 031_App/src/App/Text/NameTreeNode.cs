@@ -27,7 +27,7 @@ namespace App.Text
 		/// </summary>
 		/// <param name="document">The document.</param>
 		internal NameTreeNode(PdfDocument document)
-			: base(document, null, (string)null, new PdfDictionary(document))
+			: base(document, null, null, new PdfDictionary(document))
 		{
 			Get()[PdfNameConstants.CachedPdfString191] = new PdfArray(document);
 		}

@@ -16,7 +16,7 @@ namespace App.Text
 			}
 			else
 			{
-				stack.SetTop((float)~(int)operand);
+				stack.SetTop(~(int)operand);
 			}
 		}
 	}

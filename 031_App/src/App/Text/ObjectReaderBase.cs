@@ -108,7 +108,7 @@ namespace App.Text
                     if (keyword == "R")
                     {
                         _lastToken = keyword;
-                        return new PdfIndirectReference(_document, (int)((PdfIntegerNumber)value).Value, int.Parse(generation));
+                        return new PdfIndirectReference(_document, ((PdfIntegerNumber)value).Value, int.Parse(generation));
                     }
                 }
                 _stream.Position = position;

@@ -105,7 +105,7 @@ namespace App.Text
                 // as if it were missing.
                 if (resources.GrayColorSpace == null || PdfColorSpace.GetReferencedIccProfile(resources.GrayColorSpace) == null)
                 {
-                    AnalyzerResult<PdfIccBasedColorSpace> newColorSpace = (AnalyzerResult<PdfIccBasedColorSpace>)((ProcessingCommand<PdfDocument>)warningIccBasedColorSpaceAnalyzer).Execute(document, processingState);
+                    AnalyzerResult<PdfIccBasedColorSpace> newColorSpace = (AnalyzerResult<PdfIccBasedColorSpace>)warningIccBasedColorSpaceAnalyzer.Execute(document, processingState);
                     // A null analyzer result leaves the resources unchanged and the method returns
                     // null.
                     if (newColorSpace != null)
@@ -119,7 +119,7 @@ namespace App.Text
             {
                 if (resources.CmykColorSpace == null || PdfColorSpace.GetReferencedIccProfile(resources.CmykColorSpace) == null)
                 {
-                    AnalyzerResult<PdfIccBasedColorSpace> newColorSpace = (AnalyzerResult<PdfIccBasedColorSpace>)((ProcessingCommand<PdfDocument>)defaultIccBasedColorSpaceAnalyzer).Execute(document, processingState);
+                    AnalyzerResult<PdfIccBasedColorSpace> newColorSpace = (AnalyzerResult<PdfIccBasedColorSpace>)defaultIccBasedColorSpaceAnalyzer.Execute(document, processingState);
                     if (newColorSpace != null)
                     {
                         resources.SetCmykColorSpace(newColorSpace.Value);
@@ -131,7 +131,7 @@ namespace App.Text
             {
                 if (resources.GrayColorSpace == null || PdfColorSpace.GetReferencedIccProfile(resources.GrayColorSpace) == null)
                 {
-                    AnalyzerResult<PdfIccBasedColorSpace> newColorSpace = (AnalyzerResult<PdfIccBasedColorSpace>)((ProcessingCommand<PdfDocument>)warningIccBasedColorSpaceAnalyzer).Execute(document, processingState);
+                    AnalyzerResult<PdfIccBasedColorSpace> newColorSpace = (AnalyzerResult<PdfIccBasedColorSpace>)warningIccBasedColorSpaceAnalyzer.Execute(document, processingState);
                     if (newColorSpace != null)
                     {
                         resources.SetGrayColorSpace(newColorSpace.Value);
@@ -141,7 +141,7 @@ namespace App.Text
 
                 if (resources.CmykColorSpace == null || PdfColorSpace.GetReferencedIccProfile(resources.CmykColorSpace) == null)
                 {
-                    AnalyzerResult<PdfIccBasedColorSpace> newColorSpace = (AnalyzerResult<PdfIccBasedColorSpace>)((ProcessingCommand<PdfDocument>)defaultIccBasedColorSpaceAnalyzer).Execute(document, processingState);
+                    AnalyzerResult<PdfIccBasedColorSpace> newColorSpace = (AnalyzerResult<PdfIccBasedColorSpace>)defaultIccBasedColorSpaceAnalyzer.Execute(document, processingState);
                     if (newColorSpace != null)
                     {
                         resources.SetCmykColorSpace(newColorSpace.Value);

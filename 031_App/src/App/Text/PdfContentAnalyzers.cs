@@ -34,7 +34,7 @@ namespace App.Text
         internal OperandGetter(int index) { this.index = index; }
         public override bool TryGetPropertyValue(PdfContentStreamCommandProcessingParams target, out PdfBasicObject value)
         {
-            value = target.Operands != null && index < target.Operands.Length ? target.Operands[index] as PdfBasicObject : null;
+            value = target.Operands != null && index < target.Operands.Length ? target.Operands[index] : null;
             return value != null;
         }
     }

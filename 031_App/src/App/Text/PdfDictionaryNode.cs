@@ -9,7 +9,7 @@ namespace App.Text
         #region Constructors
         
         internal PdfDictionaryNode(PdfDocument document, PdfDictionary dictionary, PdfTreeNodeBase parent)
-            : base(document, parent, (PdfIndirectReference)null)
+            : base(document, parent, null)
         {
             // A missing dictionary is replaced with an empty one and has no indirect reference.
             if (dictionary == null)

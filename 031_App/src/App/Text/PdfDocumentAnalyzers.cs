@@ -244,7 +244,7 @@ namespace App.Text
             PdfIndirectObject owner = target.Document == null ? null : target.Document.FindIndirectObject(target);
             int position = owner == null ? -1 : PdfAnalyzers.FindInObject(owner, "stream");
             byte[] file = owner == null ? null : owner.Document.GetSourceBytes();
-            return position >= 0 && position + 7 < file.Length && !(file[position + 6] == (byte)10 || (file[position + 6] == (byte)13 && file[position + 7] == (byte)10));
+            return position >= 0 && position + 7 < file.Length && !(file[position + 6] == 10 || (file[position + 6] == 13 && file[position + 7] == 10));
         }
     }
 

@@ -181,7 +181,7 @@ namespace App.Text
 	internal class InvalidCharException : System.Exception
 	{
 		internal InvalidCharException(char ch)
-			: base(string.Format(StringTable.GetInvalidCharFormat(), (object)ch))
+			: base(string.Format(StringTable.GetInvalidCharFormat(), ch))
 		{
 		}
 	}

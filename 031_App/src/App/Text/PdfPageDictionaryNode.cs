@@ -23,7 +23,7 @@ namespace App.Text
         #region Constructors
         
         internal PdfPageDictionaryNode(PdfDocument document, PdfDictionary dictionary, PdfPage page)
-            : base(document, page, (PdfIndirectReference)null)
+            : base(document, page, null)
         {
             // A null dictionary is swapped for an empty one, so the child getters always have a
             // dictionary to read.

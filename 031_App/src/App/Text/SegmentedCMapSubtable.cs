@@ -14,7 +14,7 @@ namespace App.Text
 		}
 
 		internal SegmentedCMapSubtable(uint language, Dictionary<uint, uint> codes)
-			: base((ushort)12, language, codes)
+			: base(12, language, codes)
 		{
 		}
 

@@ -10,7 +10,7 @@ namespace App.Text
 		}
 
 		internal VariationSelectorSubtable(uint language, Dictionary<uint, uint> codes)
-			: base((ushort)14, language, codes)
+			: base(14, language, codes)
 		{
 		}
 

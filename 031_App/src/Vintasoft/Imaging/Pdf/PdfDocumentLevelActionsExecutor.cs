@@ -29,7 +29,7 @@ namespace Vintasoft.Imaging.Pdf
         /// </summary>
         /// <param name="jsApp">The PDF JavaScript API application.</param>
         public PdfDocumentLevelActionsExecutor(PdfJsApp jsApp)
-            : this((IObjectSetListener<PdfDocument>)jsApp.DocumentSet)
+            : this(jsApp.DocumentSet)
         {
             // Set after the chained constructor, so the document set is subscribed before jsApp is
             // known.

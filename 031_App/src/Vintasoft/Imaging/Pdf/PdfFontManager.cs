@@ -967,13 +967,13 @@ namespace Vintasoft.Imaging.Pdf
                         {
                             // An embedded font file belongs to the descendant font, so the copy is
                             // attached there and not to the composite font itself.
-                            fontObjectCopy = new EmbeddedFontFile(fontDocument, ((PdfTreeNodeBase)fontObject).GetDictionary().CreateCopy(fontDocument), font);
+                            fontObjectCopy = new EmbeddedFontFile(fontDocument, fontObject.GetDictionary().CreateCopy(fontDocument), font);
                             fontObjectCopy.Register();
                             ((Type0Font)font).GetDescendantFont().FontObject = fontObjectCopy;
                         }
                         else
                         {
-                            fontObjectCopy = new FontObject(fontDocument, ((PdfTreeNodeBase)fontObject).GetDictionary().CreateCopy(fontDocument), font);
+                            fontObjectCopy = new FontObject(fontDocument, fontObject.GetDictionary().CreateCopy(fontDocument), font);
                             fontObjectCopy.Register();
                             font.FontObject = fontObjectCopy;
                         }
@@ -1085,7 +1085,7 @@ namespace Vintasoft.Imaging.Pdf
             Dictionary<int, float> widths, Dictionary<int, float[]> verticalMetrics, string fontName,
             bool additionalFlag, int firstAdditionalValue, int secondAdditionalValue)
         {
-            FontProgramDescriptor fontProgramDescriptor = fontProgramData.GetGlyphTable() as FontProgramDescriptor;
+            FontProgramDescriptor fontProgramDescriptor = fontProgramData.GetGlyphTable();
             fontProgramDescriptor.Subset(glyphIds, glyphWidths);
             byte[] fontProgramBytes = fontProgramData.GetBytes(false);
             return CidFontFactory.CreateFont(sourceFont.Document, sourceFont.FontObject, fontName, fontProgramBytes, compression,
@@ -1344,7 +1344,7 @@ namespace Vintasoft.Imaging.Pdf
             List<int> fontProgramNumbers = new List<int>();
             foreach (PdfPage page in document.Pages)
             {
-                AnnotationFontCollector fontCollector = new AnnotationFontCollector((IList<PdfAnnotation>)page.Annotations);
+                AnnotationFontCollector fontCollector = new AnnotationFontCollector(page.Annotations);
                 PdfFont[] fonts = fontCollector.GetFonts();
                 foreach (PdfFont font in fonts)
                 {
@@ -1515,13 +1515,13 @@ namespace Vintasoft.Imaging.Pdf
             Dictionary<ulong, float[]> verticalMetrics = GetVerticalMetrics(sourceFont);
 
             if (descendantFontProgram is FontProgramData)
-                return CreateTrueTypeFontSubset((FontProgramData)descendantFontProgram, ((FontProgramBase)fontProgram).GetGlyphsByCode(),
-                    (PdfFont)sourceFont.GetDescendantFont(), symbols, symbolCodeSize, compression, verticalMetrics, ref documentFonts);
+                return CreateTrueTypeFontSubset((FontProgramData)descendantFontProgram, fontProgram.GetGlyphsByCode(),
+                    sourceFont.GetDescendantFont(), symbols, symbolCodeSize, compression, verticalMetrics, ref documentFonts);
 
             if (descendantFontProgram is CffCidFontProgram)
-                return CreateCidCffFontSubset((CffCidFontProgram)descendantFontProgram, ((FontProgramBase)fontProgram).GetGlyphsByCode(),
-                    (int)((FontProgramBase)fontProgram).GetNotDefGlyph().GetId(),
-                    (PdfFont)sourceFont.GetDescendantFont(), symbols, symbolCodeSize, compression, verticalMetrics, ref documentFonts);
+                return CreateCidCffFontSubset((CffCidFontProgram)descendantFontProgram, fontProgram.GetGlyphsByCode(),
+                    (int)fontProgram.GetNotDefGlyph().GetId(),
+                    sourceFont.GetDescendantFont(), symbols, symbolCodeSize, compression, verticalMetrics, ref documentFonts);
 
             if (descendantFontProgram is CffFontData)
                 throw new NotSupportedException(StringTable.ΐо());
@@ -1742,13 +1742,13 @@ namespace Vintasoft.Imaging.Pdf
 
             subsetFont.Encoding = FontEncoding.Create(fontDocument, glyphNames);
             if (sourceFont.GetFontResources() != null)
-                subsetFont.SetResources(new PdfResources(fontDocument, ((PdfTreeNodeBase)sourceFont.GetFontResources()).GetDictionary().CreateCopy(fontDocument)));
+                subsetFont.SetResources(new PdfResources(fontDocument, sourceFont.GetFontResources().GetDictionary().CreateCopy(fontDocument)));
             subsetFont.SetFirstChar(firstChar);
             subsetFont.SetLastChar(lastChar);
             subsetFont.SetWidths(widths);
 
-            PdfDictionary sourceDictionary = ((PdfTreeNodeBase)sourceFont).GetDictionary();
-            PdfDictionary subsetDictionary = ((PdfTreeNodeBase)subsetFont).GetDictionary();
+            PdfDictionary sourceDictionary = sourceFont.GetDictionary();
+            PdfDictionary subsetDictionary = subsetFont.GetDictionary();
             // The remaining source entries are copied without overwriting entries already set on
             // the subset; the two named keys are excluded.
             sourceDictionary.CopyTo(subsetDictionary, false,
@@ -1815,13 +1815,13 @@ namespace Vintasoft.Imaging.Pdf
 
         private static void UpdatePageFontResources(PdfPage page, List<PdfFont> fonts)
         {
-            PdfResources resources = ((PdfTreeNodeBase)page).GetResources();
+            PdfResources resources = page.GetResources();
             if (resources != null)
             {
                 // Loaded flags are reset and the resources are fetched again so that the font
                 // update applies to freshly parsed resources.
                 page.ResetLoadedFlag(true);
-                resources = ((PdfTreeNodeBase)page).GetResources();
+                resources = page.GetResources();
                 resources.UpdateFonts(fonts);
             }
         }
@@ -1850,7 +1850,7 @@ namespace Vintasoft.Imaging.Pdf
             using (MemoryStream stream = new MemoryStream())
             {
                 FontStreamWriter writer = new FontStreamWriter(stream);
-                TextShowOperator glyphTable = cffFontProgram.GetGlyphTable() as TextShowOperator;
+                TextShowOperator glyphTable = cffFontProgram.GetGlyphTable();
                 glyphTable.Write(writer);
                 fontProgramBytes = stream.ToArray();
             }

@@ -213,7 +213,7 @@ namespace Vintasoft.Imaging.Codecs.Decoders
 
 			// The cast to object forces a reference null check, bypassing any == overload on
 			// Palette.
-			if ((object)palette == null)
+			if (palette == null)
 				palette = new Palette();
 
 			return new ImageInfo(width, height, bitsPerPixel, palette, resolution);

@@ -82,7 +82,7 @@ namespace Vintasoft.Imaging.Pdf.BasicTypes
             foreach (char c in _value ?? "")
             {
                 if (c <= ' ' || c > '~' || c == '#' || ObjectReaderBase.IsDelimiter(c))
-                    text.Append('#').Append(((int)c & 0xFF).ToString("X2"));
+                    text.Append('#').Append((c & 0xFF).ToString("X2"));
                 else
                     text.Append(c);
             }

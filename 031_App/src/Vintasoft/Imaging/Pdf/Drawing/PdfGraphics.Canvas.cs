@@ -32,7 +32,7 @@ namespace Vintasoft.Imaging.Pdf.Drawing
         internal static PdfGraphics Create(ContentStreamBuffer buffer, PdfResources resources, PdfDocument document, bool closeOpenBlocks)
         {
             if (resources == null)
-                return new PdfGraphics((PdfFormXObjectResource)null, false);
+                return new PdfGraphics(null, false);
             return CreateForBuffer(buffer, resources, document, closeOpenBlocks);
         }
 

@@ -374,7 +374,7 @@ namespace Vintasoft.Imaging.Pdf.JavaScriptApi
                 return null;
             PdfJsEvent result = CreatePdfJsEventObject(target, "blur");
             // Blur and focus events start with the field's current value.
-            result.value = ((PdfJsField)target).value;
+            result.value = target.value;
             return result;
         }
 
@@ -415,7 +415,7 @@ namespace Vintasoft.Imaging.Pdf.JavaScriptApi
             if (target == null)
                 return null;
             PdfJsEvent result = CreatePdfJsEventObject(target, "focus");
-            result.value = ((PdfJsField)target).value;
+            result.value = target.value;
             return result;
         }
 

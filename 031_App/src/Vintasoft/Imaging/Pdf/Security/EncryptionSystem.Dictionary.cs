@@ -147,7 +147,7 @@ namespace Vintasoft.Imaging.Pdf.Security
         {
             PdfIntegerNumber number = dictionary.Get(key) as PdfIntegerNumber;
             if (number != null)
-                return unchecked((int)number.Value);
+                return unchecked(number.Value);
             PdfNumber realNumber = dictionary.Get(key) as PdfNumber;
             return realNumber == null ? defaultValue : realNumber.ValueAsInt;
         }

@@ -19,7 +19,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// when added to a <see cref="PdfBookmarkCollection"/>.
         /// </summary>
         public PdfBookmark(PdfDocument document, string title)
-            : base(document, null, (string)null, new PdfDictionary(document))
+            : base(document, null, null, new PdfDictionary(document))
         {
             Title = title;
         }

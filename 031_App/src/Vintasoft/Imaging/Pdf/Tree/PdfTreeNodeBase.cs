@@ -132,7 +132,7 @@ namespace Vintasoft.Imaging.Pdf.Tree
         /// </summary>
         internal object SyncRoot
         {
-            get { return _document == null ? (object)this : _document.SyncRoot; }
+            get { return _document == null ? this : _document.SyncRoot; }
         }
 
         /// <summary>

@@ -114,7 +114,7 @@ namespace Vintasoft.Imaging.Pdf.Processing.Fonts
                     // These casts assume extraction returned a FontDescriptor. A null or different
                     // result makes the next line throw, rather than returning false.
                     FontDescriptor trueTypeFontProgram = fontProgram as FontDescriptor;
-                    FontProgramDescriptor programDescriptor = trueTypeFontProgram.GetFontProgram().ProgramDescriptor as FontProgramDescriptor;
+                    FontProgramDescriptor programDescriptor = trueTypeFontProgram.GetFontProgram().ProgramDescriptor;
 
                     if (programDescriptor.IsComposite())
                     {

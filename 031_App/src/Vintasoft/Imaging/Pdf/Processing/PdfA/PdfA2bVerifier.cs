@@ -149,7 +149,7 @@ namespace Vintasoft.Imaging.Pdf.Processing.PdfA
                     // StrObj006 - A lexical error in stream dictionary.
                     new CompositeProcessingCommand<PdfStream>(StringTable.DecodeText3393(),
                         PdfTriggers.StreamKeywordNotFollowedCRLFOrLF,
-                        ((ProcessingCommand<PdfIndirectObject>)PdfTriggers.StreamEndstreamKeywordNotPrecededEol).ConvertTarget<PdfStream>(),
+                        PdfTriggers.StreamEndstreamKeywordNotPrecededEol.ConvertTarget<PdfStream>(),
                         PdfTriggers.StreamLengthPropertyIsInvalid,
                         PdfTriggers.StreamRefersToExternalContent,
                         PdfTriggers.StreamUsesLzwCompression,
@@ -175,14 +175,14 @@ namespace Vintasoft.Imaging.Pdf.Processing.PdfA
 
                     // Lim001 - An object exceeds a limit.
                     new CompositeProcessingCommand<PdfBasicObject>(StringTable.DecodeText3423(),
-                        ((ProcessingCommand<PdfIntegerNumber>)PdfTriggers.IntegerNumberTooHigh).ConvertTarget<PdfBasicObject>(),
-                        ((ProcessingCommand<PdfIntegerNumber>)PdfTriggers.IntegerNumberTooLow).ConvertTarget<PdfBasicObject>(),
-                        ((ProcessingCommand<PdfRealNumber>)PdfTriggers.RealNumberGreaterThan3d403e38).ConvertTarget<PdfBasicObject>(),
-                        ((ProcessingCommand<PdfRealNumber>)PdfTriggers.RealNumberLessThanMinus3d403e38).ConvertTarget<PdfBasicObject>(),
-                        ((ProcessingCommand<PdfRealNumber>)PdfTriggers.RealNumberCloserToZeroThan1d175eM38Positive).ConvertTarget<PdfBasicObject>(),
-                        ((ProcessingCommand<PdfRealNumber>)PdfTriggers.RealNumberCloserToZeroThan1d175eM38Negative).ConvertTarget<PdfBasicObject>(),
-                        ((ProcessingCommand<PdfString>)PdfTriggers.StringObjectLengthGreaterThan32767).ConvertTarget<PdfBasicObject>(),
-                        ((ProcessingCommand<PdfName>)PdfTriggers.NameObjectLengthGreaterThan127).ConvertTarget<PdfBasicObject>()),
+                        PdfTriggers.IntegerNumberTooHigh.ConvertTarget<PdfBasicObject>(),
+                        PdfTriggers.IntegerNumberTooLow.ConvertTarget<PdfBasicObject>(),
+                        PdfTriggers.RealNumberGreaterThan3d403e38.ConvertTarget<PdfBasicObject>(),
+                        PdfTriggers.RealNumberLessThanMinus3d403e38.ConvertTarget<PdfBasicObject>(),
+                        PdfTriggers.RealNumberCloserToZeroThan1d175eM38Positive.ConvertTarget<PdfBasicObject>(),
+                        PdfTriggers.RealNumberCloserToZeroThan1d175eM38Negative.ConvertTarget<PdfBasicObject>(),
+                        PdfTriggers.StringObjectLengthGreaterThan32767.ConvertTarget<PdfBasicObject>(),
+                        PdfTriggers.NameObjectLengthGreaterThan127.ConvertTarget<PdfBasicObject>()),
 
                     // Lim003 - Invalid /MediaBox object.
                     new CompositeProcessingCommand<PdfPage>(StringTable.DecodeText3423(),
@@ -195,8 +195,8 @@ namespace Vintasoft.Imaging.Pdf.Processing.PdfA
 
                     // Lim010 - An object exceeds a limit.
                     new CompositeProcessingCommand<PdfTreeNodeBase>(StringTable.DecodeText3423(),
-                        ((ProcessingCommand<PdfDeviceNColorSpace>)PdfTriggers.DeviceNColorSpaceComponentCountGreaterThan32).ConvertTarget<PdfTreeNodeBase>(),
-                        ((ProcessingCommand<PdfFont>)PdfTriggers.CidFontUsesCidGreaterThan65535).ConvertTarget<PdfTreeNodeBase>()),
+                        PdfTriggers.DeviceNColorSpaceComponentCountGreaterThan32.ConvertTarget<PdfTreeNodeBase>(),
+                        PdfTriggers.CidFontUsesCidGreaterThan65535.ConvertTarget<PdfTreeNodeBase>()),
 
                     // Lim012 - Too large value of indirect object number.
                     new CompositeProcessingCommand<PdfDocument>(StringTable.DecodeText3423(),
@@ -305,11 +305,11 @@ namespace Vintasoft.Imaging.Pdf.Processing.PdfA
 
                     // 6.3.5 - Check that all the referenced CMaps that are not embedded are predefined and consistent with data stored in the font
                     new CompositeProcessingCommand<PdfFontProcessingParams>(StringTable.DecodeText3563(),
-                        ((ProcessingCommand<PdfFont>)PdfTriggers.CompositeFontCidAndCMapHasDifferentRegistryOrOrderingOrIncompatibleSupplement).ConvertTarget<PdfFontProcessingParams>(new PdfFontAnalyzer()),
+                        PdfTriggers.CompositeFontCidAndCMapHasDifferentRegistryOrOrderingOrIncompatibleSupplement.ConvertTarget<PdfFontProcessingParams>(new PdfFontAnalyzer()),
                         PdfTriggers.Type2CidFontCidToGidMapIsMissing,
-                        ((ProcessingCommand<PdfFont>)PdfTriggers.CompositeFontCMapIsUndefined).ConvertTarget<PdfFontProcessingParams>(new PdfFontAnalyzer()),
-                        ((ProcessingCommand<PdfFont>)PdfTriggers.FontWModeValuesAreInconsistent).ConvertTarget<PdfFontProcessingParams>(new PdfFontAnalyzer()),
-                        ((ProcessingCommand<PdfFont>)PdfTriggers.CompositeFontCMapUsesNotPredefinedCMap).ConvertTarget<PdfFontProcessingParams>(new PdfFontAnalyzer())),
+                        PdfTriggers.CompositeFontCMapIsUndefined.ConvertTarget<PdfFontProcessingParams>(new PdfFontAnalyzer()),
+                        PdfTriggers.FontWModeValuesAreInconsistent.ConvertTarget<PdfFontProcessingParams>(new PdfFontAnalyzer()),
+                        PdfTriggers.CompositeFontCMapUsesNotPredefinedCMap.ConvertTarget<PdfFontProcessingParams>(new PdfFontAnalyzer())),
 
                     // Check that font programs are embedded and contain all needed glyphs
                     new CompositeProcessingCommand<PdfFontProcessingParams>(StringTable.DecodeText3573(),
@@ -392,7 +392,7 @@ namespace Vintasoft.Imaging.Pdf.Processing.PdfA
                         PdfTriggers.ActionTypeIsJavaScript,
                         PdfTriggers.ActionTypeIsSetState,
                         PdfTriggers.ActionTypeIsNOP,
-                        ((ProcessingCommand<PdfNamedAction>)PdfTriggers.NamedActionHasNonstandardName).ConvertTarget<PdfAction>()),
+                        PdfTriggers.NamedActionHasNonstandardName.ConvertTarget<PdfAction>()),
 
                     // Document-level JavaScripts are not allowed
                     new CompositeProcessingCommand<PdfDocumentCatalog>(StringTable.DecodeText3673(),

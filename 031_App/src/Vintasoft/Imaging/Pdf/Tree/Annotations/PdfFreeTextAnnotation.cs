@@ -401,7 +401,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Annotations
             lock (SyncRoot)
             {
                 appearanceResource = resource;
-                SetPropertyValue(StringTable.ReadSegment_3588_4(), (PdfTreeNodeBase)resource);
+                SetPropertyValue(StringTable.ReadSegment_3588_4(), resource);
             }
         }
 

@@ -209,7 +209,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
             if (fontProgramsController == null)
                 fontProgramsController = Document.FontProgramsController;
             Type0Font type0 = this as Type0Font;
-            PdfFont target = type0 != null ? (PdfFont)type0.GetDescendantFont() : this;
+            PdfFont target = type0 != null ? type0.GetDescendantFont() : this;
             string baseFontName = PdfFontManager.RemoveSubsetPrefix(target.GetDictionary().GetName("BaseFont") ?? string.Empty);
             System.IO.Stream stream = type0 != null
                 ? fontProgramsController.GetCIDFontProgram(type0, baseFontName)
@@ -295,7 +295,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.Fonts
                 descriptor.GetDictionary().Remove(key);
             }
             Type0Font type0 = this as Type0Font;
-            PdfFont font = type0 != null ? (PdfFont)type0.GetDescendantFont() : this;
+            PdfFont font = type0 != null ? type0.GetDescendantFont() : this;
             if (font is CidFont)
                 font.GetDictionary()["Subtype"] = new PdfName(kind == FontFlagKind.TrueType ? "CIDFontType2" : "CIDFontType0");
             else if (font.FontType == PdfFontType.TrueType || font.FontType == PdfFontType.Type1)

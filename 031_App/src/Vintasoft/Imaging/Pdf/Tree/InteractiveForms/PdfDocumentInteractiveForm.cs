@@ -26,7 +26,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         /// Initializes a new, empty interactive form of a document.
         /// </summary>
         public PdfDocumentInteractiveForm(PdfDocument document)
-            : base(document, null, (string)null, new PdfDictionary(document))
+            : base(document, null, null, new PdfDictionary(document))
         {
             GetDictionary()["Fields"] = new PdfArray(document);
         }

@@ -523,7 +523,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
             else if (field is PdfInteractiveFormListBoxField)
             {
                 PdfInteractiveFormListBoxField field2 = (PdfInteractiveFormListBoxField)field;
-                List<string> itemList = GetChoiceFieldItemList((PdfInteractiveFormChoiceField)field2);
+                List<string> itemList = GetChoiceFieldItemList(field2);
 
                 List<string> selectedItemNames = new List<string>();
                 List<int> selectedItemIndexes = new List<int>();

@@ -40,7 +40,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
         /// (PDF 32000-1, 12.5.6.19), held by a new indirect object.
         /// </summary>
         internal PdfInteractiveFormField(PdfDocument document, string fieldType, string name, RectangleF rect)
-            : base(document, null, (string)null, new PdfDictionary(document))
+            : base(document, null, null, new PdfDictionary(document))
         {
             PdfDictionary dictionary = GetDictionary();
             dictionary.SetName("FT", fieldType);

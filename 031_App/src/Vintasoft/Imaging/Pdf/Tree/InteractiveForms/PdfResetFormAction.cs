@@ -31,7 +31,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.InteractiveForms
 		{
 			// set a list of resetted fields
 			this.Fields = new PdfInteractiveFormFieldList(document);
-			(this.Fields as PdfInteractiveFormFieldList).AddRange(fields);
+            Fields.AddRange(fields);
 		}
 		/// <summary>
 		/// Initializes a new instance of the PdfResetFormAction class.
