@@ -59,7 +59,7 @@ namespace RawInternal
         double[] CameraMultipliers()
         {
             double[] result = new double[] { 1, 1, 1 };
-            TiffTag tag = tags == null ? null : tags.Find((ushort)0x000C);
+            TiffTag tag = tags == null ? null : tags.Find(0x000C);
             if (tag == null)
                 return result;
             Array values = tag.Data as Array;

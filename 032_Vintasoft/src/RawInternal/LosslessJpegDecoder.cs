@@ -36,7 +36,7 @@ namespace RawInternal
 
         internal ushort[] Decode(byte[] rawData, TiffFileFormat format, int bitsPerSample, MakerNoteReader makerNote, int rawWidth, int rows, IProgressController progressController, object sender)
         {
-            TiffTag linearizationTag = makerNote.GetTags().Find((ushort)0x96);
+            TiffTag linearizationTag = makerNote.GetTags().Find(0x96);
             byte[] meta = linearizationTag.Data as byte[];
             TiffFileFormat metaFormat = makerNote.Format;
             int ver0 = meta[0], ver1 = meta[1];

@@ -46,7 +46,7 @@ namespace RawInternal
         /// </summary>
         internal bool IsLossless()
         {
-            TiffTag tag = tags.Find((ushort)0x0093);
+            TiffTag tag = tags.Find(0x0093);
             return tag != null && Convert.ToInt32(tag.Data is Array ? ((Array)tag.Data).GetValue(0) : tag.Data) == 3;
         }
     }

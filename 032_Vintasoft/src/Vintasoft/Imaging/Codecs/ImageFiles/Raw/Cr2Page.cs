@@ -169,7 +169,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Raw
             RawTiffReader makerNoteReader = new RawTiffReader((byte[])exifTag.Data, subIfdStart, m_tiffDocument.Format);
 
             ushort[] cam_mul = CalculateCamMul(makerNoteReader.GetTags());
-            TiffTag sliceTag = raw0Tags.Find((ushort)50752);
+            TiffTag sliceTag = raw0Tags.Find(50752);
             ushort[] sliceInfo = null;
             if (sliceTag != null)
                 sliceInfo = (ushort[])sliceTag.Data;
@@ -759,7 +759,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Raw
         {
             ushort[] cam_mul = new ushort[4];
 
-            TiffTag tag = exifTags.Find((ushort)16385);
+            TiffTag tag = exifTags.Find(16385);
             if (tag == null)
                 return cam_mul;
 

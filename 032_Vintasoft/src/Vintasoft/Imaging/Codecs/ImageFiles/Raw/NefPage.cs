@@ -218,7 +218,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Raw
                 blackSubtract < 1)
             {
                 // ISO speed ratings
-                TiffTag exposureTag = page.IFD.ExifTags.Find((ushort)34855);
+                TiffTag exposureTag = page.IFD.ExifTags.Find(34855);
                 short isoSpeedRatings = Convert.ToInt16(exposureTag.Data);
 
                 if (isoSpeedRatings >= 400)
@@ -303,7 +303,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Raw
                     converter, 
                     decodingSettings);
 
-                ConverterSettingsTarget settingsTarget = rawImageConverter as ConverterSettingsTarget;
+                ConverterSettingsTarget settingsTarget = rawImageConverter;
                 if (settingsTarget != null)
                 {
                     settingsTarget.SetOption(isJpeg);
@@ -351,7 +351,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Raw
                     {
                         lock (this.Source.Stream)
                         {
-                            this.Source.Position = (long)stripOffsets[stripOffsetIndex];
+                            this.Source.Position = stripOffsets[stripOffsetIndex];
                             this.Source.ReadBytes(rawData, 0, (int)stripByteCounts[stripOffsetIndex]);
                         }
                     }
@@ -626,7 +626,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Raw
                 orientation = null;
 
                 // Find orientation data in maker note
-                TiffTag orientationDataTag = makerNoteData.GetTags().Find((ushort)3585);
+                TiffTag orientationDataTag = makerNoteData.GetTags().Find(3585);
                 if (orientationDataTag != null)
                 {
                     byte[] orientationData = orientationDataTag.Data as byte[];
@@ -708,7 +708,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Raw
                 else
                 {
                     // CFA pattern
-                    colorSpace = thumbIFD.Tags.Find((ushort)33422);
+                    colorSpace = thumbIFD.Tags.Find(33422);
                     if (colorSpace == null)
                         throw new NullReferenceException(ErrorMessages.CfaPatternTagNotFound);
 
@@ -815,7 +815,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Raw
         /// </summary>
         private void GetCFAPattern(TiffImageFileDirectory thumbIFD, MakerNoteReader makerNote, TiffFileFormat format, out byte[] patern, out bool isJpeg)
         {
-            TiffTag software = makerNote.GetTags().Find((ushort)4);
+            TiffTag software = makerNote.GetTags().Find(4);
 			isJpeg = false;
 
             if (software != null)
@@ -835,7 +835,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Raw
                 throw new NotImplementedException();
 
             // CFA repeat pattern dim
-            TiffTag colorFilterTag = thumbIFD.Tags.Find((ushort)33421);
+            TiffTag colorFilterTag = thumbIFD.Tags.Find(33421);
 
             if (colorFilterTag == null)
                 throw new NullReferenceException(ErrorMessages.CfaRepeatPatternDimTagNotFound);
@@ -846,14 +846,14 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Raw
                 throw new NotImplementedException();
 
             // Get CFAPattern
-            TiffTag cfaPaternTag = thumbIFD.Tags.Find((ushort)33422);
+            TiffTag cfaPaternTag = thumbIFD.Tags.Find(33422);
             if (cfaPaternTag == null)
                 throw new NullReferenceException(ErrorMessages.CfaPatternTagNotFound);
 
             patern = (byte[]) cfaPaternTag.Data;
 
             // Sensing method
-            TiffTag sensingMethod = thumbIFD.Tags.Find((ushort)37399);
+            TiffTag sensingMethod = thumbIFD.Tags.Find(37399);
             if (sensingMethod == null)
                 throw new NullReferenceException(ErrorMessages.SensingMethodTagNotFound);
 
@@ -866,7 +866,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Raw
 
 		TiffCompression GetCompression(TiffImageFileDirectory thumbIFD, MakerNoteReader makerNote)
         {
-            TiffTag software = makerNote.GetTags().Find((ushort)4);
+            TiffTag software = makerNote.GetTags().Find(4);
             if (software != null)
             {
                 string id = software.Data.ToString();
@@ -883,7 +883,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Raw
 
             int compression = Convert.ToInt32(compressionTag.Data);
 
-            if (compression == NefCompression && makerNote.GetTags().Find((ushort)150) == null)
+            if (compression == NefCompression && makerNote.GetTags().Find(150) == null)
                 compression = 1;
 
             switch (compression)

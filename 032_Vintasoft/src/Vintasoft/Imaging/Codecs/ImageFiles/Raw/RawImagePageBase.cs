@@ -309,7 +309,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Raw
 		{
 			// A null delegate maps to a null controller rather than a wrapper with no handler.
 			if (progressDelegate == null)
-				return this.GetImage(decodingSettings, (IProgressController)null);
+				return this.GetImage(decodingSettings, null);
 			return this.GetImage(decodingSettings, new ProgressControllerWithDelegates(progressDelegate, null));
 		}
 
@@ -362,7 +362,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Raw
 				return 0;
 			// Both parts are cast to double first, so 1/3 gives 0.333... instead of the integer
 			// result 0.
-			return (double)value.Numerator / (double)value.Denominator;
+			return value.Numerator / (double)value.Denominator;
 		}
 
 		/// <summary>
@@ -372,7 +372,7 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Raw
 		{
 			if (value.Denominator == 0)
 				return 0;
-			return (double)value.Numerator / (double)value.Denominator;
+			return value.Numerator / (double)value.Denominator;
 		}
 
 		#endregion
