@@ -144,7 +144,7 @@ namespace Tests
                 "4 0 obj<</Length 24>>stream\n0 0 1 rg 0 0 72 72 re f\nendstream endobj\ntrailer<</Root 1 0 R/Size 5>>\n%%EOF";
             using (PdfDocument document = Open(text))
             {
-                RenderingSettings settings = (RenderingSettings)document.RenderingSettings;
+                RenderingSettings settings = document.RenderingSettings;
                 settings.Resolution = new Resolution(300, 150);
                 using (VintasoftImage image = document.Pages[0].Render())
                 using (Bitmap bitmap = image.GetAsBitmap())
