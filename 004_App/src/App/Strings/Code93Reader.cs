@@ -214,18 +214,18 @@ namespace App.Strings
         /// </summary>
         internal int ComputeWeightedSum(int[] values, int startIndex, int count, int maxWeight)
         {
-            int num = 0;
-            int num2 = 1;
+            int sum = 0;
+            int weight = 1;
             for (int i = startIndex + count - 1; i >= startIndex; i--)
             {
-                num += values[i] * num2;
-                if (num2 == maxWeight)
+                sum += values[i] * weight;
+                if (weight == maxWeight)
                 {
-                    num2 = 0;
+                    weight = 0;
                 }
-                num2++;
+                weight++;
             }
-            return num % 47;
+            return sum % 47;
         }
 
         /// <summary>
@@ -290,14 +290,14 @@ namespace App.Strings
             {
                 return false;
             }
-            int num = grid[grid.Length - 2];
-            int num2 = grid[grid.Length - 1];
+            int givenC = grid[grid.Length - 2];
+            int givenK = grid[grid.Length - 1];
             // Both checks are computed before the resize, while C and K are still in the grid.
-            int num3 = this.ComputeCheckC(grid, 0, grid.Length - 2);
-            int num4 = this.ComputeCheckK(grid, 0, grid.Length - 1);
+            int expectedC = this.ComputeCheckC(grid, 0, grid.Length - 2);
+            int expectedK = this.ComputeCheckK(grid, 0, grid.Length - 1);
             // Removes C and K from the ref grid even when validation fails.
             SystemHelper.Resize(ref grid, grid.Length - 2);
-            return num == num3 && num2 == num4;
+            return givenC == expectedC && givenK == expectedK;
         }
         #endregion Methods
     }
