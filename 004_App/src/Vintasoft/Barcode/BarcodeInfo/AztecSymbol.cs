@@ -292,44 +292,44 @@ namespace Vintasoft.Barcode.BarcodeInfo
 				AztecSymbol aztecSymbol2 = AztecSymbol.GetCachedSymbol(symbolType, dataLayers);
 				// Rounds up to whole codewords; for example 10 bytes with a codeword size of 6
 				// need 2 codewords.
-				int num = dataBytes / aztecSymbol2.CodewordSize;
+				int codewords = dataBytes / aztecSymbol2.CodewordSize;
 				if (dataBytes % aztecSymbol2.CodewordSize != 0)
 				{
-					num++;
+					codewords++;
 				}
 				// Three codewords are kept back from the capacity, matching the overhead used in
 				// GetMinimumLayers.
-				if (num > aztecSymbol2.TotalWords - 3)
+				if (codewords > aztecSymbol2.TotalWords - 3)
 				{
 					return null;
 				}
-				if (num == 0)
+				if (codewords == 0)
 				{
-					num = 1;
+					codewords = 1;
 				}
 				// Rejects the size when the data share exceeds 100 minus the requested ratio; null
 				// signals that the caller must try a larger size.
-				if (GeometryHelper.Percentage(aztecSymbol2.TotalWords, num) > 100.0 - errorCorrectionRatio)
+				if (GeometryHelper.Percentage(aztecSymbol2.TotalWords, codewords) > 100.0 - errorCorrectionRatio)
 				{
 					return null;
 				}
-				return new AztecSymbol(symbolType, dataLayers, num);
+				return new AztecSymbol(symbolType, dataLayers, codewords);
 			}
 			else
 			{
-				double num2 = errorCorrectionRatio / 100.0;
+				double ratio = errorCorrectionRatio / 100.0;
 				// Grows the data by the requested ratio; for example 20 bytes at 25 percent give
 				// 20 + 20 * 0.25 / 0.75, about 26.67, rounded up to 27.
-				double num3 = dataBytes + dataBytes * num2 / (1.0 - num2);
-				int num4 = (int)num3;
-				if (num3 != num4)
+				double exactTotal = dataBytes + dataBytes * ratio / (1.0 - ratio);
+				int roundedTotal = (int)exactTotal;
+				if (exactTotal != roundedTotal)
 				{
-					num4++;
+					roundedTotal++;
 				}
 				if (symbolType == AztecSymbolType.Undefined)
 				{
 					symbolType = AztecSymbolType.Compact;
-					dataLayers = AztecSymbol.GetMinimumLayers(symbolType, num4);
+					dataLayers = AztecSymbol.GetMinimumLayers(symbolType, roundedTotal);
 					// Steps up through layer counts until one passes the ratio check; -1 ends the
 					// loop after the largest size.
 					while (dataLayers > 0)
@@ -349,7 +349,7 @@ namespace Vintasoft.Barcode.BarcodeInfo
 						}
 					}
 					symbolType = AztecSymbolType.FullRange;
-					dataLayers = AztecSymbol.GetMinimumLayers(symbolType, num4);
+					dataLayers = AztecSymbol.GetMinimumLayers(symbolType, roundedTotal);
 					while (dataLayers > 0)
 					{
 						AztecSymbol aztecSymbol4 = AztecSymbol.Create(dataBytes, symbolType, dataLayers, errorCorrectionRatio);
@@ -373,7 +373,7 @@ namespace Vintasoft.Barcode.BarcodeInfo
 				}
 				else
 				{
-					dataLayers = AztecSymbol.GetMinimumLayers(symbolType, num4);
+					dataLayers = AztecSymbol.GetMinimumLayers(symbolType, roundedTotal);
 					if (dataLayers < 0)
 					{
 						return null;
