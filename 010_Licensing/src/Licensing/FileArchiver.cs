@@ -12,15 +12,15 @@ namespace Licensing
 		{
 			char[] array = relativePath.ToCharArray();
 			stream.Write(BitConverter.GetBytes(array.Length), 0, 4);
-			char[] array2 = array;
-			for (int i = 0; i < array2.Length; i++)
+			char[] chars = array;
+			for (int i = 0; i < chars.Length; i++)
 			{
-				char value = array2[i];
+				char value = chars[i];
 				stream.Write(BitConverter.GetBytes(value), 0, 2);
 			}
-			byte[] array3 = File.ReadAllBytes(Path.Combine(baseDirectory, relativePath));
-			stream.Write(BitConverter.GetBytes(array3.Length), 0, 4);
-			stream.Write(array3, 0, array3.Length);
+			byte[] contents = File.ReadAllBytes(Path.Combine(baseDirectory, relativePath));
+			stream.Write(BitConverter.GetBytes(contents.Length), 0, 4);
+			stream.Write(contents, 0, contents.Length);
 		}
 
 		internal static bool ReadFileEntry(string baseDirectory, GZipStream stream)
@@ -30,10 +30,10 @@ namespace Licensing
 			{
 				return false;
 			}
-			int num = BitConverter.ToInt32(array, 0);
+			int nameLength = BitConverter.ToInt32(array, 0);
 			array = new byte[2];
 			StringBuilder stringBuilder = new StringBuilder();
-			for (int i = 0; i < num; i++)
+			for (int i = 0; i < nameLength; i++)
 			{
 				if (!FileArchiver.ReadExact(stream, array, 2))
 				{
@@ -48,8 +48,8 @@ namespace Licensing
 			{
 				return false;
 			}
-			int num2 = BitConverter.ToInt32(array, 0);
-			array = new byte[num2];
+			int contentLength = BitConverter.ToInt32(array, 0);
+			array = new byte[contentLength];
 			int offset = 0;
 			while (offset < array.Length)
 			{
@@ -60,20 +60,20 @@ namespace Licensing
 				}
 				offset += read;
 			}
-			string text = Path.GetFullPath(Path.Combine(baseDirectory, @string));
+			string fullPath = Path.GetFullPath(Path.Combine(baseDirectory, @string));
 			string fullBase = Path.GetFullPath(baseDirectory).TrimEnd(Path.DirectorySeparatorChar, Path.AltDirectorySeparatorChar) + Path.DirectorySeparatorChar;
-			if (!text.StartsWith(fullBase, StringComparison.OrdinalIgnoreCase))
+			if (!fullPath.StartsWith(fullBase, StringComparison.OrdinalIgnoreCase))
 			{
 				return true;
 			}
-			string directoryName = Path.GetDirectoryName(text);
+			string directoryName = Path.GetDirectoryName(fullPath);
 			if (!Directory.Exists(directoryName))
 			{
 				Directory.CreateDirectory(directoryName);
 			}
-			using (FileStream fileStream = new FileStream(text, FileMode.Create, FileAccess.Write, FileShare.None))
+			using (FileStream fileStream = new FileStream(fullPath, FileMode.Create, FileAccess.Write, FileShare.None))
 			{
-				fileStream.Write(array, 0, num2);
+				fileStream.Write(array, 0, contentLength);
 			}
 			return true;
 		}
@@ -96,7 +96,7 @@ namespace Licensing
 		private static void CompressDirectory(string sourceDirectory, string archivePath)
 		{
 			string[] files = Directory.GetFiles(sourceDirectory, StringTable.cb09b8fb8e623f2155eb202bd48a18a94(8065), SearchOption.AllDirectories);
-			int num = (sourceDirectory[sourceDirectory.Length - 1] != Path.DirectorySeparatorChar) ? (sourceDirectory.Length + 1) : sourceDirectory.Length;
+			int prefixLength = (sourceDirectory[sourceDirectory.Length - 1] != Path.DirectorySeparatorChar) ? (sourceDirectory.Length + 1) : sourceDirectory.Length;
 			using (FileStream fileStream = new FileStream(archivePath, FileMode.Create, FileAccess.Write, FileShare.None))
 			{
 				using (GZipStream stream = new GZipStream(fileStream, CompressionMode.Compress))
@@ -104,7 +104,7 @@ namespace Licensing
 					string[] array = files;
 					for (int i = 0; i < array.Length; i++)
 					{
-						string relativePath = array[i].Substring(num);
+						string relativePath = array[i].Substring(prefixLength);
 						FileArchiver.AppendFileEntry(sourceDirectory, relativePath, stream);
 					}
 				}
