@@ -19,9 +19,9 @@ namespace Licensing
 			if (queueData.ConfigData.ConvertImagesToPdf && Path.GetExtension(queueData.FilePath).Contains(StringTable.Get(50949)))
 			{
 				Logger logger = ImageOutputRouter.Log;
-				string text = StringTable.Get(59390);
+				string message = StringTable.Get(59390);
 
-				logger.Trace(text);
+				logger.Trace(message);
 				// Both the file name and the full path must get the new extension together, or the
 				// converter writes to a path whose name disagrees with the recorded file name.
 				splitCommand.FileNameWithExtension = Path.ChangeExtension(splitCommand.FileNameWithExtension, StringTable.Get(59548));
@@ -48,8 +48,8 @@ namespace Licensing
 			if (queueData.ConfigData.ConvertImagesToPdf && Path.GetExtension(queueData.FilePath).Contains(StringTable.Get(50949)))
 			{
 				Logger logger = ImageOutputRouter.Log;
-				string text = StringTable.Get(59789);
-				logger.Trace(text);
+				string message = StringTable.Get(59789);
+				logger.Trace(message);
 				splitCommand.FileNameWithExtension = Path.ChangeExtension(splitCommand.FileNameWithExtension, StringTable.Get(59548));
 				splitCommand.FullOutputPath = Path.ChangeExtension(splitCommand.FullOutputPath, StringTable.Get(59548));
 				return new PdfProcessor().ConvertToPdf(queueData, splitCommand, barcodes, ConfigNumbers.Get(9497) != 0, ConfigNumbers.Get(9501) != 0);
@@ -57,9 +57,9 @@ namespace Licensing
 			if (queueData.ImageIsMultiPageTiffFile)
 			{
 				Logger logger = ImageOutputRouter.Log;
-				string text2 = StringTable.Get(59943);
+				string message = StringTable.Get(59943);
 
-				logger.Trace(text2);
+				logger.Trace(message);
 
 				return DocumentSplitter.SplitTiffWithoutBarcode(queueData, splitCommand, barcodes);
 			}
