@@ -254,7 +254,7 @@ namespace ColorConversion
 			this.verticalResolution = base.Source.ReadInt32();
 			this.verticalResolution /= 39.370078740157474;
 			this.hasResolution = true;
-			uint num = base.Source.ReadUInt32();
+			uint colorsUsed = base.Source.ReadUInt32();
 			// A header claiming more than 40 bytes that would run into the pixel data, while 40
 			// bytes still fit before it, is treated as a plain 40-byte header so masks and palette
 			// are read from the right place.
@@ -345,10 +345,10 @@ namespace ColorConversion
 				{
 					// Full palette size is 2^bits, e.g. 8 bpp gives 2 << 7 = 256 entries; a
 					// nonzero used-color count below that shrinks it.
-					int num2 = 2 << ((int)(this.BitCount - 1));
-					if (((num != 0) && (((num < num2)))))
-						num2 = (int)num; 
-					this.palette = new int[num2];
+					int paletteSize = 2 << ((int)(this.BitCount - 1));
+					if (((colorsUsed != 0) && (((colorsUsed < paletteSize)))))
+						paletteSize = (int)colorsUsed; 
+					this.palette = new int[paletteSize];
 					for (int i = 0; i < this.palette.Length; i++) 
 					{
 						// Forces the alpha byte to 0xFF so palette entries read as opaque colors.
@@ -377,14 +377,14 @@ namespace ColorConversion
 			source.WriteUInt32(this.imageSize);
 			source.WriteInt32((int)Math.Round(horizontalResolution * 39.370078740157474));
 			source.WriteInt32((int)Math.Round(verticalResolution * 39.370078740157474));
-			uint num = 0;
+			uint colorsUsed = 0;
 			// The used-color count is written only when the palette is smaller or larger than
 			// 2^bits; 0 means a full palette.
 			if ((((ushort)this.BitCount <= 8) && ((1 << (ushort)this.BitCount) != this.palette.Length)))
 			{
-				num = (uint)this.palette.Length; 
+				colorsUsed = (uint)this.palette.Length; 
 			}
-			source.WriteUInt32(num);
+			source.WriteUInt32(colorsUsed);
 			source.WriteUInt32(0);
 			// Extra bytes from a parsed header larger than 40 bytes are copied through after the
 			// 40 standard bytes.
