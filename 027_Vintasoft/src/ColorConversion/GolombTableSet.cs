@@ -8,40 +8,40 @@ namespace ColorConversion
 
 		internal GolombTableSet(int precision)
 		{
-			int num = System.Math.Max(1 << precision, 1 << 8);
+			int tableSize = System.Math.Max(1 << precision, 1 << 8);
 			for (int i = 0; i < 16; i++)
 			{
-				CodeEntry[] array = new CodeEntry[num];
+				CodeEntry[] array = new CodeEntry[tableSize];
 				int j = 0;
 				while (true)
 				{
-					int num2 = j >> 30 ^ 2 * j;
-					int num3 = (num2 >> i) + i + 1;
-					if (num3 > 8)
+					int mappedValue = j >> 30 ^ 2 * j;
+					int codeLength = (mappedValue >> i) + i + 1;
+					if (codeLength > 8)
 					{
 						break;
 					}
-					int num4 = 1 << i | (num2 & (1 << i) - 1);
-					CodeEntry entry = new CodeEntry(j, num3);
-					for (int k = 0; k < 1 << 8 - num3; k++)
+					int code = 1 << i | (mappedValue & (1 << i) - 1);
+					CodeEntry entry = new CodeEntry(j, codeLength);
+					for (int k = 0; k < 1 << 8 - codeLength; k++)
 					{
-						array[(num4 << 8 - num3) + k] = entry;
+						array[(code << 8 - codeLength) + k] = entry;
 					}
 					j++;
 				}
 				for (int l = -1; l >= -256; l--)
 				{
-					int num5 = l >> 30 ^ 2 * l;
-					int num6 = (num5 >> i) + i + 1;
-					if (num6 > 8)
+					int mappedValue = l >> 30 ^ 2 * l;
+					int codeLength = (mappedValue >> i) + i + 1;
+					if (codeLength > 8)
 					{
 						break;
 					}
-					int num7 = 1 << i | (num5 & (1 << i) - 1);
-					CodeEntry entry2 = new CodeEntry(l, num6);
-					for (int m = 0; m < 1 << 8 - num6; m++)
+					int code = 1 << i | (mappedValue & (1 << i) - 1);
+					CodeEntry entry2 = new CodeEntry(l, codeLength);
+					for (int m = 0; m < 1 << 8 - codeLength; m++)
 					{
-						array[(num7 << 8 - num6) + m] = entry2;
+						array[(code << 8 - codeLength) + m] = entry2;
 					}
 				}
 				for (int n = 0; n < array.Length; n++)
