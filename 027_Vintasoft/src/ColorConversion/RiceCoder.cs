@@ -15,13 +15,13 @@ namespace ColorConversion
 
 		internal override int ComputeK()
 		{
-			int num = 0;
-			int num2 = this.Parameter();
-			while ((long)this.sampleCount << num < num2)
+			int k = 0;
+			int limit = this.Parameter();
+			while ((long)this.sampleCount << k < limit)
 			{
-				num++;
+				k++;
 			}
-			return num;
+			return k;
 		}
 
 		internal RiceCoder(int range) : base(range)
