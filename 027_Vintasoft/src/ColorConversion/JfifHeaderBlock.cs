@@ -34,24 +34,24 @@ namespace ColorConversion
 			{
 				return;
 			}
-			byte b = base.Source.ReadByte();
-			byte b2 = base.Source.ReadByte();
-			this.version = string.Format(StringTable.GetVersionFormat(), b, b2);
+			byte majorVersion = base.Source.ReadByte();
+			byte minorVersion = base.Source.ReadByte();
+			this.version = string.Format(StringTable.GetVersionFormat(), majorVersion, minorVersion);
 			JfifResolutionUnit jfifResolutionUnit = (JfifResolutionUnit)base.Source.ReadByte();
-			int num = base.Source.ReadByte() << 8 | base.Source.ReadByte();
-			int num2 = base.Source.ReadByte() << 8 | base.Source.ReadByte();
+			int xDensity = base.Source.ReadByte() << 8 | base.Source.ReadByte();
+			int yDensity = base.Source.ReadByte() << 8 | base.Source.ReadByte();
 			JfifResolutionUnit jfifResolutionUnit2 = jfifResolutionUnit;
 			if (jfifResolutionUnit2 != JfifResolutionUnit.PixelAspectRatio && jfifResolutionUnit2 != JfifResolutionUnit.DotsPerInch)
 			{
 				if (jfifResolutionUnit2 == JfifResolutionUnit.DotsPerCm)
 				{
-					float num3 = 2.54f;
-					this.resolution = new Resolution(num * num3, num2 * num3);
+					float cmPerInch = 2.54f;
+					this.resolution = new Resolution(xDensity * cmPerInch, yDensity * cmPerInch);
 				}
 			}
 			else
 			{
-				this.resolution = new Resolution(num, num2);
+				this.resolution = new Resolution(xDensity, yDensity);
 			}
 			this.thumbnailWidth = base.Source.ReadByte();
 			this.thumbnailHeight = base.Source.ReadByte();
