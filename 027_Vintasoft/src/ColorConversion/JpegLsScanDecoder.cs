@@ -105,48 +105,48 @@ namespace ColorConversion
 
 		internal int DecodeRemainder(int k, int limit, int quantizedBitsPerPixel)
 		{
-			int num = this.bitReader.ReadUnary();
-			if (num >= limit - (quantizedBitsPerPixel + 1))
+			int prefix = this.bitReader.ReadUnary();
+			if (prefix >= limit - (quantizedBitsPerPixel + 1))
 			{
 				return this.bitReader.ReadBits(quantizedBitsPerPixel) + 1;
 			}
 			if (k == 0)
 			{
-				return num;
+				return prefix;
 			}
-			return (num << k) + this.bitReader.ReadBits(k);
+			return (prefix << k) + this.bitReader.ReadBits(k);
 		}
 
 		internal ushort DecodeSample(int contextIndex, int prediction)
 		{
-			int num = ((contextIndex >= 0) ? 0 : -1);
-			RiceCoder context = this.contexts[this.ApplySign(contextIndex, num)];
-			int num2 = context.ComputeK();
-			int num3 = prediction + this.ApplySign(context.Bias(), num);
-			if ((num3 & this.maximumValue) != num3)
+			int sign = ((contextIndex >= 0) ? 0 : -1);
+			RiceCoder context = this.contexts[this.ApplySign(contextIndex, sign)];
+			int k = context.ComputeK();
+			int correctedPrediction = prediction + this.ApplySign(context.Bias(), sign);
+			if ((correctedPrediction & this.maximumValue) != correctedPrediction)
 			{
-				num3 = ~(num3 >> 31) & maximumValue;
+				correctedPrediction = ~(correctedPrediction >> 31) & maximumValue;
 			}
-			int num4 = this.bitReader.PeekBits(8);
-			CodeEntry entry = this.golombTables.Lookup(num2, num4);
-			int num5 = 0;
+			int nextBits = this.bitReader.PeekBits(8);
+			CodeEntry entry = this.golombTables.Lookup(k, nextBits);
+			int errorValue = 0;
 			if (entry.Length() == 0)
 			{
-				int num6 = this.DecodeRemainder(num2, this.maximumCodeLength, this.quantizedBitsPerPixel);
-				num5 = (num6 << 31 >> 31 ^ num6 >> 1);
+				int mappedError = this.DecodeRemainder(k, this.maximumCodeLength, this.quantizedBitsPerPixel);
+				errorValue = (mappedError << 31 >> 31 ^ mappedError >> 1);
 			}
 			else
 			{
 				this.bitReader.SkipBits(entry.Length());
-				num5 = entry.Value();
+				errorValue = entry.Value();
 			}
 			if (this.near == 0)
 			{
-				num5 ^= context.ErrorCorrection(num2);
+				errorValue ^= context.ErrorCorrection(k);
 			}
-			context.Update(num5, this.near, this.resetValue);
-			num5 = this.ApplySign(num5, num);
-			return (ushort)this.ReconstructSample(num3, num5);
+			context.Update(errorValue, this.near, this.resetValue);
+			errorValue = this.ApplySign(errorValue, sign);
+			return (ushort)this.ReconstructSample(correctedPrediction, errorValue);
 		}
 
 		internal virtual void Initialize()
@@ -170,9 +170,9 @@ namespace ColorConversion
 			this.quantizedBitsPerPixel = this.BitCount(this.range);
 			this.bitsPerPixel = Math.Max(2, this.BitCount(this.maximumValue + 1));
 			this.maximumCodeLength = 2 * (this.bitsPerPixel + Math.Max(8, this.bitsPerPixel));
-			int num = 365;
-			this.contexts = new RiceCoder[num];
-			for (int i = 0; i < num; i++)
+			int contextCount = 365;
+			this.contexts = new RiceCoder[contextCount];
+			for (int i = 0; i < contextCount; i++)
 			{
 				this.contexts[i] = new RiceCoder(this.range);
 			}
