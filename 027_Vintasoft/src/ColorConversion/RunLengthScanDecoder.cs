@@ -13,20 +13,20 @@ namespace ColorConversion
 
 		internal override ushort[] DecodeRows(int width, int height, int componentCount, IProgressController progressController, object progressState)
 		{
-			int num = width * componentCount;
-			ushort[] array = new ushort[height * num];
-			int num2 = 0;
-			ushort num3 = 0;
-			ushort num4 = 0;
-			ushort num5 = 0;
-			ushort num6 = 0;
-			ushort num7 = 0;
-			int num8 = 0;
-			int num9 = num + 4;
-			ushort[] array2 = new ushort[num9 * 2];
-			int num10 = 1 + num9;
-			int num11 = 1;
-			int num12 = 0;
+			int lineLength = width * componentCount;
+			ushort[] array = new ushort[height * lineLength];
+			int outputOffset = 0;
+			ushort ra = 0;
+			ushort rc = 0;
+			ushort rb = 0;
+			ushort rd = 0;
+			ushort sample = 0;
+			int contextIndex = 0;
+			int lineStride = lineLength + 4;
+			ushort[] lineBuffer = new ushort[lineStride * 2];
+			int currentLine = 1 + lineStride;
+			int previousLine = 1;
+			int runIndex = 0;
 			byte b = this.NearLossless();
 			if (progressController != null)
 			{
@@ -34,70 +34,70 @@ namespace ColorConversion
 			}
 			for (int i = 0; i < height; i++)
 			{
-				array2[num11 + num] = array2[num11 + num - 1];
-				array2[num10 - 1] = array2[num11];
-				num5 = array2[num11 - 1];
-				num6 = array2[num11];
-				for (int j = 0; j < num; j++)
+				lineBuffer[previousLine + lineLength] = lineBuffer[previousLine + lineLength - 1];
+				lineBuffer[currentLine - 1] = lineBuffer[previousLine];
+				rb = lineBuffer[previousLine - 1];
+				rd = lineBuffer[previousLine];
+				for (int j = 0; j < lineLength; j++)
 				{
-					num3 = array2[num10 + j - 1];
-					num4 = num5;
-					num5 = num6;
-					num6 = array2[num11 + j + 1];
-					num8 = this.ComputeContext(num3, num5, num4, num6);
-					if (num8 == 0)
+					ra = lineBuffer[currentLine + j - 1];
+					rc = rb;
+					rb = rd;
+					rd = lineBuffer[previousLine + j + 1];
+					contextIndex = this.ComputeContext(ra, rb, rc, rd);
+					if (contextIndex == 0)
 					{
-						int num13 = this.DecodeRunLength(j, num, ref num12);
-						int num14 = Math.Min(num, j + num13);
-						while (j < num14)
+						int runLength = this.DecodeRunLength(j, lineLength, ref runIndex);
+						int runEnd = Math.Min(lineLength, j + runLength);
+						while (j < runEnd)
 						{
-							array2[num10 + j] = num3;
+							lineBuffer[currentLine + j] = ra;
 							j++;
 						}
-						if (num14 != num)
+						if (runEnd != lineLength)
 						{
-							num5 = array2[num11 + j];
-							int num15 = 0;
-							if (Math.Abs(num3 - num5) <= b)
+							rb = lineBuffer[previousLine + j];
+							int errorValue = 0;
+							if (Math.Abs(ra - rb) <= b)
 							{
-								num15 = this.DecodeRunInterruption(this.runInterruptionModel, num12);
-								num7 = (ushort)this.ReconstructSample(num3, num15);
+								errorValue = this.DecodeRunInterruption(this.runInterruptionModel, runIndex);
+								sample = (ushort)this.ReconstructSample(ra, errorValue);
 							}
 							else
 							{
-								num15 = this.DecodeRunInterruption(this.runEndModel, num12);
-								if (num5 - num3 < 0)
+								errorValue = this.DecodeRunInterruption(this.runEndModel, runIndex);
+								if (rb - ra < 0)
 								{
-									num15 *= -1;
+									errorValue *= -1;
 								}
-								num7 = (ushort)this.ReconstructSample(num5, num15);
+								sample = (ushort)this.ReconstructSample(rb, errorValue);
 							}
-							if (num12 > 0)
+							if (runIndex > 0)
 							{
-								num12--;
+								runIndex--;
 							}
 						}
-						num5 = array2[num11 + j];
-						num6 = array2[num11 + j + 1];
+						rb = lineBuffer[previousLine + j];
+						rd = lineBuffer[previousLine + j + 1];
 					}
 					else
 					{
-						int num16 = this.PredictSample(num3, num5, num4);
-						num7 = this.DecodeSample(num8, num16);
+						int prediction = this.PredictSample(ra, rb, rc);
+						sample = this.DecodeSample(contextIndex, prediction);
 					}
-					array2[num10 + j] = num7;
+					lineBuffer[currentLine + j] = sample;
 				}
-				Array.Copy(array2, num10, array, num2, num);
-				num2 += num;
-				if (num11 == 1)
+				Array.Copy(lineBuffer, currentLine, array, outputOffset, lineLength);
+				outputOffset += lineLength;
+				if (previousLine == 1)
 				{
-					num10 = 1;
-					num11 = 1 + num9;
+					currentLine = 1;
+					previousLine = 1 + lineStride;
 				}
 				else
 				{
-					num10 = 1 + num9;
-					num11 = 1;
+					currentLine = 1 + lineStride;
+					previousLine = 1;
 				}
 				if (progressController != null && !progressController.NextStep(progressState, true))
 				{
