@@ -127,12 +127,12 @@ namespace ColorConversion
 			{
 				return 0;
 			}
-			int num = 0;
+			int sum = 0;
 			for (int i = 0; i < array.Length; i++)
 			{
-				num += array[i];
+				sum += array[i];
 			}
-			return num;
+			return sum;
 		}
 
 		internal override int GetFirstValue()
@@ -160,24 +160,24 @@ namespace ColorConversion
 			{
 				return new Vintasoft.Imaging.Palette();
 			}
-			int num = array.Length / 3;
-			int[] array2 = new int[num];
-			int num2 = 0;
+			int colorCount = array.Length / 3;
+			int[] colors = new int[colorCount];
+			int sourceIndex = 0;
 			// 0xFF000000 as a signed int, giving every entry full alpha.
-			int num3 = -16777216;
-			for (int i = 0; i < num; i++)
+			int opaqueAlpha = -16777216;
+			for (int i = 0; i < colorCount; i++)
 			{
-				array2[i] = (num3 | array[num2++] >> 8 << 16);
+				colors[i] = (opaqueAlpha | array[sourceIndex++] >> 8 << 16);
 			}
-			for (int j = 0; j < num; j++)
+			for (int j = 0; j < colorCount; j++)
 			{
-				array2[j] |= (ushort)array[num2++] >> 8 << 8;
+				colors[j] |= (ushort)array[sourceIndex++] >> 8 << 8;
 			}
-			for (int k = 0; k < num; k++)
+			for (int k = 0; k < colorCount; k++)
 			{
-				array2[k] |= (ushort)array[num2++] >> 8;
+				colors[k] |= (ushort)array[sourceIndex++] >> 8;
 			}
-			return new Vintasoft.Imaging.Palette(array2);
+			return new Vintasoft.Imaging.Palette(colors);
 		}
 
 		/// <summary>
@@ -248,10 +248,10 @@ namespace ColorConversion
 				array = base.LoadValue<short[]>(ref this.values, false);
 				base.Source.Position = position;
 			}
-			long num = this.dataCount;
-			if (num <= 4L && num >= 1L)
+			long count = this.dataCount;
+			if (count <= 4L && count >= 1L)
 			{
-				switch ((int)(num - 1L))
+				switch ((int)(count - 1L))
 				{
 				case 0:
 					if (bigEndian)
@@ -322,15 +322,15 @@ namespace ColorConversion
 			{
 				array = base.LoadValue<short[]>(ref this.values, false);
 			}
-			long num = base.AllocateDataOffset(source);
-			source.Position = num;
+			long newDataOffset = base.AllocateDataOffset(source);
+			source.Position = newDataOffset;
 			for (int i = 0; i < array.Length; i++)
 			{
 				source.WriteInt16(array[i]);
 			}
-			this.dataOffset = num;
+			this.dataOffset = newDataOffset;
 			base.SetLength(this.GetByteSize());
-			base.OnSaved(new Vintasoft.Imaging.Codecs.ImageFiles.ImageFileBlockSourceInfoChangedEventArgs(source, num));
+			base.OnSaved(new Vintasoft.Imaging.Codecs.ImageFiles.ImageFileBlockSourceInfoChangedEventArgs(source, newDataOffset));
 		}
 
 		private short[] values;
