@@ -131,12 +131,12 @@ namespace ColorConversion
 			{
 				return 0;
 			}
-			int num = 0;
+			int sum = 0;
 			for (int i = 0; i < array.Length; i++)
 			{
-				num += array[i];
+				sum += array[i];
 			}
-			return num;
+			return sum;
 		}
 
 		internal override int GetFirstValue()
@@ -165,25 +165,25 @@ namespace ColorConversion
 			{
 				return new Vintasoft.Imaging.Palette();
 			}
-			int num = array.Length / 3;
-			int[] array2 = new int[num];
-			int num2 = 0;
+			int colorCount = array.Length / 3;
+			int[] colors = new int[colorCount];
+			int sourceIndex = 0;
 			// Alpha is forced to 0xFF; only the high byte of each 16-bit channel is kept, so
 			// 0xFF80 becomes 0xFF.
-			int num3 = -16777216;
-			for (int i = 0; i < num; i++)
+			int opaqueAlpha = -16777216;
+			for (int i = 0; i < colorCount; i++)
 			{
-				array2[i] = (num3 | (array[num2++] >> 8 << 16));
+				colors[i] = (opaqueAlpha | (array[sourceIndex++] >> 8 << 16));
 			}
-			for (int j = 0; j < num; j++)
+			for (int j = 0; j < colorCount; j++)
 			{
-				array2[j] |= (array[num2++] >> 8 << 8);
+				colors[j] |= (array[sourceIndex++] >> 8 << 8);
 			}
-			for (int k = 0; k < num; k++)
+			for (int k = 0; k < colorCount; k++)
 			{
-				array2[k] |= array[num2++] >> 8;
+				colors[k] |= array[sourceIndex++] >> 8;
 			}
-			return new Vintasoft.Imaging.Palette(array2);
+			return new Vintasoft.Imaging.Palette(colors);
 		}
 
 		/// <summary>
@@ -256,10 +256,10 @@ namespace ColorConversion
 				array = base.LoadValue<ushort[]>(ref this.values, false);
 				base.Source.Position = position;
 			}
-			long num = this.dataCount;
-			if (num <= 4L && num >= 1L)
+			long count = this.dataCount;
+			if (count <= 4L && count >= 1L)
 			{
-				switch ((int)(num - 1L))
+				switch ((int)(count - 1L))
 				{
 				case 0:
 					if (bigEndian)
@@ -313,15 +313,15 @@ namespace ColorConversion
 			{
 				array = base.LoadValue<ushort[]>(ref this.values, false);
 			}
-			long num = base.AllocateDataOffset(source);
-			source.Position = num;
+			long newDataOffset = base.AllocateDataOffset(source);
+			source.Position = newDataOffset;
 			for (int i = 0; i < array.Length; i++)
 			{
 				source.WriteUInt16(array[i]);
 			}
-			this.dataOffset = num;
+			this.dataOffset = newDataOffset;
 			base.SetLength(this.GetByteSize());
-			base.OnSaved(new Vintasoft.Imaging.Codecs.ImageFiles.ImageFileBlockSourceInfoChangedEventArgs(source, num));
+			base.OnSaved(new Vintasoft.Imaging.Codecs.ImageFiles.ImageFileBlockSourceInfoChangedEventArgs(source, newDataOffset));
 		}
 
 		private ushort[] values;
