@@ -55,23 +55,23 @@ namespace ColorConversion
 			{
 				return this.GetDecoders()[0].GetImageRectScales(0);
 			}
-			int num;
+			int rowHeight;
 			if (this.GetPages() != null)
 			{
 				// Uses the first page's tile height when it is smaller than the page height, so
 				// scales never exceed one tile row.
-				num = Math.Min(((StripData)this.GetPages()[0]).GetTileHeight(), this.GetPages()[0].GetHeight());
+				rowHeight = Math.Min(((StripData)this.GetPages()[0]).GetTileHeight(), this.GetPages()[0].GetHeight());
 			}
 			else
 			{
-				num = this.GetPages()[0].GetHeight();
+				rowHeight = this.GetPages()[0].GetHeight();
 			}
-			int num2 = GeometryHelper.FloorLog2(num);
+			int log2Height = GeometryHelper.FloorLog2(rowHeight);
 			// Scales are capped at 2^8; e.g. a height of 1000 gives FloorLog2 = 9, capped to 8, so
 			// the scales run 1, 2, 4 … 256.
-			int num3 = Math.Min(num2, 8);
-			int[] array = new int[num3 + 1];
-			for (int i = 0; i <= num3; i++)
+			int maxExponent = Math.Min(log2Height, 8);
+			int[] array = new int[maxExponent + 1];
+			for (int i = 0; i <= maxExponent; i++)
 			{
 				array[i] = 1 << i;
 			}
