@@ -77,15 +77,15 @@ namespace Vintasoft.Imaging.Annotation.TypeConverters
 		/// <returns>The converted <see cref="PaddingF"/> object.</returns>
 		public override object ConvertFrom(ITypeDescriptorContext context, CultureInfo culture, object value)
 		{
-			string text1 = value as string;
-			if (text1 == null)
+			string text = value as string;
+			if (text == null)
 			{
 				return base.ConvertFrom(context, culture, value);
 			}
 			// Surrounding whitespace is ignored, and text that is blank after trimming gives null
 			// rather than a PaddingF.
-			text1 = text1.Trim();
-			if (text1.Length == 0)
+			text = text.Trim();
+			if (text.Length == 0)
 			{
 				return null;
 			}
@@ -95,22 +95,22 @@ namespace Vintasoft.Imaging.Annotation.TypeConverters
 			}
 			// Only the first character of the culture's list separator splits the text, so it must
 			// match what ConvertTo wrote for the same culture.
-			char ch1 = culture.TextInfo.ListSeparator[0];
-			string[] textArray1 = text1.Split(new char[] { ch1 });
-			float[] numArray1 = new float[textArray1.Length];
-			TypeConverter converter1 = TypeDescriptor.GetConverter(typeof(float));
-			for (int num1 = 0; num1 < numArray1.Length; num1++)
+			char separator = culture.TextInfo.ListSeparator[0];
+			string[] parts = text.Split(new char[] { separator });
+			float[] values = new float[parts.Length];
+			TypeConverter floatConverter = TypeDescriptor.GetConverter(typeof(float));
+			for (int i = 0; i < values.Length; i++)
 			{
 				// Every piece is parsed before the count is checked, so a malformed number throws
 				// before a wrong count does.
-				numArray1[num1] = (float) converter1.ConvertFromString(context, culture, textArray1[num1]);
+				values[i] = (float) floatConverter.ConvertFromString(context, culture, parts[i]);
 			}
 			// Exactly four values are required, so a single value does not set all edges here.
-			if (numArray1.Length != 4)
+			if (values.Length != 4)
 			{
 				throw new ArgumentException("String2FewArgs");
 			}
-			return new PaddingF(numArray1[0], numArray1[1], numArray1[2], numArray1[3]);
+			return new PaddingF(values[0], values[1], values[2], values[3]);
 		}
 
 		/// <summary>
@@ -131,7 +131,7 @@ namespace Vintasoft.Imaging.Annotation.TypeConverters
 			{
 				if (destinationType == typeof(string))
 				{
-					PaddingF rectangle1 = (PaddingF) value;
+					PaddingF padding = (PaddingF) value;
 					if (culture == null)
 					{
 						culture = CultureInfo.CurrentCulture;
@@ -139,32 +139,32 @@ namespace Vintasoft.Imaging.Annotation.TypeConverters
 					// The separator is the list separator followed by a space. For example, with
 					// "," the output is "1, 2, 3, 4", which ConvertFrom splits back into four
 					// pieces with surrounding spaces.
-					string text1 = culture.TextInfo.ListSeparator + " ";
-					TypeConverter converter1 = TypeDescriptor.GetConverter(typeof(float));
-					string[] textArray1 = new string[4];
-					int num1 = 0;
+					string separator = culture.TextInfo.ListSeparator + " ";
+					TypeConverter floatConverter = TypeDescriptor.GetConverter(typeof(float));
+					string[] parts = new string[4];
+					int index = 0;
 					// The left, top, right, bottom order must match the order ConvertFrom passes
 					// to the constructor.
-					textArray1[num1++] = converter1.ConvertToString(context, culture, rectangle1.Left);
-					textArray1[num1++] = converter1.ConvertToString(context, culture, rectangle1.Top);
-					textArray1[num1++] = converter1.ConvertToString(context, culture, rectangle1.Right);
-					textArray1[num1++] = converter1.ConvertToString(context, culture, rectangle1.Bottom);
-					return string.Join(text1, textArray1);
+					parts[index++] = floatConverter.ConvertToString(context, culture, padding.Left);
+					parts[index++] = floatConverter.ConvertToString(context, culture, padding.Top);
+					parts[index++] = floatConverter.ConvertToString(context, culture, padding.Right);
+					parts[index++] = floatConverter.ConvertToString(context, culture, padding.Bottom);
+					return string.Join(separator, parts);
 				}
 				if (destinationType == typeof(InstanceDescriptor))
 				{
-					PaddingF rectangle2 = (PaddingF) value;
+					PaddingF padding = (PaddingF) value;
 					// Equal edges produce a call to the one-argument constructor, giving shorter
 					// generated code.
-					if (!rectangle2.ShouldSerializeAll())
+					if (!padding.ShouldSerializeAll())
 					{
 						// The All value is passed only when the edges are equal, so it is never -1
 						// here.
-						ConstructorInfo info2 = typeof(PaddingF).GetConstructor(new Type[] {typeof(float)});
-						return new InstanceDescriptor(info2, new object[] { rectangle2.All});
+						ConstructorInfo allConstructor = typeof(PaddingF).GetConstructor(new Type[] {typeof(float)});
+						return new InstanceDescriptor(allConstructor, new object[] { padding.All});
 					}
-					ConstructorInfo info1 = typeof(PaddingF).GetConstructor(new Type[] {typeof(float), typeof(float), typeof(float), typeof(float)});
-					return new InstanceDescriptor(info1, new object[] { rectangle2.Left, rectangle2.Top, rectangle2.Right, rectangle2.Bottom});
+					ConstructorInfo edgesConstructor = typeof(PaddingF).GetConstructor(new Type[] {typeof(float), typeof(float), typeof(float), typeof(float)});
+					return new InstanceDescriptor(edgesConstructor, new object[] { padding.Left, padding.Top, padding.Right, padding.Bottom});
 				}
 			}
 			return base.ConvertTo(context, culture, value, destinationType);
@@ -240,10 +240,10 @@ namespace Vintasoft.Imaging.Annotation.TypeConverters
 		/// properties that are exposed for this data type.</returns>
 		public override PropertyDescriptorCollection GetProperties(ITypeDescriptorContext context, object value, Attribute[] attributes)
 		{
-			PropertyDescriptorCollection collection1 = TypeDescriptor.GetProperties(typeof(PaddingF), attributes);
+			PropertyDescriptorCollection properties = TypeDescriptor.GetProperties(typeof(PaddingF), attributes);
 			// All is listed first, followed by the edges in constructor order, so the property
 			// grid shows them in that order.
-			return collection1.Sort(new string[] { "All", "Left", "Top", "Right", "Bottom" });
+			return properties.Sort(new string[] { "All", "Left", "Top", "Right", "Bottom" });
 		}
 		#endregion
 
