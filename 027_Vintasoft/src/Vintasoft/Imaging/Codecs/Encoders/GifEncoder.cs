@@ -37,8 +37,8 @@ namespace Vintasoft.Imaging.Codecs.Encoders
         }
         public override bool SaveImages(ImageCollection images, Stream stream, IProgressController progressController)
         {
-            int num2;
-            int num3;
+            int pageIndex;
+            int imageIndex;
             if (images == null)
             {
                 throw new ArgumentNullException(ColorConversion.StringTable.GetImagesArgumentName());
@@ -70,14 +70,14 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                         GifFile file = ColorConversion.StreamRegistry.OpenGifFile(stream);
                         try
                         {
-                            bool flag2 = false;
-                            num2 = 0;
-                            while (!flag2 && (num2 < file.Pages.Count))
+                            bool pageChanged = false;
+                            pageIndex = 0;
+                            while (!pageChanged && (pageIndex < file.Pages.Count))
                             {
-                                flag2 = file.Pages[num2].IsChanged;
-                                num2++;
+                                pageChanged = file.Pages[pageIndex].IsChanged;
+                                pageIndex++;
                             }
-                            if (!flag2 && ((file.NumberOfAnimationCycles == this.settings.NumberOfAnimationCycles) && (file.InfiniteAnimation == this.settings.InfiniteAnimation)))
+                            if (!pageChanged && ((file.NumberOfAnimationCycles == this.settings.NumberOfAnimationCycles) && (file.InfiniteAnimation == this.settings.InfiniteAnimation)))
                             {
                                 // Returns false when nothing differs, so the stream is left
                                 // untouched.
@@ -123,7 +123,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                 }
                 stream.SetLength(0L);
             }
-            bool flag3 = false;
+            bool isNewFile = false;
             try
             {
                 if (progressController != null)
@@ -131,15 +131,15 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                     // One stage per image plus one final stage for writing out the file.
                     progressController.Start(images.Count + 1);
                 }
-                GifFile file2 = this.CreateFile(images, stream, ref flag3);
-                for (num3 = 0; num3 < images.Count; num3++)
+                GifFile file = this.CreateFile(images, stream, ref isNewFile);
+                for (imageIndex = 0; imageIndex < images.Count; imageIndex++)
                 {
                     if ((progressController != null) && !progressController.NextStage(images, true))
                     {
                         isCompleted = true;
                         break;
                     }
-                    if (!this.AddImageToFile(stream, file2, images, images[num3], true, progressController))
+                    if (!this.AddImageToFile(stream, file, images, images[imageIndex], true, progressController))
                     {
                         isCompleted = true;
                         break;
@@ -150,7 +150,7 @@ namespace Vintasoft.Imaging.Codecs.Encoders
                     isCompleted = true;
                 }
                 // On cancellation the file is released without being packed or saved.
-                this.ReleaseFile(file2, flag3, ProgressControllerStepsConverter.CreateProgressController(progressController, this), isCompleted);
+                this.ReleaseFile(file, isNewFile, ProgressControllerStepsConverter.CreateProgressController(progressController, this), isCompleted);
                 if ((progressController != null) && !isCompleted)
                 {
                     progressController.Finish(images);
@@ -227,19 +227,19 @@ namespace Vintasoft.Imaging.Codecs.Encoders
 
         private GifFile CreateFile(ImageCollection images, Stream stream, ref bool isNewFile)
         {
-            int num2;
-            int num;
+            int logicalScreenHeight;
+            int logicalScreenWidth;
             GifFile file;
-            this.GetLogicalScreenSize(images, out num, out num2);
+            this.GetLogicalScreenSize(images, out logicalScreenWidth, out logicalScreenHeight);
             if (base.CreateNewFile)
             {
                 stream.SetLength(0L);
-                file = new GifFile(stream, num, num2);
+                file = new GifFile(stream, logicalScreenWidth, logicalScreenHeight);
                 isNewFile = true;
             }
             else if ((stream.Length == 0L) && !ColorConversion.StreamRegistry.ContainsStream(stream))
             {
-                file = new GifFile(stream, num, num2);
+                file = new GifFile(stream, logicalScreenWidth, logicalScreenHeight);
                 isNewFile = true;
             }
             else
