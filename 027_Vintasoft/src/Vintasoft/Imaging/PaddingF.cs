@@ -73,8 +73,8 @@ namespace Vintasoft.Imaging
 			}
 			// "Specified" is true only when the edges differed at save time, which matches
 			// GetObjectData. It picks between four stored edges and a single "All" value.
-			bool flag1 = (bool) info.GetValue("Specified", typeof(bool));
-			if (flag1)
+			bool edgesSpecified = (bool) info.GetValue("Specified", typeof(bool));
+			if (edgesSpecified)
 			{
 				this.leftInt = (float) info.GetValue("Left", typeof(float));
 				this.topInt = (float) info.GetValue("Top", typeof(float));
@@ -84,11 +84,11 @@ namespace Vintasoft.Imaging
 			else
 			{
 				// Edges were equal when saved, so one stored value rebuilds all four.
-				float num1 = (float) info.GetValue("All", typeof(float));
-				this.leftInt = num1;
-				this.topInt = num1;
-				this.rightInt = num1;
-				this.bottomInt = num1;
+				float allEdges = (float) info.GetValue("All", typeof(float));
+				this.leftInt = allEdges;
+				this.topInt = allEdges;
+				this.rightInt = allEdges;
+				this.bottomInt = allEdges;
 			}
 		}
 		#endregion
