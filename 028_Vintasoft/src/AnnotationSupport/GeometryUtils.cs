@@ -381,10 +381,10 @@ namespace AnnotationSupport
         /// </summary>
         internal static bool AreOrientationsConsistent(double p1x, double p1y, double p2x, double p2y, double p3x, double p3y, double px, double py)
         {
-            double num = (px - p2x) * (p1y - p2y) + (py - p2y) * (p2x - p1x);
-            double num2 = (px - p3x) * (p2y - p3y) + (py - p3y) * (p3x - p2x);
-            double num3 = (px - p1x) * (p3y - p1y) + (py - p1y) * (p1x - p3x);
-            return num <= 0.001 && num2 <= 0.001 && num3 <= 0.001 || num > -0.001 && num2 > -0.001 && num3 > -0.001;
+            double side12 = (px - p2x) * (p1y - p2y) + (py - p2y) * (p2x - p1x);
+            double side23 = (px - p3x) * (p2y - p3y) + (py - p3y) * (p3x - p2x);
+            double side31 = (px - p1x) * (p3y - p1y) + (py - p1y) * (p1x - p3x);
+            return side12 <= 0.001 && side23 <= 0.001 && side31 <= 0.001 || side12 > -0.001 && side23 > -0.001 && side31 > -0.001;
         }
 
         internal static bool SameOrientation(PointF pt0, PointF pt1, PointF pt2, PointF pt)
