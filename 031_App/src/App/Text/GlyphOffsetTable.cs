@@ -85,23 +85,23 @@ namespace App.Text
         internal void BuildOffsets(List<ushort> a, out short b)
         {
             writtenOffsets = new uint[Offsets().Length];
-            uint num = 0u;
+            uint writtenOffset = 0u;
             bool flag = false;
             for (int i = 0; i < Offsets().Length - 1; i++)
             {
-                uint num2 = Offsets()[i];
-                writtenOffsets[i] = num;
+                uint glyphStart = Offsets()[i];
+                writtenOffsets[i] = writtenOffset;
                 if (a.Contains((ushort)i))
                 {
-                    num += Offsets()[i + 1] - num2;
-                    if (num % 2u == 1u)
+                    writtenOffset += Offsets()[i + 1] - glyphStart;
+                    if (writtenOffset % 2u == 1u)
                     {
                         flag = true;
                     }
                 }
             }
-            writtenOffsets[Offsets().Length - 1] = num;
-            if (num >= 131070u || flag)
+            writtenOffsets[Offsets().Length - 1] = writtenOffset;
+            if (writtenOffset >= 131070u || flag)
             {
                 isLongFormat = true;
                 b = 1;
@@ -117,24 +117,24 @@ namespace App.Text
         internal void BuildOffsets(List<int> a, out short b)
         {
             writtenOffsets = new uint[a.Count + 1];
-            uint num = 0u;
+            uint writtenOffset = 0u;
             bool flag = false;
             for (int i = 0; i < a.Count; i++)
             {
-                writtenOffsets[i] = num;
-                int num2 = a[i];
-                if (num2 >= 0)
+                writtenOffsets[i] = writtenOffset;
+                int sourceGlyph = a[i];
+                if (sourceGlyph >= 0)
                 {
-                    uint num3 = Offsets()[num2 + 1] - Offsets()[num2];
-                    num += num3;
-                    if (num % 2u == 1u)
+                    uint glyphLength = Offsets()[sourceGlyph + 1] - Offsets()[sourceGlyph];
+                    writtenOffset += glyphLength;
+                    if (writtenOffset % 2u == 1u)
                     {
                         flag = true;
                     }
                 }
             }
-            writtenOffsets[a.Count] = num;
-            if (num >= 131070u || flag)
+            writtenOffsets[a.Count] = writtenOffset;
+            if (writtenOffset >= 131070u || flag)
             {
                 isLongFormat = true;
                 b = 1;
@@ -320,13 +320,13 @@ namespace App.Text
             this.settings = hints;
             if (this.glyphPaths[1] != null)
             {
-                int num = this.glyphPaths[1].GetPointCount();
-                this.touchedX = new bool[num];
-                this.touchedY = new bool[num];
-                this.roundedX = new bool[num];
-                this.roundedY = new bool[num];
-                this.shiftX = new float[num];
-                this.shiftY = new float[num];
+                int pointCount = this.glyphPaths[1].GetPointCount();
+                this.touchedX = new bool[pointCount];
+                this.touchedY = new bool[pointCount];
+                this.roundedX = new bool[pointCount];
+                this.roundedY = new bool[pointCount];
+                this.shiftX = new float[pointCount];
+                this.shiftY = new float[pointCount];
             }
         }
     }
@@ -437,8 +437,8 @@ namespace App.Text
             {
                 return false;
             }
-            int num = (int)(this.glyphOffsets[index + 1] - this.glyphOffsets[index]);
-            if (num <= 0)
+            int glyphLength = (int)(this.glyphOffsets[index + 1] - this.glyphOffsets[index]);
+            if (glyphLength <= 0)
             {
                 return false;
             }
@@ -457,13 +457,13 @@ namespace App.Text
 
         private float FromF2Dot14(ushort value)
         {
-            ushort num = (ushort)(value >> 14);
-            float num2 = (float)((num & 1) + (value & 16383) / 16384.0);
-            if ((num & 2) != 0)
+            ushort highBits = (ushort)(value >> 14);
+            float unsignedValue = (float)((highBits & 1) + (value & 16383) / 16384.0);
+            if ((highBits & 2) != 0)
             {
-                return num2 - 2f;
+                return unsignedValue - 2f;
             }
-            return num2;
+            return unsignedValue;
         }
 
         internal void CollectComponentIds(List<ushort> componentIds)
@@ -530,18 +530,18 @@ namespace App.Text
 
         internal void WriteComponents(FontStreamWriter writer, Dictionary<ushort, ushort> glyphMap)
         {
-            ushort num = this.glyphIndex;
-            int num2 = (int)(this.tableOffset + this.glyphOffsets[num]);
-            int num3 = (int)(this.glyphOffsets[num + 1] - this.glyphOffsets[num]);
+            ushort glyphId = this.glyphIndex;
+            int glyphStart = (int)(this.tableOffset + this.glyphOffsets[glyphId]);
+            int glyphLength = (int)(this.glyphOffsets[glyphId + 1] - this.glyphOffsets[glyphId]);
             if (!this.HasOutline() || this.contourCount >= 0)
             {
-                if (num < this.glyphOffsets.Length && num3 > 0)
+                if (glyphId < this.glyphOffsets.Length && glyphLength > 0)
                 {
-                    writer.WriteBytes(this.Stream().GetData(), num2, num3);
+                    writer.WriteBytes(this.Stream().GetData(), glyphStart, glyphLength);
                 }
                 return;
             }
-            writer.WriteBytes(this.Stream().GetData(), num2, 10);
+            writer.WriteBytes(this.Stream().GetData(), glyphStart, 10);
             GlyphFlag flags;
             do
             {
@@ -575,9 +575,9 @@ namespace App.Text
                 }
             }
             while ((flags & GlyphFlag.MoreComponents) != 0);
-            if ((int)this.Stream().GetPosition() < num2 + num3)
+            if ((int)this.Stream().GetPosition() < glyphStart + glyphLength)
             {
-                this.CopyBytes(this.Stream(), writer, num2 + num3 - (int)this.Stream().GetPosition());
+                this.CopyBytes(this.Stream(), writer, glyphStart + glyphLength - (int)this.Stream().GetPosition());
             }
         }
 
@@ -603,11 +603,11 @@ namespace App.Text
         {
             if (this.hints != null)
             {
-                int num = this.hints.GetLeftSideBearingShift(glyphIndex, this.xMin.Value);
-                if (num != 0)
+                int shift = this.hints.GetLeftSideBearingShift(glyphIndex, this.xMin.Value);
+                if (shift != 0)
                 {
                     Vintasoft.Imaging.Utils.AffineMatrix matrix = new Vintasoft.Imaging.Utils.AffineMatrix();
-                    matrix.Translate(num, 0.0);
+                    matrix.Translate(shift, 0.0);
                     glyphGraphicsPath.TransformPoints(matrix);
                 }
             }
@@ -639,87 +639,87 @@ namespace App.Text
             {
                 numArray[i] = buffer.ReadUInt16();
             }
-            int num2 = 0;
+            int pointCount = 0;
             if (this.contourCount > 0)
             {
-                num2 = numArray[this.contourCount - 1] + 1;
+                pointCount = numArray[this.contourCount - 1] + 1;
             }
-            ushort num3 = buffer.ReadUInt16();
+            ushort instructionLength = buffer.ReadUInt16();
             buffer.GetPosition();
-            buffer.SetPosition(buffer.GetPosition() + num3);
-            GlyphPointFlag[] pointControlFlags = new GlyphPointFlag[num2];
+            buffer.SetPosition(buffer.GetPosition() + instructionLength);
+            GlyphPointFlag[] pointControlFlags = new GlyphPointFlag[pointCount];
             int at = 0;
-            while (at < num2)
+            while (at < pointCount)
             {
-                GlyphPointFlag num6 = (GlyphPointFlag)buffer.ReadByte();
-                pointControlFlags[at++] = num6;
-                if ((num6 & GlyphPointFlag.Repeat) != 0)
+                GlyphPointFlag flag = (GlyphPointFlag)buffer.ReadByte();
+                pointControlFlags[at++] = flag;
+                if ((flag & GlyphPointFlag.Repeat) != 0)
                 {
-                    byte num7 = buffer.ReadByte();
-                    for (int i = 0; i < num7 && at < num2; i++)
+                    byte repeatCount = buffer.ReadByte();
+                    for (int i = 0; i < repeatCount && at < pointCount; i++)
                     {
-                        pointControlFlags[at++] = num6;
+                        pointControlFlags[at++] = flag;
                     }
                 }
             }
-            int[] pointsX = new int[num2];
-            for (int j = 0; j < num2; j++)
+            int[] pointsX = new int[pointCount];
+            for (int j = 0; j < pointCount; j++)
             {
-                int num15;
+                int delta;
                 GlyphPointFlag flag = pointControlFlags[j];
                 if ((flag & GlyphPointFlag.XShortVector) != 0)
                 {
-                    num15 = buffer.ReadByte();
+                    delta = buffer.ReadByte();
                     if ((flag & GlyphPointFlag.XIsSameOrPositive) == 0)
                     {
-                        num15 = -num15;
+                        delta = -delta;
                     }
                 }
                 else
                 {
-                    num15 = 0;
+                    delta = 0;
                     if ((flag & GlyphPointFlag.XIsSameOrPositive) == 0)
                     {
-                        num15 = buffer.ReadInt16();
+                        delta = buffer.ReadInt16();
                     }
                 }
                 if (j == 0)
                 {
-                    pointsX[j] = num15;
+                    pointsX[j] = delta;
                 }
                 else
                 {
-                    pointsX[j] = pointsX[j - 1] + num15;
+                    pointsX[j] = pointsX[j - 1] + delta;
                 }
             }
-            int[] pointsY = new int[num2];
-            for (int k = 0; k < num2; k++)
+            int[] pointsY = new int[pointCount];
+            for (int k = 0; k < pointCount; k++)
             {
-                int num15;
-                GlyphPointFlag flag2 = pointControlFlags[k];
-                if ((flag2 & GlyphPointFlag.YShortVector) != 0)
+                int delta;
+                GlyphPointFlag flag = pointControlFlags[k];
+                if ((flag & GlyphPointFlag.YShortVector) != 0)
                 {
-                    num15 = buffer.ReadByte();
-                    if ((flag2 & GlyphPointFlag.YIsSameOrPositive) == 0)
+                    delta = buffer.ReadByte();
+                    if ((flag & GlyphPointFlag.YIsSameOrPositive) == 0)
                     {
-                        num15 = -num15;
+                        delta = -delta;
                     }
                 }
                 else
                 {
-                    num15 = 0;
-                    if ((flag2 & GlyphPointFlag.YIsSameOrPositive) == 0)
+                    delta = 0;
+                    if ((flag & GlyphPointFlag.YIsSameOrPositive) == 0)
                     {
-                        num15 = buffer.ReadInt16();
+                        delta = buffer.ReadInt16();
                     }
                 }
                 if (k == 0)
                 {
-                    pointsY[k] = num15;
+                    pointsY[k] = delta;
                 }
                 else
                 {
-                    pointsY[k] = pointsY[k - 1] + num15;
+                    pointsY[k] = pointsY[k - 1] + delta;
                 }
             }
             GlyphOutline outline = new GlyphOutline(pointsX, pointsY, pointControlFlags, numArray);
@@ -745,17 +745,17 @@ namespace App.Text
                 }
                 flags = (GlyphFlag)buffer.ReadUInt16();
                 index = buffer.ReadUInt16();
-                int num;
-                int num2;
+                int argument1;
+                int argument2;
                 if ((flags & GlyphFlag.ArgsAreWords) != 0)
                 {
-                    num = buffer.ReadInt16();
-                    num2 = buffer.ReadInt16();
+                    argument1 = buffer.ReadInt16();
+                    argument2 = buffer.ReadInt16();
                 }
                 else
                 {
-                    num = (sbyte)buffer.ReadByte();
-                    num2 = (sbyte)buffer.ReadByte();
+                    argument1 = (sbyte)buffer.ReadByte();
+                    argument2 = (sbyte)buffer.ReadByte();
                 }
                 float[] numArray = new float[6];
                 if ((flags & GlyphFlag.HasScale) != 0)
@@ -806,8 +806,8 @@ namespace App.Text
                 }
                 if ((flags & GlyphFlag.ArgsAreXYValues) != 0)
                 {
-                    numArray[4] *= num;
-                    numArray[5] *= num2;
+                    numArray[4] *= argument1;
+                    numArray[5] *= argument2;
                 }
                 float[] combined = numArray;
                 if (matrix != null)
@@ -822,7 +822,7 @@ namespace App.Text
                         matrix[1] * numArray[4] + matrix[3] * numArray[5] + matrix[5]
                     };
                 }
-                uint num3 = buffer.GetPosition();
+                uint resumePosition = buffer.GetPosition();
                 Glyph component = index < this.glyphs.Length ? this.glyphs[(int)index] : null;
                 if (component != null)
                 {
@@ -832,7 +832,7 @@ namespace App.Text
                     }
                     group.AddChild(component.ReadShape(buffer, combined, depth + 1, null));
                 }
-                buffer.SetPosition(num3);
+                buffer.SetPosition(resumePosition);
             }
             while ((flags & GlyphFlag.MoreComponents) != 0);
             if ((flags & GlyphFlag.HasInstructions) != 0)
