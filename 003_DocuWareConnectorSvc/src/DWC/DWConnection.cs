@@ -58,7 +58,7 @@ namespace DocuWareConnectorSvc.DWC
                 }
                 else
                 {
-                    Connection = DWConnector.Connect("http://" + docuWareServer + "/docuware/platform", userName, password);
+                    Connection = DWConnector.Connect("https://" + docuWareServer + "/docuware/platform", userName, password);
                 }
 
                 Status = ConnectionState.idle;
