@@ -146,5 +146,12 @@ namespace Tests.DocuWareConnectorSvc {
             Assert.Equal("not connected", Assert.ThrowsAny<FaultException>(() => svc.Search("nope", "Acme", "Invoices", "COMPANY=x")).Message);
             Assert.Equal("Organisation \"Other\" not found", Assert.ThrowsAny<FaultException>(() => svc.GetCabinets(Connect(), "Other")).Message);
         }
+
+        [Fact]
+        public void FaultGivesTheMessageWithoutTheExceptionDetails() {
+            var fault = Assert.ThrowsAny<FaultException>(() => svc.DeleteDocument(Connect(), "Acme", "Invoices", 999999));
+            Assert.Equal("Document 999999 not found in file cabinet fc-1", fault.Message);
+            Assert.False(fault is FaultException<ExceptionDetail>);
+        }
     }
 }

@@ -1,11 +1,13 @@
 using System;
 using System.Collections.Generic;
+using System.Collections.ObjectModel;
 using System.ServiceModel;
 using System.ServiceModel.Description;
 using DocuWareConnectorSvc.VALBERA;
 using DocuWareConnectorSvc.DWC;
 using DocuWareConnectorSvc.Logging;
 using System.ServiceModel.Channels;
+using System.ServiceModel.Dispatcher;
 using DocuWare.Platform.ServerClient;
 using DocuWareConnectorSvc.Meta;
 using DocuWareConnectorSvc.XML;
@@ -51,12 +53,13 @@ namespace DocuWareConnectorSvc.SVC
             ServiceDebugBehavior stb = VALBERABaseService.Description.Behaviors.Find<ServiceDebugBehavior>();
             if (stb == null)
             {
-                VALBERABaseService.Description.Behaviors.Add(new System.ServiceModel.Description.ServiceDebugBehavior { IncludeExceptionDetailInFaults = true });
+                VALBERABaseService.Description.Behaviors.Add(new System.ServiceModel.Description.ServiceDebugBehavior { IncludeExceptionDetailInFaults = false });
             }
-            else if (!stb.IncludeExceptionDetailInFaults)
+            else if (stb.IncludeExceptionDetailInFaults)
             {
-                stb.IncludeExceptionDetailInFaults = true;
+                stb.IncludeExceptionDetailInFaults = false;
             }
+            VALBERABaseService.Description.Behaviors.Add(new MessageOnlyFaults());
             typeof(MetadataExporter).GetProperty("PolicyVersion")?.SetValue(smd.MetadataExporter, PolicyVersion.Policy15); // Mono's MetadataExporter has no PolicyVersion
             VALBERABaseService.Description.Behaviors.Add(smd);
 
@@ -192,6 +195,36 @@ namespace DocuWareConnectorSvc.SVC
             else
             {
                 throw new ConnectionFaildException("not connected");
+            }
+        }
+
+        // A remote caller gets the exception's message as the fault, without its type, stack trace or inner exceptions.
+        private class MessageOnlyFaults : IServiceBehavior, IErrorHandler
+        {
+            public void AddBindingParameters(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase, Collection<ServiceEndpoint> endpoints, BindingParameterCollection bindingParameters)
+            {
+            }
+
+            public void ApplyDispatchBehavior(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase)
+            {
+                foreach (ChannelDispatcher dispatcher in serviceHostBase.ChannelDispatchers)
+                {
+                    dispatcher.ErrorHandlers.Add(this);
+                }
+            }
+
+            public void Validate(ServiceDescription serviceDescription, ServiceHostBase serviceHostBase)
+            {
+            }
+
+            public bool HandleError(Exception error)
+            {
+                return false;
+            }
+
+            public void ProvideFault(Exception error, MessageVersion version, ref Message fault)
+            {
+                fault = Message.CreateMessage(version, new FaultCode("InternalServiceFault", "http://schemas.microsoft.com/net/2005/12/windowscommunicationfoundation/dispatcher"), error.Message, null);
             }
         }
     }
