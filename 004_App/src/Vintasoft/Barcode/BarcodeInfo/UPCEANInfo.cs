@@ -137,9 +137,9 @@ namespace Vintasoft.Barcode.BarcodeInfo
         {
             // The region of the main symbol is widened to take in the second symbol: its
             // right-bottom corner moves to a corner of the second symbol, and the right-top corner
-            // is recomputed from three corners.
+            // becomes the fourth corner of the parallelogram on the other three.
             dst.Region.SetRightBottom(src.Region.ky());
-            dst.Region.SetRightTop(GeometryHelper.CircumCenter(dst.Region.kv(), dst.Region.kw(), dst.Region.ky()));
+            dst.Region.SetRightTop(new Point(dst.Region.kv().X - dst.Region.kw().X + dst.Region.ky().X, dst.Region.kv().Y - dst.Region.kw().Y + dst.Region.ky().Y));
             // The main digits of the second symbol become the plus digits of this one, which also
             // adds the Plus2 or Plus5 flag.
             dst.SetPlusData(src._data);
