@@ -1253,9 +1253,9 @@ namespace Vintasoft.Imaging.Media
                     object[] pageObjects = new object[] { propertyPages };
 
                     IAMVfwCompressDialogs compressDialogs = filter as IAMVfwCompressDialogs;
-                    // The dialog is shown only when the filter also exposes this interface;
-                    // otherwise the method returns without a dialog.
-                    if (compressDialogs != null)
+                    // The dialog is shown for every filter but one that exposes the Video for
+                    // Windows compression dialogs, which gets no dialog.
+                    if (compressDialogs == null)
                     {
                         result = propertyPages.GetPages(out CAUUID cauuid);
                         Marshal.ThrowExceptionForHR(result);
@@ -1264,8 +1264,9 @@ namespace Vintasoft.Imaging.Media
                         // Blocks until the user closes the dialog; a failing HRESULT is thrown as
                         // an exception because the import uses PreserveSig false.
                         OleCreatePropertyFrame(IntPtr.Zero, 0, 0, filterInfo.achName, pageObjects.Length, pageObjects, cauuid.cElems, subCaGuid, 0, 0, 0);
-                        ComServer.Release(compressDialogs);
                     }
+                    else
+                        ComServer.Release(compressDialogs);
 
                     ComServer.Release(propertyPages);
                 }
