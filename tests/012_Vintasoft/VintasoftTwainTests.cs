@@ -134,5 +134,28 @@ namespace Tests
             }
         }
 
+        [Fact]
+        public void FtpUpload_PostedTwiceToANonStandardPort_StoresFileBothTimes()
+        {
+            byte[] content = Encoding.ASCII.GetBytes("page bytes");
+            Vintasoft.Ftp.FtpUpload upload = new Vintasoft.Ftp.FtpUpload();
+            upload.Host = IPAddress.Loopback.ToString();
+            upload.User = "user";
+            upload.Password = "secret";
+            upload.PassiveMode = true;
+            upload.AddFile("page1.bin", new MemoryStream(content));
+            for (int post = 0; post < 2; post++)
+                using (LoopbackFtpServer server = new LoopbackFtpServer())
+                {
+                    upload.Port = server.Port;
+                    upload.PostData();
+                    // the status is set away from TransferCompleted before STOR reaches the server
+                    WaitFor(() => (server.StoredName != null && upload.StatusCode == Vintasoft.Ftp.StatusCode.TransferCompleted) || upload.ErrorCode != Vintasoft.Ftp.ErrorCode.None);
+
+                    Assert.Equal(Vintasoft.Ftp.ErrorCode.None, upload.ErrorCode);
+                    Assert.Equal(content, server.Received.ToArray());
+                }
+        }
+
     }
 }

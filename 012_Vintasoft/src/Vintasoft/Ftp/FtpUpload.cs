@@ -755,6 +755,7 @@ namespace Vintasoft.Ftp
             
             int i_num_operation = 0;
             string s_request = string.Empty;
+            string s_host = _fHost;
             // Each row drives the log-on sequence for one LogOnType, used as a small state
             // machine. Entries come in triples starting at index i: [i] is the command to send
             // (see the switch below), [i+1] is the next index after a 2xx reply, and [i+2] is the
@@ -829,7 +830,7 @@ namespace Vintasoft.Ftp
             }
 
             // For every proxy type the TCP connection goes to the proxy, and its port replaces
-            // _fPort. The real server is then named in the log-on commands through _fHost.
+            // _fPort. The real server is then named in the log-on commands through s_host.
             if (_fLogOnType == LogOnType.NoFirewall)
                 _fHostName = String.Copy(_fHost);
             else
@@ -843,7 +844,7 @@ namespace Vintasoft.Ftp
 
             // if server runs on non-standart port
             if (_fPort != 21)
-                _fHost = _fHost + ":" + _fPort.ToString(CultureInfo.InvariantCulture);
+                s_host = _fHost + ":" + _fPort.ToString(CultureInfo.InvariantCulture);
 
             // opening of a channel of management
             __SetStatusCode(StatusCode.OpeningControlChannel);
@@ -906,22 +907,22 @@ namespace Vintasoft.Ftp
 
                     // set the name of FTP-server
                     case 5:
-                        s_request = "OPEN " + _fHost;
+                        s_request = "OPEN " + s_host;
                         break;
                     
                     // set the user login on FTP-server proxy and FTP-server
                     case 6:
-                        s_request = "USER " + _fUser + "@" + _fHost;
+                        s_request = "USER " + _fUser + "@" + s_host;
                         break;
                     
                     // open of FTP-server
                     case 7:
-                        s_request = "SITE " + _fHost;
+                        s_request = "SITE " + s_host;
                         break;
                     
                     // set the proxy user login and the name of FTP-server
                     case 8:
-                        s_request = "USER " + _fProxyUser + "@" + _fHost;
+                        s_request = "USER " + _fProxyUser + "@" + s_host;
                         break;
 
                     // set the user login on FTP-server on FTP-server with user and password
@@ -930,7 +931,7 @@ namespace Vintasoft.Ftp
                             "USER ",
                             _fUser,
                             "@",
-                            _fHost,
+                            s_host,
                             " ",
                             _fProxyUser});
                         break;
@@ -943,7 +944,7 @@ namespace Vintasoft.Ftp
                             "@",
                             _fProxyUser,
                             "@",
-                            _fHost});
+                            s_host});
                         break;
 
                     // set the user password on FTP-server proxy and FTP-server
@@ -987,7 +988,7 @@ namespace Vintasoft.Ftp
             while (i_num_operation != -2);
 
             // From here on _fHostName names the target server, including any ":port" suffix.
-            _fHostName = _fHost;
+            _fHostName = s_host;
             return true;
         }
 
