@@ -98,6 +98,30 @@ namespace Tests
             }
         }
 
+        // A capability array of TW_STR255 items: each item is a 256-byte slot.
+        [Fact]
+        public void Str255ArrayItemsAreReadFromTheirSlots()
+        {
+            string[] items = { new string('a', 255), new string('b', 255), "c" };
+            IntPtr block = System.Runtime.InteropServices.Marshal.AllocHGlobal(256 * items.Length);
+            try
+            {
+                for (int i = 0; i < items.Length; i++)
+                {
+                    byte[] slot = new byte[256];
+                    System.Text.Encoding.ASCII.GetBytes(items[i]).CopyTo(slot, 0);
+                    System.Runtime.InteropServices.Marshal.Copy(slot, 0, new IntPtr(block.ToInt64() + 256 * i), 256);
+                }
+                string[] read = (string[])typeof(DeviceCapability).GetMethod("ReadArray", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                    .Invoke(null, new object[] { TwainValueType.Str255, block, items.Length });
+                Assert.Equal(items, read);
+            }
+            finally
+            {
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(block);
+            }
+        }
+
         [Fact]
         public void TwoPagesScannedWithEvents()
         {

@@ -1286,7 +1286,7 @@ namespace Vintasoft.Twain
                         arr.SetValue(ConvertToString(Marshal.PtrToStringAnsi(pz, 32)), i);
                         // Each string slot is its declared length plus 2 bytes, so consecutive
                         // Str32 items are 34 bytes apart. The other string cases follow the same
-                        // rule: 66, 130, 257 and 1026.
+                        // rule, but for Str255, whose slot is 256 bytes: 66, 130, 256 and 1026.
                         pz = new IntPtr(pz.ToInt64() + 34);
                     }
                     break;
@@ -1314,7 +1314,7 @@ namespace Vintasoft.Twain
                     for (int i = 0; i < numberOfItems; i++)
                     {
                         arr.SetValue(ConvertToString(Marshal.PtrToStringAnsi(pz, 255)), i);
-                        pz = new IntPtr(pz.ToInt64() + 257);
+                        pz = new IntPtr(pz.ToInt64() + 256);
                     }
                     break;
 
