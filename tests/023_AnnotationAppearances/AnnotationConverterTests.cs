@@ -138,6 +138,25 @@ namespace Tests
         }
 
         [Fact]
+        public void LinkOutlineIsTheFourCornersOfItsRectangle()
+        {
+            using (PdfDocument document = new PdfDocument())
+            {
+                PdfPage page = new PdfPage(document, new RectangleF(0, 0, 400, 300));
+                document.Pages.Add(page);
+                Type wrapperType = typeof(AnnotationConverter).Assembly.GetType("AnnotationAppearances.LinkAnnotationWrapper");
+                object wrapper = Activator.CreateInstance(wrapperType, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic, null,
+                    new object[] { new LinkAnnotationData(), page }, null);
+                System.Reflection.BindingFlags member = System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic;
+                wrapperType.GetProperty("Rectangle", member).SetValue(wrapper, new RectangleF(10, 20, 80, 40));
+
+                PointF[] outline = (PointF[])wrapperType.GetMethod("GetOutlinePoints", member).Invoke(wrapper, null);
+
+                Assert.Equal(new PointF[] { new PointF(10, 20), new PointF(10, 60), new PointF(90, 60), new PointF(90, 20) }, outline);
+            }
+        }
+
+        [Fact]
         public void AnnotatedPdfPagePrintedShowsTheAnnotationOnThePage()
         {
             if (!Vintasoft.Imaging.Codecs.AvailableCodecs.IsCodecAvailable("Pdf"))

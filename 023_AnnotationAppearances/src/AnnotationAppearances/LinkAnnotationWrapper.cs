@@ -78,12 +78,10 @@ namespace AnnotationAppearances
             // set the left upper corner to zero coordinate
             GeometryHelper.FixQuadPointsLocation(result, x, y);
 
-            // The quad points go on the PDF link, while the caller receives all five rotated
-            // points including the center.
+            // The quad points go on the PDF link, and the caller receives the same four corners.
             hyperlink.QuadPoints = result;
 
-            // Returns the five-point array, not the four corners stored in QuadPoints.
-            return quadPoints;
+            return result;
         }
     }
 }
