@@ -329,5 +329,15 @@ namespace Tests
                 Assert.Equal(0, top.Blue);
             }
         }
+
+        [Fact]
+        public void SetAlphaChannelValueCommand_SetsTheAlphaOfAGray8Palette()
+        {
+            using (VintasoftImage image = new VintasoftImage(4, 3, PixelFormat.Gray8))
+            {
+                new SetAlphaChannelValueCommand(128).ExecuteInPlace(image);
+                Assert.Equal(unchecked((int)0x80C8C8C8), image.Palette.GetColor(200));
+            }
+        }
     }
 }

@@ -250,12 +250,13 @@ namespace Vintasoft.Imaging.ImageProcessing
             listOfIndexedPixelFormats.Add(PixelFormat.Bgra64);
             supportedIndexedPixelFormats = listOfIndexedPixelFormats.AsReadOnly();
 
-            // Indexed formats plus the two alpha formats. Returned by GetIndexedAlphaFormats.
+            // Indexed formats and Gray8 plus the two alpha formats. Returned by GetIndexedAlphaFormats.
             List<PixelFormat> listOfIndexedPixelFormats2 = new List<PixelFormat>();
             listOfIndexedPixelFormats2.Add(PixelFormat.Indexed1);
             listOfIndexedPixelFormats2.Add(PixelFormat.BlackWhite);
             listOfIndexedPixelFormats2.Add(PixelFormat.Indexed4);
             listOfIndexedPixelFormats2.Add(PixelFormat.Indexed8);
+            listOfIndexedPixelFormats2.Add(PixelFormat.Gray8);
             listOfIndexedPixelFormats2.Add(PixelFormat.Bgra32);
             listOfIndexedPixelFormats2.Add(PixelFormat.Bgra64);
             supportedIndexedPixelFormats2Alpha = listOfIndexedPixelFormats2.AsReadOnly();
@@ -358,7 +359,7 @@ namespace Vintasoft.Imaging.ImageProcessing
         }
 
         /// <summary>
-        /// Returns the list of indexed pixel formats and pixel formats with alpha channel.
+        /// Returns the list of indexed pixel formats, Gray8 and pixel formats with alpha channel.
         /// </summary>
         internal static ReadOnlyCollection<PixelFormat> GetIndexedAlphaFormats()
         {

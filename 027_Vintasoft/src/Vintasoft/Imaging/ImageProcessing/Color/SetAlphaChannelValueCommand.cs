@@ -78,8 +78,8 @@ namespace Vintasoft.Imaging.ImageProcessing.Color
         {
             get 
             {
-                // This list drives which formats are accepted; the switch below also handles
-                // indexed and grey images.
+                // This list drives which formats are accepted; it holds the formats the switch
+                // below handles, indexed and grey images among them.
                 return ProcessingCommandBase.GetIndexedAlphaFormats();
             }
         }
