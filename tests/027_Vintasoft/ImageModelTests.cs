@@ -452,5 +452,21 @@ namespace Tests
             Assert.Equal(595.28, Vintasoft.Imaging.Utils.UnitOfMeasureConverter.ConvertToPdfUserUnits(a4.WidthInInch, UnitOfMeasure.Inches), 2);
             Assert.Equal(841.89, Vintasoft.Imaging.Utils.UnitOfMeasureConverter.ConvertToPdfUserUnits(a4.HeightInInch, UnitOfMeasure.Inches), 2);
         }
+
+        sealed class Node : Vintasoft.Imaging.Metadata.MetadataNode
+        {
+            public Node(bool isReadOnly) : base("node", isReadOnly) { }
+        }
+
+        [Fact]
+        public void ClearOfTheChildrenOfAReadOnlyMetadataNodeIsRefused()
+        {
+            Node node = new Node(true);
+            node.AddChild(new Node(false));
+            Assert.Throws<NotSupportedException>(() => node.Children.Clear());
+            Assert.Equal(1, node.Children.Count);
+            Assert.False(node.IsChanged);
+        }
+
     }
 }

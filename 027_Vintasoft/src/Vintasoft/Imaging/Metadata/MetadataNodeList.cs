@@ -166,8 +166,10 @@ namespace Vintasoft.Imaging.Metadata
         /// </summary>
         public void Clear()
         {
-            // Unlike the other mutators, Clear does not check IsReadOnly, and the removed nodes
-            // keep their owner.
+            if (_owner.IsReadOnly)
+                throw new NotSupportedException(ExceptionMessages.MetadataNodeIsReadonly);
+
+            // The removed nodes keep their owner.
             _items.Clear();
             _owner.OnChanged(new MetadataNodeChangedEventArgs(_owner));
         }
