@@ -468,5 +468,15 @@ namespace Tests
             Assert.False(node.IsChanged);
         }
 
+        [Fact]
+        public void SimpleEllipticalSelectionRegionGoesRoundItsRectangle()
+        {
+            // the outline is warped from the corners in this order (libgdiplus warps no path, so the corners are compared)
+            var region = new Vintasoft.Imaging.UI.VisualTools.SimpleEllipticalSelectionRegion(new Rectangle(10, 20, 100, 60));
+            var elliptical = new Vintasoft.Imaging.UI.VisualTools.EllipticalSelectionRegion(new Rectangle(10, 20, 100, 60));
+            Assert.Equal(elliptical.Points, region.Points);
+            Assert.Equal(new PointF(110, 80), region.GetPoint(2));
+        }
+
     }
 }

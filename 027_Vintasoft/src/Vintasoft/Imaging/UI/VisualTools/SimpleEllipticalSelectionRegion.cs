@@ -42,12 +42,13 @@ namespace Vintasoft.Imaging.UI.VisualTools
             : this()
         {
             this.Points.Clear();
-            // Points are added in the order top-left, top-right, bottom-left, bottom-right. For
-            // example, (10,20,30,40) gives (10,20), (40,20), (10,60), (40,60).
+            // Points are added clockwise from top-left, as the base region stores them: top-left,
+            // top-right, bottom-right, bottom-left. For example, (10,20,30,40) gives (10,20),
+            // (40,20), (40,60), (10,60).
             this.Points.Add(new PointF(rect.X, rect.Y));
             this.Points.Add(new PointF(rect.X + rect.Width, rect.Y));
-            this.Points.Add(new PointF(rect.X, rect.Y + rect.Height));
             this.Points.Add(new PointF(rect.X + rect.Width, rect.Y + rect.Height));
+            this.Points.Add(new PointF(rect.X, rect.Y + rect.Height));
             // Raised once, after all four points are set.
             this.OnStateChanged(EventArgs.Empty);
         }
