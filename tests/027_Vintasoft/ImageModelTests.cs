@@ -478,5 +478,47 @@ namespace Tests
             Assert.Equal(new PointF(110, 80), region.GetPoint(2));
         }
 
+        sealed class State : ICloneable
+        {
+            public object Clone() { return new State(); }
+        }
+
+        sealed class CountedAction : Vintasoft.Imaging.Undo.UndoAction
+        {
+            public int Disposals;
+            public CountedAction() : base(new State()) { }
+            protected override void Undo() { }
+            public override void Dispose() { Disposals++; base.Dispose(); }
+        }
+
+        [Fact]
+        public void LoweringUndoLevelRaisesChangingBeforeItDisposesTheOldestActionsOnce()
+        {
+            using (var manager = new Vintasoft.Imaging.Undo.UndoManager())
+            {
+                CountedAction[] actions = new CountedAction[6];
+                for (int i = 0; i < actions.Length; i++)
+                    manager.AddAction(actions[i] = new CountedAction());
+                int countAtChanging = -1, disposalsAtChanging = -1;
+                Vintasoft.Imaging.Undo.UndoAction currentAtChanging = null;
+                manager.Changing += (sender, e) =>
+                {
+                    countAtChanging = manager.GetActions().Count;
+                    disposalsAtChanging = actions[0].Disposals;
+                    currentAtChanging = manager.CurrentAction;
+                };
+
+                manager.UndoLevel = 2;
+
+                Assert.Equal(6, countAtChanging);
+                Assert.Equal(0, disposalsAtChanging);
+                Assert.Same(actions[5], currentAtChanging);
+                Assert.Same(actions[5], manager.CurrentAction);
+                Assert.Equal(3, manager.GetActions().Count);
+                Assert.Same(actions[3], manager.GetActions()[0]);
+                for (int i = 0; i < actions.Length; i++)
+                    Assert.Equal(i < 3 ? 1 : 0, actions[i].Disposals);
+            }
+        }
     }
 }

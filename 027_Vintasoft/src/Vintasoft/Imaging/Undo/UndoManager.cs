@@ -211,25 +211,22 @@ namespace Vintasoft.Imaging.Undo
                                 // points at the same action.
                                 for (int i = 0; i < actionsForRemove; i++)
                                 {
-                                    removedUndoActions.Add(undoActions[0]);
-                                    this.undoActions[0].Dispose();
-                                    this.undoActions.RemoveAt(0);
+                                    removedUndoActions.Add(undoActions[i]);
                                 }
 
                                 newCurrentActionIndex -= actionsForRemove;
-                                this.currentActionIndex = newCurrentActionIndex;
                             }
 
                             var actionsArgs = new UndoManagerChangingEventArgs(UndoManagerChangeActionType.RemoveActions, removedUndoActions.ToArray());
                             OnChanging(actionsArgs);
-                            // The oldest actions were already removed and disposed above. Removing
-                            // them again here does nothing, so this loop only takes out the redo
-                            // actions that were collected.
+                            // The collected redo and oldest actions are removed and disposed only
+                            // after the Changing event.
                             foreach (UndoAction ua in removedUndoActions)
                             {
                                 undoActions.Remove(ua);
                                 ua.Dispose();
                             }
+                            this.currentActionIndex = newCurrentActionIndex;
 
                             var actionsArgsAfterChanging = new UndoManagerChangedEventArgs(UndoManagerChangeActionType.RemoveActions, removedUndoActions.ToArray());
                             OnChanged(actionsArgsAfterChanging);
