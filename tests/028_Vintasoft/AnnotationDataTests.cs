@@ -1,6 +1,7 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Runtime.Serialization;
 using Vintasoft.Imaging;
 using Vintasoft.Imaging.Annotation;
 using Vintasoft.Imaging.Annotation.Formatters;
@@ -195,6 +196,22 @@ namespace Tests
 
             Assert.Equal(1, reported);
             Assert.IsType<LinesAnnotationData>(Assert.Single(result));
+        }
+
+        [Fact]
+        public void RectangleSerializedWithOptionsBelow70KeepsItsFill()
+        {
+            StreamingContext context = new StreamingContext(StreamingContextStates.All, 60);
+            RectangleAnnotationData rect = MakeRectangle();
+            SerializationInfo info = new SerializationInfo(typeof(RectangleAnnotationData), new FormatterConverter());
+            rect.GetObjectData(info, context);
+            RectangleAnnotationData loaded = new RectangleAnnotationData(info, context);
+            Assert.Equal(Color.Blue.ToArgb(), ((AnnotationSolidBrush)loaded.FillBrush).Color.ToArgb());
+
+            rect.FillBrush = null;
+            info = new SerializationInfo(typeof(RectangleAnnotationData), new FormatterConverter());
+            rect.GetObjectData(info, context);
+            Assert.Null(new RectangleAnnotationData(info, context).FillBrush);
         }
 
         [Fact]

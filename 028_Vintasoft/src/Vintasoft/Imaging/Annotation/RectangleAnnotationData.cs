@@ -124,7 +124,7 @@ namespace Vintasoft.Imaging.Annotation
                     using (Brush brush = (Brush)info.GetValue(
                                     "Brush",
                                     typeof(Brush)))
-                        FillBrush = ObjectConverter.CreateAnnotationBrush(brush);
+                        FillBrush = brush == null ? null : ObjectConverter.CreateAnnotationBrush(brush);
                 }
                 catch (SerializationException)
                 {
@@ -416,9 +416,8 @@ namespace Vintasoft.Imaging.Annotation
             }
             else
             {
-                // For options below 70, a fixed white GDI+ brush is written in place of the actual
-                // fill.
-                info.AddValue("Brush", Brushes.White);
+                // For options below 70, the fill is written as a GDI+ brush; a missing fill as null.
+                info.AddValue("Brush", FillBrush == null ? null : ObjectConverter.CreateDrawingBrush(FillBrush));
             }
         }
 
