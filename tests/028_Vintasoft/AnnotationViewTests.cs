@@ -173,6 +173,30 @@ namespace Tests
         }
 
         [Fact]
+        public void AnnotationViewCollection_DrawsOnTheTargetImageWithoutOrWithAnotherBackground()
+        {
+            AnnotationDataCollection dataCollection = new AnnotationDataCollection();
+            RectangleAnnotationData data = RedRectangle();
+            data.Location = new PointF(40, 40);
+            data.Size = new SizeF(20, 20);
+            dataCollection.Add(data);
+            using (AnnotationViewCollection views = new AnnotationViewCollection(dataCollection))
+            using (VintasoftImage target = MakeWhite(200, 200, 192))
+            using (VintasoftImage otherTarget = MakeWhite(200, 200, 192))
+            using (VintasoftImage background = MakeWhite(100, 100, 96))
+            {
+                views.Draw(target, null);
+                Assert.Equal(0xFF0000, PixelAt(target, 80, 80));
+                Assert.Equal(0xFFFFFF, PixelAt(target, 40, 40));
+
+                // placed by the target's 192 dpi, not by the background's 96 dpi
+                views.Draw(otherTarget, background);
+                Assert.Equal(0xFF0000, PixelAt(otherTarget, 80, 80));
+                Assert.Equal(0xFFFFFF, PixelAt(otherTarget, 40, 40));
+            }
+        }
+
+        [Fact]
         public void EllipseAnnotation_IsBurnedAndHitAsAnEllipse()
         {
             ImageCollection images = new ImageCollection();

@@ -195,7 +195,7 @@ AnnotationViewCollection(AnnotationDataCollection dataCollection)
                 }
 
                 // open a drawing surface
-                using (DrawingSurface drawingSurface = new ImageDrawingSurface(backgroundImage))
+                using (DrawingSurface drawingSurface = new ImageDrawingSurface(image))
                 {
                     // The caller's transform is applied before the surface's own transform.
                     if (transform != null)
