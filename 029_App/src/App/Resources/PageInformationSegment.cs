@@ -129,7 +129,7 @@ namespace App.Resources
 
 		internal bool HasRefinement()
 		{ 
-			return (this.flags & PageFlags.DefaultPixelValue) != 0; 
+			return (this.flags & PageFlags.ContainsRefinement) != 0; 
 		}
 		#endregion
 
