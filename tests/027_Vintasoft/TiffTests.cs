@@ -318,5 +318,49 @@ namespace Tests
                     }
                 }
         }
+
+        /// <summary>
+        /// A progress controller whose user cancels at the first stage.
+        /// </summary>
+        class CancelAtFirstStage : Vintasoft.Imaging.Utils.IProgressController
+        {
+            public bool IsCanceled { get; private set; }
+            public void Start(int count) { }
+            public bool NextStage(object source, double weight, bool canCancel) { IsCanceled = canCancel; return !canCancel; }
+            public bool NextStage(object source, bool canCancel) { IsCanceled = canCancel; return !canCancel; }
+            public void StartSteps(int count) { }
+            public bool NextStep(object source, bool canCancel) { return !IsCanceled; }
+            public void FinishSteps(object source) { }
+            public void Finish(object source) { }
+        }
+
+        // Saving the changes to another file or stream, cancelled by the user, leaves the file on its own source.
+        [Fact]
+        public void CancelledSaveChangesToAnotherFileKeepsTheFileUsable()
+        {
+            string path = Path.GetTempFileName(), other = Path.GetTempFileName();
+            try
+            {
+                using (TiffFile file = new TiffFile())
+                {
+                    file.Pages.Add(MakeImage(PixelFormat.Bgr24, 0x3366CC));
+                    file.Save(path);
+                }
+                using (TiffFile file = new TiffFile(path))
+                {
+                    file.SaveChanges(other, new CancelAtFirstStage());
+                    using (VintasoftImage image = file.Pages[0].GetImage())
+                        Assert.Equal(0x3366CC, PixelAt(image, 2, 2));
+                    file.SaveChanges(new MemoryStream(), new CancelAtFirstStage());
+                    using (VintasoftImage image = file.Pages[0].GetImage())
+                        Assert.Equal(0x3366CC, PixelAt(image, 2, 2));
+                }
+            }
+            finally
+            {
+                File.Delete(path);
+                File.Delete(other);
+            }
+        }
     }
 }

@@ -406,13 +406,13 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
 			lock (this._syncRoot)
 			{
                 // The data is written to the other file first, then the old source is closed. From
-                // then on this instance is bound to the new file.
+                // then on this instance is bound to the new file; a cancelled save keeps the old one.
                 this.Save(filename, progressController);
-
-                this.Source.Close();
 
                 if (progressController != null && progressController.IsCanceled)
                     return;
+
+                this.Source.Close();
 
 				_filename = filename;
                 this._format = this.Format;
@@ -442,10 +442,10 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Tiff
                
                 this.Save(stream, progressController);
                 
-                this.Source.Close();
-
                 if (progressController != null && progressController.IsCanceled)
                     return;
+
+                this.Source.Close();
 
                 this._format = this.Format;
 
