@@ -14,7 +14,7 @@ namespace ColorConversion
 
         internal override int GetLength()
         {
-            // Length is 2 bytes of the length field, 1 version byte, 5 code bytes and then the
+            // Length is 2 bytes of the length field, 5 code bytes, 1 version byte and then the
             // payload.
             return 3 + fpxrCode.Length + data.Length;
         }
@@ -70,11 +70,11 @@ namespace ColorConversion
             if (!IsFpxrHeader(source.Stream))
                 return;
 
-            // A version byte comes right after the length field, before the identifier, so the
-            // read order matches what Write writes.
+            // The identifier comes right after the length field and the version byte after it, so
+            // the read order matches what Write writes.
             length = source.ReadUInt16();
-            version = source.ReadByte();
             source.Position += fpxrCode.Length; // skip identifier code
+            version = source.ReadByte();
             dataOffset = source.Position;
             // A declared length of 50 gives 50 - 2 - 5 - 1 = 42 data bytes.
             dataLength = length - 2 - fpxrCode.Length - 1;
@@ -92,10 +92,10 @@ namespace ColorConversion
                 LoadData();
 
             base.Write(source);
-            // write version
-            source.WriteByte(version);
             // write "FPXR" data
             source.WriteBytes(fpxrCode, 0, fpxrCode.Length);
+            // write version
+            source.WriteByte(version);
             // write data
             source.WriteBytes(data, 0, data.Length);
         }
