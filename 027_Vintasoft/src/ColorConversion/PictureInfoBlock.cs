@@ -47,15 +47,15 @@ namespace ColorConversion
             int contentLength;
             if (isDataLoaded)
             {
-                // From an in-memory copy only the 12-byte header is removed, so the result starts
-                // 2 bytes earlier than content read from the source.
-                contentLength = data.Length - photoshopSegmentHeaderSize;
-                // A copy of 12 bytes or fewer leaves no content and throws.
+                // From an in-memory copy the 12-byte header and the two stream bytes are removed,
+                // as for content read from the source.
+                contentLength = data.Length - photoshopSegmentHeaderSize - 2;
+                // A copy of 14 bytes or fewer leaves no content and throws.
                 if (contentLength <= 0)
                     throw new Exception(StringTable.GetIncorrectDataMessage());
 
                 metadata = new byte[contentLength];
-                Array.Copy(data, photoshopSegmentHeaderSize, metadata, 0, contentLength);
+                Array.Copy(data, photoshopSegmentHeaderSize + 2, metadata, 0, contentLength);
             }
             else
             {
