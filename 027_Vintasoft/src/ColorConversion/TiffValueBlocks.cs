@@ -58,9 +58,9 @@ namespace ColorConversion
                 {
                     // We can create the field with native value type if the value is a simple type.
                     fitsInline = true;
-                    // The offset field is filled from the numerator and denominator here, so the
-                    // inline value does not come from a separate block.
-                    dataOffset = value[0].Numerator + value[0].Denominator;
+                    // The offset field is filled from the numerator (low half) and denominator
+                    // (high half) here, so the inline value does not come from a separate block.
+                    dataOffset = value[0].Numerator + ((long)value[0].Denominator << 32);
                 }
             }
 
@@ -242,7 +242,7 @@ namespace ColorConversion
                 {
                     // We can create the field with native value type if the value is a simple type.
                     fitsInline = true;
-                    dataOffset = value[0].Numerator + value[0].Denominator;
+                    dataOffset = (uint)value[0].Numerator + ((long)value[0].Denominator << 32);
                 }
             }
 
@@ -425,8 +425,8 @@ namespace ColorConversion
                     // We can create the field with native value type if the value is a simple type.
                     fitsInline = true;
                     // Two floats take eight bytes, so they fit inline only when the offset field
-                    // is eight bytes wide.
-                    dataOffset = GetFloatBits(value[0]) + GetFloatBits(value[1]);
+                    // is eight bytes wide; each is placed in its own half, the first in the low one.
+                    dataOffset = GetFloatBits(value[0]) + (GetFloatBits(value[1]) << 32);
                 }
             }
 
