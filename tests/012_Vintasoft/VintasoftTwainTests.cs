@@ -27,10 +27,12 @@ namespace Tests
             public int Port { get { return ((IPEndPoint)control.LocalEndpoint).Port; } }
 
             readonly bool rejectPassword;
+            readonly bool foldersExist;
 
-            public LoopbackFtpServer(bool rejectPassword = false)
+            public LoopbackFtpServer(bool rejectPassword = false, bool foldersExist = false)
             {
                 this.rejectPassword = rejectPassword;
+                this.foldersExist = foldersExist;
                 control.Start();
                 thread = new Thread(Serve) { IsBackground = true };
                 thread.Start();
@@ -54,7 +56,7 @@ namespace Tests
                             case "USER": writer.WriteLine("331 password"); break;
                             case "PASS": writer.WriteLine(rejectPassword ? "530 login incorrect" : "230 logged on"); break;
                             case "CWD": writer.WriteLine("250 ok"); break;
-                            case "MKD": case "XMKD": writer.WriteLine("257 created"); break;
+                            case "MKD": case "XMKD": writer.WriteLine(foldersExist ? "550 exists" : "257 created"); break;
                             case "TYPE": writer.WriteLine("200 binary"); break;
                             case "PASV":
                                 data = new TcpListener(IPAddress.Loopback, 0);
@@ -155,6 +157,28 @@ namespace Tests
                     Assert.Equal(Vintasoft.Ftp.ErrorCode.None, upload.ErrorCode);
                     Assert.Equal(content, server.Received.ToArray());
                 }
+        }
+
+        // The server refuses MKD and XMKD for folders it already has.
+        [Fact]
+        public void FtpUpload_IntoFoldersThatExist_StoresFile()
+        {
+            using (LoopbackFtpServer server = new LoopbackFtpServer(foldersExist: true))
+            {
+                Vintasoft.Ftp.FtpUpload upload = new Vintasoft.Ftp.FtpUpload();
+                upload.Host = IPAddress.Loopback.ToString();
+                upload.Port = server.Port;
+                upload.User = "user";
+                upload.Password = "secret";
+                upload.Path = "scans/batch/";
+                upload.PassiveMode = true;
+                upload.AddFile("page1.bin", new MemoryStream(new byte[] { 1, 2, 3 }));
+                upload.PostData();
+                WaitFor(() => (server.StoredName != null && upload.StatusCode == Vintasoft.Ftp.StatusCode.TransferCompleted) || upload.ErrorCode != Vintasoft.Ftp.ErrorCode.None);
+
+                Assert.Equal(Vintasoft.Ftp.ErrorCode.None, upload.ErrorCode);
+                Assert.Equal("page1.bin", server.StoredName);
+            }
         }
 
     }

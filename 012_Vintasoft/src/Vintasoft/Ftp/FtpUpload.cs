@@ -1050,13 +1050,13 @@ namespace Vintasoft.Ftp
                 s_request = "MKD /" + s_directory;
                 j++;
 
-                // If MKD is not accepted, the older XMKD form is tried. Only when both are
-                // rejected does the upload stop.
+                // If MKD is not accepted, the older XMKD form is tried. When both are rejected,
+                // the upload stops unless the folder already exists (CWD into it succeeds).
                 if (!__CheckMessage(s_request))
                 {
                     s_request = "XMKD /" + s_directory;
 
-                    if (!__CheckMessage(s_request))
+                    if (!__CheckMessage(s_request) && !__CheckMessage("CWD /" + s_directory))
                     {
                         __SetError(ErrorCode.ErrorToCreatePathOnServer);
                         return false;
@@ -1086,7 +1086,7 @@ namespace Vintasoft.Ftp
                     {
                         s_request = "XMKD /" + s_directory;
 
-                        if (!__CheckMessage(s_request))
+                        if (!__CheckMessage(s_request) && !__CheckMessage("CWD /" + s_directory))
                         {
                             __SetError(ErrorCode.ErrorToCreatePathOnServer);
                             return false;
