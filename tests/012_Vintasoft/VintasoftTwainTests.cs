@@ -17,13 +17,14 @@ namespace Tests
         }
 
         // A small FTP server on the loopback address: answers the log-on, directory, type and
-        // passive-mode commands and keeps what STOR receives.
+        // passive-mode commands, keeps the commands it gets and what STOR receives.
         sealed class LoopbackFtpServer : IDisposable
         {
             readonly TcpListener control = new TcpListener(IPAddress.Loopback, 0);
             readonly Thread thread;
             public readonly MemoryStream Received = new MemoryStream();
             public string StoredName;
+            public string Commands = "";
             public int Port { get { return ((IPEndPoint)control.LocalEndpoint).Port; } }
 
             readonly bool rejectPassword;
@@ -50,6 +51,7 @@ namespace Tests
                     string line;
                     while ((line = reader.ReadLine()) != null)
                     {
+                        Commands += line + "\n";
                         string command = line.Split(' ')[0].ToUpperInvariant();
                         switch (command)
                         {
@@ -178,6 +180,31 @@ namespace Tests
 
                 Assert.Equal(Vintasoft.Ftp.ErrorCode.None, upload.ErrorCode);
                 Assert.Equal("page1.bin", server.StoredName);
+            }
+        }
+
+        // The loopback server stands in for the proxy; the target server is named in USER.
+        [Fact]
+        public void FtpUpload_ThroughProxy_NamesServerWithItsOwnPortAndKeepsPort()
+        {
+            using (LoopbackFtpServer proxy = new LoopbackFtpServer())
+            {
+                Vintasoft.Ftp.FtpUpload upload = new Vintasoft.Ftp.FtpUpload();
+                upload.LogOnType = Vintasoft.Ftp.LogOnType.UserWithNoLogOn;
+                upload.Host = "ftp.example";
+                upload.Port = 2121;
+                upload.ProxyHost = IPAddress.Loopback.ToString();
+                upload.ProxyPort = proxy.Port;
+                upload.User = "user";
+                upload.Password = "secret";
+                upload.PassiveMode = true;
+                upload.AddFile("page1.bin", new MemoryStream(new byte[] { 1, 2, 3 }));
+                upload.PostData();
+                WaitFor(() => (proxy.StoredName != null && upload.StatusCode == Vintasoft.Ftp.StatusCode.TransferCompleted) || upload.ErrorCode != Vintasoft.Ftp.ErrorCode.None);
+
+                Assert.Equal(Vintasoft.Ftp.ErrorCode.None, upload.ErrorCode);
+                Assert.StartsWith("USER user@ftp.example:2121\n", proxy.Commands);
+                Assert.Equal(2121, upload.Port);
             }
         }
 

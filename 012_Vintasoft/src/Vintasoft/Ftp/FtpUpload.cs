@@ -829,18 +829,19 @@ namespace Vintasoft.Ftp
                 return false;
             }
 
-            // For every proxy type the TCP connection goes to the proxy, and its port replaces
-            // _fPort. The real server is then named in the log-on commands through s_host.
+            // For every proxy type the TCP connection goes to the proxy at its own port. The real
+            // server is then named in the log-on commands through s_host, with its own port.
+            int i_port = _fPort;
             if (_fLogOnType == LogOnType.NoFirewall)
                 _fHostName = String.Copy(_fHost);
             else
             {
                 _fHostName = String.Copy(_fProxyHost);
-                _fPort = _fProxyPort;
+                i_port = _fProxyPort;
             }
 
-            if (_fPort <= 0)
-                _fPort = 21;
+            if (i_port <= 0)
+                i_port = 21;
 
             // if server runs on non-standart port
             if (_fPort != 21)
@@ -853,7 +854,7 @@ namespace Vintasoft.Ftp
                 __SetError(ErrorCode.TransferCanceledByUser);
                 return false;
             }
-            if (!__OpenControlDataSocket(_fHostName, _fPort))
+            if (!__OpenControlDataSocket(_fHostName, i_port))
             {
                 __SetError(ErrorCode.CannotOpenControlChannel);
                 return false;
