@@ -122,6 +122,30 @@ namespace Tests
             }
         }
 
+        // A capability array of TW_UNI512 items: each item is 512 UTF-16 characters, 1024 bytes.
+        [Fact]
+        public void Uni512ArrayItemsAreReadAsWideText()
+        {
+            string[] items = { "Gr\u00f6\u00dfe \u20ac", "second" };
+            IntPtr block = System.Runtime.InteropServices.Marshal.AllocHGlobal(1024 * items.Length);
+            try
+            {
+                for (int i = 0; i < items.Length; i++)
+                {
+                    byte[] slot = new byte[1024];
+                    System.Text.Encoding.Unicode.GetBytes(items[i]).CopyTo(slot, 0);
+                    System.Runtime.InteropServices.Marshal.Copy(slot, 0, new IntPtr(block.ToInt64() + 1024 * i), 1024);
+                }
+                string[] read = (string[])typeof(DeviceCapability).GetMethod("ReadArray", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
+                    .Invoke(null, new object[] { TwainValueType.Uni512, block, items.Length });
+                Assert.Equal(items, read);
+            }
+            finally
+            {
+                System.Runtime.InteropServices.Marshal.FreeHGlobal(block);
+            }
+        }
+
         [Fact]
         public void TwoPagesScannedWithEvents()
         {

@@ -1318,15 +1318,22 @@ namespace Vintasoft.Twain
                     }
                     break;
 
-                // Uni512 shares the Str1024 path. It is read as 1024 ANSI characters with a
-                // 1026-byte stride.
                 case TwainValueType.Str1024:
-                case TwainValueType.Uni512:
                     arr = System.Array.CreateInstance(typeof(String), numberOfItems);
                     for (int i = 0; i < numberOfItems; i++)
                     {
                         arr.SetValue(ConvertToString(Marshal.PtrToStringAnsi(pz, 1024)), i);
                         pz = new IntPtr(pz.ToInt64() + 1026);
+                    }
+                    break;
+
+                // Uni512 items are 512 UTF-16 characters, 1024 bytes apart.
+                case TwainValueType.Uni512:
+                    arr = System.Array.CreateInstance(typeof(String), numberOfItems);
+                    for (int i = 0; i < numberOfItems; i++)
+                    {
+                        arr.SetValue(ConvertToString(Marshal.PtrToStringUni(pz, 512)), i);
+                        pz = new IntPtr(pz.ToInt64() + 1024);
                     }
                     break;
                     #endregion
