@@ -29,11 +29,13 @@ namespace Tests
 
             readonly bool rejectPassword;
             readonly bool foldersExist;
+            readonly bool rejectStoredData;
 
-            public LoopbackFtpServer(bool rejectPassword = false, bool foldersExist = false)
+            public LoopbackFtpServer(bool rejectPassword = false, bool foldersExist = false, bool rejectStoredData = false)
             {
                 this.rejectPassword = rejectPassword;
                 this.foldersExist = foldersExist;
+                this.rejectStoredData = rejectStoredData;
                 control.Start();
                 thread = new Thread(Serve) { IsBackground = true };
                 thread.Start();
@@ -72,7 +74,7 @@ namespace Tests
                                 using (TcpClient dataClient = data.AcceptTcpClient())
                                     dataClient.GetStream().CopyTo(Received);
                                 data.Stop();
-                                writer.WriteLine("226 stored");
+                                writer.WriteLine(rejectStoredData ? "552 quota exceeded" : "226 stored");
                                 break;
                             case "QUIT": writer.WriteLine("221 bye"); return;
                             default: writer.WriteLine("502 not implemented"); break;
@@ -205,6 +207,27 @@ namespace Tests
                 Assert.Equal(Vintasoft.Ftp.ErrorCode.None, upload.ErrorCode);
                 Assert.StartsWith("USER user@ftp.example:2121\n", proxy.Commands);
                 Assert.Equal(2121, upload.Port);
+            }
+        }
+
+        // The server takes the data but answers the end of the transfer with 552.
+        [Fact]
+        public void FtpUpload_StoredDataRefused_EndsWithTransferError()
+        {
+            using (LoopbackFtpServer server = new LoopbackFtpServer(rejectStoredData: true))
+            {
+                Vintasoft.Ftp.FtpUpload upload = new Vintasoft.Ftp.FtpUpload();
+                upload.Host = IPAddress.Loopback.ToString();
+                upload.Port = server.Port;
+                upload.User = "user";
+                upload.Password = "secret";
+                upload.PassiveMode = true;
+                upload.AddFile("page1.bin", new MemoryStream(new byte[] { 1, 2, 3 }));
+                upload.PostData();
+                WaitFor(() => (server.StoredName != null && upload.StatusCode == Vintasoft.Ftp.StatusCode.TransferCompleted) || upload.ErrorCode != Vintasoft.Ftp.ErrorCode.None);
+
+                Assert.Equal(Vintasoft.Ftp.ErrorCode.ErrorAtTransferringImageOntoServer, upload.ErrorCode);
+                Assert.NotEqual(Vintasoft.Ftp.StatusCode.TransferCompleted, upload.StatusCode);
             }
         }
 

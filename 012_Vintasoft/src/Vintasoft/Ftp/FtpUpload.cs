@@ -1329,8 +1329,12 @@ namespace Vintasoft.Ftp
                 __CloseDataChannel();
 
                 // This reads the server's reply that ends the transfer without sending anything.
-                // Its result is not checked.
-                __CheckMessage("");
+                // Unless it is a 2xx reply, the server did not store the file.
+                if (!__CheckMessage(""))
+                {
+                    __SetError(ErrorCode.ErrorAtTransferringImageOntoServer);
+                    return false;
+                }
             }
             return true;
         }
