@@ -210,6 +210,29 @@ namespace Tests
             }
         }
 
+        // An empty Path names the root folder.
+        [Fact]
+        public void FtpUpload_WithEmptyPath_StoresFileInRoot()
+        {
+            using (LoopbackFtpServer server = new LoopbackFtpServer())
+            {
+                Vintasoft.Ftp.FtpUpload upload = new Vintasoft.Ftp.FtpUpload();
+                upload.Host = IPAddress.Loopback.ToString();
+                upload.Port = server.Port;
+                upload.User = "user";
+                upload.Password = "secret";
+                upload.Path = "";
+                upload.PassiveMode = true;
+                upload.AddFile("page1.bin", new MemoryStream(new byte[] { 1, 2, 3 }));
+                upload.PostData();
+                WaitFor(() => (server.StoredName != null && upload.StatusCode == Vintasoft.Ftp.StatusCode.TransferCompleted) || upload.ErrorCode != Vintasoft.Ftp.ErrorCode.None);
+
+                Assert.Equal(Vintasoft.Ftp.ErrorCode.None, upload.ErrorCode);
+                Assert.Contains("CWD /\n", server.Commands);
+                Assert.Equal("page1.bin", server.StoredName);
+            }
+        }
+
         // The server takes the data but answers the end of the transfer with 552.
         [Fact]
         public void FtpUpload_StoredDataRefused_EndsWithTransferError()

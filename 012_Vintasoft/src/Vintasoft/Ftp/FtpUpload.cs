@@ -141,9 +141,9 @@ namespace Vintasoft.Ftp
             {
                 _fPath = value;
             
-                // Path is normalized to forward slashes and always ends with '/', so it can be
-                // joined directly with a file name.
-                if (_fPath != null)
+                // A path that is not empty is normalized to forward slashes and always ends with
+                // '/', so it can be joined directly with a file name.
+                if (!String.IsNullOrEmpty(_fPath))
                 {                    
                     //if FTP-server runs in Unix - everything need change from back slash to forward slash
                     _fPath = _fPath.Replace('\\', '/');
