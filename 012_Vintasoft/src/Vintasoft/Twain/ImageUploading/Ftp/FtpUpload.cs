@@ -882,18 +882,20 @@ namespace Vintasoft.Twain.ImageUploading.Ftp
             }
 
             //устанавливаем соединение
+            // A proxy is reached at its own port; serverPort stays the server's port.
+            int controlPort = serverPort;
             if (logonType == LogOnType.Direct)
                 remoteHost = string.Copy(host);
             else
             {
                 remoteHost = string.Copy(proxyHost);
-                serverPort = proxyPort;
+                controlPort = proxyPort;
             }
 
 
-            if (serverPort <= 0)
-                serverPort = 21;
-            // When the control port is not 21, the port is appended to the host field itself.
+            if (controlPort <= 0)
+                controlPort = 21;
+            // When the server port is not 21, the port is appended to the host field itself.
             // Proxy logon commands then carry it, and the field keeps that suffix after the run.
             if (serverPort != 21)
                 host += EncodedStringTable.LoadText016() + serverPort.ToString(CultureInfo.InvariantCulture);
@@ -909,7 +911,7 @@ namespace Vintasoft.Twain.ImageUploading.Ftp
                 return false;
             }
 
-            if (!OpenControlChannel(remoteHost, serverPort))
+            if (!OpenControlChannel(remoteHost, controlPort))
             {
                 SetErrorCode(ErrorCode.CannotOpenControlChannel);
                 return false;
