@@ -445,6 +445,16 @@ namespace Tests
         }
 
         [Fact]
+        public void ClearedOutputCmykProfileIsNoLongerUsed()
+        {
+            ColorManagementDecodeSettings settings = new ColorManagementDecodeSettings();
+            settings.OutputCmykProfile = new IccProfile(File.ReadAllBytes("/usr/share/color/icc/ghostscript/default_cmyk.icc"));
+            Assert.NotNull(settings.GetColorTransform(ColorSpaceFormats.Bgr, ColorSpaceFormats.Cmyk));
+            settings.OutputCmykProfile = null;
+            Assert.Null(settings.GetColorTransform(ColorSpaceFormats.Bgr, ColorSpaceFormats.Cmyk));
+        }
+
+        [Fact]
         public void A4PaperIs595By842PdfUserUnits()
         {
             // the size a PDF page gets when its media box is missing

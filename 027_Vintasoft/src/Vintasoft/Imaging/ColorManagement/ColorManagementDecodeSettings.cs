@@ -26,7 +26,7 @@ namespace Vintasoft.Imaging.ColorManagement
         /// <summary>
         /// Holds the active transforms. Profile setters add to it; the Remove* helpers add built-in
         /// transforms back rather than deleting, so each direction is never left without a
-        /// transform.
+        /// transform, except CMYK output, which has no built-in transform and is deleted.
         /// </summary>
         ColorTransformSet _colorTransforms;
 
@@ -347,8 +347,8 @@ namespace Vintasoft.Imaging.ColorManagement
 
                 _outputCmykProfile = value;
 
-                // RemoveDestColorTransform has no CMYK case, so clearing this profile leaves the
-                // last CMYK output transform in the set.
+                // No built-in transform gives CMYK, so clearing this profile takes its transform out
+                // of the set.
                 if (value == null)
                     RemoveDestColorTransform(ColorSpaceTransforms, ColorSpaceType.CMYK);
                 else
@@ -767,6 +767,11 @@ namespace Vintasoft.Imaging.ColorManagement
                     break;
                 case ColorSpaceType.Gray:
                     colorTransform = ColorTransforms.PcsXyzToGray;
+                    break;
+                case ColorSpaceType.CMYK:
+                    ColorTransform cmykTransform = colorTransformSet.GetDirectColorTransform(ColorSpaceFormats.PcsXyz, ColorSpaceFormats.Cmyk);
+                    if (cmykTransform != null)
+                        colorTransformSet.Remove(cmykTransform);
                     break;
             }
             if (colorTransform != null)
