@@ -1080,8 +1080,9 @@ namespace Vintasoft.Imaging.Codecs.ImageFiles.Gif
                         image = GetFramedImage();
                     }
 
-                    // get the copy of caches image
-                    image = (VintasoftImage)image.Clone();
+                    // get the copy of cached image; an image that the cache did not keep is returned as is
+                    if (image == InnerImage)
+                        image = (VintasoftImage)image.Clone();
                 }
                 else // if cache is not used
                 {
