@@ -515,6 +515,9 @@ namespace Vintasoft.Imaging.ImageProcessing
                 if (isCanceled)
                 {
                     foreImage.Dispose();
+                    overlayImageCopy.ReleaseBitmap(overlaySettings);
+                    if(needSwitchBackToOverlayImage)
+                        overlayImageCopy.Dispose();
                     return false;
                 }
 
@@ -543,6 +546,7 @@ namespace Vintasoft.Imaging.ImageProcessing
                 // On cancel the source image is unlocked without SetImage, so the blended pixels
                 // are dropped.
                 image.ReleaseBitmap(imageSettings);
+                overlayImageCopy.ReleaseBitmap(overlaySettings);
                 if(foreImage != null)
                 {
                     foreImage.Dispose();
