@@ -12,10 +12,20 @@ namespace ColorConversion
 		/// </summary>
 		private readonly int parameterForRasterTypeConvertion1;
 		/// <summary>
-		/// All four channels are read with these shifts, so they must share one sampling layout.
+		/// These shifts serve the first channel; the other three have their own, so the channels
+		/// may have different sampling factors.
 		/// </summary>
 		private readonly int parameterForRasterTypeConvertion2;
 		private readonly int parameterForRasterTypeConvertion3;
+		private readonly int parameterForRasterTypeConvertion1A;
+		private readonly int parameterForRasterTypeConvertion2A;
+		private readonly int bthA;
+		private readonly int parameterForRasterTypeConvertion1B;
+		private readonly int parameterForRasterTypeConvertion2B;
+		private readonly int bthB;
+		private readonly int parameterForRasterTypeConvertion1Alpha;
+		private readonly int parameterForRasterTypeConvertion2Alpha;
+		private readonly int bthAlpha;
 
 		/// <summary>
 		/// Constructor for initialization of internal variables.
@@ -28,9 +38,21 @@ namespace ColorConversion
 		internal PlanarCmykConverter(int x, int y, int resolution, ComponentList componentList)
 			: base(x, y, resolution, componentList)
 		{
-			parameterForRasterTypeConvertion1 = components.GetHorizontalOffset();
-			parameterForRasterTypeConvertion2 = components.GetVerticalOffset();
-			parameterForRasterTypeConvertion3 = components.GetBlocksPerLine();
+			parameterForRasterTypeConvertion1 = components[0].GetHorizontalOffset();
+			parameterForRasterTypeConvertion2 = components[0].GetVerticalOffset();
+			parameterForRasterTypeConvertion3 = components[0].GetBlocksPerLine();
+
+			parameterForRasterTypeConvertion1A = components[1].GetHorizontalOffset();
+			parameterForRasterTypeConvertion2A = components[1].GetVerticalOffset();
+			bthA = components[1].GetBlocksPerLine();
+
+			parameterForRasterTypeConvertion1B = components[2].GetHorizontalOffset();
+			parameterForRasterTypeConvertion2B = components[2].GetVerticalOffset();
+			bthB = components[2].GetBlocksPerLine();
+
+			parameterForRasterTypeConvertion1Alpha = components[3].GetHorizontalOffset();
+			parameterForRasterTypeConvertion2Alpha = components[3].GetVerticalOffset();
+			bthAlpha = components[3].GetBlocksPerLine();
 		}
 
 		/// <summary>
@@ -69,8 +91,11 @@ namespace ColorConversion
 
 				for ( int l = 0; l < tileLength && l < endY; l += resolution )
 				{
-					// One index serves all four channels because they share the same layout.
+					// Each channel has its own line index, because the channels may be sampled differently.
 					int ll = ( ( l >> parameterForRasterTypeConvertion2 ) << parameterForRasterTypeConvertion3 );
+					int llA = ( ( l >> parameterForRasterTypeConvertion2A ) << bthA );
+					int llB = ( ( l >> parameterForRasterTypeConvertion2B ) << bthB );
+					int llAlpha = ( ( l >> parameterForRasterTypeConvertion2Alpha ) << bthAlpha );
 
 					int k;
 					for ( k = 0; k < tileWidth && k < endX; k += resolution )
@@ -85,13 +110,13 @@ namespace ColorConversion
 
 						// The two chroma channels are centred on 32768 and clamped; these bounds
 						// keep the products below from overflowing int.
-						int a = aArray[index] - 32768;
+						int a = aArray[llA + ( k >> parameterForRasterTypeConvertion1A )] - 32768;
 						if ( a < -32768 )
 							a = -32768;
 						else if ( a > 32512 )
 							a = 32512;
 
-						int b = bArray[index] - 32768;
+						int b = bArray[llB + ( k >> parameterForRasterTypeConvertion1B )] - 32768;
 						if ( b < -32768 )
 							b = -32768;
 						else if ( b > 32512 )
@@ -99,7 +124,7 @@ namespace ColorConversion
 
 						// The fourth channel is reduced to 8 bits and passed through unchanged as
 						// the K value.
-						int aa = alphaArray[index] >> 8;
+						int aa = alphaArray[llAlpha + ( k >> parameterForRasterTypeConvertion1Alpha )] >> 8;
 						if ( aa < 0 )
 							aa = 0;
 						else if ( aa > 255 )
@@ -175,6 +200,9 @@ namespace ColorConversion
 				for ( int l = 0; l < tileLength && l < endY; l++ )
 				{
 					int ll = ( ( l >> parameterForRasterTypeConvertion2 ) << parameterForRasterTypeConvertion3 );
+					int llA = ( ( l >> parameterForRasterTypeConvertion2A ) << bthA );
+					int llB = ( ( l >> parameterForRasterTypeConvertion2B ) << bthB );
+					int llAlpha = ( ( l >> parameterForRasterTypeConvertion2Alpha ) << bthAlpha );
 
 					if ( colorTransform != null )
 					{
@@ -188,19 +216,19 @@ namespace ColorConversion
 							else if ( l1 > 16711680 )
 								l1 = 16711680;
 
-							int a = aArray[index] - 32768;
+							int a = aArray[llA + ( k >> parameterForRasterTypeConvertion1A )] - 32768;
 							if ( a < -32768 )
 								a = -32768;
 							else if ( a > 32512 )
 								a = 32512;
 
-							int b = bArray[index] - 32768;
+							int b = bArray[llB + ( k >> parameterForRasterTypeConvertion1B )] - 32768;
 							if ( b < -32768 )
 								b = -32768;
 							else if ( b > 32512 )
 								b = 32512;
 
-							int aa = alphaArray[index] >> 8;
+							int aa = alphaArray[llAlpha + ( k >> parameterForRasterTypeConvertion1Alpha )] >> 8;
 							if ( aa < 0 )
 								aa = 0;
 							else if ( aa > 255 )
@@ -257,19 +285,19 @@ namespace ColorConversion
 							else if ( l1 > 16711680 )
 								l1 = 16711680;
 
-							int a = aArray[index] - 32768;
+							int a = aArray[llA + ( k >> parameterForRasterTypeConvertion1A )] - 32768;
 							if ( a < -32768 )
 								a = -32768;
 							else if ( a > 32512 )
 								a = 32512;
 
-							int b = bArray[index] - 32768;
+							int b = bArray[llB + ( k >> parameterForRasterTypeConvertion1B )] - 32768;
 							if ( b < -32768 )
 								b = -32768;
 							else if ( b > 32512 )
 								b = 32512;
 
-							int aa = alphaArray[index] >> 8;
+							int aa = alphaArray[llAlpha + ( k >> parameterForRasterTypeConvertion1Alpha )] >> 8;
 							if ( aa < 0 )
 								aa = 0;
 							else if ( aa > 255 )

@@ -13,11 +13,17 @@ namespace ColorConversion
 		/// </summary>
 		private readonly int parameterForRasterTypeConvertion1;
 		/// <summary>
-		/// One set of shifts serves all three planes, so they must all share the same sampling
-		/// layout.
+		/// These shifts serve the red plane; the green and blue planes have their own, so the planes
+		/// may have different sampling factors.
 		/// </summary>
 		private readonly int parameterForRasterTypeConvertion2;
 		private readonly int parameterForRasterTypeConvertion3;
+		private readonly int parameterForRasterTypeConvertion1Green;
+		private readonly int parameterForRasterTypeConvertion2Green;
+		private readonly int bthGreen;
+		private readonly int parameterForRasterTypeConvertion1Blue;
+		private readonly int parameterForRasterTypeConvertion2Blue;
+		private readonly int bthBlue;
 
 		/// <summary>
 		/// Constructor for initialization of internal variables.
@@ -30,9 +36,17 @@ namespace ColorConversion
 		internal PlanarToRgbConverter(int x, int y, int resolution, ComponentList componentList)
 			: base(x, y, resolution, componentList)
 		{
-			parameterForRasterTypeConvertion1 = components.GetHorizontalOffset();
-			parameterForRasterTypeConvertion2 = components.GetVerticalOffset();
-			parameterForRasterTypeConvertion3 = components.GetBlocksPerLine();
+			parameterForRasterTypeConvertion1 = components[0].GetHorizontalOffset();
+			parameterForRasterTypeConvertion2 = components[0].GetVerticalOffset();
+			parameterForRasterTypeConvertion3 = components[0].GetBlocksPerLine();
+
+			parameterForRasterTypeConvertion1Green = components[1].GetHorizontalOffset();
+			parameterForRasterTypeConvertion2Green = components[1].GetVerticalOffset();
+			bthGreen = components[1].GetBlocksPerLine();
+
+			parameterForRasterTypeConvertion1Blue = components[2].GetHorizontalOffset();
+			parameterForRasterTypeConvertion2Blue = components[2].GetVerticalOffset();
+			bthBlue = components[2].GetBlocksPerLine();
 		}
 
 		/// <summary>
@@ -74,8 +88,8 @@ namespace ColorConversion
 				{
 					//source line indexes
 					int redLine = ( ( l >> parameterForRasterTypeConvertion2 ) << parameterForRasterTypeConvertion3 );
-					int greenLine = ( ( l >> parameterForRasterTypeConvertion2 ) << parameterForRasterTypeConvertion3 );
-					int blueLine = ( ( l >> parameterForRasterTypeConvertion2 ) << parameterForRasterTypeConvertion3 );
+					int greenLine = ( ( l >> parameterForRasterTypeConvertion2Green ) << bthGreen );
+					int blueLine = ( ( l >> parameterForRasterTypeConvertion2Blue ) << bthBlue );
 
 					int k;
 					for ( k = 0; k < tileWidth && k < endX; k += resolution )
@@ -87,13 +101,13 @@ namespace ColorConversion
 						else if ( red > 255 )
 							red = 255;
 
-						int green = greenArray[greenLine + ( k >> parameterForRasterTypeConvertion1 )] >> 8;
+						int green = greenArray[greenLine + ( k >> parameterForRasterTypeConvertion1Green )] >> 8;
 						if ( green < 0 )
 							green = 0;
 						else if ( green > 255 )
 							green = 255;
 
-						int blue = blueArray[blueLine + ( k >> parameterForRasterTypeConvertion1 )] >> 8;
+						int blue = blueArray[blueLine + ( k >> parameterForRasterTypeConvertion1Blue )] >> 8;
 						if ( blue < 0 )
 							blue = 0;
 						else if ( blue > 255 )
@@ -141,8 +155,8 @@ namespace ColorConversion
 				{
 					//source line indexes
 					int redLine = ( ( l >> parameterForRasterTypeConvertion2 ) << parameterForRasterTypeConvertion3 );
-					int greenLine = ( ( l >> parameterForRasterTypeConvertion2 ) << parameterForRasterTypeConvertion3 );
-					int blueLine = ( ( l >> parameterForRasterTypeConvertion2 ) << parameterForRasterTypeConvertion3 );
+					int greenLine = ( ( l >> parameterForRasterTypeConvertion2Green ) << bthGreen );
+					int blueLine = ( ( l >> parameterForRasterTypeConvertion2Blue ) << bthBlue );
 
 					if ( colorTransform != null )
 					{
@@ -155,13 +169,13 @@ namespace ColorConversion
 							else if ( red > 255 )
 								red = 255;
 
-							int green = greenArray[greenLine + ( k >> parameterForRasterTypeConvertion1 )] >> 8;
+							int green = greenArray[greenLine + ( k >> parameterForRasterTypeConvertion1Green )] >> 8;
 							if ( green < 0 )
 								green = 0;
 							else if ( green > 255 )
 								green = 255;
 
-							int blue = blueArray[blueLine + ( k >> parameterForRasterTypeConvertion1 )] >> 8;
+							int blue = blueArray[blueLine + ( k >> parameterForRasterTypeConvertion1Blue )] >> 8;
 							if ( blue < 0 )
 								blue = 0;
 							else if ( blue > 255 )
@@ -188,13 +202,13 @@ namespace ColorConversion
 							else if ( red > 255 )
 								red = 255;
 
-							int green = greenArray[greenLine + ( k >> parameterForRasterTypeConvertion1 )] >> 8;
+							int green = greenArray[greenLine + ( k >> parameterForRasterTypeConvertion1Green )] >> 8;
 							if ( green < 0 )
 								green = 0;
 							else if ( green > 255 )
 								green = 255;
 
-							int blue = blueArray[blueLine + ( k >> parameterForRasterTypeConvertion1 )] >> 8;
+							int blue = blueArray[blueLine + ( k >> parameterForRasterTypeConvertion1Blue )] >> 8;
 							if ( blue < 0 )
 								blue = 0;
 							else if ( blue > 255 )
