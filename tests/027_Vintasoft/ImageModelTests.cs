@@ -530,5 +530,38 @@ namespace Tests
                     Assert.Equal(i < 3 ? 1 : 0, actions[i].Disposals);
             }
         }
+
+        // an action over a source whose items its Undo replaces with a given number of new items
+        sealed class ItemsAction : Vintasoft.Imaging.Undo.UndoAction
+        {
+            ICloneable[] items = { new State() };
+            readonly int itemsAfterUndo;
+            public ItemsAction(State source, int itemsAfterUndo) : base(source) { this.itemsAfterUndo = itemsAfterUndo; }
+            public override ICloneable[] SourceItems { get { return items; } }
+            protected override void Undo()
+            {
+                items = new ICloneable[itemsAfterUndo];
+                for (int i = 0; i < items.Length; i++)
+                    items[i] = new State();
+            }
+        }
+
+        [Fact]
+        public void UndoToAnActionWhoseItemsGrowNavigates()
+        {
+            using (var manager = new Vintasoft.Imaging.Undo.UndoManager())
+            {
+                State source = new State();
+                ItemsAction first = new ItemsAction(source, 2);
+                manager.AddAction(first);
+                manager.AddAction(new ItemsAction(source, 2));
+
+                manager.Undo(1);
+
+                Assert.Same(first, manager.CurrentAction);
+                Assert.Equal(2, first.SourceItems.Length);
+            }
+        }
+
     }
 }

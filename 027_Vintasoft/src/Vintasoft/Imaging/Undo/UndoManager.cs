@@ -1036,10 +1036,10 @@ namespace Vintasoft.Imaging.Undo
                             if (!DoesObjecstsChanged(oldCurrentActionSourceItems, newCurrentActionSourceItems))
                                 ChangeSourceItems(oldCurrentActionSourceItems, newCurrentActionSourceItems);
 
-                            for (int i = 0; i < newCurrentActionSourceItems.Length; i++)
+                            for (int i = 0; i < Math.Min(oldCurrentActionSourceItems.Length, newCurrentActionSourceItems.Length); i++)
                             {
-                                // This copies into the old items array. The loop assumes the new
-                                // array is no longer than the old one.
+                                // This copies into the old items array, as far as the shorter of
+                                // the two arrays reaches.
                                 oldCurrentActionSourceItems[i] = newCurrentActionSourceItems[i];
                             }
 
