@@ -698,16 +698,16 @@ namespace App.Resources
                                 symbolX = symbolT;
                                 break;
                             case ChannelType.TopRight:
-                                symbolY = position - symbolWidth + 1;
-                                symbolX = symbolT;
+                                symbolY = position;
+                                symbolX = symbolT - symbolWidth + 1;
                                 break;
                             case ChannelType.BottomLeft:
-                                symbolY = position;
-                                symbolX = symbolT - symbolHeight + 1;
+                                symbolY = position - symbolHeight + 1;
+                                symbolX = symbolT;
                                 break;
                             case ChannelType.BottomRight:
-                                symbolY = position - symbolWidth + 1;
-                                symbolX = symbolT - symbolHeight + 1;
+                                symbolY = position - symbolHeight + 1;
+                                symbolX = symbolT - symbolWidth + 1;
                                 break;
                         }
                     }
