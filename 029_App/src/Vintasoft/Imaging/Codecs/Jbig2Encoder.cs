@@ -713,6 +713,7 @@ namespace Vintasoft.Imaging.Codecs
                 // if image events of the file must be forwarded
                 if (!append)
                 {
+                    jbig2File.ImageSaving += new EventHandler<ImageSavingEventArgs>(jbig2File_RaiseImageSaving);
                     jbig2File.ImageSaved += new EventHandler<ImageSavedEventArgs>(jbig2File_RaiseImageSaved);
                     jbig2File.ImageCollectionSavingProgress += new EventHandler<ImageCollectionSavingProgressEventArgs>(jbig2File_RaiseCollectionProgress);
                 }
