@@ -47,7 +47,6 @@ namespace App.Text
         [System.Runtime.CompilerServices.SpecialName]
         internal PdfDictionaryNode GetSecondChildNode()
         {
-            // Reads the same key as GetThirdChildNode, yet each keeps its own cached wrapper.
             if (secondChildNode == null)
                 secondChildNode = new PdfDictionaryNode(Document, (PdfDictionary)GetDictionary().Get(PdfNameConstants.CachedPdfString275), this);
             return secondChildNode;
@@ -57,7 +56,7 @@ namespace App.Text
         internal PdfDictionaryNode GetThirdChildNode()
         {
             if (thirdChildNode == null)
-                thirdChildNode = new PdfDictionaryNode(Document, (PdfDictionary)GetDictionary().Get(PdfNameConstants.CachedPdfString275), this);
+                thirdChildNode = new PdfDictionaryNode(Document, (PdfDictionary)GetDictionary().Get(PdfNameConstants.CachedPdfString276), this);
             return thirdChildNode;
         }
         
