@@ -9,8 +9,8 @@ namespace PdfObjectFactories
 		#region Methods
 
 		/// <summary>
-		/// Maps a color space name to a shared device color space instance. Note that two different
-		/// names map to the same instance. Any other name becomes a generic color space.
+		/// Maps a color space name to a shared device color space instance; the pattern name becomes
+		/// a pattern color space. Any other name becomes a generic color space.
 		/// </summary>
 		internal static Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace CreateColorSpace(Vintasoft.Imaging.Pdf.PdfDocument doc, string csName)
 		{
@@ -21,7 +21,7 @@ namespace PdfObjectFactories
 			if (csName == PdfNameValues.rxi())
 				return Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.iyb();
 			if (csName == PdfNameValues.rxf())
-				return Vintasoft.Imaging.Pdf.Tree.ColorSpaces.PdfColorSpace.ixz();
+				return new PdfPatternColorSpace(doc, new Vintasoft.Imaging.Pdf.BasicTypes.PdfName(csName));
 			
 			return new PdfGenericColorSpace(doc, new Vintasoft.Imaging.Pdf.BasicTypes.PdfName(csName));
 
