@@ -53,8 +53,10 @@ namespace PdfObjectFactories
 						res = new PdfType1Font(doc, obj);
 						break;
 					case Vintasoft.Imaging.Pdf.Tree.Fonts.PdfFontType.Type1:
-					case Vintasoft.Imaging.Pdf.Tree.Fonts.PdfFontType.TrueType:
 						res = PdfSimpleFontWrapper.__n83891d7fe85c33e52c8b4e58(new PdfType1Font(doc, obj));
+						break;
+					case Vintasoft.Imaging.Pdf.Tree.Fonts.PdfFontType.TrueType:
+						res = PdfSimpleFontWrapper.__n83891d7fe85c33e52c8b4e58(new App.Text.TrueTypeFont(doc, obj));
 						break;
 					case Vintasoft.Imaging.Pdf.Tree.Fonts.PdfFontType.Type3:
 						res = new PdfType3Font(doc, obj);
