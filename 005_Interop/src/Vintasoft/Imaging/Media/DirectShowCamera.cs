@@ -516,9 +516,11 @@ namespace Vintasoft.Imaging.Media
                 ICreateDevEnum enumerator = (ICreateDevEnum)ComServer.Create(typeof(CreateDevEnum));
 
                 // A non-zero result also covers S_FALSE, returned when the category has no
-                // devices; it does not throw, so the enumerator is used as returned.
+                // devices; it does not throw, but then there is no enumerator and no camera.
                 int result = enumerator.CreateClassEnumerator(DirectShowGuids.VideoInputDeviceCategory, out classEnumerator, 0);
                 Marshal.ThrowExceptionForHR(result);
+                if (classEnumerator == null)
+                    throw new InvalidOperationException(ImagingMediaStrings.DSCameraNotFound());
 
                 try
                 {
