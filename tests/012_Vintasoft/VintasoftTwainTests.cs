@@ -163,22 +163,30 @@ namespace Tests
                 }
         }
 
+        // Posts one small file to the server as user "user" in passive mode, with the changes
+        // that set makes, and waits until the upload has ended.
+        static Vintasoft.Ftp.FtpUpload Post(LoopbackFtpServer server, Action<Vintasoft.Ftp.FtpUpload> set)
+        {
+            Vintasoft.Ftp.FtpUpload upload = new Vintasoft.Ftp.FtpUpload();
+            upload.Host = IPAddress.Loopback.ToString();
+            upload.Port = server.Port;
+            upload.User = "user";
+            upload.Password = "secret";
+            upload.PassiveMode = true;
+            upload.AddFile("page1.bin", new MemoryStream(new byte[] { 1, 2, 3 }));
+            set(upload);
+            upload.PostData();
+            WaitFor(() => (server.StoredName != null && upload.StatusCode == Vintasoft.Ftp.StatusCode.TransferCompleted) || upload.ErrorCode != Vintasoft.Ftp.ErrorCode.None);
+            return upload;
+        }
+
         // The server refuses MKD and XMKD for folders it already has.
         [Fact]
         public void FtpUpload_IntoFoldersThatExist_StoresFile()
         {
             using (LoopbackFtpServer server = new LoopbackFtpServer(foldersExist: true))
             {
-                Vintasoft.Ftp.FtpUpload upload = new Vintasoft.Ftp.FtpUpload();
-                upload.Host = IPAddress.Loopback.ToString();
-                upload.Port = server.Port;
-                upload.User = "user";
-                upload.Password = "secret";
-                upload.Path = "scans/batch/";
-                upload.PassiveMode = true;
-                upload.AddFile("page1.bin", new MemoryStream(new byte[] { 1, 2, 3 }));
-                upload.PostData();
-                WaitFor(() => (server.StoredName != null && upload.StatusCode == Vintasoft.Ftp.StatusCode.TransferCompleted) || upload.ErrorCode != Vintasoft.Ftp.ErrorCode.None);
+                Vintasoft.Ftp.FtpUpload upload = Post(server, u => u.Path = "scans/batch/");
 
                 Assert.Equal(Vintasoft.Ftp.ErrorCode.None, upload.ErrorCode);
                 Assert.Equal("page1.bin", server.StoredName);
@@ -191,18 +199,14 @@ namespace Tests
         {
             using (LoopbackFtpServer proxy = new LoopbackFtpServer())
             {
-                Vintasoft.Ftp.FtpUpload upload = new Vintasoft.Ftp.FtpUpload();
-                upload.LogOnType = Vintasoft.Ftp.LogOnType.UserWithNoLogOn;
-                upload.Host = "ftp.example";
-                upload.Port = 2121;
-                upload.ProxyHost = IPAddress.Loopback.ToString();
-                upload.ProxyPort = proxy.Port;
-                upload.User = "user";
-                upload.Password = "secret";
-                upload.PassiveMode = true;
-                upload.AddFile("page1.bin", new MemoryStream(new byte[] { 1, 2, 3 }));
-                upload.PostData();
-                WaitFor(() => (proxy.StoredName != null && upload.StatusCode == Vintasoft.Ftp.StatusCode.TransferCompleted) || upload.ErrorCode != Vintasoft.Ftp.ErrorCode.None);
+                Vintasoft.Ftp.FtpUpload upload = Post(proxy, u =>
+                {
+                    u.LogOnType = Vintasoft.Ftp.LogOnType.UserWithNoLogOn;
+                    u.Host = "ftp.example";
+                    u.Port = 2121;
+                    u.ProxyHost = IPAddress.Loopback.ToString();
+                    u.ProxyPort = proxy.Port;
+                });
 
                 Assert.Equal(Vintasoft.Ftp.ErrorCode.None, upload.ErrorCode);
                 Assert.StartsWith("USER user@ftp.example:2121\n", proxy.Commands);
@@ -216,16 +220,7 @@ namespace Tests
         {
             using (LoopbackFtpServer server = new LoopbackFtpServer())
             {
-                Vintasoft.Ftp.FtpUpload upload = new Vintasoft.Ftp.FtpUpload();
-                upload.Host = IPAddress.Loopback.ToString();
-                upload.Port = server.Port;
-                upload.User = "user";
-                upload.Password = "secret";
-                upload.Path = "";
-                upload.PassiveMode = true;
-                upload.AddFile("page1.bin", new MemoryStream(new byte[] { 1, 2, 3 }));
-                upload.PostData();
-                WaitFor(() => (server.StoredName != null && upload.StatusCode == Vintasoft.Ftp.StatusCode.TransferCompleted) || upload.ErrorCode != Vintasoft.Ftp.ErrorCode.None);
+                Vintasoft.Ftp.FtpUpload upload = Post(server, u => u.Path = "");
 
                 Assert.Equal(Vintasoft.Ftp.ErrorCode.None, upload.ErrorCode);
                 Assert.Contains("CWD /\n", server.Commands);
@@ -239,15 +234,7 @@ namespace Tests
         {
             using (LoopbackFtpServer server = new LoopbackFtpServer(rejectStoredData: true))
             {
-                Vintasoft.Ftp.FtpUpload upload = new Vintasoft.Ftp.FtpUpload();
-                upload.Host = IPAddress.Loopback.ToString();
-                upload.Port = server.Port;
-                upload.User = "user";
-                upload.Password = "secret";
-                upload.PassiveMode = true;
-                upload.AddFile("page1.bin", new MemoryStream(new byte[] { 1, 2, 3 }));
-                upload.PostData();
-                WaitFor(() => (server.StoredName != null && upload.StatusCode == Vintasoft.Ftp.StatusCode.TransferCompleted) || upload.ErrorCode != Vintasoft.Ftp.ErrorCode.None);
+                Vintasoft.Ftp.FtpUpload upload = Post(server, u => { });
 
                 Assert.Equal(Vintasoft.Ftp.ErrorCode.ErrorAtTransferringImageOntoServer, upload.ErrorCode);
                 Assert.NotEqual(Vintasoft.Ftp.StatusCode.TransferCompleted, upload.StatusCode);
