@@ -98,22 +98,20 @@ namespace Tests
             }
         }
 
-        // A capability array of TW_STR255 items: each item is a 256-byte slot.
-        [Fact]
-        public void Str255ArrayItemsAreReadFromTheirSlots()
+        // Items written one to a slot of the given size are read back by ReadArray.
+        static void AssertArrayItemsAreRead(TwainValueType type, int slotSize, System.Text.Encoding encoding, string[] items)
         {
-            string[] items = { new string('a', 255), new string('b', 255), "c" };
-            IntPtr block = System.Runtime.InteropServices.Marshal.AllocHGlobal(256 * items.Length);
+            IntPtr block = System.Runtime.InteropServices.Marshal.AllocHGlobal(slotSize * items.Length);
             try
             {
                 for (int i = 0; i < items.Length; i++)
                 {
-                    byte[] slot = new byte[256];
-                    System.Text.Encoding.ASCII.GetBytes(items[i]).CopyTo(slot, 0);
-                    System.Runtime.InteropServices.Marshal.Copy(slot, 0, new IntPtr(block.ToInt64() + 256 * i), 256);
+                    byte[] slot = new byte[slotSize];
+                    encoding.GetBytes(items[i]).CopyTo(slot, 0);
+                    System.Runtime.InteropServices.Marshal.Copy(slot, 0, new IntPtr(block.ToInt64() + slotSize * i), slotSize);
                 }
                 string[] read = (string[])typeof(DeviceCapability).GetMethod("ReadArray", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
-                    .Invoke(null, new object[] { TwainValueType.Str255, block, items.Length });
+                    .Invoke(null, new object[] { type, block, items.Length });
                 Assert.Equal(items, read);
             }
             finally
@@ -122,28 +120,18 @@ namespace Tests
             }
         }
 
+        // A capability array of TW_STR255 items: each item is a 256-byte slot.
+        [Fact]
+        public void Str255ArrayItemsAreReadFromTheirSlots()
+        {
+            AssertArrayItemsAreRead(TwainValueType.Str255, 256, System.Text.Encoding.ASCII, new[] { new string('a', 255), new string('b', 255), "c" });
+        }
+
         // A capability array of TW_UNI512 items: each item is 512 UTF-16 characters, 1024 bytes.
         [Fact]
         public void Uni512ArrayItemsAreReadAsWideText()
         {
-            string[] items = { "Gr\u00f6\u00dfe \u20ac", "second" };
-            IntPtr block = System.Runtime.InteropServices.Marshal.AllocHGlobal(1024 * items.Length);
-            try
-            {
-                for (int i = 0; i < items.Length; i++)
-                {
-                    byte[] slot = new byte[1024];
-                    System.Text.Encoding.Unicode.GetBytes(items[i]).CopyTo(slot, 0);
-                    System.Runtime.InteropServices.Marshal.Copy(slot, 0, new IntPtr(block.ToInt64() + 1024 * i), 1024);
-                }
-                string[] read = (string[])typeof(DeviceCapability).GetMethod("ReadArray", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static)
-                    .Invoke(null, new object[] { TwainValueType.Uni512, block, items.Length });
-                Assert.Equal(items, read);
-            }
-            finally
-            {
-                System.Runtime.InteropServices.Marshal.FreeHGlobal(block);
-            }
+            AssertArrayItemsAreRead(TwainValueType.Uni512, 1024, System.Text.Encoding.Unicode, new[] { "Gr\u00f6\u00dfe \u20ac", "second" });
         }
 
         [Fact]

@@ -125,15 +125,7 @@ namespace Tests
         {
             using (LoopbackFtpServer server = new LoopbackFtpServer(true))
             {
-                Vintasoft.Ftp.FtpUpload upload = new Vintasoft.Ftp.FtpUpload();
-                upload.Host = IPAddress.Loopback.ToString();
-                upload.Port = server.Port;
-                upload.User = "user";
-                upload.Password = "wrong";
-                upload.PassiveMode = true;
-                upload.AddFile("page1.bin", new MemoryStream(new byte[] { 1, 2, 3 }));
-                upload.PostData();
-                WaitFor(() => upload.StatusCode == Vintasoft.Ftp.StatusCode.TransferCompleted || upload.ErrorCode != Vintasoft.Ftp.ErrorCode.None);
+                Vintasoft.Ftp.FtpUpload upload = Post(server, u => u.Password = "wrong");
 
                 Assert.Equal(Vintasoft.Ftp.ErrorCode.ErrorToLoggingOnServer, upload.ErrorCode);
                 Assert.Null(server.StoredName);
