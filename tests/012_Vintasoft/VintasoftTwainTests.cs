@@ -30,12 +30,14 @@ namespace Tests
             readonly bool rejectPassword;
             readonly bool foldersExist;
             readonly bool rejectStoredData;
+            readonly bool closeInGreeting;
 
-            public LoopbackFtpServer(bool rejectPassword = false, bool foldersExist = false, bool rejectStoredData = false)
+            public LoopbackFtpServer(bool rejectPassword = false, bool foldersExist = false, bool rejectStoredData = false, bool closeInGreeting = false)
             {
                 this.rejectPassword = rejectPassword;
                 this.foldersExist = foldersExist;
                 this.rejectStoredData = rejectStoredData;
+                this.closeInGreeting = closeInGreeting;
                 control.Start();
                 thread = new Thread(Serve) { IsBackground = true };
                 thread.Start();
@@ -49,6 +51,12 @@ namespace Tests
                     StreamReader reader = new StreamReader(stream, Encoding.ASCII);
                     StreamWriter writer = new StreamWriter(stream, Encoding.ASCII) { AutoFlush = true, NewLine = "\r\n" };
                     TcpListener data = null;
+                    if (closeInGreeting)
+                    {
+                        // the first line of a multi-line greeting, then the connection closes
+                        writer.WriteLine("220-welcome");
+                        return;
+                    }
                     writer.WriteLine("220 ready");
                     string line;
                     while ((line = reader.ReadLine()) != null)
@@ -230,6 +238,18 @@ namespace Tests
 
                 Assert.Equal(Vintasoft.Ftp.ErrorCode.ErrorAtTransferringImageOntoServer, upload.ErrorCode);
                 Assert.NotEqual(Vintasoft.Ftp.StatusCode.TransferCompleted, upload.StatusCode);
+            }
+        }
+
+        // The server closes the connection after the first line of a multi-line greeting.
+        [Fact]
+        public void FtpUpload_ConnectionClosedInMultiLineGreeting_EndsWithGreetingError()
+        {
+            using (LoopbackFtpServer server = new LoopbackFtpServer(closeInGreeting: true))
+            {
+                Vintasoft.Ftp.FtpUpload upload = Post(server, u => { });
+
+                Assert.Equal(Vintasoft.Ftp.ErrorCode.CannotGetInitialMessage, upload.ErrorCode);
             }
         }
 

@@ -1416,8 +1416,8 @@ namespace Vintasoft.Ftp
                 // At most 1024 bytes are read per call. A reply longer than that comes back in
                 // more than one read.
                 readBytesCount = _fStreamInput.Read(_fBuffer, 0, BLOCK_SIZE / 4);
-                // When zero bytes are read, the previous message and code stay in place and the
-                // call still returns true.
+                // Zero bytes read means the server closed the connection, so there is no reply
+                // and the call returns false.
                 if (readBytesCount > 0)
                 {
                     this._fResponseMessage = string.Empty;
@@ -1436,6 +1436,8 @@ namespace Vintasoft.Ftp
                     // required" gives 3.
                     this._fResponseCode = _fBuffer[0] - '0';
                 }
+                else
+                    return false;
             }
             catch (System.IO.IOException ex)
             {

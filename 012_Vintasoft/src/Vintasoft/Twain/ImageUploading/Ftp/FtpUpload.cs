@@ -1433,7 +1433,8 @@ namespace Vintasoft.Twain.ImageUploading.Ftp
             try
             {
                 // Reads at most CommandBufferSize bytes per call, so a long reply can be split
-                // across calls. The text stops at the first zero byte.
+                // across calls. The text stops at the first zero byte. Zero bytes read means the
+                // server closed the connection, so there is no reply.
                 numberOfBytes = tcpClientStream.Read(buffer, 0, CommandBufferSize);
                 if (numberOfBytes > 0)
                 {
@@ -1446,6 +1447,8 @@ namespace Vintasoft.Twain.ImageUploading.Ftp
                     //получаем код ответа(первую цифру)
                     commandStatus = buffer[0] - 48;
                 }
+                else
+                    return false;
             }
             catch (IOException exc)
             {
