@@ -1342,8 +1342,13 @@ namespace Vintasoft.Twain.ImageUploading.Ftp
 
 
                 //ждем окончания передачи
-
-                ExecuteCommand("");
+                // Unless the reply that ends the transfer is a 2xx reply, the server did not store
+                // the file.
+                if (!ExecuteCommand(""))
+                {
+                    SetErrorCode(ErrorCode.ErrorAtTransferringImageOntoServer);
+                    return false;
+                }
 
             }
             return true;
