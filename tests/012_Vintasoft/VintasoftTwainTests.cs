@@ -31,9 +31,11 @@ namespace Tests
             readonly bool foldersExist;
             readonly bool rejectStoredData;
             readonly bool closeInGreeting;
+            readonly int greetingDelay;
 
-            public LoopbackFtpServer(bool rejectPassword = false, bool foldersExist = false, bool rejectStoredData = false, bool closeInGreeting = false)
+            public LoopbackFtpServer(bool rejectPassword = false, bool foldersExist = false, bool rejectStoredData = false, bool closeInGreeting = false, int greetingDelay = 0)
             {
+                this.greetingDelay = greetingDelay;
                 this.rejectPassword = rejectPassword;
                 this.foldersExist = foldersExist;
                 this.rejectStoredData = rejectStoredData;
@@ -51,6 +53,7 @@ namespace Tests
                     StreamReader reader = new StreamReader(stream, Encoding.ASCII);
                     StreamWriter writer = new StreamWriter(stream, Encoding.ASCII) { AutoFlush = true, NewLine = "\r\n" };
                     TcpListener data = null;
+                    Thread.Sleep(greetingDelay);
                     if (closeInGreeting)
                     {
                         // the first line of a multi-line greeting, then the connection closes
@@ -250,6 +253,19 @@ namespace Tests
                 Vintasoft.Ftp.FtpUpload upload = Post(server, u => { });
 
                 Assert.Equal(Vintasoft.Ftp.ErrorCode.CannotGetInitialMessage, upload.ErrorCode);
+            }
+        }
+
+        // The greeting comes 300 ms after the connection, as from a server far away.
+        [Fact]
+        public void FtpUpload_WithDefaultTimeoutToASlowServer_StoresFile()
+        {
+            using (LoopbackFtpServer server = new LoopbackFtpServer(greetingDelay: 300))
+            {
+                Vintasoft.Ftp.FtpUpload upload = Post(server, u => { });
+
+                Assert.Equal(Vintasoft.Ftp.ErrorCode.None, upload.ErrorCode);
+                Assert.Equal("page1.bin", server.StoredName);
             }
         }
 

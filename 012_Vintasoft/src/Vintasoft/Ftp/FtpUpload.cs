@@ -187,7 +187,7 @@ namespace Vintasoft.Ftp
                 _fTimeout = value;
             }
         }
-        private int _fTimeout = 100; // in miliseconds
+        private int _fTimeout = 100000; // in miliseconds
 
         /// <summary>
         /// Name of proxy-server.
@@ -1565,7 +1565,7 @@ namespace Vintasoft.Ftp
                 __CloseControlDataSocket();
                 _fTcpClient = new global::System.Net.Sockets.TcpClient(ipAddr, portNumber);
                 _fTcpClient.SendBufferSize = BLOCK_SIZE;
-                // _fTimeout, 100 ms by default, applies to each send and receive on the socket.
+                // _fTimeout, 100 s by default, applies to each send and receive on the socket.
                 _fTcpClient.SendTimeout = this._fTimeout;
                 _fTcpClient.ReceiveTimeout = this._fTimeout;
                 _fStreamInput = _fTcpClient.GetStream();

@@ -71,7 +71,7 @@ namespace Vintasoft.Twain.ImageUploading.Ftp
         /// Used as the send and receive timeout in milliseconds on both the control and data
         /// connections.
         /// </summary>
-        int timeout = 100;
+        int timeout = 100000;
         string proxyHost;
         int proxyPort = 21;
         string proxyUser;
@@ -291,7 +291,7 @@ namespace Vintasoft.Twain.ImageUploading.Ftp
         /// </summary>
         /// <value>
         /// The time-out value in milliseconds.
-        /// The default value is 100 milliseconds.
+        /// The default value is 100000 milliseconds (100 seconds).
         /// </value>
         public int Timeout
         {
