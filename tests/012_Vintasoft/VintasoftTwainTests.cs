@@ -32,9 +32,11 @@ namespace Tests
             readonly bool rejectStoredData;
             readonly bool closeInGreeting;
             readonly int greetingDelay;
+            readonly bool splitGreeting;
 
-            public LoopbackFtpServer(bool rejectPassword = false, bool foldersExist = false, bool rejectStoredData = false, bool closeInGreeting = false, int greetingDelay = 0)
+            public LoopbackFtpServer(bool rejectPassword = false, bool foldersExist = false, bool rejectStoredData = false, bool closeInGreeting = false, int greetingDelay = 0, bool splitGreeting = false)
             {
+                this.splitGreeting = splitGreeting;
                 this.greetingDelay = greetingDelay;
                 this.rejectPassword = rejectPassword;
                 this.foldersExist = foldersExist;
@@ -60,7 +62,16 @@ namespace Tests
                         writer.WriteLine("220-welcome");
                         return;
                     }
-                    writer.WriteLine("220 ready");
+                    if (splitGreeting)
+                    {
+                        // the first line of a multi-line greeting, then a line without the code
+                        // and the last line in a later read
+                        writer.WriteLine("220-welcome");
+                        Thread.Sleep(200);
+                        writer.Write("to the loopback server\r\n220 ready\r\n");
+                    }
+                    else
+                        writer.WriteLine("220 ready");
                     string line;
                     while ((line = reader.ReadLine()) != null)
                     {
@@ -253,6 +264,20 @@ namespace Tests
                 Vintasoft.Ftp.FtpUpload upload = Post(server, u => { });
 
                 Assert.Equal(Vintasoft.Ftp.ErrorCode.CannotGetInitialMessage, upload.ErrorCode);
+            }
+        }
+
+        // The multi-line greeting's last line comes in a later read that starts with a line
+        // without the code.
+        [Fact]
+        public void FtpUpload_MultiLineGreetingInTwoReads_StoresFile()
+        {
+            using (LoopbackFtpServer server = new LoopbackFtpServer(splitGreeting: true))
+            {
+                Vintasoft.Ftp.FtpUpload upload = Post(server, u => { });
+
+                Assert.Equal(Vintasoft.Ftp.ErrorCode.None, upload.ErrorCode);
+                Assert.Equal("page1.bin", server.StoredName);
             }
         }
 

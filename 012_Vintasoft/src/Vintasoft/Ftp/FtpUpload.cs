@@ -1383,13 +1383,18 @@ namespace Vintasoft.Ftp
                             break;// end of message
 
                         // One read can contain several lines. The end line is also accepted when
-                        // "ddd " appears right after a line break inside the received text.
-                        string tailString = _fResponseMessage.Substring(0, 3) + " ";
+                        // the reply's code and a space appear right after a line break inside the
+                        // received text, even when the read starts with a line without the code.
+                        string tailString = messageCode.ToString(CultureInfo.InvariantCulture) + " ";
                         int pos = _fResponseMessage.IndexOf(tailString);
                         if (pos != -1)
                             if (_fResponseMessage[pos - 1] == '\n' ||
                                 _fResponseMessage[pos - 1] == '\r')
+                            {
+                                // the read may start with a line without the code
+                                this._fResponseCode = messageCode / 100;
                                 return true;// end of message
+                            }
 
                         if (!__RecieveMessage())
                             return false;// read error

@@ -1400,7 +1400,7 @@ namespace Vintasoft.Twain.ImageUploading.Ftp
                         //проверяем - не последняя ли строка
                         if (response.Length > 3 && response[3] == ' ' && DecodeNumber(response, 0) == responseStatus)
                             return true;
-                        responseString = response.Substring(0, 3) + ' ';
+                        responseString = responseStatus.ToString(CultureInfo.InvariantCulture) + ' ';
                         // The closing line may come in the same read as earlier lines. It counts
                         // only when "code " appears right after a line break. The check at 1315
                         // handles the case where a read starts with it. IndexOf finding the code
@@ -1409,7 +1409,11 @@ namespace Vintasoft.Twain.ImageUploading.Ftp
                         //проверяем - не вторая или по счету последняя
                         if (codePos != -1)
                             if (response[codePos - 1] == '\n' || response[codePos - 1] == '\r')
+                            {
+                                // the read may start with a line without the code
+                                commandStatus = responseStatus / 100;
                                 return true;
+                            }
 
                         //иначе ждем следующей строки
                         if (!GetResponse())
