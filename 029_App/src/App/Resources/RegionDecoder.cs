@@ -370,10 +370,14 @@ namespace App.Resources
                                 Array.Copy(symbolParams.GetInputSymbols(), 0, aggregationParams.Symbols, 0, symbolParams.GetInputSymbols().Length);
                                 Array.Copy(newSymbols, 0, aggregationParams.Symbols, symbolParams.GetInputSymbols().Length, numDecoded);
                                 if (symbolParams.IsHuffman())
-                                    aggregationParams.SymbolIdTable = null;
+                                {
+                                    aggregationParams.SymbolIdTable = new HuffmanTable();
+                                    for (int i = 0; i < aggregationParams.NumberOfSymbols; i++)
+                                        aggregationParams.SymbolIdTable.GetLines().Add(new HuffmanLine(i, (byte)codeLength, 0, 0));
+                                }
                                 else
                                     aggregationParams.SymbolCodeLength = (byte)codeLength;
-                                symbol = DecodeTextRegion(aggregationParams, source);
+                                symbol = DecodeTextRegion(aggregationParams, source, reader);
                             }
                             else if (instanceCount == 1)
                             {
@@ -499,8 +503,9 @@ namespace App.Resources
         /// </summary>
         /// <param name="textParams">Text region parameters.</param>
         /// <param name="source">Arithmetic data source.</param>
+        /// <param name="reader">Bit reader of the Huffman coded data, at the start of the region; null to read the data of the source from its start.</param>
         /// <returns>A bitmap, that contains text.</returns>
-        internal static BinaryBitmap DecodeTextRegion(TextRegionParams textParams, DataSource source)
+        internal static BinaryBitmap DecodeTextRegion(TextRegionParams textParams, DataSource source, ArithmeticDecoder reader = null)
         {
             int stripT, firstS;
             uint instanceIndex;
@@ -511,8 +516,7 @@ namespace App.Resources
             int referenceWidth, referenceHeight;
             int oob = 0;
             ModeByte combinationOperator = textParams.CombinationOperator;
-            ArithmeticDecoder reader = null;
-            if (textParams.IsHuffman)
+            if (textParams.IsHuffman && reader == null)
                 reader = ArithmeticDecoder.Create(source.GetData(), source.GetData().Length, false);
             BinaryBitmap region = new BinaryBitmap(textParams.Width, textParams.Height, textParams.DefaultPixel);
             if (textParams.IsHuffman)
