@@ -250,6 +250,9 @@ namespace App.Resources
             {
                 reader = ArithmeticDecoder.Create(data, data.Length, false);
                 refinementTable = ContextTables.GetTableB15();
+                symbolCount = symbolParams.GetNumberOfInputSymbols() + symbolParams.GetNumberOfNewSymbols();
+                while (1 << codeLength < symbolCount)
+                    codeLength++;
             }
             newSymbols = new BinaryBitmap[symbolParams.GetNumberOfNewSymbols()];
             if (symbolParams.IsHuffman() && !symbolParams.IsRefinementAggregate())
