@@ -263,6 +263,8 @@ namespace App.Resources
             numDecoded = 0;
             int symbolId, refinementDx, refinementDy, bitmapSize;
             RegionParams refinementParams;
+            byte[] refinementData;
+            DataSource refinementSource;
             BinaryBitmap referenceSymbol;
             int collectiveSize;
             GenericRegionParams collectiveParams;
@@ -414,9 +416,23 @@ namespace App.Resources
                                 refinementParams.SetReferenceDy(refinementDy);
                                 refinementParams.SetTypicalPrediction(false);
                                 refinementParams.SetAdaptivePixels(symbolParams.GetRefinementAdaptivePixels());
-                                symbol = DecodeWithTypicalPrediction(refinementParams, source);
                                 if (symbolParams.IsHuffman())
+                                {
+                                    if (bitmapSize < 0 || bitmapSize > data.Length - reader.GetBytePosition())
+                                        throw new Jbig2DecoderException(LevelCode.Error);
+                                    refinementData = new byte[bitmapSize];
+                                    Array.Copy(data, reader.GetBytePosition(), refinementData, 0, bitmapSize);
+                                    refinementSource = new DataSource(source);
+                                    refinementSource.Initialize(refinementData);
+                                    symbol = DecodeWithTypicalPrediction(refinementParams, refinementSource);
+                                    for (int i = 0; i < bitmapSize; i++)
+                                        reader.SkipBits(8);
                                     reader.AlignToByte();
+                                }
+                                else
+                                {
+                                    symbol = DecodeWithTypicalPrediction(refinementParams, source);
+                                }
                             }
                         }
                         newSymbols[numDecoded] = symbol;

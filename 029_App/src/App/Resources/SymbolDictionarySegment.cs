@@ -150,10 +150,6 @@ namespace App.Resources
             if (dictionary != null)
                 return exportedSymbols = dictionary.GetExportedSymbols();
 
-            // Huffman coded refinement/aggregate dictionaries: the region decoder reads their refinement
-            // data from the start of the segment data
-            if (flags.IsHuffman() && flags.IsRefinementAggregate())
-                throw new System.NotSupportedException();
             SymbolDictionaryParams symbolParams = new SymbolDictionaryParams();
             if (flags.IsHuffman())
             {
