@@ -51,6 +51,39 @@ namespace Tests
             }
         }
 
+        /// <summary>
+        /// A 1-bit overlay whose index 0 is transparent and index 1 opaque red, with every pixel set to 1.
+        /// </summary>
+        static VintasoftImage MakeRedMask(int w, int h)
+        {
+            VintasoftImage overlay = new VintasoftImage(w, h, PixelFormat.Indexed1);
+            overlay.Palette.SetColors(new[] { 0x00FFFFFF, unchecked((int)0xFFFF0000) });
+            PixelManipulator pm = overlay.OpenPixelManipulator();
+            pm.LockPixels(new Rectangle(0, 0, w, h), BitmapLockMode.Write);
+            byte[] row = new byte[pm.RowWidthInBytes];
+            for (int i = 0; i < row.Length; i++)
+                row[i] = 0xFF;
+            for (int y = 0; y < h; y++)
+                pm.WriteRowData(y, row);
+            pm.UnlockPixels();
+            overlay.ClosePixelManipulator(true);
+            return overlay;
+        }
+
+        [Fact]
+        public void OverlayCommand_SmallOneBitOverlayIsDrawnOnlyOverItsOwnArea()
+        {
+            using (VintasoftImage image = MakeBgr24(16, 8, 0x000000))
+            using (VintasoftImage overlay = MakeRedMask(4, 2))
+            {
+                new OverlayCommand(overlay, new Point(3, 3)) { Transparency = true }.ExecuteInPlace(image);
+                Assert.Equal(0xFF0000, PixelAt(image, 3, 3));
+                Assert.Equal(0xFF0000, PixelAt(image, 6, 4));
+                Assert.Equal(0x000000, PixelAt(image, 7, 3));
+                Assert.Equal(0x000000, PixelAt(image, 3, 5));
+            }
+        }
+
         [Fact]
         public void OpenGraphics_DrawingReachesPixelsOnClose()
         {

@@ -684,10 +684,10 @@ namespace Vintasoft.Imaging.ImageProcessing
         /// <param name="destPoint">Destination point.</param>
         private void OverlayGray8Image(VintasoftImage mainImage, VintasoftImage imageToOverlay, Point destPoint)
         {
-            // The drawn area runs from destPoint to the right and bottom edges of the main image,
-            // not to the overlay size.
-            int mainImageWidth = mainImage.Width - destPoint.X;
-            int mainImageHeight = mainImage.Height - destPoint.Y;
+            // The drawn area is the overlay's size at destPoint, cut at the right and bottom edges
+            // of the main image.
+            int mainImageWidth = Math.Min(mainImage.Width - destPoint.X, imageToOverlay.Width);
+            int mainImageHeight = Math.Min(mainImage.Height - destPoint.Y, imageToOverlay.Height);
 
             Palette palette = imageToOverlay.Palette;
             // black tells which palette entry is transparent: true means bit value 1 marks
@@ -820,8 +820,8 @@ namespace Vintasoft.Imaging.ImageProcessing
         /// <param name="destPoint">Destination point.</param>
         private void OverlayGray16Image(VintasoftImage mainImage, VintasoftImage imageToOverlay, Point destPoint)
         {
-            int mainImageWidth = mainImage.Width - destPoint.X;
-            int mainImageHeight = mainImage.Height - destPoint.Y;
+            int mainImageWidth = Math.Min(mainImage.Width - destPoint.X, imageToOverlay.Width);
+            int mainImageHeight = Math.Min(mainImage.Height - destPoint.Y, imageToOverlay.Height);
 
             Palette palette = imageToOverlay.Palette;
             bool black = (palette.FindTransparentIndex() == 1);
@@ -940,8 +940,8 @@ namespace Vintasoft.Imaging.ImageProcessing
         /// <param name="destPoint">Destination point.</param>
         private void OverlayBgr24Image(VintasoftImage mainImage, VintasoftImage imageToOverlay, Point destPoint)
         {
-            int mainImageWidth = mainImage.Width - destPoint.X;
-            int mainImageHeight = mainImage.Height - destPoint.Y;
+            int mainImageWidth = Math.Min(mainImage.Width - destPoint.X, imageToOverlay.Width);
+            int mainImageHeight = Math.Min(mainImage.Height - destPoint.Y, imageToOverlay.Height);
 
             Palette palette = imageToOverlay.Palette;
             bool black = (palette.FindTransparentIndex() == 1);
@@ -1061,8 +1061,8 @@ namespace Vintasoft.Imaging.ImageProcessing
         /// <param name="destPoint">Destination point.</param>
         private void OverlayBgr48Image(VintasoftImage mainImage, VintasoftImage imageToOverlay, Point destPoint)
         {
-            int mainImageWidth = mainImage.Width - destPoint.X;
-            int mainImageHeight = mainImage.Height - destPoint.Y;
+            int mainImageWidth = Math.Min(mainImage.Width - destPoint.X, imageToOverlay.Width);
+            int mainImageHeight = Math.Min(mainImage.Height - destPoint.Y, imageToOverlay.Height);
 
             Palette palette = imageToOverlay.Palette;
             bool black = (palette.FindTransparentIndex() == 1);
