@@ -85,6 +85,18 @@ namespace Tests
         }
 
         [Fact]
+        public void OverlayCommand_CancelDuringOneBitOverlayIsReported()
+        {
+            using (VintasoftImage image = MakeBgr24(8, 8, 0x000000))
+            using (VintasoftImage overlay = MakeRedMask(8, 8))
+            {
+                OverlayCommand command = new OverlayCommand(overlay) { Transparency = true };
+                command.Progress += (sender, e) => e.Cancel = e.Progress > 0;
+                Assert.False(command.ExecuteInPlace(image));
+            }
+        }
+
+        [Fact]
         public void OpenGraphics_DrawingReachesPixelsOnClose()
         {
             using (VintasoftImage image = MakeBgr24(5, 5, 0xFFFFFF))

@@ -19,9 +19,9 @@ namespace Vintasoft.Imaging.ImageProcessing
         #region Fields
 
         /// <summary>
-        /// Set when a progress handler's RaiseProgress returns false; each later progress callback
-        /// then cancels at once, and ProcessImageInPlace returns false after a nested step that ran
-        /// while it was set.
+        /// Set when RaiseProgress returns false in a progress handler or in the 1-bit overlay rows;
+        /// each later progress callback then cancels at once, and ProcessImageInPlace returns false
+        /// after a nested step or the 1-bit overlay that ran while it was set.
         /// </summary>
         private bool isCanceled = false;
 
@@ -397,8 +397,9 @@ namespace Vintasoft.Imaging.ImageProcessing
                                 break;
                         }
                         // Done without the general blend, so the source image keeps its pixel
-                        // format and the Gray16 round trip below is skipped.
-                        return true;
+                        // format and the Gray16 round trip below is skipped; a cancel during it is
+                        // reported as no success.
+                        return !isCanceled;
                     }
                 }
             }
@@ -727,7 +728,10 @@ namespace Vintasoft.Imaging.ImageProcessing
                 for (int rowIndex = 0; rowIndex < mainImageHeight; rowIndex++)
                 {
                     if (reportProgress && !RaiseProgress(rowIndex * progressStep, true))
+                    {
+                        isCanceled = true;
                         return;
+                    }
 
                     imgToOverlayPixelManipulator.ReadRowDataUnsafe(rowIndex, imageToOverlayData, 0, rowWidthInBytesImgToOverlay);
 
@@ -856,7 +860,10 @@ namespace Vintasoft.Imaging.ImageProcessing
                 for (int rowIndex = 0; rowIndex < mainImageHeight; rowIndex++)
                 {
                     if (reportProgress && !RaiseProgress(rowIndex * progressStep, true))
+                    {
+                        isCanceled = true;
                         return;
+                    }
 
                     imgToOverlayPixelManipulator.ReadRowDataUnsafe(rowIndex, imageToOverlayData, 0, rowWidthInBytesImgToOverlay);
 
@@ -977,7 +984,10 @@ namespace Vintasoft.Imaging.ImageProcessing
                 for (int rowIndex = 0; rowIndex < mainImageHeight; rowIndex++)
                 {
                     if (reportProgress && !RaiseProgress(rowIndex * progressStep, true))
+                    {
+                        isCanceled = true;
                         return;
+                    }
 
                     imgToOverlayPixelManipulator.ReadRowDataUnsafe(rowIndex, imageToOverlayData, 0, rowWidthInBytesImgToOverlay);
 
@@ -1099,7 +1109,10 @@ namespace Vintasoft.Imaging.ImageProcessing
                 for (int rowIndex = 0; rowIndex < mainImageHeight; rowIndex++)
                 {
                     if (reportProgress && !RaiseProgress(rowIndex * progressStep, true))
+                    {
+                        isCanceled = true;
                         return;
+                    }
 
                     imgToOverlayPixelManipulator.ReadRowDataUnsafe(rowIndex, imageToOverlayData, 0, rowWidthInBytesImgToOverlay);
 
