@@ -109,6 +109,30 @@ namespace Tests
                 Assert.Equal("scanner model 7", file.Pages[0].IFD.Tags.Find(TiffTagId.Make).Data);
         }
 
+        // A page with an EXIF directory is written, read, and saved again to another stream.
+        [Fact]
+        public void ExifDirectoryIsWrittenAndSavedAgain()
+        {
+            MemoryStream stream = new MemoryStream(), saved = new MemoryStream();
+            using (TiffFile file = new TiffFile())
+            {
+                file.Pages.Add(MakeImage(PixelFormat.Bgr24, 0xFFFFFF));
+                TiffImageFileDirectory exif = new TiffImageFileDirectory();
+                exif.Tags.Add(TiffTagId.Make, "scanner model 7");
+                file.Pages[0].IFD.Tags.Add(TiffTagId.ExifIfd, exif);
+                file.Save(stream);
+            }
+            stream.Position = 0;
+            using (TiffFile file = new TiffFile(stream))
+                file.Save(saved);
+            saved.Position = 0;
+            using (TiffFile file = new TiffFile(saved))
+            {
+                TiffImageFileDirectory exif = (TiffImageFileDirectory)file.Pages[0].IFD.Tags.Find(TiffTagId.ExifIfd).Data;
+                Assert.Equal("scanner model 7", exif.Tags.Find(TiffTagId.Make).Data);
+            }
+        }
+
         [Fact]
         public void BigEndianPackBitsFileIsRead()
         {

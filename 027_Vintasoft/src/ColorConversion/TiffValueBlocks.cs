@@ -881,6 +881,19 @@ namespace ColorConversion
             }
         }
         /// <summary>
+        /// The entry holds the offset of the directory, never the directory itself.
+        /// </summary>
+        internal override uint GetOffset32(bool isBigEndian)
+        {
+            return (uint)dataOffset;
+        }
+
+        internal override long GetOffset64(bool isBigEndian)
+        {
+            return dataOffset;
+        }
+
+        /// <summary>
         /// Saves TIFF property value in uncompressed form.
         /// </summary>
         public override void Save(ImageFileSource source,
