@@ -901,6 +901,10 @@ namespace ColorConversion
         {
             OnSaving(EventArgs.Empty);
 
+            // A directory that was never requested is read from the old source before it is
+            // rewritten.
+            GetValue();
+
             long filePosition = this.AllocateDataOffset(source);
             source.Position = filePosition;
             // The directory decides where it is actually written, so the entry takes its offset
