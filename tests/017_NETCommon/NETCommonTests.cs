@@ -196,6 +196,25 @@ namespace Tests
         }
 
         [Fact]
+        public void TouchScreenButtonClosesTheDialogWithItsResult()
+        {
+            DialogResult result = DialogResult.None;
+            OnDialog<Form>(() =>
+            {
+                using (var form = new Form())
+                {
+                    form.Controls.Add(new NETCommon.UI.Controls.TouchScreen.TouchScreenButton { DialogResult = DialogResult.OK });
+                    result = form.ShowDialog();
+                }
+            }, form =>
+            {
+                ((NETCommon.UI.Controls.TouchScreen.TouchScreenButton)form.Controls[0]).PerformClick();
+                if (form.DialogResult == DialogResult.None) form.Close();   // the click left it open
+            });
+            Assert.Equal(DialogResult.OK, result);
+        }
+
+        [Fact]
         public void OpenFolderBrowserOpensTheFolderDialog()
         {
             bool dialogSeen = false, selected = false;

@@ -110,8 +110,15 @@ namespace NETCommon.UI.Controls.TouchScreen
 
         public void PerformClick()
         {
-            // Raises Click only; nothing here assigns DialogResult to the parent form.
+            // Goes through OnClick, which passes DialogResult to the parent form.
             OnClick(new EventArgs());
+        }
+
+        protected override void OnClick(EventArgs e)
+        {
+            Form form = this.FindForm();
+            if (form != null) form.DialogResult = this.dialogResult;
+            base.OnClick(e);
         }
 
         [DesignerSerializationVisibility(DesignerSerializationVisibility.Visible)]
