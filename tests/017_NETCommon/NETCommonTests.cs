@@ -215,6 +215,25 @@ namespace Tests
         }
 
         [Fact]
+        public void GradientButtonClosesTheDialogWithItsResult()
+        {
+            DialogResult result = DialogResult.None;
+            OnDialog<Form>(() =>
+            {
+                using (var form = new Form())
+                {
+                    form.Controls.Add(new NETCommon.UI.Controls.Button { DialogResult = DialogResult.OK });
+                    result = form.ShowDialog();
+                }
+            }, form =>
+            {
+                ((NETCommon.UI.Controls.Button)form.Controls[0]).PerformClick();
+                if (form.DialogResult == DialogResult.None) form.Close();   // the click left it open
+            });
+            Assert.Equal(DialogResult.OK, result);
+        }
+
+        [Fact]
         public void OpenFolderBrowserOpensTheFolderDialog()
         {
             bool dialogSeen = false, selected = false;

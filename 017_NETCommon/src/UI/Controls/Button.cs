@@ -53,7 +53,10 @@ namespace NETCommon.UI.Controls
                 IsValid = (Parent as Form).ValidateChildren();
             }
 
-            // The Click event is not raised when any child fails validation.
+            // Neither is the form's DialogResult set nor the Click event raised when any child
+            // fails validation.
+            Form form = FindForm();
+            if (IsValid && form != null) form.DialogResult = dialogResult;
             if (IsValid) base.OnClick(e);
         }
 
