@@ -22,7 +22,7 @@ namespace Vintasoft.Imaging.Pdf.Tree.FileAttachments
 		public PdfAttachmentCollectionSchemaField(PdfDocument document, string displayedName, AttachmentCollectionSchemaFieldDataType dataType)
 			: base(document, null, "", new PdfDictionary(document))
 		{
-			// None has no data-type name, so it is rejected before anything is written.
+			// Undefined has no data-type name, so it is rejected before anything is written.
 			if (dataType == AttachmentCollectionSchemaFieldDataType.Undefined)
 				throw new ArgumentOutOfRangeException();
 
