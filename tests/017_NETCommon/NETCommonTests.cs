@@ -196,41 +196,29 @@ namespace Tests
         }
 
         [Fact]
-        public void TouchScreenButtonClosesTheDialogWithItsResult()
+        public void ButtonsCloseTheDialogWithTheirResult()
         {
-            DialogResult result = DialogResult.None;
-            OnDialog<Form>(() =>
-            {
-                using (var form = new Form())
-                {
-                    form.Controls.Add(new NETCommon.UI.Controls.TouchScreen.TouchScreenButton { DialogResult = DialogResult.OK });
-                    result = form.ShowDialog();
-                }
-            }, form =>
-            {
-                ((NETCommon.UI.Controls.TouchScreen.TouchScreenButton)form.Controls[0]).PerformClick();
-                if (form.DialogResult == DialogResult.None) form.Close();   // the click left it open
-            });
-            Assert.Equal(DialogResult.OK, result);
+            Assert.Equal(DialogResult.OK, ResultAfterClick(new NETCommon.UI.Controls.TouchScreen.TouchScreenButton { DialogResult = DialogResult.OK }));
+            Assert.Equal(DialogResult.OK, ResultAfterClick(new NETCommon.UI.Controls.Button { DialogResult = DialogResult.OK }));
         }
 
-        [Fact]
-        public void GradientButtonClosesTheDialogWithItsResult()
+        // Shows a dialog holding the button, clicks it and returns the dialog's result.
+        static DialogResult ResultAfterClick(Control button)
         {
             DialogResult result = DialogResult.None;
             OnDialog<Form>(() =>
             {
                 using (var form = new Form())
                 {
-                    form.Controls.Add(new NETCommon.UI.Controls.Button { DialogResult = DialogResult.OK });
+                    form.Controls.Add(button);
                     result = form.ShowDialog();
                 }
             }, form =>
             {
-                ((NETCommon.UI.Controls.Button)form.Controls[0]).PerformClick();
+                ((IButtonControl)form.Controls[0]).PerformClick();
                 if (form.DialogResult == DialogResult.None) form.Close();   // the click left it open
             });
-            Assert.Equal(DialogResult.OK, result);
+            return result;
         }
 
         [Fact]
